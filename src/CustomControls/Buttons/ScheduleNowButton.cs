@@ -1,0 +1,14 @@
+/*
+ * Plain Button subclass adding no behaviour of its own.
+ */
+using System.Windows.Forms;
+
+namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
+{
+    public class ScheduleNowButton : Button
+    {
+        public ScheduleNowButton()
+        {
+        }
+    }
+}
