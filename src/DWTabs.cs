@@ -13,7 +13,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
  using System.Windows.Forms;
  using Velneto.RISr2.Configuration;
  using Velneto.RISr2.Datastore;
- using Velneto.RISr2.DataWindow.DataWindowBase.Attributes;
  using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
  using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MirroredControls;
  using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;

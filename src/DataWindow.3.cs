@@ -11,7 +11,6 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using log4net;
 using r2lib;
-using Velneto.RISr2.r2Common.Data;
 
 using Velneto.RISr2.r2Common.Controls;
 using Velneto.RISr2.Configuration;
@@ -24,11 +23,8 @@ using Velneto.RISr2.DataWindow.DataWindowBase.Providers;
 using Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.DesignSupport;
-using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.FBMapping;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.r2Common.Utils;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ModalityTree;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.WorklistOrganizations;
 

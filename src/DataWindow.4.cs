@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Velneto.RISr2.r2Lib.util;
 using Velneto.RISr2.Lib.util;
-using Velneto.RISr2.r2Lib.Xmlsettings;
 using System.Diagnostics;
 using Velneto.RISr2.Lib;
 using Velneto.RISr2.Datastore;
@@ -24,9 +23,6 @@ using System.Xml.Serialization;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Interface;
 using System.Data;
-using Velneto.RISr2.r2Lib.constants;
-using Velneto.RISr2.r2Common.Log;
-using Velneto.RISr2.DataWindow.DataWindowBase.Services;
 using System.Text;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase

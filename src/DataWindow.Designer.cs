@@ -9,34 +9,21 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using Velneto.RISr2.DS.Utilities;
 using Velneto.RISr2.r2Common.Controls;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.Lib;
 using Velneto.RISr2.Lib.LogWriter;
 using Velneto.RISr2.Lib.util;
-using Velneto.RISr2.Lib.util.lookup;
-using Velneto.RISr2.DS.Daos.DBType2;
-using Velneto.RISr2.DataAccess.CustomDaos;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
-using Velneto.RISr2.DataWindow.DataWindowBase.Enhance;
-using Velneto.RISr2.DataWindow.DataWindowBase.Search.AutoComplete;
 using Velneto.RISr2.DataWindow.DataWindowBase.Interfaces;
 using Velneto.RISr2.DataWindow.DataWindowBase.Providers;
-using Velneto.RISr2.BusinessLogic;
-using Velneto.RISr2.BusinessLogic.Utilities.AccessRights;
 using Velneto.RISr2.Logging;
 
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.DataGrid;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Groupings;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Containers;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.DateTimePicker;
 
 using Skybound.Controls.VisualStyles;
 using Skybound.Windows.Forms;
-using Velneto.RISr2.DataWindow.DataWindowBase.Themes;
 
 #endregion
 

@@ -5,8 +5,6 @@ using System.ComponentModel;
 using Velneto.RISr2.DataWindow.DataWindowBase.Interfaces;
 using Velneto.RISr2.r2Common.DataGrid;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
-using Velneto.RISr2.DataWindow.DataWindowBase.ContaineeILS;
-using Velneto.RISr2.r2Common.ConfigUtility;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using System.Windows.Forms;
 

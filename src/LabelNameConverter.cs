@@ -4,7 +4,6 @@ using System.Collections;
 using Velneto.RISr2.DataWindow.DataWindowBase.Interfaces;
 using Velneto.RISr2.r2Common.DataGrid;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
-using Velneto.RISr2.DataWindow.DataWindowBase.ContaineeILS;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.Datastore;
 using System.Windows.Forms;

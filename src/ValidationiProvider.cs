@@ -18,7 +18,6 @@ using Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors;
 using Velneto.RISr2.DataWindow.DataWindowBase.ControlEnhancments;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid.StyleProviders;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.WorklistOrganizations;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;

@@ -11,10 +11,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.TextCoding;
 using Velneto.RISr2.DataWindow.DataWindowBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR;
-using Velneto.RISr2.r2Common.Utils.ResourceManagement;
 using Velneto.RISr2.r2Common.Utils;
 
 

@@ -5,7 +5,6 @@ using Velneto.RISr2.DataWindow;
 using Velneto.RISr2.Lib;
 using Velneto.RISr2.DataWindow.MessageBox;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
-using Velneto.RISr2.Lib.Exceptions;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.ControlEnhancments
 {

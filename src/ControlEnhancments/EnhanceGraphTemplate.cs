@@ -1,6 +1,5 @@
 using System;
 using Velneto.RISr2.Lib;
-using Velneto.RISr2.Lib.Exceptions;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinChart;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;

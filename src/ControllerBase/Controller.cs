@@ -7,7 +7,6 @@ using System.Runtime.Serialization;
 using Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase.Commands;
 using Velneto.RISr2.Core.Logger;
 using Velneto.RISr2.DataWindow.DataWindowBase.DataBinder;
-using Velneto.RISr2.DataWindow.DataWindowBase.Utils;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase
 {

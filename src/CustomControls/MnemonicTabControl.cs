@@ -17,8 +17,6 @@ using System.Security.Permissions;
 
 
 using System.Drawing.Design;
-using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.DW;
-using Velneto.RISr2.DataWindow.DataWindowBase.DataWindowHelpers.Logging;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
 {

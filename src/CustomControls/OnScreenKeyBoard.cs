@@ -12,35 +12,10 @@ using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 using Velneto.RISr2.Lib.util;
-using Velneto.RISr2.DataWindow.DataWindowBase.GUIClasses;
-using Velneto.RISr2.Lib.application;
 using System.Runtime.InteropServices;
-using Velneto.RISr2.DataWindow.DataWindowBase.util.Controls;
-using Velneto.RISr2.Lib.common;
-using Velneto.RISr2.Lib.database;
-using Velneto.RISr2.Lib.exceptions;
-using Velneto.RISr2.Lib.security;
-using Velneto.RISr2.Lib.standardDB;
-using Velneto.RISr2.Lib.common.messageBox;
-using Velneto.RISr2.Lib.dataWindowSpecific;
-using Velneto.RISr2.Lib.database.searching;
-using Velneto.RISr2.Lib.dataWindowSpecific.servey;
-using Velneto.RISr2.Lib.inifile;
-using Velneto.RISr2.Lib.exceptions.exceptionInfo;
-using Velneto.RISr2.Lib.serialization;
-using Velneto.RISr2.Lib.dataWindowSpecific.security;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
-using Velneto.RISr2.Lib.exceptions.exceptionInfo.ExceptionInterfaces;
-using Velneto.RISr2.Lib.QueryLibrary.interfaces;
-using Velneto.RISr2.DataWindow.DataWindowBase.Controls;
-using Velneto.RISr2.DataWindow.DataWindowBase.DataWindowRePlayer.Controls;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
-using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.Controls;
-using Velneto.RISr2.DataWindow.DataWindowBase.GUIClasses.ActiveRouteViewer;
 using Infragistics.Win.UltraWinGrid;
-using Velneto.RISr2.DataWindow.DataWindowBase.GUIClasses.ActiveRouteViewer.WIP_StudyViewer;
-using Velneto.RISr2.DataWindow.DataWindowBase.DataWindowHelpers.Logging;
-using Velneto.RISr2.Lib.util.events;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
 {

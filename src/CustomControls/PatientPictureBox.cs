@@ -8,8 +8,6 @@ using Velneto.RISr2.r2ds;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
-using Velneto.RISr2.Core;
-using Velneto.RISr2.DataWindow.RisClientInterop.eTray;
 using Infragistics.Win.UltraWinEditors;
 using System.Threading.Tasks;
 

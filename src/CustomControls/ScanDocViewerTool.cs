@@ -8,7 +8,6 @@ using System;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons;
 using System.Windows.Forms;
 using System.ComponentModel;
-using Velneto.RISr2.DataWindow.DataWindowBase.callback;
 using System.Windows.Forms.Design;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls

@@ -11,10 +11,7 @@ using System.Windows.Forms;
 
 using log4net;
 
-using Velneto.RISr2.r2Common.Configuration;
-using Velneto.RISr2.r2Common.Exceptions;
 using Velneto.RISr2.r2Common.Utils;
-using Velneto.RISr2.r2Common.PrinterManager;
 using Velneto.RISr2.Datastore;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet

@@ -14,7 +14,6 @@ using System.Data;
 using Velneto.RISr2.r2Common.Controls.TypeConverter;
 
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Popup;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Popup.MonthCalendar;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
 

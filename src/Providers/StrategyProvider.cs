@@ -12,7 +12,6 @@ using Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons;
 using Velneto.RISr2.r2Common.ControlIntercept;
-using Velneto.RISr2.Lib.BrokerProxies;
 using log4net;
 using Velneto.RISr2.Lib.LogWriter; 
 

@@ -8,8 +8,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinSchedule;
-using Velneto.RISr2.Core.Datastore.RulesEngine.Scheduling;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.PrintImportExportAppointmentCalendar;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
@@ -17,15 +15,12 @@ using Velneto.RISr2.Lib;
 using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.Logging;
 using Velneto.RISr2.r2Common.ControlIntercept;
-using Velneto.RISr2.r2Common.ControlIntercept.RSPControls;
 using Velneto.RISr2.r2Common.Utils;
-using Velneto.RISr2.r2Common.Utils.JScript;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 using Scheduling.Database.Entities;
 using Scheduling.DatabaseCache.Entities;
 using Scheduling.DataViewModels.ViewModels;
-using ApplicationException = Velneto.RISr2.Lib.ApplicationException;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 {

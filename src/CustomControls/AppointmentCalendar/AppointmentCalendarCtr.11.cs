@@ -24,7 +24,6 @@ using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.r2Common.Utils.DataSet;
-using Velneto.RISr2.r2ds.DataSetClass;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 
 

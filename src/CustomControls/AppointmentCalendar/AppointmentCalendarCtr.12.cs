@@ -31,11 +31,9 @@ using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Common.Controls;
 using Velneto.RISr2.r2Common.Interfaces;
 using Velneto.RISr2.r2Common.Utils;
-using Velneto.RISr2.r2Common.Utils.ExceptionHandling;
 
 using ModalityScheduleGroup = Velneto.RISr2.Datastore.WebReference.ModalityScheduleGroup;
 
-using KeyValPair = Velneto.RISr2.r2Common.Utils.KeyValuePair;
 
 using Scheduling;
 

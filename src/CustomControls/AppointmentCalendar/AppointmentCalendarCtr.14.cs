@@ -11,27 +11,21 @@ using Infragistics.Win.UltraWinSchedule.WeekView;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;    // Custim Published Events
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.UltraDropDown;
 using Datastore = Velneto.RISr2.Datastore;
 using Scheduling = Velneto.RISr2.DataWindow.DataWindowBase.Scheduling;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
 
 using r2Common = Velneto.RISr2.r2Common;
 using r2Utils = Velneto.RISr2.r2Common.Utils;
-using Velneto.RISr2.r2Common.Commands;
 
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 
 using Infragistics.Win.UltraWinSchedule.DayView;
 
 using Velneto.RISr2.Lib.util;
-using Velneto.RISr2.DataWindow.SettingsProvider;
-using Velneto.RISr2.DataWindow.DataWindowView.DataContainerBase;
 using Infragistics.Win.UltraWinSchedule;
 using Infragistics.Win.Misc;
-using Velneto.RISr2.Lib.Loader;
 using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ToolTipProvider;
 using System.Text;
 
 using System.Runtime.CompilerServices;

@@ -8,27 +8,16 @@ using System.Linq;
 using System.Data.OleDb;
 using System.Windows.Forms;
 
-using Velneto.RISr2.Core;
-using Velneto.RISr2.Core.BusinessLogic.Search;
-using Velneto.RISr2.Core.DAO;
-using Velneto.RISr2.Core.DataSetRequests.Requests;
-using Velneto.RISr2.Core.Exceptions;
-using Velneto.RISr2.DAL;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.Datastore.WebReference.SPSDetail;
 
 using Velneto.RISr2.r2Common;
 using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Common.Controls;
-using Velneto.RISr2.r2Common.Enums;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.r2ds;
-using Velneto.RISr2.r2lib;
-using Velneto.RISr2.r2lib.Controls;
 
-using Velneto.RISr2.UI.Main_Components.Command_Executors.Scheduling;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
-using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.RoomCodeViewer;
 
 using Infragistics.Shared;
 using Infragistics.Win;
@@ -40,9 +29,7 @@ using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference.SPS;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.InfraGistics;
 using Velneto.RISr2.DataWindow.DataWindowBase.Helpers;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.Editors;
 
 #pragma warning disable 108,114
 

@@ -21,8 +21,6 @@ using Infragistics.Win.UltraWinListView;
 using Infragistics.Win.UltraWinSchedule;
 using Infragistics.Win.UltraWinTree;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.SchedulingSettings;
-using Velneto.RISr2.r2Common.Utils.Protocols;
-using Velneto.RISr2.r2Common.Utils.ContrastAvailability;
 using System.Xml.Linq;
 using Velneto.RISr2.Datastore.DTO;
 

@@ -1,6 +1,5 @@
 using Infragistics.Win.UltraWinSchedule;
 using Velneto.RISr2.DataWindow.DataWindowBase.Properties;
-using Velneto.RISr2.DataWindow.PresentationResources;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 {
@@ -16,28 +15,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
     using Infragistics.Win.UltraWinEditors;
     using Infragistics.Win.UltraWinGrid;
 
-    using Velneto.RISr2.BusinessRules;
-    using Velneto.RISr2.BusHooks;
     using Velneto.RISr2.Common;
-    using Velneto.RISr2.Common.Data_Dictionary;
     using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalitiesTree;
     using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MyViews;
-    using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Schedule;
-    using Velneto.RISr2.DataWindow.DataWindowBase.Exam;
-    using Velneto.RISr2.DataWindow.DataWindowBase.Internal;
-    using Velneto.RISr2.DataWindow.DataWindowBase.Resources;
-    using Velneto.RISr2.DAL.CriParameters;
-    using Velneto.RISr2.DataWindow.Helpers;
-    using Velneto.RISr2.DataWindow.Layout;
-    using Velneto.RISr2.DAL.Helpers;
-    using Velneto.RISr2.DAL.RIS_DB_SP_Criterias;
-    using Velneto.RISr2.DAL.RIS_DB_SP_Params;
     using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.SchedulingSettings;
-    using Velneto.RISr2.RulesEngineClientSide;
-    using Velneto.RISr2.Common.Localization;
     using Schedule;
     using DataWindow.PresentationHelpers;
-    using Velneto.RISr2.Business.Facades.Rules;
     using r2Common.Modules.AppointmentCalendar;
     using PresentationResources.AdmissionRegistration.AppointmentStore;
 

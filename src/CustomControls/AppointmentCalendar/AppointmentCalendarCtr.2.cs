@@ -18,9 +18,7 @@ using Velneto.RISr2.Configuration;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.Availability;
-using Velneto.RISr2.r2CommonReference;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
-using Velneto.RISr2.UserControls;
 using Resources;
 using log4net;
 using Infragistics.Win;
@@ -28,8 +26,6 @@ using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.r2Common;
 using Velneto.RISr2.r2Common.ControlIntercept;
 using log4net.Appender;
-using Velneto.RISr2.UserControls.ScheduleOperations;
-using Velneto.RISr2.RulesEngineClient;
 using DSDetails = Velneto.RISr2.Datastore.DSDetails;
 
 #endregion

@@ -10,14 +10,12 @@ using System.Globalization;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using LogLevelRuleMessage = Velneto.RISr2.Common.Rules.LogLevelRuleMessage;
 using Infragistics.Win.UltraWinSchedule;
 using System.Runtime.CompilerServices;
 using Infragistics.Win.UltraWinStatusBar;
 using System.Threading;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.r2lib.DataView;
 using Scheduling.DataModel;
 using Scheduling.DataModel.Collections;
 using Velneto.RISr2.r2Common.Utils;
@@ -28,19 +26,14 @@ using SchedulingClientAdapter;
 using Scheduling.DataModel.SearchDM;
 using Scheduling.DataModel.Collections.SearchConfigurations;
 using DataWindowBase.CustomControls.AppointmentCalendar;
-using Velneto.RisContracts;
 using Scheduling.Overrides;
 using Scheduling.Rules;
-using Velneto.RISr2.BE.Rules;
 using Scheduling.DataModel.LocalCache;
 using DataWindowBase.CustomControls.AppointmentCalendar.AppointmentExtensions;
 using System.ServiceModel;
 using r2.Scheduling;
-using Velneto.RISr2.r2lib.Date_and_Time;
-using DI = Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet.DataItem;
 using RILAGLib;
 using SkyBound.AutoComplete;
-using Velneto.RISr2.r2lib;
 #endregion Using Directives
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar

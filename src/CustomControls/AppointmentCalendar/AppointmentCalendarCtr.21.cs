@@ -14,14 +14,9 @@ using Infragistics.Win.UltraWinSchedule;
 
 using Infragistics.Win.UltraWinGrid;
 
-using Velneto.RISr2.Common.TotalStudyTimeCache;
 
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
-using Velneto.RISr2.r2Common.Core.Exceptions;
-using Velneto.RISr2.r2Common.UI.Main_Components.DataWindowObjects;
 using Velneto.RISr2.r2Common.Utils.DataSet;
-using Velneto.RISr2.r2Common.Utils.StartupArgs;
-using Velneto.RISr2.Common.Scheduling;
 
 using System.Drawing.Drawing2D;
 using System.ComponentModel;
@@ -29,7 +24,6 @@ using System.ComponentModel;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.Configuration;
-using Velneto.RISr2.r2Common.UI;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 {

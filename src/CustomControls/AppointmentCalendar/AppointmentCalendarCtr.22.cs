@@ -18,11 +18,9 @@ using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using System.Data;
 using Combobox = Infragistics.Win.UltraWinEditors.UltraComboEditor;
-using Velneto.RISr2.DataWindow.DataWindowBase.Columns;
 using UCSchedTimeSlot = Infragistics.Win.UltraWinSchedule.TimeSlot;
 using UCSchedTimeSlotCFB = Infragistics.Win.UltraWinSchedule.TimeSlotAppearanceBase;
 using UCSchedHelpers = Infragistics.Win.UltraWinSchedule.UltraScheduleControlBase;
-using DateSpan = Velneto.RISr2.Lib.util.DateSpan;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 {

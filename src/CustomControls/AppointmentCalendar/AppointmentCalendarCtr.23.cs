@@ -19,10 +19,6 @@ using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.r2Lib.util;
 
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomGrids;
-using Velneto.RISr2.DataWindow.DataWindowBase.DomainObjects;
-using Velneto.RISr2.UI.Main_Components.DataWindowViewers.DataWindowBases;
-using Velneto.RISr2.UI.Main_Components.DataWindowViewers.DataWindowBases.ControlLayouts;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar

@@ -16,14 +16,9 @@ using Velneto.RISr2.Datastore.WebReference.SPSDetail;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinSchedule;
 using SerializationTools;
-using Velneto.RISr2.Lib.constants.PersonReferenceTypeKeys;
-using Velneto.RISr2.Lib.interfaces;
 using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.r2Lib.util;
-using Velneto.RISr2.DataWindow.Appointment;
 using Velneto.RISr2.Datastore.WebReference.Persons;
-using Velneto.RISr2.r2Common.Lib.util;
-using Velneto.RISr2.r2Common.StoredProcs;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Infragistics.Win.UltraWinListView;
@@ -32,7 +27,6 @@ using Velneto.RISr2.Lib;
 using Velneto.RISr2.Datastore.WebReference.ResourceAvailableException;
 using Velneto.RISr2.Datastore.WebReference.Modality;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
-using Velneto.RISr2.Lib.constants.ResourceKeys;
 using Velneto.RISr2.UI.Utils;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar

@@ -18,7 +18,6 @@ using Velneto.RISr2.Datastore.StatusCodes;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalitiesTree;
 using Velneto.RISr2.r2Common.ControlIntercept;
-using Velneto.RISr2.r2Common.UIModel.Model_Interfaces;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.r2Common.Utils.DataSet;
 using Velneto.RISr2.r2Lib.util;

@@ -12,15 +12,9 @@ using Velneto.RISr2.Configuration;
 using Velneto.RISr2.r2Common;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomMessageBox.AppointmentCalendar;
-using Velneto.RISr2.r2Common.ControlUtilities;
-using Velneto.RISr2.r2Common.DataManipulationClasses;
 using Velneto.RISr2.r2Common.Login;
-using Velneto.RISr2.r2Common.UserPrompt;
 using Velneto.RISr2.r2Common.Utils;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.CalendarBook;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
-using Velneto.RISr2.LookupTables.TableBuildersDataManipulationClasses;
 using log4net;
 using RISr2.OrderEntryCommon;
 using Scheduling.DataModel.Adapters;
@@ -31,7 +25,6 @@ using SchedulingDataModel;
 using SchedulingDataModel.DataModel;
 using Scheduling.DataModel.WorkListsDM;
 using WBW;
-using FieldDefinition = Velneto.RISr2.r2Common.Utils.FieldDefinition;
 
 
 

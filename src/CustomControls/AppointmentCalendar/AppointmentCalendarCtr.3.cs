@@ -17,8 +17,6 @@ using Velneto.RISr2.DataWindow.DataWindowBase.Properties;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.Lib;
-using Velneto.RISr2.Lib.Search;
-using Velneto.RISr2.Lib.Transum;
 using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.r2Common.Login;
 using Velneto.RISr2.r2Common;

@@ -12,29 +12,17 @@ using Infragistics.Win.UltraMessageBox;
 using Infragistics.Win.UltraWinSchedule;
 using Infragistics.Win.UltraWinSchedule.MonthViewSingle;
 using Velneto.RISr2.Configuration;
-using Velneto.RISr2.CustomDataSet;
-using Velneto.RISr2.r2Common.DataWindow;
 using Velneto.RISr2.r2Common.Utils;
-using Velneto.RISr2.Resources;
-using Velneto.RISr2.Rules.Common.Rules;
-using Velneto.RISr2.UI.Components;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
-using Velneto.RISr2.UI.Main_Components.DataWindowViewers.UserInstructions;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.Stores;
 using System.Diagnostics;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Datastore.Adapters;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
-using Velneto.RISr2.r2Configuration;
-using Velneto.RISr2.Scheduling.Rules.Common.SaveEngine;
 
 using System.ComponentModel.Design;
-using Velneto.RISr2.Services;
 using System.ServiceModel;
 using SerializationTools;
-using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.AppointmentCalendar;
-using Velneto.RISr2.r2Common.DataWindow.DataWindowBase;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 {

@@ -16,7 +16,6 @@ using Velneto.RISr2.r2Common;
 using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
-using Velneto.RISr2.DataWindow.Scheduling;
 using Infragistics.Win;
 
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
@@ -25,20 +24,10 @@ using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using RStrings = Velneto.RISr2.DataWindow.DataWindowBase.Properties.Resources;    // To force it to use Visual Studio Properties
 
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
-using Velneto.RISr2.DataWindow.DataWindowBase.Presenters;
 using System.Collections.ObjectModel;   // For making observable collection allow IEnumerable to tie together Datatable and datagridview to autoupdate
 
-using Velneto.RISr2.Common.Infrastructure;
-using Velneto.RISr2.Common.Resolution;
-using Velneto.RISr2.DataWindow.Scheduling.ViewModels;
-using Velneto.RISr2.DataWindow.Scheduling.Rules;
-using Velneto.RISr2.DataWindow.Scheduling.Model;
 
-using Velneto.RISr2.Common.CrossCuttingConcerns;
-using Velneto.RISr2.Common.Enterprise;
-using Velneto.RISr2.Common.CrossCuttingConcerns.DateTimeManagement;
 
-using Velneto.RISr2.DataWindow.Scheduling.Model.Booking;
 using CustomStructures;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar

@@ -12,8 +12,6 @@ using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.DSDetails;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
-using Velneto.RISr2.ds;
-using Velneto.RISr2.lib.types;
 using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.Logging;
 using Velneto.RISr2.r2Common.Utils;

@@ -9,7 +9,6 @@ using Infragistics.Win.UltraWinSchedule; // for appointment calendar
 using log4net;
 using System.Data;
 
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Scheduler;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Configuration;
 using Velneto.RISr2.Datastore;

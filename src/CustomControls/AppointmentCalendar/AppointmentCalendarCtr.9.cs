@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
-using Velneto.RISr2.DataWindow.DataWindowBase.DataWindows;
 using Velneto.RISr2.Datastore;
 
 using Infragistics.Win.UltraWinCalendarCombo;
@@ -17,25 +16,20 @@ using Infragistics.Win.UltraWinSchedule;
 using Infragistics.Win.UltraWinEditors;
 using Velneto.RISr2.Lib;
 using Velneto.RISr2.Datastore.DSDetails.SPSDetail;
-using Velneto.RISr2.Lib.debug;
 
 using Velneto.RISr2.UI;
 using Velneto.RISr2.Lib.util;
 using r2 = Velneto.RISr2.Lib;
 using Velneto.RISr2.Datastore.DSDetails.SPSDetail.SPS;
-using MissingField = Velneto.RISr2.r2Common.Utils.DB.MissingField;
 using static Velneto.RISr2.Lib.util.EventHelper;
 using System.Text;
-using Velneto.RISr2.r2Common.Constants;
 using System.Collections;
 using SDM_PersonAppUI = Scheduling.DataModel.PersonAppUI;
 using SDM_ModalityScheduling = Scheduling.DataModel.ModalityScheduling;
 using Velneto.RISr2.r2Common;
-using Velneto.RISr2.r2Common.Utils.ExceptionHandling;
 using Velneto.RISr2.Datastore.DSDetails.SPSDetail.SPS_ITEM;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalitiesTree;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Common;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 {

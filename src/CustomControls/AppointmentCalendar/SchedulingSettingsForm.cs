@@ -32,7 +32,6 @@ using Velneto.RISr2.r2Common.ControlIntercept;
 using SchedulingClientAdapter.WebServiceAgents;
 using Infragistics.Win.AppStyling;
 using Velneto.RISr2.r2Common;
-using Velneto.RISr2.r2LookUpTable.BusinessLayer;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 {

@@ -10,9 +10,7 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Drawing.Imaging;
 using System.Windows.Forms.Integration;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grids;
 using Velneto.RISr2.Lib.util;
-using Velneto.RISr2.DataWindow.CustomDataSet;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
 {

@@ -10,13 +10,11 @@ using System.Windows.Forms;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.Design.TypeConverters;
-using Velneto.RISr2.DataWindow.DataWindowBase.Compatibility;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.Logging;
 using Velneto.RISr2.r2Common.ControlIntercept;
-using Velneto.RISr2.r2Common.DataWindowBase;
 using Velneto.RISr2.r2Common.Utils;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons

@@ -3,11 +3,9 @@
  * standard Windows Forms button.
  */
 using System.Windows.Forms;
-using Velneto.RISr2.r2Common.Util;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Panels;
 using Velneto.RISr2.r2Common.ControlIntercept;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons

@@ -18,13 +18,11 @@ using System.Drawing;
 using System.Collections.Generic;
 using System.Data;
 
-using Velneto.RISr2.r2Common.Enumerations.ExplorerBar;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.r2Common.Controls;
 using Velneto.RISr2.r2Common.ControlIntercept;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Document;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocument
 {

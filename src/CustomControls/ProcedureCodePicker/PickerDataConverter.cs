@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.UI.Components.Base;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.r2Common;

@@ -10,7 +10,6 @@ using TextBoxSearch;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Lib.LogWriter;
 using log4net;
-using Velneto.RISr2.r2Common.Utils.DBMethods;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.Datastore.WebReference;
 using System.Diagnostics;

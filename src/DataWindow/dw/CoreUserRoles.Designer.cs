@@ -1,19 +1,10 @@
 namespace DataWindow.dw
 {
-    using r2Design   = Velneto.RISr2.DataWindow.Design;
-    using r2Enhance  = Velneto.RISr2.DataWindow.Design.RunTimeEnhancments;
     using r2DW       = Velneto.RISr2.DataWindow;
     using r2DWBase   = Velneto.RISr2.DataWindow.DataWindowBase;
-    using r2Doc      = Velneto.RISr2.DataWindow.Documents;
-    using r2Func     = Velneto.RISr2.DataWindow.Functionality;
     using r2Util     = Velneto.RISr2.r2Common.Utils;
-    using r2BaseCtls = Velneto.RISr2.DataWindow.DataWindowBase.BaseControls;
     using r2Ctls     = Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
-    using r2GroupBox = Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.BaseGroupBox;
-    using r2PerLoc   = Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.PersonLocation;
-    using r2Nav      = Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid.Navigation;
     using r2COMMON   = Velneto.RISr2.r2Common.DataGrid;
-    using r2GROUP    = Velneto.RISr2.r2Common.GroupBoxEnhancement;
     
     public class CoreUserRoles : r2DW.DataWindowBase.DataWindow
     {

@@ -12,11 +12,7 @@ using System.Xml.Serialization ;
 using Infragistics.Win.UltraWinGrid;
 
 using Velneto.RISr2.DataWindow.DataWindowBase;
-using Velneto.RISr2.DataWindow.DataWindowBase.Metadata;
 
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.OnlineHelp;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.LookupImageTexts;
-using Velneto.RISr2.DataWindow.DataWindowBase.Common;
 using System.Windows.Forms.ComponentModel.Com2Interop;
 using Velneto.RISr2.r2Common.Utils;
 

@@ -8,7 +8,6 @@ using System.Runtime.Serialization;
 using Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase.Commands;
 using Velneto.RISr2.DataWindow.DataWindowBase.DataBinder;
-using Velneto.RISr2.DataWindow.DataWindowBase.WorkWithInApplication;
 using Velneto.RISr2.DataWindow.DataWindowBase.Viewer;
 using Velneto.RISr2.DataWindow.DataWindowBase.Viewer.ControlInterfaces;
 using Velneto.RISr2.Datastore;

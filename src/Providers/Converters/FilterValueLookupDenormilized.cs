@@ -7,7 +7,6 @@ using System.ComponentModel;
 using Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase.Commands;
 using Velneto.RISr2.DataWindow.DataWindowBase.DataBinder;
-using Velneto.RISr2.DataWindow.DataWindowBase.WorkWithInApplication;
 using System.Reflection;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.Datastore;

@@ -4,7 +4,6 @@ using System.Drawing.Design;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using Velneto.RISr2.DataWindow.DataWindowBase;
-using Velneto.RISr2.DataWindow.ProviderInterfaces;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors
 {

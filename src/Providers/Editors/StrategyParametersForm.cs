@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Linq;
 using System.Text;
-using Velneto.RISr2.DataWindow.DataWindowBase.Providers.QueryClient;
 using Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors {

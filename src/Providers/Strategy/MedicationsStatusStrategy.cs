@@ -2,7 +2,6 @@ using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
-using Velneto.RISr2.Lib.base_objects;
 using Velneto.RISr2.Lib.util;
 using System;
 using System.Collections.Generic;

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Velneto.RISr2.Lib.util;
-using Velneto.RISr2.Lib.Convert;
 using Velneto.RISr2.Datastore;
 using System.Data;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using r2Utility.r2WinControls;
-using DataGridTable = Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid.DataGridTable;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy
 {

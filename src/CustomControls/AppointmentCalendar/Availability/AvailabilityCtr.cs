@@ -16,18 +16,13 @@ using Infragistics.Win;
 using Velneto.RISr2.Configuration;
 using Velneto.RISr2.r2Common;
 using Velneto.RISr2.r2Common.Controls;
-using Velneto.RISr2.r2Common.DataStore.Appointments;
-using Velneto.RISr2.r2ds.Entities;
 using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Common.Utils;
-using Velneto.RISr2.UI.Main.GUIComponents.DataWindowViewers.Scheduling.Calendar.Availability;
-using Velneto.RISr2.DataWindow.DataWindowBase.DWExpressions.Scheduling.Availability;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.Automapper.Mapping;
 using Color = System.Drawing.Color;
 using DataTable = System.Data.DataTable;
 using System.Data;
-using Velneto.RISr2.r2Common.messaging;
 using Velneto.RISr2.Datastore.WebReference;
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.Availability
 {

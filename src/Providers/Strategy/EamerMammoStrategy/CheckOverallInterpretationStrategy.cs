@@ -9,7 +9,6 @@ using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.Logging;
-using Velneto.RISr2.Lib.exceptions;
 using Velneto.RISr2.r2Common.Interfaces;
 using System.Data;
 

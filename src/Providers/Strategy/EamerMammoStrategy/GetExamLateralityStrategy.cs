@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.Logging;
-using Velneto.RISr2.Lib.exceptions;
 using Velneto.RISr2.r2Common.Interfaces;
 using Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.MammoStrategy;
 

@@ -6,7 +6,6 @@ using Velneto.RISr2.Lib.util;
 using System.Data;
 using Infragistics.Win.UltraWinTabControl;
 using Velneto.RISr2.Logging;
-using Velneto.RISr2.DataWindow.DataWindowBase.Exceptions;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using System.ComponentModel;
 using Velneto.RISr2.r2Common.Controls;

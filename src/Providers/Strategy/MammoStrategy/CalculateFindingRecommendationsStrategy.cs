@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
-using Velneto.RISr2.DataWindow.DataWindowBase.FieldInfoAndProviders;
 using Velneto.RISr2.DataWindow.DataWindowBase.Providers;
 using Velneto.RISr2.DataWindow.DataWindowBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy;

@@ -9,7 +9,6 @@ using Velneto.RISr2.Datastore.DSDetails;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Layout;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.r2Common.Controls.TypeConverter;
 using Velneto.RISr2.r2Common.Utils.DataSet;
@@ -22,7 +21,6 @@ using System.Collections.Generic;
 
 namespace Velneto.RISr2.r2Common.DataGrid
 {
-    using DataWindow = Velneto.RISr2.DataWindow.DataWindowBase.DataWindow;
 
     //once the textbox search control has been selected this column inits a primary textboxsearch
     //then on a gotfolus event it pulls the real control out and replaces it with the search one.

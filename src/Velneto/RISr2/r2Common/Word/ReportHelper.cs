@@ -14,7 +14,6 @@ using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.r2Common.Controls;
 using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.DataWindow.DataWindowBase.Data;
 using Velneto.RISr2.r2Lib.util;
 using Velneto.RISr2.Logging;
 using Velneto.RISr2.Lib;

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Viewer;
 using Velneto.RISr2.DataWindow.DataWindowBase;
 using System.Diagnostics;
 using System.ComponentModel.Design;

@@ -12,7 +12,6 @@ using Infragistics.Win.UltraWinEditors;
 using Velneto.DWF.Common;
 using Velneto.RISr2.Configuration;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet.ColumnQueryRelatedTables;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
@@ -23,7 +22,6 @@ using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.r2Common.Utils;
 using RisServices;
 using Velneto.RISr2.r2Common.Utils.QuickKeys;
-using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker.Resources.RPtoSPSGroupCode;
 
 namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker
 {

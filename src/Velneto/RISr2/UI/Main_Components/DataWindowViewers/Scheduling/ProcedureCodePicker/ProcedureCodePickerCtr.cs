@@ -15,14 +15,10 @@ using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.SchedulingSettings;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.EntityServices;
-using Velneto.RISr2.FactoryResolver;
 using Velneto.RISr2.r2ds;
-using Velneto.RISr2.r2ds.r2dsUI;
 using Velneto.RISr2.r2Lib.util;
 using Velneto.RISr2.r2Common;
 using Velneto.RISr2.r2Common.Utils;
-using Velneto.RISr2.UI.ManualDrill;
 using Microsoft.ExceptionMessageBox;
 using RisServices.Client;
 using SchedulingClientAdapter;
