@@ -28,6 +28,7 @@ using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCod
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 {
+    using ProcedureCodePicker = Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
     /// <summary>
     /// ultra calendar
     /// </summary>

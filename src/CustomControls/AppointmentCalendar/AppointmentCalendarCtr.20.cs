@@ -195,19 +195,19 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
                 if (mraRow[TableMultiResourceAssignments.ColName_SELECTION_TEXT] != System.DBNull.Value)
                 {
-                    if ((string)mraRow[TableMultiResourceAssignments.ColName_SELECTION_TEXT] == ResourceSelectionType.Multiple.ToString())
+                    if ((string)mraRow[TableMultiResourceAssignments.ColName_SELECTION_TEXT] == ResourceSelectionType.All.ToString())
                     {
                         rr.ResourceSelectionType = ResourceSelectionType.Multiple;
                         // For Multiple, every active person holding the role and scheduled for the
                         // SPS code is a candidate.
                         rr.SubsetPersonKeys = getPersonKeys(pr, rr.ResourceRoleTypeKey, rr.SPSCodeKey);
                     }
-                    if ((string)mraRow[TableMultiResourceAssignments.ColName_SELECTION_TEXT] == ResourceSelectionType.Specific.ToString())
+                    if ((string)mraRow[TableMultiResourceAssignments.ColName_SELECTION_TEXT] == ResourceSelectionType.Single.ToString())
                     {
                         rr.ResourceSelectionType = ResourceSelectionType.Specific;
                         rr.SubsetPersonKeys = new List<decimal>() { rr.RequiredPersonKey };
                     }
-                    if ((string)mraRow[TableMultiResourceAssignments.ColName_SELECTION_TEXT] == ResourceSelectionType.Subset.ToString())
+                    if ((string)mraRow[TableMultiResourceAssignments.ColName_SELECTION_TEXT] == ResourceSelectionType.Multiple.ToString())
                     {
                         // Subset is passed on as Multiple, but with the explicit person list from
                         // PERSON_KEYS_IN_GROUP instead of all persons for the role.

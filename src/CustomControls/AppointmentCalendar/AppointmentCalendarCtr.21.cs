@@ -29,7 +29,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 {
     public partial class AppointmentCalendarCtr : System.Windows.Forms.UserControl, ILayoutDataMaintainer
     {
-		public SchedulingSettingsState SchedulingSettingsState { get; set; }
 
         private void ResetResourceFilter(decimal personReferenceTypeKey, decimal spsCodeKey, decimal modalityKey)
         {

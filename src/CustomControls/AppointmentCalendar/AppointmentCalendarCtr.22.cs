@@ -302,6 +302,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 }
             }
 
+            mAltDataGrid = dg;
             if (dg != null)
             {
                 // add event 

@@ -247,7 +247,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     // Rows with no resource or no role, and rows marked as subset or any-of-role,
                     // are treated as a group: their availability is the union of the group
                     // members' time, not one person's time.
-                    if ((row.IsNull(TableMultiResourceAssignments.ColName_RESOURCE_ID_KEY)) || (row.IsNull(TableMultiResourceAssignments.ColName_PERSON_REFERNCE_TYPE_KEY)) || ((string)row[TableMultiResourceAssignments.ColName_SELECTION_TEXT] == ResourceSelectionType.selectionSubset.ToString()) || ((string)row[TableMultiResourceAssignments.ColName_SELECTION_TEXT] == ResourceSelectionType.selectionAny.ToString()))
+                    if ((row.IsNull(TableMultiResourceAssignments.ColName_RESOURCE_ID_KEY)) || (row.IsNull(TableMultiResourceAssignments.ColName_PERSON_REFERNCE_TYPE_KEY)) || ((string)row[TableMultiResourceAssignments.ColName_SELECTION_TEXT] == ResourceSelectionType.Multiple.ToString()) || ((string)row[TableMultiResourceAssignments.ColName_SELECTION_TEXT] == ResourceSelectionType.All.ToString()))
                     {
                         //Subset and Any selection
                         if (!row.IsNull(TableMultiResourceAssignments.ColName_PERSON_REFERNCE_TYPE_KEY))
@@ -475,7 +475,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
             // Subset: the listed resource ids are used as stored, and the trailing comma is
             // stripped to form an IN list.
-            if ((string)multiResAssignmentRow[TableMultiResourceAssignments.ColName_SELECTION_TEXT] == ResourceSelectionType.selectionSubset.ToString())
+            if ((string)multiResAssignmentRow[TableMultiResourceAssignments.ColName_SELECTION_TEXT] == ResourceSelectionType.Multiple.ToString())
             {
                 string subsetSelection = string.Empty;
                 if (((string)multiResAssignmentRow[TableMultiResourceAssignments.ColName_PERSON_KEYS_IN_GROUP]).EndsWith(","))

@@ -510,7 +510,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 								bool hasNoReferenceType = dataRow.IsNull(TableMultiResourceAssignments.ColName_PERSON_REFERNCE_TYPE_KEY);
 								if (!hasNoReferenceType)
 								{
-									bool isSpecificSelection = (string)dataRow[TableMultiResourceAssignments.ColName_SELECTION_TEXT] != ResourceSelectionType.PartOfAnyAssignment.ToString();
+									bool isSpecificSelection = (string)dataRow[TableMultiResourceAssignments.ColName_SELECTION_TEXT] != ResourceSelectionType.All.ToString();
 									if (isSpecificSelection)
 									{
 										// Any live assignment with a reference type and a specific

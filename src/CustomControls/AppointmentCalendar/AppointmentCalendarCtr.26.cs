@@ -454,8 +454,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 		}
 
 
-		private Dictionary<string,DataTable> mAptDataByModalityForMergedAptByOwner = null;
-		private DataTable mPrevAppointmentDataForMergedAptByOwner = null;
 		/// <summary>
 		/// Get Appointments matching with the modality from the given list of appointments
 		/// </summary>

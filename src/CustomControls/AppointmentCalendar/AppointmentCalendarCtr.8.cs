@@ -25,6 +25,7 @@ using SPSCode = Velneto.RISr2.Datastore.DSDetails.SPSCodes;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 {
+    using ProcedureCodePicker = Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
     public partial class AppointmentCalendarCtr : UserControl, ILayoutDataMaintainer
     {
         #region AppointmentCalendar Wrappers

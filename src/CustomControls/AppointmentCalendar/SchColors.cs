@@ -29,6 +29,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
         /// Used only for its column names, which identify the normal and alternate colour columns.
         /// </summary>
         private static AvailabilityIndicator dsIndicators = new AvailabilityIndicator();
+        private static ApplicationUser applicationUser = new ApplicationUser();
+        private static ConfigurationDetail ConfigurationDetail = new ConfigurationDetail();
         private string mIndicatorColorColumn = dsIndicators.AVAILABILITY_INDICATOR.COLORColumn.ColumnName;
         /// <summary>
         /// The static defaults apply until Init runs and replaces them with the preference-based

@@ -7,7 +7,7 @@ namespace Scheduling.DataModel.SearchDM
     /// <summary>How the persons of a resource requirement are chosen; the names are the SELECTION_TEXT values.</summary>
     public enum ResourceSelectionType
     {
-        Undefined, OR, OTHER, All, Single, Multiple, Specific, Subset, Manual, PartOfAnyAssignment, selectionSubset, selectionAny
+        Undefined, OR, OTHER, All, Single, Multiple, Specific, Manual
     }
 
     /// <summary>One resource (role) a study needs, with the persons that may fill it.</summary>

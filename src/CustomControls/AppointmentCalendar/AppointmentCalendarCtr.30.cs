@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinSchedule;
+using SchedulingDataModel.DataModel;
+using Velneto.RISr2.Datastore;
+using Velneto.RISr2.Datastore.WebReference;
+using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
+using Velneto.RISr2.Lib.LogWriter;
+using Velneto.RISr2.Lib.util;
+using Velneto.RISr2.r2Common.ControlIntercept;
+using Velneto.RISr2.r2Common.Utils;
+using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
+
+namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
+{
+    /// <summary>
+    /// The calendar's members that its other parts use: loggers, bar colours, the first-load set-up that
+    /// reads the host data window's SPS detail, the exception-change refresh and small helpers.
+    /// </summary>
+    public partial class AppointmentCalendarCtr
+    {
+        internal static readonly log4net.ILog logAppointmentCalendarlogger = LogManager.GetCachedLogger("r2DataWindow.DataWindowBase.CustomControls.AppointmentCalendar");
+        private static readonly log4net.ILog log4netLogger = LogManager.GetCachedLogger("r2DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.Search");
+        private static readonly log4net.ILog perfLogger = LogManager.GetCachedLogger("RISActions");
+        private static readonly log4net.ILog Log4Logger = LogManager.GetCachedLogger("r2DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.Validation");
+
+        /// <summary>Bar colours of valid, warning and error appointments; SchColors sets them.</summary>
+        public static Color mActiveItemGoodBarColor, mActiveItemWarningBarColor, mActiveItemErrorBarColor;
+
+        private const string sORDER_BY_ASCENDING_SUFFIX = " ASC";
+        /// <summary>A room's booking signature for a day without bookings: a two-digit count per minute.</summary>
+        private static readonly string BlankSignature = new string('0', 24 * 60 * 2);
+        private static Dictionary<string, string> mPersonCacheByCodeAndLocation = new Dictionary<string, string>();
+
+        private enum ValidAppointments { WITH_ORIG_TIME, WITHFILTRATION, WITHOUT_FILTRATION, NOT_ORIGINAL_ONLY }
+        private delegate void AfterDoValidationCallBackDel(List<ValidationResult> results);
+        private delegate void SetResourceDelegate(ScheduleAptItem apt);
+
+        public static event EventHandler ScheduleExceptionChanged;
+
+        private void AppointmentCalendarCtr_Load(object sender, EventArgs e)
+        {
+            if (DesignTime.Check)
+                return;
+            ScheduleExceptionChanged += AppointmentCalendarCtr_ScheduleExceptionsChanged;
+            ModalityExceptionsChanged += AppointmentCalendarCtr_ModalityExceptionsChanged;
+            EventHelper.RegisterEvent(calTimeSlots, "SetupBackgroundColor", new SetupBackgroundColorHandler(calTimeSlots_SetupBackgroundColor));
+            EventHelper.RegisterEvent(ultraCalendarInfo1, "NewAppointmentOnDoubleClick", new UltraCalendarInfo.NewAppointmentOnDoubleClickDel(ultraCalendarInfo1_NewAppointmentOnDoubleClick));
+            FormatDateHeader();
+            Search_Init();
+            MonthView_Init();
+            Utilization_Init();
+            SummaryArea_Init();
+            LoadPatientData();
+            calTimeSlots.Focus();
+        }
+
+        /// <summary>Loads the host data window's SPS detail: the patient, the rooms and bookings, the series rules and the studies' appointments.</summary>
+        private void LoadPatientData()
+        {
+            DataWindow dw = ControlHelper.FindParentDataWindow(this);
+            SPSDetail spsDetail = dw == null ? null : dw.GetDataSet("SPSDetail") as SPSDetail;
+            if (spsDetail == null)
+                return;
+            ProcedureCodePickerCtr.LookupTables_Load();
+            mSpsDetail = spsDetail;
+            foreach (DataRow rp in mSpsDetail.REQUESTED_PROCEDURE.Select("PATIENT_PERSON_KEY IS NOT NULL"))
+                patientKey = (decimal)rp["PATIENT_PERSON_KEY"];
+            if (SchedulingSettingsState == null)
+                InitSchedulingSettingsState(mSpsDetail);
+            Modalities_LoadPatientData();
+            MonthView_LoadPatientData();
+            CalledByStep1_LoadSeriesData();
+            CalledByStep1_LoadPrevApts(mSpsDetail);
+        }
+
+        /// <summary>Clears the studies, their appointments and the caches, as when the form is cleared.</summary>
+        public void ResetData()
+        {
+            mSpsDetail = new SPSDetail();
+            mSearchResults = null;
+            ultraCalendarInfo1.Appointments.Clear();
+            InitMultiResAvailabilityDictionary();
+            ClearTimeSlotCache();
+            ClearAvailabilityIndicatorsCaches();
+        }
+
+        private void AppointmentCalendarCtr_ScheduleExceptionsChanged(object sender, EventArgs e)
+        {
+            ScheduleExceptionsByModality.Clear();
+            RepaintTimeSlots();
+        }
+
+        private void AppointmentCalendarCtr_ModalityExceptionsChanged(object sender, EventArgs e)
+        {
+            mAvailabilityExceptionsByModality.Clear();
+            RepaintTimeSlots();
+        }
+
+        private void RepaintTimeSlots()
+        {
+            prevModalityKey = "";
+            ultraCalendarInfo1.Owners.ClearTimeColourCache();
+            calTimeSlots.Invalidate();
+        }
+
+        /// <summary>The SPS code of the study selected in the procedures grid, or -1.</summary>
+        private decimal GetSelectedSpsCodeKey()
+        {
+            CurrencyManager info = mAltDataGrid == null || mAltDataGrid.DataSource == null ? null : mAltDataGrid.BindingContext[mAltDataGrid.DataSource] as CurrencyManager;
+            if (info == null || info.Position < 0 || info.Position >= info.Count)
+                return -1;
+            DataRow row = ((DataRowView)info.Current).Row;
+            return row.RowState == DataRowState.Deleted || row.IsNull("SPS_CODE_KEY") ? -1 : (decimal)row["SPS_CODE_KEY"];
+        }
+
+        private void ResetAdvancedSettings()
+        {
+            chkAdvancedSettings.Checked = false;
+            chkKeepSameHospital.Checked = false;
+            foreach (ListViewItem item in lstViewDayOfWeek.Items)
+                item.Checked = true;
+            Search_Init();
+        }
+
+        private void ResetAvailabilityIndicators()
+        {
+            foreach (CheckBox box in FlowLayoutIndicators.Controls)
+                box.Checked = box.Name == "chkA0";
+        }
+
+        private static string ConvertMinToDayHrMin(decimal minutes)
+        {
+            TimeSpan span = TimeSpan.FromMinutes((double)minutes);
+            return string.Format("{0}d {1}h {2}m", (int)span.TotalDays, span.Hours, span.Minutes);
+        }
+
+        /// <summary>How far and which way a study must move to fall between min and max.</summary>
+        private static string MoveStudyBy(DateTime actual, DateTime min, DateTime max)
+        {
+            return actual < min
+                ? string.Format(GUIIntercept.ApplyTranslation("Move the study later by {0}."), ConvertMinToDayHrMin((decimal)(min - actual).TotalMinutes))
+                : string.Format(GUIIntercept.ApplyTranslation("Move the study earlier by {0}."), ConvertMinToDayHrMin((decimal)(actual - max).TotalMinutes));
+        }
+
+        /// <summary>The weekend days from one date up to another, when the series item is for normal work days only.</summary>
+        private static int weekendcount(DateTime from, DateTime to, string onlyOnNormalWorkDay)
+        {
+            if (onlyOnNormalWorkDay != "Y")
+                return 0;
+            int count = 0;
+            for (DateTime day = from.Date; day < to.Date; day = day.AddDays(1))
+                if (GUIConfiguration.getInstance().WeekendIntValues.Contains(((int)day.DayOfWeek).ToString()))
+                    count++;
+            return count;
+        }
+
+        /// <summary>Deletes the resources that are scheduled for the study at none of the rooms' locations; a room without a location keeps all.</summary>
+        public static void FilterDataTableByModalityResourceLocation(List<decimal> modalityKeys, ConvertResourceIDKeytoPersonKey converter, decimal spsCodeKey, DataTable resources)
+        {
+            Modality modality = new Modality();
+            modality = (Modality)RISDataStore.getInstance().getLookupTable(modality.DataSetName);
+            var allowed = new HashSet<decimal>();
+            foreach (decimal modalityKey in modalityKeys)
+            {
+                Modality.MODALITYRow room = modality.MODALITY.FindByMODALITY_KEY(modalityKey);
+                if (room == null || room.IsRESOURCE_LOCATION_KEYNull())
+                    return;
+                foreach (string key in getPersonKeyListForSPSAndLocation(spsCodeKey, room.RESOURCE_LOCATION_KEY).Trim('(', ')').Split(','))
+                    allowed.Add(decimal.Parse(key.Trim()));
+            }
+            foreach (DataRow row in resources.Select())
+                if (!allowed.Contains(Convert.ToDecimal(converter.Convert((decimal)row["RESOURCE_ID_KEY"]))))
+                    row.Delete();
+            resources.AcceptChanges();
+        }
+    }
+}
