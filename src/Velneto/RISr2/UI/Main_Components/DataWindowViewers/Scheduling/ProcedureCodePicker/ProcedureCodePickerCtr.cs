@@ -316,6 +316,7 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
                     // DataColumn.ToString returns the column's expression, which here is its name.
                     string sCol = col + " = " + usersModalitySchedulingGroup.ToString();
                     GetCodes(sCol, out mRpCodesFiltered, out mSpCodesFiltered);
+                    mPrevUsersModalityScheduleGroup = usersModalitySchedulingGroup;
 
                     sw.Stop();
                     VSDebug.WriteLine("FilteredLists update took (ms): " + sw.ElapsedMilliseconds);
