@@ -22,5 +22,6 @@ namespace Velneto.RISr2.Datastore
         public static readonly OrderDetail OrderDetail = new OrderDetail();
         public static readonly ModalityType ModalityType = new ModalityType();
         public static readonly OrganizationStructure OrgStructure = new OrganizationStructure();
+        public static readonly ConfigurationDetail ConfigurationDetail = new ConfigurationDetail();
     }
 }

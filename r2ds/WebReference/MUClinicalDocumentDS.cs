@@ -6,7 +6,7 @@ public partial class MUClinicalDocumentDS : DataSet {
   public MUClinicalDocumentDS() { Schema.Init(this, "MUClinicalDocumentDS", new MU_CLINICAL_DOCUMENTDataTable()); }
   public MU_CLINICAL_DOCUMENTDataTable MU_CLINICAL_DOCUMENT => (MU_CLINICAL_DOCUMENTDataTable)Tables["MU_CLINICAL_DOCUMENT"];
   public partial class MU_CLINICAL_DOCUMENTDataTable : TypedTable<MU_CLINICAL_DOCUMENTRow> {
-    public MU_CLINICAL_DOCUMENTDataTable() : base("MU_CLINICAL_DOCUMENT", b => new MU_CLINICAL_DOCUMENTRow(b), "MU_CLINICAL_DOCUMENT_KEY:d TRANSFORM_CLINICAL_DOCUMENT:B PATIENT_PERSON_KEY:d CLINICAL_DOCUMENT:s CLINICAL_DOCUMENT_TYPE:s DATE_CREATED:s DATE_RECEIVED:t DESCRIPTION:s SOURCE:s TYPE:s", "") { }
+    public MU_CLINICAL_DOCUMENTDataTable() : base("MU_CLINICAL_DOCUMENT", b => new MU_CLINICAL_DOCUMENTRow(b), "MU_CLINICAL_DOCUMENT_KEY:d TRANSFORM_CLINICAL_DOCUMENT:B PATIENT_PERSON_KEY:d CLINICAL_DOCUMENT:s CLINICAL_DOCUMENT_TYPE:s DATE_CREATED:s DATE_RECEIVED:t DESCRIPTION:s SOURCE:s TYPE:s DATE_VIEWED:t DATE_TRANSMITTED:t", "") { }
     public DataColumn MU_CLINICAL_DOCUMENT_KEYColumn => Columns["MU_CLINICAL_DOCUMENT_KEY"];
     public DataColumn TRANSFORM_CLINICAL_DOCUMENTColumn => Columns["TRANSFORM_CLINICAL_DOCUMENT"];
     public DataColumn PATIENT_PERSON_KEYColumn => Columns["PATIENT_PERSON_KEY"];
@@ -17,6 +17,8 @@ public partial class MUClinicalDocumentDS : DataSet {
     public DataColumn DESCRIPTIONColumn => Columns["DESCRIPTION"];
     public DataColumn SOURCEColumn => Columns["SOURCE"];
     public DataColumn TYPEColumn => Columns["TYPE"];
+    public DataColumn DATE_VIEWEDColumn => Columns["DATE_VIEWED"];
+    public DataColumn DATE_TRANSMITTEDColumn => Columns["DATE_TRANSMITTED"];
     public MU_CLINICAL_DOCUMENTRow NewMU_CLINICAL_DOCUMENTRow() => NewTypedRow(); public void AddMU_CLINICAL_DOCUMENTRow(MU_CLINICAL_DOCUMENTRow row) => Rows.Add(row); public void RemoveMU_CLINICAL_DOCUMENTRow(MU_CLINICAL_DOCUMENTRow row) => Rows.Remove(row);
   }
   public partial class MU_CLINICAL_DOCUMENTRow : TypedRow {
@@ -31,6 +33,8 @@ public partial class MUClinicalDocumentDS : DataSet {
     public string DESCRIPTION { get => Get<string>("DESCRIPTION"); set => this["DESCRIPTION"] = value; } public bool IsDESCRIPTIONNull() => IsNull("DESCRIPTION"); public void SetDESCRIPTIONNull() => this["DESCRIPTION"] = DBNull.Value;
     public string SOURCE { get => Get<string>("SOURCE"); set => this["SOURCE"] = value; } public bool IsSOURCENull() => IsNull("SOURCE"); public void SetSOURCENull() => this["SOURCE"] = DBNull.Value;
     public string TYPE { get => Get<string>("TYPE"); set => this["TYPE"] = value; } public bool IsTYPENull() => IsNull("TYPE"); public void SetTYPENull() => this["TYPE"] = DBNull.Value;
+    public DateTime DATE_VIEWED { get => Get<DateTime>("DATE_VIEWED"); set => this["DATE_VIEWED"] = value; } public bool IsDATE_VIEWEDNull() => IsNull("DATE_VIEWED"); public void SetDATE_VIEWEDNull() => this["DATE_VIEWED"] = DBNull.Value;
+    public DateTime DATE_TRANSMITTED { get => Get<DateTime>("DATE_TRANSMITTED"); set => this["DATE_TRANSMITTED"] = value; } public bool IsDATE_TRANSMITTEDNull() => IsNull("DATE_TRANSMITTED"); public void SetDATE_TRANSMITTEDNull() => this["DATE_TRANSMITTED"] = DBNull.Value;
   }
 }
 }

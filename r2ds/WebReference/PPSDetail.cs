@@ -64,7 +64,7 @@ public partial class PPSDetail : DataSet {
   }
   public PPSDataTable PPS => (PPSDataTable)Tables["PPS"];
   public partial class PPSDataTable : TypedTable<PPSRow> {
-    public PPSDataTable() : base("PPS", b => new PPSRow(b), "PPS_KEY:d PPS_CODE_KEY:d MODALITY_KEY:d PROTOCOL_KEY:d START_DATETIME:t INV_AUTO_POPULATE_FLAG:s DESCRIPTION:s STATUS_KEY:d", "") { }
+    public PPSDataTable() : base("PPS", b => new PPSRow(b), "PPS_KEY:d PPS_CODE_KEY:d MODALITY_KEY:d PROTOCOL_KEY:d START_DATETIME:t INV_AUTO_POPULATE_FLAG:s DESCRIPTION:s STATUS_KEY:d SPS_ID:d", "") { }
     public DataColumn PPS_KEYColumn => Columns["PPS_KEY"];
     public DataColumn PPS_CODE_KEYColumn => Columns["PPS_CODE_KEY"];
     public DataColumn MODALITY_KEYColumn => Columns["MODALITY_KEY"];
@@ -73,6 +73,7 @@ public partial class PPSDetail : DataSet {
     public DataColumn INV_AUTO_POPULATE_FLAGColumn => Columns["INV_AUTO_POPULATE_FLAG"];
     public DataColumn DESCRIPTIONColumn => Columns["DESCRIPTION"];
     public DataColumn STATUS_KEYColumn => Columns["STATUS_KEY"];
+    public DataColumn SPS_IDColumn => Columns["SPS_ID"];
     public PPSRow NewPPSRow() => NewTypedRow(); public void AddPPSRow(PPSRow row) => Rows.Add(row); public void RemovePPSRow(PPSRow row) => Rows.Remove(row);
   }
   public partial class PPSRow : TypedRow {
@@ -85,6 +86,7 @@ public partial class PPSDetail : DataSet {
     public string INV_AUTO_POPULATE_FLAG { get => Get<string>("INV_AUTO_POPULATE_FLAG"); set => this["INV_AUTO_POPULATE_FLAG"] = value; } public bool IsINV_AUTO_POPULATE_FLAGNull() => IsNull("INV_AUTO_POPULATE_FLAG"); public void SetINV_AUTO_POPULATE_FLAGNull() => this["INV_AUTO_POPULATE_FLAG"] = DBNull.Value;
     public string DESCRIPTION { get => Get<string>("DESCRIPTION"); set => this["DESCRIPTION"] = value; } public bool IsDESCRIPTIONNull() => IsNull("DESCRIPTION"); public void SetDESCRIPTIONNull() => this["DESCRIPTION"] = DBNull.Value;
     public decimal STATUS_KEY { get => Get<decimal>("STATUS_KEY"); set => this["STATUS_KEY"] = value; } public bool IsSTATUS_KEYNull() => IsNull("STATUS_KEY"); public void SetSTATUS_KEYNull() => this["STATUS_KEY"] = DBNull.Value;
+    public decimal SPS_ID { get => Get<decimal>("SPS_ID"); set => this["SPS_ID"] = value; } public bool IsSPS_IDNull() => IsNull("SPS_ID"); public void SetSPS_IDNull() => this["SPS_ID"] = DBNull.Value;
   }
   public PPS_ACR_CODESDataTable PPS_ACR_CODES => (PPS_ACR_CODESDataTable)Tables["PPS_ACR_CODES"];
   public partial class PPS_ACR_CODESDataTable : TypedTable<PPS_ACR_CODESRow> {

@@ -6,13 +6,15 @@ public partial class PatientDetail : DataSet {
   public PatientDetail() { Schema.Init(this, "PatientDetail", new ADDRESSDataTable(), new PATIENTDataTable(), new PATIENT_ID_LISTDataTable(), new PERSONDataTable(), new RADIATION_DOSEDataTable()); Schema.Rel(this, "PERSON", "PERSON_KEY", "PATIENT", "PATIENT_PERSON_KEY"); }
   public ADDRESSDataTable ADDRESS => (ADDRESSDataTable)Tables["ADDRESS"];
   public partial class ADDRESSDataTable : TypedTable<ADDRESSRow> {
-    public ADDRESSDataTable() : base("ADDRESS", b => new ADDRESSRow(b), "PRIMARY:s PHONE_NUMBER:s STREET_ADDRESS:s CITY:s COUNTRY:s POSTAL_CODE:s", "") { }
+    public ADDRESSDataTable() : base("ADDRESS", b => new ADDRESSRow(b), "PRIMARY:s PHONE_NUMBER:s STREET_ADDRESS:s CITY:s COUNTRY:s POSTAL_CODE:s ADDRESS_KEY:d PERSON_KEY:d", "") { }
     public DataColumn PRIMARYColumn => Columns["PRIMARY"];
     public DataColumn PHONE_NUMBERColumn => Columns["PHONE_NUMBER"];
     public DataColumn STREET_ADDRESSColumn => Columns["STREET_ADDRESS"];
     public DataColumn CITYColumn => Columns["CITY"];
     public DataColumn COUNTRYColumn => Columns["COUNTRY"];
     public DataColumn POSTAL_CODEColumn => Columns["POSTAL_CODE"];
+    public DataColumn ADDRESS_KEYColumn => Columns["ADDRESS_KEY"];
+    public DataColumn PERSON_KEYColumn => Columns["PERSON_KEY"];
     public ADDRESSRow NewADDRESSRow() => NewTypedRow(); public void AddADDRESSRow(ADDRESSRow row) => Rows.Add(row); public void RemoveADDRESSRow(ADDRESSRow row) => Rows.Remove(row);
   }
   public partial class ADDRESSRow : TypedRow {
@@ -23,6 +25,8 @@ public partial class PatientDetail : DataSet {
     public string CITY { get => Get<string>("CITY"); set => this["CITY"] = value; } public bool IsCITYNull() => IsNull("CITY"); public void SetCITYNull() => this["CITY"] = DBNull.Value;
     public string COUNTRY { get => Get<string>("COUNTRY"); set => this["COUNTRY"] = value; } public bool IsCOUNTRYNull() => IsNull("COUNTRY"); public void SetCOUNTRYNull() => this["COUNTRY"] = DBNull.Value;
     public string POSTAL_CODE { get => Get<string>("POSTAL_CODE"); set => this["POSTAL_CODE"] = value; } public bool IsPOSTAL_CODENull() => IsNull("POSTAL_CODE"); public void SetPOSTAL_CODENull() => this["POSTAL_CODE"] = DBNull.Value;
+    public decimal ADDRESS_KEY { get => Get<decimal>("ADDRESS_KEY"); set => this["ADDRESS_KEY"] = value; } public bool IsADDRESS_KEYNull() => IsNull("ADDRESS_KEY"); public void SetADDRESS_KEYNull() => this["ADDRESS_KEY"] = DBNull.Value;
+    public decimal PERSON_KEY { get => Get<decimal>("PERSON_KEY"); set => this["PERSON_KEY"] = value; } public bool IsPERSON_KEYNull() => IsNull("PERSON_KEY"); public void SetPERSON_KEYNull() => this["PERSON_KEY"] = DBNull.Value;
   }
   public PATIENTDataTable PATIENT => (PATIENTDataTable)Tables["PATIENT"];
   public partial class PATIENTDataTable : TypedTable<PATIENTRow> {
@@ -70,7 +74,7 @@ public partial class PatientDetail : DataSet {
   }
   public RADIATION_DOSEDataTable RADIATION_DOSE => (RADIATION_DOSEDataTable)Tables["RADIATION_DOSE"];
   public partial class RADIATION_DOSEDataTable : TypedTable<RADIATION_DOSERow> {
-    public RADIATION_DOSEDataTable() : base("RADIATION_DOSE", b => new RADIATION_DOSERow(b), "MODALITY_RADIATION_DOSE_KEY:d ABSORBED_DOSE:s ACCESSION_NUMBER:d COMMENTS:s CTDI1:s CTDI2:s CTDI3:s DATE_TIME_ADDED_TO_PATIENT:t DISTANCE_SOURCE_TO_DETECTOR:s DISTANCE_SOURCE_TO_ENTRANCE:s DOSE_AREA_PRODUCT:s DOSE_LENGTH_PRODUCT:s EFFECTIVE_DOSE:s ENTRANCE_DOSE:s EQUIVALENT_DOSE:s EXPOSED_AREA:s FLUOROSCOPY_TOTAL_TIME:t KV:s MA:s MODALITY_KEY:d NUMBER_OF_PROJECTIONS:s ORGAN_DOSE:s PATIENT_PERSON_KEY:d PPS_KEY:d SKIN_DOSE:s TOTAL_NUMBER_OF_EXPOSURES:s", "") { }
+    public RADIATION_DOSEDataTable() : base("RADIATION_DOSE", b => new RADIATION_DOSERow(b), "MODALITY_RADIATION_DOSE_KEY:d ABSORBED_DOSE:s ACCESSION_NUMBER:d COMMENTS:s CTDI1:s CTDI2:s CTDI3:s DATE_TIME_ADDED_TO_PATIENT:t DISTANCE_SOURCE_TO_DETECTOR:s DISTANCE_SOURCE_TO_ENTRANCE:s DOSE_AREA_PRODUCT:s DOSE_LENGTH_PRODUCT:s EFFECTIVE_DOSE:s ENTRANCE_DOSE:s EQUIVALENT_DOSE:s EXPOSED_AREA:s FLUOROSCOPY_TOTAL_TIME:t KV:s MA:s MODALITY_KEY:d NUMBER_OF_PROJECTIONS:s ORGAN_DOSE:s PATIENT_PERSON_KEY:d PPS_KEY:d SKIN_DOSE:s TOTAL_NUMBER_OF_EXPOSURES:s RADIATION_DOSE_KEY:d", "") { }
     public DataColumn MODALITY_RADIATION_DOSE_KEYColumn => Columns["MODALITY_RADIATION_DOSE_KEY"];
     public DataColumn ABSORBED_DOSEColumn => Columns["ABSORBED_DOSE"];
     public DataColumn ACCESSION_NUMBERColumn => Columns["ACCESSION_NUMBER"];
@@ -97,6 +101,7 @@ public partial class PatientDetail : DataSet {
     public DataColumn PPS_KEYColumn => Columns["PPS_KEY"];
     public DataColumn SKIN_DOSEColumn => Columns["SKIN_DOSE"];
     public DataColumn TOTAL_NUMBER_OF_EXPOSURESColumn => Columns["TOTAL_NUMBER_OF_EXPOSURES"];
+    public DataColumn RADIATION_DOSE_KEYColumn => Columns["RADIATION_DOSE_KEY"];
     public RADIATION_DOSERow NewRADIATION_DOSERow() => NewTypedRow(); public void AddRADIATION_DOSERow(RADIATION_DOSERow row) => Rows.Add(row); public void RemoveRADIATION_DOSERow(RADIATION_DOSERow row) => Rows.Remove(row);
   }
   public partial class RADIATION_DOSERow : TypedRow {
@@ -127,6 +132,7 @@ public partial class PatientDetail : DataSet {
     public decimal PPS_KEY { get => Get<decimal>("PPS_KEY"); set => this["PPS_KEY"] = value; } public bool IsPPS_KEYNull() => IsNull("PPS_KEY"); public void SetPPS_KEYNull() => this["PPS_KEY"] = DBNull.Value;
     public string SKIN_DOSE { get => Get<string>("SKIN_DOSE"); set => this["SKIN_DOSE"] = value; } public bool IsSKIN_DOSENull() => IsNull("SKIN_DOSE"); public void SetSKIN_DOSENull() => this["SKIN_DOSE"] = DBNull.Value;
     public string TOTAL_NUMBER_OF_EXPOSURES { get => Get<string>("TOTAL_NUMBER_OF_EXPOSURES"); set => this["TOTAL_NUMBER_OF_EXPOSURES"] = value; } public bool IsTOTAL_NUMBER_OF_EXPOSURESNull() => IsNull("TOTAL_NUMBER_OF_EXPOSURES"); public void SetTOTAL_NUMBER_OF_EXPOSURESNull() => this["TOTAL_NUMBER_OF_EXPOSURES"] = DBNull.Value;
+    public decimal RADIATION_DOSE_KEY { get => Get<decimal>("RADIATION_DOSE_KEY"); set => this["RADIATION_DOSE_KEY"] = value; } public bool IsRADIATION_DOSE_KEYNull() => IsNull("RADIATION_DOSE_KEY"); public void SetRADIATION_DOSE_KEYNull() => this["RADIATION_DOSE_KEY"] = DBNull.Value;
   }
 }
 }

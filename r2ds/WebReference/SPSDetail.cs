@@ -6,11 +6,13 @@ public partial class SPSDetail : DataSet {
   public SPSDetail() { Schema.Init(this, "SPSDetail", new REQUESTED_PROCEDUREDataTable(), new SPSDataTable(), new SPS_ITEMDataTable(), new SPS_ITEM_EXTRADataTable(), new SPS_PERSON_REFERENCEDataTable(), new SPS_X_PPSDataTable()); Schema.Rel(this, "REQUESTED_PROCEDURE", "REQUESTED_PROCEDURE_ID", "SPS", "REQUESTED_PROCEDURE_ID"); Schema.Rel(this, "SPS", "SPS_ID", "SPS_ITEM", "SPS_ID"); Schema.Rel(this, "SPS", "SPS_ID", "SPS_PERSON_REFERENCE", "SPS_ID"); Schema.Rel(this, "SPS", "SPS_ID", "SPS_X_PPS", "SPS_ID"); Schema.Rel(this, "SPS_ITEM", "SPS_ITEM_KEY", "SPS_ITEM_EXTRA", "SPS_ITEM_KEY"); }
   public REQUESTED_PROCEDUREDataTable REQUESTED_PROCEDURE => (REQUESTED_PROCEDUREDataTable)Tables["REQUESTED_PROCEDURE"];
   public partial class REQUESTED_PROCEDUREDataTable : TypedTable<REQUESTED_PROCEDURERow> {
-    public REQUESTED_PROCEDUREDataTable() : base("REQUESTED_PROCEDURE", b => new REQUESTED_PROCEDURERow(b), "REQUESTED_PROCEDURE_ID:d RP_CODE_KEY:d STUDY_SERIES_KEY:d PATIENT_PERSON_KEY:d", "REQUESTED_PROCEDURE_ID") { }
+    public REQUESTED_PROCEDUREDataTable() : base("REQUESTED_PROCEDURE", b => new REQUESTED_PROCEDURERow(b), "REQUESTED_PROCEDURE_ID:d RP_CODE_KEY:d STUDY_SERIES_KEY:d PATIENT_PERSON_KEY:d ORDER_KEY:d DESCRIPTION:s", "REQUESTED_PROCEDURE_ID") { }
     public DataColumn REQUESTED_PROCEDURE_IDColumn => Columns["REQUESTED_PROCEDURE_ID"];
     public DataColumn RP_CODE_KEYColumn => Columns["RP_CODE_KEY"];
     public DataColumn STUDY_SERIES_KEYColumn => Columns["STUDY_SERIES_KEY"];
     public DataColumn PATIENT_PERSON_KEYColumn => Columns["PATIENT_PERSON_KEY"];
+    public DataColumn ORDER_KEYColumn => Columns["ORDER_KEY"];
+    public DataColumn DESCRIPTIONColumn => Columns["DESCRIPTION"];
     public REQUESTED_PROCEDURERow NewREQUESTED_PROCEDURERow() => NewTypedRow(); public void AddREQUESTED_PROCEDURERow(REQUESTED_PROCEDURERow row) => Rows.Add(row); public void RemoveREQUESTED_PROCEDURERow(REQUESTED_PROCEDURERow row) => Rows.Remove(row);
     public REQUESTED_PROCEDURERow FindByREQUESTED_PROCEDURE_ID(decimal REQUESTED_PROCEDURE_ID) => Find(REQUESTED_PROCEDURE_ID);
   }
@@ -20,6 +22,8 @@ public partial class SPSDetail : DataSet {
     public decimal RP_CODE_KEY { get => Get<decimal>("RP_CODE_KEY"); set => this["RP_CODE_KEY"] = value; } public bool IsRP_CODE_KEYNull() => IsNull("RP_CODE_KEY"); public void SetRP_CODE_KEYNull() => this["RP_CODE_KEY"] = DBNull.Value;
     public decimal STUDY_SERIES_KEY { get => Get<decimal>("STUDY_SERIES_KEY"); set => this["STUDY_SERIES_KEY"] = value; } public bool IsSTUDY_SERIES_KEYNull() => IsNull("STUDY_SERIES_KEY"); public void SetSTUDY_SERIES_KEYNull() => this["STUDY_SERIES_KEY"] = DBNull.Value;
     public decimal PATIENT_PERSON_KEY { get => Get<decimal>("PATIENT_PERSON_KEY"); set => this["PATIENT_PERSON_KEY"] = value; } public bool IsPATIENT_PERSON_KEYNull() => IsNull("PATIENT_PERSON_KEY"); public void SetPATIENT_PERSON_KEYNull() => this["PATIENT_PERSON_KEY"] = DBNull.Value;
+    public decimal ORDER_KEY { get => Get<decimal>("ORDER_KEY"); set => this["ORDER_KEY"] = value; } public bool IsORDER_KEYNull() => IsNull("ORDER_KEY"); public void SetORDER_KEYNull() => this["ORDER_KEY"] = DBNull.Value;
+    public string DESCRIPTION { get => Get<string>("DESCRIPTION"); set => this["DESCRIPTION"] = value; } public bool IsDESCRIPTIONNull() => IsNull("DESCRIPTION"); public void SetDESCRIPTIONNull() => this["DESCRIPTION"] = DBNull.Value;
     public SPSRow[] GetSPSRows() => Array.ConvertAll(GetChildRows("REQUESTED_PROCEDURE_SPS"), r => (SPSRow)r);
   }
   public SPSDataTable SPS => (SPSDataTable)Tables["SPS"];
