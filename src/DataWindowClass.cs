@@ -13,8 +13,6 @@ using log4net;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons;
-using Velneto.RISr2.Datastore.DSDetails.PPSDetail;
-using Velneto.RISr2.Datastore.Dataviews.Dataviews.ProcedureCodeSearchResult.dal;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
 using Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
@@ -368,12 +366,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase {
 				newRow[clinicalDataColumn.ColumnName] = dwrow[lookupidField];
 				if (!(newRow.RowState == DataRowState.Deleted))
 				{
-					if (newRow.Table.Columns.Contains(PPS.PPS_KEYColumn.ColumnName))
+					if (newRow.Table.Columns.Contains(DSDetails.PPSDetail.PPS.PPS_KEYColumn.ColumnName))
 					{
 						//attach list controls (like procedure code) to exclusively the first pps in the collection
 						if (fieldInfoProvider.GetLimitToFirstPPS(this)
 							&& CurrentPPSKey != -1M)
-							newRow[PPS.PPS_KEYColumn.ColumnName] = CurrentPPSKey;
+							newRow[DSDetails.PPSDetail.PPS.PPS_KEYColumn.ColumnName] = CurrentPPSKey;
 					}
                 }
 				dt.Rows.Add(newRow);

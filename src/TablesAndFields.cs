@@ -8,7 +8,6 @@ using System.Windows.Forms;
 
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.Datastore;
-using LocalLookupTable = Velneto.RISr2.Datastore.DSDetails.LocalLookupTable;
 
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
@@ -377,9 +376,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 				foreach( DataColumn dc in lookupData.Tables[0].Columns )
 				{
 					// Bookkeeping columns of local lookup tables are hidden from binding.
-					if( dc.ColumnName == LocalLookupTable.LOCAL_LOOKUPTABLE.LOCAL_LOOKUPTABLE_KEYColumn.ColumnName ||
-						dc.ColumnName == LocalLookupTable.LOCAL_LOOKUPTABLE.ACTIVEColumn.ColumnName ||
-						dc.ColumnName == LocalLookupTable.LOCAL_LOOKUPTABLE.TABLE_NAMEColumn.ColumnName )
+					if( dc.ColumnName == DSDetails.LocalLookupTable.LOCAL_LOOKUPTABLE.LOCAL_LOOKUPTABLE_KEYColumn.ColumnName ||
+						dc.ColumnName == DSDetails.LocalLookupTable.LOCAL_LOOKUPTABLE.ACTIVEColumn.ColumnName ||
+						dc.ColumnName == DSDetails.LocalLookupTable.LOCAL_LOOKUPTABLE.TABLE_NAMEColumn.ColumnName )
 					{
 						continue;
 					}

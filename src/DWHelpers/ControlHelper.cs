@@ -17,7 +17,6 @@ using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinSchedule;
 using Velneto.RISr2.Datastore;
-using Velneto.RISr2.Datastore.DSDetails;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR;
@@ -2817,12 +2816,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
 
                     // if we have some cosmetic fixups - let's do that here:
                     // this is not very nice the combobox could know where it wants to get the field from
-                    if (comboDS.TableName == Modality.MODALITY.TableName)//"MODALITY")
+                    if (comboDS.TableName == DSDetails.Modality.MODALITY.TableName)//"MODALITY")
                     {
 
-                        if (lookupID == Modality.MODALITY.MODALITY_KEYColumn.ColumnName)//"MODALITY_KEY")
+                        if (lookupID == DSDetails.Modality.MODALITY.MODALITY_KEYColumn.ColumnName)//"MODALITY_KEY")
                         {
-                            if (fieldDisplay == Modality.MODALITY.DESCRIPTIONColumn.ColumnName)//"DESCRIPTION")
+                            if (fieldDisplay == DSDetails.Modality.MODALITY.DESCRIPTIONColumn.ColumnName)//"DESCRIPTION")
                             {
                                 foreach (DataRow dr in comboDS.Rows)
                                 {
@@ -2839,12 +2838,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
                         }
                     }
 
-                    if (comboDS.TableName == OrgStructure.ORG_STRUCTURE.TableName)
+                    if (comboDS.TableName == DSDetails.OrgStructure.ORG_STRUCTURE.TableName)
                     {
 
-                        if (lookupID == OrgStructure.ORG_STRUCTURE.ORG_STRUCTURE_KEYColumn.ColumnName)
+                        if (lookupID == DSDetails.OrgStructure.ORG_STRUCTURE.ORG_STRUCTURE_KEYColumn.ColumnName)
                         {
-                            if (fieldDisplay == OrgStructure.ORG_STRUCTURE.DESCRIPTIONColumn.ColumnName)
+                            if (fieldDisplay == DSDetails.OrgStructure.ORG_STRUCTURE.DESCRIPTIONColumn.ColumnName)
                             {
                                 foreach (DataRow dr in comboDS.Rows)
                                 {

@@ -9,7 +9,6 @@ using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MultiselectionPicker;
 using Velneto.RISr2.Datastore;
-using Velneto.RISr2.Datastore.DataSetStore;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues;
 using Velneto.RISr2.r2Common.Utils;
@@ -21,7 +20,6 @@ using Velneto.RISr2.r2Common.ControlIntercept;
 using System.Linq;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Velneto.RISr2.r2Lib.util;
-using Velneto.RISr2.Datastore.Utils;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
 {

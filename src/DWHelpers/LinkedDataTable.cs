@@ -11,7 +11,7 @@ using System.Diagnostics;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
 using Infragistics.Win.UltraWinGrid;
-using Velneto.RISr2.Datastore.WebReference.SPSDetail;
+using static Velneto.RISr2.Datastore.WebReference.SPSDetail;
 using System.Linq;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers

@@ -15,7 +15,6 @@ using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 using Velneto.KiM.SchedulingClientAdapter;
 using Velneto.KiM.Scheduling.ClientSideDataModel;
 using Velneto.RISr2.Datastore;
-using Velneto.RISr2.Datastore.VO;
 using Velneto.RISr2.Common;
 using Velneto.RISStudyCache;
 using Velneto.RISr2.Lib;

@@ -11,7 +11,6 @@ using Velneto.RISr2.r2Common;
 using Velneto.RISr2.r2Common.Utils;
 using log4net;
 using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.Datastore.DSDetails;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Lib;

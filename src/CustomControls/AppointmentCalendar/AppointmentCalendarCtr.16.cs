@@ -9,7 +9,7 @@ using System.Data.OleDb;
 using System.Windows.Forms;
 
 using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.Datastore.WebReference.SPSDetail;
+using static Velneto.RISr2.Datastore.WebReference.SPSDetail;
 
 using Velneto.RISr2.r2Common;
 using Velneto.RISr2.r2Common.ControlIntercept;
@@ -28,7 +28,6 @@ using Velneto.RISr2.Configuration;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Datastore;
-using Velneto.RISr2.Datastore.WebReference.SPS;
 using Velneto.RISr2.DataWindow.DataWindowBase.Helpers;
 
 #pragma warning disable 108,114

@@ -22,7 +22,6 @@ using Infragistics.Win.UltraWinSchedule;
 using Infragistics.Win.UltraWinTree;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.SchedulingSettings;
 using System.Xml.Linq;
-using Velneto.RISr2.Datastore.DTO;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 {

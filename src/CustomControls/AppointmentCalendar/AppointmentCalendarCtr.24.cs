@@ -9,23 +9,22 @@ using System.Text;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinTree;
 
-using Velneto.RISr2.Datastore.WebReference.PersonResource;
+using static Velneto.RISr2.Datastore.WebReference.PersonResource;
 using Scheduling.DataModel.BookingDM;
 using Scheduling.DataModel.SearchDM;
-using Velneto.RISr2.Datastore.WebReference.SPSDetail;
+using static Velneto.RISr2.Datastore.WebReference.SPSDetail;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinSchedule;
 using SerializationTools;
 using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.r2Lib.util;
-using Velneto.RISr2.Datastore.WebReference.Persons;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Infragistics.Win.UltraWinListView;
 using Infragistics.Win.UltraWinTabControl;
 using Velneto.RISr2.Lib;
-using Velneto.RISr2.Datastore.WebReference.ResourceAvailableException;
-using Velneto.RISr2.Datastore.WebReference.Modality;
+using static Velneto.RISr2.Datastore.WebReference.ResourceAvailableException;
+using static Velneto.RISr2.Datastore.WebReference.Modality;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 using Velneto.RISr2.UI.Utils;
 

@@ -13,8 +13,6 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinSchedule;
 using Velneto.RISr2.Configuration;
 using Velneto.RISr2.Datastore;
-using Velneto.RISr2.Datastore.DSDetails.SPSDetail;
-using Velneto.RISr2.Datastore.StatusCodes;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalitiesTree;
 using Velneto.RISr2.r2Common.ControlIntercept;
@@ -553,33 +551,33 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             List<DataRow> mergedAppts = new List<DataRow>();
 			// Rows whose description starts with "NA" keep their text and are never merged or
 			// counted.
-			string dateStr = sourceData[0][SPS.DESCRIPTIONColumn.ColumnName].ToString();
+			string dateStr = sourceData[0][DSDetails.SPSDetail.SPS.DESCRIPTIONColumn.ColumnName].ToString();
 			if (!dateStr.StartsWith("NA"))
 			{
-				sourceData[0][SPS.DESCRIPTIONColumn.ColumnName] = GUIIntercept.ApplyTranslation("1 appointment.");
+				sourceData[0][DSDetails.SPSDetail.SPS.DESCRIPTIONColumn.ColumnName] = GUIIntercept.ApplyTranslation("1 appointment.");
 			}
             mergedAppts.Add(sourceData[0]);
 			int index = 1;
             while (index < sourceData.Length)
 			{
-                DateTime TempStartDate = (DateTime)mergedAppts[mergedAppts.Count - 1][SPS.START_DATETIMEColumn.ColumnName];
+                DateTime TempStartDate = (DateTime)mergedAppts[mergedAppts.Count - 1][DSDetails.SPSDetail.SPS.START_DATETIMEColumn.ColumnName];
                 // Once the last merged row has no duration, no later row can merge into it. Every
                 // following row is appended unchanged.
-                if (mergedAppts[mergedAppts.Count - 1][SPS.DURATIONColumn.ColumnName] == DBNull.Value)
+                if (mergedAppts[mergedAppts.Count - 1][DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName] == DBNull.Value)
                 {
                     mergedAppts.Add(sourceData[index]);
                 }
                 else
                 {
-                    double duration = (double)((decimal)mergedAppts[mergedAppts.Count - 1][SPS.DURATIONColumn.ColumnName]);
-                    DateTime lastEnd = ((DateTime)mergedAppts[mergedAppts.Count - 1][SPS.START_DATETIMEColumn.ColumnName]).AddMinutes(duration);
+                    double duration = (double)((decimal)mergedAppts[mergedAppts.Count - 1][DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName]);
+                    DateTime lastEnd = ((DateTime)mergedAppts[mergedAppts.Count - 1][DSDetails.SPSDetail.SPS.START_DATETIMEColumn.ColumnName]).AddMinutes(duration);
 
-                    if (sourceData[index][SPS.DURATIONColumn.ColumnName] != DBNull.Value)
+                    if (sourceData[index][DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName] != DBNull.Value)
                     {
-                        duration = (double)((decimal)sourceData[index][SPS.DURATIONColumn.ColumnName]);
+                        duration = (double)((decimal)sourceData[index][DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName]);
                     }
-                    DateTime dateObj = ((DateTime)sourceData[index][SPS.START_DATETIMEColumn.ColumnName]).AddMinutes(duration);
-                    DateTime curStart = (DateTime)sourceData[index][SPS.START_DATETIMEColumn.ColumnName];
+                    DateTime dateObj = ((DateTime)sourceData[index][DSDetails.SPSDetail.SPS.START_DATETIMEColumn.ColumnName]).AddMinutes(duration);
+                    DateTime curStart = (DateTime)sourceData[index][DSDetails.SPSDetail.SPS.START_DATETIMEColumn.ColumnName];
 
                     string tmpMergedAppt = mergedAppts[mergedAppts.Count - 1]["DESCRIPTION"].ToString();
                     string tmpCurAppt = sourceData[index]["DESCRIPTION"].ToString();
@@ -592,7 +590,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                         if (dateObj.CompareTo(lastEnd) > 0)
                         {
                             TimeSpan diff = dateObj.Subtract(TempStartDate);
-                            mergedAppts[mergedAppts.Count - 1][SPS.DURATIONColumn.ColumnName] = diff.TotalMinutes;
+                            mergedAppts[mergedAppts.Count - 1][DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName] = diff.TotalMinutes;
                         }
 
 						string[] apptStr = tmpMergedAppt.Split(' ');

@@ -17,7 +17,6 @@ using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 using System.Diagnostics;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
-using Velneto.RISr2.Datastore.Adapters;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 
 using System.ComponentModel.Design;

@@ -9,7 +9,6 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinSchedule;
 using Velneto.RISr2.Configuration;
 using Velneto.RISr2.Datastore;
-using Velneto.RISr2.Datastore.DSDetails;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Lib.util;
@@ -127,7 +126,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 								{
 									Logger.Log(decimal.Parse("101585"), "LoadApts_LoadDayImp() - in foreach on datarows (OneToN)");
 
-									DateTime start = (DateTime)row[SPSDetail.SPS.START_DATETIMEColumn.ColumnName];
+									DateTime start = (DateTime)row[DSDetails.SPSDetail.SPS.START_DATETIMEColumn.ColumnName];
 									// Only rows whose start falls on the same day-of-month as
 									// dateTime or the one before are kept. Only Day is compared,
 									// so for the 15th, starts on the 14th or 15th pass whatever
@@ -151,13 +150,13 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
 
 									DateTime end = LoadApts_CalculateEndTIme(start,
-										row[SPSDetail.SPS.DURATIONColumn.ColumnName]);
-									decimal reqID = ((decimal)row[SPSDetail.REQUESTED_PROCEDURE.REQUESTED_PROCEDURE_IDColumn.ColumnName]);
-									string description = row[SPSDetail.SPS.DESCRIPTIONColumn.ColumnName].ToString().Trim();
+										row[DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName]);
+									decimal reqID = ((decimal)row[DSDetails.SPSDetail.REQUESTED_PROCEDURE.REQUESTED_PROCEDURE_IDColumn.ColumnName]);
+									string description = row[DSDetails.SPSDetail.SPS.DESCRIPTIONColumn.ColumnName].ToString().Trim();
 									string patientLN = row[vw.VWSPSLIST.PATIENT_LAST_NAMEColumn.ColumnName].ToString().Trim();
 									string patientFN = row[vw.VWSPSLIST.PATIENT_FIRST_NAMEColumn.ColumnName].ToString().Trim();
 									string patientID = row[vw.VWSPSLIST.PATIENT_IDColumn.ColumnName].ToString().Trim();
-									string duration = row[SPSDetail.SPS.DURATIONColumn.ColumnName].ToString().Trim();
+									string duration = row[DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName].ToString().Trim();
 
 									// The argument order must match indexedStrings: description,
 									// last name, first name, id, start, end, duration.
@@ -194,7 +193,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 							{
 								Logger.Log(decimal.Parse("101585"), "LoadApts_LoadDayImp() - in foreach on datarows (not OneToN)");
 
-								DateTime start = (DateTime)row[SPSDetail.SPS.START_DATETIMEColumn.ColumnName];
+								DateTime start = (DateTime)row[DSDetails.SPSDetail.SPS.START_DATETIMEColumn.ColumnName];
 								if (start.Day != dateTime.Day && start.Day != (dateTime.Day - 1))
 								{
 									// Drawing these appointments leads to the last loaded day being added to.
@@ -202,13 +201,13 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 									continue;
 								}
 								DateTime end = LoadApts_CalculateEndTIme(start,
-									row[SPSDetail.SPS.DURATIONColumn.ColumnName]);
-								decimal reqID = ((decimal)row[SPSDetail.REQUESTED_PROCEDURE.REQUESTED_PROCEDURE_IDColumn.ColumnName]);
-								string description = row[SPSDetail.SPS.DESCRIPTIONColumn.ColumnName].ToString().Trim();
+									row[DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName]);
+								decimal reqID = ((decimal)row[DSDetails.SPSDetail.REQUESTED_PROCEDURE.REQUESTED_PROCEDURE_IDColumn.ColumnName]);
+								string description = row[DSDetails.SPSDetail.SPS.DESCRIPTIONColumn.ColumnName].ToString().Trim();
 								string patientLN = row[vw.VWSPSLIST.PATIENT_LAST_NAMEColumn.ColumnName].ToString().Trim();
 								string patientFN = row[vw.VWSPSLIST.PATIENT_FIRST_NAMEColumn.ColumnName].ToString().Trim();
 								string patientID = row[vw.VWSPSLIST.PATIENT_IDColumn.ColumnName].ToString().Trim();
-								string duration = row[SPSDetail.SPS.DURATIONColumn.ColumnName].ToString().Trim();
+								string duration = row[DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName].ToString().Trim();
 								string desc = string.Format(formatedString, description, patientLN, patientFN, patientID, start, end, duration);
 
 								Color aptColor = LoadApts_GetColorBasedOnDesc(desc);
@@ -373,7 +372,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 				List<DataRow> rowList = new List<DataRow>();
 				// The modality key is inserted unquoted, so the filter works only for a numeric
 				// key.
-				foreach (DataRow aRow in dt.Select(Modality.MODALITY.MODALITY_KEYColumn.ColumnName + " = " + strModalityKey))
+				foreach (DataRow aRow in dt.Select(DSDetails.Modality.MODALITY.MODALITY_KEYColumn.ColumnName + " = " + strModalityKey))
 				{
 					rowList.Add(aRow);
 				}
@@ -397,14 +396,14 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 					Logger.Log(decimal.Parse("101585"), "LoadApts_GetModalityKeysInAptData - Detached or deleted row, continue...");
 					continue;
 				}
-				string strModalityKey = row[Modality.MODALITY.MODALITY_KEYColumn.ColumnName].ToString();
+				string strModalityKey = row[DSDetails.Modality.MODALITY.MODALITY_KEYColumn.ColumnName].ToString();
 				if (OneToNModalityTemplateSupport && OneToN)
 				{
 					// Each modality key is listed once and only when it has a calendar owner, so
 					// rows for undisplayed devices are ignored.
 					if (!modalityKeys.Contains(strModalityKey) && modalityToOwner.ContainsKey(strModalityKey))
 					{
-						modalityKeys.Add(row[Modality.MODALITY.MODALITY_KEYColumn.ColumnName].ToString());
+						modalityKeys.Add(row[DSDetails.Modality.MODALITY.MODALITY_KEYColumn.ColumnName].ToString());
 					}
 				}
 				else if (ultraCalendarInfo1.Owners.IndexOf(strModalityKey) > -1)
@@ -422,7 +421,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
 					if (modalityKeys.IndexOf(strModalityKey) == -1)
 					{
-						modalityKeys.Add(row[Modality.MODALITY.MODALITY_KEYColumn.ColumnName].ToString());
+						modalityKeys.Add(row[DSDetails.Modality.MODALITY.MODALITY_KEYColumn.ColumnName].ToString());
 					}
 				}
 			}
@@ -637,7 +636,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 				{
 					if (row.RowState == DataRowState.Deleted)
 						continue;
-					decimal key = (decimal)row[SPSDetail.SPS.SPS_IDColumn.ColumnName];
+					decimal key = (decimal)row[DSDetails.SPSDetail.SPS.SPS_IDColumn.ColumnName];
 					if (!listOfSPSWithPPS.Contains(key))
 					{
 						if (spsPKs.Contains(key))
@@ -656,15 +655,15 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
 				// Only the current patient's bookings are collected, keyed by the start of the
 				// requested day.
-				if ((decimal)row[SPSDetail.REQUESTED_PROCEDURE.PATIENT_PERSON_KEYColumn.ColumnName] == patientKey)
+				if ((decimal)row[DSDetails.SPSDetail.REQUESTED_PROCEDURE.PATIENT_PERSON_KEYColumn.ColumnName] == patientKey)
 				{
 					if (!mThisPatientsAptsByDate.ContainsKey(dateTime))
 						mThisPatientsAptsByDate[dateTime] = new List<Velneto.RISr2.Lib.util.DateSpan>();
 
-					DateTime start = (DateTime)row[SPSDetail.SPS.START_DATETIMEColumn.ColumnName];
+					DateTime start = (DateTime)row[DSDetails.SPSDetail.SPS.START_DATETIMEColumn.ColumnName];
 					// The duration is cast to int here, so fractional minutes are dropped. 30.9
 					// gives 30 minutes.
-					DateTime end = start.AddMinutes((int)(decimal)row[SPSDetail.SPS.DURATIONColumn.ColumnName]);
+					DateTime end = start.AddMinutes((int)(decimal)row[DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName]);
 					mThisPatientsAptsByDate[dateTime].Add(new Velneto.RISr2.Lib.util.DateSpan(start, end));
 				}
 			}

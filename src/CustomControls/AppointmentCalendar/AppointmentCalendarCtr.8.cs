@@ -20,8 +20,6 @@ using Velneto.RISr2.r2Common.Utils.Scheduling;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling;
 using ControlIntercept = Velneto.RISr2.r2Common.ControlIntercept;
 using Modality = Velneto.RISr2.Datastore.WebReference.Modality;
-using ResourceSPSDetailDS = Velneto.RISr2.Datastore.DSDetails.SPSDetail;
-using SPSCode = Velneto.RISr2.Datastore.DSDetails.SPSCodes;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 {
@@ -507,7 +505,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 //    for order items as there may have been a procedure code added at the protocol level 
                 if (sSPSItem == null || sSPSItem.Length == 0 || // OR the SPS item is a multipdRow used Phantom procedure code
                     (sSPSItem.Length == 1 &&
-                     (decimal)sSPSItem[0][ResourceSPSDetailDS.SPS_ITEM.PROCEDURE_CODE_KEYColumn.ColumnName] ==
+                     (decimal)sSPSItem[0][DSDetails.SPSDetail.SPS_ITEM.PROCEDURE_CODE_KEYColumn.ColumnName] ==
                      999999999))
                 {
                     // 999999999 is compared as a literal here and again further down this method.
@@ -547,7 +545,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 // This filter string is built from a decimal key that was turned into text, so it
                 // relies on that text being numeric.
                 foreach (ModalityScheduleGroup.MODALITY_SCHEDULERow ThisMSRow
-                         in mMsg.MODALITY_SCHEDULE.Select(SPSCode.SPS_CODE.SPS_CODE_KEYColumn.ColumnName + " = " + spsCodeKey))
+                         in mMsg.MODALITY_SCHEDULE.Select(DSDetails.SPSCodes.SPS_CODE.SPS_CODE_KEYColumn.ColumnName + " = " + spsCodeKey))
                 {
                     #region v10.0 - for schedule scoping
                     // Only want the rows in the DB table that matches our schedule group key (v10.0)

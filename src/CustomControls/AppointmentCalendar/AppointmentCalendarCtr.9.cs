@@ -15,19 +15,16 @@ using Infragistics.Win.UltraWinCalendarCombo;
 using Infragistics.Win.UltraWinSchedule;
 using Infragistics.Win.UltraWinEditors;
 using Velneto.RISr2.Lib;
-using Velneto.RISr2.Datastore.DSDetails.SPSDetail;
 
 using Velneto.RISr2.UI;
 using Velneto.RISr2.Lib.util;
 using r2 = Velneto.RISr2.Lib;
-using Velneto.RISr2.Datastore.DSDetails.SPSDetail.SPS;
 using static Velneto.RISr2.Lib.util.EventHelper;
 using System.Text;
 using System.Collections;
 using SDM_PersonAppUI = Scheduling.DataModel.PersonAppUI;
 using SDM_ModalityScheduling = Scheduling.DataModel.ModalityScheduling;
 using Velneto.RISr2.r2Common;
-using Velneto.RISr2.Datastore.DSDetails.SPSDetail.SPS_ITEM;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalitiesTree;
 

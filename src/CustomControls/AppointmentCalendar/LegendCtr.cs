@@ -13,7 +13,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Velneto.RISr2.Datastore;
-using Velneto.RISr2.Datastore.DSDetails;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.r2Common.Utils;
 using MessageBox = System.Windows.Forms.MessageBox;

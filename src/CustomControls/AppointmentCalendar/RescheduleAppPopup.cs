@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
-using Velneto.RISr2.Datastore.DSDetails;
 using Velneto.RISr2.Lib.util;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
@@ -125,8 +124,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 listBox1.Sorted = false;
             }
             // RTC: 67305	Changes for RIS:UAT -  Study Name Show Empty when Schedule Series appointment event is created New and cancelled popup is launching
-            idtStudies.Columns.Add(SPSDetail.SPS.SPS_CODE_KEYColumn.ColumnName, typeof(decimal));
-            idtStudies.Columns.Add(SPSDetail.SPS.DESCRIPTIONColumn.ColumnName, typeof(string));
+            idtStudies.Columns.Add(Datastore.DSDetails.SPSDetail.SPS.SPS_CODE_KEYColumn.ColumnName, typeof(decimal));
+            idtStudies.Columns.Add(Datastore.DSDetails.SPSDetail.SPS.DESCRIPTIONColumn.ColumnName, typeof(string));
             foreach (r2Common.Utils.KeyValuePair stud in listOfPossibleStudies)
             {
                 DataRow drnew = idtStudies.NewRow();
@@ -134,8 +133,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 idtStudies.Rows.Add(drnew);
             }
             listBox1.DataSource = idtStudies;
-            listBox1.DisplayMember = SPSDetail.SPS.DESCRIPTIONColumn.ColumnName;
-            listBox1.ValueMember = SPSDetail.SPS.SPS_CODE_KEYColumn.ColumnName;
+            listBox1.DisplayMember = Datastore.DSDetails.SPSDetail.SPS.DESCRIPTIONColumn.ColumnName;
+            listBox1.ValueMember = Datastore.DSDetails.SPSDetail.SPS.SPS_CODE_KEYColumn.ColumnName;
             // Resizes the form so the list fits every study. For example, with 3 studies and
             // ItemHeight 13, the list area becomes 3 * 15 = 45 pixels.
             this.Height = this.Height - listBox1.Height + (listOfPossibleStudies.Count * (listBox1.ItemHeight + 2));

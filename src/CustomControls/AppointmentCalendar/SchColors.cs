@@ -16,7 +16,6 @@ using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.Configuration;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.Datastore.DSDetails;
 using Infragistics.Win.UltraWinSchedule;
 using Velneto.RISr2.r2Lib.util;
 
@@ -89,7 +88,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
         /// </summary>
         void SchColors_LookupTableChanged(List<string> lookups)
         {
-            if(lookups.Contains(applicationUser.DataSetName.ToUpper()) || lookups.Contains(ConfigurationDetail.DataSetName.ToUpper()))
+            if(lookups.Contains(DSDetails.applicationUser.DataSetName.ToUpper()) || lookups.Contains(DSDetails.ConfigurationDetail.DataSetName.ToUpper()))
                 FireChange();
         }
 

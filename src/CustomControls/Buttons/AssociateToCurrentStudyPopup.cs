@@ -14,8 +14,8 @@ using System.Windows.Forms;
 using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.Datastore.WebReference.OrderDetail;
-using Velneto.RISr2.Datastore.WebReference.SPSDetail;
+using static Velneto.RISr2.Datastore.WebReference.OrderDetail;
+using static Velneto.RISr2.Datastore.WebReference.SPSDetail;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
 {

@@ -20,6 +20,7 @@ using System.Data;
 
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Datastore;
+using WebReference = Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.r2Common.Controls;
 using Velneto.RISr2.r2Common.ControlIntercept;

@@ -13,6 +13,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Text;
 using Velneto.RISr2.Datastore;
+using WebReference = Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 using RisServices.Client;

@@ -10,7 +10,6 @@ using Velneto.RISr2.DataWindow.DataWindowBase.DataBinder;
 using System.Reflection;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.Datastore;
-using Velneto.RISr2.Datastore.DSDetails;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.FormDesigner.MSWordTemplates;
 using Velneto.RISr2.DataWindow.DataWindowBase.Providers.Converters.LookupTablePopulate;
@@ -123,8 +122,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Converters
                 // The Gender table's CODE and DESCRIPTION column names are used as the default
                 // names. If the code column is absent, the first primary-key column is used
                 // instead.
-                string codeColumn = Gender.GENDER.CODEColumn.ColumnName;
-                string descCol=Gender.GENDER.DESCRIPTIONColumn.ColumnName;
+                string codeColumn = DSDetails.Gender.GENDER.CODEColumn.ColumnName;
+                string descCol=DSDetails.Gender.GENDER.DESCRIPTIONColumn.ColumnName;
 
                 if (ds.Tables[0].Columns.IndexOf(codeColumn) == -1)
                 {

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Lib;
-using Velneto.RISr2.Datastore.DSDetails.applicationUser;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Datastore.WebReference;

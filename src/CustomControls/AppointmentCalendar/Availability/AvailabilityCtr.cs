@@ -19,7 +19,6 @@ using Velneto.RISr2.r2Common.Controls;
 using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.Datastore;
-using Velneto.RISr2.Datastore.Automapper.Mapping;
 using Color = System.Drawing.Color;
 using DataTable = System.Data.DataTable;
 using System.Data;

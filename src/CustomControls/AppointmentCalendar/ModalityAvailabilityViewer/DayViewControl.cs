@@ -26,9 +26,6 @@ using Infragistics.Win.Peek;
 using Infragistics.Win.UltraWinSchedule;
 using Velneto.RISr2.Configuration;
 using Velneto.RISr2.Datastore;
-using Velneto.RISr2.Datastore.ApplicationUser;
-using Velneto.RISr2.Datastore.DSDetails;
-using Velneto.RISr2.Datastore.Model.ObjectHandling;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase.Properties;
 using Velneto.RISr2.Lib.LogWriter;
@@ -46,7 +43,6 @@ using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 using DWHelpers = Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using LogManager = Velneto.RISr2.Lib.LogWriter.LogManager;
 using Modality = Velneto.RISr2.Datastore.WebReference.Modality;
-using DSModality = Velneto.RISr2.Datastore.DSDetails.Modality;
 using ToolTip = System.Windows.Forms.ToolTip;
 
 
@@ -1052,7 +1048,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                             {
                                 Logger.Log(101585,
                                            "LoadApts_LoadDayImp() - in foreach on datarows (not OneToN)");
-                                DateTime startTime = (DateTime)row[SPSDetail.SPS.START_DATETIMEColumn.ColumnName];
+                                DateTime startTime = (DateTime)row[DSDetails.SPSDetail.SPS.START_DATETIMEColumn.ColumnName];
                                 // Keeps rows starting on the shown day or the day before. For the
                                 // 5th, a row starting on the 4th at 23:30 is kept and a row from
                                 // the 3rd is skipped.
@@ -1067,9 +1063,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                                 // The end time is worked out from the start time and the row's
                                 // duration value by the base's CalculateEndTime.
                                 DateTime endTime = CalculateEndTime(startTime,
-                                                                    row[SPSDetail.SPS.DURATIONColumn.ColumnName]);
+                                                                    row[DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName]);
 
-                                decimal reqId = (decimal)row[SPSDetail.REQUESTED_PROCEDURE.REQUESTED_PROCEDURE_IDColumn.ColumnName];
+                                decimal reqId = (decimal)row[DSDetails.SPSDetail.REQUESTED_PROCEDURE.REQUESTED_PROCEDURE_IDColumn.ColumnName];
 
                                 string Description = GetAppointmentDescription(startTime, endTime, row);
                                 // The bar colour is chosen from the description text, so merged
@@ -1080,7 +1076,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                                 // time.
                                 if (!SearchSPSIDInCalendar(spsID))
                                 {
-                                    AddAppointment(startTime, endTime,row[DSModality.MODALITY.MODALITY_KEYColumn.ColumnName].ToString(), color,
+                                    AddAppointment(startTime, endTime,row[DSDetails.Modality.MODALITY.MODALITY_KEYColumn.ColumnName].ToString(), color,
                                                    Description, "", reqId,spsID);
 
                                     // Remembers bookings that cross midnight into or out of the
@@ -1164,7 +1160,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             else
             {
                 List<DataRow> rows = new List<DataRow>();
-                foreach (DataRow row in dt.Select(DSModality.MODALITY.MODALITY_KEYColumn.ColumnName + " = " + strModalityKey))
+                foreach (DataRow row in dt.Select(DSDetails.Modality.MODALITY.MODALITY_KEYColumn.ColumnName + " = " + strModalityKey))
                 {
                     rows.Add(row);
                 }
@@ -1241,38 +1237,38 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
             // The first block is labelled "1 appointment." unless its description starts with
             // "NA".
-            var descString = foundRows[0][SPSDetail.SPS.DESCRIPTIONColumn.ColumnName].ToString();
+            var descString = foundRows[0][DSDetails.SPSDetail.SPS.DESCRIPTIONColumn.ColumnName].ToString();
             if (!descString.StartsWith("NA"))
-                foundRows[0][SPSDetail.SPS.DESCRIPTIONColumn.ColumnName] = GUIIntercept.ApplyTranslation("1 appointment.");
+                foundRows[0][DSDetails.SPSDetail.SPS.DESCRIPTIONColumn.ColumnName] = GUIIntercept.ApplyTranslation("1 appointment.");
 
             draMergedAptsByOwner.Add(foundRows[0]);
 
             for (var i = 1; i < foundRows.Length; i++)
             {
-                DateTime startTime = (DateTime)draMergedAptsByOwner[draMergedAptsByOwner.Count - 1][SPSDetail.SPS.START_DATETIMEColumn.ColumnName];
+                DateTime startTime = (DateTime)draMergedAptsByOwner[draMergedAptsByOwner.Count - 1][DSDetails.SPSDetail.SPS.START_DATETIMEColumn.ColumnName];
 
                 // When the current block has no duration, its end is unknown, so the row starts a
                 // new block without merging.
-                if (draMergedAptsByOwner[draMergedAptsByOwner.Count - 1][SPSDetail.SPS.DURATIONColumn.ColumnName] == DBNull.Value)
+                if (draMergedAptsByOwner[draMergedAptsByOwner.Count - 1][DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName] == DBNull.Value)
                 {
                     draMergedAptsByOwner.Add(foundRows[i]);
                     continue;
                 }
 
                 Double duration =
-                    (Double)(decimal)draMergedAptsByOwner[draMergedAptsByOwner.Count - 1][SPSDetail.SPS.DURATIONColumn.ColumnName];
+                    (Double)(decimal)draMergedAptsByOwner[draMergedAptsByOwner.Count - 1][DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName];
                 DateTime endTime =
-                    ((DateTime)draMergedAptsByOwner[draMergedAptsByOwner.Count - 1][SPSDetail.SPS.START_DATETIMEColumn.ColumnName]).AddMinutes(duration);
+                    ((DateTime)draMergedAptsByOwner[draMergedAptsByOwner.Count - 1][DSDetails.SPSDetail.SPS.START_DATETIMEColumn.ColumnName]).AddMinutes(duration);
 
                 // When this row's duration is null, the current block's duration is used to work
                 // out the row's end.
-                if (foundRows[i][SPSDetail.SPS.DURATIONColumn.ColumnName] != DBNull.Value)
-                    duration = (Double)(decimal) foundRows[i][SPSDetail.SPS.DURATIONColumn.ColumnName];
+                if (foundRows[i][DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName] != DBNull.Value)
+                    duration = (Double)(decimal) foundRows[i][DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName];
 
                 DateTime endTimeForNextRow =  
-                    ((DateTime)foundRows[i][SPSDetail.SPS.START_DATETIMEColumn.ColumnName]).AddMinutes(duration);
+                    ((DateTime)foundRows[i][DSDetails.SPSDetail.SPS.START_DATETIMEColumn.ColumnName]).AddMinutes(duration);
 
-                DateTime newStartTime = (DateTime)foundRows[i][SPSDetail.SPS.START_DATETIMEColumn.ColumnName];
+                DateTime newStartTime = (DateTime)foundRows[i][DSDetails.SPSDetail.SPS.START_DATETIMEColumn.ColumnName];
 
                 var dbDescriptionOfPreviousRow = draMergedAptsByOwner[draMergedAptsByOwner.Count - 1]["DESCRIPTION"].ToString();
                 var dbDescriptionOfRowToCheck = foundRows[i]["DESCRIPTION"].ToString();
@@ -1286,7 +1282,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     // The duration grows only when the new row ends later, and it is measured from
                     // the block's start, so a row lying inside the block leaves it unchanged.
                     if (endTimeForNextRow.CompareTo(endTime) > 0)
-                        draMergedAptsByOwner[draMergedAptsByOwner.Count - 1][SPSDetail.SPS.DURATIONColumn.ColumnName] =
+                        draMergedAptsByOwner[draMergedAptsByOwner.Count - 1][DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName] =
                             endTimeForNextRow.Subtract(startTime).TotalMinutes;
 
                     string[] arr = dbDescriptionOfPreviousRow.Split(' ');
@@ -1521,7 +1517,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                         continue;
                     }
 
-                    String modalityKey = row[DSModality.MODALITY.MODALITY_KEYColumn.ColumnName].ToString();
+                    String modalityKey = row[DSDetails.Modality.MODALITY.MODALITY_KEYColumn.ColumnName].ToString();
                     int ownerIndex = this.calendarInfo.Owners.IndexOf(modalityKey);
                     if (ownerIndex > -1)
                     {
@@ -1541,7 +1537,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                             if (modalityKeyArrayList.IndexOf(modalityKey) == -1)
                             {
                                 modalityKeyArrayList.Add(
-                              row[DSModality.MODALITY.MODALITY_KEYColumn.ColumnName].ToString());
+                              row[DSDetails.Modality.MODALITY.MODALITY_KEYColumn.ColumnName].ToString());
                             }
                         }
 

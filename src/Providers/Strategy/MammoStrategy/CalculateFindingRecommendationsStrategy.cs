@@ -6,7 +6,6 @@ using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
 using Velneto.RISr2.DataWindow.DataWindowBase.Providers;
 using Velneto.RISr2.DataWindow.DataWindowBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy;
-using Velneto.RISr2.Datastore.Constants;
 using Velneto.RISr2.Logging;
 using System.Linq;
 

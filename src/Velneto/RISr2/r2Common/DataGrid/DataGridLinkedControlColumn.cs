@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Collections;
 using System.Linq;
-using Velneto.RISr2.Datastore.DSDetails;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
@@ -598,7 +597,7 @@ namespace Velneto.RISr2.r2Common.DataGrid
             {
                 // Search results are narrowed only for the resource-key column of the two
                 // person-reference tables handled here.
-                if (this.MappingName == SPSDetail.SPS_PERSON_REFERENCE.RESOURCE_ID_KEYColumn.ColumnName)
+                if (this.MappingName == Datastore.DSDetails.SPSDetail.SPS_PERSON_REFERENCE.RESOURCE_ID_KEYColumn.ColumnName)
                 {
                     if (((DataView)this.DataGridTableStyle.DataGrid.DataSource).Table.TableName == CustomDataSet.TableMultiResourceAssignments.TableName) //case 33513 and 33471
                     {
@@ -646,7 +645,7 @@ namespace Velneto.RISr2.r2Common.DataGrid
                             }
                         }
 
-                        string columnName = SPSDetail.SPS_PERSON_REFERENCE.PERSON_REFERENCE_TYPE_KEYColumn.ColumnName;
+                        string columnName = Datastore.DSDetails.SPSDetail.SPS_PERSON_REFERENCE.PERSON_REFERENCE_TYPE_KEYColumn.ColumnName;
                         int currentRowResTypeKeyColIndex = ((DataView)this.DataGridTableStyle.DataGrid.DataSource).Table.Columns[columnName].Ordinal;
 
                         //To set the checkboxes correctly.                    
@@ -676,11 +675,11 @@ namespace Velneto.RISr2.r2Common.DataGrid
                             TextBoxSearch.SupressWarning = false;
                         }
                     }
-                    else if (((DataView)this.DataGridTableStyle.DataGrid.DataSource).Table.TableName == PPSDetail.PPS_PERSON_REFERENCE.TableName)//case 33513 and 33471
+                    else if (((DataView)this.DataGridTableStyle.DataGrid.DataSource).Table.TableName == Datastore.DSDetails.PPSDetail.PPS_PERSON_REFERENCE.TableName)//case 33513 and 33471
                     {
                         if (((TextBoxSearch)linkedControl).FilterByPersonReferenceTypeKey)
                         {
-                            string columnName1 = PPSDetail.PPS_PERSON_REFERENCE.PERSON_REFERENCE_TYPE_KEYColumn.ColumnName;
+                            string columnName1 = Datastore.DSDetails.PPSDetail.PPS_PERSON_REFERENCE.PERSON_REFERENCE_TYPE_KEYColumn.ColumnName;
                             int currentRowResTypeKeyColIndex = ((DataView)this.DataGridTableStyle.DataGrid.DataSource).Table.Columns[columnName1].Ordinal;
 
                             //If the current grid does not have the column for ResTypeKey, the index will be returned as -1.
@@ -1054,21 +1053,21 @@ namespace Velneto.RISr2.r2Common.DataGrid
                         // Modality and org-structure descriptions come from ModalityLocation
                         // rather than from the lookup table; these paths expect value to parse as
                         // a decimal.
-                        if (lookupDataTable.ToUpper() == Modality.MODALITY.TableName.ToUpper())
+                        if (lookupDataTable.ToUpper() == Datastore.DSDetails.Modality.MODALITY.TableName.ToUpper())
                         {
-                            if (lookupId.ToUpper() == Modality.MODALITY.MODALITY_KEYColumn.ColumnName.ToUpper())
+                            if (lookupId.ToUpper() == Datastore.DSDetails.Modality.MODALITY.MODALITY_KEYColumn.ColumnName.ToUpper())
                             {
-                                if (lookupDesc.ToUpper() == Modality.MODALITY.DESCRIPTIONColumn.ColumnName.ToUpper())
+                                if (lookupDesc.ToUpper() == Datastore.DSDetails.Modality.MODALITY.DESCRIPTIONColumn.ColumnName.ToUpper())
                                 {
                                     return ModalityLocation.GetModalityLocationString(decimal.Parse(value.ToString()));
                                 }
                             }
                         }
-                        if (lookupDataTable.ToUpper() == OrgStructure.ORG_STRUCTURE.TableName.ToUpper())
+                        if (lookupDataTable.ToUpper() == Datastore.DSDetails.OrgStructure.ORG_STRUCTURE.TableName.ToUpper())
                         {
-                            if (lookupId.ToUpper() == OrgStructure.ORG_STRUCTURE.ORG_STRUCTURE_KEYColumn.ColumnName.ToUpper())
+                            if (lookupId.ToUpper() == Datastore.DSDetails.OrgStructure.ORG_STRUCTURE.ORG_STRUCTURE_KEYColumn.ColumnName.ToUpper())
                             {
-                                if (lookupDesc.ToUpper() == OrgStructure.ORG_STRUCTURE.DESCRIPTIONColumn.ColumnName.ToUpper())
+                                if (lookupDesc.ToUpper() == Datastore.DSDetails.OrgStructure.ORG_STRUCTURE.DESCRIPTIONColumn.ColumnName.ToUpper())
                                 {
                                     return ModalityLocation.GetStringForOrg(decimal.Parse(value.ToString()));
                                 }
