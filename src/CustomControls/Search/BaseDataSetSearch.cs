@@ -24,8 +24,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
     /// 
     public class BaseDataSetSearch : IDataSetSearch
     {
-        public static readonly ILog spLogger = LogWriter.LogManager.GetCachedLogger("r2ui.SearchPanel");
-        public static readonly ILog perfLogger = LogWriter.LogManager.GetCachedLogger("RISActions");
+        public static readonly ILog spLogger = Lib.LogWriter.LogManager.GetCachedLogger("r2ui.SearchPanel");
+        public static readonly ILog perfLogger = Lib.LogWriter.LogManager.GetCachedLogger("RISActions");
         
         private static object initLockingObject = new object(); //this lock will sync the access to the initPersonResourceFlatTable
         private static object updatingLockingObject = new object(); //this lock will sync the access to the UpdatePersonResource

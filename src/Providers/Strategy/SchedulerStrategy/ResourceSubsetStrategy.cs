@@ -42,7 +42,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.SchedulerSt
     {
         #region Constants
 
-        public static readonly ILog logresourceSchedulelogger = LogWriter.LogManager.GetCachedLogger("DataWindowBase.ResourceSubsetStrategy.ResourcePriority");
+        public static readonly ILog logresourceSchedulelogger = Lib.LogWriter.LogManager.GetCachedLogger("DataWindowBase.ResourceSubsetStrategy.ResourcePriority");
         private const String parameterStrategyButton = "strategyButton";
         private const String parameterPersonReferenceTypeKeyComboBox = "personReferenceTypeKey";
 

@@ -59,7 +59,7 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
 
   public partial class ProcedureCodePickerCtr : UserControl, INotMirrorable {
 
-    public static readonly ILog schLookups = LogWriter.LogManager.GetCachedLogger("r2ui.Scheduling.Lookups");
+    public static readonly ILog schLookups = Lib.LogWriter.LogManager.GetCachedLogger("r2ui.Scheduling.Lookups");
 
     #region variables
     //Store Procedure Code in web reference.
@@ -163,7 +163,7 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
 
     #region The 'datasources' for the series picker
 
-    public static readonly ILog logger = LogWriter.LogManager.GetCachedLogger("DataWindowBase.ProcedureCodePicker");
+    public static readonly ILog logger = Lib.LogWriter.LogManager.GetCachedLogger("DataWindowBase.ProcedureCodePicker");
     /// <summary>
     /// Builds one entry per series NAME from the active rows. Each entry is a four-item list: key,
     /// description, version, and "true"/"false" for whether the key equals SeriesSelection.

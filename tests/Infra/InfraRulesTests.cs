@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Windows.Forms;
+using Velneto.RISr2.Configuration;
+using Velneto.RISr2.Lib.util;
+using Velneto.RISr2.r2Common.ControlIntercept;
+using Velneto.RISr2.r2Common.Controls;
+using Velneto.RISr2.r2Common.Login;
+using Velneto.RISr2.r2Common.Utils;
+using Xunit;
+
+namespace Tests.Infra
+{
+    public class EventSource
+    {
+        public event EventHandler Changed;
+        public static event EventHandler StaticChanged;
+        public void Raise() { Changed?.Invoke(this, EventArgs.Empty); }
+        public static void RaiseStatic() { StaticChanged?.Invoke(null, EventArgs.Empty); }
+    }
+
+    public class EventHelperTests
+    {
+        private int mCalls;
+        private void OnChanged(object sender, EventArgs e) { mCalls++; }
+
+        [Fact]
+        public void EventRegisteredByNameIsRaisedOnceAndUnregistered()
+        {
+            var source = new EventSource();
+            EventHelper.RegisterEvent(source, "Changed", new EventHandler(OnChanged));
+            EventHelper.RegisterEvent(source, "Changed", new EventHandler(OnChanged));
+            source.Raise();
+            Assert.Equal(1, mCalls);
+
+            EventHelper.UnRegisterEvent(source, "Changed", new EventHandler(OnChanged));
+            source.Raise();
+            Assert.Equal(1, mCalls);
+        }
+
+        [Fact]
+        public void UnregisterBySubscriberTakesOffItsHandlersOnStaticAndInstanceEvents()
+        {
+            var source = new EventSource();
+            EventHelper.RegisterEvent(source, "Changed", new EventHandler(OnChanged));
+            EventHelper.RegisterEvent(typeof(EventSource), "StaticChanged", new EventHandler(OnChanged));
+            EventSource.RaiseStatic();
+            Assert.Equal(1, mCalls);
+
+            EventHelper.UnRegisterEvent("Changed", this);
+            source.Raise();
+            Assert.Equal(1, mCalls);
+
+            EventHelper.UnRegisterAllEvents(this);
+            EventSource.RaiseStatic();
+            Assert.Equal(1, mCalls);
+        }
+
+        [Fact]
+        public void UnknownEventNameIsAnError()
+        {
+            Assert.Throws<ArgumentException>(() => EventHelper.RegisterEvent(new EventSource(), "Nope", new EventHandler(OnChanged)));
+        }
+    }
+
+    public class ConfigurationTests
+    {
+        [Fact]
+        public void SettingMissingOrUnreadableTakesItsDefault()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "<configuration><setting name='DefaultScheduleSearchLength' value='45'/>" +
+                "<setting name='MinimumStudyDuration' value='ten'/><setting name='FilterAvailabilityIndicators' value='Y'/>" +
+                "<setting name='ProcedureCodeLevelAtSchedule' value='order_item'/><setting name='WeekendIntValues' value='5; 6'/></configuration>");
+            try
+            {
+                var cfg = new SystemConfiguration(file);
+                Assert.Equal(45, cfg.DefaultScheduleSearchLength);
+                Assert.Equal(5, cfg.MinimumStudyDuration);
+                Assert.True(cfg.FilterAvailabilityIndicators);
+                Assert.Equal(SystemConfiguration.ProcedureCodeLevel.ORDER_ITEM, cfg.ProcedureCodeLevelAtSchedule);
+                Assert.Equal(new List<string> { "5", "6" }, cfg.WeekendIntValues);
+                Assert.Equal("None", cfg.ProtocolSelectionMode);
+                Assert.True(cfg.getBoolean("NullifyGridDatasouce", true));
+                Assert.Equal('Y', cfg.getChar("DisableValidationForHiddenConditionalDWs", 'Y'));
+            }
+            finally { File.Delete(file); }
+        }
+
+        [Fact]
+        public void ShippedSettingsFileIsFoundBesideTheAssembly()
+        {
+            Assert.Equal(15, GUIConfiguration.getInstance().CalendarIncrementBarInterval);
+            Assert.Equal(new List<string> { "0", "6" }, GUIConfiguration.getInstance().WeekendIntValues);
+        }
+    }
+
+    [Collection("UI state")]
+    public class TranslationTests : IDisposable
+    {
+        public TranslationTests()
+        {
+            GUIIntercept.SetTranslations(new Dictionary<string, string> { { "Cancel", "Abbrechen" }, { "DayPostfix|{0}", "{0}-Tag" }, { "{0}", "[{0}]" } });
+        }
+
+        public void Dispose()
+        {
+            GUIIntercept.SetTranslations(null);
+            UserPreferenceContainer.getInstance().SetValue("RightToLeft", null);
+            MessageBoxCS.Answerer = null;
+        }
+
+        [Fact]
+        public void TextIsTranslatedInItsContextElsePlainlyElseKept()
+        {
+            Assert.Equal("Abbrechen", GUIIntercept.ApplyTranslation("Cancel"));
+            Assert.Equal("{0}-Tag", GUIIntercept.ApplyTranslation("{0}", "DayPostfix"));
+            Assert.Equal("Abbrechen", GUIIntercept.ApplyTranslation("Cancel", "DayPostfix"));
+            Assert.Equal("Untranslated", GUIIntercept.ApplyTranslation("Untranslated"));
+        }
+
+        [Fact]
+        public void ShownControlsGetTranslatedCaptionsAndMirrorUnlessMarked()
+        {
+            UserPreferenceContainer.getInstance().SetValue("RightToLeft", "Y");
+            var button = new Button { Text = "Cancel" };
+            var input = new TextBox { Text = "Cancel" };
+            var marked = new Label { Text = "Cancel", AccessibleName = "JustTranslate" };
+            GUIIntercept.BeforeGUIObjectDisplayed(button);
+            GUIIntercept.BeforeGUIObjectDisplayed(input);
+            GUIIntercept.BeforeGUIObjectDisplayed(marked);
+            Assert.Equal("Abbrechen", button.Text);
+            Assert.Equal(RightToLeft.Yes, button.RightToLeft);
+            Assert.Equal("Cancel", input.Text);
+            Assert.Equal("Abbrechen", marked.Text);
+            Assert.NotEqual(RightToLeft.Yes, marked.RightToLeft);
+        }
+
+        [Fact]
+        public void MessageBoxTranslatesUnlessToldNotAndIsAnsweredInTests()
+        {
+            var seen = new List<string>();
+            MessageBoxCS.Answerer = (text, caption, buttons) => { seen.Add(text + "/" + caption); return DialogResult.No; };
+            Assert.Equal(DialogResult.No, MessageBoxCS.Show("Cancel", "Cancel", MessageBoxButtons.YesNo));
+            MessageBoxCS.Show("Cancel", "Cancel", false);
+            Assert.Equal(new[] { "Abbrechen/Abbrechen", "Cancel/Cancel" }, seen);
+        }
+    }
+
+    public class AuthorizationTests
+    {
+        [Fact]
+        public void RightIsAnsweredFromTheNearestHeldPathElseDenied()
+        {
+            AuthorizationManager.SetRights(4711m, new Dictionary<string, AuthLevelEnum>
+            {
+                { "UI.Scheduling", AuthLevelEnum.Full },
+                { "UI.Scheduling.AllowOverbooking", AuthLevelEnum.DenyAccess },
+                { "Studio.Menu.Data.Lookups.MODALITY", AuthLevelEnum.READ },
+            });
+            Assert.Equal(AuthLevelEnum.Granted, AuthorizationManager.GetAuthLevel("UI.Scheduling.AllowModifyDuration", 4711m));
+            Assert.Equal(AuthLevelEnum.DenyAccess, AuthorizationManager.GetAuthLevel("UI.Scheduling.AllowOverbooking", 4711m));
+            Assert.Equal(AuthLevelEnum.DenyAccess, AuthorizationManager.GetAuthLevel("UI.Misc.ACR(View\\User\\System)", 4711m));
+            Assert.Equal(AuthLevelEnum.DenyAccess, AuthorizationManager.GetAuthLevel("UI.Scheduling", 1m));
+
+            UserContext.getInstance().userPersonKey = 4711m;
+            var read = new Button { AccessibleName = "Studio.Menu.Data.Lookups.MODALITY" };
+            var denied = new Button { AccessibleName = "UI.Scheduling.AllowOverbooking" };
+            AuthorizationManager.ApplySecurity(read);
+            AuthorizationManager.ApplySecurity(denied);
+            Assert.False(read.Enabled);
+            Assert.False(denied.Visible);
+        }
+    }
+
+    public class DateSpanTests
+    {
+        private static readonly DateTime D = new DateTime(2025, 1, 6);
+        private static DateSpan S(int h1, int h2) { return new DateSpan(D.AddHours(h1), D.AddHours(h2)); }
+
+        [Fact]
+        public void SubtractGivesNothingTheSpanItselfOrTheRemainingPieces()
+        {
+            var span = S(8, 17);
+            Assert.Null(span.Subtract(S(7, 18)));
+            Assert.Same(span, Assert.Single(span.Subtract(S(17, 19))));
+            var two = span.Subtract(S(12, 13));
+            Assert.Equal(new[] { D.AddHours(8), D.AddHours(13) }, new[] { two[0].Start, two[1].Start });
+            Assert.Equal(new[] { D.AddHours(12), D.AddHours(17) }, new[] { two[0].End, two[1].End });
+            Assert.Equal(D.AddHours(10), Assert.Single(span.Subtract(S(6, 10))).Start);
+        }
+
+        [Fact]
+        public void IntersectAndUnionSpansMergeOverlappingAndTouchingSpans()
+        {
+            Assert.Same(DateSpan.NoValueDateSpan, S(8, 9).Intersect(S(10, 11)));
+            var touch = S(8, 9).Intersect(S(9, 11));
+            Assert.Equal(touch.Start, touch.End);
+
+            var merged = DateSpan.UnionSpans(new List<DateSpan> { S(13, 15), S(8, 10) }, new List<DateSpan> { S(9, 12), S(15, 16), S(18, 19) });
+            Assert.Equal(3, merged.Count);
+            Assert.Equal(new[] { 8, 13, 18 }, merged.ConvertAll(s => s.Start.Hour));
+            Assert.Equal(new[] { 12, 16, 19 }, merged.ConvertAll(s => s.End.Hour));
+        }
+    }
+
+    public class StaticsTests
+    {
+        [Fact]
+        public void ColumnRelaxedForBindingStillCountsAsRequired()
+        {
+            var required = new DataColumn("A") { AllowDBNull = false };
+            var optional = new DataColumn("B");
+            Statics.SetDataColumnNullable(required);
+            Statics.SetDataColumnNullable(optional);
+            Assert.True(required.AllowDBNull);
+            Assert.False(Statics.IsDataColumnNullable(required));
+            Assert.True(Statics.IsDataColumnNullable(optional));
+        }
+    }
+}
