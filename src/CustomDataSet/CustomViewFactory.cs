@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using System.Reflection;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet.SchedulingViews;
-using Scheduling = Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet.SchedulingViews;
 using Velneto.RISr2.r2Common.Controls;
 using Velneto.RISr2.r2Common.Utils;
 

@@ -1,10 +1,10 @@
 using System;
 using System.Data;
 using Velneto.RISr2.Lib.util;
-using Scheduling = Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet.SchedulingViews;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet
-{    
+{
+    using Scheduling = Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;    
     /// <summary>
     /// Base class for a computed table attached to a data set. It listens to the data set's tables,
     /// recomputes its own table when they change, and pushes edits made on its own table back

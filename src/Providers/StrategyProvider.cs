@@ -37,7 +37,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers
         /// <summary>
         /// Shared by StrategyFactory as well, so factory failures land in the same log.
         /// </summary>
-        public static readonly ILog Logger = LogManager.GetCachedLogger("Vue RIS");
+        public static readonly ILog Logger = Velneto.RISr2.Lib.LogWriter.LogManager.GetCachedLogger("Vue RIS");
 
         /// <summary>
         /// Maps each extended control to a Hashtable of its property values. Absent keys read as

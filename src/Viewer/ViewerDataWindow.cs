@@ -9,6 +9,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Viewer
 	{
 		public ViewerDataWindow()
 		{
+			InitializeComponent();
 		}
 
 		/// <summary>

@@ -44,6 +44,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Viewer
 			if (currentDataWindow is ViewerDataWindow)
 			{
 				ViewerDataWindow vdw = (ViewerDataWindow)currentDataWindow;
+				ViewDataWindowControls[p] = vdw;
 				RegisterDataGridViewsToPositionChanges(vdw, vdw.ViewerDataWindowControlInfoProvider);
 				RelateViewerToController(currentDataWindow,vdw.ViewerDataWindowControlInfoProvider);
 				HandleLinkedToTableControls(currentDataWindow,vdw.ViewerDataWindowControlInfoProvider);

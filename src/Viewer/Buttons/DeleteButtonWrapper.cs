@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
+using Velneto.RISr2.DataWindow.DataWindowBase.Providers.Converters;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.Viewer.Buttons
 {

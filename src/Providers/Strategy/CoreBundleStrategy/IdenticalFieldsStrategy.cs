@@ -85,6 +85,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.CoreBundleS
         {
             //unregister events
             EventHelper.UnRegisterEvent(mParameters["DESTINATION_CONTROL"], "TextChanged", new EventHandler(this.destCtr_TextChanged));
+            EventHelper.UnRegisterEvent(mParameters["DESTINATION_CONTROL"], "LostFocus", new EventHandler(this.destCtr_TextChanged));
         }        
         
         #endregion        

@@ -162,7 +162,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.CoreBundleS
          //
          // Validate parmaters
          //
-         if ((strSearchedColumnName != String.Empty) && (strLookupDataTable != String.Empty) && (strSearchedColumnName != String.Empty) &&
+         if ((strSearchedColumnName != String.Empty) && (strLookupDataTable != String.Empty) && (strLookupDataSet != String.Empty) &&
              (strLookupColumn != String.Empty) && (strLookupFilterField != String.Empty) && (strLookupFilterValue != String.Empty))
          {
 

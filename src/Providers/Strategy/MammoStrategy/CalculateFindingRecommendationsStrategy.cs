@@ -225,7 +225,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.MammoStrate
     /// <summary>
     /// Base facilitator entry point that the Providers call to perform strategies
     /// </summary>
-    [RequiredParameter("PathologyKey", typeof(decimal))]    
+    [RequiredParameter("PathologyKey", typeof(TextBox))]    
     [RequiredParameter("FindingDataGrid", typeof(DataGrid))]
     [RequiredParameter("PathologyFindingsDataGrid", typeof(DataGrid))]
 
