@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using System.Xml.Schema;
 using Velneto.RISr2.DataWindow.DataWindowBase.DataBinder;
 using System.Runtime.Serialization;
-using Velneto.RISr2.Core.Logger;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase.RuleOperators;
-using Velneto.RISr2.Core.Logger;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase
 {

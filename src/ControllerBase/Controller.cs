@@ -5,7 +5,6 @@ using System.Xml.Schema;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
 using Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase.Commands;
-using Velneto.RISr2.Core.Logger;
 using Velneto.RISr2.DataWindow.DataWindowBase.DataBinder;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase
