@@ -23,6 +23,7 @@ using Modality = Velneto.RISr2.Datastore.WebReference.Modality;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 {
+    using ProcedureCodePicker = Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
     public partial class AppointmentCalendarCtr : UserControl, ILayoutDataMaintainer
     {
         #region AppointmentCalendar Wrappers
