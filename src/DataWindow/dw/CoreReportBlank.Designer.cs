@@ -35,7 +35,7 @@ namespace DataWindow.dw
 
             this.LocalizeComponent();
 
-            this.Name = "_CoreReportBlank";
+            this.Name = "CoreReportBlank";
         }
 
         #endregion Constructors
@@ -86,7 +86,7 @@ namespace DataWindow.dw
             fieldInfoProvider.SetDataTable(this, "REPORT");
             fieldInfoProvider.SetDesignComment(this, "Version \'10\' updated by \'Jordan Example\' on Thursday, February 25, 2010 at 11:41:" +
                     "56 AM");
-            this.Name = "_CoreReportBlank";
+            this.Name = "CoreReportBlank";
             this.Size = new System.Drawing.Size(692, 386);
             this.ResumeLayout(false);
         }

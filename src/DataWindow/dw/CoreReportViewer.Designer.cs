@@ -36,7 +36,7 @@ namespace DataWindow.dw
 
             this.LocalizeComponent();
 
-            this.Name = "_CoreReportViewer";
+            this.Name = "CoreReportViewer";
         }
 
         #endregion Constructors
@@ -103,7 +103,7 @@ namespace DataWindow.dw
             fieldInfoProvider.SetDataTable(this, "REPORT");
             fieldInfoProvider.SetDesignComment(this, "Version \'7\' updated by \'Alex Sample\' on Monday, December 07, 2009 at 12:53:" +
                     "04 PM");
-            this.Name = "_CoreReportViewer";
+            this.Name = "CoreReportViewer";
             this.Size = new System.Drawing.Size(692, 386);
             this.ResumeLayout(false);
         }
