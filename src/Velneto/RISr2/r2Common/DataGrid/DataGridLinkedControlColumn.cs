@@ -21,6 +21,8 @@ using System.Collections.Generic;
 
 namespace Velneto.RISr2.r2Common.DataGrid
 {
+    using DataWindow = Velneto.RISr2.DataWindow.DataWindowBase.DataWindow;
+    using CustomDataSet = Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 
     //once the textbox search control has been selected this column inits a primary textboxsearch
     //then on a gotfolus event it pulls the real control out and replaces it with the search one.

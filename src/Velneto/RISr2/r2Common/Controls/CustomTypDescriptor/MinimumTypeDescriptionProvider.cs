@@ -158,7 +158,7 @@ namespace Velneto.RISr2.r2Common.Controls.CustomTypDescriptor
 					{
 						if (propDesc.DisplayName.Contains("toolTip1") || propDesc.DisplayName.Contains("toolTipForDataGridCells"))
 						continue;
-						if (_objectType.Equals(typeof(DataGrid)) && (propDesc.Name.StartsWith("Caption") || propDesc.Name.StartsWith("Parent")))
+						if (_objectType.Equals(typeof(System.Windows.Forms.DataGrid)) && (propDesc.Name.StartsWith("Caption") || propDesc.Name.StartsWith("Parent")))
 							continue;
 
 						// Wrapping here gives the grid the friendlier display names defined in
