@@ -8,7 +8,6 @@ using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinListView;
 using Infragistics.Win.UltraWinTabControl;
 
-using Velneto.RISr2.DataWindow.DataWindowBase.Csr;
 
 using Velneto.RISr2.DataWindow.DataWindowBase.Core;
 
