@@ -15,7 +15,6 @@ using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.r2Common.Utils;
 using Scheduling.DataModel.SearchDM;
-using Scheduling.Client.Interface;
 using log4net;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet

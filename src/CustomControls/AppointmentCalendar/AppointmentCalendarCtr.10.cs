@@ -18,9 +18,6 @@ using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
-using Scheduling.Database.Entities;
-using Scheduling.DatabaseCache.Entities;
-using Scheduling.DataViewModels.ViewModels;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 {

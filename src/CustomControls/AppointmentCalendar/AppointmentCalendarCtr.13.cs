@@ -12,8 +12,6 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinSchedule;
 using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalitiesTree;
-using Velneto.KiM.SchedulingClientAdapter;
-using Velneto.KiM.Scheduling.ClientSideDataModel;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Common;
 using Velneto.RISStudyCache;

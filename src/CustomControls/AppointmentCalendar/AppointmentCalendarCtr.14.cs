@@ -12,7 +12,6 @@ using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;    // Custim Published Events
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons;
 using Datastore = Velneto.RISr2.Datastore;
-using Scheduling = Velneto.RISr2.DataWindow.DataWindowBase.Scheduling;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
 
 using r2Common = Velneto.RISr2.r2Common;

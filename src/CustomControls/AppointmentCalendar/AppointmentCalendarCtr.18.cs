@@ -19,10 +19,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
     using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalitiesTree;
     using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MyViews;
     using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.SchedulingSettings;
-    using Schedule;
-    using DataWindow.PresentationHelpers;
-    using r2Common.Modules.AppointmentCalendar;
-    using PresentationResources.AdmissionRegistration.AppointmentStore;
 
     public partial class AppointmentCalendarCtr : UserControl, ILayoutDataMaintainer
     {

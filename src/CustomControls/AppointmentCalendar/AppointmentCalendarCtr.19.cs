@@ -15,7 +15,6 @@ using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Common.Controls;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.Lib.util;
-using Scheduling.DataModel.Adapters;
 using Scheduling.DataModel.SearchDM;
 using SchedulingClientAdapter;
 using SchedulingDataModel.DataModel;

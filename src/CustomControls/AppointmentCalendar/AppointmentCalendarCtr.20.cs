@@ -17,23 +17,13 @@ using System.Threading;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
 using Scheduling.DataModel;
-using Scheduling.DataModel.Collections;
 using Velneto.RISr2.r2Common.Utils;
 using SchedulingDataModel.DataModel;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using SchedulingClientAdapter;
 using Scheduling.DataModel.SearchDM;
-using Scheduling.DataModel.Collections.SearchConfigurations;
-using DataWindowBase.CustomControls.AppointmentCalendar;
-using Scheduling.Overrides;
-using Scheduling.Rules;
-using Scheduling.DataModel.LocalCache;
-using DataWindowBase.CustomControls.AppointmentCalendar.AppointmentExtensions;
 using System.ServiceModel;
-using r2.Scheduling;
-using RILAGLib;
-using SkyBound.AutoComplete;
 #endregion Using Directives
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar

@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinTree;
 
 using static Velneto.RISr2.Datastore.WebReference.PersonResource;
-using Scheduling.DataModel.BookingDM;
 using Scheduling.DataModel.SearchDM;
 using static Velneto.RISr2.Datastore.WebReference.SPSDetail;
 using Infragistics.Win;

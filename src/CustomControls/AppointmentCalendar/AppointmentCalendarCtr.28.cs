@@ -22,7 +22,6 @@ using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCod
 using SchedulingClientAdapter;
 using SchedulingDataModel;
 using SchedulingDataModel.DataModel;
-using SchedulingDataModel.ViewModel;
 using log4net;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinListView;

@@ -16,15 +16,10 @@ using Velneto.RISr2.r2Common.Login;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using log4net;
-using RISr2.OrderEntryCommon;
-using Scheduling.DataModel.Adapters;
 using Scheduling.DataModel.SearchDM;
-using Scheduling.SharedResources;
 using SchedulingClientAdapter;
 using SchedulingDataModel;
 using SchedulingDataModel.DataModel;
-using Scheduling.DataModel.WorkListsDM;
-using WBW;
 
 
 

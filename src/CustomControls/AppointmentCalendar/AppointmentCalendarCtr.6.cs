@@ -28,7 +28,6 @@ using System.Collections.ObjectModel;   // For making observable collection allo
 
 
 
-using CustomStructures;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 {

@@ -22,8 +22,6 @@ using r2 = Velneto.RISr2.Lib;
 using static Velneto.RISr2.Lib.util.EventHelper;
 using System.Text;
 using System.Collections;
-using SDM_PersonAppUI = Scheduling.DataModel.PersonAppUI;
-using SDM_ModalityScheduling = Scheduling.DataModel.ModalityScheduling;
 using Velneto.RISr2.r2Common;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalitiesTree;

@@ -20,7 +20,6 @@ using Infragistics.Shared;
 using Infragistics.Win.UltraWinTree;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.r2Common.Controls;
-using TorriTec.RISr2.Messageing.Models.OutboundMessages.r2SchedulingJobs;
 using Velneto.RISr2.r2Common.Controls.ProtocolingOrgStructurePicker;
 using Velneto.RISr2.r2Common.Controls.SearchTreeView;
 using Velneto.RISr2.r2Common.Utils;
@@ -29,7 +28,6 @@ using Velneto.RISr2.DataWindow.DataWindowBase.Properties;
 using log4net;
 using Infragistics.Win;
 using Velneto.RISr2.r2Common.ControlIntercept;
-using SchedulingClientAdapter.WebServiceAgents;
 using Infragistics.Win.AppStyling;
 using Velneto.RISr2.r2Common;
 

@@ -9,6 +9,8 @@ using Infragistics.Win.UltraWinListView;
 using Infragistics.Win.UltraWinTabControl;
 
 
+using Velneto.RISr2.DataWindow.DataWindowBase.Csr;
+
 using Velneto.RISr2.DataWindow.DataWindowBase.Core;
 
 namespace DataWindow.dw
