@@ -50,6 +50,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             ModalityExceptionsChanged += AppointmentCalendarCtr_ModalityExceptionsChanged;
             EventHelper.RegisterEvent(calTimeSlots, "SetupBackgroundColor", new SetupBackgroundColorHandler(calTimeSlots_SetupBackgroundColor));
             EventHelper.RegisterEvent(ultraCalendarInfo1, "NewAppointmentOnDoubleClick", new UltraCalendarInfo.NewAppointmentOnDoubleClickDel(ultraCalendarInfo1_NewAppointmentOnDoubleClick));
+            TransparentColor = GetColorByIndicatorKey(GUIConfiguration.getInstance().DefTransparentExceptionIndicatorKey);
             FormatDateHeader();
             Search_Init();
             MonthView_Init();
