@@ -152,8 +152,11 @@ namespace Velneto.RISr2.Datastore.WebReference
                     DataRow old = r.RowState == DataRowState.Modified ? FindRow(target, key, r[key.ColumnName, DataRowVersion.Original]) : null;
                     if (old == null && key != null && (r.IsNull(key.ColumnName) || Convert.ToDecimal(r[key.ColumnName]) <= 0) && IsNumber(key.DataType))
                     {
-                        decimal next = target.Rows.Cast<DataRow>().Where(x => x.RowState != DataRowState.Deleted && !x.IsNull(key.ColumnName))
-                            .Select(x => Convert.ToDecimal(x[key.ColumnName])).DefaultIfEmpty(0).Max() + 1;
+                        // keys come from a sequence: a deleted row's key is not given again
+                        DataRowVersion v(DataRow x) => x.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current;
+                        decimal next = target.Rows.Cast<DataRow>().Where(x => !x.IsNull(key, v(x))).Select(x => Convert.ToDecimal(x[key, v(x)]))
+                            .Concat(new[] { target.ExtendedProperties["sequence"] as decimal? ?? 0 }).Max() + 1;
+                        target.ExtendedProperties["sequence"] = next;
                         bool ro = r.Table.Columns[key.ColumnName].ReadOnly;
                         r.Table.Columns[key.ColumnName].ReadOnly = false;
                         r[key.ColumnName] = Convert.ChangeType(next, r.Table.Columns[key.ColumnName].DataType);

@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using Velneto.RISr2.Datastore;
+using Velneto.RISr2.Datastore.WebReference;
+using Xunit;
+
+namespace Tests.Data
+{
+    // One class, so that the tests that change the server's store run one after another.
+    public class RISDataStoreTests
+    {
+        static RISDataStore Fresh()
+        {
+            ServiceWse.ResetStore();
+            RISDataStore store = RISDataStore.getInstance();
+            store.ClearLookupTableControlFromCache();
+            store.clearSPSListCache();
+            store.clearSignatureSummaryCache();
+            return store;
+        }
+
+        [Fact]
+        public void GetLookupTableReturnsTheSeededRowsOfTheSetAskedFor()
+        {
+            RISDataStore store = Fresh();
+            var modality = (Modality)store.getLookupTable("MODALITY");
+            Assert.Equal(new[] { "CT1", "MR1" }, modality.MODALITY.Select(r => r.CODE).OrderBy(c => c).ToArray());
+            Assert.Equal("CT Room 1", modality.MODALITY.FindByMODALITY_KEY(1).DESCRIPTION);
+            var codes = (SPSCodes)store.getLookupTable(new SPSCodes().DataSetName);
+            Assert.Equal(15m, codes.SPS_CODE.FindBySPS_CODE_KEY(1).DURATION);
+            Assert.True(store.IsLookupTable("Holiday"));
+            Assert.False(store.IsLookupTable("SPSDetail"));
+        }
+
+        [Fact]
+        public void SavedLookupChangesAreReadBackAndAnnounced()
+        {
+            RISDataStore store = Fresh();
+            var changed = new List<string>();
+            RISDataStore.LookupTableChangedHandler h = l => changed.AddRange(l);
+            store.LookupTableChanged += h;
+            try
+            {
+                var ds = (Modality)store.getLookupTable("Modality").Copy();
+                ds.MODALITY.FindByMODALITY_KEY(1).DESCRIPTION = "CT Room One";
+                ds.MODALITY.FindByMODALITY_KEY(2).Delete();
+                Modality.MODALITYRow added = ds.MODALITY.NewMODALITYRow();
+                added.CODE = "US1";
+                added.DESCRIPTION = "Ultrasound";
+                ds.MODALITY.AddMODALITYRow(added);
+                Assert.True(added.MODALITY_KEY < 0);
+
+                store.updateLookupTable(ds);
+
+                Assert.Contains("MODALITY", changed);
+                var read = (Modality)store.getLookupTable("Modality");
+                Assert.Equal("CT Room One", read.MODALITY.FindByMODALITY_KEY(1).DESCRIPTION);
+                Assert.Null(read.MODALITY.FindByMODALITY_KEY(2));
+                Modality.MODALITYRow us = read.MODALITY.Single(r => r.CODE == "US1");
+                Assert.True(us.MODALITY_KEY > 2);
+                Assert.Equal(us.MODALITY_KEY, added.MODALITY_KEY);
+            }
+            finally { store.LookupTableChanged -= h; }
+        }
+
+        [Fact]
+        public void CachedLookupIsKeptUntilForcedAndTheControlTellsWhatChanged()
+        {
+            RISDataStore store = Fresh();
+            var cached = (Holiday)store.getLookupTable("Holiday");
+            Assert.Same(cached, store.getLookupTable("Holiday"));
+            DateTime before = store.getLookupTableLastUpdated("Holiday");
+
+            // another client saves through the server directly
+            var other = (Holiday)((ServiceWse)store).getLookupTable("Holiday", DateTime.MinValue);
+            other.HOLIDAY[0].DESCRIPTION = "Closed";
+            other.HOLIDAY[0].AcceptChanges();
+            other.HOLIDAY[0].SetModified();
+            new ServiceWse().updateLookupTable(other);
+
+            Assert.Same(cached, store.getLookupTable("Holiday"));
+            Assert.True(store.getLookupTableLastUpdated("Holiday", true) > before);
+            var fresh = (Holiday)store.getLookupTable("Holiday");
+            Assert.NotSame(cached, fresh);
+            Assert.Contains(fresh.HOLIDAY, r => r.DESCRIPTION == "Closed");
+        }
+
+        [Fact]
+        public void SPSDetailsHoldTheProcedureWithItsPatientOrderAndPPS()
+        {
+            RISDataStore store = Fresh();
+            DataSetContainer c = store.getSPSDetails(600);
+            Assert.Equal(600m, c.spsDetail.SPS[0].SPS_ID);
+            Assert.Equal(500m, c.spsDetail.SPS[0].REQUESTED_PROCEDURERow.REQUESTED_PROCEDURE_ID);
+            Assert.Single(c.spsDetail.SPS[0].GetSPS_ITEMRows());
+            Assert.Equal(700m, c.ppsDetail.PPS[0].PPS_KEY);
+            Assert.Equal(400m, c.orderDetail.ORDERS[0].ORDER_KEY);
+            Assert.Equal("Doe", c.patientDetail.PATIENT[0].PERSONRow.LAST_NAME);
+            Assert.Equal(0, store.getSPSDetails(999).spsDetail.SPS.Count);
+        }
+
+        [Fact]
+        public void BookingSummaryMarksTheBookedSlotsOfEachModality()
+        {
+            RISDataStore store = Fresh();
+            DateTime day = new DateTime(2026, 12, 21);
+            var summary = store.LoadSPSBookingSummary(day, 1, new List<decimal> { 1, 2 });
+            string ct = summary[day][1m];
+            int nine = store.ConvertTimeToSlot(day.AddHours(9));
+            Assert.Equal("010101", ct.Substring(nine, 6));
+            Assert.Equal("00", ct.Substring(nine + 6, 2));
+            Assert.Equal("", summary[day][2m].Replace("0", ""));
+            Assert.Single(store.getSPSListFromCache(day, new List<decimal> { 1, 2 }).Rows.Cast<DataRow>());
+        }
+    }
+}
