@@ -79,6 +79,10 @@ namespace Velneto.RISr2.Datastore.WebReference
                 var records = new Dictionary<string, DataSet>(StringComparer.OrdinalIgnoreCase);
                 foreach (string f in Files("lookups", "*.xml")) { DataSet d = ReadSet(f); lookups[d.DataSetName] = d; updated[d.DataSetName] = File.GetLastWriteTime(f); }
                 foreach (string f in Files("records", "*.xml")) { DataSet d = ReadSet(f); records[d.DataSetName] = d; }
+                // every other typed set that is not a record set is a lookup too, empty until something is saved in it
+                foreach (Type t in typeof(DataSetContainer).Assembly.GetTypes().Where(x => x.BaseType == typeof(DataSet) && x.Namespace == typeof(DataSetContainer).Namespace))
+                    if (!lookups.ContainsKey(t.Name) && !records.ContainsKey(t.Name) && !Regex.IsMatch(t.Name, "((?<!Configuration)Detail|List|DS|Dose|LookupTableControl)$"))
+                    { lookups[t.Name] = (DataSet)Activator.CreateInstance(t); updated[t.Name] = DateTime.MinValue; }
                 mFiles = new ConfigurationFileList();
                 string list = Path.Combine(DataFolder, "ConfigurationFileList.xml");
                 if (File.Exists(list)) mFiles.ReadXml(list, XmlReadMode.IgnoreSchema);
