@@ -214,7 +214,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 								decimal spsID = ((decimal)row[vw.VWSPSLIST.SPS_IDColumn.ColumnName]);
 								if (!SearchSPSIDInCalendar(spsID))
 								{
-									Util_AddApt(start, end, row[SPSDetail.Modality.MODALITY.MODALITY_KEYColumn.ColumnName].ToString(), aptColor, desc, "", reqID, spsID);
+									Util_AddApt(start, end, row[DSDetails.Modality.MODALITY.MODALITY_KEYColumn.ColumnName].ToString(), aptColor, desc, "", reqID, spsID);
 
 									if (start.Day == (dateTime.Day - 1) || end.Day == (dateTime.Day + 1))
 									{
