@@ -20,15 +20,21 @@ public partial class PathologyDetail : DataSet {
   }
   public PATHOLOGYDataTable PATHOLOGY => (PATHOLOGYDataTable)Tables["PATHOLOGY"];
   public partial class PATHOLOGYDataTable : TypedTable<PATHOLOGYRow> {
-    public PATHOLOGYDataTable() : base("PATHOLOGY", b => new PATHOLOGYRow(b), "PATHOLOGY_KEY:d PATHOLOGY_OVERALL:s", "") { }
+    public PATHOLOGYDataTable() : base("PATHOLOGY", b => new PATHOLOGYRow(b), "PATHOLOGY_KEY:d PATHOLOGY_OVERALL:s PATHOLOGY_1_KEY:d PATHOLOGY_2_KEY:d PATHOLOGY_3_KEY:d", "") { }
     public DataColumn PATHOLOGY_KEYColumn => Columns["PATHOLOGY_KEY"];
     public DataColumn PATHOLOGY_OVERALLColumn => Columns["PATHOLOGY_OVERALL"];
+    public DataColumn PATHOLOGY_1_KEYColumn => Columns["PATHOLOGY_1_KEY"];
+    public DataColumn PATHOLOGY_2_KEYColumn => Columns["PATHOLOGY_2_KEY"];
+    public DataColumn PATHOLOGY_3_KEYColumn => Columns["PATHOLOGY_3_KEY"];
     public PATHOLOGYRow NewPATHOLOGYRow() => NewTypedRow(); public void AddPATHOLOGYRow(PATHOLOGYRow row) => Rows.Add(row); public void RemovePATHOLOGYRow(PATHOLOGYRow row) => Rows.Remove(row);
   }
   public partial class PATHOLOGYRow : TypedRow {
     internal PATHOLOGYRow(DataRowBuilder b) : base(b) { }
     public decimal PATHOLOGY_KEY { get => Get<decimal>("PATHOLOGY_KEY"); set => this["PATHOLOGY_KEY"] = value; } public bool IsPATHOLOGY_KEYNull() => IsNull("PATHOLOGY_KEY"); public void SetPATHOLOGY_KEYNull() => this["PATHOLOGY_KEY"] = DBNull.Value;
     public string PATHOLOGY_OVERALL { get => Get<string>("PATHOLOGY_OVERALL"); set => this["PATHOLOGY_OVERALL"] = value; } public bool IsPATHOLOGY_OVERALLNull() => IsNull("PATHOLOGY_OVERALL"); public void SetPATHOLOGY_OVERALLNull() => this["PATHOLOGY_OVERALL"] = DBNull.Value;
+    public decimal PATHOLOGY_1_KEY { get => Get<decimal>("PATHOLOGY_1_KEY"); set => this["PATHOLOGY_1_KEY"] = value; } public bool IsPATHOLOGY_1_KEYNull() => IsNull("PATHOLOGY_1_KEY"); public void SetPATHOLOGY_1_KEYNull() => this["PATHOLOGY_1_KEY"] = DBNull.Value;
+    public decimal PATHOLOGY_2_KEY { get => Get<decimal>("PATHOLOGY_2_KEY"); set => this["PATHOLOGY_2_KEY"] = value; } public bool IsPATHOLOGY_2_KEYNull() => IsNull("PATHOLOGY_2_KEY"); public void SetPATHOLOGY_2_KEYNull() => this["PATHOLOGY_2_KEY"] = DBNull.Value;
+    public decimal PATHOLOGY_3_KEY { get => Get<decimal>("PATHOLOGY_3_KEY"); set => this["PATHOLOGY_3_KEY"] = value; } public bool IsPATHOLOGY_3_KEYNull() => IsNull("PATHOLOGY_3_KEY"); public void SetPATHOLOGY_3_KEYNull() => this["PATHOLOGY_3_KEY"] = DBNull.Value;
   }
   public VWFINDINGLISTDataTable VWFINDINGLIST => (VWFINDINGLISTDataTable)Tables["VWFINDINGLIST"];
   public partial class VWFINDINGLISTDataTable : TypedTable<VWFINDINGLISTRow> {

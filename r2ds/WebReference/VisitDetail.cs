@@ -34,11 +34,12 @@ public partial class VisitDetail : DataSet {
   }
   public VISITDataTable VISIT => (VISITDataTable)Tables["VISIT"];
   public partial class VISITDataTable : TypedTable<VISITRow> {
-    public VISITDataTable() : base("VISIT", b => new VISITRow(b), "VISIT_KEY:d PATIENT_PERSON_KEY:d VISIT_NUMBER:s ADMIT_DATE:t", "") { }
+    public VISITDataTable() : base("VISIT", b => new VISITRow(b), "VISIT_KEY:d PATIENT_PERSON_KEY:d VISIT_NUMBER:s ADMIT_DATE:t CREATED_ON_DATE:t", "") { }
     public DataColumn VISIT_KEYColumn => Columns["VISIT_KEY"];
     public DataColumn PATIENT_PERSON_KEYColumn => Columns["PATIENT_PERSON_KEY"];
     public DataColumn VISIT_NUMBERColumn => Columns["VISIT_NUMBER"];
     public DataColumn ADMIT_DATEColumn => Columns["ADMIT_DATE"];
+    public DataColumn CREATED_ON_DATEColumn => Columns["CREATED_ON_DATE"];
     public VISITRow NewVISITRow() => NewTypedRow(); public void AddVISITRow(VISITRow row) => Rows.Add(row); public void RemoveVISITRow(VISITRow row) => Rows.Remove(row);
   }
   public partial class VISITRow : TypedRow {
@@ -47,6 +48,7 @@ public partial class VisitDetail : DataSet {
     public decimal PATIENT_PERSON_KEY { get => Get<decimal>("PATIENT_PERSON_KEY"); set => this["PATIENT_PERSON_KEY"] = value; } public bool IsPATIENT_PERSON_KEYNull() => IsNull("PATIENT_PERSON_KEY"); public void SetPATIENT_PERSON_KEYNull() => this["PATIENT_PERSON_KEY"] = DBNull.Value;
     public string VISIT_NUMBER { get => Get<string>("VISIT_NUMBER"); set => this["VISIT_NUMBER"] = value; } public bool IsVISIT_NUMBERNull() => IsNull("VISIT_NUMBER"); public void SetVISIT_NUMBERNull() => this["VISIT_NUMBER"] = DBNull.Value;
     public DateTime ADMIT_DATE { get => Get<DateTime>("ADMIT_DATE"); set => this["ADMIT_DATE"] = value; } public bool IsADMIT_DATENull() => IsNull("ADMIT_DATE"); public void SetADMIT_DATENull() => this["ADMIT_DATE"] = DBNull.Value;
+    public DateTime CREATED_ON_DATE { get => Get<DateTime>("CREATED_ON_DATE"); set => this["CREATED_ON_DATE"] = value; } public bool IsCREATED_ON_DATENull() => IsNull("CREATED_ON_DATE"); public void SetCREATED_ON_DATENull() => this["CREATED_ON_DATE"] = DBNull.Value;
   }
 }
 }

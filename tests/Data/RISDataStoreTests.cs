@@ -28,6 +28,8 @@ namespace Tests.Data
             var modality = (Modality)store.getLookupTable("MODALITY");
             Assert.Equal(new[] { "CT1", "MR1" }, modality.MODALITY.Select(r => r.CODE).OrderBy(c => c).ToArray());
             Assert.Equal("CT Room 1", modality.MODALITY.FindByMODALITY_KEY(1).DESCRIPTION);
+            // the code casts Select's result to the typed row array
+            Assert.Equal(2m, ((Modality.MODALITYRow[])modality.MODALITY.Select("CODE = 'MR1'"))[0].MODALITY_KEY);
             var codes = (SPSCodes)store.getLookupTable(new SPSCodes().DataSetName);
             Assert.Equal(15m, codes.SPS_CODE.FindBySPS_CODE_KEY(1).DURATION);
             Assert.True(store.IsLookupTable("Holiday"));
