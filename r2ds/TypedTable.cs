@@ -1,7 +1,6 @@
 // The shared plumbing of the typed data sets in r2ds: each data set derives directly from DataSet (TablesAndFields
 // looks for that); its tables derive from TypedTable<TRow> and its rows from TypedRow.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 
@@ -37,20 +36,19 @@ namespace Velneto.RISr2.Datastore.WebReference
         }
     }
 
-    public class TypedTable<TRow> : DataTable, IEnumerable<TRow> where TRow : DataRow
+    public class TypedTable<TRow> : TypedTableBase<TRow> where TRow : DataRow
     {
         readonly Func<DataRowBuilder, TRow> make;
 
-        protected TypedTable(string name, Func<DataRowBuilder, TRow> make, string columns, string key) : base(name)
+        protected TypedTable(string name, Func<DataRowBuilder, TRow> make, string columns, string key)
         {
+            TableName = name;
             this.make = make;
             Schema.AddColumns(this, columns, key);
         }
 
         public int Count => Rows.Count;
         public TRow this[int index] => (TRow)Rows[index];
-        public IEnumerator<TRow> GetEnumerator() { foreach (DataRow r in Rows) yield return (TRow)r; }
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         protected override Type GetRowType() => typeof(TRow);
         protected override DataRow NewRowFromBuilder(DataRowBuilder builder) => make(builder);

@@ -9,6 +9,7 @@ using System.Globalization;
 using System.Windows.Forms;
 
 using Velneto.RISr2.Configuration;
+using Velneto.RISr2.Datastore.WebReference;
 using AVAILABILITY_INDICATORDataSet = Velneto.RISr2.Datastore.WebReference.AvailabilityIndicator;
 using HolidayDataSet = Velneto.RISr2.Datastore.WebReference.Holiday;
 using ModalityDataSet = Velneto.RISr2.Datastore.WebReference.Modality;

@@ -9,6 +9,7 @@ using System.Text;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinTree;
 
+using Velneto.RISr2.Datastore.WebReference;
 using static Velneto.RISr2.Datastore.WebReference.PersonResource;
 using Scheduling.DataModel.BookingDM;
 using Scheduling.DataModel.SearchDM;
