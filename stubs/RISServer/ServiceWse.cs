@@ -41,7 +41,6 @@ namespace Velneto.RISr2.Datastore.WebReference
         static Dictionary<string, DateTime> mUpdated;
         static Dictionary<string, DataSet> mRecords;
         static ConfigurationFileList mFiles;
-        static Dictionary<string, byte[]> mFileBytes;
         static Dictionary<decimal, byte[]> mPictures;
         static List<string> mAudit;
 
@@ -87,7 +86,6 @@ namespace Velneto.RISr2.Datastore.WebReference
                 string list = Path.Combine(DataFolder, "ConfigurationFileList.xml");
                 if (File.Exists(list)) mFiles.ReadXml(list, XmlReadMode.IgnoreSchema);
                 mFiles.AcceptChanges();
-                mFileBytes = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
                 mPictures = new Dictionary<decimal, byte[]>();
                 foreach (string f in Files("pictures", "*.png")) mPictures[decimal.Parse(Path.GetFileNameWithoutExtension(f))] = File.ReadAllBytes(f);
                 mAudit = new List<string>();
@@ -139,7 +137,8 @@ namespace Velneto.RISr2.Datastore.WebReference
         /// <summary>Writes the changed rows of ds into the stored set: added rows get real keys (written back into ds), modified rows replace theirs, deleted rows go.</summary>
         static void Save(DataSet store, DataSet ds)
         {
-            foreach (DataTable t in ds.Tables)
+            // parent tables first, so that child rows get their parents' real keys before they are saved
+            foreach (DataTable t in ds.Tables.Cast<DataTable>().OrderBy(Depth))
             {
                 DataTable target = store.Tables[t.TableName];
                 if (target == null) store.Tables.Add(target = t.Clone());
@@ -161,10 +160,14 @@ namespace Velneto.RISr2.Datastore.WebReference
                         decimal next = target.Rows.Cast<DataRow>().Where(x => !x.IsNull(key, v(x))).Select(x => Convert.ToDecimal(x[key, v(x)]))
                             .Concat(new[] { target.ExtendedProperties["sequence"] as decimal? ?? 0 }).Max() + 1;
                         target.ExtendedProperties["sequence"] = next;
+                        // the real key goes back into the row and into its child rows in ds
+                        var children = r.Table.ChildRelations.Cast<DataRelation>().Where(rel => rel.ParentColumns[0].ColumnName == key.ColumnName)
+                            .SelectMany(rel => r.GetChildRows(rel).Select(c => new { c, col = rel.ChildColumns[0] })).ToList();
                         bool ro = r.Table.Columns[key.ColumnName].ReadOnly;
                         r.Table.Columns[key.ColumnName].ReadOnly = false;
                         r[key.ColumnName] = Convert.ChangeType(next, r.Table.Columns[key.ColumnName].DataType);
                         r.Table.Columns[key.ColumnName].ReadOnly = ro;
+                        foreach (var x in children) x.c[x.col] = Convert.ChangeType(next, x.col.DataType);
                     }
                     if (old == null) old = FindRow(target, key, key == null ? null : r[key.ColumnName]);
                     if (old == null) { old = target.NewRow(); target.Rows.Add(old); }
@@ -174,6 +177,8 @@ namespace Velneto.RISr2.Datastore.WebReference
             }
             store.AcceptChanges();
         }
+
+        static int Depth(DataTable t) => t.ParentRelations.Cast<DataRelation>().Where(r => r.ParentTable != t).Select(r => Depth(r.ParentTable) + 1).DefaultIfEmpty(0).Max();
 
         static bool IsNumber(Type t) => t == typeof(decimal) || t == typeof(int) || t == typeof(long) || t == typeof(short) || t == typeof(double);
 
@@ -309,28 +314,10 @@ namespace Velneto.RISr2.Datastore.WebReference
             lock (Sync)
             {
                 var rows = FileRows(name);
-                decimal v = version >= 0 ? version : rows.Length > 0 ? rows.Last().VERSION : 0;
-                if (mFileBytes.TryGetValue(name + "|" + v, out byte[] b)) return b;
                 if (version >= 0 && rows.Length > 0 && !rows.Any(r => r.VERSION == version)) return null;
                 foreach (string f in new[] { Path.Combine(DataFolder, "config", name), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name) })
                     if (File.Exists(f)) return File.ReadAllBytes(f);
                 return null;
-            }
-        }
-
-        /// <summary>Stores a new version of a configuration file and returns its version number.</summary>
-        public virtual int saveConfigurationFile(string name, string type, byte[] content)
-        {
-            Call("saveConfigurationFile", name, type, content);
-            lock (Sync)
-            {
-                int v = getMaxVersion(name) + 1;
-                var r = mFiles.CONFIGURATION_FILE.NewCONFIGURATION_FILERow();
-                r.NAME = name; r.VERSION = v; r.TYPE = type; r.LAST_UPDATED = DateTime.Now; r.FILE_SCHEMA = 0;
-                mFiles.CONFIGURATION_FILE.AddCONFIGURATION_FILERow(r);
-                mFiles.AcceptChanges();
-                mFileBytes[name + "|" + v] = content;
-                return v;
             }
         }
 
@@ -563,6 +550,19 @@ namespace Velneto.RISr2.Datastore.WebReference
             patient.PATIENT_PERSON_KEY = person.PERSON_KEY;
             pd.PATIENT.AddPATIENTRow(patient);
             return new DataSetContainer { patientDetail = pd, orderDetail = new OrderDetail(), visitDetail = new VisitDetail(), spsDetail = new SPSDetail(), ppsDetail = new PPSDetail() };
+        }
+
+        /// <summary>Saves the changed rows of every data set of the container into the patient records.</summary>
+        public virtual void saveDataSetContainer(DataSetContainer dsc)
+        {
+            Call("saveDataSetContainer", dsc);
+            lock (Sync)
+                foreach (DataSet ds in dsc.toDataSetArrayList())
+                {
+                    if (ds == null) continue;
+                    if (!mRecords.TryGetValue(ds.DataSetName, out DataSet store)) mRecords[ds.DataSetName] = store = NewDataSet(ds.DataSetName);
+                    Save(store, ds);
+                }
         }
 
         public virtual DataSet getExtendedSPSDetails(decimal spsId) { Call("getExtendedSPSDetails", spsId); lock (Sync) return getSPSDetails(spsId).spsDetail; }
