@@ -78,6 +78,7 @@ namespace Velneto.RISr2.Datastore
         public void loadLookupTable(DataSet ds)
         {
             DataSet source = getLookupTable(ds.DataSetName);
+            if (ReferenceEquals(source, ds)) return;
             ds.Clear();
             ds.Merge(source);
         }
