@@ -11,7 +11,6 @@ using Velneto.RISr2.r2Common;
 using Velneto.RISr2.r2Common.Utils;
 using log4net;
 using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.Datastore.DSDetails;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Lib;
@@ -28,6 +27,7 @@ using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCod
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 {
+    using ProcedureCodePicker = Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
     /// <summary>
     /// ultra calendar
     /// </summary>

@@ -6,7 +6,6 @@ using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
 using Velneto.RISr2.DataWindow.DataWindowBase.Providers;
 using Velneto.RISr2.DataWindow.DataWindowBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy;
-using Velneto.RISr2.Datastore.Constants;
 using Velneto.RISr2.Logging;
 using System.Linq;
 
@@ -225,7 +224,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.MammoStrate
     /// <summary>
     /// Base facilitator entry point that the Providers call to perform strategies
     /// </summary>
-    [RequiredParameter("PathologyKey", typeof(decimal))]    
+    [RequiredParameter("PathologyKey", typeof(TextBox))]    
     [RequiredParameter("FindingDataGrid", typeof(DataGrid))]
     [RequiredParameter("PathologyFindingsDataGrid", typeof(DataGrid))]
 
