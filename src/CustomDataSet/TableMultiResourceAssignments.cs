@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
-using Velneto.RISr2.Common.util;
 using Velneto.RISr2.Lib;
 using Velneto.RISr2.Lib.LogWriter;
 using Velneto.RISr2.Lib.util;

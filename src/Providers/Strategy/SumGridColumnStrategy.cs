@@ -5,7 +5,6 @@ using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.Datastore;
 using System.Data;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
-using r2Utility.r2WinControls;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy
 {

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Velneto.RISr2.Common.Services;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors.Defaults {
   public class ConditionPanel : UserControl {
