@@ -12,8 +12,6 @@ using Velneto.RISr2.DataWindow.DataWindowBase;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
 {
-    public delegate void CapturePatientPictureButtonClickedEventHandler(object sender, EventArgs e);
-
     public class CapturePatientPictureButton : Button
     {
         #region Data Members

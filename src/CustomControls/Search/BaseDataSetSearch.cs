@@ -1116,6 +1116,17 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
         }
 
         /// <summary>
+        /// Drops any ModifyFilter filtering and searches the unfiltered data again.
+        /// </summary>
+        public void ResetData()
+        {
+            if (mBaseDataSetBeforeModification != null)
+            {
+                mBaseDataSet = mBaseDataSetBeforeModification;
+            }
+        }
+
+        /// <summary>
         /// Inits the specified ds.
         /// </summary>
         /// <param name="ds">The ds.</param>
