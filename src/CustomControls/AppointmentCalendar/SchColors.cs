@@ -16,7 +16,6 @@ using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.Configuration;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.Datastore.DSDetails;
 using Infragistics.Win.UltraWinSchedule;
 using Velneto.RISr2.r2Lib.util;
 
@@ -29,6 +28,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
         /// Used only for its column names, which identify the normal and alternate colour columns.
         /// </summary>
         private static AvailabilityIndicator dsIndicators = new AvailabilityIndicator();
+        private static ApplicationUser applicationUser = new ApplicationUser();
+        private static ConfigurationDetail ConfigurationDetail = new ConfigurationDetail();
         private string mIndicatorColorColumn = dsIndicators.AVAILABILITY_INDICATOR.COLORColumn.ColumnName;
         /// <summary>
         /// The static defaults apply until Init runs and replaces them with the preference-based
@@ -89,7 +90,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
         /// </summary>
         void SchColors_LookupTableChanged(List<string> lookups)
         {
-            if(lookups.Contains(applicationUser.DataSetName.ToUpper()) || lookups.Contains(ConfigurationDetail.DataSetName.ToUpper()))
+            if(lookups.Contains(DSDetails.applicationUser.DataSetName.ToUpper()) || lookups.Contains(DSDetails.ConfigurationDetail.DataSetName.ToUpper()))
                 FireChange();
         }
 
