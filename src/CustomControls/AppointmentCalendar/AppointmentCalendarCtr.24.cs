@@ -9,23 +9,22 @@ using System.Text;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinTree;
 
-using Velneto.RISr2.Datastore.WebReference.PersonResource;
+using static Velneto.RISr2.Datastore.WebReference.PersonResource;
 using Scheduling.DataModel.BookingDM;
 using Scheduling.DataModel.SearchDM;
-using Velneto.RISr2.Datastore.WebReference.SPSDetail;
+using static Velneto.RISr2.Datastore.WebReference.SPSDetail;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinSchedule;
 using SerializationTools;
 using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.r2Lib.util;
-using Velneto.RISr2.Datastore.WebReference.Persons;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Infragistics.Win.UltraWinListView;
 using Infragistics.Win.UltraWinTabControl;
 using Velneto.RISr2.Lib;
-using Velneto.RISr2.Datastore.WebReference.ResourceAvailableException;
-using Velneto.RISr2.Datastore.WebReference.Modality;
+using static Velneto.RISr2.Datastore.WebReference.ResourceAvailableException;
+using static Velneto.RISr2.Datastore.WebReference.Modality;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 using Velneto.RISr2.UI.Utils;
 
@@ -247,7 +246,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     // Rows with no resource or no role, and rows marked as subset or any-of-role,
                     // are treated as a group: their availability is the union of the group
                     // members' time, not one person's time.
-                    if ((row.IsNull(TableMultiResourceAssignments.ColName_RESOURCE_ID_KEY)) || (row.IsNull(TableMultiResourceAssignments.ColName_PERSON_REFERNCE_TYPE_KEY)) || ((string)row[TableMultiResourceAssignments.ColName_SELECTION_TEXT] == ResourceSelectionType.selectionSubset.ToString()) || ((string)row[TableMultiResourceAssignments.ColName_SELECTION_TEXT] == ResourceSelectionType.selectionAny.ToString()))
+                    if ((row.IsNull(TableMultiResourceAssignments.ColName_RESOURCE_ID_KEY)) || (row.IsNull(TableMultiResourceAssignments.ColName_PERSON_REFERNCE_TYPE_KEY)) || ((string)row[TableMultiResourceAssignments.ColName_SELECTION_TEXT] == ResourceSelectionType.Multiple.ToString()) || ((string)row[TableMultiResourceAssignments.ColName_SELECTION_TEXT] == ResourceSelectionType.All.ToString()))
                     {
                         //Subset and Any selection
                         if (!row.IsNull(TableMultiResourceAssignments.ColName_PERSON_REFERNCE_TYPE_KEY))
@@ -475,7 +474,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
             // Subset: the listed resource ids are used as stored, and the trailing comma is
             // stripped to form an IN list.
-            if ((string)multiResAssignmentRow[TableMultiResourceAssignments.ColName_SELECTION_TEXT] == ResourceSelectionType.selectionSubset.ToString())
+            if ((string)multiResAssignmentRow[TableMultiResourceAssignments.ColName_SELECTION_TEXT] == ResourceSelectionType.Multiple.ToString())
             {
                 string subsetSelection = string.Empty;
                 if (((string)multiResAssignmentRow[TableMultiResourceAssignments.ColName_PERSON_KEYS_IN_GROUP]).EndsWith(","))
