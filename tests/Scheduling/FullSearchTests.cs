@@ -90,5 +90,37 @@ namespace Tests.Scheduling
             data.SPSDetailSet.Tables[0].Rows[0]["DURATION_MODIFIER"] = -40m;
             Assert.Equal(-10m, Assert.Throws<NegativeDurationException>(() => First(data, bookings, Day)).Duration);
         }
+
+        [Fact]
+        public void ConsecutiveStudiesShareTheRoomAndSaveTheCommonPreparationTime()
+        {
+            DataSet holidays, exceptions; DataTable bookings;
+            var data = Data(Day, out holidays, out exceptions, out bookings);
+            data.SPSCodesSet.Tables[0].Rows[0]["PREPARATION_TIME"] = 10m;
+            data.SPSCodesSet.Tables[0].Rows.Add(4m, 20m, 10m);
+            data.ModalityScheduleGroupSet.Tables[0].Rows.Add(1m, 4m, 7m, 50m, 1m);
+            data.SPSDetailSet.Tables[0].Rows.Add(12m, 4m, DBNull.Value, DBNull.Value);
+            var search = new FullSearch(new[] { 3m, 4m }, 1m, data.ModalityScheduleGroupSet, new[] { 7m }, null, false) { BookingsByModality = (m, f, t) => bookings };
+            var set = search.SearchMulti(new List<int>(), Day, Day.AddDays(2), 0m, 1m, 1, data, null, null, 99m, true, false)[0];
+            Assert.Equal(new[] { Day.AddHours(8), Day.AddHours(8).AddMinutes(30) }, set.Select(i => i.StartTime));
+            Assert.Equal(new[] { 30d, 10d }, set.Select(i => i.Duration));
+        }
+
+        [Fact]
+        public void ResourceRequirementWaitsForTheRequiredPersonsScheduledTime()
+        {
+            DataSet holidays, exceptions; DataTable bookings;
+            var data = Data(Day, out holidays, out exceptions, out bookings);
+            var schedule = Set("RESOURCE_SCHEDULE", "RESOURCE_PERSON_KEY", "SPS_CODE_KEY", "SCHEDULE_TEMPLATE_KEY", "PRIORITY");
+            schedule.Tables[0].Rows.Add(5m, 3m, 60m, 1m);
+            data.ResourceScheduleSet = schedule;
+            data.ScheduleTemplateSet.Tables[1].Rows.Add(60m, 600m);
+            data.ScheduleTemplateSet.Tables[0].Rows.Add(600m, ((int)Day.DayOfWeek).ToString(), 0m, Day.AddHours(10), Day.AddHours(11), 1m);
+            var requirement = new ResourceRequirement { SPSID = 11m, SPSCodeKey = 3m, RequirementKey = 70m, RequiredPersonKey = 5m, ResourceSelectionType = ResourceSelectionType.Specific };
+            var search = new FullSearch(new[] { 3m }, 1m, data.ModalityScheduleGroupSet, new[] { 7m }, null, false) { BookingsByModality = (m, f, t) => bookings };
+            var item = search.SearchMulti(new List<int>(), Day, Day.AddDays(1), 0m, 1m, 1, data, null, new List<ResourceRequirement> { requirement }, 99m, false, false)[0][0];
+            Assert.Equal(Day.AddHours(10), item.StartTime);
+            Assert.Equal(5m, item.SelectedResourceAllocation[70m]);
+        }
     }
 }
