@@ -51,6 +51,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             EventHelper.RegisterEvent(calTimeSlots, "SetupBackgroundColor", new SetupBackgroundColorHandler(calTimeSlots_SetupBackgroundColor));
             EventHelper.RegisterEvent(ultraCalendarInfo1, "NewAppointmentOnDoubleClick", new UltraCalendarInfo.NewAppointmentOnDoubleClickDel(ultraCalendarInfo1_NewAppointmentOnDoubleClick));
             TransparentColor = GetColorByIndicatorKey(GUIConfiguration.getInstance().DefTransparentExceptionIndicatorKey);
+            cmsChangeResource.Click += (s, args) => DisplayResourcesTable();
+            modalityTree1.ContextMenuStrip = cmsApptSort;
             FormatDateHeader();
             Search_Init();
             MonthView_Init();
@@ -73,7 +75,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 patientKey = (decimal)rp["PATIENT_PERSON_KEY"];
             if (SchedulingSettingsState == null)
                 InitSchedulingSettingsState(mSpsDetail);
-            Modalities_LoadPatientData();
+            OneToN = OneToNModalityTemplateSupport && isOneToN(mSpsDetail);
+            if (OneToN)
+                HandleOneToNTemplate(mSpsDetail);
+            else
+                Modalities_LoadPatientData();
             MonthView_LoadPatientData();
             CalledByStep1_LoadSeriesData();
             CalledByStep1_LoadPrevApts(mSpsDetail);
