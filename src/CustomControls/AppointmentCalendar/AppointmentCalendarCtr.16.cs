@@ -29,6 +29,7 @@ using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.DataWindow.DataWindowBase.Helpers;
+using Day = Infragistics.Win.UltraWinSchedule.Day;
 
 #pragma warning disable 108,114
 
