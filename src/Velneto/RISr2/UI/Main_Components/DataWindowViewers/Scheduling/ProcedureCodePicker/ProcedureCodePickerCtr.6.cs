@@ -275,6 +275,55 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
             }
         }
 
+        /// <summary>
+        /// Adds the procedure found by the search to the selected study; without a selected study (or requested
+        /// procedure) the selection forms ask for it.
+        /// </summary>
+        private void btnAddPCode_Click(object sender, EventArgs e)
+        {
+            if (!(textBoxSearch1.SelectedKey is decimal))
+                return;
+            decimal procedureKey = (decimal)textBoxSearch1.SelectedKey;
+            decimal rpKey = SelectedRPCodeKey, spsKey = lstStudies.SelectedItems.Count > 0 ? SelectedSPSCodeKey : -1;
+            if (rpKey == -1)
+            {
+                using (var form = new AddDefaultRPAndSPCodeSelectionForm { Filtered = !ShowAllStudiesFlag, rpCodesReducedByModality = mRpCodesModalityFiltered, spsCodesReducedByModality = mSpCodesModalityFiltered })
+                {
+                    if (form.ShowDialog(this) != DialogResult.OK)
+                        return;
+                    rpKey = form.DefaultRP;
+                    spsKey = form.DefaultSP;
+                }
+            }
+            else if (spsKey == -1)
+            {
+                using (var form = new AddDefaultSPSCodeSelectionForm { FilteredSPSCodes = GetSPSCodesToDisplay(), SelectedProcedure = procedureKey })
+                {
+                    if (form.ShowDialog(this) != DialogResult.OK)
+                        return;
+                    spsKey = form.SelectedSPS;
+                }
+            }
+            ProtocolProperties? protocol = CheckedProtocolKey;
+            mData.MakeSureItExistsInPlan(rpKey, spsKey, procedureKey, null);
+            mData.AddUnique(rpKey, spsKey, procedureKey, null, SelectedSeriesSeqId, protocol?.ProtocolKey,
+                protocol.HasValue ? protocol.Value.OrgStructure : SelectedProtocolingOrgStructure);
+            SetDefault(rpKey);
+            mBlnIgnoreChanges = true;
+            try
+            {
+                foreach (ListViewItem study in lstStudies.Items)
+                    if (study.Tag is KeyValuePair && ((KeyValuePair)study.Tag).key == spsKey)
+                        study.Checked = study.Selected = true;
+            }
+            finally
+            {
+                mBlnIgnoreChanges = false;
+            }
+            lstStudies_SelectedIndexChanged(lstStudies, null);
+            SelectionChanged?.Invoke(mData, null);
+        }
+
         /// <summary>Clears the selection and the lists, as when the form is cleared.</summary>
         public void ResetPicker()
         {

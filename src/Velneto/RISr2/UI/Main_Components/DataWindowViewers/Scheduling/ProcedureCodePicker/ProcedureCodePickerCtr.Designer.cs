@@ -152,7 +152,7 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
             this.btnAddPCode.Name = "btnAddPCode";
             this.btnAddPCode.Size = new System.Drawing.Size(50, 22);
             this.btnAddPCode.Text = "Add";
-            this.btnAddPCode.Click += new System.EventHandler(this.btnAdd_Click);
+            this.btnAddPCode.Click += new System.EventHandler(this.btnAddPCode_Click);
             var searchPanel = new Panel { Dock = DockStyle.Bottom, Height = 26 };
             searchPanel.Controls.AddRange(new Control[] { this.lblAddProcedureCode, this.textBoxSearch1, this.btnAddPCode });
             this.panel2.Controls.Add(this.lstViewProcedures);
