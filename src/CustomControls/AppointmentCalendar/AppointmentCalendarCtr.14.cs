@@ -5,6 +5,8 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Infragistics.Shared;
+using Infragistics.Win;
 
 using Infragistics.Win.UltraWinSchedule.WeekView;
 

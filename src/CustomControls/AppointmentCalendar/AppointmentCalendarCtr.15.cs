@@ -19,7 +19,6 @@ using Velneto.RISr2.r2Lib.util;
 using System.IO.IsolatedStorage;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
 using System.Linq;
-using System.Windows.Support;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Configuration;
 using Velneto.RISr2.r2Common.Controls;

@@ -32,7 +32,6 @@ using Scheduling.DataModel.LocalCache;
 using DataWindowBase.CustomControls.AppointmentCalendar.AppointmentExtensions;
 using System.ServiceModel;
 using r2.Scheduling;
-using RILAGLib;
 using SkyBound.AutoComplete;
 #endregion Using Directives
 

@@ -19,7 +19,6 @@ using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using System.Data;
 using Combobox = Infragistics.Win.UltraWinEditors.UltraComboEditor;
 using UCSchedTimeSlot = Infragistics.Win.UltraWinSchedule.TimeSlot;
-using UCSchedTimeSlotCFB = Infragistics.Win.UltraWinSchedule.TimeSlotAppearanceBase;
 using UCSchedHelpers = Infragistics.Win.UltraWinSchedule.UltraScheduleControlBase;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar

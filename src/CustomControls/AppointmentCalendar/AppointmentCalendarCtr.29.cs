@@ -24,7 +24,6 @@ using SchedulingClientAdapter;
 using SchedulingDataModel;
 using SchedulingDataModel.DataModel;
 using Scheduling.DataModel.WorkListsDM;
-using WBW;
 
 
 
