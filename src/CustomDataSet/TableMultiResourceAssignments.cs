@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
-using Velneto.RISr2.Common.util;
 using Velneto.RISr2.Lib;
 using Velneto.RISr2.Lib.LogWriter;
 using Velneto.RISr2.Lib.util;
@@ -15,7 +14,6 @@ using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.r2Common.Utils;
 using Scheduling.DataModel.SearchDM;
-using Scheduling.Client.Interface;
 using log4net;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet

@@ -12,9 +12,7 @@ using Velneto.RISr2.r2Common.Utils.DataSet;
 using Velneto.RISr2.r2Lib.util;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 using log4net;
-using Scheduling.DataModel.BookingDM;
 using Scheduling.DataModel.SearchDM;
-using Scheduling.DataModel.TemplateDM;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -510,7 +508,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 								bool hasNoReferenceType = dataRow.IsNull(TableMultiResourceAssignments.ColName_PERSON_REFERNCE_TYPE_KEY);
 								if (!hasNoReferenceType)
 								{
-									bool isSpecificSelection = (string)dataRow[TableMultiResourceAssignments.ColName_SELECTION_TEXT] != ResourceSelectionType.PartOfAnyAssignment.ToString();
+									bool isSpecificSelection = (string)dataRow[TableMultiResourceAssignments.ColName_SELECTION_TEXT] != ResourceSelectionType.All.ToString();
 									if (isSpecificSelection)
 									{
 										// Any live assignment with a reference type and a specific
