@@ -191,11 +191,11 @@ namespace Velneto.RISr2.Datastore
         }
 
         #region scheduling lists and booking summaries
-        /// <summary>The day's scheduled procedures of the given modalities, each modality's list cached until clearSPSListCache.</summary>
+        /// <summary>The day's scheduled procedures of the given modalities (null: all), each modality's list cached until clearSPSListCache.</summary>
         public DataTable getSPSListFromCache(DateTime day, List<decimal> modalities)
         {
             DataTable result = new SPSList().VWSPSLIST;
-            foreach (decimal m in modalities ?? new List<decimal>())
+            foreach (decimal m in modalities ?? AllModalities())
             {
                 string key = day.Date.Ticks + "|" + m;
                 DataTable list;
@@ -206,6 +206,8 @@ namespace Velneto.RISr2.Datastore
             }
             return result;
         }
+
+        List<decimal> AllModalities() => ((Modality)getLookupTable("Modality")).MODALITY.Select(m => m.MODALITY_KEY).ToList();
 
         public void clearSPSListCache()
         {
@@ -227,7 +229,7 @@ namespace Velneto.RISr2.Datastore
         /// <summary>The booking summaries of every modality of the Modality lookup.</summary>
         public Dictionary<DateTime, Dictionary<decimal, string>> LoadSPSBookingSummary(DateTime start, double days)
         {
-            return LoadSPSBookingSummary(start, days, ((Modality)getLookupTable("Modality")).MODALITY.Select(m => m.MODALITY_KEY).ToList());
+            return LoadSPSBookingSummary(start, days, AllModalities());
         }
 
         public Dictionary<DateTime, Dictionary<decimal, string>> LoadSPSBookingSummary(DateTime start, double days, decimal modality)
