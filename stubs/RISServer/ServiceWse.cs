@@ -565,12 +565,34 @@ namespace Velneto.RISr2.Datastore.WebReference
                 }
         }
 
-        public virtual DataSet getExtendedSPSDetails(decimal spsId) { Call("getExtendedSPSDetails", spsId); lock (Sync) return getSPSDetails(spsId).spsDetail; }
+        /// <summary>One row of display text about a scheduled procedure (its sps_id column aside), for tool tips.</summary>
+        public virtual DataSet getExtendedSPSDetails(decimal spsId) { Call("getExtendedSPSDetails", spsId); return ExtendedDetails(new[] { spsId }); }
 
-        public virtual DataSet getAllSPSDetailsForDayView(decimal[] spsIds)
+        public virtual DataSet getAllSPSDetailsForDayView(decimal[] spsIds) { Call("getAllSPSDetailsForDayView", spsIds); return ExtendedDetails(spsIds); }
+
+        DataSet ExtendedDetails(decimal[] spsIds)
         {
-            Call("getAllSPSDetailsForDayView", spsIds);
-            lock (Sync) return ForProcedures(Keys(Record<SPSDetail>().SPS, "REQUESTED_PROCEDURE_ID", r => In(r, "SPS_ID", spsIds))).spsDetail;
+            var ds = new DataSet("ExtendedSPSDetails");
+            DataTable t = ds.Tables.Add("EXTENDED_SPS_DETAILS");
+            t.Columns.Add("sps_id", typeof(decimal));
+            foreach (string c in new[] { "Patient", "Patient ID", "Procedure", "Start", "Duration", "Room" }) t.Columns.Add(c, typeof(string));
+            lock (Sync)
+            {
+                var patients = Record<PatientDetail>();
+                mLookups.TryGetValue("Modality", out DataSet modalities);
+                foreach (SPSDetail.SPSRow s in Record<SPSDetail>().SPS.Where(x => spsIds.Contains(x.SPS_ID)))
+                {
+                    var rp = s.REQUESTED_PROCEDURERow;
+                    decimal person = rp == null || rp.IsPATIENT_PERSON_KEYNull() ? -1 : rp.PATIENT_PERSON_KEY;
+                    var p = patients.PERSON.FirstOrDefault(x => x.PERSON_KEY == person);
+                    var id = patients.PATIENT_ID_LIST.FirstOrDefault(x => x.PATIENT_PERSON_KEY == person);
+                    var room = s.IsMODALITY_KEYNull() || modalities == null ? null : modalities.Tables["MODALITY"].Rows.Cast<DataRow>().FirstOrDefault(x => (decimal)x["MODALITY_KEY"] == s.MODALITY_KEY);
+                    t.Rows.Add(s.SPS_ID, p == null ? "" : p["LAST_NAME"] + ", " + p["FIRST_NAME"], id?["PATIENT_ID"], s["DESCRIPTION"],
+                        s.IsSTART_DATETIMENull() ? "" : s.START_DATETIME.ToString("g"), s["DURATION"] + " min", room?["DESCRIPTION"]);
+                }
+            }
+            ds.AcceptChanges();
+            return ds;
         }
 
         /// <summary>The scheduled procedures of a modality that start in [from, to).</summary>
