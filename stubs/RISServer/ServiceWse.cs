@@ -682,13 +682,16 @@ namespace Velneto.RISr2.Datastore.WebReference
         public virtual DataSet getPatientLinkOrderToVisitDataSet(decimal patientPersonKey)
         {
             Call("getPatientLinkOrderToVisitDataSet", patientPersonKey);
+            var ds = new DataSet("PatientVisits");
             lock (Sync)
             {
-                var vd = new VisitDetail();
-                CopyRows(Record<VisitDetail>().VISIT, vd, r => In(r, "PATIENT_PERSON_KEY", new[] { patientPersonKey }));
-                vd.AcceptChanges();
-                return vd;
+                DataTable visits = Record<VisitDetail>().VISIT;
+                DataTable t = ds.Tables.Add(visits.TableName);
+                foreach (DataColumn c in visits.Columns) t.Columns.Add(c.ColumnName, c.DataType);
+                foreach (DataRow r in visits.Rows) if (In(r, "PATIENT_PERSON_KEY", new[] { patientPersonKey })) t.Rows.Add(r.ItemArray);
             }
+            ds.AcceptChanges();
+            return ds;
         }
 
         public virtual byte[] getPatientPictureByPersonKey(decimal personKey)
