@@ -3,7 +3,7 @@ using System;
 using System.Data;
 namespace Velneto.RISr2.Datastore.WebReference {
 public partial class PatientDetail : DataSet {
-  public PatientDetail() { Schema.Init(this, "PatientDetail", new ADDRESSDataTable(), new PATIENTDataTable(), new PATIENT_ID_LISTDataTable(), new PERSONDataTable(), new RADIATION_DOSEDataTable()); Schema.Rel(this, "PERSON", "PERSON_KEY", "PATIENT", "PATIENT_PERSON_KEY"); }
+  public PatientDetail() { Schema.Init(this, "PatientDetail", new ADDRESSDataTable(), new PATIENTDataTable(), new PATIENT_ID_LISTDataTable(), new PERSONDataTable(), new RADIATION_DOSEDataTable()); Schema.Rel(this, "PERSON", "PERSON_KEY", "PATIENT", "PATIENT_PERSON_KEY"); Schema.Rel(this, "PERSON", "PERSON_KEY", "PATIENT_ID_LIST", "PATIENT_PERSON_KEY"); Schema.Rel(this, "PERSON", "PERSON_KEY", "ADDRESS", "PERSON_KEY"); }
   public ADDRESSDataTable ADDRESS => (ADDRESSDataTable)Tables["ADDRESS"];
   public partial class ADDRESSDataTable : TypedTable<ADDRESSRow> {
     public ADDRESSDataTable() : base("ADDRESS", b => new ADDRESSRow(b), "PRIMARY:s PHONE_NUMBER:s STREET_ADDRESS:s CITY:s COUNTRY:s POSTAL_CODE:s ADDRESS_KEY:d PERSON_KEY:d", "") { }
@@ -27,6 +27,7 @@ public partial class PatientDetail : DataSet {
     public string POSTAL_CODE { get => Get<string>("POSTAL_CODE"); set => this["POSTAL_CODE"] = value; } public bool IsPOSTAL_CODENull() => IsNull("POSTAL_CODE"); public void SetPOSTAL_CODENull() => this["POSTAL_CODE"] = DBNull.Value;
     public decimal ADDRESS_KEY { get => Get<decimal>("ADDRESS_KEY"); set => this["ADDRESS_KEY"] = value; } public bool IsADDRESS_KEYNull() => IsNull("ADDRESS_KEY"); public void SetADDRESS_KEYNull() => this["ADDRESS_KEY"] = DBNull.Value;
     public decimal PERSON_KEY { get => Get<decimal>("PERSON_KEY"); set => this["PERSON_KEY"] = value; } public bool IsPERSON_KEYNull() => IsNull("PERSON_KEY"); public void SetPERSON_KEYNull() => this["PERSON_KEY"] = DBNull.Value;
+    public PERSONRow PERSONRow { get => (PERSONRow)GetParentRow("PERSON_ADDRESS"); set => SetParentRow(value, Table.ParentRelations["PERSON_ADDRESS"]); }
   }
   public PATIENTDataTable PATIENT => (PATIENTDataTable)Tables["PATIENT"];
   public partial class PATIENTDataTable : TypedTable<PATIENTRow> {
@@ -52,6 +53,7 @@ public partial class PatientDetail : DataSet {
     public string PATIENT_ID { get => Get<string>("PATIENT_ID"); set => this["PATIENT_ID"] = value; } public bool IsPATIENT_IDNull() => IsNull("PATIENT_ID"); public void SetPATIENT_IDNull() => this["PATIENT_ID"] = DBNull.Value;
     public decimal PATIENT_PERSON_KEY { get => Get<decimal>("PATIENT_PERSON_KEY"); set => this["PATIENT_PERSON_KEY"] = value; } public bool IsPATIENT_PERSON_KEYNull() => IsNull("PATIENT_PERSON_KEY"); public void SetPATIENT_PERSON_KEYNull() => this["PATIENT_PERSON_KEY"] = DBNull.Value;
     public decimal ISSUER_OF_PID_KEY { get => Get<decimal>("ISSUER_OF_PID_KEY"); set => this["ISSUER_OF_PID_KEY"] = value; } public bool IsISSUER_OF_PID_KEYNull() => IsNull("ISSUER_OF_PID_KEY"); public void SetISSUER_OF_PID_KEYNull() => this["ISSUER_OF_PID_KEY"] = DBNull.Value;
+    public PERSONRow PERSONRow { get => (PERSONRow)GetParentRow("PERSON_PATIENT_ID_LIST"); set => SetParentRow(value, Table.ParentRelations["PERSON_PATIENT_ID_LIST"]); }
   }
   public PERSONDataTable PERSON => (PERSONDataTable)Tables["PERSON"];
   public partial class PERSONDataTable : TypedTable<PERSONRow> {
@@ -71,6 +73,8 @@ public partial class PatientDetail : DataSet {
     public DateTime BIRTH_DATE { get => Get<DateTime>("BIRTH_DATE"); set => this["BIRTH_DATE"] = value; } public bool IsBIRTH_DATENull() => IsNull("BIRTH_DATE"); public void SetBIRTH_DATENull() => this["BIRTH_DATE"] = DBNull.Value;
     public decimal GENDER_KEY { get => Get<decimal>("GENDER_KEY"); set => this["GENDER_KEY"] = value; } public bool IsGENDER_KEYNull() => IsNull("GENDER_KEY"); public void SetGENDER_KEYNull() => this["GENDER_KEY"] = DBNull.Value;
     public PATIENTRow[] GetPATIENTRows() => Array.ConvertAll(GetChildRows("PERSON_PATIENT"), r => (PATIENTRow)r);
+    public PATIENT_ID_LISTRow[] GetPATIENT_ID_LISTRows() => Array.ConvertAll(GetChildRows("PERSON_PATIENT_ID_LIST"), r => (PATIENT_ID_LISTRow)r);
+    public ADDRESSRow[] GetADDRESSRows() => Array.ConvertAll(GetChildRows("PERSON_ADDRESS"), r => (ADDRESSRow)r);
   }
   public RADIATION_DOSEDataTable RADIATION_DOSE => (RADIATION_DOSEDataTable)Tables["RADIATION_DOSE"];
   public partial class RADIATION_DOSEDataTable : TypedTable<RADIATION_DOSERow> {

@@ -545,11 +545,21 @@ namespace Velneto.RISr2.Datastore.WebReference
             Call("generatePatientDSC");
             var pd = new PatientDetail();
             var person = pd.PERSON.NewPERSONRow();
+            person.PERSON_KEY = -1;
             pd.PERSON.AddPERSONRow(person);
             var patient = pd.PATIENT.NewPATIENTRow();
             patient.PATIENT_PERSON_KEY = person.PERSON_KEY;
             pd.PATIENT.AddPATIENTRow(patient);
-            return new DataSetContainer { patientDetail = pd, orderDetail = new OrderDetail(), visitDetail = new VisitDetail(), spsDetail = new SPSDetail(), ppsDetail = new PPSDetail() };
+            var id = pd.PATIENT_ID_LIST.NewPATIENT_ID_LISTRow();
+            id.PATIENT_PERSON_KEY = person.PERSON_KEY;
+            pd.PATIENT_ID_LIST.AddPATIENT_ID_LISTRow(id);
+            var vd = new VisitDetail();
+            var visit = vd.VISIT.NewVISITRow();
+            visit.VISIT_KEY = -1;
+            visit.PATIENT_PERSON_KEY = person.PERSON_KEY;
+            visit.CREATED_ON_DATE = DateTime.Now;
+            vd.VISIT.AddVISITRow(visit);
+            return new DataSetContainer { patientDetail = pd, orderDetail = new OrderDetail(), visitDetail = vd, spsDetail = new SPSDetail(), ppsDetail = new PPSDetail() };
         }
 
         /// <summary>Saves the changed rows of every data set of the container into the patient records.</summary>
