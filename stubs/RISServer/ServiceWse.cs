@@ -122,16 +122,19 @@ namespace Velneto.RISr2.Datastore.WebReference
             return (T)d;
         }
 
-        /// <summary>The key column of a table: its primary key, else TABLE_KEY, else the first *_KEY or *_ID column.</summary>
+        /// <summary>The key column of a table: its primary key, else its own numeric TABLE_KEY or TABLE_ID column; null when it has none.</summary>
         static DataColumn KeyOf(DataTable t)
         {
             if (t.PrimaryKey.Length > 0) return t.PrimaryKey[0];
-            return t.Columns[t.TableName + "_KEY"] ?? t.Columns.Cast<DataColumn>().FirstOrDefault(c => c.ColumnName.EndsWith("_KEY") || c.ColumnName.EndsWith("_ID"));
+            DataColumn c = t.Columns[t.TableName + "_KEY"] ?? t.Columns[t.TableName + "_ID"];
+            return c != null && IsNumber(c.DataType) ? c : null;
         }
 
-        static DataRow FindRow(DataTable t, DataColumn key, object value)
+        /// <summary>The stored row that r (at the given version) stands for: the one with its key, or for a table without one the one with all its values.</summary>
+        static DataRow Match(DataTable target, DataColumn key, DataRow r, DataRowVersion version)
         {
-            return key == null ? null : t.Rows.Cast<DataRow>().FirstOrDefault(r => r.RowState != DataRowState.Deleted && Equals(r[key.ColumnName], value));
+            var columns = r.Table.Columns.Cast<DataColumn>().Where(c => target.Columns.Contains(c.ColumnName) && (key == null || c.ColumnName == key.ColumnName)).ToList();
+            return target.Rows.Cast<DataRow>().FirstOrDefault(x => x.RowState != DataRowState.Deleted && columns.All(c => Equals(x[c.ColumnName], r[c, version])));
         }
 
         /// <summary>Writes the changed rows of ds into the stored set: added rows get real keys (written back into ds), modified rows replace theirs, deleted rows go.</summary>
@@ -145,15 +148,11 @@ namespace Velneto.RISr2.Datastore.WebReference
                 DataColumn key = KeyOf(target);
                 foreach (DataRow r in t.Rows.Cast<DataRow>().ToList())
                 {
-                    if (r.RowState == DataRowState.Deleted)
-                    {
-                        FindRow(target, key, key == null ? null : r[key.ColumnName, DataRowVersion.Original])?.Delete();
-                        continue;
-                    }
+                    if (r.RowState == DataRowState.Deleted) { Match(target, key, r, DataRowVersion.Original)?.Delete(); continue; }
                     if (r.RowState == DataRowState.Unchanged) continue;
                     if (target.Columns.Contains("LAST_UPDATED") && t.Columns.Contains("LAST_UPDATED")) r["LAST_UPDATED"] = DateTime.Now;
-                    DataRow old = r.RowState == DataRowState.Modified ? FindRow(target, key, r[key.ColumnName, DataRowVersion.Original]) : null;
-                    if (old == null && key != null && (r.IsNull(key.ColumnName) || Convert.ToDecimal(r[key.ColumnName]) <= 0) && IsNumber(key.DataType))
+                    DataRow old = r.RowState == DataRowState.Modified ? Match(target, key, r, DataRowVersion.Original) : null;
+                    if (old == null && key != null && t.Columns.Contains(key.ColumnName) && (r.IsNull(key.ColumnName) || Convert.ToDecimal(r[key.ColumnName]) <= 0))
                     {
                         // keys come from a sequence: a deleted row's key is not given again
                         DataRowVersion v(DataRow x) => x.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current;
@@ -169,7 +168,7 @@ namespace Velneto.RISr2.Datastore.WebReference
                         r.Table.Columns[key.ColumnName].ReadOnly = ro;
                         foreach (var x in children) x.c[x.col] = Convert.ChangeType(next, x.col.DataType);
                     }
-                    if (old == null) old = FindRow(target, key, key == null ? null : r[key.ColumnName]);
+                    if (old == null && key != null) old = Match(target, key, r, DataRowVersion.Current);
                     if (old == null) { old = target.NewRow(); target.Rows.Add(old); }
                     foreach (DataColumn c in t.Columns)
                         if (target.Columns.Contains(c.ColumnName)) old[c.ColumnName] = r[c];
