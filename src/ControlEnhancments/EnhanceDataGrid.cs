@@ -7,7 +7,6 @@ using System.Data;
 using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.r2Common.DataGrid;
 using Velneto.RISr2.DataWindow;
-using Velneto.RISr2.DataWindow.MessageBox;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.Configuration;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.DataWindow;
 using Velneto.RISr2.Lib;
-using Velneto.RISr2.DataWindow.MessageBox;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.ControlEnhancments

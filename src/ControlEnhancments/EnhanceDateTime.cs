@@ -2,7 +2,6 @@ using System;
 using Velneto.RISr2.Lib;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinMaskedEdit;
-using Velneto.RISr2.DataWindow.MessageBox;
 using Velneto.RISr2.r2Lib.util;
 using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
