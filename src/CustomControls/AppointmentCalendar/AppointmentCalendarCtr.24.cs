@@ -9,8 +9,8 @@ using System.Text;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinTree;
 
+using Velneto.RISr2.Datastore.WebReference;
 using static Velneto.RISr2.Datastore.WebReference.PersonResource;
-using Scheduling.DataModel.BookingDM;
 using Scheduling.DataModel.SearchDM;
 using static Velneto.RISr2.Datastore.WebReference.SPSDetail;
 using Infragistics.Win;
