@@ -6,7 +6,7 @@ public partial class ScanDocTypeDetail : DataSet {
   public ScanDocTypeDetail() { Schema.Init(this, "ScanDocTypeDetail", new SCAN_DOC_LEVELDataTable(), new SCAN_DOC_TYPESDataTable()); }
   public SCAN_DOC_LEVELDataTable SCAN_DOC_LEVEL => (SCAN_DOC_LEVELDataTable)Tables["SCAN_DOC_LEVEL"];
   public partial class SCAN_DOC_LEVELDataTable : TypedTable<SCAN_DOC_LEVELRow> {
-    public SCAN_DOC_LEVELDataTable() : base("SCAN_DOC_LEVEL", b => new SCAN_DOC_LEVELRow(b), "SCAN_DOC_LEVEL_KEY:d SCAN_DOC_LEVEL:d", "SCAN_DOC_LEVEL_KEY") { }
+    public SCAN_DOC_LEVELDataTable() : base("SCAN_DOC_LEVEL", b => new SCAN_DOC_LEVELRow(b), "SCAN_DOC_LEVEL_KEY:d SCAN_DOC_LEVEL:s", "SCAN_DOC_LEVEL_KEY") { }
     public DataColumn SCAN_DOC_LEVEL_KEYColumn => Columns["SCAN_DOC_LEVEL_KEY"];
     public DataColumn SCAN_DOC_LEVELColumn => Columns["SCAN_DOC_LEVEL"];
     public SCAN_DOC_LEVELRow NewSCAN_DOC_LEVELRow() => NewTypedRow(); public void AddSCAN_DOC_LEVELRow(SCAN_DOC_LEVELRow row) => Rows.Add(row); public void RemoveSCAN_DOC_LEVELRow(SCAN_DOC_LEVELRow row) => Rows.Remove(row);
@@ -15,11 +15,11 @@ public partial class ScanDocTypeDetail : DataSet {
   public partial class SCAN_DOC_LEVELRow : TypedRow {
     internal SCAN_DOC_LEVELRow(DataRowBuilder b) : base(b) { }
     public decimal SCAN_DOC_LEVEL_KEY { get => Get<decimal>("SCAN_DOC_LEVEL_KEY"); set => this["SCAN_DOC_LEVEL_KEY"] = value; } public bool IsSCAN_DOC_LEVEL_KEYNull() => IsNull("SCAN_DOC_LEVEL_KEY"); public void SetSCAN_DOC_LEVEL_KEYNull() => this["SCAN_DOC_LEVEL_KEY"] = DBNull.Value;
-    public decimal SCAN_DOC_LEVEL { get => Get<decimal>("SCAN_DOC_LEVEL"); set => this["SCAN_DOC_LEVEL"] = value; } public bool IsSCAN_DOC_LEVELNull() => IsNull("SCAN_DOC_LEVEL"); public void SetSCAN_DOC_LEVELNull() => this["SCAN_DOC_LEVEL"] = DBNull.Value;
+    public string SCAN_DOC_LEVEL { get => Get<string>("SCAN_DOC_LEVEL"); set => this["SCAN_DOC_LEVEL"] = value; } public bool IsSCAN_DOC_LEVELNull() => IsNull("SCAN_DOC_LEVEL"); public void SetSCAN_DOC_LEVELNull() => this["SCAN_DOC_LEVEL"] = DBNull.Value;
   }
   public SCAN_DOC_TYPESDataTable SCAN_DOC_TYPES => (SCAN_DOC_TYPESDataTable)Tables["SCAN_DOC_TYPES"];
   public partial class SCAN_DOC_TYPESDataTable : TypedTable<SCAN_DOC_TYPESRow> {
-    public SCAN_DOC_TYPESDataTable() : base("SCAN_DOC_TYPES", b => new SCAN_DOC_TYPESRow(b), "SCAN_DOC_TYPE_KEY:d SCAN_DOC_TYPE_NAME:s DOC_WIDTH:d DOC_HEIGHT:d CROP_ORIGIN_X:d CROP_ORIGIN_Y:d CROP_WIDTH:d CROP_HEIGHT:d DOC_LEVEL:d", "") { }
+    public SCAN_DOC_TYPESDataTable() : base("SCAN_DOC_TYPES", b => new SCAN_DOC_TYPESRow(b), "SCAN_DOC_TYPE_KEY:d SCAN_DOC_TYPE_NAME:s DOC_WIDTH:d DOC_HEIGHT:d CROP_ORIGIN_X:d CROP_ORIGIN_Y:d CROP_WIDTH:d CROP_HEIGHT:d DOC_LEVEL:d ACTIVE:s", "") { }
     public DataColumn SCAN_DOC_TYPE_KEYColumn => Columns["SCAN_DOC_TYPE_KEY"];
     public DataColumn SCAN_DOC_TYPE_NAMEColumn => Columns["SCAN_DOC_TYPE_NAME"];
     public DataColumn DOC_WIDTHColumn => Columns["DOC_WIDTH"];
