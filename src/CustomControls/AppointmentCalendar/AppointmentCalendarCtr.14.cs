@@ -33,7 +33,6 @@ using System.Runtime.CompilerServices;
 
 using log4net.Core;
 using System.Xml.Linq;
-using Infragistics.Shared;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 {
