@@ -89,7 +89,6 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
             this.label2.Dock = DockStyle.Top;
             this.label2.Name = "label2";
             this.label2.Text = "Studies";
-            this.cbxRPCodes.DropDownStyle = Infragistics.Win.DropDownStyle.DropDownList;
             this.cbxRPCodes.Location = new System.Drawing.Point(3, 24);
             this.cbxRPCodes.Name = "cbxRPCodes";
             this.cbxRPCodes.Size = new System.Drawing.Size(200, 21);
