@@ -35,6 +35,7 @@ using Velneto.RISr2.r2Common.Utils;
 using ModalityScheduleGroup = Velneto.RISr2.Datastore.WebReference.ModalityScheduleGroup;
 
 
+using KeyValPair = Velneto.RISr2.r2Common.Utils.KeyValuePair;
 using Scheduling;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar

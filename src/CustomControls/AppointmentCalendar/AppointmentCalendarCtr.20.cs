@@ -513,10 +513,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             {
                 // With an SPS report view present, the parent data window is reloaded before its
                 // controls are validated below.
-                this.FindParentDataWindow().LoadData();
+                ControlHelper.FindParentDataWindow(this).LoadData();
             }
 
-            DataWindow dw = this.FindParentDataWindow();
+            DataWindow dw = ControlHelper.FindParentDataWindow(this);
             foreach (Control dwControl in dw.mControlsCached)
             {
                 dw.validationiProvider1.DoValidation(dwControl);
@@ -524,7 +524,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
 
             // now update the error icons on the tabs, match the error widgets to the tabs
-            this.FindDWC().UpdateTabsErrorIcon();
+            ControlHelper.FindDWC(this).UpdateTabsErrorIcon();
 
             // The order revalidation runs last, after the views have been refreshed and the field
             // validation is done.

@@ -166,6 +166,20 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             return count;
         }
 
+        /// <summary>The series-interval message for a study of a series, or "" when its start keeps its series' rules.</summary>
+        private string SeriesRulesValidation(SPSDetail.SPSRow spsRow)
+        {
+            if (mSeriesSearch == null)
+                return "";
+            var bySequence = new Dictionary<string, Appointment>();
+            foreach (SPSDetail.SPSRow row in spsRow.Table.Rows)
+                if (row.RowState != DataRowState.Deleted && !row.IsSERIES_SEQUENCE_IDNull() && !row.IsSTART_DATETIMENull())
+                    bySequence[row.SERIES_SEQUENCE_ID.ToString()] = new Appointment(row.START_DATETIME,
+                        row.START_DATETIME.AddMinutes(row.IsDURATIONNull() ? GUIConfiguration.getInstance().MinimumStudyDuration : (double)row.DURATION)) { seriesSequenceID = row.SERIES_SEQUENCE_ID.ToString() };
+            return SeriesRulesValidation(bySequence[spsRow.SERIES_SEQUENCE_ID.ToString()], bySequence)
+                ? "" : GUIIntercept.ApplyTranslation("The study is outside the time its series allows after the studies before it.");
+        }
+
         /// <summary>Deletes the resources that are scheduled for the study at none of the rooms' locations; a room without a location keeps all.</summary>
         public static void FilterDataTableByModalityResourceLocation(List<decimal> modalityKeys, ConvertResourceIDKeytoPersonKey converter, decimal spsCodeKey, DataTable resources)
         {

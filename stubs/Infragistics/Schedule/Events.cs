@@ -52,8 +52,8 @@ namespace Infragistics.Win.UltraWinSchedule
 
     public class AfterAppointmentsMovedEventArgs : EventArgs
     {
-        public AfterAppointmentsMovedEventArgs(AppointmentsSubsetCollection appointments) { Appointments = appointments; }
-        public AppointmentsSubsetCollection Appointments { get; }
+        public AfterAppointmentsMovedEventArgs(AppointmentsSubsetCollection appointments) { Appointments = System.Linq.Enumerable.ToArray(appointments); }
+        public Appointment[] Appointments { get; }
     }
     public delegate void AfterAppointmentsMovedEventHandler(object sender, AfterAppointmentsMovedEventArgs e);
 

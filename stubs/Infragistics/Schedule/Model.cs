@@ -110,7 +110,7 @@ namespace Infragistics.Win.UltraWinSchedule
         public decimal SPS_ID;
         public int ErrorLevel;
         public Color barColor;
-        public Color barColorDefault;
+        public static Color barColorDefault;
         public Color BGColor;
         public string modality;
         public int OriginalIndex;
@@ -260,7 +260,7 @@ namespace Infragistics.Win.UltraWinSchedule
     }
 
     /// <summary>A read-only set of appointments (a range query).</summary>
-    public class AppointmentsSubsetCollection : IEnumerable<Appointment>
+    public class AppointmentsSubsetCollection : IEnumerable<Appointment>, ICollection
     {
         private readonly List<Appointment> list;
         internal AppointmentsSubsetCollection(IEnumerable<Appointment> items) { list = items.ToList(); }
@@ -269,9 +269,12 @@ namespace Infragistics.Win.UltraWinSchedule
         public bool Contains(Appointment a) => list.Contains(a);
         public IEnumerator<Appointment> GetEnumerator() => list.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => list.GetEnumerator();
+        void ICollection.CopyTo(Array array, int index) => ((ICollection)list).CopyTo(array, index);
+        bool ICollection.IsSynchronized => false;
+        object ICollection.SyncRoot => list;
     }
 
-    public class AppointmentEnumerator : IEnumerator
+    public class AppointmentEnumerator : IEnumerator, IDisposable
     {
         private readonly IEnumerator<Appointment> inner;
         public AppointmentEnumerator(IEnumerable<Appointment> items) { inner = items.GetEnumerator(); }
@@ -279,6 +282,7 @@ namespace Infragistics.Win.UltraWinSchedule
         object IEnumerator.Current => inner.Current;
         public bool MoveNext() => inner.MoveNext();
         public void Reset() => inner.Reset();
+        public void Dispose() => inner.Dispose();
     }
 
     public class SelectedAppointmentsCollection : IEnumerable<Appointment>

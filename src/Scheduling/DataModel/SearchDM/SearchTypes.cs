@@ -22,6 +22,15 @@ namespace Scheduling.DataModel.SearchDM
         public ResourceSelectionType ResourceSelectionType { get; set; }
     }
 
+    /// <summary>A room with how many of the studies it takes and their summed priority, for ordering rooms.</summary>
+    public class ModalityIdentifier
+    {
+        public decimal Key { get; set; }
+        public int Priority { get; set; }
+        public int SpsCount { get; set; }
+        public string Name { get; set; }
+    }
+
     /// <summary>Thrown when a study's duration after its modifier is not positive.</summary>
     public class NegativeDurationException : Exception
     {
