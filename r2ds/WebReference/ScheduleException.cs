@@ -6,7 +6,7 @@ public partial class ScheduleException : DataSet {
   public ScheduleException() { Schema.Init(this, "ScheduleException", new SCHEDULE_EXCEPTIONDataTable(), new SCHEDULE_EXCEPTION_ITEMDataTable()); }
   public SCHEDULE_EXCEPTIONDataTable SCHEDULE_EXCEPTION => (SCHEDULE_EXCEPTIONDataTable)Tables["SCHEDULE_EXCEPTION"];
   public partial class SCHEDULE_EXCEPTIONDataTable : TypedTable<SCHEDULE_EXCEPTIONRow> {
-    public SCHEDULE_EXCEPTIONDataTable() : base("SCHEDULE_EXCEPTION", b => new SCHEDULE_EXCEPTIONRow(b), "SCHEDULE_EXCEPTION_KEY:d SCHEDULE_SCHEME_KEY:d EXCEPTION_DATE:t SPS_CODE_KEY:d MODALITY:s SCHEDULE_GROUP_KEY:d", "") { }
+    public SCHEDULE_EXCEPTIONDataTable() : base("SCHEDULE_EXCEPTION", b => new SCHEDULE_EXCEPTIONRow(b), "SCHEDULE_EXCEPTION_KEY:d SCHEDULE_SCHEME_KEY:d EXCEPTION_DATE:t SPS_CODE_KEY:d MODALITY:d SCHEDULE_GROUP_KEY:d", "") { }
     public DataColumn SCHEDULE_EXCEPTION_KEYColumn => Columns["SCHEDULE_EXCEPTION_KEY"];
     public DataColumn SCHEDULE_SCHEME_KEYColumn => Columns["SCHEDULE_SCHEME_KEY"];
     public DataColumn EXCEPTION_DATEColumn => Columns["EXCEPTION_DATE"];
@@ -21,7 +21,7 @@ public partial class ScheduleException : DataSet {
     public decimal SCHEDULE_SCHEME_KEY { get => Get<decimal>("SCHEDULE_SCHEME_KEY"); set => this["SCHEDULE_SCHEME_KEY"] = value; } public bool IsSCHEDULE_SCHEME_KEYNull() => IsNull("SCHEDULE_SCHEME_KEY"); public void SetSCHEDULE_SCHEME_KEYNull() => this["SCHEDULE_SCHEME_KEY"] = DBNull.Value;
     public DateTime EXCEPTION_DATE { get => Get<DateTime>("EXCEPTION_DATE"); set => this["EXCEPTION_DATE"] = value; } public bool IsEXCEPTION_DATENull() => IsNull("EXCEPTION_DATE"); public void SetEXCEPTION_DATENull() => this["EXCEPTION_DATE"] = DBNull.Value;
     public decimal SPS_CODE_KEY { get => Get<decimal>("SPS_CODE_KEY"); set => this["SPS_CODE_KEY"] = value; } public bool IsSPS_CODE_KEYNull() => IsNull("SPS_CODE_KEY"); public void SetSPS_CODE_KEYNull() => this["SPS_CODE_KEY"] = DBNull.Value;
-    public string MODALITY { get => Get<string>("MODALITY"); set => this["MODALITY"] = value; } public bool IsMODALITYNull() => IsNull("MODALITY"); public void SetMODALITYNull() => this["MODALITY"] = DBNull.Value;
+    public decimal MODALITY { get => Get<decimal>("MODALITY"); set => this["MODALITY"] = value; } public bool IsMODALITYNull() => IsNull("MODALITY"); public void SetMODALITYNull() => this["MODALITY"] = DBNull.Value;
     public decimal SCHEDULE_GROUP_KEY { get => Get<decimal>("SCHEDULE_GROUP_KEY"); set => this["SCHEDULE_GROUP_KEY"] = value; } public bool IsSCHEDULE_GROUP_KEYNull() => IsNull("SCHEDULE_GROUP_KEY"); public void SetSCHEDULE_GROUP_KEYNull() => this["SCHEDULE_GROUP_KEY"] = DBNull.Value;
   }
   public SCHEDULE_EXCEPTION_ITEMDataTable SCHEDULE_EXCEPTION_ITEM => (SCHEDULE_EXCEPTION_ITEMDataTable)Tables["SCHEDULE_EXCEPTION_ITEM"];

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinSchedule;
 using Day = Infragistics.Win.UltraWinSchedule.Day;
+using MonthViewSingle = Infragistics.Win.UltraWinSchedule.MonthViewSingle;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;

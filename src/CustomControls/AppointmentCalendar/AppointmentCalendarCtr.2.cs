@@ -548,7 +548,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             bool cancelMove = false;
             // Only timed series are rescheduled as a whole, and only when the drag changed the
             // start; other moves only refresh descriptions.
-            if (this.IsTimedSeries(mSpsDetail, selectedAppointments)) {
+            if (IsTimedSeries(mSpsDetail, selectedAppointments)) {
                 if (logAppointmentCalendarlogger.IsDebugEnabled)
                     logAppointmentCalendarlogger.Debug("MoveSeriesStudies - it is a sereis that is dragged");
                 TimeSpan difference = selectedAppointments[0].StartDateTime - startDateTime;

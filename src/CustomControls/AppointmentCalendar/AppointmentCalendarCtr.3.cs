@@ -587,7 +587,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
 			if (appointment.ErrorLevel == 0)
 			{
-				CalTooltipItem.Description = this.CalendarEvents_calTimeSlots_ToolTipRequested(appointment.SPS_ID);
+				CalTooltipItem.Description = CalendarEvents_calTimeSlots_ToolTipRequested(appointment.SPS_ID);
 				sDescriptionText = ui.Text;
 			}
 			else

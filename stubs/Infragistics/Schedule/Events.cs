@@ -96,8 +96,8 @@ namespace Infragistics.Win.UltraWinSchedule
     public enum ScrollAction { None, LineUp, LineDown, PageUp, PageDown, Position }
     public class AfterScrollEventArgs : EventArgs
     {
-        public AfterScrollEventArgs(ScrollAction action) { ScrollAction = action; }
-        public ScrollAction ScrollAction { get; }
+        public AfterScrollEventArgs(ScrollAction action) { ScrollAction = action == Infragistics.Win.UltraWinSchedule.ScrollAction.LineUp || action == Infragistics.Win.UltraWinSchedule.ScrollAction.LineDown ? System.Windows.Forms.ScrollEventType.SmallIncrement : System.Windows.Forms.ScrollEventType.ThumbPosition; }
+        public System.Windows.Forms.ScrollEventType ScrollAction { get; }
     }
     public delegate void AfterScrollEventHandler(object sender, AfterScrollEventArgs e);
 

@@ -242,7 +242,8 @@ namespace Infragistics.Win.UltraWinSchedule
         public void ResumeSort() { if (suspend > 0 && --suspend == 0) { Sort(); info.OnChanged(); } }
         internal void Sort() { if (suspend == 0) list.Sort((x, y) => x.StartDateTime.CompareTo(y.StartDateTime)); }
 
-        public IEnumerator<Appointment> GetEnumerator() => list.ToList().GetEnumerator();
+        public AppointmentEnumerator GetEnumerator() => new AppointmentEnumerator(list.ToList());
+        IEnumerator<Appointment> IEnumerable<Appointment>.GetEnumerator() => list.ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         // IList, so that the list helpers of the code can empty it.
@@ -273,6 +274,9 @@ namespace Infragistics.Win.UltraWinSchedule
         bool ICollection.IsSynchronized => false;
         object ICollection.SyncRoot => list;
     }
+
+    /// <summary>The result codes of a booking check; the calendar keeps them as an appointment's error level.</summary>
+    public static class CanAddAppointmentResult { public const int OK = 0; }
 
     public class AppointmentEnumerator : IEnumerator, IDisposable
     {

@@ -11,6 +11,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win.Misc;
+using Infragistics.Win.Peek;
 using Infragistics.Win.UltraWinSchedule;
 using Infragistics.Win;
 using Velneto.RISr2.Configuration;

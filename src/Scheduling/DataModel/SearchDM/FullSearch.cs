@@ -236,7 +236,7 @@ namespace Scheduling.DataModel.SearchDM
             List<Span> free = TemplateTime(Convert.ToDecimal(schedule["SCHEDULE_TEMPLATE_KEY"]), day, mSchemeKey, true);
 
             // schedule exceptions of the room, study and scheme on that day replace the template where they lie
-            foreach (DataRow ex in Rows(mData.ScheduleExceptionSet, "SCHEDULE_EXCEPTION").Where(r => Convert.ToString(r["MODALITY"]) == modality.ToString()
+            foreach (DataRow ex in Rows(mData.ScheduleExceptionSet, "SCHEDULE_EXCEPTION").Where(r => !r.IsNull("MODALITY") && Convert.ToDecimal(r["MODALITY"]) == modality
                 && Convert.ToDecimal(r["SPS_CODE_KEY"]) == code && ((DateTime)r["EXCEPTION_DATE"]).Date == day
                 && (mSchemeKey == decimal.MinValue || Convert.ToDecimal(r["SCHEDULE_SCHEME_KEY"]) == mSchemeKey)
                 && (r.IsNull("SCHEDULE_GROUP_KEY") || Convert.ToDecimal(r["SCHEDULE_GROUP_KEY"]) == mGroupKey)))
