@@ -29,4 +29,3 @@ namespace Skybound.AutoComplete
 namespace Skybound.VisualStyles { internal static class NamespaceMarker { } }
 namespace Skybound.Controls.VisualStyles { internal static class NamespaceMarker { } }
 namespace Skybound.Windows.Forms { internal static class NamespaceMarker { } }
-namespace SkyBound.AutoComplete { internal static class NamespaceMarker { } }
