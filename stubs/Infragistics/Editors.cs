@@ -350,6 +350,11 @@ namespace Infragistics.Win.UltraWinEditors
         }
 
         public override string Text { get => combo.Text; set => combo.Text = value; }
+        public DropDownStyle DropDownStyle
+        {
+            get => combo.DropDownStyle == ComboBoxStyle.DropDown ? DropDownStyle.DropDown : DropDownStyle.DropDownList;
+            set => combo.DropDownStyle = value == DropDownStyle.DropDown ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
+        }
 
         public event EventHandler SelectionChanged;
         public event EventHandler ValueChanged;

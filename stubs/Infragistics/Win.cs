@@ -14,7 +14,9 @@ namespace Infragistics.Win
     [Flags] public enum DrawPhase { None = 0, BeforeDrawElement = 4, AfterDrawElement = 2048 }
     public enum GradientAlignment { Default, Element, Client, Form, Container }
     public enum GradientStyle { Default, None, Vertical, Horizontal }
-    public enum HeaderLocation { Default, Document, Columns }
+    /// <summary>Header locations, as the text the group box enhancements store.</summary>
+    public static class HeaderLocation { public const string Document = "Document"; }
+    public enum DropDownStyle { Default, DropDown, DropDownList }
     public enum HeaderStyle { Default, Standard, WindowsXPCommand }
     public enum TextTrimming { Default, None, Character, EllipsisCharacter }
     public enum UIElementBorderStyle { Default, None, Solid, Dotted, Dashed, Inset, Raised }

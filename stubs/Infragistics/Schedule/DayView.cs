@@ -487,7 +487,7 @@ namespace Infragistics.Win.UltraWinSchedule
                         kv.Key.StartDateTime = kv.Value.Item1; kv.Key.EndDateTime = kv.Value.Item2; kv.Key.Owner = kv.Value.Item3;
                     }
                 }
-                else AfterAppointmentsMoved?.Invoke(this, new AfterAppointmentsMovedEventArgs(moving));
+                else AfterAppointmentsMoved?.Invoke(this, new AfterAppointmentsMovedEventArgs(moving.ToArray()));
             }
             AppointmentsDragComplete?.Invoke(this, new AppointmentsDragCompleteEventArgs(canceled));
             Invalidate();

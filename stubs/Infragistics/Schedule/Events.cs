@@ -52,8 +52,8 @@ namespace Infragistics.Win.UltraWinSchedule
 
     public class AfterAppointmentsMovedEventArgs : EventArgs
     {
-        public AfterAppointmentsMovedEventArgs(AppointmentsSubsetCollection appointments) { Appointments = appointments; }
-        public AppointmentsSubsetCollection Appointments { get; }
+        public AfterAppointmentsMovedEventArgs(Appointment[] appointments) { Appointments = appointments; }
+        public Appointment[] Appointments { get; }
     }
     public delegate void AfterAppointmentsMovedEventHandler(object sender, AfterAppointmentsMovedEventArgs e);
 
@@ -93,11 +93,10 @@ namespace Infragistics.Win.UltraWinSchedule
     }
     public delegate void DisplayAppointmentDialogEventHandler(object sender, DisplayAppointmentDialogEventArgs e);
 
-    public enum ScrollAction { None, LineUp, LineDown, PageUp, PageDown, Position }
     public class AfterScrollEventArgs : EventArgs
     {
-        public AfterScrollEventArgs(ScrollAction action) { ScrollAction = action; }
-        public ScrollAction ScrollAction { get; }
+        public AfterScrollEventArgs(System.Windows.Forms.ScrollEventType action) { ScrollAction = action; }
+        public System.Windows.Forms.ScrollEventType ScrollAction { get; }
     }
     public delegate void AfterScrollEventHandler(object sender, AfterScrollEventArgs e);
 

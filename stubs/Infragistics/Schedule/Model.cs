@@ -242,7 +242,8 @@ namespace Infragistics.Win.UltraWinSchedule
         public void ResumeSort() { if (suspend > 0 && --suspend == 0) { Sort(); info.OnChanged(); } }
         internal void Sort() { if (suspend == 0) list.Sort((x, y) => x.StartDateTime.CompareTo(y.StartDateTime)); }
 
-        public IEnumerator<Appointment> GetEnumerator() => list.ToList().GetEnumerator();
+        public AppointmentEnumerator GetEnumerator() => new AppointmentEnumerator(list.ToList());
+        IEnumerator<Appointment> IEnumerable<Appointment>.GetEnumerator() => GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         // IList, so that the list helpers of the code can empty it.
@@ -260,7 +261,7 @@ namespace Infragistics.Win.UltraWinSchedule
     }
 
     /// <summary>A read-only set of appointments (a range query).</summary>
-    public class AppointmentsSubsetCollection : IEnumerable<Appointment>
+    public class AppointmentsSubsetCollection : IEnumerable<Appointment>, ICollection
     {
         private readonly List<Appointment> list;
         internal AppointmentsSubsetCollection(IEnumerable<Appointment> items) { list = items.ToList(); }
@@ -269,9 +270,12 @@ namespace Infragistics.Win.UltraWinSchedule
         public bool Contains(Appointment a) => list.Contains(a);
         public IEnumerator<Appointment> GetEnumerator() => list.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => list.GetEnumerator();
+        void ICollection.CopyTo(Array array, int index) => ((ICollection)list).CopyTo(array, index);
+        bool ICollection.IsSynchronized => false;
+        object ICollection.SyncRoot => list;
     }
 
-    public class AppointmentEnumerator : IEnumerator
+    public class AppointmentEnumerator : IEnumerator<Appointment>
     {
         private readonly IEnumerator<Appointment> inner;
         public AppointmentEnumerator(IEnumerable<Appointment> items) { inner = items.GetEnumerator(); }
@@ -279,6 +283,7 @@ namespace Infragistics.Win.UltraWinSchedule
         object IEnumerator.Current => inner.Current;
         public bool MoveNext() => inner.MoveNext();
         public void Reset() => inner.Reset();
+        public void Dispose() => inner.Dispose();
     }
 
     public class SelectedAppointmentsCollection : IEnumerable<Appointment>
