@@ -122,16 +122,19 @@ namespace Velneto.RISr2.Datastore.WebReference
             return (T)d;
         }
 
-        /// <summary>The key column of a table: its primary key, else TABLE_KEY, else the first *_KEY or *_ID column.</summary>
+        /// <summary>The key column of a table: its primary key, else its own numeric TABLE_KEY or TABLE_ID column; null when it has none.</summary>
         static DataColumn KeyOf(DataTable t)
         {
             if (t.PrimaryKey.Length > 0) return t.PrimaryKey[0];
-            return t.Columns[t.TableName + "_KEY"] ?? t.Columns.Cast<DataColumn>().FirstOrDefault(c => c.ColumnName.EndsWith("_KEY") || c.ColumnName.EndsWith("_ID"));
+            DataColumn c = t.Columns[t.TableName + "_KEY"] ?? t.Columns[t.TableName + "_ID"];
+            return c != null && IsNumber(c.DataType) ? c : null;
         }
 
-        static DataRow FindRow(DataTable t, DataColumn key, object value)
+        /// <summary>The stored row that r (at the given version) stands for: the one with its key, or for a table without one the one with all its values.</summary>
+        static DataRow Match(DataTable target, DataColumn key, DataRow r, DataRowVersion version)
         {
-            return key == null ? null : t.Rows.Cast<DataRow>().FirstOrDefault(r => r.RowState != DataRowState.Deleted && Equals(r[key.ColumnName], value));
+            var columns = r.Table.Columns.Cast<DataColumn>().Where(c => target.Columns.Contains(c.ColumnName) && (key == null || c.ColumnName == key.ColumnName)).ToList();
+            return target.Rows.Cast<DataRow>().FirstOrDefault(x => x.RowState != DataRowState.Deleted && columns.All(c => Equals(x[c.ColumnName], r[c, version])));
         }
 
         /// <summary>Writes the changed rows of ds into the stored set: added rows get real keys (written back into ds), modified rows replace theirs, deleted rows go.</summary>
@@ -145,15 +148,11 @@ namespace Velneto.RISr2.Datastore.WebReference
                 DataColumn key = KeyOf(target);
                 foreach (DataRow r in t.Rows.Cast<DataRow>().ToList())
                 {
-                    if (r.RowState == DataRowState.Deleted)
-                    {
-                        FindRow(target, key, key == null ? null : r[key.ColumnName, DataRowVersion.Original])?.Delete();
-                        continue;
-                    }
+                    if (r.RowState == DataRowState.Deleted) { Match(target, key, r, DataRowVersion.Original)?.Delete(); continue; }
                     if (r.RowState == DataRowState.Unchanged) continue;
                     if (target.Columns.Contains("LAST_UPDATED") && t.Columns.Contains("LAST_UPDATED")) r["LAST_UPDATED"] = DateTime.Now;
-                    DataRow old = r.RowState == DataRowState.Modified ? FindRow(target, key, r[key.ColumnName, DataRowVersion.Original]) : null;
-                    if (old == null && key != null && (r.IsNull(key.ColumnName) || Convert.ToDecimal(r[key.ColumnName]) <= 0) && IsNumber(key.DataType))
+                    DataRow old = r.RowState == DataRowState.Modified ? Match(target, key, r, DataRowVersion.Original) : null;
+                    if (old == null && key != null && t.Columns.Contains(key.ColumnName) && (r.IsNull(key.ColumnName) || Convert.ToDecimal(r[key.ColumnName]) <= 0))
                     {
                         // keys come from a sequence: a deleted row's key is not given again
                         DataRowVersion v(DataRow x) => x.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current;
@@ -169,7 +168,7 @@ namespace Velneto.RISr2.Datastore.WebReference
                         r.Table.Columns[key.ColumnName].ReadOnly = ro;
                         foreach (var x in children) x.c[x.col] = Convert.ChangeType(next, x.col.DataType);
                     }
-                    if (old == null) old = FindRow(target, key, key == null ? null : r[key.ColumnName]);
+                    if (old == null && key != null) old = Match(target, key, r, DataRowVersion.Current);
                     if (old == null) { old = target.NewRow(); target.Rows.Add(old); }
                     foreach (DataColumn c in t.Columns)
                         if (target.Columns.Contains(c.ColumnName)) old[c.ColumnName] = r[c];
@@ -545,11 +544,21 @@ namespace Velneto.RISr2.Datastore.WebReference
             Call("generatePatientDSC");
             var pd = new PatientDetail();
             var person = pd.PERSON.NewPERSONRow();
+            person.PERSON_KEY = -1;
             pd.PERSON.AddPERSONRow(person);
             var patient = pd.PATIENT.NewPATIENTRow();
             patient.PATIENT_PERSON_KEY = person.PERSON_KEY;
             pd.PATIENT.AddPATIENTRow(patient);
-            return new DataSetContainer { patientDetail = pd, orderDetail = new OrderDetail(), visitDetail = new VisitDetail(), spsDetail = new SPSDetail(), ppsDetail = new PPSDetail() };
+            var id = pd.PATIENT_ID_LIST.NewPATIENT_ID_LISTRow();
+            id.PATIENT_PERSON_KEY = person.PERSON_KEY;
+            pd.PATIENT_ID_LIST.AddPATIENT_ID_LISTRow(id);
+            var vd = new VisitDetail();
+            var visit = vd.VISIT.NewVISITRow();
+            visit.VISIT_KEY = -1;
+            visit.PATIENT_PERSON_KEY = person.PERSON_KEY;
+            visit.CREATED_ON_DATE = DateTime.Now;
+            vd.VISIT.AddVISITRow(visit);
+            return new DataSetContainer { patientDetail = pd, orderDetail = new OrderDetail(), visitDetail = vd, spsDetail = new SPSDetail(), ppsDetail = new PPSDetail() };
         }
 
         /// <summary>Saves the changed rows of every data set of the container into the patient records.</summary>
@@ -565,12 +574,34 @@ namespace Velneto.RISr2.Datastore.WebReference
                 }
         }
 
-        public virtual DataSet getExtendedSPSDetails(decimal spsId) { Call("getExtendedSPSDetails", spsId); lock (Sync) return getSPSDetails(spsId).spsDetail; }
+        /// <summary>One row of display text about a scheduled procedure (its sps_id column aside), for tool tips.</summary>
+        public virtual DataSet getExtendedSPSDetails(decimal spsId) { Call("getExtendedSPSDetails", spsId); return ExtendedDetails(new[] { spsId }); }
 
-        public virtual DataSet getAllSPSDetailsForDayView(decimal[] spsIds)
+        public virtual DataSet getAllSPSDetailsForDayView(decimal[] spsIds) { Call("getAllSPSDetailsForDayView", spsIds); return ExtendedDetails(spsIds); }
+
+        DataSet ExtendedDetails(decimal[] spsIds)
         {
-            Call("getAllSPSDetailsForDayView", spsIds);
-            lock (Sync) return ForProcedures(Keys(Record<SPSDetail>().SPS, "REQUESTED_PROCEDURE_ID", r => In(r, "SPS_ID", spsIds))).spsDetail;
+            var ds = new DataSet("ExtendedSPSDetails");
+            DataTable t = ds.Tables.Add("EXTENDED_SPS_DETAILS");
+            t.Columns.Add("sps_id", typeof(decimal));
+            foreach (string c in new[] { "Patient", "Patient ID", "Procedure", "Start", "Duration", "Room" }) t.Columns.Add(c, typeof(string));
+            lock (Sync)
+            {
+                var patients = Record<PatientDetail>();
+                mLookups.TryGetValue("Modality", out DataSet modalities);
+                foreach (SPSDetail.SPSRow s in Record<SPSDetail>().SPS.Where(x => spsIds.Contains(x.SPS_ID)))
+                {
+                    var rp = s.REQUESTED_PROCEDURERow;
+                    decimal person = rp == null || rp.IsPATIENT_PERSON_KEYNull() ? -1 : rp.PATIENT_PERSON_KEY;
+                    var p = patients.PERSON.FirstOrDefault(x => x.PERSON_KEY == person);
+                    var id = patients.PATIENT_ID_LIST.FirstOrDefault(x => x.PATIENT_PERSON_KEY == person);
+                    var room = s.IsMODALITY_KEYNull() || modalities == null ? null : modalities.Tables["MODALITY"].Rows.Cast<DataRow>().FirstOrDefault(x => (decimal)x["MODALITY_KEY"] == s.MODALITY_KEY);
+                    t.Rows.Add(s.SPS_ID, p == null ? "" : p["LAST_NAME"] + ", " + p["FIRST_NAME"], id?["PATIENT_ID"], s["DESCRIPTION"],
+                        s.IsSTART_DATETIMENull() ? "" : s.START_DATETIME.ToString("g"), s["DURATION"] + " min", room?["DESCRIPTION"]);
+                }
+            }
+            ds.AcceptChanges();
+            return ds;
         }
 
         /// <summary>The scheduled procedures of a modality that start in [from, to).</summary>
@@ -660,13 +691,16 @@ namespace Velneto.RISr2.Datastore.WebReference
         public virtual DataSet getPatientLinkOrderToVisitDataSet(decimal patientPersonKey)
         {
             Call("getPatientLinkOrderToVisitDataSet", patientPersonKey);
+            var ds = new DataSet("PatientVisits");
             lock (Sync)
             {
-                var vd = new VisitDetail();
-                CopyRows(Record<VisitDetail>().VISIT, vd, r => In(r, "PATIENT_PERSON_KEY", new[] { patientPersonKey }));
-                vd.AcceptChanges();
-                return vd;
+                DataTable visits = Record<VisitDetail>().VISIT;
+                DataTable t = ds.Tables.Add(visits.TableName);
+                foreach (DataColumn c in visits.Columns) t.Columns.Add(c.ColumnName, c.DataType);
+                foreach (DataRow r in visits.Rows) if (In(r, "PATIENT_PERSON_KEY", new[] { patientPersonKey })) t.Rows.Add(r.ItemArray);
             }
+            ds.AcceptChanges();
+            return ds;
         }
 
         public virtual byte[] getPatientPictureByPersonKey(decimal personKey)
