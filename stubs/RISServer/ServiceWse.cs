@@ -273,6 +273,7 @@ namespace Velneto.RISr2.Datastore.WebReference
                 DataRow[] rows = t.Select(filter == null ? "" : Filter(filter), order);
                 DataTable result = t.Clone();
                 for (long i = Math.Max(1, minRow); i <= Math.Min(maxRow, rows.Length); i++) result.ImportRow(rows[i - 1]);
+                result.ExtendedProperties["TotalLookupRows"] = rows.Length;
                 return result;
             }
         }
@@ -359,7 +360,7 @@ namespace Velneto.RISr2.Datastore.WebReference
         }
 
         /// <summary>The parameters of a management report: those named in its MANAGEMENT_REPORTS rows' parameter list.</summary>
-        public virtual MRParameter[] GetMRReportParameters(string file, decimal userPersonKey, string sectionCode)
+        public virtual MRParameter[] GetMRReportParameters(string file, decimal userPersonKey, decimal sectionCode)
         {
             Call("GetMRReportParameters", file, userPersonKey, sectionCode);
             byte[] b = getConfigurationFile(file, -1);
