@@ -83,8 +83,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase {
             mTableDependencies[table].Add(control);
         }
 
-        private System.Collections.ICollection mControlsWithDefault = null;
-        internal System.Collections.ICollection ControlsWithDefault {
+        private System.Collections.ArrayList mControlsWithDefault = null;
+        internal System.Collections.ArrayList ControlsWithDefault {
             get { return mControlsWithDefault; }
         }
 
@@ -146,7 +146,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase {
         internal ICollection mControlsCached = null;
         internal Dictionary<string, System.Windows.Forms.Control> mControlsHashed = null;
         public Hashtable mHashOfControlsThatHaveBeenLoaded = new Hashtable();
-        public ICollection mControlsCachedExcludingLables = null;
+        public ArrayList mControlsCachedExcludingLables = null;
 
         private bool mBlnAutoResize = false;
 

@@ -548,6 +548,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase {
                 // The application-user dataset is always present. The collection is cast to
                 // ArrayList to add it, so a caller passing any other ICollection type would fail
                 // here.
+                if (!foundUserDataset && !(arrDataSets is ArrayList))
+                    arrDataSets = new ArrayList(arrDataSets);
                 if (!foundUserDataset)
                     ((ArrayList)arrDataSets).Add(UserContext.getInstance().userDetail);
 

@@ -118,7 +118,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Core
         public static void MakeDWNonRTTranslated(DataWindow dw)
         {            
             dw.Name = dw.Name + "NonRLTranslated";
-            Control[] controls = ControlHelper.GetControls(dw);
+            Control[] controls = (Control[])ControlHelper.GetControls(dw).ToArray(typeof(Control));
             foreach (Control c in controls)
             {
                 if (c is DataWindowChild)
@@ -187,7 +187,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Core
             {
                 dw.fieldInfoProvider.SetAutoTranslate(dw, true);
                 dw.fieldInfoProvider.SetRightToLeftTranslate(dw, true);
-                Control[] controls = ControlHelper.GetControls(dw);
+                Control[] controls = (Control[])ControlHelper.GetControls(dw).ToArray(typeof(Control));
                 foreach (Control c in controls)
                 {
                     if ( c is DataGrid ||

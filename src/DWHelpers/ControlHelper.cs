@@ -85,9 +85,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
                     DWContainer dwcFromForm = ctr as DWContainer;
                     ControlHelper.SyncDWCDataRows(dwcFromForm, dsc.patientDetail);
 
-                    if (dwcFromForm.hashForDWs != null)
+                    if (dwcFromForm.mHashForDWs != null)
                     {
-                        dwcFromForm.hashForDWs["PATIENTDETAIL"] = dsc.patientDetail;
+                        dwcFromForm.mHashForDWs["PATIENTDETAIL"] = dsc.patientDetail;
                     }
                 }
 

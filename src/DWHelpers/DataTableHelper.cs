@@ -150,6 +150,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
         /// <param name="rowIndex"></param>
         /// <param name="rowCount"></param>
         /// <returns></returns>
+        public static object GetValueFromDataSet(Control ctr, DataWindow dw, DataSetStore arrDataSets, int rowIndex, out int rowCount)
+        {
+            return GetValueFromDataSet(ctr, dw, arrDataSets, rowIndex, out rowCount, true);
+        }
+
         public static object GetValueFromDataSet(Control ctr, DataWindow dw, DataSetStore arrDataSets, int rowIndex, out int rowCount, bool allowDefaultEvaluation)
         {
             bool blnIsRowANewRow;

@@ -201,7 +201,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                 {
                     bool doChangeStudy = true;
                     DWContainer hyb = ControlHelper.FindDWC(this);
-                    WebReference.PPSDetail ppsDetail2 = hyb.hashForDWs["PPSDetail"] as WebReference.PPSDetail;
+                    WebReference.PPSDetail ppsDetail2 = hyb.mHashForDWs["PPSDetail"] as WebReference.PPSDetail;
 
                     // Check if new study can be document together with the studies already in the group
                     List<decimal> studiesIn = ppsDetail2.PPS.AsEnumerable().Select(s => s.Field<decimal>(ppsDetail2.PPS.PPS_CODE_KEYColumn.ColumnName)).ToList();
@@ -291,10 +291,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
         {
             if (DataWindow.dwLogger.IsDebugEnabled) DataWindow.dwLogger.Debug("ReloadAfterChange started for prevStudy " + prevStudy);
             DWContainer hyb = ControlHelper.FindDWC(this);
-            WebReference.PPSDetail ppsDetail = hyb.hashForDWs["PPSDetail"] as WebReference.PPSDetail;
-            WebReference.SPSDetail spsDetail = hyb.hashForDWs["SPSDetail"] as WebReference.SPSDetail;
-            WebReference.OrderDetail orderDetail = hyb.hashForDWs["OrderDetail"] as WebReference.OrderDetail;
-            WebReference.ProtocolDetail protocolDetail = hyb.hashForDWs["ProtocolDetail"] as WebReference.ProtocolDetail;
+            WebReference.PPSDetail ppsDetail = hyb.mHashForDWs["PPSDetail"] as WebReference.PPSDetail;
+            WebReference.SPSDetail spsDetail = hyb.mHashForDWs["SPSDetail"] as WebReference.SPSDetail;
+            WebReference.OrderDetail orderDetail = hyb.mHashForDWs["OrderDetail"] as WebReference.OrderDetail;
+            WebReference.ProtocolDetail protocolDetail = hyb.mHashForDWs["ProtocolDetail"] as WebReference.ProtocolDetail;
 
             if (ppsDetail != null && spsDetail != null)
             {
