@@ -9,7 +9,7 @@ using System.Data.OleDb;
 using System.Windows.Forms;
 
 using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.Datastore.WebReference.SPSDetail;
+using static Velneto.RISr2.Datastore.WebReference.SPSDetail;
 
 using Velneto.RISr2.r2Common;
 using Velneto.RISr2.r2Common.ControlIntercept;
@@ -23,12 +23,12 @@ using Infragistics.Shared;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinSchedule;
+using Day = Infragistics.Win.UltraWinSchedule.Day;
 
 using Velneto.RISr2.Configuration;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Datastore;
-using Velneto.RISr2.Datastore.WebReference.SPS;
 using Velneto.RISr2.DataWindow.DataWindowBase.Helpers;
 
 #pragma warning disable 108,114

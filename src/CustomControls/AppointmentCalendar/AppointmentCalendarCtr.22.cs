@@ -19,7 +19,6 @@ using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using System.Data;
 using Combobox = Infragistics.Win.UltraWinEditors.UltraComboEditor;
 using UCSchedTimeSlot = Infragistics.Win.UltraWinSchedule.TimeSlot;
-using UCSchedTimeSlotCFB = Infragistics.Win.UltraWinSchedule.TimeSlotAppearanceBase;
 using UCSchedHelpers = Infragistics.Win.UltraWinSchedule.UltraScheduleControlBase;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
@@ -302,6 +301,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 }
             }
 
+            mAltDataGrid = dg;
             if (dg != null)
             {
                 // add event 
