@@ -6,7 +6,7 @@ public partial class QAFinalGrades : DataSet {
   public QAFinalGrades() { Schema.Init(this, "QAFinalGrades", new QA_AUDIT_FINAL_GRADEDataTable(), new QA_SIGNIFICANT_FEEDBACK_FIELDSDataTable()); }
   public QA_AUDIT_FINAL_GRADEDataTable QA_AUDIT_FINAL_GRADE => (QA_AUDIT_FINAL_GRADEDataTable)Tables["QA_AUDIT_FINAL_GRADE"];
   public partial class QA_AUDIT_FINAL_GRADEDataTable : TypedTable<QA_AUDIT_FINAL_GRADERow> {
-    public QA_AUDIT_FINAL_GRADEDataTable() : base("QA_AUDIT_FINAL_GRADE", b => new QA_AUDIT_FINAL_GRADERow(b), "GRADE_SET_ID:d MAX_SCORE:s SEQUENCE:d QA_AUDIT_FINAL_GRADE_KEY:d", "") { }
+    public QA_AUDIT_FINAL_GRADEDataTable() : base("QA_AUDIT_FINAL_GRADE", b => new QA_AUDIT_FINAL_GRADERow(b), "GRADE_SET_ID:d MAX_SCORE:d SEQUENCE:d QA_AUDIT_FINAL_GRADE_KEY:d", "") { }
     public DataColumn GRADE_SET_IDColumn => Columns["GRADE_SET_ID"];
     public DataColumn MAX_SCOREColumn => Columns["MAX_SCORE"];
     public DataColumn SEQUENCEColumn => Columns["SEQUENCE"];
@@ -16,7 +16,7 @@ public partial class QAFinalGrades : DataSet {
   public partial class QA_AUDIT_FINAL_GRADERow : TypedRow {
     internal QA_AUDIT_FINAL_GRADERow(DataRowBuilder b) : base(b) { }
     public decimal GRADE_SET_ID { get => Get<decimal>("GRADE_SET_ID"); set => this["GRADE_SET_ID"] = value; } public bool IsGRADE_SET_IDNull() => IsNull("GRADE_SET_ID"); public void SetGRADE_SET_IDNull() => this["GRADE_SET_ID"] = DBNull.Value;
-    public string MAX_SCORE { get => Get<string>("MAX_SCORE"); set => this["MAX_SCORE"] = value; } public bool IsMAX_SCORENull() => IsNull("MAX_SCORE"); public void SetMAX_SCORENull() => this["MAX_SCORE"] = DBNull.Value;
+    public decimal MAX_SCORE { get => Get<decimal>("MAX_SCORE"); set => this["MAX_SCORE"] = value; } public bool IsMAX_SCORENull() => IsNull("MAX_SCORE"); public void SetMAX_SCORENull() => this["MAX_SCORE"] = DBNull.Value;
     public decimal SEQUENCE { get => Get<decimal>("SEQUENCE"); set => this["SEQUENCE"] = value; } public bool IsSEQUENCENull() => IsNull("SEQUENCE"); public void SetSEQUENCENull() => this["SEQUENCE"] = DBNull.Value;
     public decimal QA_AUDIT_FINAL_GRADE_KEY { get => Get<decimal>("QA_AUDIT_FINAL_GRADE_KEY"); set => this["QA_AUDIT_FINAL_GRADE_KEY"] = value; } public bool IsQA_AUDIT_FINAL_GRADE_KEYNull() => IsNull("QA_AUDIT_FINAL_GRADE_KEY"); public void SetQA_AUDIT_FINAL_GRADE_KEYNull() => this["QA_AUDIT_FINAL_GRADE_KEY"] = DBNull.Value;
   }
