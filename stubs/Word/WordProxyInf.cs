@@ -51,9 +51,8 @@ namespace WordProxyInf
         public void Protect() { Protected = true; }
         public void UnProtect() { Protected = false; }
 
-        /// <summary>Data fields are named "DataWindow.XPathExpression", the others by their name.</summary>
-        public List<string> GetFieldNamesInDocument() =>
-            DocumentMap.Fields.Select(f => f is DataField d ? d.DataWindow + "." + d.XPathExpression : f.Name).ToList();
+        /// <summary>The names of the controls the data fields are filled from (their XPathExpression).</summary>
+        public List<string> GetFieldNamesInDocument() => DocumentMap.DataFields.Select(d => d.XPathExpression).Distinct().ToList();
 
         public void RemoveAllEditors() { foreach (Field f in DocumentMap.Fields) f.HasEditor = false; }
 
