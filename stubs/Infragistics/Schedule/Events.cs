@@ -52,7 +52,7 @@ namespace Infragistics.Win.UltraWinSchedule
 
     public class AfterAppointmentsMovedEventArgs : EventArgs
     {
-        public AfterAppointmentsMovedEventArgs(AppointmentsSubsetCollection appointments) { Appointments = System.Linq.Enumerable.ToArray(appointments); }
+        public AfterAppointmentsMovedEventArgs(Appointment[] appointments) { Appointments = appointments; }
         public Appointment[] Appointments { get; }
     }
     public delegate void AfterAppointmentsMovedEventHandler(object sender, AfterAppointmentsMovedEventArgs e);
@@ -93,10 +93,9 @@ namespace Infragistics.Win.UltraWinSchedule
     }
     public delegate void DisplayAppointmentDialogEventHandler(object sender, DisplayAppointmentDialogEventArgs e);
 
-    public enum ScrollAction { None, LineUp, LineDown, PageUp, PageDown, Position }
     public class AfterScrollEventArgs : EventArgs
     {
-        public AfterScrollEventArgs(ScrollAction action) { ScrollAction = action == Infragistics.Win.UltraWinSchedule.ScrollAction.LineUp || action == Infragistics.Win.UltraWinSchedule.ScrollAction.LineDown ? System.Windows.Forms.ScrollEventType.SmallIncrement : System.Windows.Forms.ScrollEventType.ThumbPosition; }
+        public AfterScrollEventArgs(System.Windows.Forms.ScrollEventType action) { ScrollAction = action; }
         public System.Windows.Forms.ScrollEventType ScrollAction { get; }
     }
     public delegate void AfterScrollEventHandler(object sender, AfterScrollEventArgs e);

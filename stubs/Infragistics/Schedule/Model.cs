@@ -243,7 +243,7 @@ namespace Infragistics.Win.UltraWinSchedule
         internal void Sort() { if (suspend == 0) list.Sort((x, y) => x.StartDateTime.CompareTo(y.StartDateTime)); }
 
         public AppointmentEnumerator GetEnumerator() => new AppointmentEnumerator(list.ToList());
-        IEnumerator<Appointment> IEnumerable<Appointment>.GetEnumerator() => list.ToList().GetEnumerator();
+        IEnumerator<Appointment> IEnumerable<Appointment>.GetEnumerator() => GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         // IList, so that the list helpers of the code can empty it.
@@ -278,7 +278,7 @@ namespace Infragistics.Win.UltraWinSchedule
     /// <summary>The result codes of a booking check; the calendar keeps them as an appointment's error level.</summary>
     public static class CanAddAppointmentResult { public const int OK = 0; }
 
-    public class AppointmentEnumerator : IEnumerator, IDisposable
+    public class AppointmentEnumerator : IEnumerator<Appointment>
     {
         private readonly IEnumerator<Appointment> inner;
         public AppointmentEnumerator(IEnumerable<Appointment> items) { inner = items.GetEnumerator(); }
