@@ -40,6 +40,9 @@ namespace Velneto.RISr2.Lib.util
             return a <= b ? a : b;
         }
 
+        /// <summary>Whether the time lies within the span, both ends included.</summary>
+        public bool IsDateInRange(DateTime date) { return Start <= date && date <= End; }
+
         /// <summary>The common part of the two spans, or NoValueDateSpan when they do not meet.</summary>
         public DateSpan Intersect(DateSpan other)
         {
