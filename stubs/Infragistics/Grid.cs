@@ -326,7 +326,9 @@ namespace Infragistics.Win.UltraWinGrid
             Selected = new Selected(this);
             Rows = new RowsCollection(this);
             Controls.Add(View);
-            View.DataBindingComplete += (s, e) => { rows.Clear(); DisplayLayout.Bands[0].SyncColumns(); ApplyLayout(); };
+            View.DataBindingComplete += (s, e) => { rows.Clear(); DisplayLayout.Bands[0].SyncColumns(); ApplyLayout(); View.ClearSelection(); };
+            // Rows start unselected, also once the view is shown and makes its first cell current.
+            View.HandleCreated += (s, e) => View.BeginInvoke((Action)(() => { if (!View.IsDisposed) { View.ClearSelection(); } }));
             View.CellClick += (s, e) =>
             {
                 if (e.RowIndex < 0 || e.ColumnIndex < 0) return;
