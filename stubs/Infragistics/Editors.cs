@@ -111,7 +111,24 @@ namespace Infragistics.Win.UltraWinEditors
         public DateTimeEditor DateTimeEditor => editor;
         public UIElementBorderStyle BorderStyle { get; set; }
         public UIElementButtonStyle ButtonStyle { get; set; }
-        public Appearance Appearance { get; set; } = new Appearance();
+        private Appearance appearance;
+        /// <summary>The colours of the text; a change shows at once.</summary>
+        public Appearance Appearance
+        {
+            get => appearance ?? (Appearance = new Appearance());
+            set
+            {
+                if (appearance != null) appearance.Changed -= ApplyAppearance;
+                appearance = value;
+                if (value != null) value.Changed += ApplyAppearance;
+                ApplyAppearance(this, EventArgs.Empty);
+            }
+        }
+        private void ApplyAppearance(object sender, EventArgs e)
+        {
+            textBox.ForeColor = appearance == null || appearance.ForeColor.IsEmpty ? ForeColor : appearance.ForeColor;
+            textBox.BackColor = appearance == null || appearance.BackColor.IsEmpty ? BackColor : appearance.BackColor;
+        }
         public Appearance DropDownAppearance { get; set; } = new Appearance();
         public MaskedEditTabNavigation TabNavigation { get; set; }
         public bool AlwaysInEditMode { get; set; }
@@ -294,9 +311,9 @@ namespace Infragistics.Win.UltraWinEditors
 
         protected override void OnEnabledChanged(EventArgs e) { base.OnEnabledChanged(e); button.Invalidate(); }
 
-        protected override void OnBackColorChanged(EventArgs e) { base.OnBackColorChanged(e); textBox.BackColor = BackColor; }
+        protected override void OnBackColorChanged(EventArgs e) { base.OnBackColorChanged(e); ApplyAppearance(this, e); }
 
-        protected override void OnForeColorChanged(EventArgs e) { base.OnForeColorChanged(e); textBox.ForeColor = ForeColor; }
+        protected override void OnForeColorChanged(EventArgs e) { base.OnForeColorChanged(e); ApplyAppearance(this, e); }
 
         protected override void OnFontChanged(EventArgs e) { base.OnFontChanged(e); textBox.Font = Font; }
 

@@ -19,8 +19,17 @@ namespace Infragistics.Win.Misc
             SetStyle(ControlStyles.ResizeRedraw | ControlStyles.OptimizedDoubleBuffer, true);
             Padding = new Padding(3, 16, 3, 3);
         }
-        public Appearance Appearance { get; set; } = new Appearance();
-        public Appearance ContentAreaAppearance { get; set; } = new Appearance();
+        private Appearance appearance, contentAreaAppearance;
+        public Appearance Appearance { get => appearance ?? (Appearance = new Appearance()); set => Hook(ref appearance, value); }
+        public Appearance ContentAreaAppearance { get => contentAreaAppearance ?? (ContentAreaAppearance = new Appearance()); set => Hook(ref contentAreaAppearance, value); }
+        private void Hook(ref Appearance field, Appearance value)
+        {
+            if (field != null) field.Changed -= AppearanceChanged;
+            field = value;
+            if (value != null) value.Changed += AppearanceChanged;
+            Invalidate();
+        }
+        private void AppearanceChanged(object sender, EventArgs e) => Invalidate();
         public GroupBoxCaptionAlignment CaptionAlignment { get; set; }
         public GroupBoxViewStyle ViewStyle { get; set; }
         public bool UseAppStyling { get; set; }

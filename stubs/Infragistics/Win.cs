@@ -50,10 +50,13 @@ namespace Infragistics.Win
         public Appearance() { }
         public Appearance(string key) { Key = key; }
         public string Key { get; set; }
-        public Color BackColor { get; set; } = Color.Empty;
+        private Color backColor = Color.Empty, foreColor = Color.Empty, borderColor = Color.Empty;
+        /// <summary>Raised when a colour changes, so that the control painted with it repaints.</summary>
+        public event EventHandler Changed;
+        public Color BackColor { get => backColor; set { backColor = value; Changed?.Invoke(this, EventArgs.Empty); } }
         public Color BackColor2 { get; set; } = Color.Empty;
-        public Color ForeColor { get; set; } = Color.Empty;
-        public Color BorderColor { get; set; } = Color.Empty;
+        public Color ForeColor { get => foreColor; set { foreColor = value; Changed?.Invoke(this, EventArgs.Empty); } }
+        public Color BorderColor { get => borderColor; set { borderColor = value; Changed?.Invoke(this, EventArgs.Empty); } }
         public Color BorderColor2 { get; set; } = Color.Empty;
         public Color BorderColor3DBase { get; set; } = Color.Empty;
         public GradientStyle BackGradientStyle { get; set; }
