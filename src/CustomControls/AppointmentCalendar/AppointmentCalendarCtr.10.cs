@@ -8,7 +8,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinSchedule;
-using Day = Infragistics.Win.UltraWinSchedule.Day;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;

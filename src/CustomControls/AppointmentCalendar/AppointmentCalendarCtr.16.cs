@@ -23,7 +23,6 @@ using Infragistics.Shared;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinSchedule;
-using Day = Infragistics.Win.UltraWinSchedule.Day;
 
 using Velneto.RISr2.Configuration;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
