@@ -354,8 +354,25 @@ namespace Infragistics.Win.UltraWinGrid
         public UltraGridLayout DisplayLayout { get; }
         public Selected Selected { get; }
         public RowsCollection Rows { get; }
-        public object DataSource { get => View.DataSource; set { rows.Clear(); View.DataSource = value; } }
-        public string DataMember { get => View.DataMember; set => View.DataMember = value; }
+        private object dataSource;
+        /// <summary>A DataTable, DataView or DataSet; of a DataSet the first table that is no relation's child is band 0.</summary>
+        public object DataSource
+        {
+            get => dataSource;
+            set
+            {
+                rows.Clear();
+                dataSource = value;
+                if (value is System.Data.DataSet ds)
+                {
+                    System.Data.DataTable top = null;
+                    foreach (System.Data.DataTable t in ds.Tables)
+                        if (t.ParentRelations.Count == 0) { top = t; break; }
+                    View.DataSource = top ?? (ds.Tables.Count > 0 ? ds.Tables[0] : null);
+                }
+                else View.DataSource = value;
+            }
+        }
 
         public UltraGridRow ActiveRow
         {
