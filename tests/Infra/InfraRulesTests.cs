@@ -221,3 +221,66 @@ namespace Tests.Infra
         }
     }
 }
+
+namespace Tests.Infra
+{
+    using Velneto.RISr2.r2Common.Utils.DataSet;
+
+    public class PreferencesTests
+    {
+        [Fact]
+        public void ViewsKeepTheirDefaultsAndDataThroughTheStoredText()
+        {
+            var prefs = UserPreferenceContainer.getInstance("views-test-user");
+            prefs.Load(null);
+            prefs.saveWorklistViewGroup(7m, "5", "WL", "Group A", true, new byte[] { 1, 2 });
+            prefs.saveWorklistViewGroup(7m, "5", "WL", "Group B", false, new byte[] { 3 });
+            prefs.saveWorklistView(42m, "WL", "Mine", new byte[] { 9 }, "5");
+            string groupB = Assert.Single(prefs.getWorkListGroupViewByLayoutName(7m, "WL", "Group B", "5"));
+            Assert.StartsWith("G", groupB);
+            prefs.setWorkListGroupAsDefault(groupB);
+            string mine = Assert.Single(prefs.getWorkListViewsBasedOnModSchedGroup(42m, "WL", "5"));
+            prefs.setWorkListAsDefault(mine);
+
+            prefs.Load(prefs.ToXml());
+
+            Assert.Equal(groupB, prefs.getDefaultGroupView(5m, "WL"));
+            Assert.Null(prefs.getDefaultGroupView(5m, "WL", "Group A"));
+            Assert.Equal(new[] { "Group A" }, Array.ConvertAll(prefs.getAlwaysShowGroupViews(5m, "WL"), prefs.getWorkListGroupViewName));
+            Assert.Equal(mine, prefs.getDefaultWorklistView(42m, "WL", "5"));
+            Assert.Null(prefs.getDefaultWorklistView(42m, "WL", null));
+            Assert.Equal(new byte[] { 9 }, prefs.getWorkListViewData(mine));
+            Assert.False(prefs.renameWorklistView(43m, "Not mine", mine));
+        }
+    }
+
+    public class LookupHelpersTests
+    {
+        [Fact]
+        public void OrganisationPathsAnswerFacilityProtocolingAndLocation()
+        {
+            Assert.Equal(1m, OrganizationStructureHelper.GetRootOrganization());
+            Assert.Equal("2, 1", OrganizationStructureHelper.GetOrgHeirarchyFromSon(2m));
+            Assert.Equal(2m, OrganizationStructureHelper.GetDefaultProtocolingOrgStructute(null, 2m, null, null));
+            Assert.Equal(-1m, OrganizationStructureHelper.GetDefaultProtocolingOrgStructute(null, 1m, null, null));
+            Assert.Equal("Radiology", ModalityLocation.GetStringForOrg(2m));
+            Assert.Equal(1m, ModalityLocation.GetParentFacilityKey(1m));
+            var sons = new List<string>();
+            OrganizationStructureHelper.GetSonsOrgStructures(1m, OrganizationStructureHelper.Orgs(), ref sons);
+            Assert.Equal(new List<string> { "2" }, sons);
+        }
+
+        [Fact]
+        public void CachedSelectIsKeptUntilCleared()
+        {
+            var t = new DataTable("T");
+            t.Columns.Add("A", typeof(int));
+            t.Rows.Add(1);
+            Assert.Single(LookupTableSelectHelper.Select(t, "A = 1", "", 5));
+            t.Rows.Add(1);
+            Assert.Single(LookupTableSelectHelper.Select(t, "A = 1", "", 5));
+            LookupTableSelectHelper.ClearSelectCache();
+            Assert.Equal(2, LookupTableSelectHelper.Select(t, "A = 1", "", 5).Length);
+        }
+    }
+}
