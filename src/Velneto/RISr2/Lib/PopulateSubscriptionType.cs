@@ -1,4 +1,4 @@
-namespace Velneto.RISr2.Lib.Reporting
+namespace Velneto.RISr2.Lib
 {
     /// <summary>Which changes a populated report follows: those of the container's tabs only, or of both its tabs and DataWindows.</summary>
     public enum PopulateSubscriptionType
