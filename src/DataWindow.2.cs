@@ -33,7 +33,7 @@ using r2lib;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase
 {
-    [DesignerAttribute(typeof(ParentControlDesigner)), DesignTimeVisible(true)]
+    [DesignerAttribute(typeof(ParentControlDesigner))]
     public partial class DataWindow : UserControl, IValidate, ILoadData, Velneto.RISr2.r2Common.Controls.IComponents, INotMirrorable
     {
         public void ControlEnhancement()

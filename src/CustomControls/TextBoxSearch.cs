@@ -1,0 +1,263 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Windows.Forms;
+using Velneto.RISr2.Datastore;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search;
+using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
+
+namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
+{
+    /// <summary>
+    /// A text box that picks a row of a searchable data set: the text shows the row, SelectedKey
+    /// holds its primary key. The rows come from the search set in mDataSearch when a search
+    /// panel set one, else from the lookup table named by DataSetName ("DataSet" or
+    /// "DataSet-TABLE"). Typing a text that matches one row's display text selects that row.
+    /// </summary>
+    public class TextBoxSearch : TextBox
+    {
+        /// <summary>A field of a search panel: its column, caption, and a fixed or control-given value.</summary>
+        public class FieldEntry
+        {
+            public string FieldName = "";
+            public string DisplayName = "";
+            public string FixedValue = "";
+            public string DynamicField = "";
+
+            public FieldEntry()
+            {
+            }
+
+            public FieldEntry(string fieldName, string displayName)
+            {
+                FieldName = fieldName;
+                DisplayName = displayName;
+            }
+        }
+
+        /// <summary>When set, keys that are not found in the search set raise no warning.</summary>
+        public static bool SupressWarning = false;
+
+        private object mSelectedKey = null;
+        private bool mBlnSettingText = false;
+        private decimal mResourceTypeKey = decimal.MinValue;
+        private List<decimal> mSpsCodeKeys = null;
+        private List<decimal> mModalityKeys = null;
+
+        public IDataSetSearch mDataSearch = null;
+        public DataGridBrowserColumn mDgBrowserColumn = null;
+        public bool SetValueResult = true;
+        public bool DisableLostFocus = false;
+
+        public event EventHandler SelectedKeyChanged;
+        /// <summary>Raised when the user (not the code) changed the selection.</summary>
+        public event EventHandler SelectionManuallyChanged;
+
+        [DefaultValue("")] public string DataSetName { get; set; } = "";
+        [DefaultValue("")] public string SearchPanel { get; set; } = "";
+        [DefaultValue(null)] public string SearchControl { get; set; }
+        public Popup.ePlacement PopupPlacement { get; set; }
+        [DefaultValue(false)] public bool TouchScreenEnhanced { get; set; }
+        [DefaultValue(null)] public string SpecialKeyHandling { get; set; }
+        /// <summary>Comma-separated columns whose values make up a row's display text.</summary>
+        [DefaultValue("")] public string TypeAheadFields { get; set; } = "";
+        [DefaultValue(true)] public bool TypeAheadEnabled { get; set; } = true;
+        [DefaultValue(0)] public int AlternateWidth { get; set; }
+        [DefaultValue(false)] public bool AllowDefaultsToAddInactiveItems { get; set; }
+        [DefaultValue(null)] public string AuthorizationForAddition { get; set; }
+        [DefaultValue(null)] public string DataWindowContainerForAddition { get; set; }
+        [DefaultValue("")] public string CriteriaFilter { get; set; } = "";
+        [DefaultValue(false)] public bool DisableSearch { get; set; }
+        [DefaultValue("{0}")] public string DisplayFormat { get; set; } = "{0}";
+
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public object SelectedKey
+        {
+            get { return mSelectedKey; }
+            set
+            {
+                if (Equals(mSelectedKey, value))
+                    return;
+                mSelectedKey = value;
+                if (SelectedKeyChanged != null)
+                    SelectedKeyChanged(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// The key of the selected row; without a selection, the key of the one row whose
+        /// display text is the text typed. Setting it selects that row and shows its text.
+        /// </summary>
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public object SelectedKeyResolved
+        {
+            get
+            {
+                if (mSelectedKey != null || Text.Trim().Length == 0)
+                    return mSelectedKey;
+                DataRow row = FindRowByText(Text.Trim());
+                return row == null ? null : row[KeyColumn(row.Table)];
+            }
+            set
+            {
+                object key = value == DBNull.Value || value is Skip ? null : value;
+                DataRow row = key == null ? null : FindRowByKey(key);
+                mBlnSettingText = true;
+                try
+                {
+                    Text = row != null ? DisplayText(row) : key == null ? "" : key.ToString();
+                }
+                finally
+                {
+                    mBlnSettingText = false;
+                }
+                SetValueResult = key == null || row != null || SearchTable() == null;
+                SelectedKey = key;
+            }
+        }
+
+        /// <summary>The selected row of the search set, or null.</summary>
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public DataRow SelectedDataView
+        {
+            get { return mSelectedKey == null ? null : FindRowByKey(mSelectedKey); }
+        }
+
+        /// <summary>Starts the next search afresh: drops the search set's cached filter.</summary>
+        public void ResetSearchPage()
+        {
+            if (mDataSearch != null)
+                mDataSearch.ResetData();
+        }
+
+        /// <summary>Limits the search to resources of a type, optionally for procedures and modalities.</summary>
+        public void SetResourceTypeFilter(decimal resourceTypeKey, List<decimal> spsCodeKeys, List<decimal> modalityKeys = null)
+        {
+            mResourceTypeKey = resourceTypeKey;
+            mSpsCodeKeys = spsCodeKeys;
+            mModalityKeys = modalityKeys;
+            if (mDataSearch != null)
+                mDataSearch.ModifyFilter(resourceTypeKey, spsCodeKeys, modalityKeys);
+        }
+
+        public void SetResourceTypeFilter(decimal resourceTypeKey)
+        {
+            mResourceTypeKey = resourceTypeKey;
+            if (mDataSearch != null)
+                mDataSearch.ModifyFilter(resourceTypeKey);
+        }
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            if (mBlnSettingText || !TypeAheadEnabled || DisableSearch)
+                return;
+            DataRow row = Text.Trim().Length == 0 ? null : FindRowByText(Text.Trim());
+            object key = row == null ? null : row[KeyColumn(row.Table)];
+            if (!Equals(key, mSelectedKey))
+            {
+                SelectedKey = key;
+                if (SelectionManuallyChanged != null)
+                    SelectionManuallyChanged(this, EventArgs.Empty);
+            }
+        }
+
+        protected override void OnLostFocus(EventArgs e)
+        {
+            if (!DisableLostFocus)
+                base.OnLostFocus(e);
+        }
+
+        private DataTable SearchTable()
+        {
+            DataSet ds = null;
+            if (mDataSearch != null)
+                ds = mDataSearch.GetOrigDataSet();
+            string table = null;
+            if (ds == null && !string.IsNullOrEmpty(DataSetName))
+            {
+                string name = DataSetName;
+                int dash = name.IndexOf('-');
+                if (dash > -1)
+                {
+                    table = name.Substring(dash + 1);
+                    name = name.Substring(0, dash);
+                }
+                if (RISDataStore.getInstance().IsLookupTable(name))
+                    ds = RISDataStore.getInstance().getLookupTable(name);
+            }
+            if (ds == null || ds.Tables.Count == 0)
+                return null;
+            return table != null && ds.Tables.Contains(table) ? ds.Tables[table] : ds.Tables[0];
+        }
+
+        private static string KeyColumn(DataTable dt)
+        {
+            return dt.PrimaryKey.Length > 0 ? dt.PrimaryKey[0].ColumnName : dt.Columns[0].ColumnName;
+        }
+
+        private string DisplayText(DataRow row)
+        {
+            List<object> values = new List<object>();
+            foreach (string field in (TypeAheadFields ?? "").Split(','))
+            {
+                if (field.Trim().Length > 0 && row.Table.Columns.Contains(field.Trim()))
+                    values.Add(row[field.Trim()]);
+            }
+            if (values.Count == 0)
+            {
+                foreach (string col in new[] { "DESCRIPTION", "DISPLAY_NAME", "NAME", "CODE" })
+                {
+                    if (row.Table.Columns.Contains(col))
+                    {
+                        values.Add(row[col]);
+                        break;
+                    }
+                }
+            }
+            if (values.Count == 0)
+                values.Add(row[KeyColumn(row.Table)]);
+            try
+            {
+                return string.Format(string.IsNullOrEmpty(DisplayFormat) ? "{0}" : DisplayFormat, values.ToArray());
+            }
+            catch (FormatException)
+            {
+                return string.Join(" ", values);
+            }
+        }
+
+        private DataRow FindRowByKey(object key)
+        {
+            DataTable dt = SearchTable();
+            if (dt == null)
+                return null;
+            string keyText = key.ToString();
+            string keyColumn = KeyColumn(dt);
+            foreach (DataRow row in dt.Rows)
+            {
+                if (row.RowState != DataRowState.Deleted && row[keyColumn].ToString() == keyText)
+                    return row;
+            }
+            return null;
+        }
+
+        private DataRow FindRowByText(string text)
+        {
+            DataTable dt = SearchTable();
+            if (dt == null)
+                return null;
+            DataRow found = null;
+            foreach (DataRow row in dt.Rows)
+            {
+                if (row.RowState == DataRowState.Deleted || !string.Equals(DisplayText(row), text, StringComparison.OrdinalIgnoreCase))
+                    continue;
+                if (found != null)
+                    return null;
+                found = row;
+            }
+            return found;
+        }
+    }
+}
