@@ -1,0 +1,117 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Velneto.RISr2.Datastore;
+using Velneto.RISr2.Datastore.WebReference;
+using Velneto.RISr2.DataWindow.DataWindowBase;
+using Velneto.RISr2.r2Common.Utils;
+using Xunit;
+
+namespace Tests.Core
+{
+    /// <summary>A container as DataWindow.dll holds them: a user's details on two tabs.</summary>
+    public class UserTabs : DWContainer
+    {
+        public UserTabs()
+        {
+            Name = "UserTabs";
+            dwTabs1.DWCTabs = "User Info\rDataWindow.dw.CoreUserInfo\rN\nRoles\rDataWindow.dw.CoreUserRoles\rN\n";
+        }
+    }
+
+    /// <summary>The same container under a name the DWC_CACHE lookup gives the None policy.</summary>
+    public class UncachedUserTabs : UserTabs
+    {
+    }
+
+    public class ContainerJobsTests : IDisposable
+    {
+        private const string Dll = "Tests.dll";
+        private readonly Form mForm = new Form();
+
+        public ContainerJobsTests()
+        {
+            UserContext.getInstance().Login("admin", "");
+            CachableDWContainer.RegisterDLL(typeof(global::DataWindow.dw.CoreUserInfo).Assembly, "DataWindow.dll");
+            CachableDWContainer.RegisterDLL(typeof(UserTabs).Assembly, Dll);
+        }
+
+        public void Dispose()
+        {
+            mForm.Dispose();
+        }
+
+        private static ArrayList AdminSets()
+        {
+            return new ArrayList
+            {
+                RISDataStore.getInstance().getUserDetailByUserID("admin", true),
+                RISDataStore.getInstance().getLookupTable(new PersonResource().DataSetName).Copy()
+            };
+        }
+
+        private static Control MappedTo(DataWindow dw, string table, string field)
+        {
+            foreach (Control c in dw.mControlsCachedExcludingLables)
+                if (dw.fieldInfoProvider.GetDataTable(c) == table && dw.fieldInfoProvider.GetField(c) == field && c is TextBox)
+                    return c;
+            return null;
+        }
+
+        [Fact]
+        public void TheHostShowsTheUserInTheWindowsOfDataWindowDll()
+        {
+            CachableDWContainer c = CachableDWContainer.GetInstance(Dll, typeof(UserTabs).FullName);
+            mForm.Controls.Add(c);
+            ArrayList sets = AdminSets();
+            c.DataWindowLoadData(sets);
+
+            DWContainer dwc = CachableDWContainer.FindDWContainer(c);
+            Assert.Equal(new[] { "CoreUserInfo", "CoreUserRoles" }, dwc.dwTabs1.GetDataWindows().Select(w => w.GetType().Name).ToArray());
+            DataWindow info = dwc.dwTabs1.GetDataWindows()[0];
+            Control firstName = MappedTo(info, "PERSON", "FIRST_NAME");
+            Assert.Equal("Alice", firstName.Text);
+
+            firstName.Text = "Alicia";
+            info.ctr_LostFocus(firstName, EventArgs.Empty);
+            c.DataWindowSaveData();
+            Assert.True(c.HasChanges());
+            DataTable persons = ((DataSet)sets[0]).Tables["PERSON"];
+            Assert.Equal("Alicia", persons.Select("PERSON_KEY = 100")[0]["FIRST_NAME"]);
+        }
+
+        [Fact]
+        public void ChangeTabSelectsThePageByIndexOrText()
+        {
+            CachableDWContainer c = CachableDWContainer.GetNewInstance(Dll, typeof(UserTabs).FullName);
+            mForm.Controls.Add(c);
+            c.DataWindowLoadData(AdminSets());
+            c.ChangeTab(1);
+            Assert.Equal(1, c.GetCurrentTabIndex());
+            c.ChangeTab("User Info");
+            Assert.Equal(0, c.GetCurrentTabIndex());
+        }
+
+        [Fact]
+        public void CachedContainersAreReusedOnlyWhileNotShownAndNeverUnderTheNonePolicy()
+        {
+            CachableDWContainer first = CachableDWContainer.GetInstance(Dll, typeof(UserTabs).FullName);
+            Assert.Same(first, CachableDWContainer.GetInstance(Dll, typeof(UserTabs).FullName));
+            mForm.Controls.Add(first);
+            Assert.NotSame(first, CachableDWContainer.GetInstance(Dll, typeof(UserTabs).FullName));
+
+            DWCCache cache = (DWCCache)RISDataStore.getInstance().getLookupTable("DWCCache");
+            DataRow none = cache.Tables["DWC_CACHE"].NewRow();
+            none["DWC_CACHE_KEY"] = 99m;
+            none["DWC_NAME"] = typeof(UncachedUserTabs).FullName;
+            none["CACHE_METHOD"] = 4m;
+            none["ACTIVE"] = "Y";
+            cache.Tables["DWC_CACHE"].Rows.Add(none);
+            CachableDWContainer uncached = CachableDWContainer.GetInstance(Dll, typeof(UncachedUserTabs).FullName);
+            Assert.NotSame(uncached, CachableDWContainer.GetInstance(Dll, typeof(UncachedUserTabs).FullName));
+            Assert.False(CachableDWContainer.IsCached(uncached));
+        }
+    }
+}

@@ -1,0 +1,202 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Velneto.RISr2.Datastore;
+using Velneto.RISr2.Datastore.WebReference;
+using Velneto.RISr2.DataWindow.DataWindowBase;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
+using Velneto.RISr2.r2Common.Utils;
+using Xunit;
+
+namespace Tests.Core
+{
+    /// <summary>A window as a designer makes one: controls mapped through the providers.</summary>
+    public class UserWindow : DataWindow
+    {
+        public TextBox txtKey = new TextBox { Name = "txtKey" };
+        public TextBox txtFirstName = new TextBox { Name = "txtFirstName" };
+        public TextBox txtStreet = new TextBox { Name = "txtStreet" };
+        public Combobox cbxGender = new Combobox { Name = "cbxGender" };
+        public DataGridTable dgAddress = new DataGridTable { Name = "dgAddress" };
+
+        public UserWindow()
+        {
+            Name = "UserWindow";
+            Size = new System.Drawing.Size(800, 600);
+            foreach (Control c in new Control[] { txtKey, txtFirstName, txtStreet, cbxGender, dgAddress })
+                Controls.Add(c);
+            Map(txtKey, "APPLICATION_USER", "PERSON_KEY");
+            Map(txtFirstName, "PERSON", "FIRST_NAME");
+            fieldInfoProvider.SetFilterField(txtFirstName, "PERSON_KEY");
+            fieldInfoProvider.SetFilterValue(txtFirstName, "{c:txtKey}");
+            Map(txtStreet, "ADDRESS", "STREET_ADDRESS");
+            fieldInfoProvider.SetFilterField(txtStreet, "PERSON_KEY");
+            fieldInfoProvider.SetFilterValue(txtStreet, "{c:txtKey}");
+            Map(cbxGender, "PERSON", "GENDER_KEY");
+            fieldInfoProvider.SetFilterField(cbxGender, "PERSON_KEY");
+            fieldInfoProvider.SetFilterValue(cbxGender, "{c:txtKey}");
+            fieldInfoProvider.SetLookupDataSet(cbxGender, "Gender");
+            fieldInfoProvider.SetLookupDataTable(cbxGender, "GENDER");
+            fieldInfoProvider.SetLookupID(cbxGender, "GENDER_KEY");
+            fieldInfoProvider.SetLookupDesc(cbxGender, "DESCRIPTION");
+            Map(dgAddress, "ADDRESS", "");
+        }
+
+        private void Map(Control c, string table, string field)
+        {
+            fieldInfoProvider.SetDataSet(c, "ApplicationUser");
+            fieldInfoProvider.SetDataTable(c, table);
+            fieldInfoProvider.SetField(c, field);
+        }
+    }
+
+    public class DataWindowJobsTests : IDisposable
+    {
+        private readonly Form mForm = new Form();
+
+        public DataWindowJobsTests()
+        {
+            UserContext.getInstance().Login("admin", "");
+        }
+
+        public void Dispose()
+        {
+            mForm.Dispose();
+        }
+
+        /// <summary>Two users: 100 (Alice, one address) and 101 (Bob, none); the window shows the user in txtKey.</summary>
+        private static ApplicationUser Users(decimal shownUser)
+        {
+            ApplicationUser ds = new ApplicationUser();
+            ds.Tables["APPLICATION_USER"].Rows.Add(Row(ds, "APPLICATION_USER", "USERID", "u" + shownUser, "PERSON_KEY", shownUser));
+            ds.Tables["PERSON"].Rows.Add(Row(ds, "PERSON", "PERSON_KEY", 100m, "FIRST_NAME", "Alice", "GENDER_KEY", 2m));
+            ds.Tables["PERSON"].Rows.Add(Row(ds, "PERSON", "PERSON_KEY", 101m, "FIRST_NAME", "Bob", "GENDER_KEY", 1m));
+            ds.Tables["ADDRESS"].Rows.Add(Row(ds, "ADDRESS", "ADDRESS_KEY", 1m, "PERSON_KEY", 100m, "STREET_ADDRESS", "1 Hospital Road"));
+            ds.Tables["ADDRESS"].Columns["ADDRESS_KEY"].AllowDBNull = false;
+            ds.AcceptChanges();
+            return ds;
+        }
+
+        private static DataRow Row(DataSet ds, string table, params object[] values)
+        {
+            DataRow r = ds.Tables[table].NewRow();
+            for (int i = 0; i < values.Length; i += 2)
+                r[(string)values[i]] = values[i + 1];
+            return r;
+        }
+
+        private static DataRow Person(DataSet ds, decimal key)
+        {
+            return ds.Tables["PERSON"].Select("PERSON_KEY = " + key)[0];
+        }
+
+        private UserWindow Show(ApplicationUser ds)
+        {
+            UserWindow dw = new UserWindow();
+            mForm.Controls.Add(dw);
+            dw.LoadData(new ArrayList { ds });
+            dw.saveInitialStateOfControls();
+            return dw;
+        }
+
+        [Fact]
+        public void LoadShowsTheFilteredRowOfEachMappedControl()
+        {
+            UserWindow dw = Show(Users(101));
+            Assert.Equal("101", dw.txtKey.Text);
+            Assert.Equal("Bob", dw.txtFirstName.Text);
+            Assert.Equal("", dw.txtStreet.Text);
+        }
+
+        [Fact]
+        public void FilterValueTakesTheCurrentValueOfTheControlItNames()
+        {
+            UserWindow dw = Show(Users(100));
+            Assert.Equal("100", dw.ResolveFilterValue("{c:txtKey}"));
+            Assert.Equal("Alice", dw.txtFirstName.Text);
+            dw.txtKey.Text = "101";
+            dw.LoadControl(dw.txtFirstName);
+            Assert.Equal("Bob", dw.txtFirstName.Text);
+        }
+
+        [Fact]
+        public void AnEditGoesIntoTheDataRowAndRaisesChangesMade()
+        {
+            ApplicationUser ds = Users(100);
+            UserWindow dw = Show(ds);
+            int changes = 0;
+            dw.ChangesMade += (s, e) => changes++;
+            dw.txtFirstName.Text = "Alicia";
+            dw.ctr_LostFocus(dw.txtFirstName, EventArgs.Empty);
+            Assert.Equal("Alicia", Person(ds, 100)["FIRST_NAME"]);
+            Assert.Equal(DataRowState.Modified, Person(ds, 100).RowState);
+            Assert.True(changes > 0);
+        }
+
+        [Fact]
+        public void AValueWithoutARowAddsANewRowUnderANegativeKey()
+        {
+            ApplicationUser ds = Users(101);
+            UserWindow dw = Show(ds);
+            dw.txtStreet.Text = "2 Main Street";
+            dw.ctr_LostFocus(dw.txtStreet, EventArgs.Empty);
+            DataRow added = ds.Tables["ADDRESS"].Select("PERSON_KEY = 101").Single();
+            Assert.Equal("2 Main Street", added["STREET_ADDRESS"]);
+            Assert.True((decimal)added["ADDRESS_KEY"] < 0);
+        }
+
+        [Fact]
+        public void AnEditIsDirtyUntilItIsUndone()
+        {
+            UserWindow dw = Show(Users(100));
+            dw.txtFirstName.Text = "Alicia";
+            Assert.True(dw.GetDirtinessStatus(new[] { "txtFirstName" })["txtFirstName"]);
+            dw.txtFirstName.Text = "Alice";
+            Assert.False(dw.GetDirtinessStatus(new[] { "txtFirstName" })["txtFirstName"]);
+        }
+
+        [Fact]
+        public void ARequiredFieldLeftEmptyFailsValidation()
+        {
+            ApplicationUser ds = Users(100);
+            Person(ds, 100)["FIRST_NAME"] = DBNull.Value;
+            ds.AcceptChanges();
+            UserWindow dw = new UserWindow();
+            dw.validationiProvider1.SetIsRequired(dw.txtFirstName, true);
+            mForm.Controls.Add(dw);
+            dw.LoadData(new ArrayList { ds });
+            Assert.False(dw.DoValidation());
+            Assert.NotEqual("", dw.requiredProvider.GetError(dw.txtFirstName) + dw.errProvider.GetError(dw.txtFirstName));
+            dw.txtFirstName.Text = "Alice";
+            Assert.True(dw.DoValidation());
+        }
+
+        [Fact]
+        public void ControlsOfAReadOnlyDataSetCannotBeEdited()
+        {
+            UserWindow dw = Show(Users(100));
+            dw.SetReadonly(new List<string> { "ApplicationUser" });
+            Assert.True(dw.txtFirstName.ReadOnly);
+        }
+
+        [Fact]
+        public void TheGridShowsTheRowsOfItsTable()
+        {
+            UserWindow dw = Show(Users(100));
+            DataView view = Assert.IsType<DataView>(dw.dgAddress.DataSource);
+            Assert.Equal(1, view.Count);
+            Assert.Equal("1 Hospital Road", view[0]["STREET_ADDRESS"]);
+        }
+
+        [Fact]
+        public void ALookupComboShowsTheDescriptionOfTheStoredKey()
+        {
+            UserWindow dw = Show(Users(100));
+            Assert.Equal("Female", dw.cbxGender.Text);
+        }
+    }
+}
