@@ -778,7 +778,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 				if (methodrows != null && methodrows.Length > 0)
 				{
 					ret = (CacheMethod)Enum.Parse(typeof(CacheMethod), methodrows[0].CODE);
-					if (ret == CacheMethod.MaxCopies)
+					if (ret == CacheMethod.MaxCopies || ret == CacheMethod.LRU)
 					{
 						maxCopies = (int)rows[0].MAX_CACHED_COPIES;
 					}
@@ -875,6 +875,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 
 				if (ret != null)
 				{
+					if (method == CacheMethod.LRU) { dwlst.Remove(ret); dwlst.Add(ret); }
 					return ret;
 				}
 
@@ -888,7 +889,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 				// Under MaxCopies, at most d copies are kept. Further ones are returned without a
 				// Tag, so they are neither reused nor removed from the list. Under None, nothing
 				// is cached.
-				if (method == CacheMethod.All || (method == CacheMethod.MaxCopies && dwlst.Count < d))
+				// LRU keeps at most d copies: the least recently used idle copy makes room.
+				CachableDWContainer lru = method == CacheMethod.LRU && dwlst.Count >= d ? dwlst.Find(x => x.Parent == null) : null;
+				if (lru != null) { dwlst.Remove(lru); lru.Dispose(); }
+				if (method == CacheMethod.All || (method == CacheMethod.MaxCopies && dwlst.Count < d) || (method == CacheMethod.LRU && dwlst.Count < d))
 				{
 					dwcnew.Tag = dwlst;
 					dwlst.Add(dwcnew);
