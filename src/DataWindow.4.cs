@@ -897,12 +897,18 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 
 
         /// <summary>
-        /// Grid combos are currently not repopulated here.
+        /// Fills a grid combo column from its lookup.
         /// </summary>
 		public void PopulateGridComboBox(DataGridComboBoxColumn dgCbx)
         {
-            // This returns at once, so calls from LoadData do nothing.
-            return;
+            // The column's lookup settings fill the combo box that edits its cells.
+            string lookupTable = fieldInfoProvider.Get_LookupDataTable(dgCbx);
+            DataSet lookup = DataTableHelper.GetDataSet(fieldInfoProvider.Get_LookupDataSet(dgCbx), lookupTable, mHashDataSets);
+            if (dgCbx == null || lookup == null || lookup.Tables[lookupTable] == null)
+                return;
+            dgCbx.ComboBox.DataSource = new DataView(lookup.Tables[lookupTable]);
+            dgCbx.ComboBox.DisplayMember = fieldInfoProvider.GetLookupDesc(dgCbx);
+            dgCbx.ComboBox.ValueMember = fieldInfoProvider.GetLookupID(dgCbx);
 
         }
 
