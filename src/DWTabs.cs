@@ -1690,7 +1690,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 		public void TabActivation()
 		{
 			// called to enable or disable selected tabs
-			foreach (TabPage page in this.tabControl1.TabPages)
+			foreach (TabPage page in new ArrayList(this.tabControl1.TabPages))
 			{
 				foreach (object objControl in page.Controls)
 				{
