@@ -86,12 +86,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                 if (value is Skip)
                     return;
                 if (value == null && !IsMapped(ctr))
-                {
-                    // Unmapped groups and panels still take their show, hide and read-only state.
-                    if (!(ctr is Panel || ctr is GroupBox || ctr is Infragistics.Win.Misc.UltraGroupBox))
-                        return;
-                    value = DBNull.Value;
-                }
+                    return;
                 ControlHelper.SetValue(ctr, value ?? DBNull.Value);
             }
             finally
