@@ -198,5 +198,33 @@ namespace Tests.Core
             UserWindow dw = Show(Users(100));
             Assert.Equal("Female", dw.cbxGender.Text);
         }
+
+        [Fact]
+        public void AFieldWithoutARowShowsItsDefaultValue()
+        {
+            UserWindow dw = new UserWindow();
+            DefaultValuesDS rules = new DefaultValuesDS();
+            DataRow rule = rules.Tables["DEFAULT_VALUE"].NewRow();
+            rule["DEFAULT_VALUE_KEY"] = 0;
+            rule["VALUE"] = "'Main ' + 'Street'";
+            rules.Tables["DEFAULT_VALUE"].Rows.Add(rule);
+            dw.fieldInfoProvider.SetDefaultValueDS(dw.txtStreet, rules.GetXml());
+            mForm.Controls.Add(dw);
+            dw.LoadData(new ArrayList { Users(101) });
+            Assert.Equal("Main Street", dw.txtStreet.Text);
+        }
+
+        [Fact]
+        public void EnhancementHidesTheSpinButtonsOfANumberFieldSetToHideThem()
+        {
+            UserWindow dw = new UserWindow();
+            NumericUpDown count = new NumericUpDown { Name = "nudCount" };
+            dw.Controls.Add(count);
+            dw.fieldInfoProvider.SetHideUpDown(count, true);
+            mForm.Controls.Add(dw);
+            dw.ControlEnhancement();
+            count.PerformLayout();
+            Assert.False(count.Controls[0].Visible);
+        }
     }
 }
