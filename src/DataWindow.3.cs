@@ -569,13 +569,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                             }
                         }
 
-                        // LoadDataRow with true accepts the row, so it is added as unchanged data
-                        // rather than as a pending insert. A LocalLookupTable always receives the
-                        // row in its first table.
+                        // The row goes in as a pending insert, so that saving the data set sends it.
+                        // A LocalLookupTable always receives the row in its first table.
                         if (dataSet is LocalLookupTable)
-                            dataSet.Tables[0].LoadDataRow(newRow.ItemArray, true);
+                            dataSet.Tables[0].LoadDataRow(newRow.ItemArray, false);
                         else
-                            dataSet.Tables[tableNames[1]].LoadDataRow(newRow.ItemArray, true);
+                            dataSet.Tables[tableNames[1]].LoadDataRow(newRow.ItemArray, false);
                     }
                     catch (NoNullAllowedException ex)
                     {
