@@ -147,6 +147,7 @@ namespace Tests.Core
             DataRow added = ds.Tables["ADDRESS"].Select("PERSON_KEY = 101").Single();
             Assert.Equal("2 Main Street", added["STREET_ADDRESS"]);
             Assert.True((decimal)added["ADDRESS_KEY"] < 0);
+            Assert.Equal(DataRowState.Added, added.RowState);
         }
 
         [Fact]
