@@ -22,12 +22,13 @@ namespace Tests.Core
         public TextBox txtStreet = new TextBox { Name = "txtStreet" };
         public Combobox cbxGender = new Combobox { Name = "cbxGender" };
         public DataGridTable dgAddress = new DataGridTable { Name = "dgAddress" };
+        public TextBox txtRowStreet = new TextBox { Name = "txtRowStreet" };
 
         public UserWindow()
         {
             Name = "UserWindow";
             Size = new System.Drawing.Size(800, 600);
-            foreach (Control c in new Control[] { txtKey, txtFirstName, txtStreet, cbxGender, dgAddress })
+            foreach (Control c in new Control[] { txtKey, txtFirstName, txtStreet, cbxGender, dgAddress, txtRowStreet })
                 Controls.Add(c);
             Map(txtKey, "APPLICATION_USER", "PERSON_KEY");
             Map(txtFirstName, "PERSON", "FIRST_NAME");
@@ -44,6 +45,8 @@ namespace Tests.Core
             fieldInfoProvider.SetLookupID(cbxGender, "GENDER_KEY");
             fieldInfoProvider.SetLookupDesc(cbxGender, "DESCRIPTION");
             Map(dgAddress, "ADDRESS", "");
+            Map(txtRowStreet, "ADDRESS", "STREET_ADDRESS");
+            fieldInfoProvider.SetLinkedToDataGridRow(txtRowStreet, "dgAddress");
         }
 
         private void Map(Control c, string table, string field)
@@ -185,12 +188,13 @@ namespace Tests.Core
         }
 
         [Fact]
-        public void TheGridShowsTheRowsOfItsTable()
+        public void TheGridShowsTheRowsOfItsTableAndItsRowControlsTheCurrentRow()
         {
             UserWindow dw = Show(Users(100));
             DataView view = Assert.IsType<DataView>(dw.dgAddress.DataSource);
             Assert.Equal(1, view.Count);
             Assert.Equal("1 Hospital Road", view[0]["STREET_ADDRESS"]);
+            Assert.Equal("1 Hospital Road", dw.txtRowStreet.Text);
         }
 
         [Fact]
