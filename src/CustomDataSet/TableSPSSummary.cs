@@ -18,6 +18,8 @@ using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
+using UserContext = Velneto.RISr2.r2Common.Utils.UserContext;
+using GUIConfiguration = Velneto.RISr2.r2Common.Utils.GUIConfiguration;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet
 {

@@ -5,6 +5,7 @@ using System.Xml.XPath;
 using Velneto.RISr2.Lib.util;
 using System.Data;
 using System.ComponentModel;
+using DataGridTable = Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid.DataGridTable;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy
 {

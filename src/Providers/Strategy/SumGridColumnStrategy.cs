@@ -5,6 +5,7 @@ using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.Datastore;
 using System.Data;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
+using DataGridTable = Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid.DataGridTable;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy
 {
