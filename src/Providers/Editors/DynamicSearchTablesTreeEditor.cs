@@ -43,7 +43,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors
                 Logger.Debug(string.Format("EditValue function start "));
 
             Control control = (Control)context.Instance;
-            Velneto.RISr2.DataWindow.DataWindow dw = ControlHelper.FindParentDataWindow(control);
+            DataWindow dw = ControlHelper.FindParentDataWindow(control);
 
             string curTreePath = dw.fieldInfoProvider.GetDynamicSearchPath(control);
 
