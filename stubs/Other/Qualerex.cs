@@ -2,6 +2,8 @@
 // files (<name>.xml); a rule set holds rules that each select rows of a table of the data container by a
 // DataTable filter and set a column to a value:
 //   <RuleSet><Rule table="SPS" filter="PRIORITY IS NULL" column="PRIORITY" value="1"/></RuleSet>
+// A rule with parameter="Name" instead of column sets that entry of the caller's parameters to its value
+// when the filter selects a row.
 // The folder of the "FullDataSetContainer" repository is the setting RulesEngine.RuleSetFolder
 // (appSettings), by default rules/ beside the program.
 using System;
@@ -38,6 +40,7 @@ namespace Qualerex.RulesEngine
         public string Filter { get; set; }
         public string Column { get; set; }
         public string Value { get; set; }
+        public string Parameter { get; set; }
     }
 
     /// <summary>Reads rule sets from their XML files.</summary>
@@ -50,7 +53,8 @@ namespace Qualerex.RulesEngine
                 Table = (string)r.Attribute("table"),
                 Filter = (string)r.Attribute("filter"),
                 Column = (string)r.Attribute("column"),
-                Value = (string)r.Attribute("value")
+                Value = (string)r.Attribute("value"),
+                Parameter = (string)r.Attribute("parameter")
             }).ToList();
         }
     }
@@ -65,6 +69,17 @@ namespace Qualerex.RulesEngine
         /// <summary>True when every named rule set was found and ran; a missing set or a failing rule gives false.</summary>
         public bool ExecuteRuleSets(string[] ruleSetNames, T container)
         {
+            return ExecuteRuleSets(ruleSetNames, container, null);
+        }
+
+        /// <summary>Runs one named rule set; its parameter rules write into parameters.</summary>
+        public bool ExecuteRuleSets(string ruleSetName, T container, Dictionary<string, object> parameters)
+        {
+            return ExecuteRuleSets(new[] { ruleSetName }, container, parameters);
+        }
+
+        private bool ExecuteRuleSets(string[] ruleSetNames, T container, Dictionary<string, object> parameters)
+        {
             if (ruleSetNames == null) return true;
             var tables = Tables(container).ToList();
             bool ok = true;
@@ -76,6 +91,12 @@ namespace Qualerex.RulesEngine
                 {
                     try
                     {
+                        if (rule.Parameter != null)
+                        {
+                            if (parameters != null && tables.Any(t => t.TableName == rule.Table && t.Select(rule.Filter ?? "").Length > 0))
+                                parameters[rule.Parameter] = rule.Value;
+                            continue;
+                        }
                         foreach (DataTable t in tables.Where(t => t.TableName == rule.Table && t.Columns.Contains(rule.Column)))
                             foreach (DataRow r in t.Select(rule.Filter ?? ""))
                                 r[rule.Column] = rule.Value == null ? (object)DBNull.Value : Convert.ChangeType(rule.Value, t.Columns[rule.Column].DataType);
