@@ -3,7 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 
-namespace Velneto.RISr2.r2Common.DataGrid
+namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid
 {
     /// <summary>
     /// A read-only grid column that shows its cell as a picture: the cell holds the image's bytes
