@@ -110,7 +110,7 @@ namespace Infragistics.Win.UltraWinSchedule
         public decimal SPS_ID;
         public int ErrorLevel;
         public Color barColor;
-        public Color barColorDefault;
+        public static Color barColorDefault;
         public Color BGColor;
         public string modality;
         public int OriginalIndex;
@@ -274,6 +274,9 @@ namespace Infragistics.Win.UltraWinSchedule
         bool ICollection.IsSynchronized => false;
         object ICollection.SyncRoot => list;
     }
+
+    /// <summary>The result codes of a booking check; the calendar keeps them as an appointment's error level.</summary>
+    public static class CanAddAppointmentResult { public const int OK = 0; }
 
     public class AppointmentEnumerator : IEnumerator<Appointment>
     {
