@@ -41,7 +41,6 @@ namespace Velneto.RISr2.Datastore.WebReference
         static Dictionary<string, DateTime> mUpdated;
         static Dictionary<string, DataSet> mRecords;
         static ConfigurationFileList mFiles;
-        static Dictionary<string, byte[]> mFileBytes;
         static Dictionary<decimal, byte[]> mPictures;
         static List<string> mAudit;
 
@@ -79,11 +78,14 @@ namespace Velneto.RISr2.Datastore.WebReference
                 var records = new Dictionary<string, DataSet>(StringComparer.OrdinalIgnoreCase);
                 foreach (string f in Files("lookups", "*.xml")) { DataSet d = ReadSet(f); lookups[d.DataSetName] = d; updated[d.DataSetName] = File.GetLastWriteTime(f); }
                 foreach (string f in Files("records", "*.xml")) { DataSet d = ReadSet(f); records[d.DataSetName] = d; }
+                // every other typed set that is not a record set is a lookup too, empty until something is saved in it
+                foreach (Type t in typeof(DataSetContainer).Assembly.GetTypes().Where(x => x.BaseType == typeof(DataSet) && x.Namespace == typeof(DataSetContainer).Namespace))
+                    if (!lookups.ContainsKey(t.Name) && !records.ContainsKey(t.Name) && !Regex.IsMatch(t.Name, "((?<!Configuration)Detail|List|DS|Dose|LookupTableControl)$"))
+                    { lookups[t.Name] = (DataSet)Activator.CreateInstance(t); updated[t.Name] = DateTime.MinValue; }
                 mFiles = new ConfigurationFileList();
                 string list = Path.Combine(DataFolder, "ConfigurationFileList.xml");
                 if (File.Exists(list)) mFiles.ReadXml(list, XmlReadMode.IgnoreSchema);
                 mFiles.AcceptChanges();
-                mFileBytes = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
                 mPictures = new Dictionary<decimal, byte[]>();
                 foreach (string f in Files("pictures", "*.png")) mPictures[decimal.Parse(Path.GetFileNameWithoutExtension(f))] = File.ReadAllBytes(f);
                 mAudit = new List<string>();
@@ -120,46 +122,53 @@ namespace Velneto.RISr2.Datastore.WebReference
             return (T)d;
         }
 
-        /// <summary>The key column of a table: its primary key, else TABLE_KEY, else the first *_KEY or *_ID column.</summary>
+        /// <summary>The key column of a table: its primary key, else its own numeric TABLE_KEY or TABLE_ID column; null when it has none.</summary>
         static DataColumn KeyOf(DataTable t)
         {
             if (t.PrimaryKey.Length > 0) return t.PrimaryKey[0];
-            return t.Columns[t.TableName + "_KEY"] ?? t.Columns.Cast<DataColumn>().FirstOrDefault(c => c.ColumnName.EndsWith("_KEY") || c.ColumnName.EndsWith("_ID"));
+            DataColumn c = t.Columns[t.TableName + "_KEY"] ?? t.Columns[t.TableName + "_ID"];
+            return c != null && IsNumber(c.DataType) ? c : null;
         }
 
-        static DataRow FindRow(DataTable t, DataColumn key, object value)
+        /// <summary>The stored row that r (at the given version) stands for: the one with its key, or for a table without one the one with all its values.</summary>
+        static DataRow Match(DataTable target, DataColumn key, DataRow r, DataRowVersion version)
         {
-            return key == null ? null : t.Rows.Cast<DataRow>().FirstOrDefault(r => r.RowState != DataRowState.Deleted && Equals(r[key.ColumnName], value));
+            var columns = r.Table.Columns.Cast<DataColumn>().Where(c => target.Columns.Contains(c.ColumnName) && (key == null || c.ColumnName == key.ColumnName)).ToList();
+            return target.Rows.Cast<DataRow>().FirstOrDefault(x => x.RowState != DataRowState.Deleted && columns.All(c => Equals(x[c.ColumnName], r[c, version])));
         }
 
         /// <summary>Writes the changed rows of ds into the stored set: added rows get real keys (written back into ds), modified rows replace theirs, deleted rows go.</summary>
         static void Save(DataSet store, DataSet ds)
         {
-            foreach (DataTable t in ds.Tables)
+            // parent tables first, so that child rows get their parents' real keys before they are saved
+            foreach (DataTable t in ds.Tables.Cast<DataTable>().OrderBy(Depth))
             {
                 DataTable target = store.Tables[t.TableName];
                 if (target == null) store.Tables.Add(target = t.Clone());
                 DataColumn key = KeyOf(target);
                 foreach (DataRow r in t.Rows.Cast<DataRow>().ToList())
                 {
-                    if (r.RowState == DataRowState.Deleted)
-                    {
-                        FindRow(target, key, key == null ? null : r[key.ColumnName, DataRowVersion.Original])?.Delete();
-                        continue;
-                    }
+                    if (r.RowState == DataRowState.Deleted) { Match(target, key, r, DataRowVersion.Original)?.Delete(); continue; }
                     if (r.RowState == DataRowState.Unchanged) continue;
                     if (target.Columns.Contains("LAST_UPDATED") && t.Columns.Contains("LAST_UPDATED")) r["LAST_UPDATED"] = DateTime.Now;
-                    DataRow old = r.RowState == DataRowState.Modified ? FindRow(target, key, r[key.ColumnName, DataRowVersion.Original]) : null;
-                    if (old == null && key != null && (r.IsNull(key.ColumnName) || Convert.ToDecimal(r[key.ColumnName]) <= 0) && IsNumber(key.DataType))
+                    DataRow old = r.RowState == DataRowState.Modified ? Match(target, key, r, DataRowVersion.Original) : null;
+                    if (old == null && key != null && t.Columns.Contains(key.ColumnName) && (r.IsNull(key.ColumnName) || Convert.ToDecimal(r[key.ColumnName]) <= 0))
                     {
-                        decimal next = target.Rows.Cast<DataRow>().Where(x => x.RowState != DataRowState.Deleted && !x.IsNull(key.ColumnName))
-                            .Select(x => Convert.ToDecimal(x[key.ColumnName])).DefaultIfEmpty(0).Max() + 1;
+                        // keys come from a sequence: a deleted row's key is not given again
+                        DataRowVersion v(DataRow x) => x.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current;
+                        decimal next = target.Rows.Cast<DataRow>().Where(x => !x.IsNull(key, v(x))).Select(x => Convert.ToDecimal(x[key, v(x)]))
+                            .Concat(new[] { target.ExtendedProperties["sequence"] as decimal? ?? 0 }).Max() + 1;
+                        target.ExtendedProperties["sequence"] = next;
+                        // the real key goes back into the row and into its child rows in ds
+                        var children = r.Table.ChildRelations.Cast<DataRelation>().Where(rel => rel.ParentColumns[0].ColumnName == key.ColumnName)
+                            .SelectMany(rel => r.GetChildRows(rel).Select(c => new { c, col = rel.ChildColumns[0] })).ToList();
                         bool ro = r.Table.Columns[key.ColumnName].ReadOnly;
                         r.Table.Columns[key.ColumnName].ReadOnly = false;
                         r[key.ColumnName] = Convert.ChangeType(next, r.Table.Columns[key.ColumnName].DataType);
                         r.Table.Columns[key.ColumnName].ReadOnly = ro;
+                        foreach (var x in children) x.c[x.col] = Convert.ChangeType(next, x.col.DataType);
                     }
-                    if (old == null) old = FindRow(target, key, key == null ? null : r[key.ColumnName]);
+                    if (old == null && key != null) old = Match(target, key, r, DataRowVersion.Current);
                     if (old == null) { old = target.NewRow(); target.Rows.Add(old); }
                     foreach (DataColumn c in t.Columns)
                         if (target.Columns.Contains(c.ColumnName)) old[c.ColumnName] = r[c];
@@ -167,6 +176,8 @@ namespace Velneto.RISr2.Datastore.WebReference
             }
             store.AcceptChanges();
         }
+
+        static int Depth(DataTable t) => t.ParentRelations.Cast<DataRelation>().Where(r => r.ParentTable != t).Select(r => Depth(r.ParentTable) + 1).DefaultIfEmpty(0).Max();
 
         static bool IsNumber(Type t) => t == typeof(decimal) || t == typeof(int) || t == typeof(long) || t == typeof(short) || t == typeof(double);
 
@@ -262,6 +273,7 @@ namespace Velneto.RISr2.Datastore.WebReference
                 DataRow[] rows = t.Select(filter == null ? "" : Filter(filter), order);
                 DataTable result = t.Clone();
                 for (long i = Math.Max(1, minRow); i <= Math.Min(maxRow, rows.Length); i++) result.ImportRow(rows[i - 1]);
+                result.ExtendedProperties["TotalLookupRows"] = rows.Length;
                 return result;
             }
         }
@@ -302,28 +314,10 @@ namespace Velneto.RISr2.Datastore.WebReference
             lock (Sync)
             {
                 var rows = FileRows(name);
-                decimal v = version >= 0 ? version : rows.Length > 0 ? rows.Last().VERSION : 0;
-                if (mFileBytes.TryGetValue(name + "|" + v, out byte[] b)) return b;
                 if (version >= 0 && rows.Length > 0 && !rows.Any(r => r.VERSION == version)) return null;
                 foreach (string f in new[] { Path.Combine(DataFolder, "config", name), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name) })
                     if (File.Exists(f)) return File.ReadAllBytes(f);
                 return null;
-            }
-        }
-
-        /// <summary>Stores a new version of a configuration file and returns its version number.</summary>
-        public virtual int saveConfigurationFile(string name, string type, byte[] content)
-        {
-            Call("saveConfigurationFile", name, type, content);
-            lock (Sync)
-            {
-                int v = getMaxVersion(name) + 1;
-                var r = mFiles.CONFIGURATION_FILE.NewCONFIGURATION_FILERow();
-                r.NAME = name; r.VERSION = v; r.TYPE = type; r.LAST_UPDATED = DateTime.Now; r.FILE_SCHEMA = 0;
-                mFiles.CONFIGURATION_FILE.AddCONFIGURATION_FILERow(r);
-                mFiles.AcceptChanges();
-                mFileBytes[name + "|" + v] = content;
-                return v;
             }
         }
 
@@ -366,7 +360,7 @@ namespace Velneto.RISr2.Datastore.WebReference
         }
 
         /// <summary>The parameters of a management report: those named in its MANAGEMENT_REPORTS rows' parameter list.</summary>
-        public virtual MRParameter[] GetMRReportParameters(string file, decimal userPersonKey, string sectionCode)
+        public virtual MRParameter[] GetMRReportParameters(string file, decimal userPersonKey, decimal sectionCode)
         {
             Call("GetMRReportParameters", file, userPersonKey, sectionCode);
             byte[] b = getConfigurationFile(file, -1);
@@ -551,19 +545,64 @@ namespace Velneto.RISr2.Datastore.WebReference
             Call("generatePatientDSC");
             var pd = new PatientDetail();
             var person = pd.PERSON.NewPERSONRow();
+            person.PERSON_KEY = -1;
             pd.PERSON.AddPERSONRow(person);
             var patient = pd.PATIENT.NewPATIENTRow();
             patient.PATIENT_PERSON_KEY = person.PERSON_KEY;
             pd.PATIENT.AddPATIENTRow(patient);
-            return new DataSetContainer { patientDetail = pd, orderDetail = new OrderDetail(), visitDetail = new VisitDetail(), spsDetail = new SPSDetail(), ppsDetail = new PPSDetail() };
+            var id = pd.PATIENT_ID_LIST.NewPATIENT_ID_LISTRow();
+            id.PATIENT_PERSON_KEY = person.PERSON_KEY;
+            pd.PATIENT_ID_LIST.AddPATIENT_ID_LISTRow(id);
+            var vd = new VisitDetail();
+            var visit = vd.VISIT.NewVISITRow();
+            visit.VISIT_KEY = -1;
+            visit.PATIENT_PERSON_KEY = person.PERSON_KEY;
+            visit.CREATED_ON_DATE = DateTime.Now;
+            vd.VISIT.AddVISITRow(visit);
+            return new DataSetContainer { patientDetail = pd, orderDetail = new OrderDetail(), visitDetail = vd, spsDetail = new SPSDetail(), ppsDetail = new PPSDetail() };
         }
 
-        public virtual DataSet getExtendedSPSDetails(decimal spsId) { Call("getExtendedSPSDetails", spsId); lock (Sync) return getSPSDetails(spsId).spsDetail; }
-
-        public virtual DataSet getAllSPSDetailsForDayView(decimal[] spsIds)
+        /// <summary>Saves the changed rows of every data set of the container into the patient records.</summary>
+        public virtual void saveDataSetContainer(DataSetContainer dsc)
         {
-            Call("getAllSPSDetailsForDayView", spsIds);
-            lock (Sync) return ForProcedures(Keys(Record<SPSDetail>().SPS, "REQUESTED_PROCEDURE_ID", r => In(r, "SPS_ID", spsIds))).spsDetail;
+            Call("saveDataSetContainer", dsc);
+            lock (Sync)
+                foreach (DataSet ds in dsc.toDataSetArrayList())
+                {
+                    if (ds == null) continue;
+                    if (!mRecords.TryGetValue(ds.DataSetName, out DataSet store)) mRecords[ds.DataSetName] = store = NewDataSet(ds.DataSetName);
+                    Save(store, ds);
+                }
+        }
+
+        /// <summary>One row of display text about a scheduled procedure (its sps_id column aside), for tool tips.</summary>
+        public virtual DataSet getExtendedSPSDetails(decimal spsId) { Call("getExtendedSPSDetails", spsId); return ExtendedDetails(new[] { spsId }); }
+
+        public virtual DataSet getAllSPSDetailsForDayView(decimal[] spsIds) { Call("getAllSPSDetailsForDayView", spsIds); return ExtendedDetails(spsIds); }
+
+        DataSet ExtendedDetails(decimal[] spsIds)
+        {
+            var ds = new DataSet("ExtendedSPSDetails");
+            DataTable t = ds.Tables.Add("EXTENDED_SPS_DETAILS");
+            t.Columns.Add("sps_id", typeof(decimal));
+            foreach (string c in new[] { "Patient", "Patient ID", "Procedure", "Start", "Duration", "Room" }) t.Columns.Add(c, typeof(string));
+            lock (Sync)
+            {
+                var patients = Record<PatientDetail>();
+                mLookups.TryGetValue("Modality", out DataSet modalities);
+                foreach (SPSDetail.SPSRow s in Record<SPSDetail>().SPS.Where(x => spsIds.Contains(x.SPS_ID)))
+                {
+                    var rp = s.REQUESTED_PROCEDURERow;
+                    decimal person = rp == null || rp.IsPATIENT_PERSON_KEYNull() ? -1 : rp.PATIENT_PERSON_KEY;
+                    var p = patients.PERSON.FirstOrDefault(x => x.PERSON_KEY == person);
+                    var id = patients.PATIENT_ID_LIST.FirstOrDefault(x => x.PATIENT_PERSON_KEY == person);
+                    var room = s.IsMODALITY_KEYNull() || modalities == null ? null : modalities.Tables["MODALITY"].Rows.Cast<DataRow>().FirstOrDefault(x => (decimal)x["MODALITY_KEY"] == s.MODALITY_KEY);
+                    t.Rows.Add(s.SPS_ID, p == null ? "" : p["LAST_NAME"] + ", " + p["FIRST_NAME"], id?["PATIENT_ID"], s["DESCRIPTION"],
+                        s.IsSTART_DATETIMENull() ? "" : s.START_DATETIME.ToString("g"), s["DURATION"] + " min", room?["DESCRIPTION"]);
+                }
+            }
+            ds.AcceptChanges();
+            return ds;
         }
 
         /// <summary>The scheduled procedures of a modality that start in [from, to).</summary>
@@ -653,13 +692,16 @@ namespace Velneto.RISr2.Datastore.WebReference
         public virtual DataSet getPatientLinkOrderToVisitDataSet(decimal patientPersonKey)
         {
             Call("getPatientLinkOrderToVisitDataSet", patientPersonKey);
+            var ds = new DataSet("PatientVisits");
             lock (Sync)
             {
-                var vd = new VisitDetail();
-                CopyRows(Record<VisitDetail>().VISIT, vd, r => In(r, "PATIENT_PERSON_KEY", new[] { patientPersonKey }));
-                vd.AcceptChanges();
-                return vd;
+                DataTable visits = Record<VisitDetail>().VISIT;
+                DataTable t = ds.Tables.Add(visits.TableName);
+                foreach (DataColumn c in visits.Columns) t.Columns.Add(c.ColumnName, c.DataType);
+                foreach (DataRow r in visits.Rows) if (In(r, "PATIENT_PERSON_KEY", new[] { patientPersonKey })) t.Rows.Add(r.ItemArray);
             }
+            ds.AcceptChanges();
+            return ds;
         }
 
         public virtual byte[] getPatientPictureByPersonKey(decimal personKey)

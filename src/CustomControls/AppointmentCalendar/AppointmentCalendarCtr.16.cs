@@ -23,12 +23,14 @@ using Infragistics.Shared;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinSchedule;
+using Day = Infragistics.Win.UltraWinSchedule.Day;
 
 using Velneto.RISr2.Configuration;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.DataWindow.DataWindowBase.Helpers;
+using Day = Infragistics.Win.UltraWinSchedule.Day;
 
 #pragma warning disable 108,114
 

@@ -1,123 +1,96 @@
-/*
- * The change-study dialog: the procedure code picker in change-study (or diagnose / post-exam)
- * mode on a one-study SPSDetail. ChangeStudyShowDialog opens it on the given requested procedure
- * and study; on OK the chosen study, its protocol and its procedure items are handed back in
- * DefaultSP, DefaultProtocol and NewSPS_ItemData.
- */
-using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
 using Velneto.RISr2.Datastore.WebReference;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
+using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.PopupForms
 {
+    /// <summary>
+    /// Changes the study of a procedure step in the procedure code picker: the picker opens on
+    /// the step's requested procedure and study, limited to its modality; after OK, DefaultRP,
+    /// DefaultSP, DefaultProtocol and NewSPS_ItemData hold the choice. Diagnose and post-exam
+    /// modes restrict the picker as it does for those steps.
+    /// </summary>
     public class ChangeStudyPopupForm : Form, ISchedulingSettingsStateContainer
     {
-        public decimal modalityKey;
-        public decimal DefaultRP;
-        public decimal DefaultSP;
-        public decimal? DefaultProtocol;
-        public decimal SelectedProtocolingOrgStructure;
-        /// <summary>
-        /// The procedure items of the chosen study, set on OK.
-        /// </summary>
-        public List<SPSDetail.SPS_ITEMRow> NewSPS_ItemData = new List<SPSDetail.SPS_ITEMRow>();
+        private readonly ProcedureCodePickerCtr mPicker = new ProcedureCodePickerCtr { Dock = DockStyle.Fill };
+
+        public decimal modalityKey { get; set; }
+        public decimal DefaultRP { get; set; }
+        public decimal DefaultSP { get; set; }
+        public decimal? DefaultProtocol { get; set; }
+        public decimal SelectedProtocolingOrgStructure { get; set; }
         public SchedulingSettingsState SchedulingSettingsState { get; set; }
 
-        private readonly ProcedureCodePickerCtr mPicker;
-        private SPSDetail mSpsDetail;
+        /// <summary>The procedure items of the study chosen.</summary>
+        public List<SPSDetail.SPS_ITEMRow> NewSPS_ItemData { get; private set; }
 
         public ChangeStudyPopupForm()
         {
-            mPicker = new ProcedureCodePickerCtr() { Dock = DockStyle.Fill };
+            Text = GUIIntercept.ApplyTranslation("Change Study");
+            StartPosition = FormStartPosition.CenterParent;
+            ClientSize = new Size(760, 520);
+            NewSPS_ItemData = new List<SPSDetail.SPS_ITEMRow>();
             mPicker.mIsChangeStudyMode = true;
-            Button ok = new Button() { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Right };
-            Button cancel = new Button() { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
-            Panel buttons = new Panel() { Dock = DockStyle.Bottom, Height = 28 };
-            buttons.Controls.Add(ok);
+            mPicker.mEnableMultiStudy = false;
+            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
+            Button cancel = new Button { Text = GUIIntercept.ApplyTranslation("&Cancel"), DialogResult = DialogResult.Cancel };
+            Button ok = new Button { Text = GUIIntercept.ApplyTranslation("&OK"), DialogResult = DialogResult.OK };
             buttons.Controls.Add(cancel);
+            buttons.Controls.Add(ok);
             Controls.Add(mPicker);
             Controls.Add(buttons);
             AcceptButton = ok;
             CancelButton = cancel;
-            Text = "Change Study";
-            Size = new Size(800, 600);
-            StartPosition = FormStartPosition.CenterParent;
         }
 
-        /// <summary>
-        /// The study (one SPS with its items) the dialog starts from.
-        /// </summary>
         public void SetSPSDetail(SPSDetail spsDetail)
         {
-            mSpsDetail = spsDetail;
+            mPicker.SetSPSDetail(spsDetail);
         }
 
         public void SetDiagnoseMode()
         {
-            mPicker.mIsChangeStudyMode = false;
             mPicker.mIsDiagnoseMode = true;
         }
 
         public void SetPostExamMode()
         {
-            mPicker.mIsChangeStudyMode = false;
             mPicker.mIsPostExamMode = true;
         }
 
-        /// <summary>
-        /// Shows the picker on requested procedure rp and study sp; on OK reads the choice back.
-        /// </summary>
-        public DialogResult ChangeStudyShowDialog(decimal rp, decimal sp)
+        /// <summary>Shows the picker on the requested procedure and study; on OK takes over the study chosen.</summary>
+        public DialogResult ChangeStudyShowDialog(decimal rpCodeKey, decimal spsCodeKey)
         {
-            DefaultRP = rp;
-            DefaultSP = sp;
             if (SchedulingSettingsState == null)
-            {
                 SchedulingSettingsState = new SchedulingSettingsState();
-            }
             mPicker.SchedulingSettingsState = SchedulingSettingsState;
-            if (mSpsDetail == null)
-            {
-                mSpsDetail = new SPSDetail();
-            }
-            mPicker.SetSPSDetail(mSpsDetail);
-            if (modalityKey != 0)
-            {
+            mPicker.SelectedProtocolingOrgStructure = SelectedProtocolingOrgStructure;
+            if (modalityKey > 0)
                 mPicker.LimitToModality(modalityKey);
-            }
+            mPicker.SelectRPAndSPSCode(rpCodeKey, spsCodeKey, -1);
             DialogResult result = ShowDialog();
-            if (result == DialogResult.OK)
+            if (result != DialogResult.OK)
+                return result;
+            SPSDetail chosen = mPicker.GetSPSDetail(true);
+            SPSDetail.SPSRow sps = chosen.SPS.Rows.Cast<SPSDetail.SPSRow>().FirstOrDefault(r => r.RowState != DataRowState.Deleted);
+            if (sps != null)
             {
-                ReadChoice(mPicker.GetSPSDetail(true));
-            }
-            return result;
-        }
-
-        /// <summary>
-        /// Takes the first live SPS of the merged detail as the chosen study.
-        /// </summary>
-        internal void ReadChoice(SPSDetail result)
-        {
-            NewSPS_ItemData = new List<SPSDetail.SPS_ITEMRow>();
-            foreach (SPSDetail.SPSRow sps in result.SPS.Rows)
-            {
-                if (sps.RowState == DataRowState.Deleted)
-                    continue;
                 DefaultSP = sps.SPS_CODE_KEY;
                 if (!sps.IsPROTOCOL_KEYNull())
                     DefaultProtocol = sps.PROTOCOL_KEY;
-                foreach (SPSDetail.SPS_ITEMRow item in result.SPS_ITEM.Rows)
-                {
-                    if (item.RowState != DataRowState.Deleted && item.SPS_ID == sps.SPS_ID)
-                        NewSPS_ItemData.Add(item);
-                }
-                break;
+                NewSPS_ItemData = chosen.SPS_ITEM.Rows.Cast<SPSDetail.SPS_ITEMRow>().Where(i => i.RowState != DataRowState.Deleted && i.SPS_ID == sps.SPS_ID).ToList();
             }
+            SPSDetail.REQUESTED_PROCEDURERow rp = chosen.REQUESTED_PROCEDURE.Rows.Cast<SPSDetail.REQUESTED_PROCEDURERow>().FirstOrDefault(r => r.RowState != DataRowState.Deleted);
+            if (rp != null)
+                DefaultRP = rp.RP_CODE_KEY;
+            SelectedProtocolingOrgStructure = mPicker.SelectedProtocolingOrgStructure;
+            return result;
         }
     }
 }

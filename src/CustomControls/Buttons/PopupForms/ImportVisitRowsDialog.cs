@@ -1,134 +1,81 @@
-/*
- * Lists the rows of one VisitDetail table (guarantors or insurers) from all the patient's visits
- * and lets the user pick some. On OK mDtToImport holds copies of the picked rows, made new rows of
- * the visit shown in mDataGrid (its VISIT_KEY, fresh negative keys), ready to merge into it.
- */
-using System;
-using System.Collections.Generic;
 using System.Data;
-using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
+using Velneto.RISr2.r2Common.ControlIntercept;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.PopupForms
 {
+    /// <summary>
+    /// Lists one table's rows from all of the patient's visits, in the columns of the linked
+    /// grid's table, and on OK hands the rows the user selected over in mDtToImport.
+    /// </summary>
     public abstract class ImportVisitRowsDialog : Form
     {
-        /// <summary>
-        /// The grid of the visit the rows go to.
-        /// </summary>
-        public System.Windows.Forms.DataGrid mDataGrid;
-        /// <summary>
-        /// The picked rows, set on OK.
-        /// </summary>
+        private readonly DataGrid mRowsGrid = new DataGrid { Dock = DockStyle.Fill, ReadOnly = true, CaptionVisible = false };
+        private readonly decimal mPatientKey;
+        private DataTable mRows;
+
+        /// <summary>The grid the rows are imported into; its table gives the columns shown.</summary>
+        public DataGrid mDataGrid;
+
+        /// <summary>The rows chosen, once the dialog closed with OK.</summary>
         public DataTable mDtToImport;
 
-        private readonly string mTableName;
-        private readonly string mKeyColumn;
-        private readonly DataTable mCandidates;
-        private readonly System.Windows.Forms.DataGrid mList;
-
-        protected ImportVisitRowsDialog(decimal patientKey, string tableName, string keyColumn)
+        protected ImportVisitRowsDialog(decimal patientKey)
         {
-            mTableName = tableName;
-            mKeyColumn = keyColumn;
-            mCandidates = LoadCandidates(patientKey);
-            mList = new System.Windows.Forms.DataGrid() { Dock = DockStyle.Fill, ReadOnly = true, CaptionVisible = false, DataSource = new DataView(mCandidates) { AllowNew = false } };
-            Button ok = new Button() { Text = "Import", Dock = DockStyle.Right };
-            Button cancel = new Button() { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
-            Panel buttons = new Panel() { Dock = DockStyle.Bottom, Height = 28 };
-            buttons.Controls.Add(ok);
+            mPatientKey = patientKey;
+            Height = 300;
+            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
+            Button cancel = new Button { Text = GUIIntercept.ApplyTranslation("&Cancel"), DialogResult = DialogResult.Cancel };
+            Button ok = new Button { Text = GUIIntercept.ApplyTranslation("&OK"), DialogResult = DialogResult.OK };
             buttons.Controls.Add(cancel);
-            Controls.Add(mList);
+            buttons.Controls.Add(ok);
+            Controls.Add(mRowsGrid);
             Controls.Add(buttons);
-            ok.Click += (s, e) => { TakeSelection(); DialogResult = DialogResult.OK; };
-            mList.DoubleClick += (s, e) => { TakeSelection(); DialogResult = DialogResult.OK; };
+            AcceptButton = ok;
             CancelButton = cancel;
-            Size = new Size(500, 300);
+            ok.Click += (s, e) => mDtToImport = Selected();
         }
 
-        /// <summary>
-        /// The table's rows of every visit of the patient.
-        /// </summary>
-        private DataTable LoadCandidates(decimal patientKey)
+        /// <summary>The table of the visit details whose rows are imported.</summary>
+        protected abstract string TableName { get; }
+
+        protected override void OnLoad(System.EventArgs e)
         {
-            DataTable all = new VisitDetail().Tables[mTableName].Clone();
-            DataSet visits = RISDataStore.getInstance().getPatientLinkOrderToVisitDataSet(patientKey);
-            if (visits == null || visits.Tables.Count == 0 || !visits.Tables[0].Columns.Contains("VISIT_KEY"))
-                return all;
-            foreach (DataRow v in visits.Tables[0].Rows)
-            {
-                VisitDetail vd = RISDataStore.getInstance().getVisitDetail((decimal)v["VISIT_KEY"]).visitDetail;
-                if (vd == null)
-                    continue;
-                foreach (DataRow r in vd.Tables[mTableName].Rows)
-                {
-                    if (r.RowState != DataRowState.Deleted)
-                        all.ImportRow(r);
-                }
-            }
-            all.AcceptChanges();
-            return all;
+            VisitDetail visits = RISDataStore.getInstance().getPatientDetails(mPatientKey).visitDetail;
+            mRows = visits.Tables[TableName].Copy();
+            mRowsGrid.DataSource = mRows;
+            base.OnLoad(e);
         }
 
-        /// <summary>
-        /// Copies the picked rows (the current row when none is selected) as new rows of the
-        /// target visit.
-        /// </summary>
-        internal void TakeSelection()
+        private DataTable Selected()
         {
-            mDtToImport = mCandidates.Clone();
-            CurrencyManager cm = (CurrencyManager)BindingContext[mList.DataSource];
-            List<DataRow> picked = new List<DataRow>();
-            for (int i = 0; i < cm.Count; i++)
+            DataTable target = mDataGrid != null && mDataGrid.DataSource is DataView ? ((DataView)mDataGrid.DataSource).Table.Clone() : mRows.Clone();
+            foreach (int i in Enumerable.Range(0, mRows.Rows.Count).Where(mRowsGrid.IsSelected))
             {
-                if (mList.IsSelected(i))
-                    picked.Add(((DataRowView)cm.List[i]).Row);
+                DataRow row = target.NewRow();
+                foreach (DataColumn c in target.Columns)
+                    if (mRows.Columns.Contains(c.ColumnName))
+                        row[c.ColumnName] = mRows.Rows[i][c.ColumnName];
+                target.Rows.Add(row);
             }
-            if (picked.Count == 0 && cm.Position >= 0 && cm.Count > 0)
-                picked.Add(((DataRowView)cm.Current).Row);
-
-            object visitKey = DBNull.Value;
-            decimal nextKey = -1;
-            DataView target = mDataGrid == null ? null : mDataGrid.DataSource as DataView;
-            if (target != null)
-            {
-                foreach (DataRow r in target.Table.Rows)
-                {
-                    if (r.RowState == DataRowState.Deleted)
-                        continue;
-                    if (visitKey == DBNull.Value)
-                        visitKey = r["VISIT_KEY"];
-                    if (r[mKeyColumn] is decimal && (decimal)r[mKeyColumn] <= nextKey)
-                        nextKey = (decimal)r[mKeyColumn] - 1;
-                }
-            }
-            foreach (DataRow r in picked)
-            {
-                DataRow copy = mDtToImport.NewRow();
-                copy.ItemArray = r.ItemArray;
-                copy[mKeyColumn] = nextKey--;
-                if (visitKey != DBNull.Value)
-                    copy["VISIT_KEY"] = visitKey;
-                mDtToImport.Rows.Add(copy);
-            }
+            return target;
         }
     }
 
+    /// <summary>Imports guarantors from the patient's other visits.</summary>
     public class ImportGuarantorDialog : ImportVisitRowsDialog
     {
-        public ImportGuarantorDialog(decimal patientKey)
-            : base(patientKey, DSDetails.VisitDetail.GUARANTOR.TableName, DSDetails.VisitDetail.GUARANTOR.GUARANTOR_KEYColumn.ColumnName)
-        {
-        }
+        public ImportGuarantorDialog(decimal patientKey) : base(patientKey) { }
+        protected override string TableName { get { return "GUARANTOR"; } }
     }
 
+    /// <summary>Imports insurers from the patient's other visits.</summary>
     public class ImportInsurerDialog : ImportVisitRowsDialog
     {
-        public ImportInsurerDialog(decimal patientKey)
-            : base(patientKey, DSDetails.VisitDetail.INSURER.TableName, DSDetails.VisitDetail.INSURER.INSURER_KEYColumn.ColumnName)
-        {
-        }
+        public ImportInsurerDialog(decimal patientKey) : base(patientKey) { }
+        protected override string TableName { get { return "INSURER"; } }
     }
 }

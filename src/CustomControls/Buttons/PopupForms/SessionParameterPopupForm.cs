@@ -1,44 +1,36 @@
-/*
- * Asks for the value of a session parameter: a prompt, a text box and OK/Cancel. Value is the
- * text typed, read after OK.
- */
 using System.Drawing;
 using System.Windows.Forms;
+using Velneto.RISr2.r2Common.ControlIntercept;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.PopupForms
 {
+    /// <summary>Asks the user for the value of a session parameter: a prompt, a text box and OK/Cancel. A height or width of 0 keeps the form's own size.</summary>
     public class SessionParameterPopupForm : Form
     {
-        private readonly TextBox mValue;
+        private readonly TextBox txtValue = new TextBox();
 
-        public SessionParameterPopupForm(string title, string text, int height, int width)
+        public SessionParameterPopupForm(string title, string textToDisplay, int height, int width)
         {
-            Text = title;
+            Text = GUIIntercept.ApplyTranslation(title);
             FormBorderStyle = FormBorderStyle.FixedDialog;
-            MinimizeBox = MaximizeBox = false;
             StartPosition = FormStartPosition.CenterParent;
-            Label prompt = new Label() { Text = text, Dock = DockStyle.Top, Height = 30 };
-            mValue = new TextBox() { Dock = DockStyle.Top };
-            Button ok = new Button() { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Right };
-            Button cancel = new Button() { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
-            Panel buttons = new Panel() { Dock = DockStyle.Bottom, Height = 28 };
-            buttons.Controls.Add(ok);
+            MinimizeBox = MaximizeBox = false;
+            ClientSize = new Size(width > 0 ? width : 320, height > 0 ? height : 110);
+            Label prompt = new Label { Text = GUIIntercept.ApplyTranslation(textToDisplay), Dock = DockStyle.Top, Height = 30, Padding = new Padding(6) };
+            txtValue.Dock = DockStyle.Top;
+            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
+            Button cancel = new Button { Text = GUIIntercept.ApplyTranslation("&Cancel"), DialogResult = DialogResult.Cancel };
+            Button ok = new Button { Text = GUIIntercept.ApplyTranslation("&OK"), DialogResult = DialogResult.OK };
             buttons.Controls.Add(cancel);
-            Controls.Add(mValue);
+            buttons.Controls.Add(ok);
+            Controls.Add(txtValue);
             Controls.Add(prompt);
             Controls.Add(buttons);
             AcceptButton = ok;
             CancelButton = cancel;
-            // A size of 0 keeps the default.
-            ClientSize = new Size(width > 0 ? width : 300, height > 0 ? height : 100);
         }
 
-        /// <summary>
-        /// The value typed.
-        /// </summary>
-        public string Value
-        {
-            get { return mValue.Text; }
-        }
+        /// <summary>The value typed in.</summary>
+        public string Value { get { return txtValue.Text; } }
     }
 }
