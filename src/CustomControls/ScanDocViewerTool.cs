@@ -19,7 +19,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
     {
         private string _ScanDocType = "All Scans (No Filter)";
         [Category("_MainConfig"), 
-        TypeConverter(typeof(ViewScansButton.ViewScansDocTypeValueEditor)), 
+        TypeConverter(typeof(Buttons.ViewScansButton.ViewScansDocTypeValueEditor)), 
         Browsable(true),
         Description("The ScanDocType this button is filtered by."),
         DefaultValue("All Scans (No Filter)")]
