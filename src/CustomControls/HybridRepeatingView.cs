@@ -76,14 +76,14 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             if (dt == null)
                 return;
             CalculateUniqueValue();
-            // Each call creates a new lambda, so the -= never matches an earlier one. Repeated
-            // calls stack handlers on the same table.
-            DataRowChangeEventHandler handler = (sender, e) =>
-            {
-                CalculateUniqueValue();
-            };
-            dt.RowChanged -= handler;
-            dt.RowChanged += handler;
+            // One handler per view, so relinking replaces the subscription instead of stacking it.
+            dt.RowChanged -= RowChangedHandler;
+            dt.RowChanged += RowChangedHandler;
+        }
+
+        private void RowChangedHandler(object sender, DataRowChangeEventArgs e)
+        {
+            CalculateUniqueValue();
         }
 
         /// <summary>

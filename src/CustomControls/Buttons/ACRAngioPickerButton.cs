@@ -63,7 +63,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
 			//----------------------------------------------------------
 			//-- get the ACR anatomy data from the selected row
 			//----------------------------------------------------------
-			if (this.LinkedDataGrid == null)
+			if (this.mLinkedDataGrid == null)
 			{
 				ds = new PPSDetail();
 				ds = (PPSDetail)(dParent.GetDataSet(ds.DataSetName));

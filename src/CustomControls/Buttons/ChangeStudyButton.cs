@@ -40,13 +40,13 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
 
         /// <summary>
         /// Runs once, on the first LinkedDataGridLoaded, and then unregisters itself so later loads
-        /// do nothing. It also unregisters the grid double-click handler. No registration of that
-        /// handler is shown here, so this unregistration may have nothing to remove.
+        /// do nothing. It hooks the grid double-click to the button (once).
         /// </summary>
         void ChnageStudyButton_LinkedDataGridLoaded(object sender, EventArgs e)
         {
             EventHelper.UnRegisterEvent(this, "LinkedDataGridLoaded", new System.EventHandler(ChnageStudyButton_LinkedDataGridLoaded));
             EventHelper.UnRegisterEvent(mLinkedDataGrid, "MouseDoubleClick", new MouseEventHandler(mLinkedDataGrid_MouseDoubleClick));
+            EventHelper.RegisterEvent(mLinkedDataGrid, "MouseDoubleClick", new MouseEventHandler(mLinkedDataGrid_MouseDoubleClick));
         }
         void mLinkedDataGrid_MouseDoubleClick(object sender, MouseEventArgs e)
         {

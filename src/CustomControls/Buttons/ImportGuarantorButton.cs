@@ -26,6 +26,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
         {
             // Every click, including PerformClick from code, runs the import through this handler.
             this.Click+=new EventHandler(ImportGuarantorButton_Click);
+            LinkedDataGridLoaded += (s, e) => mLinkedDataGrid.DoubleClick += mLinkedDataGrid_DoubleClick;
         }
 
         void mLinkedDataGrid_DoubleClick(object sender, EventArgs e)

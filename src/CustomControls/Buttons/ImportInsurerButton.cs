@@ -28,6 +28,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
             // Subscribing in the constructor means PerformClick triggers the same import as a user
             // click.
             this.Click+=new EventHandler(ImportInsurerButton_Click);            
+            LinkedDataGridLoaded += (s, e) => mLinkedDataGrid.DoubleClick += mLinkedDataGrid_DoubleClick;
         }
 
         void mLinkedDataGrid_DoubleClick(object sender, EventArgs e)

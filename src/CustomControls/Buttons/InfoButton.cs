@@ -107,11 +107,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
 
         public InfoButton()
         {
+            EventHelper.RegisterEvent(this, "Click", new EventHandler(InfoButton_Click));
         }
-        /// <summary>
-        /// Only this constructor hooks the Click handler; an instance made with the parameterless
-        /// constructor does nothing when clicked.
-        /// </summary>
+
         public InfoButton(System.ComponentModel.IContainer container)
         {
             container.Add(this);

@@ -110,7 +110,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
     
                 if (result == DialogResult.OK)
                 {
-                    ReloadAfterChange(frm, ppsKey, sps_id, ppsKey, thisPPS);
+                    ReloadAfterChange(frm, ppsKey, sps_id, thisPPS.PPS_CODE_KEY, thisPPS);
                 }
                 if (frm != null)
                 {
