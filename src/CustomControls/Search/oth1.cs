@@ -822,7 +822,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
             this.fieldInfoProvider.SetDataSet(this.gbxSearchCriteria, "");
             this.fieldInfoProvider.SetDirty(this.gbxSearchCriteria, false);
             this.groupBoxEnhancements1.SetHeaderFontColor(this.gbxSearchCriteria, System.Drawing.Color.Black);
-            this.groupBoxEnhancements1.SetHeaderIcon(this.gbxSearchCriteria, ((System.Drawing.Bitmap)(resources.GetObject("gbxSearchCriteria.HeaderIcon"))));
+            this.groupBoxEnhancements1.SetHeaderIcon(this.gbxSearchCriteria, ((string)(resources.GetObject("gbxSearchCriteria.HeaderIcon"))));
             this.groupBoxEnhancements1.SetHeaderLocation(this.gbxSearchCriteria, Infragistics.Win.HeaderLocation.Document);
             this.gbxSearchCriteria.Location = new System.Drawing.Point(8, 0);
             this.gbxSearchCriteria.Name = "gbxSearchCriteria";
