@@ -20,7 +20,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
             Category("_MainConfig"),
             Browsable(true),
             Description("Name of the data window to move to if the button is clicked. If the selected DW is not in the container when the button is clicked, the button will not do anything."),
-            TypeConverter(typeof(Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.DataWindowListConverter))
+            TypeConverter(typeof(Velneto.RISr2.DataWindow.DataWindowBase.DataWindowListConverter))
         ]
         public string DataWindowNameToNavigate
 		{

@@ -6,14 +6,12 @@ using System.Threading.Tasks;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search;
 using System.Data;
 using System.Collections;
-using TextBoxSearch;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Lib.LogWriter;
 using log4net;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.Datastore.WebReference;
 using System.Diagnostics;
-using RisServices.Client;
 using Velneto.RISr2.UI.Utils;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search

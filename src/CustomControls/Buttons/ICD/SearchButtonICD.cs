@@ -7,9 +7,9 @@
  * from AddedCodes are deleted. The column-name properties must name columns of that table, or both
  * steps do nothing.
  */
-using Popup = Infragistics.Win.Misc.Popup;
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ICD
 {
+    using Popup = Infragistics.Win.Misc.Popup;
     using System;
     using System.ComponentModel;
     using System.Data;
