@@ -8,6 +8,7 @@ using System;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.Lib.util;

@@ -6,9 +6,12 @@
  */
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
+using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.r2Common.Controls;
 
@@ -21,6 +24,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
         private readonly Label mFile = new Label() { Dock = DockStyle.Top, Height = 18, Font = new Font(Control.DefaultFont, FontStyle.Bold) };
         private readonly Label mInfo = new Label() { Dock = DockStyle.Top, Height = 18 };
         private readonly TextBox mDescription = new TextBox() { Dock = DockStyle.Top };
+        private string mTypeCode;
         private string mPatientFamily;
         private string mPatientGiven;
 
@@ -36,10 +40,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
 
         /// <summary>The document's XML text.</summary>
         public string ClinicalDocument { get; private set; }
-        /// <summary>The document code (display name, else code) of the CDA header.</summary>
-        public string Type { get; private set; }
-        /// <summary>The effectiveTime of the CDA header, as written there.</summary>
-        public string DateCreated { get; private set; }
+        /// <summary>The document type key: the MU_CLINICAL_DOCUMENT_TYPE whose CODE is the CDA header's code; -1 when none is.</summary>
+        public decimal Type { get; private set; }
+        /// <summary>The effectiveTime of the CDA header (now, when it has none).</summary>
+        public DateTime DateCreated { get; private set; }
         /// <summary>The description, the CDA title unless the user changed it.</summary>
         public string Description { get { return mDescription.Text.Trim(); } }
 
@@ -63,16 +67,17 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
                 }
                 ClinicalDocument = text;
                 XmlElement code = root.SelectSingleNode("h:code", ns) as XmlElement;
-                Type = code == null ? "" : (code.GetAttribute("displayName") != "" ? code.GetAttribute("displayName") : code.GetAttribute("code"));
+                mTypeCode = code == null ? "" : code.GetAttribute("code");
+                Type = TypeKey(mTypeCode, code == null ? "" : code.GetAttribute("displayName"));
                 XmlElement time = root.SelectSingleNode("h:effectiveTime", ns) as XmlElement;
-                DateCreated = time == null ? "" : time.GetAttribute("value");
+                DateCreated = ParseHl7Time(time == null ? "" : time.GetAttribute("value"));
                 XmlNode title = root.SelectSingleNode("h:title", ns);
                 mDescription.Text = title == null ? Path.GetFileNameWithoutExtension(file) : title.InnerText.Trim();
                 XmlNode name = root.SelectSingleNode("h:recordTarget/h:patientRole/h:patient/h:name", ns);
                 mPatientFamily = name == null ? null : InnerText(name.SelectSingleNode("h:family", ns));
                 mPatientGiven = name == null ? null : InnerText(name.SelectSingleNode("h:given", ns));
                 mFile.Text = Path.GetFileName(file);
-                mInfo.Text = Type + "  " + DateCreated;
+                mInfo.Text = mTypeCode + "  " + DateCreated;
                 return true;
             }
             catch (XmlException)
@@ -80,6 +85,39 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
                 MessageBoxCS.Show(Path.GetFileName(file) + " is not a clinical document.");
                 return false;
             }
+        }
+
+        /// <summary>
+        /// The key of the document type whose CODE is the code (or the display name).
+        /// </summary>
+        private static decimal TypeKey(string code, string displayName)
+        {
+            MUClinicalDocuments types = RISDataStore.getInstance().getLookupTable(new MUClinicalDocuments().DataSetName) as MUClinicalDocuments;
+            if (types != null)
+            {
+                foreach (MUClinicalDocuments.MU_CLINICAL_DOCUMENT_TYPERow t in types.MU_CLINICAL_DOCUMENT_TYPE.Rows)
+                {
+                    if (!t.IsCODENull() && (string.Equals(t.CODE, code, StringComparison.OrdinalIgnoreCase) || string.Equals(t.CODE, displayName, StringComparison.OrdinalIgnoreCase)))
+                        return t.MU_CLINICAL_DOCUMENT_TYPE_KEY;
+                }
+            }
+            return decimal.MinusOne;
+        }
+
+        /// <summary>
+        /// An HL7 time (yyyyMMdd[HHmm[ss]], any zone suffix ignored); now when it is none.
+        /// </summary>
+        internal static DateTime ParseHl7Time(string value)
+        {
+            string digits = new string(value.TakeWhile(char.IsDigit).ToArray());
+            string[] formats = { "yyyyMMddHHmmss", "yyyyMMddHHmm", "yyyyMMdd" };
+            foreach (string f in formats)
+            {
+                DateTime dt;
+                if (digits.Length >= f.Length && DateTime.TryParseExact(digits.Substring(0, f.Length), f, CultureInfo.InvariantCulture, DateTimeStyles.None, out dt))
+                    return dt;
+            }
+            return DateTime.Now;
         }
 
         private static string InnerText(XmlNode node)
@@ -92,6 +130,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
         /// </summary>
         public new bool Validate()
         {
+            if (Type == decimal.MinusOne)
+            {
+                MessageBoxCS.Show(mFile.Text + " has a document type (" + mTypeCode + ") that is not known.");
+                return false;
+            }
             if (Description.Length == 0)
             {
                 MessageBoxCS.Show("Enter a description for " + mFile.Text + ".");

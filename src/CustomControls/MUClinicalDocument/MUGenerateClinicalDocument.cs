@@ -34,11 +34,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
             MUClinicalDocuments types = RISDataStore.getInstance().getLookupTable(new MUClinicalDocuments().DataSetName) as MUClinicalDocuments;
             if (types != null)
             {
-                foreach (MUClinicalDocuments.MU_CLINICAL_DOCUMENT_TYPERow t in types.MU_CLINICAL_DOCUMENT_TYPE.Rows)
-                    mType.Items.Add(t.CODE);
+                mType.DisplayMember = types.MU_CLINICAL_DOCUMENT_TYPE.CODEColumn.ColumnName;
+                mType.ValueMember = types.MU_CLINICAL_DOCUMENT_TYPE.MU_CLINICAL_DOCUMENT_TYPE_KEYColumn.ColumnName;
+                mType.DataSource = types.MU_CLINICAL_DOCUMENT_TYPE;
             }
-            if (mType.Items.Count > 0)
-                mType.SelectedIndex = 0;
             Button generate = new Button() { Text = "Generate", Dock = DockStyle.Right };
             Button cancel = new Button() { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
             Panel buttons = new Panel() { Dock = DockStyle.Bottom, Height = 28 };
@@ -64,14 +63,19 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
                 MessageBoxCS.Show("The patient was not found.");
                 return;
             }
+            if (mType.SelectedValue == null)
+            {
+                MessageBoxCS.Show("Choose the document type.");
+                return;
+            }
             MUClinicalDocumentDS ds = new MUClinicalDocumentDS();
             MUClinicalDocumentDS.MU_CLINICAL_DOCUMENTRow row = ds.MU_CLINICAL_DOCUMENT.NewMU_CLINICAL_DOCUMENTRow();
             DateTime now = DateTime.Now;
             row.PATIENT_PERSON_KEY = mPersonKey;
-            row.CLINICAL_DOCUMENT = BuildDocument(patient.PERSON[0], Convert.ToString(mType.SelectedItem), mDescription.Text, now);
-            row.CLINICAL_DOCUMENT_TYPE = Convert.ToString(mType.SelectedItem);
-            row.TYPE = Convert.ToString(mType.SelectedItem);
-            row.DATE_CREATED = now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
+            row.CLINICAL_DOCUMENT = BuildDocument(patient.PERSON[0], mType.Text, mDescription.Text, now);
+            row.TYPE = Convert.ToDecimal(mType.SelectedValue);
+            row.CLINICAL_DOCUMENT_TYPE = row.TYPE.ToString();
+            row.DATE_CREATED = now;
             row.DATE_RECEIVED = now;
             row.DESCRIPTION = mDescription.Text;
             row.SOURCE = "RIS - Generated";

@@ -1071,9 +1071,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
             {
                 // Cancel only closes the popup when the panel sits directly inside one, and only
                 // when no add form is open.
-                if (this.ParentForm is Popup.PopupForm)
+                if (this.ParentForm is PopupForm)
                 {
-                    Popup.PopupForm popp = (Popup.PopupForm)this.ParentForm;
+                    PopupForm popp = (PopupForm)this.ParentForm;
                     popp.DoClose();
                 }
             }
