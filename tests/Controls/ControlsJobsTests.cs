@@ -1,0 +1,200 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Velneto.RISr2.Datastore.WebReference;
+using Velneto.RISr2.DataWindow.DataWindowBase;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search;
+using Velneto.RISr2.r2Common.Utils;
+using Xunit;
+
+namespace Tests.Controls
+{
+    /// <summary>A window with an address grid of the shown user and its row buttons, as a designer places them.</summary>
+    public class AddressButtonsWindow : DataWindow
+    {
+        public TextBox txtKey = new TextBox { Name = "txtKey" };
+        public DataGridTable dgAddress = new DataGridTable { Name = "dgAddress" };
+        public AddButton btnAdd = new AddButton { Name = "btnAdd", Text = "Add", LinkedDataGrid = "dgAddress" };
+        public CloneButton btnClone = new CloneButton { Name = "btnClone", Text = "Clone", LinkedDataGrid = "dgAddress", ColumnsToCopy = new[] { "STREET_ADDRESS", "CITY" } };
+        public DeleteButton btnDelete = new DeleteButton { Name = "btnDelete", Text = "Remove", LinkedDataGrid = "dgAddress" };
+        public MoveUpButton btnUp = new MoveUpButton { Name = "btnUp", LinkedDataGrid = "dgAddress", SeqField = "ADDRESS_USAGE_KEY" };
+        public VelnetoDateTimePicker dtBirth = new VelnetoDateTimePicker { Name = "dtBirth" };
+
+        public AddressButtonsWindow()
+        {
+            Name = "AddressButtonsWindow";
+            Size = new System.Drawing.Size(800, 600);
+            foreach (Control c in new Control[] { txtKey, dgAddress, btnAdd, btnClone, btnDelete, btnUp, dtBirth })
+                Controls.Add(c);
+            Map(txtKey, "APPLICATION_USER", "PERSON_KEY");
+            Map(dgAddress, "ADDRESS", "");
+            fieldInfoProvider.SetFilterField(dgAddress, "PERSON_KEY");
+            fieldInfoProvider.SetFilterValue(dgAddress, "{c:txtKey}");
+            Map(dtBirth, "PERSON", "BIRTH_DATE");
+            fieldInfoProvider.SetFilterField(dtBirth, "PERSON_KEY");
+            fieldInfoProvider.SetFilterValue(dtBirth, "{c:txtKey}");
+            fieldInfoProvider.SetEnableShortcutKeys(dtBirth, true);
+        }
+
+        private void Map(Control c, string table, string field)
+        {
+            fieldInfoProvider.SetDataSet(c, "ApplicationUser");
+            fieldInfoProvider.SetDataTable(c, table);
+            fieldInfoProvider.SetField(c, field);
+        }
+    }
+
+    public class ControlsJobsTests : IDisposable
+    {
+        private readonly Form mForm = new Form();
+
+        public ControlsJobsTests()
+        {
+            UserContext.getInstance().Login("admin", "");
+        }
+
+        public void Dispose()
+        {
+            mForm.Dispose();
+        }
+
+        /// <summary>User 100 with two addresses (usage 1 and 2), user 101 with one.</summary>
+        private static ApplicationUser Users()
+        {
+            ApplicationUser ds = new ApplicationUser();
+            ds.Tables["APPLICATION_USER"].Rows.Add(Row(ds, "APPLICATION_USER", "USERID", "u100", "PERSON_KEY", 100m));
+            ds.Tables["PERSON"].Rows.Add(Row(ds, "PERSON", "PERSON_KEY", 100m, "FIRST_NAME", "Alice", "BIRTH_DATE", new DateTime(1980, 5, 20)));
+            ds.Tables["ADDRESS"].Rows.Add(Row(ds, "ADDRESS", "ADDRESS_KEY", 1m, "PERSON_KEY", 100m, "ADDRESS_USAGE_KEY", 1m, "STREET_ADDRESS", "1 Hospital Road", "CITY", "Leeds"));
+            ds.Tables["ADDRESS"].Rows.Add(Row(ds, "ADDRESS", "ADDRESS_KEY", 2m, "PERSON_KEY", 100m, "ADDRESS_USAGE_KEY", 2m, "STREET_ADDRESS", "2 Main Street", "CITY", "York"));
+            ds.Tables["ADDRESS"].Rows.Add(Row(ds, "ADDRESS", "ADDRESS_KEY", 3m, "PERSON_KEY", 101m, "ADDRESS_USAGE_KEY", 1m, "STREET_ADDRESS", "3 Other Lane"));
+            DataTable address = ds.Tables["ADDRESS"];
+            address.PrimaryKey = new[] { address.Columns["ADDRESS_KEY"] };
+            ds.AcceptChanges();
+            return ds;
+        }
+
+        private static DataRow Row(DataSet ds, string table, params object[] values)
+        {
+            DataRow r = ds.Tables[table].NewRow();
+            for (int i = 0; i < values.Length; i += 2)
+                r[(string)values[i]] = values[i + 1];
+            return r;
+        }
+
+        private AddressButtonsWindow Show(ApplicationUser ds)
+        {
+            AddressButtonsWindow dw = new AddressButtonsWindow();
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { ds });
+            dw.PerformLayout();
+            foreach (GridButtonBase b in new GridButtonBase[] { dw.btnAdd, dw.btnClone, dw.btnDelete, dw.btnUp })
+                b.GridButtonBase_Layout(b, null);
+            return dw;
+        }
+
+        private static CurrencyManager Cm(DataGrid grid)
+        {
+            return (CurrencyManager)grid.BindingContext[grid.DataSource];
+        }
+
+        private static DataRow Current(DataGrid grid)
+        {
+            return ((DataRowView)Cm(grid).Current).Row;
+        }
+
+        [Fact]
+        public void GridRowIsAddedClonedMovedUpAndDeleted()
+        {
+            ApplicationUser ds = Users();
+            AddressButtonsWindow dw = Show(ds);
+            DataTable address = ds.Tables["ADDRESS"];
+            Assert.Equal(2, Cm(dw.dgAddress).Count);
+
+            dw.btnAdd.PerformClick();
+            DataRow added = Current(dw.dgAddress);
+            Assert.Equal(DataRowState.Added, added.RowState);
+            Assert.Equal(100m, added["PERSON_KEY"]);
+            Assert.True((decimal)added["ADDRESS_KEY"] < 0);
+
+            Cm(dw.dgAddress).Position = IndexOf(dw.dgAddress, 2m);
+            dw.btnClone.PerformClick();
+            DataRow clone = Current(dw.dgAddress);
+            Assert.Equal("2 Main Street", clone["STREET_ADDRESS"]);
+            Assert.Equal("York", clone["CITY"]);
+            Assert.NotEqual(added["ADDRESS_KEY"], clone["ADDRESS_KEY"]);
+
+            dw.btnDelete.PerformClick();
+            Assert.Equal(DataRowState.Detached, clone.RowState);
+            Cm(dw.dgAddress).Position = IndexOf(dw.dgAddress, 1m);
+            dw.btnDelete.PerformClick();
+            Assert.Equal(DataRowState.Deleted, address.Rows.Find(1m).RowState);
+            Assert.Equal(DataRowState.Unchanged, address.Rows.Find(3m).RowState);
+        }
+
+        [Fact]
+        public void MoveUpSwapsTheCurrentRowWithTheOneAboveIt()
+        {
+            ApplicationUser ds = Users();
+            AddressButtonsWindow dw = Show(ds);
+            Cm(dw.dgAddress).Position = IndexOf(dw.dgAddress, 2m);
+            dw.btnUp.PerformClick();
+            DataTable address = ds.Tables["ADDRESS"];
+            Assert.True((decimal)address.Rows.Find(2m)["ADDRESS_USAGE_KEY"] < (decimal)address.Rows.Find(1m)["ADDRESS_USAGE_KEY"]);
+        }
+
+        private static int IndexOf(DataGrid grid, decimal key)
+        {
+            DataView view = (DataView)Cm(grid).List;
+            for (int i = 0; i < view.Count; i++)
+                if ((decimal)view[i]["ADDRESS_KEY"] == key)
+                    return i;
+            return -1;
+        }
+
+        [Fact]
+        public void DatePickerShortcutAddsYearsAndTakesDays()
+        {
+            AddressButtonsWindow dw = Show(Users());
+            dw.dtBirth.Value = new DateTime(2020, 1, 10);
+            foreach (char c in "+2y-3d\r")
+                dw.dtBirth.TypeKey(c);
+            Assert.Equal(new DateTime(2022, 1, 7), ((DateTime)dw.dtBirth.Value).Date);
+        }
+
+        [Fact]
+        public void SearchFindsTheRowsThatStartWithTheText()
+        {
+            DataSet ds = new DataSet("People");
+            DataTable t = ds.Tables.Add("PERSON");
+            t.Columns.Add("PERSON_KEY", typeof(decimal));
+            t.Columns.Add("LAST_NAME", typeof(string));
+            t.Columns.Add("ACTIVE", typeof(string));
+            t.PrimaryKey = new[] { t.Columns[0] };
+            t.Rows.Add(1m, "Smith", "Y");
+            t.Rows.Add(2m, "Smythe", "Y");
+            t.Rows.Add(3m, "Jones", "Y");
+            IDataSetSearch search = BaseDataSetSearch.GetInstance(ds, t);
+            DataView found = search.DoAndSearchActive(new[] { new SearchFilter { ColumnName = "LAST_NAME", Operation = SearchFilter.OperationType.StartsWith, Value = "Sm" } });
+            Assert.Equal(new[] { 1m, 2m }, found.Cast<DataRowView>().Select(r => (decimal)r["PERSON_KEY"]).OrderBy(k => k).ToArray());
+            search.ModifyFilter(-1, null);
+            search.ResetData();
+            Assert.Same(ds, search.GetOrigDataSet());
+        }
+    }
+
+    internal static class DatePickerKeys
+    {
+        /// <summary>Raises KeyPress as typing the character does.</summary>
+        public static void TypeKey(this VelnetoDateTimePicker picker, char c)
+        {
+            typeof(Control).GetMethod("OnKeyPress", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(picker, new object[] { new KeyPressEventArgs(c) });
+        }
+    }
+}
