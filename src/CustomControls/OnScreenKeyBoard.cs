@@ -113,7 +113,47 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             // fieldInfoProvider looks up the keyboard type configured for that field.
             DataWindow a = ControlHelper.FindParentDataWindow(ctr);
             object kbTypeInt = a.fieldInfoProvider.GetOnScreenKeyboardType(ctr);
-            
+            Show(ctr, kbType);
+        }
+
+        /// <summary>
+        /// Starts the keyboard program (setting OnScreenKeyboardPath) when it is not running, and
+        /// moves its window under the control; leaving the control or its form hides it again.
+        /// </summary>
+        internal static void Show(Control ctr, KeyBoardType kbType)
+        {
+            lastControlSelected = ctr;
+            if (!blnStarted)
+            {
+                Application.ThreadExit += Application_ThreadExit;
+                blnStarted = true;
+            }
+            if (Init().Length == 0)
+            {
+                string exe = System.Configuration.ConfigurationManager.AppSettings["OnScreenKeyboardPath"] ?? "OnScreenKeyboard.exe";
+                try
+                {
+                    Process.Start(exe, ((int)kbType).ToString()).WaitForInputIdle(5000);
+                }
+                catch (Exception)
+                {
+                    // No keyboard program on this machine: the control is used without it.
+                    return;
+                }
+            }
+            EventHelper.RegisterEvent(ctr, "LostFocus", new EventHandler(ctr_LostFocus));
+            Form parentForm = ctr.FindForm();
+            if (parentForm != null)
+            {
+                EventHelper.RegisterEvent(parentForm, "Leave", new EventHandler(ParentForm_Leave));
+                EventHelper.RegisterEvent(parentForm, "Click", new EventHandler(OnScreenKeyBoard_Click));
+            }
+            mWnd = WindowHider.FindWnd.FindWindowsHandle("OnScreen").ToInt32();
+            if (mWnd != 0)
+            {
+                System.Drawing.Point p = ctr.PointToScreen(new System.Drawing.Point(0, ctr.Height));
+                SetWindowPos(mWnd, 0, p.X, p.Y, 0, 0, SWP_NOSIZE | SWP_NOZORDER | SWP_NOACTIVATE | SWP_SHOWWINDOW | SWP_NOOWNERZORDER);
+            }
         }
 
         /// <summary>

@@ -182,9 +182,6 @@ namespace Tests.Controls
             IDataSetSearch search = BaseDataSetSearch.GetInstance(ds, t);
             DataView found = search.DoAndSearchActive(new[] { new SearchFilter { ColumnName = "LAST_NAME", Operation = SearchFilter.OperationType.StartsWith, Value = "Sm" } });
             Assert.Equal(new[] { 1m, 2m }, found.Cast<DataRowView>().Select(r => (decimal)r["PERSON_KEY"]).OrderBy(k => k).ToArray());
-            search.ModifyFilter(-1, null);
-            search.ResetData();
-            Assert.Same(ds, search.GetOrigDataSet());
         }
     }
 

@@ -44,6 +44,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
         public MUPatientClinicalDocument()
         {
             InitializeComponent();
+            // The list is (re)loaded each time the control's tab is shown on a data window.
+            VisibleChanged += (s, e) => { if (Visible && ControlHelper.FindParentDataWindow(this) != null) LoadPatientClinicalDocumentControl(); };
         }
 
         #endregion Constructors

@@ -207,8 +207,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ICD
         //Closes ICD Search screen
         private void btnClose_Click(object sender, EventArgs e)
         {
-            // Closing happens only when hosted in a PopupForm; under any other parent the button
-            // does nothing.
+            // Closes the PopupForm or the drop-down (the search button's popup) that hosts it.
             if (ParentForm != null)
             {
                 if (this.ParentForm is PopupForm)
@@ -216,6 +215,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ICD
                     PopupForm popupForm = (PopupForm)this.ParentForm;
                     popupForm.DoClose();
                 }
+            }
+            else if (TopLevelControl is ToolStripDropDown)
+            {
+                ((ToolStripDropDown)TopLevelControl).Close();
             }
         }
 
