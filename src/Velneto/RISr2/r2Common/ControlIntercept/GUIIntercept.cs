@@ -97,8 +97,8 @@ namespace Velneto.RISr2.r2Common.ControlIntercept
             if (ctrl is ListView)
                 foreach (ColumnHeader ch in ((ListView)ctrl).Columns)
                     ch.Text = ApplyTranslation(ch.Text);
-            else if (ctrl is DataGrid)
-                ((DataGrid)ctrl).CaptionText = ApplyTranslation(((DataGrid)ctrl).CaptionText);
+            else if (ctrl is System.Windows.Forms.DataGrid)
+                ((System.Windows.Forms.DataGrid)ctrl).CaptionText = ApplyTranslation(((System.Windows.Forms.DataGrid)ctrl).CaptionText);
             else if (ctrl is ToolStrip)
                 foreach (ToolStripItem item in ((ToolStrip)ctrl).Items)
                 {

@@ -15,7 +15,7 @@ namespace Velneto.RISr2.r2Common.Controls
             StartPosition = FormStartPosition.CenterScreen;
             TextBox txt = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Text = message, Dock = DockStyle.Top, Height = 160 };
             ComboBox sets = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Top, DisplayMember = "DataSetName" };
-            DataGrid grid = new DataGrid { Dock = DockStyle.Fill, ReadOnly = true };
+            System.Windows.Forms.DataGrid grid = new System.Windows.Forms.DataGrid { Dock = DockStyle.Fill, ReadOnly = true };
             foreach (object o in dataSets)
                 if (o is DataSet)
                     sets.Items.Add(o);
