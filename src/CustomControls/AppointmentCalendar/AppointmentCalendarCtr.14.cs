@@ -5,6 +5,7 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Infragistics.Shared;
 using Infragistics.Win;
 
 using Infragistics.Win.UltraWinSchedule.WeekView;

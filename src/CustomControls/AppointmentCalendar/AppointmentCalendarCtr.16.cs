@@ -15,7 +15,6 @@ using Velneto.RISr2.r2Common;
 using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Common.Controls;
 using Velneto.RISr2.r2Common.Utils;
-using Velneto.RISr2.r2ds;
 
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 
@@ -23,13 +22,13 @@ using Infragistics.Shared;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinSchedule;
+using Day = Infragistics.Win.UltraWinSchedule.Day;
 
 using Velneto.RISr2.Configuration;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.DataWindow.DataWindowBase.Helpers;
-using Day = Infragistics.Win.UltraWinSchedule.Day;
 
 #pragma warning disable 108,114
 

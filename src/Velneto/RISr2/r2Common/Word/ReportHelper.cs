@@ -18,7 +18,6 @@ using Velneto.RISr2.r2Lib.util;
 using Velneto.RISr2.Logging;
 using Velneto.RISr2.Lib;
 using Velneto.RISr2.Lib.util;
-using Velneto.RISr2.Lib.Reporting;
 using DWHelpers = Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 
 namespace Velneto.RISr2.r2Common.Word
