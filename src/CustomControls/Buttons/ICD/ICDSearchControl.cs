@@ -26,7 +26,6 @@ using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.r2Common.Utils.DataSet;
 using Velneto.RISr2.Lib.util;
-using Popup;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ICD
 {
@@ -208,8 +207,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ICD
         //Closes ICD Search screen
         private void btnClose_Click(object sender, EventArgs e)
         {
-            // Closing happens only when hosted in a PopupForm; under any other parent the button
-            // does nothing.
+            // Closes the PopupForm or the drop-down (the search button's popup) that hosts it.
             if (ParentForm != null)
             {
                 if (this.ParentForm is PopupForm)
@@ -217,6 +215,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ICD
                     PopupForm popupForm = (PopupForm)this.ParentForm;
                     popupForm.DoClose();
                 }
+            }
+            else if (TopLevelControl is ToolStripDropDown)
+            {
+                ((ToolStripDropDown)TopLevelControl).Close();
             }
         }
 
