@@ -27,6 +27,7 @@ using Velneto.RISr2.UI;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 using Velneto.RISr2.UI.Utils;
 using log4net;
+using Utils = Velneto.RISr2.UI.Utils;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 {

@@ -22,6 +22,7 @@ using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 using Velneto.RISr2.r2Common;
 using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Common.Utils;
+using Utils = Velneto.RISr2.r2Common.Utils;
 
 #endregion
 
