@@ -40,8 +40,10 @@ namespace Infragistics.Win.UltraWinEditors
     public delegate void BeforeEditorButtonDropDownEventHandler(object sender, BeforeEditorButtonDropDownEventArgs e);
 
     /// <summary>A date and/or time editor: a text box under MaskInput and a month calendar drop-down.</summary>
-    public class UltraDateTimeEditor : Control
+    public class UltraDateTimeEditor : Control, System.ComponentModel.ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         private readonly TextBox textBox = new TextBox { BorderStyle = System.Windows.Forms.BorderStyle.None };
         private readonly Panel button = new Panel { Dock = DockStyle.Right, Width = 17 };
         private readonly DateTimeEditor editor;

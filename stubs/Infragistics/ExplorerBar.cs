@@ -73,8 +73,10 @@ namespace Infragistics.Win.UltraWinExplorerBar
     }
 
     /// <summary>Stacks its groups: a header line each, then the group's container when expanded.</summary>
-    public class UltraExplorerBar : Panel
+    public class UltraExplorerBar : Panel, System.ComponentModel.ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         private const int HeaderHeight = 22;
         private readonly List<KeyValuePair<Rectangle, UltraExplorerBarGroup>> headers = new List<KeyValuePair<Rectangle, UltraExplorerBarGroup>>();
 

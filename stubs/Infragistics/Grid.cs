@@ -310,8 +310,10 @@ namespace Infragistics.Win.UltraWinGrid
     public delegate void AfterSelectChangeEventHandler(object sender, AfterSelectChangeEventArgs e);
 
     /// <summary>A grid showing the rows and columns of its DataSource (a DataTable or DataView).</summary>
-    public class UltraGrid : Control
+    public class UltraGrid : Control, System.ComponentModel.ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         private readonly Dictionary<DataGridViewRow, UltraGridRow> rows = new Dictionary<DataGridViewRow, UltraGridRow>();
 
         public UltraGrid()

@@ -135,8 +135,10 @@ namespace Infragistics.Win.UltraWinListView
     }
 
     /// <summary>A list of keyed items shown in a WinForms ListView: the main column, then sub-item columns.</summary>
-    public class UltraListView : Control
+    public class UltraListView : Control, System.ComponentModel.ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         internal ListView Inner { get; } = new ListView { Dock = DockStyle.Fill, View = System.Windows.Forms.View.Details, FullRowSelect = true, MultiSelect = false };
 
         public UltraListView()

@@ -12,8 +12,10 @@ namespace Infragistics.Win.Misc
     public enum SplitButtonDisplayStyle { Default, DropDownButtonOnly, SplitButton }
 
     /// <summary>A captioned panel; ContentAreaAppearance.BorderColor paints its border.</summary>
-    public class UltraGroupBox : Panel
+    public class UltraGroupBox : Panel, System.ComponentModel.ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         public UltraGroupBox()
         {
             SetStyle(ControlStyles.ResizeRedraw | ControlStyles.OptimizedDoubleBuffer, true);

@@ -9,8 +9,10 @@ namespace Infragistics.Win.Peek
 {
     public enum PeekLocation { Auto, BelowRight, AboveLeft, Bottom, Right }
 
-    public class UltraPeekPopup : Component
+    public class UltraPeekPopup : Component, System.ComponentModel.ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         private ToolStripDropDown dropDown;
         private Timer hideTimer;
 

@@ -150,7 +150,8 @@ namespace Infragistics.Win.UltraWinSchedule
         internal OwnersCollection(UltraCalendarInfo info)
         {
             Info = info;
-            UnassignedOwner = new Owner("", "Unassigned") { IsUnassigned = true, Visible = false };
+            UnassignedOwner = new Owner("", "Unassigned") { IsUnassigned = true, Visible = false, Collection = this };
+            owners.Add(UnassignedOwner); // the calendar finds it at index 0, also after Clear
         }
         internal UltraCalendarInfo Info { get; }
         public Owner UnassignedOwner { get; }
@@ -176,7 +177,7 @@ namespace Infragistics.Win.UltraWinSchedule
         }
         public void Remove(Owner owner) { if (owners.Remove(owner)) { owner.Collection = null; Info?.OnChanged(); } }
         public void RemoveAt(int index) => Remove(owners[index]);
-        public void Clear() { foreach (var o in owners) o.Collection = null; owners.Clear(); ClearTimeColourCache(); Info?.OnChanged(); }
+        public void Clear() { foreach (var o in owners) if (!o.IsUnassigned) o.Collection = null; owners.RemoveAll(o => !o.IsUnassigned); ClearTimeColourCache(); Info?.OnChanged(); }
 
         /// <summary>Exchanges the places of two owners (their columns in the views).</summary>
         public void SwapOwners(Owner a, Owner b)
@@ -465,8 +466,10 @@ namespace Infragistics.Win.UltraWinSchedule
     public enum ViewStyle { Standard, Office2003, Office2007, Hybrid }
 
     /// <summary>Helpers shared by the views.</summary>
-    public class UltraScheduleControlBase : Control
+    public class UltraScheduleControlBase : Control, System.ComponentModel.ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         /// <summary>The start (or, with end, the end) time of an appointment as the views show it.</summary>
         public static string GetFormattedAppointmentTime(Appointment appointment, bool end)
         {
