@@ -1,7 +1,8 @@
 // Stand-in for Infragistics.Win.UltraWinSchedule.UltraDayView (Infragistics WinForms suite): a day view
 // drawn simply: one column per visible owner of the calendar for the active day, one row per time slot,
 // each cell coloured by the SetupBackgroundColor callback, appointments as bars; with hit-testing,
-// element hover events, selection, moving, resizing, deleting and double-click creation.
+// element hover events, selection, moving, resizing, deleting, in-place subject editing (F2) and
+// double-click creation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -511,6 +512,7 @@ namespace Infragistics.Win.UltraWinSchedule
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
+            if (!e.Handled && e.KeyCode == Keys.F2 && calendarInfo != null && calendarInfo.SelectedAppointments.Count == 1) { BeginEdit(calendarInfo.SelectedAppointments[0]); return; }
             if (e.Handled || e.KeyCode != Keys.Delete || calendarInfo == null || calendarInfo.SelectedAppointments.Count == 0) return;
             var be = new BeforeAppointmentsDeletedEventArgs(new AppointmentsSubsetCollection(calendarInfo.SelectedAppointments));
             BeforeAppointmentsDeleted?.Invoke(this, be);
@@ -519,15 +521,41 @@ namespace Infragistics.Win.UltraWinSchedule
             AfterAppointmentsDeleted?.Invoke(this, EventArgs.Empty);
         }
 
-        /// <summary>Raises the edit events around a change of an appointment's subject.</summary>
-        public bool EditAppointment(Appointment app, string subject)
+        // In-place editing of a selected appointment's subject: F2 opens a text box over it, Enter
+        // or leaving it (or ExitEditMode) commits, Escape drops the change.
+        private TextBox editor;
+        private Appointment editing;
+
+        private void BeginEdit(Appointment app)
         {
             var be = new CancelableAppointmentEventArgs(app);
             BeforeAppointmentEdited?.Invoke(this, be);
-            if (be.Cancel) return false;
-            app.Subject = subject;
+            if (be.Cancel) return;
+            var rect = AppointmentRects().FirstOrDefault(kv => kv.Key == app).Value;
+            if (rect.IsEmpty) return;
+            editing = app;
+            editor = new TextBox { Text = app.Subject, Bounds = new Rectangle(rect.X + 6, rect.Y, Math.Max(20, rect.Width - 6), rect.Height), Multiline = true };
+            editor.KeyDown += (s, e) =>
+            {
+                if (e.KeyCode == Keys.Enter) { e.SuppressKeyPress = true; EndEdit(true); }
+                else if (e.KeyCode == Keys.Escape) { e.SuppressKeyPress = true; EndEdit(false); }
+            };
+            editor.LostFocus += (s, e) => EndEdit(true);
+            Controls.Add(editor);
+            editor.Focus();
+            editor.SelectAll();
+        }
+
+        private void EndEdit(bool commit)
+        {
+            if (editor == null) return;
+            TextBox box = editor; Appointment app = editing;
+            editor = null; editing = null;
+            Controls.Remove(box);
+            box.Dispose();
+            if (!commit || app.Subject == box.Text) return;
+            app.Subject = box.Text;
             AfterAppointmentEdited?.Invoke(this, new AppointmentEventArgs(app));
-            return true;
         }
 
         public void PerformAction(UltraDayViewAction action)
@@ -538,6 +566,7 @@ namespace Infragistics.Win.UltraWinSchedule
                 case UltraDayViewAction.ReevaluateTimeSlots: BuildTimeSlots(); OnResize(EventArgs.Empty); break;
                 case UltraDayViewAction.ScrollToBottom: SetFirstVisible(slots.Count); break;
                 case UltraDayViewAction.ScrollToTop: SetFirstVisible(0); break;
+                case UltraDayViewAction.ExitEditMode: EndEdit(true); break;
             }
             Invalidate();
         }
