@@ -55,7 +55,6 @@ namespace Infragistics.Win.Misc
     {
         private bool expanded = true;
         private int expandedHeight;
-        public event EventHandler ExpandedStateChanged;
         public bool Expanded
         {
             get => expanded;
@@ -66,7 +65,6 @@ namespace Infragistics.Win.Misc
                 if (!value) { expandedHeight = Height; Height = 20; }
                 else if (expandedHeight > 0) Height = expandedHeight;
                 foreach (Control c in Controls) c.Visible = value;
-                ExpandedStateChanged?.Invoke(this, EventArgs.Empty);
             }
         }
         protected override void OnMouseClick(MouseEventArgs e)
@@ -83,8 +81,6 @@ namespace Infragistics.Win.Misc
         public UltraPopupControlContainer() { }
         public UltraPopupControlContainer(IContainer container) { container?.Add(this); }
         public Control PopupControl { get; set; }
-        public bool IsDisplayed => dropDown != null && dropDown.Visible;
-        public event EventHandler Closed;
 
         public void Show(Control owner, Point screenLocation)
         {
@@ -92,7 +88,6 @@ namespace Infragistics.Win.Misc
             Close();
             dropDown = new ToolStripDropDown { AutoClose = true, Padding = Padding.Empty };
             dropDown.Items.Add(new ToolStripControlHost(PopupControl) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false, Size = PopupControl.Size });
-            dropDown.Closed += (s, e) => Closed?.Invoke(this, EventArgs.Empty);
             dropDown.Show(screenLocation);
         }
         public void Show(Control owner) => Show(owner, owner.PointToScreen(new Point(0, owner.Height)));

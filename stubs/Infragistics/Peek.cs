@@ -23,7 +23,6 @@ namespace Infragistics.Win.Peek
         public PeekLocation PeekLocation { get; set; }
         public int AutoHideDelay { get; set; }
         public bool UseAppStyling { get; set; }
-        public bool IsDisplayed => dropDown != null && dropDown.Visible;
 
         public void Show(UIElement element, PeekLocation location)
         {

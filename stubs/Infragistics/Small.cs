@@ -22,8 +22,6 @@ namespace Infragistics.Win.UltraWinToolTip
         public int AutoPopDelay { get => toolTip.AutoPopDelay; set => toolTip.AutoPopDelay = value; }
         public void SetToolTip(Control control, string text) => toolTip.SetToolTip(control, text);
         public string GetToolTip(Control control) => toolTip.GetToolTip(control);
-        public void ShowToolTip(Control control, string text, System.Drawing.Point location) => toolTip.Show(text, control, location);
-        public void HideToolTip(Control control) => toolTip.Hide(control);
         protected override void Dispose(bool disposing) { if (disposing) toolTip.Dispose(); base.Dispose(disposing); }
     }
 }

@@ -73,7 +73,7 @@ namespace Infragistics.Win
         public void ResetBorderColor() { BorderColor = Color.Empty; }
 
         /// <summary>Fills a rectangle with the back colour (and gradient) of this appearance.</summary>
-        public void PaintBackground(Graphics g, Rectangle r, Color fallback)
+        internal void PaintBackground(Graphics g, Rectangle r, Color fallback)
         {
             if (r.Width <= 0 || r.Height <= 0) return;
             Color c1 = BackColor.IsEmpty ? fallback : BackColor;
@@ -184,7 +184,7 @@ namespace Infragistics.Win
         public event Infragistics.Win.UltraWinEditors.BeforeEditorButtonDropDownEventHandler BeforeDropDown;
 
         /// <summary>Raises BeforeDropDown; true when no handler cancelled it.</summary>
-        public bool OnBeforeDropDown(object owner)
+        internal bool OnBeforeDropDown(object owner)
         {
             var e = new Infragistics.Win.UltraWinEditors.BeforeEditorButtonDropDownEventArgs(this);
             BeforeDropDown?.Invoke(owner, e);

@@ -22,7 +22,7 @@ namespace DrawingControlFinal
             BackColor = Color.White;
         }
 
-        public Color PenColor { get; set; } = Color.Red;
+        private static readonly Color PenColor = Color.Red;
         public bool DisplayInReportWhenEmpty { get; set; }
         public int ItemCount => strokes.Count;
         public event EventHandler ChangesMade;

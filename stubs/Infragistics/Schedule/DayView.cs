@@ -111,7 +111,6 @@ namespace Infragistics.Win.UltraWinSchedule
         public Appearance Appearance { get; set; } = new Appearance();
         public Appearance TimeSlotDescriptorAppearance { get; set; } = new Appearance();
         public IUIElementCreationFilter CreationFilter { get; set; }
-        public Owner ActiveOwner => activeOwner;
 
         public event UIElementEventHandler MouseEnterElement;
         public event UIElementEventHandler MouseLeaveElement;
@@ -407,7 +406,7 @@ namespace Infragistics.Win.UltraWinSchedule
             Owner owner = GetOwnerFromPoint(e.Location);
             if (owner != null && owner != activeOwner)
             {
-                var oe = new BeforeActiveOwnerChangedEventArgs(owner);
+                var oe = new BeforeActiveOwnerChangedEventArgs();
                 BeforeActiveOwnerChanged?.Invoke(this, oe);
                 if (!oe.Cancel) activeOwner = owner;
             }
@@ -456,7 +455,7 @@ namespace Infragistics.Win.UltraWinSchedule
         {
             DateTime newEnd = app.EndDateTime.AddMinutes(minutes);
             if (newEnd <= app.StartDateTime) return;
-            var be = new BeforeAppointmentResizedEventArgs(app, app.StartDateTime, newEnd);
+            var be = new BeforeAppointmentResizedEventArgs(app);
             BeforeAppointmentResized?.Invoke(this, be);
             if (be.Cancel) return;
             app.EndDateTime = newEnd;

@@ -24,9 +24,7 @@ namespace Infragistics.Win.UltraWinSchedule
 
     public class BeforeAppointmentResizedEventArgs : CancelableAppointmentEventArgs
     {
-        public BeforeAppointmentResizedEventArgs(Appointment appointment, DateTime newStart, DateTime newEnd) : base(appointment) { NewStartDateTime = newStart; NewEndDateTime = newEnd; }
-        public DateTime NewStartDateTime { get; }
-        public DateTime NewEndDateTime { get; }
+        public BeforeAppointmentResizedEventArgs(Appointment appointment) : base(appointment) { }
     }
     public delegate void BeforeAppointmentResizedEventHandler(object sender, BeforeAppointmentResizedEventArgs e);
 
@@ -64,11 +62,7 @@ namespace Infragistics.Win.UltraWinSchedule
     }
     public delegate void AppointmentsDragCompleteEventHandler(object sender, AppointmentsDragCompleteEventArgs e);
 
-    public class BeforeActiveOwnerChangedEventArgs : CancelEventArgs
-    {
-        public BeforeActiveOwnerChangedEventArgs(Owner newActiveOwner) { NewActiveOwner = newActiveOwner; }
-        public Owner NewActiveOwner { get; }
-    }
+    public class BeforeActiveOwnerChangedEventArgs : CancelEventArgs { }
     public delegate void BeforeActiveOwnerChangedEventHandler(object sender, BeforeActiveOwnerChangedEventArgs e);
 
     public class BeforeSelectedAppointmentsEventArgs : CancelEventArgs
@@ -107,7 +101,6 @@ namespace Infragistics.Win.UltraWinSchedule
         public DateTime Date => Day.Date;
         public string ToolTip { get; set; }
     }
-    public delegate void DayToolTipEventHandler(object sender, DayToolTipEventArgs e);
 
     /// <summary>The background colour of an owner's column at a time of day.</summary>
     public delegate Color SetupBackgroundColorHandler(object sender, string ownerKey, DateTime time);

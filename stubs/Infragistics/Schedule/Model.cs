@@ -82,7 +82,6 @@ namespace Infragistics.Win.UltraWinSchedule
         public string Subject { get => subject; set { subject = value ?? ""; Changed(PropertyIds.Subject); } }
         public string Description { get => description; set { description = value ?? ""; Changed(PropertyIds.Description); } }
         public Color BarColor { get => barColorValue; set { barColorValue = value; Changed(PropertyIds.EnabledAppearance); } }
-        public bool Locked { get; set; }
         public Day Day => Info != null ? Info.GetDay(start, true) : new Day(null, start);
 
         /// <summary>The owner; an appointment without one belongs to the unassigned owner.</summary>
@@ -456,7 +455,6 @@ namespace Infragistics.Win.UltraWinSchedule
         public UltraCalendarLook(IContainer container) { container?.Add(this); }
         public ViewStyle ViewStyle { get; set; }
         public Appearance OwnerHeaderAppearance { get; set; } = new Appearance();
-        public Appearance AppointmentAppearance { get; set; } = new Appearance();
     }
 
     public enum ViewStyle { Standard, Office2003, Office2007, Hybrid }
