@@ -822,7 +822,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
             this.fieldInfoProvider.SetDataSet(this.gbxSearchCriteria, "");
             this.fieldInfoProvider.SetDirty(this.gbxSearchCriteria, false);
             this.groupBoxEnhancements1.SetHeaderFontColor(this.gbxSearchCriteria, System.Drawing.Color.Black);
-            this.groupBoxEnhancements1.SetHeaderIcon(this.gbxSearchCriteria, ((System.Drawing.Bitmap)(resources.GetObject("gbxSearchCriteria.HeaderIcon"))));
+            this.groupBoxEnhancements1.SetHeaderIcon(this.gbxSearchCriteria, ((string)(resources.GetObject("gbxSearchCriteria.HeaderIcon"))));
             this.groupBoxEnhancements1.SetHeaderLocation(this.gbxSearchCriteria, Infragistics.Win.HeaderLocation.Document);
             this.gbxSearchCriteria.Location = new System.Drawing.Point(8, 0);
             this.gbxSearchCriteria.Name = "gbxSearchCriteria";
@@ -1071,9 +1071,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
             {
                 // Cancel only closes the popup when the panel sits directly inside one, and only
                 // when no add form is open.
-                if (this.ParentForm is Popup.PopupForm)
+                if (this.ParentForm is PopupForm)
                 {
-                    Popup.PopupForm popp = (Popup.PopupForm)this.ParentForm;
+                    PopupForm popp = (PopupForm)this.ParentForm;
                     popp.DoClose();
                 }
             }
