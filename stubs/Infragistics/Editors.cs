@@ -175,7 +175,12 @@ namespace Infragistics.Win.UltraWinEditors
                 var fi = DateTimeFormatInfo.CurrentInfo;
                 string m = string.IsNullOrEmpty(maskInput) ? "{date}" : maskInput;
                 if (m.IndexOf('{') < 0)
-                    return m.Replace("mm/", "MM/").Replace("/mm", "/MM").Replace("mm-", "MM-").Replace("-mm", "-MM");
+                {
+                    // A mask such as "mm/dd/yyyy hh:mm": mm beside a date separator is the month,
+                    // and hh is the 24-hour hour unless the mask has an AM/PM part.
+                    m = m.Replace("mm/", "MM/").Replace("/mm", "/MM").Replace("mm-", "MM-").Replace("-mm", "-MM");
+                    return m.Contains("tt") ? m : m.Replace("hh", "HH");
+                }
                 return m.Replace("{DATE}", "{date}").Replace("{Date}", "{date}").Replace("{TIME}", "{time}").Replace("{Time}", "{time}")
                         .Replace("{date}", fi.ShortDatePattern).Replace("{longtime}", fi.LongTimePattern).Replace("{time}", fi.ShortTimePattern);
             }
