@@ -126,11 +126,18 @@ namespace Infragistics.Win.UltraWinListView
     {
         private readonly UltraListView view;
         internal UltraListViewSelectedItemsCollection(UltraListView view) { this.view = view; }
-        public int Count => view.Inner.SelectedItems.Count;
-        public UltraListViewItem this[int index] => (UltraListViewItem)view.Inner.SelectedItems[index].Tag;
+        // Read from the items' own flags: the WinForms selected collection is empty until the view has a handle.
+        private List<UltraListViewItem> Selected()
+        {
+            var l = new List<UltraListViewItem>();
+            foreach (ListViewItem i in view.Inner.Items) if (i.Selected) l.Add((UltraListViewItem)i.Tag);
+            return l;
+        }
+        public int Count => Selected().Count;
+        public UltraListViewItem this[int index] => Selected()[index];
         public void Add(UltraListViewItem item) { item.Item.Selected = true; }
         public void Clear() { foreach (ListViewItem i in view.Inner.Items) i.Selected = false; }
-        public IEnumerator<UltraListViewItem> GetEnumerator() { foreach (ListViewItem i in view.Inner.SelectedItems) yield return (UltraListViewItem)i.Tag; }
+        public IEnumerator<UltraListViewItem> GetEnumerator() => Selected().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
