@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.Layout;
 
@@ -83,10 +84,15 @@ namespace Infragistics.Win.UltraWinGrid
                 return c;
             }
         }
+        /// <summary>Puts the columns in the order of the keys (settings of earlier columns kept), others after.</summary>
         internal void Sync(IEnumerable<string> keys)
         {
+            var ordered = new List<UltraGridColumn>();
             foreach (string k in keys)
-                if (!columns.Exists(x => string.Equals(x.Key, k, StringComparison.OrdinalIgnoreCase))) columns.Add(new UltraGridColumn(band, k));
+                ordered.Add(columns.Find(x => string.Equals(x.Key, k, StringComparison.OrdinalIgnoreCase)) ?? new UltraGridColumn(band, k));
+            ordered.AddRange(columns.Where(c => !ordered.Contains(c)));
+            columns.Clear();
+            columns.AddRange(ordered);
             foreach (var c in columns) c.Apply();
         }
         public IEnumerator<UltraGridColumn> GetEnumerator() { band.SyncColumns(); return columns.GetEnumerator(); }
@@ -159,8 +165,11 @@ namespace Infragistics.Win.UltraWinGrid
             syncing = true;
             try
             {
+                // The columns of the bound table, also before the view has made its own columns.
                 var keys = new List<string>();
-                foreach (DataGridViewColumn c in grid.View.Columns) keys.Add(string.IsNullOrEmpty(c.DataPropertyName) ? c.Name : c.DataPropertyName);
+                System.Data.DataTable table = grid.View.DataSource is System.Data.DataView dv ? dv.Table : grid.View.DataSource as System.Data.DataTable;
+                if (table != null) foreach (System.Data.DataColumn c in table.Columns) keys.Add(c.ColumnName);
+                else foreach (DataGridViewColumn c in grid.View.Columns) keys.Add(string.IsNullOrEmpty(c.DataPropertyName) ? c.Name : c.DataPropertyName);
                 Columns.Sync(keys);
             }
             finally { syncing = false; }
