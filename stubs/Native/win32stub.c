@@ -2,7 +2,8 @@
  * (they don't exist under Mono on Linux). DataWindowBase.dll.config maps those DLL names here.
  * Window placement, focus and theme calls do nothing and report success; GetWindowDC hands out a
  * GDI+ graphics on a small off-screen bitmap (so Graphics.FromHdc works and the drawing is dropped),
- * which ReleaseDC frees; GetComboBoxInfo reports empty rectangles; GetKeyState reports no key down. */
+ * which ReleaseDC frees; GetComboBoxInfo reports empty rectangles; GetKeyState reports no key down;
+ * window enumeration finds no native windows. */
 #include <dlfcn.h>
 #include <stddef.h>
 #include <string.h>
@@ -78,7 +79,11 @@ int SendMessage(void *hwnd, int msg, void *wparam, void *lparam) { return 0; }
 int SetWindowTheme(void *hwnd, const void *app, const void *ids) { return 0; }
 void *GetForegroundWindow(void) { return NULL; }
 int SetForegroundWindow(void *hwnd) { return 1; }
-void *GetWindowThreadProcessId(void *hwnd, void *pid) { return NULL; }
+void *GetWindowThreadProcessId(void *hwnd, unsigned *pid) { if (pid) *pid = 0; return NULL; }
+/* No native top-level windows are known here: the enumeration finds none. */
+int EnumWindows(void *callback, void *lparam) { return 1; }
+int IsWindowVisible(void *hwnd) { return 0; }
+int GetWindowText(void *hwnd, char *text, int count) { if (text && count > 0) { text[0] = 0; if (count > 1) text[1] = 0; } return 0; }
 void *AttachThreadInput(void *a, void *b, int attach) { return (void *)1; }
 int IsIconic(void *hwnd) { return 0; }
 int IsZoomed(void *hwnd) { return 0; }
