@@ -33,10 +33,7 @@ using Velneto.RISr2.r2Common.Scanning;
 using Velneto.RISr2.r2Common.Scanning.NewScanDocViewer.View;
 using Infragistics.Win.Misc;
 using DrawingControlFinal;
-using RisServices.Client;
-using r2ds.util.factory;
 using System.Windows.Forms.Design;
-using r2Common.Common;
 using System.ComponentModel.Design;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase {

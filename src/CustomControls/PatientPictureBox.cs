@@ -4,7 +4,6 @@ using System.Data;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
-using Velneto.RISr2.r2ds;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;

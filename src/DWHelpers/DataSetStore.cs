@@ -8,7 +8,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
     using Velneto.RISr2.Datastore;
     using Velneto.RISr2.Datastore.WebReference;
     using Velneto.RISr2.r2Common.Utils;
-    using r2Common.Metadata;
 
     /// <summary> DataSetStore keeps a store of DataSets.
     /// </summary>

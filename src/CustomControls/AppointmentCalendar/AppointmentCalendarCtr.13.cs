@@ -14,11 +14,9 @@ using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalitiesTree;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Common;
-using Velneto.RISStudyCache;
 using Velneto.RISr2.Lib;
 using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.r2Common.Utils;
-using Velneto.RISServices.Client;
 using ExceptionMessageBox;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar

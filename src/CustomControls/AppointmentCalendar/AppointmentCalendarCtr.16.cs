@@ -15,7 +15,6 @@ using Velneto.RISr2.r2Common;
 using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Common.Controls;
 using Velneto.RISr2.r2Common.Utils;
-using Velneto.RISr2.r2ds;
 
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using Velneto.RISr2.CacheImplementation;
 using Velneto.RISr2.Configuration;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;

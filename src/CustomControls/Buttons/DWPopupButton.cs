@@ -3,7 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using System.ComponentModel;
-using Velneto.RISr2.DataWindow.Dialogs;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Infragistics.Win;
 using System.Collections.Generic;

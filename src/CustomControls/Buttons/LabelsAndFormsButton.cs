@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Infragistics.Win;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.DataWindow.Dialogs;
 using Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors;
 using Velneto.RISr2.Lib;
 using Velneto.RISr2.Lib.LogWriter;

@@ -16,7 +16,6 @@ using Velneto.RISr2.Datastore;
 using WebReference = Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
-using RisServices.Client;
 using Velneto.RISr2.r2Common.Controls;
 using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Common;

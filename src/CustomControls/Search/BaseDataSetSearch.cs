@@ -13,7 +13,6 @@ using log4net;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.Datastore.WebReference;
 using System.Diagnostics;
-using RisServices.Client;
 using Velneto.RISr2.UI.Utils;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search

@@ -26,7 +26,6 @@ using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.r2Common.Utils.DataSet;
 using Velneto.RISr2.Lib.util;
-using Popup;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ICD
 {

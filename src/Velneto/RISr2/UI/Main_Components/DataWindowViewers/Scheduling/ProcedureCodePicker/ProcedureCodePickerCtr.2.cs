@@ -9,7 +9,6 @@ using log4net;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinEditors;
-using Velneto.DWF.Common;
 using Velneto.RISr2.Configuration;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Velneto.RISr2.Datastore.WebReference;
@@ -20,7 +19,6 @@ using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ProcedureCodePicker
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.r2Common.Utils;
-using RisServices;
 using Velneto.RISr2.r2Common.Utils.QuickKeys;
 
 namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker

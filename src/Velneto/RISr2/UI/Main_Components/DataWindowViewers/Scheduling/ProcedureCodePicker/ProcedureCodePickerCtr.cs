@@ -15,16 +15,12 @@ using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.SchedulingSettings;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.r2ds;
 using Velneto.RISr2.r2Lib.util;
 using Velneto.RISr2.r2Common;
 using Velneto.RISr2.r2Common.Utils;
 using Microsoft.ExceptionMessageBox;
-using RisServices.Client;
 using SchedulingClientAdapter;
-using Velneto.RisXml20;
 using Color = System.Drawing.Color;
-using r2ds;
 using System.Runtime.CompilerServices;
 #endregion
 
