@@ -1,7 +1,9 @@
-
 namespace Velneto.RISr2.DataWindow.DataWindowBase.DWContainerClass
 {
-    /// <summary>The container "Test in RIS" opens to show, one tab each, every DataWindow that is active.</summary>
+    /// <summary>
+    /// The container of the "Test in RIS" mode that shows every window listed as active, one tab
+    /// each; CachableDWContainer fills its DWTabs from the active window list.
+    /// </summary>
     public class ActiveDWTestContainer : DWContainer
     {
         public ActiveDWTestContainer()

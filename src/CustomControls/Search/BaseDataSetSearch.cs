@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search;
 using System.Data;
 using System.Collections;
-using TextBoxSearch;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Lib.LogWriter;
 using log4net;
