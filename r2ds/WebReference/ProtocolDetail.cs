@@ -6,7 +6,7 @@ public partial class ProtocolDetail : DataSet {
   public ProtocolDetail() { Schema.Init(this, "ProtocolDetail", new PROTOCOLDataTable()); }
   public PROTOCOLDataTable PROTOCOL => (PROTOCOLDataTable)Tables["PROTOCOL"];
   public partial class PROTOCOLDataTable : TypedTable<PROTOCOLRow> {
-    public PROTOCOLDataTable() : base("PROTOCOL", b => new PROTOCOLRow(b), "PROTOCOL_KEY:d SPS_ID:d ORDER_KEY:d RP_CODE_KEY:d SPS_CODE_KEY:d STUDY_SERIES_KEY:d SERIES_SEQUENCE_ID:d", "") { }
+    public PROTOCOLDataTable() : base("PROTOCOL", b => new PROTOCOLRow(b), "PROTOCOL_KEY:d SPS_ID:d ORDER_KEY:d RP_CODE_KEY:d SPS_CODE_KEY:d STUDY_SERIES_KEY:d SERIES_SEQUENCE_ID:d ORG_STRUCTURE_KEY:d PPS_KEY:d", "") { }
     public DataColumn PROTOCOL_KEYColumn => Columns["PROTOCOL_KEY"];
     public DataColumn SPS_IDColumn => Columns["SPS_ID"];
     public DataColumn ORDER_KEYColumn => Columns["ORDER_KEY"];
