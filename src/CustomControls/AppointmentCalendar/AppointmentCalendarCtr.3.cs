@@ -550,7 +550,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 								Modality.MODALITY_AVAILABLE_EXCEPTIONRow maeRow = (Modality.MODALITY_AVAILABLE_EXCEPTIONRow)dr;
 								if (maeRow.FROM_DATE <= activeDayWithCurTime && maeRow.TO_DATE >= activeDayWithCurTime )
 								{
-									msgString.AppendLine(Utils.UtilsLib.GetModalityAvailabilityExceptionString(maeRow, ProcedureCodePickerCtr.mModality, ProcedureCodePickerCtr.mPersonResource, ProcedureCodePickerCtr.mAvailabilityIndicator));
+									msgString.AppendLine(UtilsLib.GetModalityAvailabilityExceptionString(maeRow, ProcedureCodePickerCtr.mModality, ProcedureCodePickerCtr.mPersonResource, ProcedureCodePickerCtr.mAvailabilityIndicator));
 								}
 							}
 							// The built text is stored back so the status bar shows the same

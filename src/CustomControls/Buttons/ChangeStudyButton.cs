@@ -15,6 +15,7 @@ using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Common.Controls;
+using MessageBox = Velneto.RISr2.r2Common.Controls.MessageBoxCS;
 using WebReference = Velneto.RISr2.Datastore.WebReference;
 using System.Windows.Forms.Design;
 using System.Data;

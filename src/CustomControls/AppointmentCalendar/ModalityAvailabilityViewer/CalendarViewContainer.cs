@@ -71,7 +71,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
         /// GUI configuration at run time, and ZoomCalander only finds a menu item for levels 1 to
         /// 5.
         /// </summary>
-        private int _zoomInLevel = Utils.DesignTime.Check ? 100 : Utils.GUIConfiguration.getInstance().DefaultScheduleZoomLevel;
+        private int _zoomInLevel = DesignTime.Check ? 100 : GUIConfiguration.getInstance().DefaultScheduleZoomLevel;
 
         private System.ComponentModel.IContainer components = null;
 
@@ -354,12 +354,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
         {
             // Paired with AfterModalityTreeModalityCheckChanged; the tree raises the two around a
             // check change so the panel is covered while the view reloads.
-            Utils.GuiHelper.HideWithLoadingScreen(this);
+            GuiHelper.HideWithLoadingScreen(this);
         }
 
         private void AfterModalityTreeModalityCheckChanged()
         {
-            Utils.GuiHelper.RemoveLoadingScreen(this);
+            GuiHelper.RemoveLoadingScreen(this);
         }
 
         /// <summary>
@@ -677,7 +677,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
         {
             // The loading screen covers the whole switch, including the owner reload and the tree
             // replay inside SetViewType.
-            Utils.GuiHelper.HideWithLoadingScreen(this);
+            GuiHelper.HideWithLoadingScreen(this);
             if (CurrentCalendarViewType == CalendarViewType.DayView)
             {
                 SetViewType(CalendarViewType.AvailabilityView);
@@ -686,7 +686,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             {
                 SetViewType(CalendarViewType.DayView);
             }
-            Utils.GuiHelper.RemoveLoadingScreen(this);
+            GuiHelper.RemoveLoadingScreen(this);
         }
         #endregion                                    
 

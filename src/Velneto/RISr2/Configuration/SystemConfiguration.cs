@@ -15,7 +15,7 @@ namespace Velneto.RISr2.Configuration
     public class SystemConfiguration
     {
         /// <summary>Level at which procedure codes are picked and scheduled.</summary>
-        public enum ProcedureCodeLevel { SPS_CODE, ORDER_ITEM, Requested_Procedures, Study, StudyLevel }
+        public enum ProcedureCodeLevel { SPS_CODE, ORDER_ITEM, Requested_Procedures, Study, StudyLevel, SeriesLevel }
 
         public const string FileName = "SystemConfiguration.xml";
 

@@ -40,6 +40,12 @@ namespace Velneto.RISr2.Lib.util
             return a <= b ? a : b;
         }
 
+        /// <summary>Whether the time falls in the span: from its start, up to but not including its end.</summary>
+        public bool IsDateInRange(DateTime time)
+        {
+            return Start <= time && time < End;
+        }
+
         /// <summary>The common part of the two spans, or NoValueDateSpan when they do not meet.</summary>
         public DateSpan Intersect(DateSpan other)
         {

@@ -17,6 +17,7 @@ using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.r2Lib.util;
 using Velneto.RISr2.Logging;
 using Velneto.RISr2.Lib;
+using Velneto.RISr2.Lib.Reporting;
 using Velneto.RISr2.Lib.util;
 using DWHelpers = Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 
