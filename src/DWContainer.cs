@@ -63,6 +63,32 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
             set { dwTabs1.VersionString = value; }
         }
 
+        /// <summary>When set, the windows show values but write nothing back into the data sets.</summary>
+        public bool OverrideControlsDoNotSave
+        {
+            get { return dwTabs1.OverrideControlsDoNotSave; }
+            set { dwTabs1.OverrideControlsDoNotSave = value; }
+        }
+
+        /// <summary>
+        /// The controls of the windows named in fields (by name, or as "Window.Control"; all when
+        /// fields is null), keyed "Window.Control".
+        /// </summary>
+        public Hashtable GetValues(List<string> fields)
+        {
+            Hashtable values = new Hashtable();
+            foreach (DataWindow dw in dwTabs1.GetDataWindows())
+            {
+                foreach (Control ctr in DWHelpers.ControlHelper.GetControls(dw))
+                {
+                    string key = dw.Name + "." + ctr.Name;
+                    if (fields == null || fields.Contains(ctr.Name) || fields.Contains(key))
+                        values[key] = ctr;
+                }
+            }
+            return values;
+        }
+
         public bool ReadOnly
         {
             get { return dwTabs1.ReadOnly; }

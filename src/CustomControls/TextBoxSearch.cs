@@ -24,6 +24,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             public string DisplayName = "";
             public string FixedValue = "";
             public string DynamicField = "";
+            /// <summary>Width of the field's column in the search results.</summary>
+            public int Width = 100;
 
             public FieldEntry()
             {
@@ -70,6 +72,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
         [DefaultValue("")] public string CriteriaFilter { get; set; } = "";
         [DefaultValue(false)] public bool DisableSearch { get; set; }
         [DefaultValue("{0}")] public string DisplayFormat { get; set; } = "{0}";
+        /// <summary>In a grid of person references, limits the search to the row's reference type.</summary>
+        [DefaultValue(false)] public bool FilterByPersonReferenceTypeKey { get; set; }
 
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public object SelectedKey

@@ -33,6 +33,7 @@ using Velneto.RISr2.r2Common.Reporting;
 using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.r2Lib.util;
 using Velneto.RISr2.Lib.util;
+using GUIIntercept = Velneto.RISr2.r2Common.ControlIntercept.GUIIntercept;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
 {

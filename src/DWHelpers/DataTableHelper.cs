@@ -8,6 +8,7 @@ using Velneto.RISr2.DataWindow.DataWindowBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MultiselectionPicker;
+using Velneto.RISr2.DataWindow.DataWindowBase.DWData;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues;
