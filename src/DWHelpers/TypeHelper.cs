@@ -102,17 +102,23 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
         /// <summary>
         /// The Select expression for the rows of dt whose filterField equals filterValue, limited to
         /// the current PPS_KEY and SPS_ID when the window is limited to the first PPS (keys other
-        /// than decimal.MinValue). A filter field starting with '&lt;' is a free-form filter: the
-        /// filter value is then the expression itself. No filter field gives the key limits alone.
+        /// than decimal.MinValue). A filter field in angle brackets names a column of the table
+        /// (&lt;COLUMN&gt;), or else is a free-form filter whose value is the expression itself. No
+        /// filter field gives the key limits alone.
         /// </summary>
         public static string GetFilterString(string filterField, string filterValue, DataTable dt, decimal ppsKey, decimal spsId)
         {
             string filter = "";
             if (!string.IsNullOrEmpty(filterField))
             {
-                if (filterField.StartsWith("<"))
+                string named = filterField.Trim('<', '>');
+                if (filterField.StartsWith("<") && (dt == null || !dt.Columns.Contains(named)))
                 {
                     filter = filterValue ?? "";
+                }
+                else if (filterField.StartsWith("<"))
+                {
+                    filter = "[" + named + "]" + ValueTerm(filterValue, dt.Columns[named]);
                 }
                 else
                 {
