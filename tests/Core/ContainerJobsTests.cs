@@ -1,16 +1,16 @@
-using System;
-using System.Collections;
-using System.Data;
-using System.Linq;
-using System.Windows.Forms;
-using Velneto.RISr2.Datastore;
-using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.DataWindow.DataWindowBase;
-using Velneto.RISr2.r2Common.Utils;
-using Xunit;
-
 namespace Tests.Core
 {
+    using System;
+    using System.Collections;
+    using System.Data;
+    using System.Linq;
+    using System.Windows.Forms;
+    using Velneto.RISr2.Datastore;
+    using Velneto.RISr2.Datastore.WebReference;
+    using Velneto.RISr2.DataWindow.DataWindowBase;
+    using Velneto.RISr2.r2Common.Utils;
+    using Xunit;
+
     /// <summary>A container as DataWindow.dll holds them: a user's details on two tabs.</summary>
     public class UserTabs : DWContainer
     {

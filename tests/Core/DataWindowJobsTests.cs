@@ -1,19 +1,19 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Data;
-using System.Linq;
-using System.Windows.Forms;
-using Velneto.RISr2.Datastore;
-using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.DataWindow.DataWindowBase;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
-using Velneto.RISr2.r2Common.Utils;
-using Xunit;
-
 namespace Tests.Core
 {
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.Data;
+    using System.Linq;
+    using System.Windows.Forms;
+    using Velneto.RISr2.Datastore;
+    using Velneto.RISr2.Datastore.WebReference;
+    using Velneto.RISr2.DataWindow.DataWindowBase;
+    using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
+    using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
+    using Velneto.RISr2.r2Common.Utils;
+    using Xunit;
+
     /// <summary>A window as a designer makes one: controls mapped through the providers.</summary>
     public class UserWindow : DataWindow
     {
