@@ -45,6 +45,9 @@ namespace Tests.Core
             fieldInfoProvider.SetLookupID(cbxGender, "GENDER_KEY");
             fieldInfoProvider.SetLookupDesc(cbxGender, "DESCRIPTION");
             Map(dgAddress, "ADDRESS", "");
+            DataGridTableStyle style = new DataGridTableStyle { MappingName = "ADDRESS" };
+            style.GridColumnStyles.Add(new DataGridTextBoxColumn { MappingName = "STREET_ADDRESS", HeaderText = "Street" });
+            dgAddress.TableStyles.Add(style);
             Map(txtRowStreet, "ADDRESS", "STREET_ADDRESS");
             fieldInfoProvider.SetLinkedToDataGridRow(txtRowStreet, "dgAddress");
         }
