@@ -231,6 +231,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
             List<TabPage> hidden = tabControl.Tag as List<TabPage>;
             if (show && hidden != null && hidden.Contains(page))
             {
+                foreach (Control ctr in mControlsCached)
+                    if (strategyProvider.IsStrategyOnLoadAndClearableWithCondDWSupport(ctr)) strategyProvider.InvokeIStrategyOnLoadWithCondDWSupportOnLoad(ctr);
                 hidden.Remove(page);
                 int index = 0;
                 while (index < tabControl.TabPages.Count && tabControl.TabPages[index].Controls.Count > 0
@@ -246,6 +248,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                     hidden = new List<TabPage>();
                     tabControl.Tag = hidden;
                 }
+                foreach (Control ctr in mControlsCached)
+                    if (strategyProvider.IsStrategyOnLoadAndClearableWithCondDWSupport(ctr)) strategyProvider.InvokeIStrategyOnLoadWithCondDWSupportClearState(ctr);
                 hidden.Add(page);
                 tabControl.TabPages.Remove(page);
             }
