@@ -231,15 +231,16 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
             List<TabPage> hidden = tabControl.Tag as List<TabPage>;
             if (show && hidden != null && hidden.Contains(page))
             {
-                foreach (Control ctr in mControlsCached)
-                    if (strategyProvider.IsStrategyOnLoadAndClearableWithCondDWSupport(ctr)) strategyProvider.InvokeIStrategyOnLoadWithCondDWSupportOnLoad(ctr);
-                hidden.Remove(page);
                 int index = 0;
                 while (index < tabControl.TabPages.Count && tabControl.TabPages[index].Controls.Count > 0
                     && tabControl.TabPages[index].Controls[0] is DataWindow
                     && ((DataWindow)tabControl.TabPages[index].Controls[0]).InitialTabIndex < InitialTabIndex)
                     index++;
                 tabControl.TabPages.Insert(index, page);
+                // the strategies load while the page still counts as hidden until now (IdenticalFieldsStrategy_CB)
+                foreach (Control ctr in mControlsCached)
+                    if (strategyProvider.IsStrategyOnLoadAndClearableWithCondDWSupport(ctr)) strategyProvider.InvokeIStrategyOnLoadWithCondDWSupportOnLoad(ctr);
+                hidden.Remove(page);
             }
             else if (!show && tabControl.TabPages.Contains(page))
             {
