@@ -237,7 +237,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                     && ((DataWindow)tabControl.TabPages[index].Controls[0]).InitialTabIndex < InitialTabIndex)
                     index++;
                 tabControl.TabPages.Insert(index, page);
-                // the strategies load while the page still counts as hidden until now (IdenticalFieldsStrategy_CB)
+                // The strategies load while the page is still listed as hidden: IdenticalFieldsStrategy_CB reads that list.
                 foreach (Control ctr in mControlsCached)
                     if (strategyProvider.IsStrategyOnLoadAndClearableWithCondDWSupport(ctr)) strategyProvider.InvokeIStrategyOnLoadWithCondDWSupportOnLoad(ctr);
                 hidden.Remove(page);
