@@ -35,6 +35,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Helpers
             Dictionary<string, Type> types = new Dictionary<string, Type>();
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
+                if (assembly.IsDynamic)
+                    continue;
                 Type[] candidates;
                 try
                 {
