@@ -5,7 +5,6 @@ using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Infragistics.Shared;
 using Infragistics.Win;
 
 using Infragistics.Win.UltraWinSchedule.WeekView;
@@ -33,7 +32,6 @@ using System.Runtime.CompilerServices;
 
 using log4net.Core;
 using System.Xml.Linq;
-using Infragistics.Shared;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar
 {
