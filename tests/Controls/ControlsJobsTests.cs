@@ -9,6 +9,8 @@ using Velneto.RISr2.DataWindow.DataWindowBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocument;
+using Velneto.RISr2.Datastore;
 using Velneto.RISr2.r2Common.Utils;
 using Xunit;
 
@@ -182,6 +184,52 @@ namespace Tests.Controls
             IDataSetSearch search = BaseDataSetSearch.GetInstance(ds, t);
             DataView found = search.DoAndSearchActive(new[] { new SearchFilter { ColumnName = "LAST_NAME", Operation = SearchFilter.OperationType.StartsWith, Value = "Sm" } });
             Assert.Equal(new[] { 1m, 2m }, found.Cast<DataRowView>().Select(r => (decimal)r["PERSON_KEY"]).OrderBy(k => k).ToArray());
+        }
+    }
+
+    public class ClinicalDocumentTests : IDisposable
+    {
+        private readonly Form mForm = new Form();
+
+        public void Dispose()
+        {
+            mForm.Dispose();
+        }
+
+        [Fact]
+        public void ThePatientsClinicalDocumentsAreListedByType()
+        {
+            ServiceWse.ResetStore();
+            ServiceWse server = (ServiceWse)RISDataStore.getInstance();
+            MUClinicalDocumentDS docs = new MUClinicalDocumentDS();
+            MUClinicalDocumentDS.MU_CLINICAL_DOCUMENTRow doc = docs.MU_CLINICAL_DOCUMENT.NewMU_CLINICAL_DOCUMENTRow();
+            doc.MU_CLINICAL_DOCUMENT_KEY = 9001;
+            doc.PATIENT_PERSON_KEY = 500;
+            doc.CLINICAL_DOCUMENT = "<ClinicalDocument xmlns=\"urn:hl7-org:v3\"><title>Discharge summary</title></ClinicalDocument>";
+            doc.TYPE = 1;
+            doc.CLINICAL_DOCUMENT_TYPE = "1";
+            doc.DATE_CREATED = new DateTime(2026, 3, 4, 10, 30, 0);
+            doc.DESCRIPTION = "Discharge summary";
+            docs.MU_CLINICAL_DOCUMENT.AddMU_CLINICAL_DOCUMENTRow(doc);
+            Assert.True(server.UploadMUClinicalDocument(docs).UploadProcessSuccessful);
+
+            PatientDetail patient = new PatientDetail();
+            PatientDetail.PERSONRow person = patient.PERSON.NewPERSONRow();
+            person.PERSON_KEY = 500;
+            person.LAST_NAME = "Smith";
+            patient.PERSON.AddPERSONRow(person);
+            DataWindow dw = new DataWindow();
+            MUPatientClinicalDocument documents = new MUPatientClinicalDocument();
+            dw.Controls.Add(documents);
+            mForm.Controls.Add(dw);
+            dw.LoadData(new ArrayList { patient });
+            documents.LoadPatientClinicalDocumentControl();
+
+            ListView list = (ListView)documents.Controls.Find("lstPatientClinicalDocuments", true).Single();
+            ListViewItem item = list.Items.Cast<ListViewItem>().Single();
+            Assert.Equal("9001", item.Name);
+            Assert.Equal("Discharge summary", item.SubItems[1].Text);
+            Assert.Equal("CCD", item.Group.Name);
         }
     }
 
