@@ -24,6 +24,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             public string DisplayName = "";
             public string FixedValue = "";
             public string DynamicField = "";
+            /// <summary>Width of the field's column in the search results.</summary>
+            public int Width = 100;
 
             public FieldEntry()
             {

@@ -253,7 +253,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                         // Placeholders: {0} is the new study, {1} the other studies and {2} the
                         // original study.
                         message = string.Format(message, ProcedureCodePickerCtr.mSpCodes.SPS_CODE.FindBySPS_CODE_KEY(changeFrm.DefaultSP).DESCRIPTION, removedDescriptions, ProcedureCodePickerCtr.mSpCodes.SPS_CODE.FindBySPS_CODE_KEY(originalStudy).DESCRIPTION);
-                        DialogResult res = MessageBox.Show(message, GUIIntercept.ApplyTranslation("Change Study"), MessageBoxButtons.YesNo, false);
+                        DialogResult res = MessageBoxCS.Show(message, GUIIntercept.ApplyTranslation("Change Study"), MessageBoxButtons.YesNo, false);
                         if (res == DialogResult.No)
                         {
                             doChangeStudy = false;
