@@ -31,6 +31,7 @@ namespace Tests.Controls
         {
             Name = "AddressButtonsWindow";
             Size = new System.Drawing.Size(800, 600);
+            dgAddress.TableStyles.Add(new DataGridTableStyle { MappingName = "ADDRESS" });
             foreach (Control c in new Control[] { txtKey, dgAddress, btnAdd, btnClone, btnDelete, btnUp, dtBirth })
                 Controls.Add(c);
             Map(txtKey, "APPLICATION_USER", "PERSON_KEY");
