@@ -12,6 +12,8 @@ namespace Example
         static void Main(string[] args)
         {
             Application.EnableVisualStyles();
+            // The outside web hosts the buttons open (prescribing portal, info feeds) run on this machine.
+            Stubs.Web.LocalWebHost.Start();
             Form form = new Form { Text = "DataWindow example host", Width = 1000, Height = 700 };
             form.Controls.Add(new Velneto.RISr2.DataWindow.DataWindowBase.TextboxLabel { Dock = DockStyle.Top, Text = "DataWindowBase loaded" });
             if (Array.IndexOf(args, "--smoke") >= 0)

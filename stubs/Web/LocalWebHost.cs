@@ -12,8 +12,8 @@ namespace Stubs.Web
 {
     public sealed class LocalWebHost : IDisposable
     {
-        /// <summary>The address listened on; points at this machine.</summary>
-        public static string Prefix = "http://localhost:8080/";
+        /// <summary>The address listened on, on this machine; a free port is taken when it is not set.</summary>
+        public static string Prefix = null;
         /// <summary>The folder of the feeds served under /feeds/.</summary>
         public static string FeedFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "feeds");
 
@@ -22,6 +22,15 @@ namespace Stubs.Web
 
         private LocalWebHost()
         {
+            if (string.IsNullOrEmpty(Prefix))
+            {
+                System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                Prefix = "http://localhost:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+                probe.Stop();
+            }
+            // The data store hands out portal pages of this host.
+            Velneto.RISr2.Datastore.WebReference.ServiceWse.PortalBaseUrl = Prefix + "portal/";
             mListener.Prefixes.Add(Prefix);
             mListener.Start();
             new Thread(Serve) { IsBackground = true, Name = "LocalWebHost" }.Start();
@@ -34,6 +43,12 @@ namespace Stubs.Web
             {
                 return sInstance ?? (sInstance = new LocalWebHost());
             }
+        }
+
+        /// <summary>The address of a feed in the feed folder.</summary>
+        public static string FeedUrl(string fileName)
+        {
+            return Start() == null ? null : Prefix + "feeds/" + fileName;
         }
 
         private void Serve()
