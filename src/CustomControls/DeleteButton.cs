@@ -1,6 +1,6 @@
 /*
- * Deletes the current row of the linked grid (the button, its grid menu entry, or the Delete key
- * on a DataGridTable, which raises BeforeDelete). Rows added since the load are removed, others
+ * Deletes the current row of the linked grid (the button or its grid menu entry). Rows added since
+ * the load are removed, others
  * are marked Deleted so the save sends the delete. When the row is an SPS, its SPS_ID is kept in
  * SelectedDeletedSPS_ID for the SPS summary table, which deletes the SPS items with it.
  */
@@ -29,15 +29,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
         public DeleteButton()
         {
             EventHelper.RegisterEvent(this, "Click", new EventHandler(DeleteButton_Click));
-            LinkedDataGridLoaded += DeleteButton_LinkedDataGridLoaded;
-        }
-
-        private void DeleteButton_LinkedDataGridLoaded(object sender, EventArgs e)
-        {
-            if (mLinkedDataGrid is DataGridTable)
-            {
-                EventHelper.RegisterEvent(mLinkedDataGrid, "BeforeDelete", new EventHandler(DeleteButton_Click));
-            }
         }
 
         protected virtual void DeleteButton_Click(object sender, EventArgs e)
