@@ -1,7 +1,6 @@
 /*
  * Deletes the current row of the linked grid (the button or its grid menu entry). Rows added since
- * the load are removed, others
- * are marked Deleted so the save sends the delete. When the row is an SPS, its SPS_ID is kept in
+ * the load are removed, others are marked Deleted so the save sends the delete. When the row is an SPS, its SPS_ID is kept in
  * SelectedDeletedSPS_ID for the SPS summary table, which deletes the SPS items with it.
  */
 using System;
