@@ -52,13 +52,26 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.PopupFo
 
         private DataTable Selected()
         {
-            DataTable target = mDataGrid != null && mDataGrid.DataSource is DataView ? ((DataView)mDataGrid.DataSource).Table.Clone() : mRows.Clone();
+            DataTable visitTable = mDataGrid != null && mDataGrid.DataSource is DataView ? ((DataView)mDataGrid.DataSource).Table : null;
+            DataTable target = visitTable != null ? visitTable.Clone() : mRows.Clone();
+            // The rows become new rows of the grid's visit: its VISIT_KEY and fresh negative keys.
+            DataRow visitRow = visitTable == null ? null : visitTable.Select("", "", DataViewRowState.CurrentRows).FirstOrDefault();
+            string keyColumn = TableName + "_KEY";
+            decimal nextKey = -1;
+            if (visitTable != null && visitTable.Columns.Contains(keyColumn))
+                foreach (DataRow r in visitTable.Select("", "", DataViewRowState.CurrentRows))
+                    if (r[keyColumn] is decimal && (decimal)r[keyColumn] <= nextKey)
+                        nextKey = (decimal)r[keyColumn] - 1;
             foreach (int i in Enumerable.Range(0, mRows.Rows.Count).Where(mRowsGrid.IsSelected))
             {
                 DataRow row = target.NewRow();
                 foreach (DataColumn c in target.Columns)
                     if (mRows.Columns.Contains(c.ColumnName))
                         row[c.ColumnName] = mRows.Rows[i][c.ColumnName];
+                if (target.Columns.Contains(keyColumn))
+                    row[keyColumn] = nextKey--;
+                if (visitRow != null && target.Columns.Contains("VISIT_KEY"))
+                    row["VISIT_KEY"] = visitRow["VISIT_KEY"];
                 target.Rows.Add(row);
             }
             return target;
