@@ -30,10 +30,13 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                     attributes.CopyTo(attArray, 0);
                     attArray[attributes.Count] = new BrowsableAttribute(false);
 
-                    PropertyDescriptor newProperty = TypeDescriptor.CreateProperty(GetType(), property.Name, property.PropertyType, attArray);
+                    PropertyDescriptor newProperty = TypeDescriptor.CreateProperty(property.ComponentType, property.Name, property.PropertyType, attArray);
                     arr.Add(newProperty);
                 }
             }
+            // The non-browsable copies replace the originals, so only the Tab and Name properties show.
+            foreach (PropertyDescriptor newProperty in arr)
+                properties[newProperty.Name] = newProperty;
         }
     }
 }
