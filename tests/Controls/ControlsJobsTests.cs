@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocument;
@@ -158,6 +159,37 @@ namespace Tests.Controls
                 if ((decimal)view[i]["ADDRESS_KEY"] == key)
                     return i;
             return -1;
+        }
+
+        [Fact]
+        public void PopupEditsACopyOfTheRowAndMergesItBack()
+        {
+            ApplicationUser ds = Users();
+            AddressButtonsWindow dw = Show(ds);
+            DWPopupButton popup = new DWPopupButton { Name = "btnPopup", Text = "Edit", LinkedDataGrid = "dgAddress", DataWindowName = "CoreUserinfo", PopupTitle = "Address" };
+            dw.Controls.Add(popup);
+            popup.GridButtonBase_Layout(popup, null);
+            Cm(dw.dgAddress).Position = IndexOf(dw.dgAddress, 2m);
+            bool edited = false;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    DataWindowDialog dialog = Application.OpenForms.OfType<DataWindowDialog>().FirstOrDefault();
+                    if (dialog == null)
+                        return;
+                    timer.Stop();
+                    DataRow copy = dialog.mData.Select(d => d.Tables["ADDRESS"]).First(t => t != null).Select("ADDRESS_KEY = 2")[0];
+                    copy["CITY"] = "Hull";
+                    edited = true;
+                    dialog.BtnOK.PerformClick();
+                };
+                timer.Start();
+                popup.PerformClick();
+            }
+            Assert.True(edited);
+            Assert.Equal("Hull", ds.Tables["ADDRESS"].Rows.Find(2m)["CITY"]);
+            Assert.Equal("Leeds", ds.Tables["ADDRESS"].Rows.Find(1m)["CITY"]);
         }
 
         [Fact]
