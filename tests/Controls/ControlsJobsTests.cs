@@ -17,6 +17,9 @@ using Xunit;
 
 namespace Tests.Controls
 {
+    // Inside the namespace, so that it wins over the DataWindow namespace of DataWindow.dll.
+    using DataWindow = Velneto.RISr2.DataWindow.DataWindowBase.DataWindow;
+
     /// <summary>A window with an address grid of the shown user and its row buttons, as a designer places them.</summary>
     public class AddressButtonsWindow : DataWindow
     {
