@@ -15,5 +15,12 @@ namespace Velneto.RISr2.r2Common.Controls
 
         [DefaultValue(false)]
         public bool CheckedEnabled { get; set; }
+
+        /// <summary>The date, as the designer writes it (an object); anything but a DateTime leaves it unchanged.</summary>
+        public new object Value
+        {
+            get { return base.Value; }
+            set { if (value is System.DateTime) base.Value = (System.DateTime)value; }
+        }
     }
 }
