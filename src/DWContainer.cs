@@ -139,30 +139,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
             }
         }
 
-        /// <summary>Set while the container only lends its values (a report's temporary copy): its controls save nothing.</summary>
-        public bool OverrideControlsDoNotSave
-        {
-            get { return dwTabs1.OverrideControlsDoNotSave; }
-            set { dwTabs1.OverrideControlsDoNotSave = value; }
-        }
-
-        /// <summary>The controls of the tabs named in controlNames, keyed "tab text.control name" as report fields name them.</summary>
-        public Hashtable GetValues(List<string> controlNames)
-        {
-            Hashtable values = new Hashtable();
-            foreach (DataWindow dw in dwTabs1.GetDataWindows())
-            {
-                string tab = dwTabs1.GetDisplayText(dw);
-                foreach (string name in controlNames)
-                {
-                    Control ctr = ControlHelper.FindControlByName(name, dw);
-                    if (ctr != null)
-                        values[tab + "." + name] = ctr;
-                }
-            }
-            return values;
-        }
-
         public ICollection GetActiveSets()
         {
             return mArrWorkingSets;

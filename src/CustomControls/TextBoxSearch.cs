@@ -69,8 +69,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
         [DefaultValue(null)] public string DataWindowContainerForAddition { get; set; }
         [DefaultValue("")] public string CriteriaFilter { get; set; } = "";
         [DefaultValue(false)] public bool DisableSearch { get; set; }
-        /// <summary>In a person-reference grid, limits the search to the resource type of the row's reference.</summary>
-        [DefaultValue(false)] public bool FilterByPersonReferenceTypeKey { get; set; }
         [DefaultValue("{0}")] public string DisplayFormat { get; set; } = "{0}";
 
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
