@@ -20,6 +20,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional
 
         public ShowCondition()
         {
+            // Designers give it a transparent background.
+            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
             Visible = false;
             TabStop = false;
         }
