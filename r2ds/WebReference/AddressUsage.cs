@@ -6,7 +6,7 @@ public partial class AddressUsage : DataSet {
   public AddressUsage() { Schema.Init(this, "AddressUsage", new ADDRESS_USAGEDataTable()); }
   public ADDRESS_USAGEDataTable ADDRESS_USAGE => (ADDRESS_USAGEDataTable)Tables["ADDRESS_USAGE"];
   public partial class ADDRESS_USAGEDataTable : TypedTable<ADDRESS_USAGERow> {
-    public ADDRESS_USAGEDataTable() : base("ADDRESS_USAGE", b => new ADDRESS_USAGERow(b), "ADDRESS_USAGE_KEY:d CODE:s DESCRIPTION:s ACTIVE:s", "") { }
+    public ADDRESS_USAGEDataTable() : base("ADDRESS_USAGE", b => new ADDRESS_USAGERow(b), "ADDRESS_USAGE_KEY:d CODE:s DESCRIPTION:s ACTIVE:s", "ADDRESS_USAGE_KEY") { }
     public DataColumn ADDRESS_USAGE_KEYColumn => Columns["ADDRESS_USAGE_KEY"];
     public DataColumn CODEColumn => Columns["CODE"];
     public DataColumn DESCRIPTIONColumn => Columns["DESCRIPTION"];

@@ -6,7 +6,7 @@ public partial class Gender : DataSet {
   public Gender() { Schema.Init(this, "Gender", new GENDERDataTable()); }
   public GENDERDataTable GENDER => (GENDERDataTable)Tables["GENDER"];
   public partial class GENDERDataTable : TypedTable<GENDERRow> {
-    public GENDERDataTable() : base("GENDER", b => new GENDERRow(b), "CODE:s DESCRIPTION:s GENDER_KEY:d", "") { }
+    public GENDERDataTable() : base("GENDER", b => new GENDERRow(b), "CODE:s DESCRIPTION:s GENDER_KEY:d", "GENDER_KEY") { }
     public DataColumn CODEColumn => Columns["CODE"];
     public DataColumn DESCRIPTIONColumn => Columns["DESCRIPTION"];
     public DataColumn GENDER_KEYColumn => Columns["GENDER_KEY"];
