@@ -91,7 +91,7 @@ namespace CacheImplementation
                     File.Delete(file + ".bin");
                     if (value is string)
                         File.WriteAllText(file, (string)value);
-                    else if (value != null)
+                    else if (value != null && value.GetType().IsSerializable)
                         using (FileStream fs = File.Create(file + ".bin"))
                             new BinaryFormatter().Serialize(fs, value);
                 }
