@@ -1,19 +1,19 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Data;
-using System.Linq;
-using System.Windows.Forms;
-using Velneto.RISr2.Datastore;
-using Velneto.RISr2.Datastore.WebReference;
-using Velneto.RISr2.DataWindow.DataWindowBase;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
-using Velneto.RISr2.r2Common.Utils;
-using Xunit;
-
 namespace Tests.Core
 {
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.Data;
+    using System.Linq;
+    using System.Windows.Forms;
+    using Velneto.RISr2.Datastore;
+    using Velneto.RISr2.Datastore.WebReference;
+    using Velneto.RISr2.DataWindow.DataWindowBase;
+    using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
+    using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
+    using Velneto.RISr2.r2Common.Utils;
+    using Xunit;
+
     /// <summary>A window as a designer makes one: controls mapped through the providers.</summary>
     public class UserWindow : DataWindow
     {
@@ -45,6 +45,9 @@ namespace Tests.Core
             fieldInfoProvider.SetLookupID(cbxGender, "GENDER_KEY");
             fieldInfoProvider.SetLookupDesc(cbxGender, "DESCRIPTION");
             Map(dgAddress, "ADDRESS", "");
+            DataGridTableStyle style = new DataGridTableStyle { MappingName = "ADDRESS" };
+            style.GridColumnStyles.Add(new DataGridTextBoxColumn { MappingName = "STREET_ADDRESS", HeaderText = "Street" });
+            dgAddress.TableStyles.Add(style);
             Map(txtRowStreet, "ADDRESS", "STREET_ADDRESS");
             fieldInfoProvider.SetLinkedToDataGridRow(txtRowStreet, "dgAddress");
         }
