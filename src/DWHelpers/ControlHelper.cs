@@ -3226,7 +3226,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
                 // in hndlAssignDataToControls
 
                 // 29829: we don't want to append the sub-controls of ReportViewerCtr, which would cause error in hndlValidateIsRequired.
-                if (!(control is NumericUpDown || control is TextBoxSearch || control is ReportViewerCtr || control is AppointmentCalendarCtr || control is DrawingToolControl || control is ACRCodeViewerControl))
+                if (!(control is NumericUpDown || control is TextBoxSearch || control is ReportViewerCtr || control is AppointmentCalendarCtr || control is DrawingToolControl || control is ACRCodeViewerControl || control is Infragistics.Win.UltraWinEditors.UltraComboEditor))
                     GetControls(control, lst);
                 else if (control is AppointmentCalendarCtr)
                 {

@@ -11,6 +11,7 @@ using Xunit;
 
 namespace Tests.Scheduling
 {
+    [Collection("UI state")]
     public class SuggestedSlotFromStoreTests
     {
         static T Lookup<T>() where T : DataSet, new()

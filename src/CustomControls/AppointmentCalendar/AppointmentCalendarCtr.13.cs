@@ -287,6 +287,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             modalityTree1.ModalityCheckChanged += new ModalityTree.ModalityCheckChangedHandler(modalityTree1_ModalityCheckChanged);
 
             calTimeSlots.CalendarIncrementBarInterval = GUIConfiguration.getInstance().CalendarIncrementBarInterval;
+            mCalendarIncrementBarInterval = calTimeSlots.CalendarIncrementBarInterval;
 
             // The parent containers are hidden as well, since hiding only the inner control would
             // leave an empty frame on screen.

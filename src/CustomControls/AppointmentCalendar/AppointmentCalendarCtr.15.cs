@@ -238,6 +238,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     else
                         kvPair.value = "";
 
+                    kvPair.Key = kvPair.key; // callers read either pair of members
+                    kvPair.Value = kvPair.value;
                     // Contains here relies on KeyValuePair equality; the later loop compares keys
                     // explicitly to keep one entry per code.
                     if (!listAllKeyValue.Contains(kvPair))

@@ -316,7 +316,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 			}
 
             // Fixed issue where dragging/dropping all appointments off the calendar disables modalities which are not off by default.
-            DWHelpers.ControlHelper.FindDWC(this).UpdateTabsErrorIcon();
+            DWHelpers.ControlHelper.FindDWC(this)?.UpdateTabsErrorIcon();
             
             // The MinValue resets the remembered first time slot before durations are
             // recalculated.
@@ -333,7 +333,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 		private void CalendarEvents_calTimeSlots_AfterAppointmentAdded(object sender, AppointmentEventArgs e)
 		{
 			CalendarEvents_calTimeSlots_AfterAppointmentXYZ(sender, e);
-            DWHelpers.ControlHelper.FindDWC(this).UpdateTabsErrorIcon();
+            DWHelpers.ControlHelper.FindDWC(this)?.UpdateTabsErrorIcon();
             // The handler is attached only to appointments added after load, so their property
             // changes are tracked.
             e.Appointment.SubObjectPropChanged += new SubObjectPropChangeEventHandler(App_SubObjectPropChanged);

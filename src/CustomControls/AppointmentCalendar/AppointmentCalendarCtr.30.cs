@@ -82,7 +82,18 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 Modalities_LoadPatientData();
             MonthView_LoadPatientData();
             CalledByStep1_LoadSeriesData();
-            CalledByStep1_LoadPrevApts(mSpsDetail);
+            // As RefreshModalities: the rooms shown, then the patient's bookings and the day's, loading flag set.
+            CalledByStep1_LimitListOfModalitiesShown();
+            LoadApts_mBlnLoading = true;
+            try
+            {
+                CalledByStep1_LoadPrevApts(mSpsDetail);
+                LoadApts_LoadDay(ultraCalendarInfo1.ActiveDay.Date);
+            }
+            finally
+            {
+                LoadApts_mBlnLoading = false;
+            }
         }
 
         /// <summary>Clears the studies, their appointments and the caches, as when the form is cleared.</summary>

@@ -668,6 +668,10 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
 
             // SchedulingSettingsState is set to null in the constructor and read here without a
             // check, so it has to be assigned before Load fires.
+            // Shares the hosting form's state, as the calendar does (InitSchedulingSettingsState).
+            if (SchedulingSettingsState == null && ControlHelper.FindParentForm(this) is ISchedulingSettingsStateContainer container)
+                SchedulingSettingsState = container.SchedulingSettingsState ?? (container.SchedulingSettingsState = new SchedulingSettingsState());
+            SchedulingSettingsState = SchedulingSettingsState ?? new SchedulingSettingsState();
             if (SchedulingSettingsState.HideProtocolControls &&
                 SchedulingSettingsState.FilterMode == FilterModeEnum.None)
             {
