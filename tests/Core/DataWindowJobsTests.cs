@@ -175,6 +175,7 @@ namespace Tests.Core
             UserWindow dw = new UserWindow();
             dw.validationiProvider1.SetIsRequired(dw.txtFirstName, true);
             mForm.Controls.Add(dw);
+            mForm.Show();
             dw.LoadData(new ArrayList { ds });
             Assert.False(dw.DoValidation());
             Assert.NotEqual("", dw.requiredProvider.GetError(dw.txtFirstName) + dw.errProvider.GetError(dw.txtFirstName));
