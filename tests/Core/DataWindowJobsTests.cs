@@ -104,6 +104,7 @@ namespace Tests.Core
         {
             UserWindow dw = new UserWindow();
             mForm.Controls.Add(dw);
+            mForm.Show();
             dw.LoadData(new ArrayList { ds });
             dw.saveInitialStateOfControls();
             return dw;
