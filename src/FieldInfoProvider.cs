@@ -239,7 +239,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
             mDefaultValueDataSets.Remove(c);
         }
 
-        /// <summary>The control's default value rules (DefaultValueDS XML) read into a DefaultValuesDS, kept until the XML changes.</summary>
+        /// <summary>The control's default value rules (DefaultValueDS XML) read into a DefaultValuesDS, kept until the XML changes; a missing FLAGS row is added with every flag off.</summary>
         public DefaultValuesDS GetDefaultValueDataSet(Component c)
         {
             DefaultValuesDS ds = mDefaultValueDataSets[c] as DefaultValuesDS;
@@ -249,6 +249,16 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                 string xml = GetDefaultValueDS(c);
                 if (xml.Length > 0)
                     ds.ReadXml(new StringReader(xml));
+                // Rules saved without their FLAGS row take the flags' defaults (all off).
+                if (ds.Tables["FLAGS"] != null && ds.Tables["FLAGS"].Rows.Count == 0)
+                {
+                    DataRow flags = ds.Tables["FLAGS"].NewRow();
+                    foreach (DataColumn col in ds.Tables["FLAGS"].Columns)
+                        if (col.DataType == typeof(bool))
+                            flags[col] = false;
+                    ds.Tables["FLAGS"].Rows.Add(flags);
+                    ds.AcceptChanges();
+                }
                 mDefaultValueDataSets[c] = ds;
             }
             return ds;
