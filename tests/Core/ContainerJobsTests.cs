@@ -80,6 +80,18 @@ namespace Tests.Core
             Assert.True(c.HasChanges());
             DataTable persons = ((DataSet)sets[0]).Tables["PERSON"];
             Assert.Equal("Alicia", persons.Select("PERSON_KEY = 100")[0]["FIRST_NAME"]);
+
+            // saved to the data store and read back, the window shows the new name
+            RISDataStore.getInstance().updateLookupTable(((DataSet)sets[0]).GetChanges());
+            try
+            {
+                c.DataWindowLoadData(AdminSets());
+                Assert.Equal("Alicia", MappedTo(dwc.dwTabs1.GetDataWindows()[0], "PERSON", "FIRST_NAME").Text);
+            }
+            finally
+            {
+                ServiceWse.ResetStore();
+            }
         }
 
         [Fact]
