@@ -86,12 +86,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                 if (value is Skip)
                     return;
                 if (value == null && !IsMapped(ctr))
-                {
-                    // Unmapped groups and panels still take their show, hide and read-only state.
-                    if (!(ctr is Panel || ctr is GroupBox || ctr is Infragistics.Win.Misc.UltraGroupBox))
-                        return;
-                    value = DBNull.Value;
-                }
+                    return;
                 ControlHelper.SetValue(ctr, value ?? DBNull.Value);
             }
             finally
@@ -236,13 +231,16 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
             List<TabPage> hidden = tabControl.Tag as List<TabPage>;
             if (show && hidden != null && hidden.Contains(page))
             {
-                hidden.Remove(page);
                 int index = 0;
                 while (index < tabControl.TabPages.Count && tabControl.TabPages[index].Controls.Count > 0
                     && tabControl.TabPages[index].Controls[0] is DataWindow
                     && ((DataWindow)tabControl.TabPages[index].Controls[0]).InitialTabIndex < InitialTabIndex)
                     index++;
                 tabControl.TabPages.Insert(index, page);
+                // The strategies load while the page is still listed as hidden: IdenticalFieldsStrategy_CB reads that list.
+                foreach (Control ctr in mControlsCached)
+                    if (strategyProvider.IsStrategyOnLoadAndClearableWithCondDWSupport(ctr)) strategyProvider.InvokeIStrategyOnLoadWithCondDWSupportOnLoad(ctr);
+                hidden.Remove(page);
             }
             else if (!show && tabControl.TabPages.Contains(page))
             {
@@ -251,6 +249,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                     hidden = new List<TabPage>();
                     tabControl.Tag = hidden;
                 }
+                foreach (Control ctr in mControlsCached)
+                    if (strategyProvider.IsStrategyOnLoadAndClearableWithCondDWSupport(ctr)) strategyProvider.InvokeIStrategyOnLoadWithCondDWSupportClearState(ctr);
                 hidden.Add(page);
                 tabControl.TabPages.Remove(page);
             }

@@ -111,7 +111,24 @@ namespace Infragistics.Win.UltraWinEditors
         public DateTimeEditor DateTimeEditor => editor;
         public UIElementBorderStyle BorderStyle { get; set; }
         public UIElementButtonStyle ButtonStyle { get; set; }
-        public Appearance Appearance { get; set; } = new Appearance();
+        private Appearance appearance;
+        /// <summary>The colours of the text; a change shows at once.</summary>
+        public Appearance Appearance
+        {
+            get => appearance ?? (Appearance = new Appearance());
+            set
+            {
+                if (appearance != null) appearance.Changed -= ApplyAppearance;
+                appearance = value;
+                if (value != null) value.Changed += ApplyAppearance;
+                ApplyAppearance(this, EventArgs.Empty);
+            }
+        }
+        private void ApplyAppearance(object sender, EventArgs e)
+        {
+            textBox.ForeColor = appearance == null || appearance.ForeColor.IsEmpty ? ForeColor : appearance.ForeColor;
+            textBox.BackColor = appearance == null || appearance.BackColor.IsEmpty ? BackColor : appearance.BackColor;
+        }
         public Appearance DropDownAppearance { get; set; } = new Appearance();
         public MaskedEditTabNavigation TabNavigation { get; set; }
         public bool AlwaysInEditMode { get; set; }
@@ -158,7 +175,12 @@ namespace Infragistics.Win.UltraWinEditors
                 var fi = DateTimeFormatInfo.CurrentInfo;
                 string m = string.IsNullOrEmpty(maskInput) ? "{date}" : maskInput;
                 if (m.IndexOf('{') < 0)
-                    return m.Replace("mm/", "MM/").Replace("/mm", "/MM").Replace("mm-", "MM-").Replace("-mm", "-MM");
+                {
+                    // A mask such as "mm/dd/yyyy hh:mm": mm beside a date separator is the month,
+                    // and hh is the 24-hour hour unless the mask has an AM/PM part.
+                    m = m.Replace("mm/", "MM/").Replace("/mm", "/MM").Replace("mm-", "MM-").Replace("-mm", "-MM");
+                    return m.Contains("tt") ? m : m.Replace("hh", "HH");
+                }
                 return m.Replace("{DATE}", "{date}").Replace("{Date}", "{date}").Replace("{TIME}", "{time}").Replace("{Time}", "{time}")
                         .Replace("{date}", fi.ShortDatePattern).Replace("{longtime}", fi.LongTimePattern).Replace("{time}", fi.ShortTimePattern);
             }
@@ -294,9 +316,9 @@ namespace Infragistics.Win.UltraWinEditors
 
         protected override void OnEnabledChanged(EventArgs e) { base.OnEnabledChanged(e); button.Invalidate(); }
 
-        protected override void OnBackColorChanged(EventArgs e) { base.OnBackColorChanged(e); textBox.BackColor = BackColor; }
+        protected override void OnBackColorChanged(EventArgs e) { base.OnBackColorChanged(e); ApplyAppearance(this, e); }
 
-        protected override void OnForeColorChanged(EventArgs e) { base.OnForeColorChanged(e); textBox.ForeColor = ForeColor; }
+        protected override void OnForeColorChanged(EventArgs e) { base.OnForeColorChanged(e); ApplyAppearance(this, e); }
 
         protected override void OnFontChanged(EventArgs e) { base.OnFontChanged(e); textBox.Font = Font; }
 

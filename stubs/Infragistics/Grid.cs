@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.Layout;
 
@@ -83,10 +84,15 @@ namespace Infragistics.Win.UltraWinGrid
                 return c;
             }
         }
+        /// <summary>Puts the columns in the order of the keys (settings of earlier columns kept), others after.</summary>
         internal void Sync(IEnumerable<string> keys)
         {
+            var ordered = new List<UltraGridColumn>();
             foreach (string k in keys)
-                if (!columns.Exists(x => string.Equals(x.Key, k, StringComparison.OrdinalIgnoreCase))) columns.Add(new UltraGridColumn(band, k));
+                ordered.Add(columns.Find(x => string.Equals(x.Key, k, StringComparison.OrdinalIgnoreCase)) ?? new UltraGridColumn(band, k));
+            ordered.AddRange(columns.Where(c => !ordered.Contains(c)));
+            columns.Clear();
+            columns.AddRange(ordered);
             foreach (var c in columns) c.Apply();
         }
         public IEnumerator<UltraGridColumn> GetEnumerator() { band.SyncColumns(); return columns.GetEnumerator(); }
@@ -159,8 +165,11 @@ namespace Infragistics.Win.UltraWinGrid
             syncing = true;
             try
             {
+                // The columns of the bound table, also before the view has made its own columns.
                 var keys = new List<string>();
-                foreach (DataGridViewColumn c in grid.View.Columns) keys.Add(string.IsNullOrEmpty(c.DataPropertyName) ? c.Name : c.DataPropertyName);
+                System.Data.DataTable table = grid.View.DataSource is System.Data.DataView dv ? dv.Table : grid.View.DataSource as System.Data.DataTable;
+                if (table != null) foreach (System.Data.DataColumn c in table.Columns) keys.Add(c.ColumnName);
+                else foreach (DataGridViewColumn c in grid.View.Columns) keys.Add(string.IsNullOrEmpty(c.DataPropertyName) ? c.Name : c.DataPropertyName);
                 Columns.Sync(keys);
             }
             finally { syncing = false; }
@@ -326,7 +335,9 @@ namespace Infragistics.Win.UltraWinGrid
             Selected = new Selected(this);
             Rows = new RowsCollection(this);
             Controls.Add(View);
-            View.DataBindingComplete += (s, e) => { rows.Clear(); DisplayLayout.Bands[0].SyncColumns(); ApplyLayout(); };
+            View.DataBindingComplete += (s, e) => { rows.Clear(); DisplayLayout.Bands[0].SyncColumns(); ApplyLayout(); View.ClearSelection(); };
+            // Rows start unselected, also once the view is shown and makes its first cell current.
+            View.HandleCreated += (s, e) => View.BeginInvoke((Action)(() => { if (!View.IsDisposed) { View.ClearSelection(); } }));
             View.CellClick += (s, e) =>
             {
                 if (e.RowIndex < 0 || e.ColumnIndex < 0) return;
@@ -352,8 +363,25 @@ namespace Infragistics.Win.UltraWinGrid
         public UltraGridLayout DisplayLayout { get; }
         public Selected Selected { get; }
         public RowsCollection Rows { get; }
-        public object DataSource { get => View.DataSource; set { rows.Clear(); View.DataSource = value; } }
-        public string DataMember { get => View.DataMember; set => View.DataMember = value; }
+        private object dataSource;
+        /// <summary>A DataTable, DataView or DataSet; of a DataSet the first table that is no relation's child is band 0.</summary>
+        public object DataSource
+        {
+            get => dataSource;
+            set
+            {
+                rows.Clear();
+                dataSource = value;
+                if (value is System.Data.DataSet ds)
+                {
+                    System.Data.DataTable top = null;
+                    foreach (System.Data.DataTable t in ds.Tables)
+                        if (t.ParentRelations.Count == 0) { top = t; break; }
+                    View.DataSource = top ?? (ds.Tables.Count > 0 ? ds.Tables[0] : null);
+                }
+                else View.DataSource = value;
+            }
+        }
 
         public UltraGridRow ActiveRow
         {

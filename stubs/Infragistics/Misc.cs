@@ -19,8 +19,17 @@ namespace Infragistics.Win.Misc
             SetStyle(ControlStyles.ResizeRedraw | ControlStyles.OptimizedDoubleBuffer, true);
             Padding = new Padding(3, 16, 3, 3);
         }
-        public Appearance Appearance { get; set; } = new Appearance();
-        public Appearance ContentAreaAppearance { get; set; } = new Appearance();
+        private Appearance appearance, contentAreaAppearance;
+        public Appearance Appearance { get => appearance ?? (Appearance = new Appearance()); set => Hook(ref appearance, value); }
+        public Appearance ContentAreaAppearance { get => contentAreaAppearance ?? (ContentAreaAppearance = new Appearance()); set => Hook(ref contentAreaAppearance, value); }
+        private void Hook(ref Appearance field, Appearance value)
+        {
+            if (field != null) field.Changed -= AppearanceChanged;
+            field = value;
+            if (value != null) value.Changed += AppearanceChanged;
+            Invalidate();
+        }
+        private void AppearanceChanged(object sender, EventArgs e) => Invalidate();
         public GroupBoxCaptionAlignment CaptionAlignment { get; set; }
         public GroupBoxViewStyle ViewStyle { get; set; }
         public bool UseAppStyling { get; set; }
@@ -46,7 +55,6 @@ namespace Infragistics.Win.Misc
     {
         private bool expanded = true;
         private int expandedHeight;
-        public event EventHandler ExpandedStateChanged;
         public bool Expanded
         {
             get => expanded;
@@ -57,7 +65,6 @@ namespace Infragistics.Win.Misc
                 if (!value) { expandedHeight = Height; Height = 20; }
                 else if (expandedHeight > 0) Height = expandedHeight;
                 foreach (Control c in Controls) c.Visible = value;
-                ExpandedStateChanged?.Invoke(this, EventArgs.Empty);
             }
         }
         protected override void OnMouseClick(MouseEventArgs e)
@@ -74,8 +81,6 @@ namespace Infragistics.Win.Misc
         public UltraPopupControlContainer() { }
         public UltraPopupControlContainer(IContainer container) { container?.Add(this); }
         public Control PopupControl { get; set; }
-        public bool IsDisplayed => dropDown != null && dropDown.Visible;
-        public event EventHandler Closed;
 
         public void Show(Control owner, Point screenLocation)
         {
@@ -83,7 +88,6 @@ namespace Infragistics.Win.Misc
             Close();
             dropDown = new ToolStripDropDown { AutoClose = true, Padding = Padding.Empty };
             dropDown.Items.Add(new ToolStripControlHost(PopupControl) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false, Size = PopupControl.Size });
-            dropDown.Closed += (s, e) => Closed?.Invoke(this, EventArgs.Empty);
             dropDown.Show(screenLocation);
         }
         public void Show(Control owner) => Show(owner, owner.PointToScreen(new Point(0, owner.Height)));

@@ -50,10 +50,13 @@ namespace Infragistics.Win
         public Appearance() { }
         public Appearance(string key) { Key = key; }
         public string Key { get; set; }
-        public Color BackColor { get; set; } = Color.Empty;
+        private Color backColor = Color.Empty, foreColor = Color.Empty, borderColor = Color.Empty;
+        /// <summary>Raised when a colour changes, so that the control painted with it repaints.</summary>
+        public event EventHandler Changed;
+        public Color BackColor { get => backColor; set { backColor = value; Changed?.Invoke(this, EventArgs.Empty); } }
         public Color BackColor2 { get; set; } = Color.Empty;
-        public Color ForeColor { get; set; } = Color.Empty;
-        public Color BorderColor { get; set; } = Color.Empty;
+        public Color ForeColor { get => foreColor; set { foreColor = value; Changed?.Invoke(this, EventArgs.Empty); } }
+        public Color BorderColor { get => borderColor; set { borderColor = value; Changed?.Invoke(this, EventArgs.Empty); } }
         public Color BorderColor2 { get; set; } = Color.Empty;
         public Color BorderColor3DBase { get; set; } = Color.Empty;
         public GradientStyle BackGradientStyle { get; set; }
@@ -70,7 +73,7 @@ namespace Infragistics.Win
         public void ResetBorderColor() { BorderColor = Color.Empty; }
 
         /// <summary>Fills a rectangle with the back colour (and gradient) of this appearance.</summary>
-        public void PaintBackground(Graphics g, Rectangle r, Color fallback)
+        internal void PaintBackground(Graphics g, Rectangle r, Color fallback)
         {
             if (r.Width <= 0 || r.Height <= 0) return;
             Color c1 = BackColor.IsEmpty ? fallback : BackColor;
@@ -181,7 +184,7 @@ namespace Infragistics.Win
         public event Infragistics.Win.UltraWinEditors.BeforeEditorButtonDropDownEventHandler BeforeDropDown;
 
         /// <summary>Raises BeforeDropDown; true when no handler cancelled it.</summary>
-        public bool OnBeforeDropDown(object owner)
+        internal bool OnBeforeDropDown(object owner)
         {
             var e = new Infragistics.Win.UltraWinEditors.BeforeEditorButtonDropDownEventArgs(this);
             BeforeDropDown?.Invoke(owner, e);

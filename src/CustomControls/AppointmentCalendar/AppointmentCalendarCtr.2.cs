@@ -19,7 +19,6 @@ using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.Availability;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
-using Resources;
 using log4net;
 using Infragistics.Win;
 using Velneto.RISr2.r2Common.Utils;
@@ -548,7 +547,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             bool cancelMove = false;
             // Only timed series are rescheduled as a whole, and only when the drag changed the
             // start; other moves only refresh descriptions.
-            if (this.IsTimedSeries(mSpsDetail, selectedAppointments)) {
+            if (IsTimedSeries(mSpsDetail, selectedAppointments)) {
                 if (logAppointmentCalendarlogger.IsDebugEnabled)
                     logAppointmentCalendarlogger.Debug("MoveSeriesStudies - it is a sereis that is dragged");
                 TimeSpan difference = selectedAppointments[0].StartDateTime - startDateTime;

@@ -15,6 +15,7 @@ using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Common.Controls;
+using MessageBox = Velneto.RISr2.r2Common.Controls.MessageBoxCS;
 using WebReference = Velneto.RISr2.Datastore.WebReference;
 using System.Windows.Forms.Design;
 using System.Data;
@@ -40,13 +41,13 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
 
         /// <summary>
         /// Runs once, on the first LinkedDataGridLoaded, and then unregisters itself so later loads
-        /// do nothing. It also unregisters the grid double-click handler. No registration of that
-        /// handler is shown here, so this unregistration may have nothing to remove.
+        /// do nothing. It hooks the grid double-click to the button (once).
         /// </summary>
         void ChnageStudyButton_LinkedDataGridLoaded(object sender, EventArgs e)
         {
             EventHelper.UnRegisterEvent(this, "LinkedDataGridLoaded", new System.EventHandler(ChnageStudyButton_LinkedDataGridLoaded));
             EventHelper.UnRegisterEvent(mLinkedDataGrid, "MouseDoubleClick", new MouseEventHandler(mLinkedDataGrid_MouseDoubleClick));
+            EventHelper.RegisterEvent(mLinkedDataGrid, "MouseDoubleClick", new MouseEventHandler(mLinkedDataGrid_MouseDoubleClick));
         }
         void mLinkedDataGrid_MouseDoubleClick(object sender, MouseEventArgs e)
         {
@@ -253,7 +254,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                         // Placeholders: {0} is the new study, {1} the other studies and {2} the
                         // original study.
                         message = string.Format(message, ProcedureCodePickerCtr.mSpCodes.SPS_CODE.FindBySPS_CODE_KEY(changeFrm.DefaultSP).DESCRIPTION, removedDescriptions, ProcedureCodePickerCtr.mSpCodes.SPS_CODE.FindBySPS_CODE_KEY(originalStudy).DESCRIPTION);
-                        DialogResult res = MessageBox.Show(message, GUIIntercept.ApplyTranslation("Change Study"), MessageBoxButtons.YesNo, false);
+                        DialogResult res = MessageBoxCS.Show(message, GUIIntercept.ApplyTranslation("Change Study"), MessageBoxButtons.YesNo, false);
                         if (res == DialogResult.No)
                         {
                             doChangeStudy = false;
