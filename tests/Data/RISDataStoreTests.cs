@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using Velneto.RISr2.DataWindow.DataWindowBase;
+using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
 using Xunit;
@@ -22,49 +24,58 @@ namespace Tests.Data
         }
 
         [Fact]
-        public void GetLookupTableReturnsTheSeededRowsOfTheSetAskedFor()
+        public void TheStoreLoadsTheSeededLookupAskedFor()
         {
             RISDataStore store = Fresh();
-            var modality = (Modality)store.getLookupTable("MODALITY");
+            var lookups = new DataSetStore();
+            var modality = (Modality)lookups["Modality"];
             Assert.Equal(new[] { "CT1", "MR1" }, modality.MODALITY.Select(r => r.CODE).OrderBy(c => c).ToArray());
             Assert.Equal("CT Room 1", modality.MODALITY.FindByMODALITY_KEY(1).DESCRIPTION);
             // the code casts Select's result to the typed row array
             Assert.Equal(2m, ((Modality.MODALITYRow[])modality.MODALITY.Select("CODE = 'MR1'"))[0].MODALITY_KEY);
-            var codes = (SPSCodes)store.getLookupTable(new SPSCodes().DataSetName);
-            Assert.Equal(15m, codes.SPS_CODE.FindBySPS_CODE_KEY(1).DURATION);
-            Assert.True(store.IsLookupTable("Holiday"));
-            Assert.False(store.IsLookupTable("SPSDetail"));
+            Assert.Equal(15m, ((SPSCodes)lookups["SPSCODES"]).SPS_CODE.FindBySPS_CODE_KEY(1).DURATION);
+            Assert.True(lookups.Contains("Holiday"));
+            Assert.False(lookups.Contains("SPSDetail"));
+            Assert.Null(lookups["SPSDetail"]);
         }
 
         [Fact]
-        public void SavedLookupChangesAreReadBackAndAnnounced()
+        public void ASavedLookupIsReadBackThroughTheStore()
         {
             RISDataStore store = Fresh();
-            var changed = new List<string>();
-            RISDataStore.LookupTableChangedHandler h = l => changed.AddRange(l);
-            store.LookupTableChanged += h;
-            try
-            {
-                var ds = (Modality)store.getLookupTable("Modality").Copy();
-                ds.MODALITY.FindByMODALITY_KEY(1).DESCRIPTION = "CT Room One";
-                ds.MODALITY.FindByMODALITY_KEY(2).Delete();
-                Modality.MODALITYRow added = ds.MODALITY.NewMODALITYRow();
-                added.CODE = "US1";
-                added.DESCRIPTION = "Ultrasound";
-                ds.MODALITY.AddMODALITYRow(added);
-                Assert.True(added.MODALITY_KEY < 0);
+            var lookups = new DataSetStore();
+            var before = (Modality)lookups["MODALITY"];
+            var ds = (Modality)before.Copy();
+            ds.MODALITY.FindByMODALITY_KEY(1).DESCRIPTION = "CT Room One";
+            ds.MODALITY.FindByMODALITY_KEY(2).Delete();
+            Modality.MODALITYRow added = ds.MODALITY.NewMODALITYRow();
+            added.CODE = "US1";
+            added.DESCRIPTION = "Ultrasound";
+            ds.MODALITY.AddMODALITYRow(added);
+            Assert.True(added.MODALITY_KEY < 0);
 
-                store.updateLookupTable(ds);
+            store.updateLookupTable(ds);
 
-                Assert.Contains("MODALITY", changed);
-                var read = (Modality)store.getLookupTable("Modality");
-                Assert.Equal("CT Room One", read.MODALITY.FindByMODALITY_KEY(1).DESCRIPTION);
-                Assert.Null(read.MODALITY.FindByMODALITY_KEY(2));
-                Modality.MODALITYRow us = read.MODALITY.Single(r => r.CODE == "US1");
-                Assert.True(us.MODALITY_KEY > 2);
-                Assert.Equal(us.MODALITY_KEY, added.MODALITY_KEY);
-            }
-            finally { store.LookupTableChanged -= h; }
+            var read = (Modality)lookups["MODALITY"];
+            Assert.NotSame(before, read);
+            Assert.Equal("CT Room One", read.MODALITY.FindByMODALITY_KEY(1).DESCRIPTION);
+            Assert.Null(read.MODALITY.FindByMODALITY_KEY(2));
+            Modality.MODALITYRow us = read.MODALITY.Single(r => r.CODE == "US1");
+            Assert.True(us.MODALITY_KEY > 2);
+            Assert.Equal(us.MODALITY_KEY, added.MODALITY_KEY);
+        }
+
+        [Fact]
+        public void TablesAndFieldsListsTheTypedDataSetsOfR2ds()
+        {
+            Fresh();
+            string[] sets = TablesAndFields.GetDataSets();
+            Assert.Contains("SPSDetail", sets);
+            Assert.Contains("Modality", sets);
+            Assert.DoesNotContain("LookupTableControl", sets);
+            Assert.Equal(typeof(SPSDetail), TablesAndFields.GetDataSetTypeFromName("SPSDetail"));
+            Assert.Contains("SPS_ITEM", TablesAndFields.GetDataTablesBySet("SPSDetail"));
+            Assert.Contains("SITE_CONTRAST", TablesAndFields.GetDataTablesBySet(TablesAndFields.SITE_SPECIFIC_LOOKUP_DATASET_NAME));
         }
 
         [Fact]
