@@ -10,9 +10,16 @@ using Xunit;
 
 namespace Tests.Data
 {
-    // One class, so that the tests that change the server's store run one after another.
-    public class RISDataStoreTests
+    // The server's store is shared by every test: these tests, which change it, run alone and
+    // leave it reseeded.
+    [CollectionDefinition("RIS server store", DisableParallelization = true)]
+    public class RISServerStoreCollection { }
+
+    [Collection("RIS server store")]
+    public class RISDataStoreTests : IDisposable
     {
+        public void Dispose() => Fresh();
+
         static RISDataStore Fresh()
         {
             ServiceWse.ResetStore();
