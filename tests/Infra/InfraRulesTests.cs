@@ -284,3 +284,38 @@ namespace Tests.Infra
         }
     }
 }
+
+namespace Tests.Infra
+{
+    using Velneto.RISr2.Datastore.WebReference;
+
+    public class ProtocolRowsTests
+    {
+        [Fact]
+        public void ProtocolRowsFollowTheirStudyToItsSpsAndGoWithIt()
+        {
+            var protocols = new ProtocolDetail();
+            var row = protocols.PROTOCOL.NewPROTOCOLRow();
+            row.ORDER_KEY = 10; row.RP_CODE_KEY = 20; row.SPS_CODE_KEY = 30; row.PROTOCOL_KEY = 99;
+            protocols.PROTOCOL.AddPROTOCOLRow(row);
+            var other = protocols.PROTOCOL.NewPROTOCOLRow();
+            other.ORDER_KEY = 10; other.RP_CODE_KEY = 20; other.SPS_CODE_KEY = 31; other.SPS_ID = 6;
+            protocols.PROTOCOL.AddPROTOCOLRow(other);
+
+            ProtocolHelper.UpdateSPSIDInProtocolDataRows(protocols, 5m, 10m, 20m, 30m, null, null);
+            Assert.Equal(5m, row.SPS_ID);
+            Assert.Null(ProtocolHelper.GetOrgStructure(protocols, 5m));
+            Assert.Equal(2m, ProtocolHelper.GetOrgStructure(protocols, 2m, null, null, 5m, null, null, null, null, null, null));
+
+            var sps = new SPSDetail();
+            var s = sps.SPS.NewSPSRow();
+            s.SPS_ID = 5; s.SPS_CODE_KEY = 30; s.REQUESTED_PROCEDURE_ID = 1;
+            sps.SPS.AddSPSRow(s);
+            ProtocolHelper.UpdateProtocolDataRow(protocols, sps, s, 2m, "test");
+            Assert.Equal(2m, ProtocolHelper.GetOrgStructure(protocols, 5m));
+
+            ProtocolHelper.DeleteDetachedProtocolDataRows(protocols, sps);
+            Assert.Equal(new DataRow[] { row }, protocols.PROTOCOL.Select());
+        }
+    }
+}

@@ -132,9 +132,9 @@ namespace Velneto.RISr2.Configuration
         // Availability indicator keys
         public int DefAvailIndKey { get { return getInt("DefAvailIndKey", 1); } }
         public int DefUnAvailIndKey { get { return getInt("DefUnAvailIndKey", 2); } }
-        public int DefClosedIndKey { get { return getInt("DefClosedIndKey", 3); } }
-        public int DefHolidayIndKey { get { return getInt("DefHolidayIndKey", 4); } }
-        public int DefTransparentExceptionIndicatorKey { get { return getInt("DefTransparentExceptionIndicatorKey", 5); } }
+        public int DefClosedIndKey { get { return getInt("DefClosedIndKey", 2); } }
+        public int DefHolidayIndKey { get { return getInt("DefHolidayIndKey", 3); } }
+        public int DefTransparentExceptionIndicatorKey { get { return getInt("DefTransparentExceptionIndicatorKey", -1); } }
 
         // Scheduling colours, "R,G,B"
         public string ScheduleAptValidColor { get { return getString("ScheduleAptValidColor", "0,128,0"); } }
