@@ -7,13 +7,19 @@ using System.Windows.Forms;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocument;
+using Velneto.RISr2.Datastore;
 using Velneto.RISr2.r2Common.Utils;
 using Xunit;
 
 namespace Tests.Controls
 {
+    // Inside the namespace, so that it wins over the DataWindow namespace of DataWindow.dll.
+    using DataWindow = Velneto.RISr2.DataWindow.DataWindowBase.DataWindow;
+
     /// <summary>A window with an address grid of the shown user and its row buttons, as a designer places them.</summary>
     public class AddressButtonsWindow : DataWindow
     {
@@ -29,6 +35,7 @@ namespace Tests.Controls
         {
             Name = "AddressButtonsWindow";
             Size = new System.Drawing.Size(800, 600);
+            dgAddress.TableStyles.Add(new DataGridTableStyle { MappingName = "ADDRESS" });
             foreach (Control c in new Control[] { txtKey, dgAddress, btnAdd, btnClone, btnDelete, btnUp, dtBirth })
                 Controls.Add(c);
             Map(txtKey, "APPLICATION_USER", "PERSON_KEY");
@@ -158,6 +165,37 @@ namespace Tests.Controls
         }
 
         [Fact]
+        public void PopupEditsACopyOfTheRowAndMergesItBack()
+        {
+            ApplicationUser ds = Users();
+            AddressButtonsWindow dw = Show(ds);
+            DWPopupButton popup = new DWPopupButton { Name = "btnPopup", Text = "Edit", LinkedDataGrid = "dgAddress", DataWindowName = "CoreUserinfo", PopupTitle = "Address" };
+            dw.Controls.Add(popup);
+            popup.GridButtonBase_Layout(popup, null);
+            Cm(dw.dgAddress).Position = IndexOf(dw.dgAddress, 2m);
+            bool edited = false;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    DataWindowDialog dialog = Application.OpenForms.OfType<DataWindowDialog>().FirstOrDefault();
+                    if (dialog == null)
+                        return;
+                    timer.Stop();
+                    DataRow copy = dialog.mData.Select(d => d.Tables["ADDRESS"]).First(t => t != null).Select("ADDRESS_KEY = 2")[0];
+                    copy["CITY"] = "Hull";
+                    edited = true;
+                    dialog.BtnOK.PerformClick();
+                };
+                timer.Start();
+                popup.PerformClick();
+            }
+            Assert.True(edited);
+            Assert.Equal("Hull", ds.Tables["ADDRESS"].Rows.Find(2m)["CITY"]);
+            Assert.Equal("Leeds", ds.Tables["ADDRESS"].Rows.Find(1m)["CITY"]);
+        }
+
+        [Fact]
         public void DatePickerShortcutAddsYearsAndTakesDays()
         {
             AddressButtonsWindow dw = Show(Users());
@@ -182,6 +220,52 @@ namespace Tests.Controls
             IDataSetSearch search = BaseDataSetSearch.GetInstance(ds, t);
             DataView found = search.DoAndSearchActive(new[] { new SearchFilter { ColumnName = "LAST_NAME", Operation = SearchFilter.OperationType.StartsWith, Value = "Sm" } });
             Assert.Equal(new[] { 1m, 2m }, found.Cast<DataRowView>().Select(r => (decimal)r["PERSON_KEY"]).OrderBy(k => k).ToArray());
+        }
+    }
+
+    public class ClinicalDocumentTests : IDisposable
+    {
+        private readonly Form mForm = new Form();
+
+        public void Dispose()
+        {
+            mForm.Dispose();
+        }
+
+        [Fact]
+        public void ThePatientsClinicalDocumentsAreListedByType()
+        {
+            ServiceWse.ResetStore();
+            ServiceWse server = (ServiceWse)RISDataStore.getInstance();
+            MUClinicalDocumentDS docs = new MUClinicalDocumentDS();
+            MUClinicalDocumentDS.MU_CLINICAL_DOCUMENTRow doc = docs.MU_CLINICAL_DOCUMENT.NewMU_CLINICAL_DOCUMENTRow();
+            doc.MU_CLINICAL_DOCUMENT_KEY = 9001;
+            doc.PATIENT_PERSON_KEY = 500;
+            doc.CLINICAL_DOCUMENT = "<ClinicalDocument xmlns=\"urn:hl7-org:v3\"><title>Discharge summary</title></ClinicalDocument>";
+            doc.TYPE = 1;
+            doc.CLINICAL_DOCUMENT_TYPE = "1";
+            doc.DATE_CREATED = new DateTime(2026, 3, 4, 10, 30, 0);
+            doc.DESCRIPTION = "Discharge summary";
+            docs.MU_CLINICAL_DOCUMENT.AddMU_CLINICAL_DOCUMENTRow(doc);
+            Assert.True(server.UploadMUClinicalDocument(docs).UploadProcessSuccessful);
+
+            PatientDetail patient = new PatientDetail();
+            PatientDetail.PERSONRow person = patient.PERSON.NewPERSONRow();
+            person.PERSON_KEY = 500;
+            person.LAST_NAME = "Smith";
+            patient.PERSON.AddPERSONRow(person);
+            DataWindow dw = new DataWindow();
+            MUPatientClinicalDocument documents = new MUPatientClinicalDocument();
+            dw.Controls.Add(documents);
+            mForm.Controls.Add(dw);
+            dw.LoadData(new ArrayList { patient });
+            documents.LoadPatientClinicalDocumentControl();
+
+            ListView list = (ListView)documents.Controls.Find("lstPatientClinicalDocuments", true).Single();
+            ListViewItem item = list.Items.Cast<ListViewItem>().Single();
+            Assert.Equal("9001", item.Name);
+            Assert.Equal("Discharge summary", item.SubItems[1].Text);
+            Assert.Equal("CCD", item.Group.Name);
         }
     }
 
