@@ -11,6 +11,9 @@ using Velneto.RISr2.r2Common.Login;
 using Velneto.RISr2.r2Common.Utils;
 using Xunit;
 
+// The tests share process-wide singletons (the user's session and preferences, the data store), so they run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests.Infra
 {
     public class EventSource
@@ -165,13 +168,28 @@ namespace Tests.Infra
             Assert.Equal(AuthLevelEnum.DenyAccess, AuthorizationManager.GetAuthLevel("UI.Misc.ACR(View\\User\\System)", 4711m));
             Assert.Equal(AuthLevelEnum.DenyAccess, AuthorizationManager.GetAuthLevel("UI.Scheduling", 1m));
 
+            decimal user = UserContext.getInstance().userPersonKey;
             UserContext.getInstance().userPersonKey = 4711m;
-            var read = new Button { AccessibleName = "Studio.Menu.Data.Lookups.MODALITY" };
-            var denied = new Button { AccessibleName = "UI.Scheduling.AllowOverbooking" };
-            AuthorizationManager.ApplySecurity(read);
-            AuthorizationManager.ApplySecurity(denied);
-            Assert.False(read.Enabled);
-            Assert.False(denied.Visible);
+            try
+            {
+                var read = new Button { AccessibleName = "Studio.Menu.Data.Lookups.MODALITY" };
+                var denied = new Button { AccessibleName = "UI.Scheduling.AllowOverbooking" };
+                AuthorizationManager.ApplySecurity(read);
+                AuthorizationManager.ApplySecurity(denied);
+                Assert.False(read.Enabled);
+                Assert.False(denied.Visible);
+            }
+            finally { UserContext.getInstance().userPersonKey = user; }
+        }
+
+        [Fact]
+        public void LoginGivesTheUserTheRightsOfTheUsersGroup()
+        {
+            Assert.True(UserContext.getInstance().Login("admin", ""));
+            Assert.Equal(AuthLevelEnum.Full, AuthorizationManager.GetAuthLevelCurrentUser("UI.Scheduling.AllowOverbooking"));
+            Assert.Equal(AuthLevelEnum.WRITE, AuthorizationManager.GetAuthLevelCurrentUser("Studio.Menu.Data.Lookups.MODALITY"));
+            Assert.Equal(AuthLevelEnum.DenyAccess, AuthorizationManager.GetAuthLevelCurrentUser("Other.Right"));
+            Assert.False(UserContext.getInstance().Login("nobody", ""));
         }
     }
 

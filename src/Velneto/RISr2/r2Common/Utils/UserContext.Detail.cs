@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
 using System.Linq;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
+using Velneto.RISr2.r2Common.Login;
 
 namespace Velneto.RISr2.r2Common.Utils
 {
@@ -36,7 +40,7 @@ namespace Velneto.RISr2.r2Common.Utils
 
         /// <summary>
         /// Opens the user's session: reads the user's details, user group and name from the
-        /// server, and raises LoginSuccessful. False when the server knows no such user.
+        /// server, gives the user the rights of the user's group, and raises LoginSuccessful. False when the server knows no such user.
         /// </summary>
         public bool Login(string userId, string password)
         {
@@ -54,6 +58,19 @@ namespace Velneto.RISr2.r2Common.Utils
             UserGroup.USER_X_USER_GROUPRow membership = groups.USER_X_USER_GROUP.Rows.Cast<UserGroup.USER_X_USER_GROUPRow>()
                 .FirstOrDefault(r => r.PERSON_KEY == userPersonKey);
             RoleGroupKey = membership == null ? -1 : membership.USER_GROUP_KEY;
+
+            // The user's rights are those given to the user's group (the UserRights lookup:
+            // USER_RIGHT rows of USER_GROUP_KEY, RIGHT_NAME and AUTH_LEVEL).
+            Dictionary<string, AuthLevelEnum> rights = new Dictionary<string, AuthLevelEnum>();
+            System.Data.DataSet rightsLookup = RISDataStore.getInstance().getLookupTable("UserRights");
+            if (rightsLookup != null && rightsLookup.Tables.Contains("USER_RIGHT"))
+                foreach (DataRow r in rightsLookup.Tables["USER_RIGHT"].Rows)
+                {
+                    AuthLevelEnum level;
+                    if (Convert.ToDecimal(r["USER_GROUP_KEY"], CultureInfo.InvariantCulture) == RoleGroupKey && Enum.TryParse(Convert.ToString(r["AUTH_LEVEL"]), true, out level))
+                        rights[Convert.ToString(r["RIGHT_NAME"])] = level;
+                }
+            AuthorizationManager.SetRights(userPersonKey, rights);
 
             PersonResource persons = new PersonResource();
             RISDataStore.getInstance().loadLookupTable(persons);
