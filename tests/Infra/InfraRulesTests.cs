@@ -142,6 +142,25 @@ namespace Tests.Infra
         }
 
         [Fact]
+        public void EnhancementTranslatesTheControlsMarkedForTranslationOnly()
+        {
+            using (var dw = new Velneto.RISr2.DataWindow.DataWindowBase.DataWindow())
+            {
+                var marked = new Label { Text = "Cancel", AccessibleName = "keep" };
+                var unmarked = new Label { Text = "Cancel" };
+                dw.Controls.Add(marked);
+                dw.Controls.Add(unmarked);
+                dw.fieldInfoProvider.SetAutoTranslate(marked, true);
+                dw.fieldInfoProvider.SetAutoTranslate(unmarked, false);
+                Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.RuntimeConfigurableControlEnhancement.DoEnhancement(marked, dw);
+                Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.RuntimeConfigurableControlEnhancement.DoEnhancement(unmarked, dw);
+                Assert.Equal("Abbrechen", marked.Text);
+                Assert.Equal("keep", marked.AccessibleName);
+                Assert.Equal("Cancel", unmarked.Text);
+            }
+        }
+
+        [Fact]
         public void MessageBoxTranslatesUnlessToldNotAndIsAnsweredInTests()
         {
             var seen = new List<string>();
