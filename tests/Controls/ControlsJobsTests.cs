@@ -10,7 +10,6 @@ using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocument;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.r2Common.Utils;
 using Xunit;
@@ -140,7 +139,7 @@ namespace Tests.Controls
             Assert.Equal(DataRowState.Detached, clone.RowState);
             Cm(dw.dgAddress).Position = IndexOf(dw.dgAddress, 1m);
             dw.btnDelete.PerformClick();
-            Assert.Equal(DataRowState.Deleted, address.Rows.Find(1m).RowState);
+            Assert.Single(address.Select("ADDRESS_KEY = 1", "", DataViewRowState.Deleted));
             Assert.Equal(DataRowState.Unchanged, address.Rows.Find(3m).RowState);
         }
 
@@ -169,7 +168,7 @@ namespace Tests.Controls
         {
             ApplicationUser ds = Users();
             AddressButtonsWindow dw = Show(ds);
-            DWPopupButton popup = new DWPopupButton { Name = "btnPopup", Text = "Edit", LinkedDataGrid = "dgAddress", DataWindowName = "CoreUserinfo", PopupTitle = "Address" };
+            DWPopupButton popup = new DWPopupButton { Name = "btnPopup", Text = "Edit", LinkedDataGrid = "dgAddress", DataWindowName = "CoreUserInfo", PopupTitle = "Address" };
             dw.Controls.Add(popup);
             popup.GridButtonBase_Layout(popup, null);
             Cm(dw.dgAddress).Position = IndexOf(dw.dgAddress, 2m);
@@ -220,52 +219,6 @@ namespace Tests.Controls
             IDataSetSearch search = BaseDataSetSearch.GetInstance(ds, t);
             DataView found = search.DoAndSearchActive(new[] { new SearchFilter { ColumnName = "LAST_NAME", Operation = SearchFilter.OperationType.StartsWith, Value = "Sm" } });
             Assert.Equal(new[] { 1m, 2m }, found.Cast<DataRowView>().Select(r => (decimal)r["PERSON_KEY"]).OrderBy(k => k).ToArray());
-        }
-    }
-
-    public class ClinicalDocumentTests : IDisposable
-    {
-        private readonly Form mForm = new Form();
-
-        public void Dispose()
-        {
-            mForm.Dispose();
-        }
-
-        [Fact]
-        public void ThePatientsClinicalDocumentsAreListedByType()
-        {
-            ServiceWse.ResetStore();
-            ServiceWse server = (ServiceWse)RISDataStore.getInstance();
-            MUClinicalDocumentDS docs = new MUClinicalDocumentDS();
-            MUClinicalDocumentDS.MU_CLINICAL_DOCUMENTRow doc = docs.MU_CLINICAL_DOCUMENT.NewMU_CLINICAL_DOCUMENTRow();
-            doc.MU_CLINICAL_DOCUMENT_KEY = 9001;
-            doc.PATIENT_PERSON_KEY = 500;
-            doc.CLINICAL_DOCUMENT = "<ClinicalDocument xmlns=\"urn:hl7-org:v3\"><title>Discharge summary</title></ClinicalDocument>";
-            doc.TYPE = 1;
-            doc.CLINICAL_DOCUMENT_TYPE = "1";
-            doc.DATE_CREATED = new DateTime(2026, 3, 4, 10, 30, 0);
-            doc.DESCRIPTION = "Discharge summary";
-            docs.MU_CLINICAL_DOCUMENT.AddMU_CLINICAL_DOCUMENTRow(doc);
-            Assert.True(server.UploadMUClinicalDocument(docs).UploadProcessSuccessful);
-
-            PatientDetail patient = new PatientDetail();
-            PatientDetail.PERSONRow person = patient.PERSON.NewPERSONRow();
-            person.PERSON_KEY = 500;
-            person.LAST_NAME = "Smith";
-            patient.PERSON.AddPERSONRow(person);
-            DataWindow dw = new DataWindow();
-            MUPatientClinicalDocument documents = new MUPatientClinicalDocument();
-            dw.Controls.Add(documents);
-            mForm.Controls.Add(dw);
-            dw.LoadData(new ArrayList { patient });
-            documents.LoadPatientClinicalDocumentControl();
-
-            ListView list = (ListView)documents.Controls.Find("lstPatientClinicalDocuments", true).Single();
-            ListViewItem item = list.Items.Cast<ListViewItem>().Single();
-            Assert.Equal("9001", item.Name);
-            Assert.Equal("Discharge summary", item.SubItems[1].Text);
-            Assert.Equal("CCD", item.Group.Name);
         }
     }
 

@@ -92,7 +92,7 @@ namespace Velneto.RISr2.r2Common.ControlIntercept
             if (ctrl == null)
                 return;
             bool justTranslate = ctrl.AccessibleName == JustTranslate;
-            if (!(ctrl is TextBoxBase || ctrl is ComboBox || ctrl is UpDownBase || ctrl is DateTimePicker || ctrl is ListControl))
+            if (!(ctrl is TextBoxBase || ctrl is ComboBox || ctrl is UpDownBase || ctrl is DateTimePicker || ctrl is ListControl || ctrl is WebBrowserBase))
                 ctrl.Text = ApplyTranslation(ctrl.Text);
             if (ctrl is ListView)
                 foreach (ColumnHeader ch in ((ListView)ctrl).Columns)
