@@ -23,7 +23,7 @@ namespace Scanner
             if (Page == null)
                 return null;
             Rectangle page = new Rectangle(Point.Empty, Page.Size);
-            float dx = Page.HorizontalResolution, dy = Page.VerticalResolution;
+            float dx = Page.HorizontalResolution > 0 ? Page.HorizontalResolution : 96, dy = Page.VerticalResolution > 0 ? Page.VerticalResolution : 96;
             Rectangle r = area.IsEmpty ? page : Rectangle.Intersect(Rectangle.Round(new RectangleF(area.X * dx, area.Y * dy, area.Width * dx, area.Height * dy)), page);
             Bitmap scan = Page.Clone(r, Page.PixelFormat);
             Page = null;

@@ -1,0 +1,90 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using r2Common.Fields;
+using WordProxyInf;
+using Xunit;
+
+namespace Tests.R2dw
+{
+    using Velneto.RISr2.Datastore;
+    using Velneto.RISr2.DataWindow.DataWindowBase;
+    using Velneto.RISr2.r2Common.Utils;
+    using Velneto.RISr2.r2Common.Word;
+
+    /// <summary>The container a user's report is written from: the user's details on one tab.</summary>
+    public class UserReport : DWContainer
+    {
+        public UserReport()
+        {
+            Name = "UserReport";
+            dwTabs1.DWCTabs = "CoreUserInfo\rDataWindow.dw.CoreUserInfo\rN\n";
+        }
+    }
+
+    public class ReportHelperTests : IDisposable
+    {
+        private readonly Form mForm = new Form();
+
+        public ReportHelperTests()
+        {
+            UserContext.getInstance().Login("admin", "");
+            CachableDWContainer.RegisterDLL(typeof(global::DataWindow.dw.CoreUserInfo).Assembly, "DataWindow.dll");
+            CachableDWContainer.RegisterDLL(typeof(UserReport).Assembly, "Tests.dll");
+        }
+
+        public void Dispose()
+        {
+            mForm.Dispose();
+        }
+
+        private DWContainer OpenUserReport()
+        {
+            CachableDWContainer c = CachableDWContainer.GetNewInstance("Tests.dll", typeof(UserReport).FullName);
+            mForm.Controls.Add(c);
+            c.DataWindowLoadData(new ArrayList { RISDataStore.getInstance().getUserDetailByUserID("admin", true) });
+            return CachableDWContainer.FindDWContainer(c);
+        }
+
+        private static DataField Field(string control, string text = "") =>
+            new DataField { Name = control, DataWindow = "CoreUserInfo", XPathExpression = control, ReportText = text };
+
+        [Fact]
+        public void PopulateFillsTheReportFromTheContainerAndProtectsIt()
+        {
+            DWContainer dwc = OpenUserReport();
+            DataField first = Field("txtFirstName1"), missing = Field("txtNoSuchControl");
+            InternalField warning = new InternalField { Name = "Preliminary-Report-Warning" }, status = new InternalField { Name = "Report-Status" };
+            ReportingSystem wp = new ReportingSystem("UserReport.dwc", first, missing, warning, status);
+
+            ReportHelper.Populate(wp, null, "user.docx", dwc, false, true, RISDataStore.getInstance().getSPSDetails(600));
+
+            Assert.Equal("Alice", first.ReportText);
+            Assert.Equal("<'txtNoSuchControl' not found in UserReport.dwc>", missing.ReportText);
+            Assert.Equal(GUIConfiguration.getInstance().PreliminaryReportWarning, warning.ReportText);
+            Assert.Equal("Preliminary", status.ReportText);
+            Assert.True(wp.Protected);
+            Assert.True(wp.Saved);
+        }
+
+        [Fact]
+        public void AFieldIsNeverOverwrittenOnceApprovedNorWhenTheUserTypedIntoIt()
+        {
+            DWContainer dwc = OpenUserReport();
+            DataField approved = Field("txtFirstName1", "Signed off");
+            approved.Approved = true;
+            DataField typed = Field("txtLastName1", "typed by the radiologist");
+            typed.AllowUserManualUpdate = true;
+            DataField placeholder = Field("txtLastName1", "{EMPTY}");
+            placeholder.AllowUserManualUpdate = true;
+            ReportingSystem wp = new ReportingSystem("UserReport.dwc", approved, typed, placeholder);
+
+            ReportHelper.Populate(wp, null, "user.docx", dwc, false, false, new Velneto.RISr2.Datastore.WebReference.DataSetContainer());
+            ReportHelper.Refresh(wp, dwc, new Velneto.RISr2.Datastore.WebReference.DataSetContainer());
+
+            Assert.Equal("Signed off", approved.ReportText);
+            Assert.Equal("typed by the radiologist", typed.ReportText);
+            Assert.Equal("Smith", placeholder.ReportText);
+        }
+    }
+}
