@@ -11,6 +11,9 @@ using Velneto.RISr2.r2Common.Login;
 using Velneto.RISr2.r2Common.Utils;
 using Xunit;
 
+// The tests share process-wide singletons (the user's session and preferences, the data store), so they run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests.Infra
 {
     public class EventSource
@@ -139,6 +142,25 @@ namespace Tests.Infra
         }
 
         [Fact]
+        public void EnhancementTranslatesTheControlsMarkedForTranslationOnly()
+        {
+            using (var dw = new Velneto.RISr2.DataWindow.DataWindowBase.DataWindow())
+            {
+                var marked = new Label { Text = "Cancel", AccessibleName = "keep" };
+                var unmarked = new Label { Text = "Cancel" };
+                dw.Controls.Add(marked);
+                dw.Controls.Add(unmarked);
+                dw.fieldInfoProvider.SetAutoTranslate(marked, true);
+                dw.fieldInfoProvider.SetAutoTranslate(unmarked, false);
+                Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.RuntimeConfigurableControlEnhancement.DoEnhancement(marked, dw);
+                Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.RuntimeConfigurableControlEnhancement.DoEnhancement(unmarked, dw);
+                Assert.Equal("Abbrechen", marked.Text);
+                Assert.Equal("keep", marked.AccessibleName);
+                Assert.Equal("Cancel", unmarked.Text);
+            }
+        }
+
+        [Fact]
         public void MessageBoxTranslatesUnlessToldNotAndIsAnsweredInTests()
         {
             var seen = new List<string>();
@@ -165,13 +187,28 @@ namespace Tests.Infra
             Assert.Equal(AuthLevelEnum.DenyAccess, AuthorizationManager.GetAuthLevel("UI.Misc.ACR(View\\User\\System)", 4711m));
             Assert.Equal(AuthLevelEnum.DenyAccess, AuthorizationManager.GetAuthLevel("UI.Scheduling", 1m));
 
+            decimal user = UserContext.getInstance().userPersonKey;
             UserContext.getInstance().userPersonKey = 4711m;
-            var read = new Button { AccessibleName = "Studio.Menu.Data.Lookups.MODALITY" };
-            var denied = new Button { AccessibleName = "UI.Scheduling.AllowOverbooking" };
-            AuthorizationManager.ApplySecurity(read);
-            AuthorizationManager.ApplySecurity(denied);
-            Assert.False(read.Enabled);
-            Assert.False(denied.Visible);
+            try
+            {
+                var read = new Button { AccessibleName = "Studio.Menu.Data.Lookups.MODALITY" };
+                var denied = new Button { AccessibleName = "UI.Scheduling.AllowOverbooking" };
+                AuthorizationManager.ApplySecurity(read);
+                AuthorizationManager.ApplySecurity(denied);
+                Assert.False(read.Enabled);
+                Assert.False(denied.Visible);
+            }
+            finally { UserContext.getInstance().userPersonKey = user; }
+        }
+
+        [Fact]
+        public void LoginGivesTheUserTheRightsOfTheUsersGroup()
+        {
+            Assert.True(UserContext.getInstance().Login("admin", ""));
+            Assert.Equal(AuthLevelEnum.Full, AuthorizationManager.GetAuthLevelCurrentUser("UI.Scheduling.AllowOverbooking"));
+            Assert.Equal(AuthLevelEnum.WRITE, AuthorizationManager.GetAuthLevelCurrentUser("Studio.Menu.Data.Lookups.MODALITY"));
+            Assert.Equal(AuthLevelEnum.DenyAccess, AuthorizationManager.GetAuthLevelCurrentUser("Other.Right"));
+            Assert.False(UserContext.getInstance().Login("nobody", ""));
         }
     }
 
@@ -281,6 +318,41 @@ namespace Tests.Infra
             Assert.Single(LookupTableSelectHelper.Select(t, "A = 1", "", 5));
             LookupTableSelectHelper.ClearSelectCache();
             Assert.Equal(2, LookupTableSelectHelper.Select(t, "A = 1", "", 5).Length);
+        }
+    }
+}
+
+namespace Tests.Infra
+{
+    using Velneto.RISr2.Datastore.WebReference;
+
+    public class ProtocolRowsTests
+    {
+        [Fact]
+        public void ProtocolRowsFollowTheirStudyToItsSpsAndGoWithIt()
+        {
+            var protocols = new ProtocolDetail();
+            var row = protocols.PROTOCOL.NewPROTOCOLRow();
+            row.ORDER_KEY = 10; row.RP_CODE_KEY = 20; row.SPS_CODE_KEY = 30; row.PROTOCOL_KEY = 99;
+            protocols.PROTOCOL.AddPROTOCOLRow(row);
+            var other = protocols.PROTOCOL.NewPROTOCOLRow();
+            other.ORDER_KEY = 10; other.RP_CODE_KEY = 20; other.SPS_CODE_KEY = 31; other.SPS_ID = 6;
+            protocols.PROTOCOL.AddPROTOCOLRow(other);
+
+            ProtocolHelper.UpdateSPSIDInProtocolDataRows(protocols, 5m, 10m, 20m, 30m, null, null);
+            Assert.Equal(5m, row.SPS_ID);
+            Assert.Null(ProtocolHelper.GetOrgStructure(protocols, 5m));
+            Assert.Equal(2m, ProtocolHelper.GetOrgStructure(protocols, 2m, null, null, 5m, null, null, null, null, null, null));
+
+            var sps = new SPSDetail();
+            var s = sps.SPS.NewSPSRow();
+            s.SPS_ID = 5; s.SPS_CODE_KEY = 30; s.REQUESTED_PROCEDURE_ID = 1;
+            sps.SPS.AddSPSRow(s);
+            ProtocolHelper.UpdateProtocolDataRow(protocols, sps, s, 2m, "test");
+            Assert.Equal(2m, ProtocolHelper.GetOrgStructure(protocols, 5m));
+
+            ProtocolHelper.DeleteDetachedProtocolDataRows(protocols, sps);
+            Assert.Equal(new DataRow[] { row }, protocols.PROTOCOL.Select());
         }
     }
 }
