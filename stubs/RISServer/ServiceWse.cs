@@ -258,6 +258,8 @@ namespace Velneto.RISr2.Datastore.WebReference
                 Save(store, ds);
                 mUpdated[ds.DataSetName] = DateTime.Now;
             }
+            // The server tells every connected client that the lookup changed.
+            Stubs.Notifications.NotificationServer.PublishLookupTableChanged(ds.DataSetName);
         }
 
         /// <summary>A lookup table filtered, sorted and cut to the rows minRow..maxRow (1-based).</summary>

@@ -356,3 +356,27 @@ namespace Tests.Infra
         }
     }
 }
+
+namespace Tests.Infra
+{
+    using Velneto.RISr2.Datastore;
+    using Velneto.RISr2.Datastore.WebReference;
+
+    public class NotificationsTests
+    {
+        [Fact]
+        public void ALookupSavedOnTheServerIsAnnouncedToTheClients()
+        {
+            var heard = new List<string>();
+            Action<string> handler = heard.Add;
+            RSNotifications.LookupTableChanged += handler;
+            try
+            {
+                var groups = (UserGroup)RISDataStore.getInstance().getLookupTable(new UserGroup().DataSetName);
+                RISDataStore.getInstance().updateLookupTable(groups);
+            }
+            finally { RSNotifications.LookupTableChanged -= handler; }
+            Assert.Equal(new[] { new UserGroup().DataSetName }, heard);
+        }
+    }
+}
