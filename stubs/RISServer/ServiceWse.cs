@@ -505,7 +505,9 @@ namespace Velneto.RISr2.Datastore.WebReference
                 var c = new DataSetContainer();
                 AddPatient(c, patientPersonKey);
                 var vd = new VisitDetail();
-                foreach (DataTable t in Record<VisitDetail>().Tables) CopyRows(t, vd, r => In(r, "PATIENT_PERSON_KEY", new[] { patientPersonKey }));
+                // The visits of the patient, and the rows (guarantors, insurers) of those visits.
+                var visits = Keys(Record<VisitDetail>().VISIT, "VISIT_KEY", r => In(r, "PATIENT_PERSON_KEY", new[] { patientPersonKey }));
+                foreach (DataTable t in Record<VisitDetail>().Tables) CopyRows(t, vd, r => In(r, "PATIENT_PERSON_KEY", new[] { patientPersonKey }) || (!t.Columns.Contains("PATIENT_PERSON_KEY") && In(r, "VISIT_KEY", visits)));
                 vd.AcceptChanges();
                 c.visitDetail = vd;
                 return c;

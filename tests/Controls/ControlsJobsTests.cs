@@ -8,6 +8,7 @@ using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.PopupForms;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search;
 using Velneto.RISr2.Datastore;
@@ -55,6 +56,7 @@ namespace Tests.Controls
         }
     }
 
+    [Collection("UI state")]
     public class ControlsJobsTests : IDisposable
     {
         private readonly Form mForm = new Form();
@@ -219,6 +221,87 @@ namespace Tests.Controls
             IDataSetSearch search = BaseDataSetSearch.GetInstance(ds, t);
             DataView found = search.DoAndSearchActive(new[] { new SearchFilter { ColumnName = "LAST_NAME", Operation = SearchFilter.OperationType.StartsWith, Value = "Sm" } });
             Assert.Equal(new[] { 1m, 2m }, found.Cast<DataRowView>().Select(r => (decimal)r["PERSON_KEY"]).OrderBy(k => k).ToArray());
+        }
+    }
+
+    /// <summary>A visit's guarantor grid with its import and move-down buttons.</summary>
+    public class VisitGuarantorWindow : DataWindow
+    {
+        public DataGridTable dgGuarantor = new DataGridTable { Name = "dgGuarantor" };
+        public ImportGuarantorButton btnImport = new ImportGuarantorButton { Name = "btnImport", Text = "Import", LinkedDataGrid = "dgGuarantor" };
+
+        public VisitGuarantorWindow()
+        {
+            Name = "VisitGuarantorWindow";
+            Size = new System.Drawing.Size(600, 400);
+            dgGuarantor.TableStyles.Add(new DataGridTableStyle { MappingName = "GUARANTOR" });
+            Controls.Add(dgGuarantor);
+            Controls.Add(btnImport);
+            fieldInfoProvider.SetDataSet(dgGuarantor, "VisitDetail");
+            fieldInfoProvider.SetDataTable(dgGuarantor, "GUARANTOR");
+            fieldInfoProvider.SetField(dgGuarantor, "");
+        }
+    }
+
+    [Collection("UI state")]
+    public class ImportTests : IDisposable
+    {
+        private readonly Form mForm = new Form();
+
+        public ImportTests()
+        {
+            UserContext.getInstance().Login("admin", "");
+        }
+
+        public void Dispose()
+        {
+            mForm.Dispose();
+        }
+
+        [Fact]
+        public void AGuarantorOfAnotherVisitIsImportedIntoThisVisit()
+        {
+            PatientDetail patient = new PatientDetail();
+            patient.PATIENT.Rows.Add(patient.PATIENT.NewRow());
+            patient.PATIENT[0]["PATIENT_PERSON_KEY"] = 200m;
+            VisitDetail visit = new VisitDetail();
+            DataRow v = visit.Tables["VISIT"].NewRow();
+            v["VISIT_KEY"] = 301m;
+            v["PATIENT_PERSON_KEY"] = 200m;
+            visit.Tables["VISIT"].Rows.Add(v);
+            DataRow g = visit.Tables["GUARANTOR"].NewRow();
+            g["GUARANTOR_KEY"] = 401m;
+            g["VISIT_KEY"] = 301m;
+            g["PERSON_KEY"] = 220m;
+            visit.Tables["GUARANTOR"].Rows.Add(g);
+            visit.AcceptChanges();
+
+            VisitGuarantorWindow dw = new VisitGuarantorWindow();
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { patient, visit });
+            dw.btnImport.GridButtonBase_Layout(dw.btnImport, null);
+            bool picked = false;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    ImportGuarantorDialog dialog = Application.OpenForms.OfType<ImportGuarantorDialog>().FirstOrDefault();
+                    if (dialog == null || !dialog.Visible)
+                        return;
+                    timer.Stop();
+                    System.Windows.Forms.DataGrid rows = dialog.Controls.OfType<System.Windows.Forms.DataGrid>().Single();
+                    rows.Select(0);
+                    picked = true;
+                    ((Button)dialog.AcceptButton).PerformClick();
+                };
+                timer.Start();
+                dw.btnImport.PerformClick();
+            }
+            Assert.True(picked);
+            DataRow imported = visit.Tables["GUARANTOR"].Select("PERSON_KEY = 210").Single();
+            Assert.Equal(301m, imported["VISIT_KEY"]);
+            Assert.NotEqual(400m, imported["GUARANTOR_KEY"]);
         }
     }
 
