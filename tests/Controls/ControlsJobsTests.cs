@@ -30,13 +30,15 @@ namespace Tests.Controls
         public DeleteButton btnDelete = new DeleteButton { Name = "btnDelete", Text = "Remove", LinkedDataGrid = "dgAddress" };
         public MoveUpButton btnUp = new MoveUpButton { Name = "btnUp", LinkedDataGrid = "dgAddress", SeqField = "ADDRESS_USAGE_KEY" };
         public VelnetoDateTimePicker dtBirth = new VelnetoDateTimePicker { Name = "dtBirth" };
+        public TextBox txtFirstName = new TextBox { Name = "txtFirstName" };
+        public SetControlValueButton btnSetName = new SetControlValueButton { Name = "btnSetName", A_ControlToSet = "{c:txtFirstName}", A_ValueForControl = "Alicia" };
 
         public AddressButtonsWindow()
         {
             Name = "AddressButtonsWindow";
             Size = new System.Drawing.Size(800, 600);
             dgAddress.TableStyles.Add(new DataGridTableStyle { MappingName = "ADDRESS" });
-            foreach (Control c in new Control[] { txtKey, dgAddress, btnAdd, btnClone, btnDelete, btnUp, dtBirth })
+            foreach (Control c in new Control[] { txtKey, dgAddress, btnAdd, btnClone, btnDelete, btnUp, dtBirth, txtFirstName, btnSetName })
                 Controls.Add(c);
             Map(txtKey, "APPLICATION_USER", "PERSON_KEY");
             Map(dgAddress, "ADDRESS", "");
@@ -46,6 +48,9 @@ namespace Tests.Controls
             fieldInfoProvider.SetFilterField(dtBirth, "PERSON_KEY");
             fieldInfoProvider.SetFilterValue(dtBirth, "{c:txtKey}");
             fieldInfoProvider.SetEnableShortcutKeys(dtBirth, true);
+            Map(txtFirstName, "PERSON", "FIRST_NAME");
+            fieldInfoProvider.SetFilterField(txtFirstName, "PERSON_KEY");
+            fieldInfoProvider.SetFilterValue(txtFirstName, "{c:txtKey}");
         }
 
         private void Map(Control c, string table, string field)
@@ -194,6 +199,20 @@ namespace Tests.Controls
             Assert.True(edited);
             Assert.Equal("Hull", ds.Tables["ADDRESS"].Rows.Find(2m)["CITY"]);
             Assert.Equal("Leeds", ds.Tables["ADDRESS"].Rows.Find(1m)["CITY"]);
+        }
+
+        [Fact]
+        public void SetControlValueButtonWritesItsValueIntoTheRowAndRaisesClick()
+        {
+            ApplicationUser ds = Users();
+            AddressButtonsWindow dw = Show(ds);
+            Assert.Equal("Alice", dw.txtFirstName.Text);
+            bool clicked = false;
+            dw.btnSetName.Click += (s, e) => clicked = true;
+            dw.btnSetName.PerformClick();
+            Assert.Equal("Alicia", ds.Tables["PERSON"].Select("PERSON_KEY = 100")[0]["FIRST_NAME"]);
+            Assert.Equal("Alicia", dw.txtFirstName.Text);
+            Assert.True(clicked);
         }
 
         [Fact]
