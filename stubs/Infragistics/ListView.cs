@@ -126,17 +126,26 @@ namespace Infragistics.Win.UltraWinListView
     {
         private readonly UltraListView view;
         internal UltraListViewSelectedItemsCollection(UltraListView view) { this.view = view; }
-        public int Count => view.Inner.SelectedItems.Count;
-        public UltraListViewItem this[int index] => (UltraListViewItem)view.Inner.SelectedItems[index].Tag;
+        // Read from the items' own flags: the WinForms selected collection is empty until the view has a handle.
+        private List<UltraListViewItem> Selected()
+        {
+            var l = new List<UltraListViewItem>();
+            foreach (ListViewItem i in view.Inner.Items) if (i.Selected) l.Add((UltraListViewItem)i.Tag);
+            return l;
+        }
+        public int Count => Selected().Count;
+        public UltraListViewItem this[int index] => Selected()[index];
         public void Add(UltraListViewItem item) { item.Item.Selected = true; }
         public void Clear() { foreach (ListViewItem i in view.Inner.Items) i.Selected = false; }
-        public IEnumerator<UltraListViewItem> GetEnumerator() { foreach (ListViewItem i in view.Inner.SelectedItems) yield return (UltraListViewItem)i.Tag; }
+        public IEnumerator<UltraListViewItem> GetEnumerator() => Selected().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     /// <summary>A list of keyed items shown in a WinForms ListView: the main column, then sub-item columns.</summary>
-    public class UltraListView : Control
+    public class UltraListView : Control, System.ComponentModel.ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         internal ListView Inner { get; } = new ListView { Dock = DockStyle.Fill, View = System.Windows.Forms.View.Details, FullRowSelect = true, MultiSelect = false };
 
         public UltraListView()

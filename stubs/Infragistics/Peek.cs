@@ -9,8 +9,10 @@ namespace Infragistics.Win.Peek
 {
     public enum PeekLocation { Auto, BelowRight, AboveLeft, Bottom, Right }
 
-    public class UltraPeekPopup : Component
+    public class UltraPeekPopup : Component, System.ComponentModel.ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         private ToolStripDropDown dropDown;
         private Timer hideTimer;
 
@@ -23,7 +25,6 @@ namespace Infragistics.Win.Peek
         public PeekLocation PeekLocation { get; set; }
         public int AutoHideDelay { get; set; }
         public bool UseAppStyling { get; set; }
-        public bool IsDisplayed => dropDown != null && dropDown.Visible;
 
         public void Show(UIElement element, PeekLocation location)
         {

@@ -7,13 +7,19 @@ using System.Windows.Forms;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.PopupForms;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search;
+using Velneto.RISr2.Datastore;
 using Velneto.RISr2.r2Common.Utils;
 using Xunit;
 
 namespace Tests.Controls
 {
+    // Inside the namespace, so that it wins over the DataWindow namespace of DataWindow.dll.
+    using DataWindow = Velneto.RISr2.DataWindow.DataWindowBase.DataWindow;
+
     /// <summary>A window with an address grid of the shown user and its row buttons, as a designer places them.</summary>
     public class AddressButtonsWindow : DataWindow
     {
@@ -24,12 +30,15 @@ namespace Tests.Controls
         public DeleteButton btnDelete = new DeleteButton { Name = "btnDelete", Text = "Remove", LinkedDataGrid = "dgAddress" };
         public MoveUpButton btnUp = new MoveUpButton { Name = "btnUp", LinkedDataGrid = "dgAddress", SeqField = "ADDRESS_USAGE_KEY" };
         public VelnetoDateTimePicker dtBirth = new VelnetoDateTimePicker { Name = "dtBirth" };
+        public TextBox txtFirstName = new TextBox { Name = "txtFirstName" };
+        public SetControlValueButton btnSetName = new SetControlValueButton { Name = "btnSetName", A_ControlToSet = "{c:txtFirstName}", A_ValueForControl = "Alicia" };
 
         public AddressButtonsWindow()
         {
             Name = "AddressButtonsWindow";
             Size = new System.Drawing.Size(800, 600);
-            foreach (Control c in new Control[] { txtKey, dgAddress, btnAdd, btnClone, btnDelete, btnUp, dtBirth })
+            dgAddress.TableStyles.Add(new DataGridTableStyle { MappingName = "ADDRESS" });
+            foreach (Control c in new Control[] { txtKey, dgAddress, btnAdd, btnClone, btnDelete, btnUp, dtBirth, txtFirstName, btnSetName })
                 Controls.Add(c);
             Map(txtKey, "APPLICATION_USER", "PERSON_KEY");
             Map(dgAddress, "ADDRESS", "");
@@ -39,6 +48,9 @@ namespace Tests.Controls
             fieldInfoProvider.SetFilterField(dtBirth, "PERSON_KEY");
             fieldInfoProvider.SetFilterValue(dtBirth, "{c:txtKey}");
             fieldInfoProvider.SetEnableShortcutKeys(dtBirth, true);
+            Map(txtFirstName, "PERSON", "FIRST_NAME");
+            fieldInfoProvider.SetFilterField(txtFirstName, "PERSON_KEY");
+            fieldInfoProvider.SetFilterValue(txtFirstName, "{c:txtKey}");
         }
 
         private void Map(Control c, string table, string field)
@@ -49,6 +61,7 @@ namespace Tests.Controls
         }
     }
 
+    [Collection("UI state")]
     public class ControlsJobsTests : IDisposable
     {
         private readonly Form mForm = new Form();
@@ -133,7 +146,7 @@ namespace Tests.Controls
             Assert.Equal(DataRowState.Detached, clone.RowState);
             Cm(dw.dgAddress).Position = IndexOf(dw.dgAddress, 1m);
             dw.btnDelete.PerformClick();
-            Assert.Equal(DataRowState.Deleted, address.Rows.Find(1m).RowState);
+            Assert.Single(address.Select("ADDRESS_KEY = 1", "", DataViewRowState.Deleted));
             Assert.Equal(DataRowState.Unchanged, address.Rows.Find(3m).RowState);
         }
 
@@ -155,6 +168,51 @@ namespace Tests.Controls
                 if ((decimal)view[i]["ADDRESS_KEY"] == key)
                     return i;
             return -1;
+        }
+
+        [Fact]
+        public void PopupEditsACopyOfTheRowAndMergesItBack()
+        {
+            ApplicationUser ds = Users();
+            AddressButtonsWindow dw = Show(ds);
+            DWPopupButton popup = new DWPopupButton { Name = "btnPopup", Text = "Edit", LinkedDataGrid = "dgAddress", DataWindowName = "CoreUserInfo", PopupTitle = "Address" };
+            dw.Controls.Add(popup);
+            popup.GridButtonBase_Layout(popup, null);
+            Cm(dw.dgAddress).Position = IndexOf(dw.dgAddress, 2m);
+            bool edited = false;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    DataWindowDialog dialog = Application.OpenForms.OfType<DataWindowDialog>().FirstOrDefault();
+                    if (dialog == null)
+                        return;
+                    timer.Stop();
+                    DataRow copy = dialog.mData.Select(d => d.Tables["ADDRESS"]).First(t => t != null).Select("ADDRESS_KEY = 2")[0];
+                    copy["CITY"] = "Hull";
+                    edited = true;
+                    dialog.BtnOK.PerformClick();
+                };
+                timer.Start();
+                popup.PerformClick();
+            }
+            Assert.True(edited);
+            Assert.Equal("Hull", ds.Tables["ADDRESS"].Rows.Find(2m)["CITY"]);
+            Assert.Equal("Leeds", ds.Tables["ADDRESS"].Rows.Find(1m)["CITY"]);
+        }
+
+        [Fact]
+        public void SetControlValueButtonWritesItsValueIntoTheRowAndRaisesClick()
+        {
+            ApplicationUser ds = Users();
+            AddressButtonsWindow dw = Show(ds);
+            Assert.Equal("Alice", dw.txtFirstName.Text);
+            bool clicked = false;
+            dw.btnSetName.Click += (s, e) => clicked = true;
+            dw.btnSetName.PerformClick();
+            Assert.Equal("Alicia", ds.Tables["PERSON"].Select("PERSON_KEY = 100")[0]["FIRST_NAME"]);
+            Assert.Equal("Alicia", dw.txtFirstName.Text);
+            Assert.True(clicked);
         }
 
         [Fact]
@@ -182,6 +240,87 @@ namespace Tests.Controls
             IDataSetSearch search = BaseDataSetSearch.GetInstance(ds, t);
             DataView found = search.DoAndSearchActive(new[] { new SearchFilter { ColumnName = "LAST_NAME", Operation = SearchFilter.OperationType.StartsWith, Value = "Sm" } });
             Assert.Equal(new[] { 1m, 2m }, found.Cast<DataRowView>().Select(r => (decimal)r["PERSON_KEY"]).OrderBy(k => k).ToArray());
+        }
+    }
+
+    /// <summary>A visit's guarantor grid with its import and move-down buttons.</summary>
+    public class VisitGuarantorWindow : DataWindow
+    {
+        public DataGridTable dgGuarantor = new DataGridTable { Name = "dgGuarantor" };
+        public ImportGuarantorButton btnImport = new ImportGuarantorButton { Name = "btnImport", Text = "Import", LinkedDataGrid = "dgGuarantor" };
+
+        public VisitGuarantorWindow()
+        {
+            Name = "VisitGuarantorWindow";
+            Size = new System.Drawing.Size(600, 400);
+            dgGuarantor.TableStyles.Add(new DataGridTableStyle { MappingName = "GUARANTOR" });
+            Controls.Add(dgGuarantor);
+            Controls.Add(btnImport);
+            fieldInfoProvider.SetDataSet(dgGuarantor, "VisitDetail");
+            fieldInfoProvider.SetDataTable(dgGuarantor, "GUARANTOR");
+            fieldInfoProvider.SetField(dgGuarantor, "");
+        }
+    }
+
+    [Collection("UI state")]
+    public class ImportTests : IDisposable
+    {
+        private readonly Form mForm = new Form();
+
+        public ImportTests()
+        {
+            UserContext.getInstance().Login("admin", "");
+        }
+
+        public void Dispose()
+        {
+            mForm.Dispose();
+        }
+
+        [Fact]
+        public void AGuarantorOfAnotherVisitIsImportedIntoThisVisit()
+        {
+            PatientDetail patient = new PatientDetail();
+            patient.PATIENT.Rows.Add(patient.PATIENT.NewRow());
+            patient.PATIENT[0]["PATIENT_PERSON_KEY"] = 200m;
+            VisitDetail visit = new VisitDetail();
+            DataRow v = visit.Tables["VISIT"].NewRow();
+            v["VISIT_KEY"] = 301m;
+            v["PATIENT_PERSON_KEY"] = 200m;
+            visit.Tables["VISIT"].Rows.Add(v);
+            DataRow g = visit.Tables["GUARANTOR"].NewRow();
+            g["GUARANTOR_KEY"] = 401m;
+            g["VISIT_KEY"] = 301m;
+            g["PERSON_KEY"] = 220m;
+            visit.Tables["GUARANTOR"].Rows.Add(g);
+            visit.AcceptChanges();
+
+            VisitGuarantorWindow dw = new VisitGuarantorWindow();
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { patient, visit });
+            dw.btnImport.GridButtonBase_Layout(dw.btnImport, null);
+            bool picked = false;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    ImportGuarantorDialog dialog = Application.OpenForms.OfType<ImportGuarantorDialog>().FirstOrDefault();
+                    if (dialog == null || !dialog.Visible)
+                        return;
+                    timer.Stop();
+                    System.Windows.Forms.DataGrid rows = dialog.Controls.OfType<System.Windows.Forms.DataGrid>().Single();
+                    rows.Select(0);
+                    picked = true;
+                    ((Button)dialog.AcceptButton).PerformClick();
+                };
+                timer.Start();
+                dw.btnImport.PerformClick();
+            }
+            Assert.True(picked);
+            DataRow imported = visit.Tables["GUARANTOR"].Select("PERSON_KEY = 210").Single();
+            Assert.Equal(301m, imported["VISIT_KEY"]);
+            Assert.NotEqual(400m, imported["GUARANTOR_KEY"]);
         }
     }
 

@@ -15,6 +15,7 @@ using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.r2Common.Controls;
+using MessageBox = Velneto.RISr2.r2Common.Controls.MessageBoxCS;
 using WebReference = Velneto.RISr2.Datastore.WebReference;
 using System.Windows.Forms.Design;
 using System.Data;
@@ -253,7 +254,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                         // Placeholders: {0} is the new study, {1} the other studies and {2} the
                         // original study.
                         message = string.Format(message, ProcedureCodePickerCtr.mSpCodes.SPS_CODE.FindBySPS_CODE_KEY(changeFrm.DefaultSP).DESCRIPTION, removedDescriptions, ProcedureCodePickerCtr.mSpCodes.SPS_CODE.FindBySPS_CODE_KEY(originalStudy).DESCRIPTION);
-                        DialogResult res = MessageBox.Show(message, GUIIntercept.ApplyTranslation("Change Study"), MessageBoxButtons.YesNo, false);
+                        DialogResult res = MessageBoxCS.Show(message, GUIIntercept.ApplyTranslation("Change Study"), MessageBoxButtons.YesNo, false);
                         if (res == DialogResult.No)
                         {
                             doChangeStudy = false;

@@ -82,7 +82,6 @@ namespace Infragistics.Win.UltraWinSchedule
         public string Subject { get => subject; set { subject = value ?? ""; Changed(PropertyIds.Subject); } }
         public string Description { get => description; set { description = value ?? ""; Changed(PropertyIds.Description); } }
         public Color BarColor { get => barColorValue; set { barColorValue = value; Changed(PropertyIds.EnabledAppearance); } }
-        public bool Locked { get; set; }
         public Day Day => Info != null ? Info.GetDay(start, true) : new Day(null, start);
 
         /// <summary>The owner; an appointment without one belongs to the unassigned owner.</summary>
@@ -150,7 +149,8 @@ namespace Infragistics.Win.UltraWinSchedule
         internal OwnersCollection(UltraCalendarInfo info)
         {
             Info = info;
-            UnassignedOwner = new Owner("", "Unassigned") { IsUnassigned = true, Visible = false };
+            UnassignedOwner = new Owner("", "Unassigned") { IsUnassigned = true, Visible = false, Collection = this };
+            owners.Add(UnassignedOwner); // the calendar finds it at index 0, also after Clear
         }
         internal UltraCalendarInfo Info { get; }
         public Owner UnassignedOwner { get; }
@@ -176,7 +176,7 @@ namespace Infragistics.Win.UltraWinSchedule
         }
         public void Remove(Owner owner) { if (owners.Remove(owner)) { owner.Collection = null; Info?.OnChanged(); } }
         public void RemoveAt(int index) => Remove(owners[index]);
-        public void Clear() { foreach (var o in owners) o.Collection = null; owners.Clear(); ClearTimeColourCache(); Info?.OnChanged(); }
+        public void Clear() { foreach (var o in owners) if (!o.IsUnassigned) o.Collection = null; owners.RemoveAll(o => !o.IsUnassigned); ClearTimeColourCache(); Info?.OnChanged(); }
 
         /// <summary>Exchanges the places of two owners (their columns in the views).</summary>
         public void SwapOwners(Owner a, Owner b)
@@ -459,14 +459,15 @@ namespace Infragistics.Win.UltraWinSchedule
         public UltraCalendarLook(IContainer container) { container?.Add(this); }
         public ViewStyle ViewStyle { get; set; }
         public Appearance OwnerHeaderAppearance { get; set; } = new Appearance();
-        public Appearance AppointmentAppearance { get; set; } = new Appearance();
     }
 
     public enum ViewStyle { Standard, Office2003, Office2007, Hybrid }
 
     /// <summary>Helpers shared by the views.</summary>
-    public class UltraScheduleControlBase : Control
+    public class UltraScheduleControlBase : Control, System.ComponentModel.ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         /// <summary>The start (or, with end, the end) time of an appointment as the views show it.</summary>
         public static string GetFormattedAppointmentTime(Appointment appointment, bool end)
         {
