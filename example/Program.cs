@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Windows.Forms;
+using Velneto.RISr2.DataWindow.DataWindowBase;
 
 namespace Example
 {
@@ -12,12 +14,25 @@ namespace Example
         static void Main(string[] args)
         {
             Application.EnableVisualStyles();
-            // The outside web hosts the buttons open (prescribing portal, info feeds) run on this machine.
-            Stubs.Web.LocalWebHost.Start();
-            Form form = new Form { Text = "DataWindow example host", Width = 1000, Height = 700 };
-            form.Controls.Add(new Velneto.RISr2.DataWindow.DataWindowBase.TextboxLabel { Dock = DockStyle.Top, Text = "DataWindowBase loaded" });
+            string userId = "admin";
+            UserAdministrationHost.Start(userId);
+            Form form = new Form { Text = "DataWindow example host: user " + userId, Width = 1000, Height = 700 };
+            ArrayList sets = UserAdministrationHost.LoadUser(userId);
+            CachableDWContainer container = UserAdministrationHost.Show(form, sets);
+            Button save = new Button { Text = "Save", Dock = DockStyle.Bottom };
+            save.Click += (s, e) =>
+            {
+                if (UserAdministrationHost.Save(container, sets))
+                {
+                    sets = UserAdministrationHost.LoadUser(userId);
+                    container.DataWindowLoadData(sets);
+                }
+                else
+                    MessageBox.Show("Some required fields are empty.");
+            };
+            form.Controls.Add(save);
             if (Array.IndexOf(args, "--smoke") >= 0)
-                form.Shown += (s, e) => { Console.WriteLine("example shown: " + form.Text); form.Close(); };
+                form.Shown += (s, e) => { Console.WriteLine("example shown: " + form.Text + ", tabs: " + container.GetCurrentTabIndex()); form.Close(); };
             Application.Run(form);
         }
     }

@@ -1,7 +1,3 @@
-// The tests share the data store stand-in and open forms (DWTabs sets the wait cursor of every open form):
-// they run one after another.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Tests.Core
 {
     using System;
