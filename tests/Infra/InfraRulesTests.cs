@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Velneto.RISr2.Configuration;
 using Velneto.RISr2.Lib.util;
@@ -308,6 +309,16 @@ namespace Tests.Infra
         }
 
         [Fact]
+        public void AcrCodesBuildTreesByCodeDigits()
+        {
+            var anatomy = Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR.ACRLookupLoader.LoadACRFromLookup().RootLevel;
+            Assert.Equal(new[] { "Skull and contents", "Skeletal system" }, anatomy.Select(n => n.NodeDescription).ToArray());
+            Assert.Equal("Brain", anatomy[0].ACRChildrenNodes[3].NodeDescription);
+            var pathology = Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR.ACRLookupLoader.GetPathologyByAnatomyPrefix(anatomy[0].Key).RootLevel;
+            Assert.Equal(new[] { "Neoplasm", "Trauma" }, pathology.Select(n => n.NodeDescription).ToArray());
+        }
+
+        [Fact]
         public void CachedSelectIsKeptUntilCleared()
         {
             var t = new DataTable("T");
@@ -350,6 +361,9 @@ namespace Tests.Infra
             sps.SPS.AddSPSRow(s);
             ProtocolHelper.UpdateProtocolDataRow(protocols, sps, s, 2m, "test");
             Assert.Equal(2m, ProtocolHelper.GetOrgStructure(protocols, 5m));
+
+            var offered = ProtocolHelper.GetProtocolsByStudiesAndLocation(new List<decimal> { 1m }, ProtocolHelper.GetProtocolChildAndParentOrgStructures(1m), true);
+            Assert.Equal(new[] { 1m }, offered.Tables[0].Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r["PROTOCOL_KEY"])).ToArray());
 
             ProtocolHelper.DeleteDetachedProtocolDataRows(protocols, sps);
             Assert.Equal(new DataRow[] { row }, protocols.PROTOCOL.Select());
