@@ -100,7 +100,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
 
         public DataWindow GetParentDW()
         {
-            return ControlHelper.FindParentDataWindow(this);
+            return (DataWindow)ControlHelper.FindParent(this, typeof(DataWindow));
         }
 
         /// <summary>
@@ -186,14 +186,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
         protected void RowPositionChanged(CurrencyManager cm, DataWindow dw, int position)
         {
             cm.Position = position;
-            if (dw == null)
-                return;
-            foreach (Control ctr in dw.mControlsCached)
+            if (dw != null && dw.mLinkedDataTable != null)
             {
-                if (ctr != this && dw.fieldInfoProvider.GetLinkedToDataGridRow(ctr) == mLinkedDataGrid.Name)
-                {
-                    dw.LoadControl(ctr);
-                }
+                dw.mLinkedDataTable.bmb_PositionChanged(cm, null);
             }
         }
 

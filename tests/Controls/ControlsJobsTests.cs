@@ -216,6 +216,27 @@ namespace Tests.Controls
         }
 
         [Fact]
+        public void HybridRepeatingViewShowsEachGridRowAndKeysItsText()
+        {
+            ApplicationUser ds = Users();
+            AddressButtonsWindow dw = new AddressButtonsWindow();
+            TextBox txtRowStreet = new TextBox { Name = "txtRowStreet" };
+            HybridRepeatingView view = new HybridRepeatingView { Name = "rvAddresses", LinkedDataGrid = "dgAddress", ViewLayout = "{c:txtRowStreet}, {CITY}", UniqueColumnName = "ADDRESS_KEY" };
+            dw.Controls.Add(txtRowStreet);
+            dw.Controls.Add(view);
+            dw.fieldInfoProvider.SetDataSet(txtRowStreet, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(txtRowStreet, "ADDRESS");
+            dw.fieldInfoProvider.SetField(txtRowStreet, "STREET_ADDRESS");
+            dw.fieldInfoProvider.SetLinkedToDataGridRow(txtRowStreet, "dgAddress");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { ds });
+            view.SetValue(null);
+            Assert.Equal(new[] { "1 Hospital Road, {CITY}", "2 Main Street, {CITY}" }, view.Text.Split(new[] { Environment.NewLine }, StringSplitOptions.None));
+            Assert.Equal("2 Main Street, {CITY}", view.KeyToRowString[2m]);
+        }
+
+        [Fact]
         public void DatePickerShortcutAddsYearsAndTakesDays()
         {
             AddressButtonsWindow dw = Show(Users());
