@@ -71,8 +71,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
         }
 
         /// <summary>
-        /// The controls of the windows named in fields (by name, or as "Window.Control"; all when
-        /// fields is null), keyed "Window.Control".
+        /// The controls of the windows named in fields (by name, or as "Tab.Control"; all when
+        /// fields is null), keyed "Tab.Control" by the caption of the window's tab, as report fields name them.
         /// </summary>
         public Hashtable GetValues(List<string> fields)
         {
@@ -81,7 +81,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
             {
                 foreach (Control ctr in DWHelpers.ControlHelper.GetControls(dw))
                 {
-                    string key = dw.Name + "." + ctr.Name;
+                    string key = dwTabs1.GetDisplayText(dw) + "." + ctr.Name;
                     if (fields == null || fields.Contains(ctr.Name) || fields.Contains(key))
                         values[key] = ctr;
                 }

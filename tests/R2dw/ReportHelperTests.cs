@@ -18,7 +18,7 @@ namespace Tests.R2dw
         public UserReport()
         {
             Name = "UserReport";
-            dwTabs1.DWCTabs = "CoreUserInfo\rDataWindow.dw.CoreUserInfo\rN\n";
+            dwTabs1.DWCTabs = "User Info\rDataWindow.dw.CoreUserInfo\rN\n";
         }
     }
 
@@ -47,7 +47,7 @@ namespace Tests.R2dw
         }
 
         private static DataField Field(string control, string text = "") =>
-            new DataField { Name = control, DataWindow = "CoreUserInfo", XPathExpression = control, ReportText = text };
+            new DataField { Name = control, DataWindow = "User Info", XPathExpression = control, ReportText = text };
 
         [Fact]
         public void PopulateFillsTheReportFromTheContainerAndProtectsIt()
@@ -85,6 +85,21 @@ namespace Tests.R2dw
             Assert.Equal("Signed off", approved.ReportText);
             Assert.Equal("typed by the radiologist", typed.ReportText);
             Assert.Equal("Smith", placeholder.ReportText);
+        }
+
+        [Fact]
+        public void RefreshWritesTheAddressOfTheOrdersRequesterAsCarbonCopy()
+        {
+            DWContainer dwc = OpenUserReport();
+            Velneto.RISr2.Datastore.WebReference.DataSetContainer dsc = RISDataStore.getInstance().getSPSDetails(600);
+            dsc.orderDetail.ORDERS[0].REQUESTED_BY_RESOURCE_ID_KEY = 10;
+            InternalField cc = new InternalField { Name = "Carbon-Copy" };
+            ReportingSystem wp = new ReportingSystem("UserReport.dwc", cc);
+
+            ReportHelper.Refresh(wp, dwc, dsc);
+
+            Assert.Contains("Alice Smith", cc.ReportText);
+            Assert.Contains("1 Hospital Road", cc.ReportText);
         }
     }
 }
