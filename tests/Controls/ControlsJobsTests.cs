@@ -237,6 +237,25 @@ namespace Tests.Controls
         }
 
         [Fact]
+        public void DataMappedLabelShowsItsFormatFilledFromTheRow()
+        {
+            ApplicationUser ds = Users();
+            AddressButtonsWindow dw = new AddressButtonsWindow();
+            DataMappedLabel label = new DataMappedLabel { Name = "lblName" };
+            dw.Controls.Add(label);
+            dw.fieldInfoProvider.SetDataSet(label, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(label, "PERSON");
+            dw.fieldInfoProvider.SetField(label, "FIRST_NAME");
+            dw.fieldInfoProvider.SetFilterField(label, "PERSON_KEY");
+            dw.fieldInfoProvider.SetFilterValue(label, "{c:txtKey}");
+            dw.fieldInfoProvider.SetDisplayFormat(label, "Patient: {0}");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { ds });
+            Assert.Equal("Patient: Alice", label.Text);
+        }
+
+        [Fact]
         public void DatePickerShortcutAddsYearsAndTakesDays()
         {
             AddressButtonsWindow dw = Show(Users());
