@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase;
+using Velneto.RISr2.r2Common.Utils;
 
 namespace DataWindow.dwc
 {
@@ -29,6 +30,7 @@ namespace Example
     {
         public static ArrayList LoadUser(string userId)
         {
+            UserContext.getInstance().Login(userId, "");
             return new ArrayList
             {
                 RISDataStore.getInstance().getUserDetailByUserID(userId, true),
