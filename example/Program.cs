@@ -14,6 +14,8 @@ namespace Example
         static void Main(string[] args)
         {
             Application.EnableVisualStyles();
+            // The outside web hosts the buttons open (prescribing portal, info feeds) run on this machine.
+            Stubs.Web.LocalWebHost.Start();
             string userId = "admin";
             UserAdministrationHost.Start(userId);
             Form form = new Form { Text = "DataWindow example host: user " + userId, Width = 1000, Height = 700 };
