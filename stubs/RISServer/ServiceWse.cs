@@ -258,6 +258,8 @@ namespace Velneto.RISr2.Datastore.WebReference
                 Save(store, ds);
                 mUpdated[ds.DataSetName] = DateTime.Now;
             }
+            // The server tells every connected client that the lookup changed.
+            Stubs.Notifications.NotificationServer.PublishLookupTableChanged(ds.DataSetName);
         }
 
         /// <summary>A lookup table filtered, sorted and cut to the rows minRow..maxRow (1-based).</summary>
@@ -505,7 +507,9 @@ namespace Velneto.RISr2.Datastore.WebReference
                 var c = new DataSetContainer();
                 AddPatient(c, patientPersonKey);
                 var vd = new VisitDetail();
-                foreach (DataTable t in Record<VisitDetail>().Tables) CopyRows(t, vd, r => In(r, "PATIENT_PERSON_KEY", new[] { patientPersonKey }));
+                // The visits of the patient, and the rows (guarantors, insurers) of those visits.
+                var visits = Keys(Record<VisitDetail>().VISIT, "VISIT_KEY", r => In(r, "PATIENT_PERSON_KEY", new[] { patientPersonKey }));
+                foreach (DataTable t in Record<VisitDetail>().Tables) CopyRows(t, vd, r => In(r, "PATIENT_PERSON_KEY", new[] { patientPersonKey }) || (!t.Columns.Contains("PATIENT_PERSON_KEY") && In(r, "VISIT_KEY", visits)));
                 vd.AcceptChanges();
                 c.visitDetail = vd;
                 return c;

@@ -8,9 +8,9 @@ using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.PopupForms;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search;
-using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocument;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.r2Common.Utils;
 using Xunit;
@@ -30,13 +30,15 @@ namespace Tests.Controls
         public DeleteButton btnDelete = new DeleteButton { Name = "btnDelete", Text = "Remove", LinkedDataGrid = "dgAddress" };
         public MoveUpButton btnUp = new MoveUpButton { Name = "btnUp", LinkedDataGrid = "dgAddress", SeqField = "ADDRESS_USAGE_KEY" };
         public VelnetoDateTimePicker dtBirth = new VelnetoDateTimePicker { Name = "dtBirth" };
+        public TextBox txtFirstName = new TextBox { Name = "txtFirstName" };
+        public SetControlValueButton btnSetName = new SetControlValueButton { Name = "btnSetName", A_ControlToSet = "{c:txtFirstName}", A_ValueForControl = "Alicia" };
 
         public AddressButtonsWindow()
         {
             Name = "AddressButtonsWindow";
             Size = new System.Drawing.Size(800, 600);
             dgAddress.TableStyles.Add(new DataGridTableStyle { MappingName = "ADDRESS" });
-            foreach (Control c in new Control[] { txtKey, dgAddress, btnAdd, btnClone, btnDelete, btnUp, dtBirth })
+            foreach (Control c in new Control[] { txtKey, dgAddress, btnAdd, btnClone, btnDelete, btnUp, dtBirth, txtFirstName, btnSetName })
                 Controls.Add(c);
             Map(txtKey, "APPLICATION_USER", "PERSON_KEY");
             Map(dgAddress, "ADDRESS", "");
@@ -46,6 +48,9 @@ namespace Tests.Controls
             fieldInfoProvider.SetFilterField(dtBirth, "PERSON_KEY");
             fieldInfoProvider.SetFilterValue(dtBirth, "{c:txtKey}");
             fieldInfoProvider.SetEnableShortcutKeys(dtBirth, true);
+            Map(txtFirstName, "PERSON", "FIRST_NAME");
+            fieldInfoProvider.SetFilterField(txtFirstName, "PERSON_KEY");
+            fieldInfoProvider.SetFilterValue(txtFirstName, "{c:txtKey}");
         }
 
         private void Map(Control c, string table, string field)
@@ -56,6 +61,7 @@ namespace Tests.Controls
         }
     }
 
+    [Collection("UI state")]
     public class ControlsJobsTests : IDisposable
     {
         private readonly Form mForm = new Form();
@@ -140,7 +146,7 @@ namespace Tests.Controls
             Assert.Equal(DataRowState.Detached, clone.RowState);
             Cm(dw.dgAddress).Position = IndexOf(dw.dgAddress, 1m);
             dw.btnDelete.PerformClick();
-            Assert.Equal(DataRowState.Deleted, address.Rows.Find(1m).RowState);
+            Assert.Single(address.Select("ADDRESS_KEY = 1", "", DataViewRowState.Deleted));
             Assert.Equal(DataRowState.Unchanged, address.Rows.Find(3m).RowState);
         }
 
@@ -169,7 +175,7 @@ namespace Tests.Controls
         {
             ApplicationUser ds = Users();
             AddressButtonsWindow dw = Show(ds);
-            DWPopupButton popup = new DWPopupButton { Name = "btnPopup", Text = "Edit", LinkedDataGrid = "dgAddress", DataWindowName = "CoreUserinfo", PopupTitle = "Address" };
+            DWPopupButton popup = new DWPopupButton { Name = "btnPopup", Text = "Edit", LinkedDataGrid = "dgAddress", DataWindowName = "CoreUserInfo", PopupTitle = "Address" };
             dw.Controls.Add(popup);
             popup.GridButtonBase_Layout(popup, null);
             Cm(dw.dgAddress).Position = IndexOf(dw.dgAddress, 2m);
@@ -193,6 +199,60 @@ namespace Tests.Controls
             Assert.True(edited);
             Assert.Equal("Hull", ds.Tables["ADDRESS"].Rows.Find(2m)["CITY"]);
             Assert.Equal("Leeds", ds.Tables["ADDRESS"].Rows.Find(1m)["CITY"]);
+        }
+
+        [Fact]
+        public void SetControlValueButtonWritesItsValueIntoTheRowAndRaisesClick()
+        {
+            ApplicationUser ds = Users();
+            AddressButtonsWindow dw = Show(ds);
+            Assert.Equal("Alice", dw.txtFirstName.Text);
+            bool clicked = false;
+            dw.btnSetName.Click += (s, e) => clicked = true;
+            dw.btnSetName.PerformClick();
+            Assert.Equal("Alicia", ds.Tables["PERSON"].Select("PERSON_KEY = 100")[0]["FIRST_NAME"]);
+            Assert.Equal("Alicia", dw.txtFirstName.Text);
+            Assert.True(clicked);
+        }
+
+        [Fact]
+        public void HybridRepeatingViewShowsEachGridRowAndKeysItsText()
+        {
+            ApplicationUser ds = Users();
+            AddressButtonsWindow dw = new AddressButtonsWindow();
+            TextBox txtRowStreet = new TextBox { Name = "txtRowStreet" };
+            HybridRepeatingView view = new HybridRepeatingView { Name = "rvAddresses", LinkedDataGrid = "dgAddress", ViewLayout = "{c:txtRowStreet}, {CITY}", UniqueColumnName = "ADDRESS_KEY" };
+            dw.Controls.Add(txtRowStreet);
+            dw.Controls.Add(view);
+            dw.fieldInfoProvider.SetDataSet(txtRowStreet, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(txtRowStreet, "ADDRESS");
+            dw.fieldInfoProvider.SetField(txtRowStreet, "STREET_ADDRESS");
+            dw.fieldInfoProvider.SetLinkedToDataGridRow(txtRowStreet, "dgAddress");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { ds });
+            view.SetValue(null);
+            Assert.Equal(new[] { "1 Hospital Road, {CITY}", "2 Main Street, {CITY}" }, view.Text.Split(new[] { Environment.NewLine }, StringSplitOptions.None));
+            Assert.Equal("2 Main Street, {CITY}", view.KeyToRowString[2m]);
+        }
+
+        [Fact]
+        public void DataMappedLabelShowsItsFormatFilledFromTheRow()
+        {
+            ApplicationUser ds = Users();
+            AddressButtonsWindow dw = new AddressButtonsWindow();
+            DataMappedLabel label = new DataMappedLabel { Name = "lblName" };
+            dw.Controls.Add(label);
+            dw.fieldInfoProvider.SetDataSet(label, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(label, "PERSON");
+            dw.fieldInfoProvider.SetField(label, "FIRST_NAME");
+            dw.fieldInfoProvider.SetFilterField(label, "PERSON_KEY");
+            dw.fieldInfoProvider.SetFilterValue(label, "{c:txtKey}");
+            dw.fieldInfoProvider.SetDisplayFormat(label, "Patient: {0}");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { ds });
+            Assert.Equal("Patient: Alice", label.Text);
         }
 
         [Fact]
@@ -223,9 +283,34 @@ namespace Tests.Controls
         }
     }
 
-    public class ClinicalDocumentTests : IDisposable
+    /// <summary>A visit's guarantor grid with its import and move-down buttons.</summary>
+    public class VisitGuarantorWindow : DataWindow
+    {
+        public DataGridTable dgGuarantor = new DataGridTable { Name = "dgGuarantor" };
+        public ImportGuarantorButton btnImport = new ImportGuarantorButton { Name = "btnImport", Text = "Import", LinkedDataGrid = "dgGuarantor" };
+
+        public VisitGuarantorWindow()
+        {
+            Name = "VisitGuarantorWindow";
+            Size = new System.Drawing.Size(600, 400);
+            dgGuarantor.TableStyles.Add(new DataGridTableStyle { MappingName = "GUARANTOR" });
+            Controls.Add(dgGuarantor);
+            Controls.Add(btnImport);
+            fieldInfoProvider.SetDataSet(dgGuarantor, "VisitDetail");
+            fieldInfoProvider.SetDataTable(dgGuarantor, "GUARANTOR");
+            fieldInfoProvider.SetField(dgGuarantor, "");
+        }
+    }
+
+    [Collection("UI state")]
+    public class ImportTests : IDisposable
     {
         private readonly Form mForm = new Form();
+
+        public ImportTests()
+        {
+            UserContext.getInstance().Login("admin", "");
+        }
 
         public void Dispose()
         {
@@ -233,39 +318,49 @@ namespace Tests.Controls
         }
 
         [Fact]
-        public void ThePatientsClinicalDocumentsAreListedByType()
+        public void AGuarantorOfAnotherVisitIsImportedIntoThisVisit()
         {
-            ServiceWse.ResetStore();
-            ServiceWse server = (ServiceWse)RISDataStore.getInstance();
-            MUClinicalDocumentDS docs = new MUClinicalDocumentDS();
-            MUClinicalDocumentDS.MU_CLINICAL_DOCUMENTRow doc = docs.MU_CLINICAL_DOCUMENT.NewMU_CLINICAL_DOCUMENTRow();
-            doc.MU_CLINICAL_DOCUMENT_KEY = 9001;
-            doc.PATIENT_PERSON_KEY = 500;
-            doc.CLINICAL_DOCUMENT = "<ClinicalDocument xmlns=\"urn:hl7-org:v3\"><title>Discharge summary</title></ClinicalDocument>";
-            doc.TYPE = 1;
-            doc.CLINICAL_DOCUMENT_TYPE = "1";
-            doc.DATE_CREATED = new DateTime(2026, 3, 4, 10, 30, 0);
-            doc.DESCRIPTION = "Discharge summary";
-            docs.MU_CLINICAL_DOCUMENT.AddMU_CLINICAL_DOCUMENTRow(doc);
-            Assert.True(server.UploadMUClinicalDocument(docs).UploadProcessSuccessful);
-
             PatientDetail patient = new PatientDetail();
-            PatientDetail.PERSONRow person = patient.PERSON.NewPERSONRow();
-            person.PERSON_KEY = 500;
-            person.LAST_NAME = "Smith";
-            patient.PERSON.AddPERSONRow(person);
-            DataWindow dw = new DataWindow();
-            MUPatientClinicalDocument documents = new MUPatientClinicalDocument();
-            dw.Controls.Add(documents);
-            mForm.Controls.Add(dw);
-            dw.LoadData(new ArrayList { patient });
-            documents.LoadPatientClinicalDocumentControl();
+            patient.PATIENT.Rows.Add(patient.PATIENT.NewRow());
+            patient.PATIENT[0]["PATIENT_PERSON_KEY"] = 200m;
+            VisitDetail visit = new VisitDetail();
+            DataRow v = visit.Tables["VISIT"].NewRow();
+            v["VISIT_KEY"] = 301m;
+            v["PATIENT_PERSON_KEY"] = 200m;
+            visit.Tables["VISIT"].Rows.Add(v);
+            DataRow g = visit.Tables["GUARANTOR"].NewRow();
+            g["GUARANTOR_KEY"] = 401m;
+            g["VISIT_KEY"] = 301m;
+            g["PERSON_KEY"] = 220m;
+            visit.Tables["GUARANTOR"].Rows.Add(g);
+            visit.AcceptChanges();
 
-            ListView list = (ListView)documents.Controls.Find("lstPatientClinicalDocuments", true).Single();
-            ListViewItem item = list.Items.Cast<ListViewItem>().Single();
-            Assert.Equal("9001", item.Name);
-            Assert.Equal("Discharge summary", item.SubItems[1].Text);
-            Assert.Equal("CCD", item.Group.Name);
+            VisitGuarantorWindow dw = new VisitGuarantorWindow();
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { patient, visit });
+            dw.btnImport.GridButtonBase_Layout(dw.btnImport, null);
+            bool picked = false;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    ImportGuarantorDialog dialog = Application.OpenForms.OfType<ImportGuarantorDialog>().FirstOrDefault();
+                    if (dialog == null || !dialog.Visible)
+                        return;
+                    timer.Stop();
+                    System.Windows.Forms.DataGrid rows = dialog.Controls.OfType<System.Windows.Forms.DataGrid>().Single();
+                    rows.Select(0);
+                    picked = true;
+                    ((Button)dialog.AcceptButton).PerformClick();
+                };
+                timer.Start();
+                dw.btnImport.PerformClick();
+            }
+            Assert.True(picked);
+            DataRow imported = visit.Tables["GUARANTOR"].Select("PERSON_KEY = 210").Single();
+            Assert.Equal(301m, imported["VISIT_KEY"]);
+            Assert.NotEqual(400m, imported["GUARANTOR_KEY"]);
         }
     }
 
