@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinSchedule;
 using Velneto.RISr2.Datastore;
@@ -23,25 +25,56 @@ namespace Tests.Scheduling
 
         // The calendar-only scheduler window of DataWindow.dll, loaded with the store's SPS 600 (a CT head booked in
         // room 1 on Monday 21 December at 09:00) and then shown in a form, as a container does.
+        static AppointmentCalendarCtr OpenWindow(Form form)
+        {
+            UserContext.getInstance().Login("admin", "");
+            var dw = new global::DataWindow.dw.CoreSchedulerCalendarOnly();
+            dw.Dock = DockStyle.Fill;
+            var spsDetail = RISDataStore.getInstance().getSPSDetails(600).spsDetail;
+            CustomViewFactory.PopulateCustomViews(spsDetail); // the summary views, as the containers add them
+            dw.LoadData(new ArrayList { spsDetail });
+            form.Controls.Add(dw);
+            form.Show();
+            Application.DoEvents();
+            return (AppointmentCalendarCtr)ControlHelper.GetControlsByType(dw, typeof(AppointmentCalendarCtr))[0];
+        }
+
+        static UltraDayView DayBoard(AppointmentCalendarCtr calendar) =>
+            ControlHelper.GetControlsByType(calendar, typeof(UltraDayView)).Cast<UltraDayView>().Single(v => v.Name == "calTimeSlots");
+
         [Fact]
         public void SchedulerWindowShowsTheRoomsAndThePatientsBookingOnItsDay()
         {
-            UserContext.getInstance().Login("admin", "");
             using (var form = new SchedulingForm { Size = new System.Drawing.Size(1200, 800) })
             {
-                var dw = new global::DataWindow.dw.CoreSchedulerCalendarOnly();
-                dw.Dock = DockStyle.Fill;
-                var spsDetail = RISDataStore.getInstance().getSPSDetails(600).spsDetail;
-                CustomViewFactory.PopulateCustomViews(spsDetail); // the summary views, as the containers add them
-                dw.LoadData(new ArrayList { spsDetail });
-                form.Controls.Add(dw);
-                form.Show();
-                Application.DoEvents();
-
-                var calendar = (AppointmentCalendarCtr)ControlHelper.GetControlsByType(dw, typeof(AppointmentCalendarCtr))[0];
-                var dayView = ControlHelper.GetControlsByType(calendar, typeof(UltraDayView)).Cast<UltraDayView>().Single(v => v.Name == "calTimeSlots");
+                var calendar = OpenWindow(form);
                 Assert.Contains("1", calendar.GetAllActiveModalitiesFromModalityTree().Select(k => k.ToString()));
-                Assert.Contains(dayView.CalendarInfo.Appointments.Cast<Appointment>(), a => a.StartDateTime == new DateTime(2026, 12, 21, 9, 0, 0));
+                Assert.Contains(DayBoard(calendar).CalendarInfo.Appointments.Cast<Appointment>(), a => a.StartDateTime == new DateTime(2026, 12, 21, 9, 0, 0));
+            }
+        }
+
+        // Room 1's slots coloured as the day board paints them, a day at a time from midnight in 15-minute steps.
+        static Color[] SlotColours(AppointmentCalendarCtr calendar, DateTime day)
+        {
+            var handler = typeof(AppointmentCalendarCtr).GetMethod("calTimeSlots_SetupBackgroundColor", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(object), typeof(string), typeof(DateTime) }, null);
+            return Enumerable.Range(0, 96).Select(i => (Color)handler.Invoke(calendar, new object[] { DayBoard(calendar), "1", day.AddMinutes(15 * i) })).ToArray();
+        }
+
+        // The template opens room 1 from 08:00 to 17:00 on weekdays; the CT head's schedule exception on Thursday
+        // 24 December gives 12:00-17:00 another indicator; Christmas Day is a holiday.
+        [Fact]
+        public void SlotColourComesFromTheTemplateTheExceptionAndTheHoliday()
+        {
+            using (var form = new SchedulingForm { Size = new System.Drawing.Size(1200, 800) })
+            {
+                var calendar = OpenWindow(form);
+                var monday = SlotColours(calendar, new DateTime(2026, 12, 21));
+                var thursday = SlotColours(calendar, new DateTime(2026, 12, 24));
+                var friday = SlotColours(calendar, new DateTime(2026, 12, 25));
+                Assert.NotEqual(monday[80], monday[40]);      // 10:00 open, 20:00 closed
+                Assert.Equal(monday[40], thursday[40]);       // 10:00 on the template both days
+                Assert.NotEqual(thursday[40], thursday[52]);  // 13:00 under the exception
+                Assert.NotEqual(monday[40], friday[40]);      // 10:00 on the holiday
             }
         }
     }

@@ -73,6 +73,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             mSpsDetail = spsDetail;
             foreach (DataRow rp in mSpsDetail.REQUESTED_PROCEDURE.Select("PATIENT_PERSON_KEY IS NOT NULL"))
                 patientKey = (decimal)rp["PATIENT_PERSON_KEY"];
+            mPatientScheduleSchemaKey = GetDefaultScheduleSchemaKey(); // the patient record carries no scheme of its own
             if (SchedulingSettingsState == null)
                 InitSchedulingSettingsState(mSpsDetail);
             OneToN = OneToNModalityTemplateSupport && isOneToN(mSpsDetail);
