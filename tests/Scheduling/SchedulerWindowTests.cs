@@ -77,5 +77,23 @@ namespace Tests.Scheduling
                 Assert.NotEqual(monday[40], friday[40]);      // 10:00 on the holiday
             }
         }
+
+        // A double click on room 1 at 11:00 on the booking's day books the patient's CT head there: the SPS row
+        // moves with it.
+        [Fact]
+        public void DoubleClickBookingMovesTheStudyToTheClickedSlot()
+        {
+            using (var form = new SchedulingForm { Size = new System.Drawing.Size(1200, 800) })
+            {
+                var calendar = OpenWindow(form);
+                var info = DayBoard(calendar).CalendarInfo;
+                var eleven = new DateTime(2026, 12, 21, 11, 0, 0);
+                var apt = new Appointment(eleven, eleven.AddMinutes(15)) { Owner = info.Owners["1"] };
+                typeof(UltraCalendarInfo).GetMethod("DisplayAppointmentDialog", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(info, new object[] { apt, false });
+                Application.DoEvents();
+                var sps = ((global::Velneto.RISr2.DataWindow.DataWindowBase.DataWindow)calendar.FindForm().Controls[0]).GetDataSet("SPSDetail").Tables["SPS"].Rows[0];
+                Assert.Equal(eleven, (DateTime)sps["START_DATETIME"]);
+            }
+        }
     }
 }

@@ -71,7 +71,7 @@ namespace Infragistics.Win.UltraWinSchedule
         private string subject = "", description = "";
         private Owner owner;
         private string ownerKey;
-        private Color barColorValue;
+        private Color barColorValue = barColorDefault; // new appointments take the calendar's default bar colour
 
         public Appointment(DateTime startDateTime, DateTime endDateTime) { start = startDateTime; end = endDateTime; }
 
@@ -433,20 +433,16 @@ namespace Infragistics.Win.UltraWinSchedule
 
         /// <summary>
         /// What a double click on a view does: a new appointment (or, with isExisting, the clicked one)
-        /// goes through NewAppointmentOnDoubleClick and the appointment dialog events; the appointment
-        /// the handlers leave is added when it is new.
+        /// goes through the appointment dialog events, then (when new) NewAppointmentOnDoubleClick, which
+        /// sees the studies the dialog events put on it; the appointment the handlers leave is added when it is new.
         /// </summary>
         internal void DisplayAppointmentDialog(Appointment appointment, bool isExisting)
         {
-            if (!isExisting && NewAppointmentOnDoubleClick != null)
-            {
-                appointment = NewAppointmentOnDoubleClick(appointment);
-                if (appointment == null) return;
-            }
             var e = new DisplayAppointmentDialogEventArgs(appointment, isExisting);
             BeforeDisplayAppointmentDialog?.Invoke(this, e);
             BeforeDisplayAppointmentDialogEnded?.Invoke(this, EventArgs.Empty);
             if (e.Cancel) return;
+            if (!isExisting && NewAppointmentOnDoubleClick != null && NewAppointmentOnDoubleClick(e.Appointment) == null) return;
             if (!isExisting) Appointments.Add(e.Appointment);
             AfterCloseAppointmentDialog?.Invoke(this, new AppointmentEventArgs(e.Appointment));
         }
