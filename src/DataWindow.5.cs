@@ -194,8 +194,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 
         /// <summary>
         /// Shows or hides this window's tab page by its ShowCondition controls. Hidden pages are
-        /// kept in the TabControl's Tag (a List&lt;TabPage&gt;) and put back, at their first
-        /// position, when the condition holds again. A window listed in EXTRA_SHOW_CONDITION is
+        /// kept in the TabControl's Tag (a List&lt;TabPage&gt;) and put back, at the position
+        /// they had, when the condition holds again. A window listed in EXTRA_SHOW_CONDITION is
         /// shown or hidden by its host instead.
         /// </summary>
         public void TabActivation()
@@ -223,7 +223,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                 return;
 
             TabPage page = (TabPage)Parent;
-            TabControl tabControl = page.Parent as TabControl;
+            TabControl tabControl = page.Parent as TabControl ?? mParkedIn;
             if (tabControl == null && dwc != null)
                 tabControl = dwc.dwTabs1.tabControl1;
             if (tabControl == null)
@@ -231,12 +231,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
             List<TabPage> hidden = tabControl.Tag as List<TabPage>;
             if (show && hidden != null && hidden.Contains(page))
             {
-                int index = 0;
-                while (index < tabControl.TabPages.Count && tabControl.TabPages[index].Controls.Count > 0
-                    && tabControl.TabPages[index].Controls[0] is DataWindow
-                    && ((DataWindow)tabControl.TabPages[index].Controls[0]).InitialTabIndex < InitialTabIndex)
-                    index++;
-                tabControl.TabPages.Insert(index, page);
+                tabControl.TabPages.Add(page);
+                tabControl.Controls.SetChildIndex(page, Math.Min(mParkedIndex, tabControl.TabPages.Count - 1));
                 // The strategies load while the page is still listed as hidden: IdenticalFieldsStrategy_CB reads that list.
                 foreach (Control ctr in mControlsCached)
                     if (strategyProvider.IsStrategyOnLoadAndClearableWithCondDWSupport(ctr)) strategyProvider.InvokeIStrategyOnLoadWithCondDWSupportOnLoad(ctr);
@@ -252,12 +248,17 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                 foreach (Control ctr in mControlsCached)
                     if (strategyProvider.IsStrategyOnLoadAndClearableWithCondDWSupport(ctr)) strategyProvider.InvokeIStrategyOnLoadWithCondDWSupportClearState(ctr);
                 hidden.Add(page);
+                mParkedIndex = tabControl.TabPages.IndexOf(page);
                 tabControl.TabPages.Remove(page);
+                mParkedIn = tabControl;
             }
             page.Enabled = show;
         }
 
         private bool mBlnFirstTabActivation = true;
+        /// <summary>The tab control this window's page was taken out of.</summary>
+        private TabControl mParkedIn = null;
+        private int mParkedIndex = 0;
 
         /// <summary>
         /// Final commit before the data sets are saved: the values still pending in edited

@@ -197,7 +197,7 @@ namespace Tests.Core
         {
             UserWindow dw = Show(Users(100));
             DataView view = Assert.IsType<DataView>(dw.dgAddress.DataSource);
-            Assert.Equal(1, view.Count);
+            Assert.Single(view);
             Assert.Equal("1 Hospital Road", view[0]["STREET_ADDRESS"]);
             Assert.Equal("1 Hospital Road", dw.txtRowStreet.Text);
         }
@@ -235,6 +235,36 @@ namespace Tests.Core
             dw.ControlEnhancement();
             count.PerformLayout();
             Assert.False(count.Controls[0].Visible);
+        }
+
+        [Fact]
+        public void AShowConditionParksThePageOfItsWindowUntilItsValueComesBack()
+        {
+            TabControl tabs = new TabControl { Name = "tabs" };
+            TabPage first = new TabPage("First"), user = new TabPage("User");
+            tabs.TabPages.Add(first);
+            tabs.TabPages.Add(user);
+            mForm.Controls.Add(tabs);
+            UserWindow dw = new UserWindow();
+            Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional.ShowCondition enabled =
+                new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional.ShowCondition { Name = "scEnabled", ShowValues = "Y" };
+            dw.Controls.Add(enabled);
+            dw.fieldInfoProvider.SetDataSet(enabled, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(enabled, "APPLICATION_USER");
+            dw.fieldInfoProvider.SetField(enabled, "ENABLED");
+            user.Controls.Add(dw);
+            mForm.Show();
+
+            ApplicationUser ds = Users(100);
+            ds.Tables["APPLICATION_USER"].Rows[0]["ENABLED"] = "N";
+            dw.LoadData(new ArrayList { ds });
+            Assert.False(tabs.TabPages.Contains(user));
+            Assert.Contains(user, (List<TabPage>)tabs.Tag);
+
+            ds.Tables["APPLICATION_USER"].Rows[0]["ENABLED"] = "Y";
+            dw.TabActivation();
+            Assert.Equal(new[] { first, user }, tabs.TabPages.Cast<TabPage>().ToArray());
+            Assert.DoesNotContain(user, (List<TabPage>)tabs.Tag);
         }
     }
 }
