@@ -26,6 +26,11 @@ namespace Tests.Core
     {
     }
 
+    /// <summary>The same container under a name the DWC_CACHE lookup gives the LRU policy with one copy.</summary>
+    public class LruUserTabs : UserTabs
+    {
+    }
+
     public class ContainerJobsTests : IDisposable
     {
         private const string Dll = "Tests.dll";
@@ -107,7 +112,7 @@ namespace Tests.Core
         }
 
         [Fact]
-        public void CachedContainersAreReusedOnlyWhileNotShownAndNeverUnderTheNonePolicy()
+        public void CachedContainersAreReusedOnlyWhileNotShownAndWithinTheirPolicysCopies()
         {
             CachableDWContainer first = CachableDWContainer.GetInstance(Dll, typeof(UserTabs).FullName);
             Assert.Same(first, CachableDWContainer.GetInstance(Dll, typeof(UserTabs).FullName));
@@ -121,6 +126,18 @@ namespace Tests.Core
             none["CACHE_METHOD"] = 4m;
             none["ACTIVE"] = "Y";
             cache.Tables["DWC_CACHE"].Rows.Add(none);
+            DataRow lru = cache.Tables["DWC_CACHE"].NewRow();
+            lru["DWC_CACHE_KEY"] = 98m;
+            lru["DWC_NAME"] = typeof(LruUserTabs).FullName;
+            lru["CACHE_METHOD"] = 3m;
+            lru["MAX_CACHED_COPIES"] = 1m;
+            lru["ACTIVE"] = "Y";
+            cache.Tables["DWC_CACHE"].Rows.Add(lru);
+            CachableDWContainer recent = CachableDWContainer.GetInstance(Dll, typeof(LruUserTabs).FullName);
+            Assert.Same(recent, CachableDWContainer.GetInstance(Dll, typeof(LruUserTabs).FullName));
+            mForm.Controls.Add(recent);
+            Assert.False(CachableDWContainer.IsCached(CachableDWContainer.GetInstance(Dll, typeof(LruUserTabs).FullName)));
+
             CachableDWContainer uncached = CachableDWContainer.GetInstance(Dll, typeof(UncachedUserTabs).FullName);
             Assert.NotSame(uncached, CachableDWContainer.GetInstance(Dll, typeof(UncachedUserTabs).FullName));
             Assert.False(CachableDWContainer.IsCached(uncached));
