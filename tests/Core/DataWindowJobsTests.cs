@@ -203,10 +203,27 @@ namespace Tests.Core
         }
 
         [Fact]
-        public void ALookupComboShowsTheDescriptionOfTheStoredKey()
+        public void ALookupComboShowsTheDescriptionOfTheStoredKeyAsTheDataStoreHasIt()
         {
             UserWindow dw = Show(Users(100));
             Assert.Equal("Female", dw.cbxGender.Text);
+
+            // a change of the lookup in the data store shows on the next load of the combo
+            DataSet genders = RISDataStore.getInstance().getLookupTable("Gender").Copy();
+            genders.Tables["GENDER"].Select("GENDER_KEY = 2")[0]["DESCRIPTION"] = "Woman";
+            System.Threading.Thread.Sleep(20);
+            RISDataStore.getInstance().updateLookupTable(genders.GetChanges());
+            try
+            {
+                Assert.True(dw.IsComboBoxOutOfDate(dw.cbxGender));
+                dw.LoadControl(dw.cbxGender);
+                Assert.Equal("Woman", dw.cbxGender.Text);
+            }
+            finally
+            {
+                ServiceWse.ResetStore();
+                RISDataStore.getInstance().updateLookupTable(new Gender());
+            }
         }
 
         [Fact]
