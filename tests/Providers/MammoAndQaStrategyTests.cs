@@ -1,0 +1,116 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Windows.Forms;
+using Velneto.RISr2.Datastore;
+using Velneto.RISr2.Datastore.WebReference;
+using Velneto.RISr2.r2Common.Utils;
+using Xunit;
+
+namespace Tests.Providers
+{
+    public class MammoAndQaStrategyTests
+    {
+        [Fact]
+        public void FinalAssessmentTakesTheMostSevereBiradsAndTheClosestFollowupOfTheCurrentFindings()
+        {
+            var birads = new Birads();
+            foreach (var b in new[] { new { Key = 901m, Severity = 1m }, new { Key = 904m, Severity = 4m }, new { Key = 905m, Severity = 5m } })
+            {
+                var r = birads.BIRADS.NewBIRADSRow();
+                r.BIRADS_KEY = b.Key; r.SEVERITY = b.Severity; r.CODE = "B" + b.Key;
+                birads.BIRADS.AddBIRADSRow(r);
+            }
+            RISDataStore.getInstance().updateLookupTable(birads);
+
+            var findings = new FindingDetail();
+            AddFinding(findings, 901m, 12m);
+            AddFinding(findings, 904m, 6m);
+            AddFinding(findings, 903m, 1m);          // not in the lookup: neither severity nor follow-up counts
+            findings.FINAL_ASSESMENT.AddFINAL_ASSESMENTRow(findings.FINAL_ASSESMENT.NewFINAL_ASSESMENTRow());
+            findings.AcceptChanges();
+            AddFinding(findings, 905m, 3m).Delete(); // an added row that is deleted again is gone
+            var deleted = AddFinding(findings, 905m, 2m);
+            findings.AcceptChanges();
+            deleted.Delete();                        // a deleted row does not count
+
+            using (var form = new Form())
+            {
+                var birads1 = new ComboBox { Name = "cbBirads" };
+                var dw = StrategyEngineTests.HostedWindow(form);
+                dw.LoadData(new ArrayList { findings });
+                var sc = StrategyEngineTests.AddStrategy(dw, "stratFinal", "CalculateFinalBiradsAndFollowupStrategy",
+                    new Dictionary<string, Control> { { "BIRADS", birads1 } });
+                dw.strategyProvider.ExecuteStrategy(sc, birads1);
+            }
+
+            Assert.Equal(904m, findings.FINAL_ASSESMENT[0].BIRADS_KEY);
+            Assert.Equal(6m, findings.FINAL_ASSESMENT[0].FOLLOWUP_TIME);
+        }
+
+        private static FindingDetail.FINDINGRow AddFinding(FindingDetail ds, decimal birads, decimal followup)
+        {
+            var r = ds.FINDING.NewFINDINGRow();
+            r.BIRADS_KEY = birads; r.FOLLOWUP_TIME = followup;
+            ds.FINDING.AddFINDINGRow(r);
+            return r;
+        }
+
+        [Theory]
+        [InlineData(2, "Downgrade", 13)]   // 11/15 = 73% is grade B (sequence 2); Q3 under its required 3 drops one step to C
+        [InlineData(4, "Downgrade", 11)]   // 13/15 = 87% is grade A; Q3 meets its required score
+        [InlineData(2, "MaxGrade", 13)]    // a cap at sequence 1 takes precedence: C
+        public void QaAuditGradeComesFromThePercentageBandAndTheFeedbackRules(decimal q3, string action, decimal expectedGrade)
+        {
+            var grades = new QAFinalGrades();
+            AddGrade(grades, 13m, 60m, 1m);
+            AddGrade(grades, 12m, 80m, 2m);
+            AddGrade(grades, 11m, 100m, 3m);
+            var rule = grades.QA_SIGNIFICANT_FEEDBACK_FIELDS.NewQA_SIGNIFICANT_FEEDBACK_FIELDSRow();
+            rule.DATA_FIELD_NAME = "Q3"; rule.REQUIRED_SCORE = 3m; rule.GRADE_ACTION = action; rule.ACTION_PARAMETER = 1m;
+            grades.QA_SIGNIFICANT_FEEDBACK_FIELDS.AddQA_SIGNIFICANT_FEEDBACK_FIELDSRow(rule);
+            RISDataStore.getInstance().updateLookupTable(grades);
+
+            var pps = new PPSDetail();
+            foreach (var q in new[] { "Q1", "Q2", "Q3" }) pps.QA_STUDY_INDIVIDUAL_AUDIT.Columns.Add(q, typeof(decimal));
+            var audit = pps.QA_STUDY_INDIVIDUAL_AUDIT.NewQA_STUDY_INDIVIDUAL_AUDITRow();
+            audit.AUDITOR_PERSON_KEY = UserContext.getInstance().userPersonKey;
+            audit["Q1"] = 5m; audit["Q2"] = 4m; audit["Q3"] = q3;
+            pps.QA_STUDY_INDIVIDUAL_AUDIT.AddQA_STUDY_INDIVIDUAL_AUDITRow(audit);
+
+            using (var form = new Form())
+            {
+                var label = new Label { Name = "lblGrade" };
+                var panels = new List<Control> { label };
+                for (int i = 1; i <= 3; i++) panels.Add(new Panel { Name = "pnlQ" + i });
+                var dw = StrategyEngineTests.HostedWindow(form, panels.ToArray());
+                for (int i = 1; i <= 3; i++)
+                {
+                    dw.fieldInfoProvider.SetDataSet(panels[i], pps.DataSetName);
+                    dw.fieldInfoProvider.SetDataTable(panels[i], "QA_STUDY_INDIVIDUAL_AUDIT");
+                    dw.fieldInfoProvider.SetField(panels[i], "Q" + i);
+                    dw.fieldInfoProvider.SetDesignComment(panels[i], "Q");
+                }
+                dw.LoadData(new ArrayList { pps });
+                var sc = StrategyEngineTests.AddStrategy(dw, "stratGrade", "CalculateGradeStrategy", new Dictionary<string, Control>
+                {
+                    { "MAX_VALUE_PER_QUESTION", new TextBox { Text = "5" } },
+                    { "GRADE_SET_VALUE", new TextBox { Text = "7" } },
+                    { "NUMERIC_GRADE_LABEL_DEST", label },
+                    { "CALCULATE_ZERO_VALUES", new TextBox { Text = "N" } },
+                });
+                dw.strategyProvider.ExecuteStrategy(sc, label);
+
+                Assert.Equal(string.Format("{0}/15 = {1}%", 9m + q3, System.Math.Round((9m + q3) / 15m * 100)), label.Text);
+            }
+            Assert.Equal(expectedGrade, audit.GRADE_KEY);
+        }
+
+        private static void AddGrade(QAFinalGrades ds, decimal key, decimal maxScore, decimal sequence)
+        {
+            var r = ds.QA_AUDIT_FINAL_GRADE.NewQA_AUDIT_FINAL_GRADERow();
+            r.QA_AUDIT_FINAL_GRADE_KEY = key; r.GRADE_SET_ID = 7m; r.MAX_SCORE = maxScore; r.SEQUENCE = sequence;
+            ds.QA_AUDIT_FINAL_GRADE.AddQA_AUDIT_FINAL_GRADERow(r);
+        }
+    }
+}
