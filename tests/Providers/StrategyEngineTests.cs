@@ -10,9 +10,6 @@ using Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy;
 using Xunit;
 using DW = Velneto.RISr2.DataWindow.DataWindowBase.DataWindow;
 
-// Data windows share static caches and WinForms runs on one thread: tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Tests.Providers
 {
     public class StrategyEngineTests
