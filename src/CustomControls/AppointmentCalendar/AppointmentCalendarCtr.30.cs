@@ -73,6 +73,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             mSpsDetail = spsDetail;
             foreach (DataRow rp in mSpsDetail.REQUESTED_PROCEDURE.Select("PATIENT_PERSON_KEY IS NOT NULL"))
                 patientKey = (decimal)rp["PATIENT_PERSON_KEY"];
+            mPatientScheduleSchemaKey = GetDefaultScheduleSchemaKey(); // the patient record carries no scheme of its own
             if (SchedulingSettingsState == null)
                 InitSchedulingSettingsState(mSpsDetail);
             OneToN = OneToNModalityTemplateSupport && isOneToN(mSpsDetail);
@@ -82,7 +83,18 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 Modalities_LoadPatientData();
             MonthView_LoadPatientData();
             CalledByStep1_LoadSeriesData();
-            CalledByStep1_LoadPrevApts(mSpsDetail);
+            // As RefreshModalities: the rooms shown, then the patient's bookings and the day's, loading flag set.
+            CalledByStep1_LimitListOfModalitiesShown();
+            LoadApts_mBlnLoading = true;
+            try
+            {
+                CalledByStep1_LoadPrevApts(mSpsDetail);
+                LoadApts_LoadDay(ultraCalendarInfo1.ActiveDay.Date);
+            }
+            finally
+            {
+                LoadApts_mBlnLoading = false;
+            }
         }
 
         /// <summary>Clears the studies, their appointments and the caches, as when the form is cleared.</summary>
