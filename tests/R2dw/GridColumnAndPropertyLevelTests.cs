@@ -85,5 +85,13 @@ namespace Tests.R2dw
             Assert.Contains("AccessibleName", all);
             Assert.True(min.Count < basic.Count && basic.Count < all.Count);
         }
+
+        [Fact]
+        public void AFilterValueIsOfferedFromTheLookupTheForeignKeyPointsTo()
+        {
+            ArrayList values = Velneto.RISr2.DataWindow.DataWindowBase.Providers.Converters.FilterValueLookupDenormilized.GetValues("ADDRESS", "ADDRESS_USAGE_KEY");
+
+            Assert.Equal(new[] { "HOME - Home", "WORK - Work" }, values.Cast<string>().ToArray());
+        }
     }
 }
