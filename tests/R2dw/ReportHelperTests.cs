@@ -88,6 +88,22 @@ namespace Tests.R2dw
         }
 
         [Fact]
+        public void APartialUpdateWritesOnlyTheFieldsOfTheChangedControls()
+        {
+            DWContainer dwc = OpenUserReport();
+            DataWindow info = dwc.dwTabs1.GetDataWindows()[0];
+            DataField first = Field("txtFirstName1", "old"), last = Field("txtLastName1", "old");
+            ReportingSystem wp = new ReportingSystem("UserReport.dwc", first, last);
+
+            ReportHelper.PopulateSpecificDataFields(wp, "user.docx", dwc, false, false, new Velneto.RISr2.Datastore.WebReference.DataSetContainer(),
+                new System.Collections.Generic.List<Control> { Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.ControlHelper.FindControlByName("txtFirstName1", info) });
+
+            Assert.Equal("Alice", first.ReportText);
+            Assert.Equal("old", last.ReportText);
+            Assert.True(wp.Protected);
+        }
+
+        [Fact]
         public void RefreshWritesTheAddressOfTheOrdersRequesterAsCarbonCopy()
         {
             DWContainer dwc = OpenUserReport();
