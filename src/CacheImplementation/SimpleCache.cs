@@ -10,7 +10,7 @@ namespace CacheImplementation
     /// <summary>
     /// The client's cache of downloaded files and data, kept on this machine between runs: each
     /// entry is held in memory and written to a file of the cache folder (LocalApplicationData\Velneto\RISr2\Cache\&lt;file schema&gt;).
-    /// Strings are stored as text, other values serialized. A missing entry reads as null.
+    /// Strings are stored as text, other serializable values serialized; the rest stay in memory only. A missing entry reads as null.
     /// </summary>
     public class SimpleCache
     {
