@@ -14,7 +14,8 @@ namespace Tests.Scheduling
         // A two-item series: the second exam 60 to 120 minutes after the first, on normal work days only.
         static bool Valid(DateTime first, DateTime second)
         {
-            var calendar = new AppointmentCalendarCtr();
+            using (var calendar = new AppointmentCalendarCtr())
+            {
             var items = new StudySeries.STUDY_SERIES_ITEMDataTable();
             foreach (var (seq, min, max) in new[] { (1m, 0m, 0m), (2m, 60m, 120m) })
             {
@@ -31,6 +32,7 @@ namespace Tests.Scheduling
             };
             var rule = typeof(AppointmentCalendarCtr).GetMethod("SeriesRulesValidation", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(Appointment), typeof(Dictionary<string, Appointment>) }, null);
             return (bool)rule.Invoke(calendar, new object[] { apts["2"], apts });
+            }
         }
 
         [Fact]

@@ -510,7 +510,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 DWContainer dwContainer = ControlHelper.FindDWC(this);
                 // When the hosting window is not visible, only the legend is refreshed. Reloading
                 // the schedule and availability is skipped.
-                if (dwContainer.Parent == null || dwContainer.Parent.Parent == null || !dwContainer.Parent.Parent.Visible)
+                if (dwContainer == null || dwContainer.Parent == null || dwContainer.Parent.Parent == null || !dwContainer.Parent.Parent.Visible)
                 {
                     return;
                 }
