@@ -35,21 +35,6 @@ namespace Example
                     MessageBox.Show("Some required fields are empty.");
             };
             form.Controls.Add(save);
-            // The other concrete windows of DataWindow.dll, in a container of their own, saving as the user's do.
-            Button others = new Button { Text = "Other windows", Dock = DockStyle.Bottom };
-            others.Click += (s, e) =>
-            {
-                Form other = new Form { Text = "Concrete windows: user " + userId, Width = 1000, Height = 700 };
-                ArrayList otherSets = ConcreteWindowsHost.LoadUser(userId);
-                CachableDWContainer windows = ConcreteWindowsHost.Show(other, otherSets);
-                Button saveOthers = new Button { Text = "Save", Dock = DockStyle.Bottom };
-                saveOthers.Click += (s2, e2) => ConcreteWindowsHost.Save(windows, otherSets);
-                other.Controls.Add(saveOthers);
-                other.Show();
-            };
-            form.Controls.Add(others);
-            if (Array.IndexOf(args, "--smoke") >= 0)
-                form.Shown += (s, e) => others.PerformClick();
             if (Array.IndexOf(args, "--smoke") >= 0)
                 form.Shown += (s, e) => { Console.WriteLine("example shown: " + form.Text + ", tabs: " + container.GetCurrentTabIndex()); form.Close(); };
             Application.Run(form);

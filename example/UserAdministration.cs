@@ -9,15 +9,16 @@ using Velneto.RISr2.r2Common.Utils;
 namespace DataWindow.dwc
 {
     /// <summary>
-    /// The example's container: a user's details on two tabs, the windows CoreUserInfo and
-    /// CoreUserRoles of DataWindow.dll.
+    /// The example's container: a user's details on the tabs of the concrete windows of DataWindow.dll.
     /// </summary>
     public class UserAdministration : DWContainer
     {
         public UserAdministration()
         {
             Name = "UserAdministration";
-            dwTabs1.DWCTabs = "User Info\rDataWindow.dw.CoreUserInfo\rN\nRoles\rDataWindow.dw.CoreUserRoles\rN\n";
+            dwTabs1.DWCTabs = "User Info\rDataWindow.dw.CoreUserInfo\rN\nRoles\rDataWindow.dw.CoreUserRoles\rN\n" +
+                "Image viewer\rDataWindow.dw.CoreUserVMProfile\rN\nGroups\rDataWindow.dw.CoreUserGroups\rN\n" +
+                "Resources\rDataWindow.dw.CoreLT_PersonResource\rN\nReport\rDataWindow.dw.CoreReportViewer\rN\nBlank report\rDataWindow.dw.CoreReportBlank\rN\n";
         }
     }
 }
@@ -49,6 +50,7 @@ namespace Example
             ArrayList sets = new ArrayList();
             sets.Add(RISDataStore.getInstance().getUserDetailByUserID(userId, true));
             sets.Add(RISDataStore.getInstance().getLookupTable(new PersonResource().DataSetName, true).Copy());
+            sets.Add(new ReportDetail());
             return sets;
         }
 
@@ -63,7 +65,7 @@ namespace Example
 
         /// <summary>
         /// Validates, commits the windows into the data sets and sends the changed rows of the
-        /// user's record to the data store. False (nothing sent) when validation fails.
+        /// user's record and of the person resources to the data store. False (nothing sent) when validation fails.
         /// </summary>
         public static bool Save(CachableDWContainer c, ArrayList sets)
         {
@@ -72,7 +74,7 @@ namespace Example
             c.DataWindowSaveData();
             foreach (DataSet ds in sets)
             {
-                if (ds is ApplicationUser && ds.HasChanges())
+                if ((ds is ApplicationUser || ds is PersonResource) && ds.HasChanges())
                 {
                     RISDataStore.getInstance().updateLookupTable(ds.GetChanges());
                     ds.AcceptChanges();
