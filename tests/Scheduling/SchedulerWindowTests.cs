@@ -95,5 +95,31 @@ namespace Tests.Scheduling
                 Assert.Equal(eleven, (DateTime)sps["START_DATETIME"]);
             }
         }
+
+        // Suggest: the engine's first free slot for the CT head in room 1 from now on (weekdays 08:00-17:00 by the
+        // template, never on a holiday) becomes the patient's booking, on the board and in the SPS row.
+        [Fact]
+        public void SuggestPutsTheStudyOnTheFirstFreeSlotFromNow()
+        {
+            using (var form = new SchedulingForm { Size = new System.Drawing.Size(1200, 800) })
+            {
+                var calendar = OpenWindow(form);
+                var info = DayBoard(calendar).CalendarInfo;
+                var before = DateTime.Now.AddMinutes(-15);
+                var suggest = typeof(AppointmentCalendarCtr).GetMethod("Search_btnSuggest_Click", BindingFlags.NonPublic | BindingFlags.Instance);
+                suggest.Invoke(calendar, new object[] { new Button(), EventArgs.Empty });
+                Application.DoEvents();
+
+                var sps = ((global::Velneto.RISr2.DataWindow.DataWindowBase.DataWindow)calendar.FindForm().Controls[0]).GetDataSet("SPSDetail").Tables["SPS"].Rows[0];
+                var start = (DateTime)sps["START_DATETIME"];
+                Assert.Equal(1m, sps["MODALITY_KEY"]);
+                Assert.True(start >= before, start.ToString());
+                Assert.InRange(start.TimeOfDay, TimeSpan.FromHours(8), TimeSpan.FromHours(17));
+                Assert.NotEqual(DayOfWeek.Saturday, start.DayOfWeek);
+                Assert.NotEqual(DayOfWeek.Sunday, start.DayOfWeek);
+                Assert.NotEqual(new DateTime(2026, 12, 25), start.Date);
+                Assert.Contains(info.Appointments.Cast<Appointment>(), a => a.StartDateTime == start && a.OwnerKey == "1");
+            }
+        }
     }
 }

@@ -524,7 +524,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
 
             // now update the error icons on the tabs, match the error widgets to the tabs
-            ControlHelper.FindDWC(this).UpdateTabsErrorIcon();
+            ControlHelper.FindDWC(this)?.UpdateTabsErrorIcon();
 
             // The order revalidation runs last, after the views have been refreshed and the field
             // validation is done.
