@@ -121,5 +121,24 @@ namespace Tests.Scheduling
                 Assert.Contains(info.Appointments.Cast<Appointment>(), a => a.StartDateTime == start && a.OwnerKey == "1");
             }
         }
+
+        // My Views: the calendar keeps its layout (here: room 1 hidden) through Serialize/Deserialize, and an
+        // empty view shows every room again.
+        [Fact]
+        public void MyViewKeepsTheHiddenRoomsThroughSerializeAndDeserialize()
+        {
+            using (var form = new SchedulingForm { Size = new System.Drawing.Size(1200, 800) })
+            {
+                var calendar = OpenWindow(form);
+                calendar.ModalityTree.CheckAllModalitiesExceptInputList(new[] { "1" });
+                Assert.DoesNotContain(1m, calendar.GetAllActiveModalitiesFromModalityTree());
+                byte[] view = calendar.Serialize();
+
+                calendar.Deserialize((byte[])null);
+                Assert.Contains(1m, calendar.GetAllActiveModalitiesFromModalityTree());
+                calendar.Deserialize(view);
+                Assert.DoesNotContain(1m, calendar.GetAllActiveModalitiesFromModalityTree());
+            }
+        }
     }
 }
