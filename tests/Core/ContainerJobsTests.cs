@@ -142,5 +142,22 @@ namespace Tests.Core
             Assert.NotSame(uncached, CachableDWContainer.GetInstance(Dll, typeof(UncachedUserTabs).FullName));
             Assert.False(CachableDWContainer.IsCached(uncached));
         }
+
+        [Fact]
+        public void ValidationFailsAndMarksTheTabWhileARequiredFieldIsEmpty()
+        {
+            CachableDWContainer c = CachableDWContainer.GetNewInstance(Dll, typeof(UserTabs).FullName);
+            mForm.Controls.Add(c);
+            c.DataWindowLoadData(AdminSets());
+            mForm.Show();
+            DWContainer dwc = CachableDWContainer.FindDWContainer(c);
+            DataWindow info = dwc.dwTabs1.GetDataWindows()[0];
+            Control firstName = MappedTo(info, "PERSON", "FIRST_NAME");
+            firstName.Text = "";
+            info.ctr_LostFocus(firstName, EventArgs.Empty);
+            Assert.False(c.DataWindowValidateData());
+            Assert.NotEqual("", info.requiredProvider.GetError(firstName) + info.errProvider.GetError(firstName));
+            Assert.Equal(0, dwc.dwTabs1.tabControl1.TabPages[0].ImageIndex);
+        }
     }
 }
