@@ -838,7 +838,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 		private void tabControl1_Selecting(object sender, TabControlCancelEventArgs e)
 		{
 			// This event is used instead of TabDeselecting because we need to cancel, which is not allowed in TabDeselecting.
-			if (tabControl1.SelectedTab != null)
+			if (tabControl1.SelectedTab != null && tabControl1.SelectedTab.Controls.Count > 0)
 			{
 				DataWindow objDataWindow = tabControl1.SelectedTab.Controls[0] as DataWindow;
 				if (objDataWindow != null)

@@ -104,7 +104,9 @@ namespace Tests.Core
         {
             CachableDWContainer c = CachableDWContainer.GetNewInstance(Dll, typeof(UserTabs).FullName);
             mForm.Controls.Add(c);
+            mForm.Show();
             c.DataWindowLoadData(AdminSets());
+            Assert.Equal(2, CachableDWContainer.FindDWContainer(c).dwTabs1.GetDataWindows().Count);
             c.ChangeTab(1);
             Assert.Equal(1, c.GetCurrentTabIndex());
             c.ChangeTab("User Info");
