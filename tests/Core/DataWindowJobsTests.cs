@@ -128,6 +128,8 @@ namespace Tests.Core
             dw.txtKey.Text = "101";
             dw.LoadControl(dw.txtFirstName);
             Assert.Equal("Bob", dw.txtFirstName.Text);
+            // at a grid row, a control linked to the grid's row gives that row's field
+            Assert.Equal("1 Hospital Road/101", dw.ResolveFilterValueAtRow("{c:txtRowStreet}/{c:txtKey}", 0));
         }
 
         [Fact]
