@@ -161,5 +161,17 @@ namespace Tests.Core
             Assert.NotEqual("", info.requiredProvider.GetError(firstName) + info.errProvider.GetError(firstName));
             Assert.Equal(0, dwc.dwTabs1.tabControl1.TabPages[0].ImageIndex);
         }
+
+        [Fact]
+        public void AnIdleCachedWindowIsClearedBeforeItIsHandedOutAgain()
+        {
+            DataWindow roles = CachableDWContainer.GetSingleDWInstance("DataWindow.dll", "DataWindow.dw.CoreUserRoles");
+            mForm.Controls.Add(roles);
+            roles.LoadData(AdminSets());
+            Assert.False(roles.IsClear());
+            mForm.Controls.Remove(roles);
+            Assert.Same(roles, CachableDWContainer.GetSingleDWInstance("DataWindow.dll", "DataWindow.dw.CoreUserRoles"));
+            Assert.True(roles.IsClear());
+        }
     }
 }
