@@ -586,15 +586,16 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase {
                             }
                         }
                     }
-                    // The mask is cleared briefly so Text has no literal or prompt characters; an
-                    // all-prompt box then counts as empty and skips the completeness check.
+                    // Text is read briefly without literal or prompt characters; an all-prompt box
+                    // then counts as empty and skips the completeness check.
                     if (ctr is MaskedTextBox) {
                         MaskedTextBox masked = (MaskedTextBox)ctr;
                         String theMask = masked.Mask;
+                        MaskFormat theFormat = masked.TextMaskFormat;
                         try {
-                            masked.Mask = "";
+                            masked.TextMaskFormat = MaskFormat.ExcludePromptAndLiterals;
                             if (masked.Text.Trim().Length > 0) {
-                                masked.Mask = theMask;
+                                masked.TextMaskFormat = theFormat;
                                 if (!masked.MaskCompleted) {
                                     MySetError(mErrProvider, ctr, GUIIntercept.ApplyTranslation("Value is incomplete"));
                                     MySetError(reqProvider, ctr, "");
@@ -602,9 +603,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase {
                                 }
                             }
                         } finally {
-                            // Restores the mask on every path, including the early return, so the
-                            // control never stays unmasked.
+                            // Restores the mask and its text format on every path, including the
+                            // early return.
                             masked.Mask = theMask;
+                            masked.TextMaskFormat = theFormat;
                         }
                     }
 

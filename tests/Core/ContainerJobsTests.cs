@@ -146,7 +146,7 @@ namespace Tests.Core
         }
 
         [Fact]
-        public void ValidationFailsAndMarksTheTabWhileARequiredFieldIsEmpty()
+        public void ValidationPassesTheStoredUserAndFailsAndMarksTheTabWhileARequiredFieldIsEmpty()
         {
             CachableDWContainer c = CachableDWContainer.GetNewInstance(Dll, typeof(UserTabs).FullName);
             mForm.Controls.Add(c);
@@ -154,6 +154,7 @@ namespace Tests.Core
             mForm.Show();
             DWContainer dwc = CachableDWContainer.FindDWContainer(c);
             DataWindow info = dwc.dwTabs1.GetDataWindows()[0];
+            Assert.True(c.DataWindowValidateData());
             Control firstName = MappedTo(info, "PERSON", "FIRST_NAME");
             firstName.Text = "";
             info.ctr_LostFocus(firstName, EventArgs.Empty);
