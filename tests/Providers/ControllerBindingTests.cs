@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
+using Velneto.RISr2.DataWindow.DataWindowBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase.Commands;
 using Velneto.RISr2.DataWindow.DataWindowBase.DataBinder;
@@ -74,6 +75,35 @@ namespace Tests.Providers
                 Assert.Equal(2, patient.ADDRESS.Rows.Count);
                 Assert.Equal("N", patient.ADDRESS[1].PRIMARY);
             }
+        }
+
+        [Fact]
+        public void ScriptFieldTakesTheValueOfTheFirstRuleThatHoldsAndRecalculatesWhenItsFieldChanges()
+        {
+            var controller = new Controller("Titles");
+            var rules = new DefaultValuesDS();
+            foreach (var (lhs, op, rhs, value) in new[] { ("{cf:LastName}", "==", "'Levi'", "'Dr. Levi'"), ("", "", "", "'Other'") })
+            {
+                var r = rules.DEFAULT_VALUE.NewDEFAULT_VALUERow();
+                r.LHS = lhs; r.OPERATOR = op; r.RHS = rhs; r.VALUE = value;
+                rules.DEFAULT_VALUE.AddDEFAULT_VALUERow(r);
+            }
+            controller.ControllerFields["LastName"] = new BoundedField("LastName", controller, new DSCBindMappingFormat("PatientDetail", "PERSON", "LAST_NAME"));
+            controller.ControllerFields["Title"] = new JSCalculatedField("Title", controller, rules);
+            var patient = new PatientDetail();
+            var person = patient.PERSON.NewPERSONRow();
+            person.PERSON_KEY = 7; person.LAST_NAME = "Levi";
+            patient.PERSON.AddPERSONRow(person);
+            IBinder binder = new DSCBinder();
+            binder.SetDataToBinder(new ArrayList { patient });
+            controller.DataBinder = binder;
+            controller.BindAllControllerFields();
+            controller.InitControllerFields();
+
+            Assert.Equal("Dr. Levi", controller.GetControllerField("Title").CurrentValue);
+            controller.GetControllerField("LastName").CurrentValue = "Katz";
+            Assert.Equal("Katz", person.LAST_NAME);
+            Assert.Equal("Other", controller.GetControllerField("Title").CurrentValue);
         }
     }
 }
