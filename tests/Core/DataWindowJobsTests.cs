@@ -197,16 +197,33 @@ namespace Tests.Core
         {
             UserWindow dw = Show(Users(100));
             DataView view = Assert.IsType<DataView>(dw.dgAddress.DataSource);
-            Assert.Equal(1, view.Count);
+            Assert.Single(view);
             Assert.Equal("1 Hospital Road", view[0]["STREET_ADDRESS"]);
             Assert.Equal("1 Hospital Road", dw.txtRowStreet.Text);
         }
 
         [Fact]
-        public void ALookupComboShowsTheDescriptionOfTheStoredKey()
+        public void ALookupComboShowsTheDescriptionOfTheStoredKeyAsTheDataStoreHasIt()
         {
             UserWindow dw = Show(Users(100));
             Assert.Equal("Female", dw.cbxGender.Text);
+
+            // a change of the lookup in the data store shows on the next load of the combo
+            DataSet genders = RISDataStore.getInstance().getLookupTable("Gender").Copy();
+            genders.Tables["GENDER"].Select("GENDER_KEY = 2")[0]["DESCRIPTION"] = "Woman";
+            System.Threading.Thread.Sleep(20);
+            RISDataStore.getInstance().updateLookupTable(genders.GetChanges());
+            try
+            {
+                Assert.True(dw.IsComboBoxOutOfDate(dw.cbxGender));
+                dw.LoadControl(dw.cbxGender);
+                Assert.Equal("Woman", dw.cbxGender.Text);
+            }
+            finally
+            {
+                ServiceWse.ResetStore();
+                RISDataStore.getInstance().updateLookupTable(new Gender());
+            }
         }
 
         [Fact]
@@ -235,6 +252,36 @@ namespace Tests.Core
             dw.ControlEnhancement();
             count.PerformLayout();
             Assert.False(count.Controls[0].Visible);
+        }
+
+        [Fact]
+        public void AShowConditionParksThePageOfItsWindowUntilItsValueComesBack()
+        {
+            TabControl tabs = new TabControl { Name = "tabs" };
+            TabPage first = new TabPage("First"), user = new TabPage("User");
+            tabs.TabPages.Add(first);
+            tabs.TabPages.Add(user);
+            mForm.Controls.Add(tabs);
+            UserWindow dw = new UserWindow();
+            Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional.ShowCondition enabled =
+                new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional.ShowCondition { Name = "scEnabled", ShowValues = "Y" };
+            dw.Controls.Add(enabled);
+            dw.fieldInfoProvider.SetDataSet(enabled, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(enabled, "APPLICATION_USER");
+            dw.fieldInfoProvider.SetField(enabled, "ENABLED");
+            user.Controls.Add(dw);
+            mForm.Show();
+
+            ApplicationUser ds = Users(100);
+            ds.Tables["APPLICATION_USER"].Rows[0]["ENABLED"] = "N";
+            dw.LoadData(new ArrayList { ds });
+            Assert.False(tabs.TabPages.Contains(user));
+            Assert.Contains(user, (List<TabPage>)tabs.Tag);
+
+            ds.Tables["APPLICATION_USER"].Rows[0]["ENABLED"] = "Y";
+            dw.TabActivation();
+            Assert.Equal(new[] { first, user }, tabs.TabPages.Cast<TabPage>().ToArray());
+            Assert.DoesNotContain(user, (List<TabPage>)tabs.Tag);
         }
     }
 }
