@@ -152,7 +152,7 @@ public partial class FindingDetail : DataSet {
   }
   public VWFINDINGLISTDataTable VWFINDINGLIST => (VWFINDINGLISTDataTable)Tables["VWFINDINGLIST"];
   public partial class VWFINDINGLISTDataTable : TypedTable<VWFINDINGLISTRow> {
-    public VWFINDINGLISTDataTable() : base("VWFINDINGLIST", b => new VWFINDINGLISTRow(b), "FINDING_KEY:d BIRADS_KEY:d PATIENT_PERSON_KEY:d SELECTED:s SELECTED_FINDING_KEY:d", "") { }
+    public VWFINDINGLISTDataTable() : base("VWFINDINGLIST", b => new VWFINDINGLISTRow(b), "FINDING_KEY:d BIRADS_KEY:d PATIENT_PERSON_KEY:d SELECTED:s SELECTED_FINDING_KEY:d SIDE_KEY:d CORRELATION:s NEGATIVE_EXAM:s NOT_RELEVANT_FOR_FUTURE_EXAMS:s", "") { }
     public DataColumn FINDING_KEYColumn => Columns["FINDING_KEY"];
     public DataColumn BIRADS_KEYColumn => Columns["BIRADS_KEY"];
     public DataColumn PATIENT_PERSON_KEYColumn => Columns["PATIENT_PERSON_KEY"];
