@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
@@ -54,6 +55,41 @@ namespace Tests.Providers
             r.BIRADS_KEY = birads; r.FOLLOWUP_TIME = followup;
             ds.FINDING.AddFINDINGRow(r);
             return r;
+        }
+
+        [Fact]
+        public void CopyPriorFindingsCopiesTheRelevantPriorFindingsOfTheExamSidesAndCorrelatesThem()
+        {
+            var pps = new PPSDetail();
+            var item = pps.PPS_ITEM.NewPPS_ITEMRow();
+            item.PPS_ITEM_KEY = 1; item.LATERALITY_KEY = 1;       // a left exam: left and bilateral findings count
+            pps.PPS_ITEM.AddPPS_ITEMRow(item);
+            var findings = new FindingDetail();
+            foreach (var (key, birads, side, correlation) in new[] { (11m, 4m, 1m, "No"), (12m, 2m, 1m, "No"), (13m, 5m, 2m, "No"), (14m, 5m, 3m, "Yes"), (15m, 5m, 3m, "No") })
+            {
+                var prior = findings.VWFINDINGLIST.NewVWFINDINGLISTRow();
+                prior.FINDING_KEY = key; prior.BIRADS_KEY = birads; prior.PATIENT_PERSON_KEY = 9;
+                prior["SIDE_KEY"] = side; prior["CORRELATION"] = correlation; prior["DESCRIPTION"] = "mass " + key;
+                findings.VWFINDINGLIST.AddVWFINDINGLISTRow(prior);
+            }
+            findings.AcceptChanges();
+
+            using (var form = new Form())
+            {
+                var copy = new Button { Name = "btnCopyPrior" };
+                var dw = StrategyEngineTests.HostedWindow(form, copy);
+                dw.LoadData(new ArrayList { pps, findings });
+                StrategyEngineTests.AddStrategy(dw, "stratCopyPrior", "CopyPriorFindingsStrategy", new Dictionary<string, Control> { { "COPY_PRIOR_BUTTON", copy } });
+                typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(copy, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
+            }
+
+            // 12 is negative (C1), 13 is on the other side, 14 is already correlated
+            Assert.Equal(new[] { "mass 11", "mass 15" }, findings.FINDING.Select(f => f.DESCRIPTION));
+            Assert.Equal(new[] { 1m, 2m }, findings.FINDING.Select(f => f.FINDING_NUMBER));
+            Assert.True(findings.FINDING.All(f => f.IsBIRADS_KEYNull()));   // the BI-RADS is assessed again, not copied
+            Assert.Equal(new[] { 11m, 15m }, findings.FINDING_CORRELATION.Select(c => c.CORRELATED_TO_FINDING_KEY));
+            Assert.Equal(findings.FINDING.Select(f => f.FINDING_KEY), findings.FINDING_CORRELATION.Select(c => c.FINDING_KEY));
         }
 
         [Theory]
