@@ -92,6 +92,54 @@ namespace Tests.Providers
         }
     }
 
+    public class ConditionalDataWindowTests
+    {
+        [Fact]
+        public void StrategiesOfAConditionallyShownWindowClearWhenItHidesAndLoadWhenItShows()
+        {
+            var patient = new Velneto.RISr2.Datastore.WebReference.PatientDetail();
+            var person = patient.PERSON.NewPERSONRow();
+            person.PERSON_KEY = 7; person.FIRST_NAME = "Omer";
+            patient.PERSON.AddPERSONRow(person);
+            using (var form = new Form())
+            {
+                var tabs = new TabControl();
+                var other = new TabPage("Other");
+                var page = new TabPage("Conditional");
+                tabs.TabPages.AddRange(new[] { other, page });
+                form.Controls.Add(tabs);
+                var condition = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional.ShowCondition { Name = "scDana", ShowValues = "Dana" };
+                var dw = new DW { Name = "dwConditional" };
+                dw.Controls.Add(condition);
+                page.Controls.Add(dw);
+                dw.fieldInfoProvider.SetDataSet(condition, patient.DataSetName);
+                dw.fieldInfoProvider.SetDataTable(condition, "PERSON");
+                dw.fieldInfoProvider.SetField(condition, "FIRST_NAME");
+                ConditionalProbeStrategy.Calls.Clear();
+                StrategyEngineTests.AddStrategy(dw, "stratProbe", "ConditionalProbeStrategy", new Dictionary<string, Control> { { "ANY", new TextBox() } });
+
+                dw.LoadData(new System.Collections.ArrayList { patient });
+                Assert.DoesNotContain(page, tabs.TabPages.Cast<TabPage>());
+                Assert.Equal(new[] { "ClearState" }, ConditionalProbeStrategy.Calls);
+
+                person.FIRST_NAME = "Dana";
+                dw.TabActivation();
+                Assert.Contains(page, tabs.TabPages.Cast<TabPage>());
+                Assert.Equal(new[] { "ClearState", "OnLoad" }, ConditionalProbeStrategy.Calls);
+            }
+        }
+    }
+
+    /// <summary>Records when it is loaded and cleared as its window is shown and hidden.</summary>
+    public class ConditionalProbeStrategy : IStrategyOnLoadWithConditionalDWSupport
+    {
+        public static readonly List<string> Calls = new List<string>();
+        public void LoadParameters(Dictionary<string, Control> parameters) { }
+        public void PerformStrategy(DW dw, Control sender) { }
+        public void OnLoad() { Calls.Add("OnLoad"); }
+        public void ClearState() { Calls.Add("ClearState"); }
+    }
+
     /// <summary>Records each run: the name of its parameter and the sender.</summary>
     public class ProbeStrategy : IStrategy
     {
