@@ -79,5 +79,19 @@ namespace Tests.Providers
                 Assert.Same(cad, parameters.Single(p => p.Key == "CAD_CHECK_BOX").Value);
             }
         }
+
+        [Fact]
+        public void LabelAndFormEditorListsTheFormAndLabelReportsAndReturnsTheChosenOne()
+        {
+            using (var editor = new LabelAndFormEditor())
+            {
+                typeof(LabelAndFormEditor).GetMethod("LabelAndFormEditor_Load", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editor, new object[] { editor, EventArgs.Empty });
+                var list = (Infragistics.Win.UltraWinListView.UltraListView)typeof(LabelAndFormEditor).GetField("ultraListView1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor);
+                Assert.Equal(2, list.Items.Count);                           // the daily list is neither
+                typeof(LabelAndFormEditor).GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editor, new object[] { editor, EventArgs.Empty });
+                Assert.Equal("ConsentForm.rpt", editor.File);                 // forms sort before labels
+                Assert.Equal(2m, editor.WLSpecColumnKey);
+            }
+        }
     }
 }
