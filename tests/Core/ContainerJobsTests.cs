@@ -104,7 +104,9 @@ namespace Tests.Core
         {
             CachableDWContainer c = CachableDWContainer.GetNewInstance(Dll, typeof(UserTabs).FullName);
             mForm.Controls.Add(c);
+            mForm.Show();
             c.DataWindowLoadData(AdminSets());
+            Assert.Equal(2, CachableDWContainer.FindDWContainer(c).dwTabs1.GetDataWindows().Count);
             c.ChangeTab(1);
             Assert.Equal(1, c.GetCurrentTabIndex());
             c.ChangeTab("User Info");
@@ -141,6 +143,36 @@ namespace Tests.Core
             CachableDWContainer uncached = CachableDWContainer.GetInstance(Dll, typeof(UncachedUserTabs).FullName);
             Assert.NotSame(uncached, CachableDWContainer.GetInstance(Dll, typeof(UncachedUserTabs).FullName));
             Assert.False(CachableDWContainer.IsCached(uncached));
+        }
+
+        [Fact]
+        public void ValidationPassesTheStoredUserAndFailsAndMarksTheTabWhileARequiredFieldIsEmpty()
+        {
+            CachableDWContainer c = CachableDWContainer.GetNewInstance(Dll, typeof(UserTabs).FullName);
+            mForm.Controls.Add(c);
+            c.DataWindowLoadData(AdminSets());
+            mForm.Show();
+            DWContainer dwc = CachableDWContainer.FindDWContainer(c);
+            DataWindow info = dwc.dwTabs1.GetDataWindows()[0];
+            Assert.True(c.DataWindowValidateData());
+            Control firstName = MappedTo(info, "PERSON", "FIRST_NAME");
+            firstName.Text = "";
+            info.ctr_LostFocus(firstName, EventArgs.Empty);
+            Assert.False(c.DataWindowValidateData());
+            Assert.NotEqual("", info.requiredProvider.GetError(firstName) + info.errProvider.GetError(firstName));
+            Assert.Equal(0, dwc.dwTabs1.tabControl1.TabPages[0].ImageIndex);
+        }
+
+        [Fact]
+        public void AnIdleCachedWindowIsClearedBeforeItIsHandedOutAgain()
+        {
+            DataWindow roles = CachableDWContainer.GetSingleDWInstance("DataWindow.dll", "DataWindow.dw.CoreUserRoles");
+            mForm.Controls.Add(roles);
+            roles.LoadData(AdminSets());
+            Assert.False(roles.IsClear());
+            mForm.Controls.Remove(roles);
+            Assert.Same(roles, CachableDWContainer.GetSingleDWInstance("DataWindow.dll", "DataWindow.dw.CoreUserRoles"));
+            Assert.True(roles.IsClear());
         }
     }
 }
