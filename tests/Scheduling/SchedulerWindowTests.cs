@@ -25,10 +25,10 @@ namespace Tests.Scheduling
 
         // The calendar-only scheduler window of DataWindow.dll, loaded with the store's SPS 600 (a CT head booked in
         // room 1 on Monday 21 December at 09:00) and then shown in a form, as a container does.
-        static AppointmentCalendarCtr OpenWindow(Form form)
+        static AppointmentCalendarCtr OpenWindow(Form form, global::Velneto.RISr2.DataWindow.DataWindowBase.DataWindow dw = null)
         {
             UserContext.getInstance().Login("admin", "");
-            var dw = new global::DataWindow.dw.CoreSchedulerCalendarOnly();
+            dw = dw ?? new global::DataWindow.dw.CoreSchedulerCalendarOnly();
             dw.Dock = DockStyle.Fill;
             var spsDetail = RISDataStore.getInstance().getSPSDetails(600).spsDetail;
             CustomViewFactory.PopulateCustomViews(spsDetail); // the summary views, as the containers add them
@@ -138,6 +138,19 @@ namespace Tests.Scheduling
                 Assert.Contains(1m, calendar.GetAllActiveModalitiesFromModalityTree());
                 calendar.Deserialize(view);
                 Assert.DoesNotContain(1m, calendar.GetAllActiveModalitiesFromModalityTree());
+            }
+        }
+
+        // The extended scheduler (picker on the left, a child window above the calendar) opens the same way.
+        [Fact]
+        public void ExtendedSchedulerOpensWithThePickerAndTheCalendar()
+        {
+            using (var form = new SchedulingForm { Size = new System.Drawing.Size(1200, 800) })
+            {
+                var dw = new global::DataWindow.dw.CoreSchedulerExtended();
+                var calendar = OpenWindow(form, dw);
+                Assert.Single(ControlHelper.GetControlsByType(dw, typeof(global::Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker.ProcedureCodePickerCtr)));
+                Assert.Contains(DayBoard(calendar).CalendarInfo.Appointments.Cast<Appointment>(), a => a.StartDateTime == new DateTime(2026, 12, 21, 9, 0, 0));
             }
         }
     }
