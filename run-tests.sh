@@ -7,7 +7,7 @@ export MONO_IOMAP=all
 dotnet build DataWindow.sln -nologo -v:q -clp:NoSummary || exit 1
 runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
 xvfb=""; [ -z "$DISPLAY" ] && xvfb="xvfb-run -a"
-timeout 1500 $xvfb mono "$runner" tests/bin/Debug/Tests.dll -noshadow | tee /tmp/xunit-out.$$
+timeout 600 $xvfb mono "$runner" tests/bin/Debug/Tests.dll -noshadow | tee /tmp/xunit-out.$$
 summary=$(grep -E 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+' /tmp/xunit-out.$$ | tail -1)
 rm -f /tmp/xunit-out.$$
 total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$summary"); errors=$(sed -E 's/.*Errors: ([0-9]+).*/\1/' <<<"$summary")
