@@ -153,5 +153,23 @@ namespace Tests.Scheduling
                 Assert.Contains(DayBoard(calendar).CalendarInfo.Appointments.Cast<Appointment>(), a => a.StartDateTime == new DateTime(2026, 12, 21, 9, 0, 0));
             }
         }
+
+        // Deleting the patient's booking from the board (Delete on the selected booking) unbooks the study: its SPS row loses its start.
+        [Fact]
+        public void DeletingTheBookingUnbooksTheStudy()
+        {
+            using (var form = new SchedulingForm { Size = new System.Drawing.Size(1200, 800) })
+            {
+                var calendar = OpenWindow(form);
+                var info = DayBoard(calendar).CalendarInfo;
+                var booking = info.Appointments.Cast<Appointment>().First(a => a.StartDateTime == new DateTime(2026, 12, 21, 9, 0, 0) && a.StudyKeys != null);
+                info.SelectedAppointments.Add(booking);
+                var board = DayBoard(calendar);
+                typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(board, new object[] { new KeyEventArgs(Keys.Delete) });
+                Application.DoEvents();
+                var sps = ((global::Velneto.RISr2.DataWindow.DataWindowBase.DataWindow)calendar.FindForm().Controls[0]).GetDataSet("SPSDetail").Tables["SPS"].Rows[0];
+                Assert.True(sps.IsNull("START_DATETIME"), Convert.ToString(sps["START_DATETIME"]));
+            }
+        }
     }
 }
