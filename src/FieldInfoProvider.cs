@@ -192,7 +192,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
         public void SetLookupSortField(Component c, string v) { Put(c, "LookupSortField", v); }
         public string GetLookupSortOrder(Component c) { return Str(c, "LookupSortOrder"); }
         public void SetLookupSortOrder(Component c, string v) { Put(c, "LookupSortOrder", v); }
-        public string GetDisplayFormat(Component c) { return Str(c, "DisplayFormat"); }
+        // A data-mapped label whose designer sets no format shows its first value.
+        public string GetDisplayFormat(Component c) { return Str(c, "DisplayFormat", "{0}"); }
         public void SetDisplayFormat(Component c, string v) { Put(c, "DisplayFormat", v); }
         public string GetDisplayFormatCb(Component c) { return Str(c, "DisplayFormatCb"); }
         public void SetDisplayFormatCb(Component c, string v) { Put(c, "DisplayFormatCb", v); }

@@ -100,6 +100,20 @@ namespace Tests.Core
         }
 
         [Fact]
+        public void TheBirthDateIsShownAsAnAgeInTheUnitItsCutoffsPick()
+        {
+            CachableDWContainer c = CachableDWContainer.GetInstance(Dll, typeof(UserTabs).FullName);
+            mForm.Controls.Add(c);
+            ArrayList sets = AdminSets();
+            ((DataSet)sets[0]).Tables["PERSON"].Select("PERSON_KEY = 100")[0]["BIRTH_DATE"] = DateTime.Now.AddYears(-40).AddDays(-30);
+            c.DataWindowLoadData(sets);
+
+            DataWindow info = CachableDWContainer.FindDWContainer(c).dwTabs1.GetDataWindows()[0];
+            Control age = info.mControlsCachedExcludingLables.Cast<Control>().First(x => x.Name == "rtxtBirthDate1");
+            Assert.StartsWith("40", age.Text);
+        }
+
+        [Fact]
         public void ChangeTabSelectsThePageByIndexOrText()
         {
             CachableDWContainer c = CachableDWContainer.GetNewInstance(Dll, typeof(UserTabs).FullName);
