@@ -6,7 +6,7 @@ public partial class IndicationCodes : DataSet {
   public IndicationCodes() { Schema.Init(this, "IndicationCodes", new INDICATION_CODEDataTable()); }
   public INDICATION_CODEDataTable INDICATION_CODE => (INDICATION_CODEDataTable)Tables["INDICATION_CODE"];
   public partial class INDICATION_CODEDataTable : TypedTable<INDICATION_CODERow> {
-    public INDICATION_CODEDataTable() : base("INDICATION_CODE", b => new INDICATION_CODERow(b), "INDICATION_CODE_KEY:d CODE:s DESCRIPTION:s ACTIVE:s CODING_SCHEME_KEY:d", "") { }
+    public INDICATION_CODEDataTable() : base("INDICATION_CODE", b => new INDICATION_CODERow(b), "INDICATION_CODE_KEY:d CODE:s DESCRIPTION:s ACTIVE:s CODE_SCHEME_KEY:d", "") { }
     public DataColumn INDICATION_CODE_KEYColumn => Columns["INDICATION_CODE_KEY"];
     public DataColumn CODEColumn => Columns["CODE"];
     public DataColumn DESCRIPTIONColumn => Columns["DESCRIPTION"];

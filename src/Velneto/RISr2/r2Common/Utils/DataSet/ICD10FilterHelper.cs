@@ -22,7 +22,7 @@ namespace Velneto.RISr2.r2Common.Utils.DataSet
                     }
                 });
             if (codingSchemeKey > 0)
-                all.Add(new ColumnBoolExpression { ColumnName = "CODING_SCHEME_KEY", Operator = "=", Value = codingSchemeKey });
+                all.Add(new ColumnBoolExpression { ColumnName = "CODE_SCHEME_KEY", Operator = "=", Value = codingSchemeKey });
             return new AndBoolExpression { Items = all.ToArray() };
         }
     }
