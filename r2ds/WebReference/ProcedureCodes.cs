@@ -6,7 +6,7 @@ public partial class ProcedureCodes : DataSet {
   public ProcedureCodes() { Schema.Init(this, "ProcedureCodes", new PROCEDURE_CODEDataTable()); }
   public PROCEDURE_CODEDataTable PROCEDURE_CODE => (PROCEDURE_CODEDataTable)Tables["PROCEDURE_CODE"];
   public partial class PROCEDURE_CODEDataTable : TypedTable<PROCEDURE_CODERow> {
-    public PROCEDURE_CODEDataTable() : base("PROCEDURE_CODE", b => new PROCEDURE_CODERow(b), "PROCEDURE_CODE_KEY:d CODE:s DESCRIPTION:s REQUIRED_LATERALITY:s REQUIRED_MODIFIER:s", "PROCEDURE_CODE_KEY") { }
+    public PROCEDURE_CODEDataTable() : base("PROCEDURE_CODE", b => new PROCEDURE_CODERow(b), "PROCEDURE_CODE_KEY:d CODE:s DESCRIPTION:s REQUIRED_LATERALITY:s REQUIRED_MODIFIER:s ACTIVE:s", "PROCEDURE_CODE_KEY") { }
     public DataColumn PROCEDURE_CODE_KEYColumn => Columns["PROCEDURE_CODE_KEY"];
     public DataColumn CODEColumn => Columns["CODE"];
     public DataColumn DESCRIPTIONColumn => Columns["DESCRIPTION"];

@@ -75,7 +75,7 @@ public partial class SPSDetail : DataSet {
   }
   public SPS_ITEMDataTable SPS_ITEM => (SPS_ITEMDataTable)Tables["SPS_ITEM"];
   public partial class SPS_ITEMDataTable : TypedTable<SPS_ITEMRow> {
-    public SPS_ITEMDataTable() : base("SPS_ITEM", b => new SPS_ITEMRow(b), "SPS_ID:d PROCEDURE_CODE_KEY:d LATERALITY_KEY:d SPS_ITEM_KEY:d SEQUENCE_ID:d", "") { }
+    public SPS_ITEMDataTable() : base("SPS_ITEM", b => new SPS_ITEMRow(b), "SPS_ID:d PROCEDURE_CODE_KEY:d LATERALITY_KEY:d SPS_ITEM_KEY:d SEQUENCE_ID:d", "SPS_ITEM_KEY") { }
     public DataColumn SPS_IDColumn => Columns["SPS_ID"];
     public DataColumn PROCEDURE_CODE_KEYColumn => Columns["PROCEDURE_CODE_KEY"];
     public DataColumn LATERALITY_KEYColumn => Columns["LATERALITY_KEY"];

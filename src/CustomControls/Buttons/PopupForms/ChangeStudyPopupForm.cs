@@ -73,7 +73,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.PopupFo
             mPicker.SelectedProtocolingOrgStructure = SelectedProtocolingOrgStructure;
             if (modalityKey > 0)
                 mPicker.LimitToModality(modalityKey);
-            mPicker.SelectRPAndSPSCode(rpCodeKey, spsCodeKey, -1);
+            // The picker fills its study list once it is on screen.
+            Shown += (s, e) => mPicker.SelectRPAndSPSCode(rpCodeKey, spsCodeKey, -1);
             DialogResult result = ShowDialog();
             if (result != DialogResult.OK)
                 return result;

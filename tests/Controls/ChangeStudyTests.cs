@@ -1,0 +1,97 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Velneto.RISr2.Datastore;
+using Velneto.RISr2.Datastore.WebReference;
+using Velneto.RISr2.DataWindow.DataWindowBase;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.PopupForms;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
+using Velneto.RISr2.r2Common.Utils;
+using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
+using Xunit;
+
+namespace Tests.Controls
+{
+    using DataWindow = Velneto.RISr2.DataWindow.DataWindowBase.DataWindow;
+
+    /// <summary>The performed procedure items of an exam with the change-study button.</summary>
+    public class StudyItemsWindow : DataWindow
+    {
+        public DataGridTable dgItems = new DataGridTable { Name = "dgItems" };
+        public ChangeStudyButton btnChange = new ChangeStudyButton { Name = "btnChange", Text = "Change", LinkedDataGrid = "dgItems" };
+
+        public StudyItemsWindow()
+        {
+            Name = "StudyItemsWindow";
+            Size = new System.Drawing.Size(600, 400);
+            dgItems.TableStyles.Add(new DataGridTableStyle { MappingName = "PPS_ITEM" });
+            Controls.Add(dgItems);
+            Controls.Add(btnChange);
+            fieldInfoProvider.SetDataSet(dgItems, "PPSDetail");
+            fieldInfoProvider.SetDataTable(dgItems, "PPS_ITEM");
+            fieldInfoProvider.SetField(dgItems, "");
+        }
+    }
+
+    [Collection("UI state")]
+    public class ChangeStudyTests : IDisposable
+    {
+        private readonly Form mForm = new Form();
+
+        public ChangeStudyTests()
+        {
+            UserContext.getInstance().Login("admin", "");
+        }
+
+        public void Dispose()
+        {
+            mForm.Dispose();
+        }
+
+        [Fact]
+        public void TheStudyChosenInThePickerReplacesTheStudyAndItemsOfThePPS()
+        {
+            ProcedureCodePickerCtr.LookupTables_Load();
+            Velneto.RISr2.Datastore.WebReference.DataSetContainer dsc = RISDataStore.getInstance().getRequestedProcedureDetails(500m);
+            DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(600, 400) };
+            StudyItemsWindow dw = new StudyItemsWindow();
+            dwc.Controls.Add(dw);
+            mForm.Controls.Add(dwc);
+            mForm.Show();
+            dw.LoadData(new ArrayList { dsc.ppsDetail, dsc.spsDetail, dsc.orderDetail, new ProtocolDetail() });
+            dw.btnChange.GridButtonBase_Layout(dw.btnChange, null);
+
+            bool chosen = false;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    ChangeStudyPopupForm frm = Application.OpenForms.OfType<ChangeStudyPopupForm>().FirstOrDefault();
+                    if (frm == null || !frm.Visible)
+                        return;
+                    ListView studies = ((ProcedureCodePickerCtr)typeof(ChangeStudyPopupForm).GetField("mPicker", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm)).lstStudies;
+                    if (studies.Items.Count == 0)
+                        return;
+                    timer.Stop();
+                    ListViewItem contrast = studies.Items.Cast<ListViewItem>().FirstOrDefault(i => i.Text == "CT Head with contrast");
+                    chosen = contrast != null;
+                    if (chosen)
+                        contrast.Checked = true;
+                    ((Button)frm.AcceptButton).PerformClick();
+                };
+                timer.Start();
+                dw.btnChange.PerformClick();
+            }
+            Assert.True(chosen);
+            PPSDetail.PPSRow pps = (PPSDetail.PPSRow)dsc.ppsDetail.PPS.Select("PPS_KEY = 700")[0];
+            Assert.Equal(3m, pps.PPS_CODE_KEY);
+            Assert.Equal("CT Head with contrast", pps.DESCRIPTION);
+            Assert.Equal(new[] { 3m }, dsc.ppsDetail.PPS_ITEM.Select("PPS_KEY = 700").Select(r => (decimal)r["PROCEDURE_CODE_KEY"]).ToArray());
+            Assert.True(dwc.HasChanges());
+        }
+    }
+}
