@@ -93,5 +93,32 @@ namespace Tests.Controls
             Assert.Equal(new[] { 3m }, dsc.ppsDetail.PPS_ITEM.Select("PPS_KEY = 700").Select(r => (decimal)r["PROCEDURE_CODE_KEY"]).ToArray());
             Assert.True(dwc.HasChanges());
         }
+
+        [Fact]
+        public void RequireJustificationSetsTheOrderBackAndLogsTheChange()
+        {
+            Velneto.RISr2.Datastore.WebReference.DataSetContainer dsc = RISDataStore.getInstance().getRequestedProcedureDetails(500m);
+            OrderDetail order = dsc.orderDetail;
+            order.ORDERS[0].JUSTIFICATION_STATUS_KEY = 7m;
+            ArrayList sets = new ArrayList { order };
+            DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(600, 400) };
+            DataWindow dw = new DataWindow { Name = "OrderWindow" };
+            RequireJustificationButton button = new RequireJustificationButton { Name = "btnRequire" };
+            dw.Controls.Add(button);
+            dwc.Controls.Add(dw);
+            mForm.Controls.Add(dwc);
+            mForm.Show();
+            dwc.LoadData(sets);
+            dw.LoadData(sets);
+
+            button.PerformClick();
+            decimal required = GUIConfiguration.getInstance().OrderJustificationRequiredStatusKey;
+            Assert.Equal(required, order.ORDERS[0].JUSTIFICATION_STATUS_KEY);
+            OrderDetail.ORDER_JUSTIFICATION_HISTORYRow history = order.ORDER_JUSTIFICATION_HISTORY.Single();
+            Assert.Equal(7m, history.JUSTIFICATION_STATUS_KEY_FROM);
+            Assert.Equal(required, history.JUSTIFICATION_STATUS_KEY_TO);
+            Assert.Equal(order.ORDERS[0].ORDER_KEY, history.ORDER_KEY);
+            Assert.True(dwc.HasChanges());
+        }
     }
 }
