@@ -17,6 +17,15 @@ namespace Tests.Scheduling
         class SchedulingForm : Form, ISchedulingSettingsStateContainer
         {
             public SchedulingSettingsState SchedulingSettingsState { get; set; }
+
+            // Controls the window dropped are finalised now, while the display is still there (Mono's
+            // double buffers fail to finalise after it has gone).
+            protected override void Dispose(bool disposing)
+            {
+                base.Dispose(disposing);
+                System.GC.Collect();
+                System.GC.WaitForPendingFinalizers();
+            }
         }
 
         // The picker built by its designer half, shown in a scheduling form (whose settings state it shares);

@@ -21,6 +21,15 @@ namespace Tests.Scheduling
         class SchedulingForm : Form, ISchedulingSettingsStateContainer
         {
             public SchedulingSettingsState SchedulingSettingsState { get; set; }
+
+            // Controls the window dropped are finalised now, while the display is still there (Mono's
+            // double buffers fail to finalise after it has gone).
+            protected override void Dispose(bool disposing)
+            {
+                base.Dispose(disposing);
+                System.GC.Collect();
+                System.GC.WaitForPendingFinalizers();
+            }
         }
 
         // The calendar-only scheduler window of DataWindow.dll, loaded with the store's SPS 600 (a CT head booked in
@@ -107,7 +116,8 @@ namespace Tests.Scheduling
                 var info = DayBoard(calendar).CalendarInfo;
                 var before = DateTime.Now.AddMinutes(-15);
                 var suggest = typeof(AppointmentCalendarCtr).GetMethod("Search_btnSuggest_Click", BindingFlags.NonPublic | BindingFlags.Instance);
-                suggest.Invoke(calendar, new object[] { new Button(), EventArgs.Empty });
+                using (var button = new Button())
+                    suggest.Invoke(calendar, new object[] { button, EventArgs.Empty });
                 Application.DoEvents();
 
                 var sps = ((global::Velneto.RISr2.DataWindow.DataWindowBase.DataWindow)calendar.FindForm().Controls[0]).GetDataSet("SPSDetail").Tables["SPS"].Rows[0];
