@@ -71,7 +71,9 @@ namespace Tests.Controls
             ICDSearchItemControl cough = Field<FlowLayoutPanel>(search, "flpSearchResults").Controls.OfType<ICDSearchItemControl>().Single();
             Assert.True(cough.IsAdded);
             Field<Button>(cough, "btnAdd").PerformClick();
+            Control dropDown = search.TopLevelControl;
             Field<Button>(search, "btnClose").PerformClick();
+            dropDown.Dispose();
 
             DataRow added = t.Rows.Find(1m);
             Assert.Equal("J18.9, Pneumonia, unspecified", added["DESCRIPTION"]);
