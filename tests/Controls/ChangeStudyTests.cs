@@ -22,10 +22,13 @@ namespace Tests.Controls
     public class StudyItemsWindow : DataWindow
     {
         public DataGridTable dgItems = new DataGridTable { Name = "dgItems" };
-        public ChangeStudyButton btnChange = new ChangeStudyButton { Name = "btnChange", Text = "Change", LinkedDataGrid = "dgItems" };
+        public ChangeStudyButton btnChange;
 
-        public StudyItemsWindow()
+        public StudyItemsWindow(ChangeStudyButton button)
         {
+            btnChange = button;
+            btnChange.Name = "btnChange";
+            btnChange.LinkedDataGrid = "dgItems";
             Name = "StudyItemsWindow";
             Size = new System.Drawing.Size(600, 400);
             dgItems.TableStyles.Add(new DataGridTableStyle { MappingName = "PPS_ITEM" });
@@ -55,10 +58,22 @@ namespace Tests.Controls
         [Fact]
         public void TheStudyChosenInThePickerReplacesTheStudyAndItemsOfThePPS()
         {
+            ChangeStudyWith(new ChangeStudyButton());
+        }
+
+        [Fact]
+        public void TheStudyIsChangedInDiagnoseAndPostExamModeToo()
+        {
+            ChangeStudyWith(new ProcedureCodeEditDiagnose());
+            ChangeStudyWith(new ProcedureCodeEditPostExam());
+        }
+
+        private void ChangeStudyWith(ChangeStudyButton button)
+        {
             ProcedureCodePickerCtr.LookupTables_Load();
             Velneto.RISr2.Datastore.WebReference.DataSetContainer dsc = RISDataStore.getInstance().getRequestedProcedureDetails(500m);
             DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(600, 400) };
-            StudyItemsWindow dw = new StudyItemsWindow();
+            StudyItemsWindow dw = new StudyItemsWindow(button);
             dwc.Controls.Add(dw);
             mForm.Controls.Add(dwc);
             mForm.Show();
