@@ -135,5 +135,54 @@ namespace Tests.Controls
             Assert.Equal(order.ORDERS[0].ORDER_KEY, history.ORDER_KEY);
             Assert.True(dwc.HasChanges());
         }
+
+        [Fact]
+        public void AnImportedStudyIsAssociatedToTheReviewedStudyPicked()
+        {
+            OrderDetail order = RISDataStore.getInstance().getRequestedProcedureDetails(500m).orderDetail;
+            order.IMPORTED_STUDY.Rows.Add(Row(order.IMPORTED_STUDY, "SPS_ID", 650m, "SPS_CODE_KEY", 2m, "PERFORMED_DATE", new DateTime(2026, 11, 2)));
+            order.REVIEWED_STUDY.Rows.Add(Row(order.REVIEWED_STUDY, "SPS_ID", 600m, "SPS_CODE_KEY", 1m));
+            DataWindow dw = new DataWindow { Name = "ImportedStudiesWindow", Size = new System.Drawing.Size(600, 400) };
+            DataGridTable grid = new DataGridTable { Name = "dgImported" };
+            grid.TableStyles.Add(new DataGridTableStyle { MappingName = "IMPORTED_STUDY" });
+            AssociateToCurrentButton button = new AssociateToCurrentButton { Name = "btnAssociate", LinkedDataGrid = "dgImported" };
+            dw.Controls.Add(grid);
+            dw.Controls.Add(button);
+            dw.fieldInfoProvider.SetDataSet(grid, "OrderDetail");
+            dw.fieldInfoProvider.SetDataTable(grid, "IMPORTED_STUDY");
+            dw.fieldInfoProvider.SetField(grid, "");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { order });
+            button.GridButtonBase_Layout(button, null);
+
+            bool picked = false;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    AssociateToCurrentStudyPopup frm = Application.OpenForms.OfType<AssociateToCurrentStudyPopup>().FirstOrDefault();
+                    if (frm == null || !frm.Visible)
+                        return;
+                    timer.Stop();
+                    picked = true;
+                    ((Button)typeof(AssociateToCurrentStudyPopup).GetField("associateButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm)).PerformClick();
+                };
+                timer.Start();
+                button.PerformClick();
+            }
+            Assert.True(picked);
+            OrderDetail.REVIEWED_STUDYRow reviewed = order.REVIEWED_STUDY[0];
+            Assert.Equal(650m, reviewed.ASSOCIATED_SPS_ID);
+            Assert.StartsWith("MR Knee ", reviewed.ASSOCIATED_STUDY_DETAILS);
+        }
+
+        private static DataRow Row(DataTable t, params object[] values)
+        {
+            DataRow r = t.NewRow();
+            for (int i = 0; i < values.Length; i += 2)
+                r[(string)values[i]] = values[i + 1];
+            return r;
+        }
     }
 }
