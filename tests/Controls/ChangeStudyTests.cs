@@ -177,6 +177,47 @@ namespace Tests.Controls
             Assert.StartsWith("MR Knee ", reviewed.ASSOCIATED_STUDY_DETAILS);
         }
 
+        [Fact]
+        public void TheACRCodesPickedTagThePPS()
+        {
+            PPSDetail pps = RISDataStore.getInstance().getRequestedProcedureDetails(500m).ppsDetail;
+            DataWindow dw = new DataWindow { Name = "PPSWindow", Size = new System.Drawing.Size(600, 400) };
+            DataGridTable grid = new DataGridTable { Name = "dgPPS" };
+            grid.TableStyles.Add(new DataGridTableStyle { MappingName = "PPS" });
+            ACRCodePickerButton button = new ACRCodePickerButton { Name = "btnACR", LinkedDataGrid = "dgPPS" };
+            dw.Controls.Add(grid);
+            dw.Controls.Add(button);
+            dw.fieldInfoProvider.SetDataSet(grid, "PPSDetail");
+            dw.fieldInfoProvider.SetDataTable(grid, "PPS");
+            dw.fieldInfoProvider.SetField(grid, "");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { pps });
+            button.GridButtonBase_Layout(button, null);
+
+            bool picked = false;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR.ACRPickerForm frm = Application.OpenForms.OfType<Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR.ACRPickerForm>().FirstOrDefault();
+                    if (frm == null || !frm.Visible)
+                        return;
+                    timer.Stop();
+                    picked = true;
+                    frm.SetSelection(3m, 3m);
+                    ((Button)frm.AcceptButton).PerformClick();
+                };
+                timer.Start();
+                button.PerformClick();
+            }
+            Assert.True(picked);
+            PPSDetail.PPS_ACR_CODESRow tag = pps.PPS_ACR_CODES.Single();
+            Assert.Equal(700m, tag.PPS_KEY);
+            Assert.Equal(3m, tag.ACR_ANATOMY_CODE_KEY);
+            Assert.Equal(3m, tag.ACR_PATHOLOGY_CODE_KEY);
+        }
+
         private static DataRow Row(DataTable t, params object[] values)
         {
             DataRow r = t.NewRow();
