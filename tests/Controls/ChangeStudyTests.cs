@@ -22,10 +22,13 @@ namespace Tests.Controls
     public class StudyItemsWindow : DataWindow
     {
         public DataGridTable dgItems = new DataGridTable { Name = "dgItems" };
-        public ChangeStudyButton btnChange = new ChangeStudyButton { Name = "btnChange", Text = "Change", LinkedDataGrid = "dgItems" };
+        public ChangeStudyButton btnChange;
 
-        public StudyItemsWindow()
+        public StudyItemsWindow(ChangeStudyButton button)
         {
+            btnChange = button;
+            btnChange.Name = "btnChange";
+            btnChange.LinkedDataGrid = "dgItems";
             Name = "StudyItemsWindow";
             Size = new System.Drawing.Size(600, 400);
             dgItems.TableStyles.Add(new DataGridTableStyle { MappingName = "PPS_ITEM" });
@@ -55,10 +58,22 @@ namespace Tests.Controls
         [Fact]
         public void TheStudyChosenInThePickerReplacesTheStudyAndItemsOfThePPS()
         {
+            ChangeStudyWith(new ChangeStudyButton());
+        }
+
+        [Fact]
+        public void TheStudyIsChangedInDiagnoseAndPostExamModeToo()
+        {
+            ChangeStudyWith(new ProcedureCodeEditDiagnose());
+            ChangeStudyWith(new ProcedureCodeEditPostExam());
+        }
+
+        private void ChangeStudyWith(ChangeStudyButton button)
+        {
             ProcedureCodePickerCtr.LookupTables_Load();
             Velneto.RISr2.Datastore.WebReference.DataSetContainer dsc = RISDataStore.getInstance().getRequestedProcedureDetails(500m);
             DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(600, 400) };
-            StudyItemsWindow dw = new StudyItemsWindow();
+            StudyItemsWindow dw = new StudyItemsWindow(button);
             dwc.Controls.Add(dw);
             mForm.Controls.Add(dwc);
             mForm.Show();
@@ -119,6 +134,96 @@ namespace Tests.Controls
             Assert.Equal(required, history.JUSTIFICATION_STATUS_KEY_TO);
             Assert.Equal(order.ORDERS[0].ORDER_KEY, history.ORDER_KEY);
             Assert.True(dwc.HasChanges());
+        }
+
+        [Fact]
+        public void AnImportedStudyIsAssociatedToTheReviewedStudyPicked()
+        {
+            OrderDetail order = RISDataStore.getInstance().getRequestedProcedureDetails(500m).orderDetail;
+            order.IMPORTED_STUDY.Rows.Add(Row(order.IMPORTED_STUDY, "SPS_ID", 650m, "SPS_CODE_KEY", 2m, "PERFORMED_DATE", new DateTime(2026, 11, 2)));
+            order.REVIEWED_STUDY.Rows.Add(Row(order.REVIEWED_STUDY, "SPS_ID", 600m, "SPS_CODE_KEY", 1m));
+            DataWindow dw = new DataWindow { Name = "ImportedStudiesWindow", Size = new System.Drawing.Size(600, 400) };
+            DataGridTable grid = new DataGridTable { Name = "dgImported" };
+            grid.TableStyles.Add(new DataGridTableStyle { MappingName = "IMPORTED_STUDY" });
+            AssociateToCurrentButton button = new AssociateToCurrentButton { Name = "btnAssociate", LinkedDataGrid = "dgImported" };
+            dw.Controls.Add(grid);
+            dw.Controls.Add(button);
+            dw.fieldInfoProvider.SetDataSet(grid, "OrderDetail");
+            dw.fieldInfoProvider.SetDataTable(grid, "IMPORTED_STUDY");
+            dw.fieldInfoProvider.SetField(grid, "");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { order });
+            button.GridButtonBase_Layout(button, null);
+
+            bool picked = false;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    AssociateToCurrentStudyPopup frm = Application.OpenForms.OfType<AssociateToCurrentStudyPopup>().FirstOrDefault();
+                    if (frm == null || !frm.Visible)
+                        return;
+                    timer.Stop();
+                    picked = true;
+                    ((Button)typeof(AssociateToCurrentStudyPopup).GetField("associateButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(frm)).PerformClick();
+                };
+                timer.Start();
+                button.PerformClick();
+            }
+            Assert.True(picked);
+            OrderDetail.REVIEWED_STUDYRow reviewed = order.REVIEWED_STUDY[0];
+            Assert.Equal(650m, reviewed.ASSOCIATED_SPS_ID);
+            Assert.StartsWith("MR Knee ", reviewed.ASSOCIATED_STUDY_DETAILS);
+        }
+
+        [Fact]
+        public void TheACRCodesPickedTagThePPS()
+        {
+            PPSDetail pps = RISDataStore.getInstance().getRequestedProcedureDetails(500m).ppsDetail;
+            DataWindow dw = new DataWindow { Name = "PPSWindow", Size = new System.Drawing.Size(600, 400) };
+            DataGridTable grid = new DataGridTable { Name = "dgPPS" };
+            grid.TableStyles.Add(new DataGridTableStyle { MappingName = "PPS" });
+            ACRCodePickerButton button = new ACRCodePickerButton { Name = "btnACR", LinkedDataGrid = "dgPPS" };
+            dw.Controls.Add(grid);
+            dw.Controls.Add(button);
+            dw.fieldInfoProvider.SetDataSet(grid, "PPSDetail");
+            dw.fieldInfoProvider.SetDataTable(grid, "PPS");
+            dw.fieldInfoProvider.SetField(grid, "");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { pps });
+            button.GridButtonBase_Layout(button, null);
+
+            bool picked = false;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR.ACRPickerForm frm = Application.OpenForms.OfType<Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR.ACRPickerForm>().FirstOrDefault();
+                    if (frm == null || !frm.Visible)
+                        return;
+                    timer.Stop();
+                    picked = true;
+                    frm.SetSelection(3m, 3m);
+                    ((Button)frm.AcceptButton).PerformClick();
+                };
+                timer.Start();
+                button.PerformClick();
+            }
+            Assert.True(picked);
+            PPSDetail.PPS_ACR_CODESRow tag = pps.PPS_ACR_CODES.Single();
+            Assert.Equal(700m, tag.PPS_KEY);
+            Assert.Equal(3m, tag.ACR_ANATOMY_CODE_KEY);
+            Assert.Equal(3m, tag.ACR_PATHOLOGY_CODE_KEY);
+        }
+
+        private static DataRow Row(DataTable t, params object[] values)
+        {
+            DataRow r = t.NewRow();
+            for (int i = 0; i < values.Length; i += 2)
+                r[(string)values[i]] = values[i + 1];
+            return r;
         }
     }
 }
