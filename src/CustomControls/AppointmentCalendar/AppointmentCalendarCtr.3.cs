@@ -211,10 +211,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 		private void CalendarEvents_calTimeSlots_BeforeAppointmentResized(object sender,
 			BeforeAppointmentResizedEventArgs e)
 		{
-            // Duration changes are handled here only for users who are denied AllowModifyDuration
+            // Duration changes are handled here only for users who are granted AllowModifyDuration
             // and are holding Ctrl. calTimeSlots_MouseMove uses the same test to switch resizing
             // on.
-            if (AuthorizationManager.GetAuthLevelCurrentUser("UI.Scheduling.AllowModifyDuration") == r2Common.Login.AuthLevelEnum.Deny && (Control.ModifierKeys & Keys.Control) == Keys.Control)
+            if (AuthorizationManager.GetAuthLevelCurrentUser("UI.Scheduling.AllowModifyDuration") == r2Common.Login.AuthLevelEnum.Granted && (Control.ModifierKeys & Keys.Control) == Keys.Control)
 			{
 				try
 				{
@@ -394,10 +394,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
         private void calTimeSlots_MouseMove(object sender, MouseEventArgs e)
         {
             // Set allow appintment resizing to true or false depending if control is down or not
-            if (AuthorizationManager.GetAuthLevelCurrentUser("UI.Scheduling.AllowModifyDuration") == r2Common.Login.AuthLevelEnum.Deny && (Control.ModifierKeys & Keys.Control) == Keys.Control)
+            if (AuthorizationManager.GetAuthLevelCurrentUser("UI.Scheduling.AllowModifyDuration") == r2Common.Login.AuthLevelEnum.Granted && (Control.ModifierKeys & Keys.Control) == Keys.Control)
             {
-                // Resizing is allowed only with Ctrl held, and only for users whose
-                // AllowModifyDuration level is Deny, matching the check in
+                // Resizing is allowed only with Ctrl held, and only for users who are
+                // granted AllowModifyDuration, matching the check in
                 // BeforeAppointmentResized.
                 calTimeSlots.AllowAppointmentResizing = true;
             }

@@ -52,6 +52,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             EventHelper.RegisterEvent(ultraCalendarInfo1, "NewAppointmentOnDoubleClick", new UltraCalendarInfo.NewAppointmentOnDoubleClickDel(ultraCalendarInfo1_NewAppointmentOnDoubleClick));
             TransparentColor = GetColorByIndicatorKey(GUIConfiguration.getInstance().DefTransparentExceptionIndicatorKey);
             cmsChangeResource.Click += (s, args) => DisplayResourcesTable();
+            cmsApptRightClick.Opening += cmsApptRightClick_Opening;
             modalityTree1.ContextMenuStrip = cmsApptSort;
             FormatDateHeader();
             Search_Init();
@@ -125,6 +126,17 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             prevModalityKey = "";
             ultraCalendarInfo1.Owners.ClearTimeColourCache();
             calTimeSlots.Invalidate();
+        }
+
+        /// <summary>Notes the right-clicked slot and appointment for the menu's items: the patient's own appointment for reset and remove, any for edit.</summary>
+        private void cmsApptRightClick_Opening(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            Point pt = calTimeSlots.PointToClient(MousePosition);
+            ContextTimeSlot = calTimeSlots.GetTimeSlotFromPoint(pt);
+            Appointment app = calTimeSlots.GetAppointmentFromPoint(pt);
+            cmsRemoveAppointmentToolStripMenuItem.Tag = app;
+            ContextAppointment = app != null && Util_isActiveApt(app) ? app : null;
+            cmsResetStudyDurationToolStripMenuItem.Enabled = cmsRemoveAppointmentToolStripMenuItem.Enabled = ContextAppointment != null && ContextAppointment.StudyKeys != null;
         }
 
         /// <summary>The SPS code of the study selected in the procedures grid, or -1.</summary>

@@ -196,6 +196,8 @@ namespace Infragistics.Win.UltraWinSchedule
             return i < cols.Count && p.X < ClientSize.Width - scroll.Width ? cols[i] : null;
         }
 
+        public Appointment GetAppointmentFromPoint(Point p) => AppointmentAt(p, out _);
+
         public VisibleDay GetVisibleDayFromPoint(Point p)
         {
             if (calendarInfo == null || p.X < DescriptorWidth || p.X >= ClientSize.Width - scroll.Width) return null;

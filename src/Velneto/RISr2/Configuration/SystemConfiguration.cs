@@ -143,8 +143,8 @@ namespace Velneto.RISr2.Configuration
         public string ScheduleAptWarningAlternate_Color { get { return getString("ScheduleAptWarningAlternate_Color", "255,165,0"); } }
         public string ScheduleAptErrorColor { get { return getString("ScheduleAptErrorColor", "255,0,0"); } }
         public string ScheduleAptErrorAlternate_Color { get { return getString("ScheduleAptErrorAlternate_Color", "128,0,128"); } }
-        public string ScheduleAptPreviouslyBookedColor { get { return getString("ScheduleAptPreviouslyBookedColor", "255,255,0"); } }
-        public string ScheduleAptPreviouslyBookedAlternate_Color { get { return getString("ScheduleAptPreviouslyBookedAlternate_Color", "255,165,0"); } }
+        public string ScheduleAptPreviouslyBookedColor { get { return getString("ScheduleAptPreviouslyBookedColor", "255,215,0"); } }
+        public string ScheduleAptPreviouslyBookedAlternate_Color { get { return getString("ScheduleAptPreviouslyBookedAlternate_Color", "210,180,140"); } }
         public string SchedulePatientAlreadyBookedColor { get { return getString("SchedulePatientAlreadyBookedColor", "0,0,0"); } }
         public string SchedulePatientAlreadyBookedAlternate_Color { get { return getString("SchedulePatientAlreadyBookedAlternate_Color", "128,128,128"); } }
         public string SchedulingSettingsWarningColor { get { return getString("SchedulingSettingsWarningColor", "255,218,185"); } }

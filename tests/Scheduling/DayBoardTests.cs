@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinSchedule;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
+using Velneto.RISr2.r2Common.Controls;
+using Xunit;
+using static Tests.Scheduling.SchedulerWindowTests;
+
+namespace Tests.Scheduling
+{
+    // The day board's own interactions on the calendar-only scheduler window (SchedulerWindowTests' fixture).
+    [Collection("UI state")]
+    public class DayBoardTests
+    {
+        static System.Data.DataRow SpsRow(AppointmentCalendarCtr calendar) =>
+            ((global::Velneto.RISr2.DataWindow.DataWindowBase.DataWindow)calendar.FindForm().Controls[0]).GetDataSet("SPSDetail").Tables["SPS"].Rows[0];
+
+        static Appointment Booking(UltraDayView board) =>
+            board.CalendarInfo.Appointments.Cast<Appointment>().First(a => a.StudyKeys != null && a.StudyKeys.Count > 0);
+
+        static Rectangle RectOf(UltraDayView board, Appointment apt) =>
+            ((IEnumerable<KeyValuePair<Appointment, Rectangle>>)typeof(UltraDayView).GetMethod("AppointmentRects", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(board, null)).First(kv => kv.Key == apt).Value;
+
+        // The point of the board in the given room's column at the given time.
+        static Point PointOf(UltraDayView board, string room, DateTime time)
+        {
+            board.GetTimeSlotFromTime(time).EnsureVisible(false);
+            for (int y = 0; y < board.ClientSize.Height; y += 2)
+                for (int x = 0; x < board.ClientSize.Width; x += 4)
+                {
+                    var p = new Point(x, y);
+                    if (board.GetOwnerFromPoint(p)?.Key == room && board.GetTimeSlotFromPoint(p)?.StartTime == time) return new Point(x + 2, y + 2);
+                }
+            throw new InvalidOperationException("no point for " + room + " at " + time);
+        }
+
+        static void Mouse(UltraDayView board, string what, Point p, MouseButtons button = MouseButtons.Left) =>
+            typeof(Control).GetMethod("OnMouse" + what, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(board, new object[] { new MouseEventArgs(button, 1, p.X, p.Y, 0) });
+
+        // The board on the booking's day (Monday 21 December, the CT head in room 1 at 09:00 for 15 minutes).
+        static UltraDayView BoardOnTheBookingsDay(AppointmentCalendarCtr calendar)
+        {
+            var board = DayBoard(calendar);
+            board.CalendarInfo.ActiveDay = board.CalendarInfo.GetDay(new DateTime(2026, 12, 21), true);
+            Application.DoEvents();
+            return board;
+        }
+
+        static DateTime At(int hour, int minute) => new DateTime(2026, 12, 21, hour, minute, 0);
+
+        // Ctrl held or let go, as Mono's X11 keyboard records it (no key reaches the virtual display).
+        static void Ctrl(bool down)
+        {
+            var keyboard = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("Keyboard", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            ((byte[])keyboard.GetType().GetField("key_state_table", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(keyboard))[(int)Keys.ControlKey] = (byte)(down ? 0x80 : 0);
+        }
+
+        // A left-button drag on the board from a time in a room to another, scrolling as it goes; with Ctrl held from
+        // the booking's lower edge, a resize.
+        static void Drag(UltraDayView board, string fromRoom, DateTime from, string toRoom, DateTime to, bool resize = false)
+        {
+            Point down = PointOf(board, fromRoom, from);
+            Ctrl(resize);
+            try
+            {
+                if (resize)
+                {
+                    var r = RectOf(board, Booking(board));
+                    down = new Point(r.X + r.Width / 2, r.Bottom - 2);
+                }
+                Mouse(board, "Move", down, MouseButtons.None);
+                Mouse(board, "Down", down);
+                Point up = PointOf(board, toRoom, to);
+                Mouse(board, "Move", up);
+                Mouse(board, "Up", up);
+            }
+            finally { Ctrl(false); }
+            Application.DoEvents();
+        }
+
+        // Resizing the booking's lower edge down to 09:30, then dragging it to CT room 2 at 10:30: the SPS row follows.
+        [Fact]
+        public void ResizingAndDraggingTheBookingChangeItsSpsRow()
+        {
+            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            {
+                var calendar = OpenWindow(form);
+                var board = BoardOnTheBookingsDay(calendar);
+                Drag(board, "1", At(9, 5), "1", At(9, 30), resize: true);
+                Assert.Equal(30m, SpsRow(calendar)["DURATION"]);
+
+                Drag(board, "1", At(9, 5), "3", At(10, 35));
+                var sps = SpsRow(calendar);
+                Assert.Equal(At(10, 30), (DateTime)sps["START_DATETIME"]);
+                Assert.Equal(3m, sps["MODALITY_KEY"]);
+                Assert.Equal(30m, sps["DURATION"]);
+            }
+        }
+
+        // Right-clicking the booking: the menu's items; zoom 300%; reset duration undoes a resize; show details gives the
+        // store's bookings their SPS, so edit raises it for the host; remove (answered yes) unbooks the study.
+        [Fact]
+        public void RightClickMenuZoomsResetsShowsDetailsEditsAndRemoves()
+        {
+            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            {
+                var calendar = OpenWindow(form);
+                var board = BoardOnTheBookingsDay(calendar);
+                var menu = board.ContextMenuStrip;
+                Func<string, ToolStripMenuItem> item = text => menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
+                Action<Point> rightClick = p => { Cursor.Position = board.PointToScreen(p); menu.Show(board, p); Application.DoEvents(); menu.Close(); };
+                Assert.Equal(new[] { "Edit Appointment", "Zoom Level", "Reset Study Duration", "Remove Appointment", "Show Details", "Change Allocated Resources", "Move Together" },
+                    menu.Items.Cast<ToolStripItem>().Select(i => i.Text));
+
+                // The study lengthened by a duration modifier of 10 minutes in the procedures grid.
+                var summary = SpsRow(calendar).Table.DataSet.Tables["SPS_Sumary"].Rows[0];
+                summary["DURATION_MODIFIER"] = 10m;
+                summary["DURATION"] = 25m;
+                Booking(board).EndDateTime = At(9, 25);
+                rightClick(PointOf(board, "1", At(9, 5)));
+                item("Reset Study Duration").PerformClick();
+                Assert.Equal(15m, SpsRow(calendar)["DURATION"]);
+                Assert.Equal(0m, SpsRow(calendar)["DURATION_MODIFIER"]);
+
+                rightClick(PointOf(board, "1", At(9, 5)));
+                item("Zoom Level").DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "300%").PerformClick();
+                Assert.Equal(3, board.OneMinuteZoom);
+
+                item("Show Details").PerformClick();
+                decimal edited = 0;
+                AppointmentCalendarCtr.EditAppointmentClickHandler onEdit = id => edited = id;
+                AppointmentCalendarCtr.EditAppointmentClick += onEdit;
+                try
+                {
+                    var stored = board.CalendarInfo.Appointments.Cast<Appointment>().Single(a => a.SPS_ID == 600m);
+                    var sr = RectOf(board, stored);
+                    rightClick(new Point(sr.X + sr.Width / 2, sr.Y + 4));
+                    item("Edit Appointment").PerformClick();
+                    Assert.Equal(600m, edited);
+                }
+                finally { AppointmentCalendarCtr.EditAppointmentClick -= onEdit; }
+
+                MessageBoxCS.Answerer = (text, caption, buttons) => DialogResult.Yes;
+                try
+                {
+                    rightClick(PointOf(board, "1", At(9, 5)));
+                    item("Remove Appointment").PerformClick();
+                }
+                finally { MessageBoxCS.Answerer = null; }
+                Assert.True(SpsRow(calendar).IsNull("START_DATETIME"));
+            }
+        }
+
+        // Walk-in: the drop-down lists the CT head's rooms; choosing CT room 2 books the study there from now.
+        [Fact]
+        public void WalkInBooksTheStudyNowInTheChosenRoom()
+        {
+            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            {
+                var calendar = OpenWindow(form);
+                var walkIn = (Infragistics.Win.Misc.UltraDropDownButton)typeof(AppointmentCalendarCtr).GetField("uddRelevantModalities", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(calendar);
+                var before = DateTime.Now.AddMinutes(-1);
+                walkIn.DropDown();
+                var rooms = ((Infragistics.Win.Misc.UltraPopupControlContainer)walkIn.PopupItem).PopupControl;
+                Assert.IsType<ModalitiesBySPSButtonsList>(rooms);
+                Assert.Equal(new object[] { 1m, 3m }, rooms.Controls.Cast<Button>().Select(b => b.Tag).OrderBy(k => k));
+                rooms.Controls.Cast<Button>().Single(b => 3m.Equals(b.Tag)).PerformClick();
+                Application.DoEvents();
+                var sps = SpsRow(calendar);
+                Assert.Equal(3m, sps["MODALITY_KEY"]);
+                Assert.InRange((DateTime)sps["START_DATETIME"], before, DateTime.Now.AddMinutes(1));
+            }
+        }
+    }
+}
