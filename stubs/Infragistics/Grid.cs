@@ -346,6 +346,16 @@ namespace Infragistics.Win.UltraWinGrid
                 var row = RowOf(View.Rows[e.RowIndex]);
                 ClickCell?.Invoke(this, new ClickCellEventArgs(new UltraGridCell(row, View.Rows[e.RowIndex].Cells[e.ColumnIndex])));
             };
+            // A rebuilt row list (a reset of the bound list, as AcceptChanges after a row moved out) leaves no row selected:
+            // the view's selecting of the row it makes current right after is undone.
+            bool rebuilt = false;
+            View.Rows.CollectionChanged += (s, e) =>
+            {
+                if (e.Action != System.ComponentModel.CollectionChangeAction.Refresh) return;
+                rebuilt = true;
+                if (View.IsHandleCreated) View.BeginInvoke((Action)(() => rebuilt = false));
+            };
+            View.SelectionChanged += (s, e) => { if (rebuilt) { rebuilt = false; View.ClearSelection(); } };
             View.SelectionChanged += (s, e) => AfterSelectChange?.Invoke(this, new AfterSelectChangeEventArgs(typeof(UltraGridRow)));
             View.CellFormatting += (s, e) =>
             {
