@@ -130,7 +130,7 @@ namespace Tests.Data
             string ct = summary[day][1m];
             int nine = store.ConvertTimeToSlot(day.AddHours(9));
             Assert.Equal("010101", ct.Substring(nine, 6));
-            Assert.Equal("00", ct.Substring(nine + 6, 2));
+            Assert.Equal("00", ct.Substring(nine + 30, 2));
             Assert.Equal("", summary[day][2m].Replace("0", ""));
             Assert.Single(store.getSPSListFromCache(day, new List<decimal> { 1, 2 }).Rows.Cast<DataRow>());
         }

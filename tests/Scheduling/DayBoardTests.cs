@@ -74,6 +74,7 @@ namespace Tests.Scheduling
                 }
                 Mouse(board, "Move", down, MouseButtons.None);
                 Mouse(board, "Down", down);
+                Mouse(board, "Move", new Point(down.X, down.Y + 8));
                 Point up = PointOf(board, toRoom, to);
                 Mouse(board, "Move", up);
                 Mouse(board, "Up", up);
@@ -173,6 +174,36 @@ namespace Tests.Scheduling
                 var sps = SpsRow(calendar);
                 Assert.Equal(3m, sps["MODALITY_KEY"]);
                 Assert.InRange((DateTime)sps["START_DATETIME"], before, DateTime.Now.AddMinutes(1));
+            }
+        }
+
+        // Validation in the background: the booking dragged to 18:00, after the room's hours, turns to an error bar and
+        // the calendar is not valid; dragged back to 10:00 it is good again.
+        [Fact]
+        public void ValidationMarksABookingOutsideTheRoomsHours()
+        {
+            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            {
+                var calendar = OpenWindow(form);
+                var board = BoardOnTheBookingsDay(calendar);
+                var isValid = (Func<bool>)Delegate.CreateDelegate(typeof(Func<bool>), calendar, typeof(AppointmentCalendarCtr).GetMethod("IsValid", BindingFlags.NonPublic | BindingFlags.Instance));
+                int validations = 0;
+                calendar.OnValidationThreadsEnded += (s, e) => validations++;
+                Action<DateTime, DateTime> dragAndValidate = (from, to) =>
+                {
+                    int before = validations;
+                    Drag(board, "1", from, "1", to);
+                    for (var until = DateTime.Now.AddSeconds(10); validations == before && DateTime.Now < until; ) Application.DoEvents();
+                };
+
+                dragAndValidate(At(9, 5), At(18, 5));
+                Assert.Equal(At(18, 0), (DateTime)SpsRow(calendar)["START_DATETIME"]);
+                Assert.Equal(AppointmentCalendarCtr.mActiveItemErrorBarColor, Booking(board).BarColor);
+                Assert.False(isValid());
+
+                dragAndValidate(At(18, 5), At(10, 5));
+                Assert.Equal(AppointmentCalendarCtr.mActiveItemGoodBarColor, Booking(board).BarColor);
+                Assert.True(isValid());
             }
         }
     }
