@@ -206,5 +206,48 @@ namespace Tests.Scheduling
                 Assert.True(isValid());
             }
         }
+
+        // Double-clicking room 1 at 11:00 for a patient with a second, unbooked CT study: the popup asks which study goes
+        // there; the one chosen is booked in the slot, the other keeps its booking.
+        [Fact]
+        public void DoubleClickWithTwoStudiesBooksTheOneChosenInThePopup()
+        {
+            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            {
+                var calendar = OpenWindow(form, prepare: sps =>
+                {
+                    var contrast = sps.SPS.NewSPSRow();
+                    contrast.SPS_ID = 601; contrast.SPS_CODE_KEY = 3; contrast.REQUESTED_PROCEDURE_ID = 500; contrast.DESCRIPTION = "CT Head with contrast";
+                    contrast.DURATION = 20; contrast.MODALITY_SCHEDULE_GROUP_KEY = 1;
+                    sps.SPS.AddSPSRow(contrast);
+                    sps.AcceptChanges();
+                });
+                var board = BoardOnTheBookingsDay(calendar);
+                List<string> offered = null;
+                using (var timer = new Timer { Interval = 50 })
+                {
+                    timer.Tick += (sender, e) =>
+                    {
+                        var popup = Application.OpenForms.OfType<RescheduleAppPopup>().FirstOrDefault();
+                        if (popup == null) return;
+                        timer.Stop();
+                        var list = (ListBox)popup.Controls.Find("listBox1", true)[0];
+                        offered = list.Items.Cast<System.Data.DataRowView>().Select(v => (string)v["DESCRIPTION"]).OrderBy(d => d).ToList();
+                        list.ClearSelected();
+                        list.SelectedIndex = list.FindStringExact("CT Head with contrast");
+                        ((Button)popup.Controls.Find("btnOK", true)[0]).PerformClick();
+                    };
+                    timer.Start();
+                    Cursor.Position = board.PointToScreen(PointOf(board, "1", At(11, 0)));
+                    typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(board, new object[] { EventArgs.Empty });
+                }
+                Application.DoEvents();
+                Assert.Equal(new[] { "CT Head", "CT Head with contrast" }, offered);
+                var rows = SpsRow(calendar).Table.Rows.Cast<System.Data.DataRow>().ToDictionary(r => (decimal)r["SPS_ID"]);
+                Assert.Equal(At(11, 0), (DateTime)rows[601m]["START_DATETIME"]);
+                Assert.Equal(1m, rows[601m]["MODALITY_KEY"]);
+                Assert.Equal(At(9, 0), (DateTime)rows[600m]["START_DATETIME"]);
+            }
+        }
     }
 }

@@ -34,12 +34,13 @@ namespace Tests.Scheduling
 
         // The calendar-only scheduler window of DataWindow.dll, loaded with the store's SPS 600 (a CT head booked in
         // room 1 on Monday 21 December at 09:00) and then shown in a form, as a container does.
-        internal static AppointmentCalendarCtr OpenWindow(Form form, global::Velneto.RISr2.DataWindow.DataWindowBase.DataWindow dw = null)
+        internal static AppointmentCalendarCtr OpenWindow(Form form, global::Velneto.RISr2.DataWindow.DataWindowBase.DataWindow dw = null, Action<global::Velneto.RISr2.Datastore.WebReference.SPSDetail> prepare = null)
         {
             UserContext.getInstance().Login("admin", "");
             dw = dw ?? new global::DataWindow.dw.CoreSchedulerCalendarOnly();
             dw.Dock = DockStyle.Fill;
             var spsDetail = RISDataStore.getInstance().getSPSDetails(600).spsDetail;
+            prepare?.Invoke(spsDetail);
             CustomViewFactory.PopulateCustomViews(spsDetail); // the summary views, as the containers add them
             dw.LoadData(new ArrayList { spsDetail });
             form.Controls.Add(dw);
