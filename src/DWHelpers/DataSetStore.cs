@@ -43,6 +43,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
 
         public void Dispose()
         {
+            RISDataStore.getInstance().LookupTableChanged -= new RISDataStore.LookupTableChangedHandler(DataSetStore_LookupTableChanged);
             Clear();
         }
 
@@ -266,12 +267,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
                 return RISDataStore.getInstance().IsLookupTable((string)key);
         }
 
-        /// <summary> Clears the stores and the change registrations.</summary>
+        /// <summary> Clears the stores and the change registrations; a window reuses its cleared store, so it keeps reacting to lookup changes.</summary>
         public void Clear()
         {
-            // Unsubscribing here means a store that has been cleared no longer reacts to lookup
-            // changes until a new instance is made.
-            RISDataStore.getInstance().LookupTableChanged -= new RISDataStore.LookupTableChangedHandler(DataSetStore_LookupTableChanged);
             defaultStore.Clear();
             
             //It is important to make this new Hashtable and not use the lookupStore.clear(): the GC does not know that it can free the objects so they never

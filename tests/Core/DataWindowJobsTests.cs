@@ -11,6 +11,9 @@ namespace Tests.Core
     using Velneto.RISr2.DataWindow.DataWindowBase;
     using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
     using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
+    using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MultiselectionPicker;
+    using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
+    using Velneto.RISr2.r2Common.Controls;
     using Velneto.RISr2.r2Common.Utils;
     using Xunit;
 
@@ -254,6 +257,126 @@ namespace Tests.Core
             dw.ControlEnhancement();
             count.PerformLayout();
             Assert.False(count.Controls[0].Visible);
+        }
+
+        [Fact]
+        public void TheCheckedItemsOfAMultiSelectListBecomeTheRowsOfItsTable()
+        {
+            UserWindow dw = new UserWindow();
+            MultiSelectDropDown roles = new MultiSelectDropDown { Name = "msRoles" };
+            dw.Controls.Add(roles);
+            dw.fieldInfoProvider.SetDataSet(roles, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(roles, "RESOURCE_ID");
+            dw.fieldInfoProvider.SetField(roles, "RESOURCE_ROLE_KEY");
+            dw.fieldInfoProvider.SetFilterField(roles, "PERSON_KEY");
+            dw.fieldInfoProvider.SetFilterValue(roles, "{c:txtKey}");
+            dw.fieldInfoProvider.SetLookupDataSet(roles, "ResourceRole");
+            dw.fieldInfoProvider.SetLookupDataTable(roles, "RESOURCE_ROLE");
+            dw.fieldInfoProvider.SetLookupID(roles, "RESOURCE_ROLE_KEY");
+            dw.fieldInfoProvider.SetLookupDesc(roles, "DESCRIPTION");
+            ApplicationUser ds = Users(100);
+            ds.Tables["RESOURCE_ID"].Rows.Add(Row(ds, "RESOURCE_ID", "PERSON_KEY", 100m, "RESOURCE_ROLE_KEY", 1m));
+            ds.AcceptChanges();
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { ds });
+            Assert.Equal("Radiologist", roles.Text);
+
+            // Technologist checked and Radiologist unchecked: the list closes and commits one row per checked item
+            roles.SetItemChecked(0, false);
+            roles.SetItemChecked(1, true);
+            dw.ctr_LostFocus(roles, EventArgs.Empty);
+            DataRow[] rows = ds.Tables["RESOURCE_ID"].Select("PERSON_KEY = 100");
+            Assert.Equal(new[] { 2m }, rows.Select(r => (decimal)r["RESOURCE_ROLE_KEY"]).ToArray());
+            Assert.Single(ds.Tables["RESOURCE_ID"].Select("", "", DataViewRowState.Deleted));
+        }
+
+        [Fact]
+        public void ALookedUpValueIsServedFromTheRecentLookupCacheUntilItsLookupChanges()
+        {
+            UserWindow dw = new UserWindow();
+            TextBox gender = new TextBox { Name = "txtGender" };
+            dw.Controls.Add(gender);
+            dw.fieldInfoProvider.SetDataSet(gender, "Gender");
+            dw.fieldInfoProvider.SetDataTable(gender, "GENDER");
+            dw.fieldInfoProvider.SetField(gender, "DESCRIPTION");
+            dw.fieldInfoProvider.SetFilterField(gender, "GENDER_KEY");
+            dw.fieldInfoProvider.SetFilterValue(gender, "2");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { Users(100) });
+            Assert.Equal("Female", gender.Text);
+            Assert.Equal("Female", RecentDataSetLookupCache.GetValue("Gender", "GENDER", "DESCRIPTION", "GENDER_KEY", "2", "", 0));
+
+            DataSet genders = RISDataStore.getInstance().getLookupTable("Gender").Copy();
+            genders.Tables["GENDER"].Select("GENDER_KEY = 2")[0]["DESCRIPTION"] = "Woman";
+            System.Threading.Thread.Sleep(20);
+            RISDataStore.getInstance().updateLookupTable(genders.GetChanges());
+            try
+            {
+                Assert.Equal(Skip.Value, RecentDataSetLookupCache.GetValue("Gender", "GENDER", "DESCRIPTION", "GENDER_KEY", "2", "", 0));
+                dw.LoadControl(gender);
+                Assert.Equal("Woman", gender.Text);
+            }
+            finally
+            {
+                ServiceWse.ResetStore();
+                RISDataStore.getInstance().updateLookupTable(new Gender());
+            }
+        }
+
+        [Fact]
+        public void TheLookupRowsOfAComboAreInsertedModifiedAndRemovedFromItsMenu()
+        {
+            UserWindow dw = Show(Users(100));
+            Assert.Equal("Female", dw.cbxGender.Text);
+            dw.cbxGender.Refresh(); // the first paint builds the menu
+            ToolStripItem[] menu = dw.cbxGender.ContextMenuStrip.Items.Cast<ToolStripItem>().ToArray();
+            Assert.Equal(new[] { "Modify       <Ctrl>+M", "Insert New <Ctrl>+I", "Remove" }, menu.Take(3).Select(i => i.Text).ToArray());
+            try
+            {
+                // Insert: the new row goes to the data store and becomes the person's gender
+                Answer(new[] { "O", "Other" }, () => menu[1].PerformClick());
+                DataRow added = RISDataStore.getInstance().getLookupTable("Gender").Tables["GENDER"].Select("DESCRIPTION = 'Other'").Single();
+                Assert.Equal("Other", dw.cbxGender.Text);
+                Assert.Equal(added["GENDER_KEY"], Person((DataSet)dw.mHashDataSets["APPLICATIONUSER"], 100)["GENDER_KEY"]);
+
+                // Modify, then remove the selected row
+                Answer(new[] { null, "Diverse" }, () => menu[0].PerformClick());
+                Assert.Equal("Diverse", dw.cbxGender.Text);
+                MessageBoxCS.Answerer = (t, c, b) => DialogResult.Yes;
+                menu[2].PerformClick();
+                Assert.Empty(RISDataStore.getInstance().getLookupTable("Gender").Tables["GENDER"].Select("DESCRIPTION = 'Diverse'"));
+                Assert.Equal("", dw.cbxGender.Text);
+            }
+            finally
+            {
+                MessageBoxCS.Answerer = null;
+                ServiceWse.ResetStore();
+                RISDataStore.getInstance().updateLookupTable(new Gender());
+            }
+        }
+
+        /// <summary>Runs the action while a timer types the texts (null: kept) into the boxes of the row dialog it opens and presses OK.</summary>
+        private static void Answer(string[] texts, Action action)
+        {
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Form dlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                    if (dlg == null)
+                        return;
+                    timer.Stop();
+                    TextBox[] boxes = dlg.Controls.OfType<TextBox>().ToArray();
+                    for (int i = 0; i < texts.Length; i++)
+                        if (texts[i] != null)
+                            boxes[i].Text = texts[i];
+                    ((Button)dlg.AcceptButton).PerformClick();
+                };
+                timer.Start();
+                action();
+            }
         }
 
         [Fact]

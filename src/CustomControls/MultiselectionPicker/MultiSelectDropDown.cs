@@ -19,6 +19,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MultiselectionP
         public MultiSelectDropDown()
         {
             mList.CheckOnClick = true;
+            mList.BindingContext = new BindingContext(); // the list is bound while its drop-down is not shown
             mList.BorderStyle = BorderStyle.None;
             ToolStripControlHost host = new ToolStripControlHost(mList);
             host.Margin = Padding.Empty;
