@@ -75,6 +75,13 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
             GetData(ctr)[key] = value;
         }
 
+        /// <summary>Takes over the property bags of another provider (a child window's controls moved into this window); the bags are shared.</summary>
+        internal void Merge(FieldInfoProvider fieldInfoProvider)
+        {
+            foreach (object key in fieldInfoProvider.mLookup.Keys)
+                mLookup[key] = fieldInfoProvider.mLookup[key];
+        }
+
         /// <summary>Flattens the property bag into key and value pairs: [k0, v0, k1, v1, ...]; nulls become "".</summary>
         public object[] GetKeysValuesByControl(Component ctr)
         {

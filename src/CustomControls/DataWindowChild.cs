@@ -25,10 +25,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             DataWindow host = ControlHelper.FindParentDataWindow(this);
             if (host == null || child == null || host == child)
                 return;
+            // by the providers' bags, not the child's controls: the caller moves each control out before it merges
+            host.fieldInfoProvider.Merge(child.fieldInfoProvider);
+            host.validationiProvider1.Merge(child.validationiProvider1);
             foreach (Control ctr in ControlHelper.GetControls(child))
             {
-                host.fieldInfoProvider.SetKeysValuesByControl(child.fieldInfoProvider.GetKeysValuesByControl(ctr), ctr);
-                host.validationiProvider1.SetKeysValuesByControl(child.validationiProvider1.GetKeysValuesByControl(ctr), ctr);
                 string tip = child.toolTip == null ? null : child.toolTip.GetToolTip(ctr);
                 if (!string.IsNullOrEmpty(tip) && host.toolTip != null)
                     host.toolTip.SetToolTip(ctr, tip);

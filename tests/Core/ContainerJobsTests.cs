@@ -8,7 +8,9 @@ namespace Tests.Core
     using Velneto.RISr2.Datastore;
     using Velneto.RISr2.Datastore.WebReference;
     using Velneto.RISr2.DataWindow.DataWindowBase;
+    using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
     using Velneto.RISr2.r2Common.Utils;
+    using Velneto.RISr2.r2Lib.util;
     using Xunit;
 
     /// <summary>A container as DataWindow.dll holds them: a user's details on two tabs.</summary>
@@ -177,6 +179,56 @@ namespace Tests.Core
             Assert.Equal(0, dwc.dwTabs1.tabControl1.TabPages[0].ImageIndex);
         }
 
+        /// <summary>Creates a core window while a site's DataWindow version (this assembly, version 1) is tested in the RIS.</summary>
+        private static DataWindow SiteVersionOf(string dwName)
+        {
+            TestingDWVersion.TestVer = 1;
+            TestingDWVersion.curTestAsm = typeof(UserTabs).Assembly;
+            try
+            {
+                return CachableDWContainer.CreateSingleDWInstance("DataWindow.dll", dwName);
+            }
+            finally
+            {
+                TestingDWVersion.TestVer = 0;
+                TestingDWVersion.curTestAsm = null;
+            }
+        }
+
+        [Fact]
+        public void ASitesTopWindowIsDockedAboveTheCoreWindowItExtends()
+        {
+            DataWindow dw = SiteVersionOf("DataWindow.dw.CoreSiteUser");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(AdminSets());
+
+            DataWindowChild top = dw.mControlsCached.OfType<DataWindowChild>().Single(c => c.ChildDW == "Site_CoreSiteUserTop");
+            Assert.Equal(DockStyle.Top, top.Dock);
+            Assert.Equal("admin", top.Controls["txtSiteUserId"].Text);
+            // the core window's own controls still load, from the panel under the site's window
+            Assert.Equal("Alice", dw.mControlsCached.OfType<TextBox>().Single(c => c.Name == "txtFirstName").Text);
+        }
+
+        [Fact]
+        public void APlaceholderTakesTheControlsOfItsSiteWindowWithTheirMappings()
+        {
+            DataWindow dw = SiteVersionOf("DataWindow.dw.CoreSiteUser");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            ArrayList sets = AdminSets();
+            ((DataSet)sets[0]).Tables["PERSON"].Select("PERSON_KEY = 100")[0]["LAST_NAME"] = "Smith";
+            dw.LoadData(sets);
+
+            DataWindowChild placeholder = dw.mControlsCached.OfType<DataWindowChild>().Single(c => c.Name == "pnlUnderKey");
+            Assert.Equal(60, placeholder.Height);
+            TextBox lastName = (TextBox)placeholder.Controls["txtSiteLastName"];
+            Assert.Equal("Smith", lastName.Text);
+            lastName.Text = "Jones";
+            dw.ctr_LostFocus(lastName, EventArgs.Empty);
+            Assert.Equal("Jones", ((DataSet)sets[0]).Tables["PERSON"].Select("PERSON_KEY = 100")[0]["LAST_NAME"]);
+        }
+
         [Fact]
         public void AnIdleCachedWindowIsClearedBeforeItIsHandedOutAgain()
         {
@@ -187,6 +239,61 @@ namespace Tests.Core
             mForm.Controls.Remove(roles);
             Assert.Same(roles, CachableDWContainer.GetSingleDWInstance("DataWindow.dll", "DataWindow.dw.CoreUserRoles"));
             Assert.True(roles.IsClear());
+        }
+    }
+}
+
+namespace DataWindow.dw
+{
+    using System.Drawing;
+    using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
+
+    /// <summary>A core window of a site's DataWindow version under test, with a placeholder for a site window.</summary>
+    public class CoreSiteUser : Tests.Core.UserWindow
+    {
+        public DataWindowChild pnlUnderKey = new DataWindowChild { Name = "pnlUnderKey", ChildDW = "Site_CoreSiteUserUnderKey", Location = new Point(0, 300), Size = new Size(800, 5) };
+
+        public CoreSiteUser()
+        {
+            Name = "CoreSiteUser";
+            Controls.Add(pnlUnderKey);
+        }
+    }
+}
+
+namespace DataWindow.v1.dw
+{
+    using System.Windows.Forms;
+
+    /// <summary>The site's window shown above CoreSiteUser.</summary>
+    public class Site_CoreSiteUserTop : Velneto.RISr2.DataWindow.DataWindowBase.DataWindow
+    {
+        public Site_CoreSiteUserTop()
+        {
+            Name = "Site_CoreSiteUserTop";
+            Size = new System.Drawing.Size(800, 40);
+            TextBox userId = new TextBox { Name = "txtSiteUserId" };
+            Controls.Add(userId);
+            fieldInfoProvider.SetDataSet(userId, "ApplicationUser");
+            fieldInfoProvider.SetDataTable(userId, "APPLICATION_USER");
+            fieldInfoProvider.SetField(userId, "USERID");
+        }
+    }
+
+    /// <summary>The site's window put into CoreSiteUser's placeholder.</summary>
+    public class Site_CoreSiteUserUnderKey : Velneto.RISr2.DataWindow.DataWindowBase.DataWindow
+    {
+        public Site_CoreSiteUserUnderKey()
+        {
+            Name = "Site_CoreSiteUserUnderKey";
+            Size = new System.Drawing.Size(800, 60);
+            TextBox lastName = new TextBox { Name = "txtSiteLastName" };
+            Controls.Add(lastName);
+            fieldInfoProvider.SetDataSet(lastName, "ApplicationUser");
+            fieldInfoProvider.SetDataTable(lastName, "PERSON");
+            fieldInfoProvider.SetField(lastName, "LAST_NAME");
+            fieldInfoProvider.SetFilterField(lastName, "PERSON_KEY");
+            fieldInfoProvider.SetFilterValue(lastName, "{c:txtKey}");
         }
     }
 }
