@@ -9,6 +9,7 @@ namespace Tests.Core
     using Velneto.RISr2.Datastore.WebReference;
     using Velneto.RISr2.DataWindow.DataWindowBase;
     using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
+    using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MirroredControls;
     using Velneto.RISr2.r2Common.Utils;
     using Velneto.RISr2.r2Lib.util;
     using Xunit;
@@ -179,6 +180,35 @@ namespace Tests.Core
             Assert.Equal(0, dwc.dwTabs1.tabControl1.TabPages[0].ImageIndex);
         }
 
+        [Fact]
+        public void ForARightToLeftUserTheTabsAndTheWindowsInThemAreMirrored()
+        {
+            DataWindow plain = CachableDWContainer.CreateSingleDWInstance("DataWindow.dll", "DataWindow.dw.CoreUserInfo");
+            mForm.Controls.Add(plain);
+            plain.ControlEnhancement();
+            UserPreferenceContainer.getInstance().SetValue("RightToLeft", "Y");
+            try
+            {
+                CachableDWContainer c = CachableDWContainer.GetNewInstance(Dll, typeof(UserTabs).FullName);
+                mForm.Controls.Add(c);
+                c.DataWindowLoadData(AdminSets());
+                DWContainer dwc = CachableDWContainer.FindDWContainer(c);
+                MirroredTabPage page = Assert.IsType<MirroredTabPage>(dwc.dwTabs1.tabControl1.TabPages[0]);
+                Assert.True(page.Mirrored);
+                Assert.Equal(RightToLeft.Yes, page.RightToLeft);
+                DataWindow info = dwc.dwTabs1.GetDataWindows()[0];
+                Assert.Equal(RightToLeft.Yes, info.RightToLeft);
+                // a field sits as far from its group's right edge as it sat from the left one
+                Control before = plain.mControlsCached.Cast<Control>().Single(x => x.Name == "txtFirstName1");
+                Control after = info.mControlsCached.Cast<Control>().Single(x => x.Name == "txtFirstName1");
+                Assert.Equal(before.Left, after.Parent.ClientSize.Width - after.Right);
+            }
+            finally
+            {
+                UserPreferenceContainer.getInstance().SetValue("RightToLeft", null);
+            }
+        }
+
         /// <summary>Creates a core window while a site's DataWindow version (this assembly, version 1) is tested in the RIS.</summary>
         private static DataWindow SiteVersionOf(string dwName)
         {
@@ -227,6 +257,28 @@ namespace Tests.Core
             lastName.Text = "Jones";
             dw.ctr_LostFocus(lastName, EventArgs.Empty);
             Assert.Equal("Jones", ((DataSet)sets[0]).Tables["PERSON"].Select("PERSON_KEY = 100")[0]["LAST_NAME"]);
+        }
+
+        [Fact]
+        public void TheNextMandatoryFieldShortcutFocusesTheEmptyRequiredField()
+        {
+            CachableDWContainer c = CachableDWContainer.GetNewInstance(Dll, typeof(UserTabs).FullName);
+            mForm.Controls.Add(c);
+            c.DataWindowLoadData(AdminSets());
+            mForm.Show();
+            DWContainer dwc = CachableDWContainer.FindDWContainer(c);
+            DataWindow info = dwc.dwTabs1.GetDataWindows()[0];
+            Control firstName = MappedTo(info, "PERSON", "FIRST_NAME");
+            firstName.Text = "";
+            info.ctr_LostFocus(firstName, EventArgs.Empty);
+            c.DataWindowValidateData();
+
+            // the host's shortcut handling: the key the tabs ask for invokes their action
+            Assert.Equal("F8", dwc.dwTabs1.getShortCutKey());
+            MappedTo(info, "PERSON", "LAST_NAME").Focus();
+            Assert.False(firstName.Focused);
+            dwc.dwTabs1.invokeDoAction();
+            Assert.True(firstName.Focused);
         }
 
         [Fact]
