@@ -41,12 +41,56 @@ namespace Tests.R2dw
             mForm.Dispose();
         }
 
-        private static string TextOf(DataWindow dw, string table, string field)
+        private static Control MappedTo(DataWindow dw, string table, string field)
         {
             foreach (Control c in Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.ControlHelper.GetControls(dw))
                 if (dw.fieldInfoProvider.GetDataTable(c) == table && dw.fieldInfoProvider.GetField(c) == field && c is TextBox)
-                    return c.Text;
+                    return c;
             return null;
+        }
+
+        private static string TextOf(DataWindow dw, string table, string field) => MappedTo(dw, table, field)?.Text;
+
+        private static ArrayList StoredSets()
+        {
+            return new ArrayList { RISDataStore.getInstance().getUserDetailByUserID("admin", true),
+                RISDataStore.getInstance().getLookupTable(new PersonResource().DataSetName, true).Copy(), new ReportDetail() };
+        }
+
+        /// <summary>
+        /// The windows with fields a user types into (the groups windows hold none, the report windows
+        /// only a shown PDF and a show condition): an edit goes through the container into the data
+        /// set, to the data store as the example host sends it, and shows again when the data is read back.
+        /// </summary>
+        [Theory]
+        [InlineData(1, "RESOURCE_ID", "RESOURCE_ID", "5077")]
+        [InlineData(2, "PERSON", "LAST_NAME", "Smythe")]
+        [InlineData(3, "PERSON", "LAST_NAME", "Smythe")]
+        [InlineData(4, "APPLICATION_USER", "VUE_MOTION_USERNAME", "asmith")]
+        public void AnEditInAConcreteWindowIsSavedToTheDataStoreAndShownOnReload(int window, string table, string field, string value)
+        {
+            CachableDWContainer c = CachableDWContainer.GetNewInstance("Tests.dll", typeof(AllConcreteWindows).FullName);
+            mForm.Controls.Add(c);
+            ArrayList sets = StoredSets();
+            c.DataWindowLoadData(sets);
+            DataWindow dw = CachableDWContainer.FindDWContainer(c).dwTabs1.GetDataWindows()[window];
+            Control edited = MappedTo(dw, table, field);
+
+            edited.Text = value;
+            dw.ctr_LostFocus(edited, EventArgs.Empty);
+            c.DataWindowSaveData();
+            try
+            {
+                foreach (DataSet ds in sets)
+                    if (ds.HasChanges() && !(ds is ReportDetail))
+                        RISDataStore.getInstance().updateLookupTable(ds.GetChanges());
+                c.DataWindowLoadData(StoredSets());
+                Assert.Equal(value, MappedTo(CachableDWContainer.FindDWContainer(c).dwTabs1.GetDataWindows()[window], table, field).Text);
+            }
+            finally
+            {
+                ServiceWse.ResetStore();
+            }
         }
 
         [Fact]
