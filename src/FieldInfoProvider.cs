@@ -75,6 +75,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
             GetData(ctr)[key] = value;
         }
 
+        /// <summary>The components this provider holds settings for, wherever they are placed now.</summary>
+        internal ArrayList Extendees { get { return new ArrayList(mLookup.Keys); } }
+
         /// <summary>Flattens the property bag into key and value pairs: [k0, v0, k1, v1, ...]; nulls become "".</summary>
         public object[] GetKeysValuesByControl(Component ctr)
         {

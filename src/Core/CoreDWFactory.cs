@@ -128,7 +128,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Core
                     {
                         if (!((DataWindowChild)c).ChildDW.Contains("NonRLTranslated"))
                         {
-                            ((DataWindowChild)c).ChildDW = ((DataWindowChild)c).ChildDW.Replace(coreDWName, coreDWName + "NonRLTranslated");
+                            ((DataWindowChild)c).ChildDW = ((DataWindowChild)c).ChildDW.Insert(((DataWindowChild)c).ChildDW.ToUpper().IndexOf(coreDWName, StringComparison.Ordinal) + coreDWName.Length, "NonRLTranslated");
                         }
                     }
                 }

@@ -25,13 +25,16 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             DataWindow host = ControlHelper.FindParentDataWindow(this);
             if (host == null || child == null || host == child)
                 return;
-            foreach (Control ctr in ControlHelper.GetControls(child))
+            // the controls already moved out of the child (the caller moves them one by one) keep their settings there too
+            System.Collections.ArrayList ctrs = ControlHelper.GetControls(child);
+            ctrs.AddRange(child.fieldInfoProvider.Extendees);
+            foreach (Component ctr in ctrs)
             {
                 host.fieldInfoProvider.SetKeysValuesByControl(child.fieldInfoProvider.GetKeysValuesByControl(ctr), ctr);
                 host.validationiProvider1.SetKeysValuesByControl(child.validationiProvider1.GetKeysValuesByControl(ctr), ctr);
-                string tip = child.toolTip == null ? null : child.toolTip.GetToolTip(ctr);
+                string tip = child.toolTip == null || !(ctr is Control) ? null : child.toolTip.GetToolTip((Control)ctr);
                 if (!string.IsNullOrEmpty(tip) && host.toolTip != null)
-                    host.toolTip.SetToolTip(ctr, tip);
+                    host.toolTip.SetToolTip((Control)ctr, tip);
             }
         }
     }

@@ -10,6 +10,7 @@ namespace Tests.R2dw
     using Velneto.RISr2.Datastore;
     using Velneto.RISr2.Datastore.WebReference;
     using Velneto.RISr2.DataWindow.DataWindowBase;
+    using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
     using Velneto.RISr2.r2Common.Utils;
 
     /// <summary>A container holding every concrete window of DataWindow.dll, one a tab.</summary>
@@ -82,7 +83,7 @@ namespace Tests.R2dw
             try
             {
                 foreach (DataSet ds in sets)
-                    if (ds.HasChanges() && !(ds is ReportDetail))
+                    if (ds.HasChanges())
                         RISDataStore.getInstance().updateLookupTable(ds.GetChanges());
                 c.DataWindowLoadData(StoredSets());
                 Assert.Equal(value, MappedTo(CachableDWContainer.FindDWContainer(c).dwTabs1.GetDataWindows()[window], table, field).Text);
@@ -90,6 +91,57 @@ namespace Tests.R2dw
             finally
             {
                 ServiceWse.ResetStore();
+            }
+        }
+
+        /// <summary>
+        /// Every site slot of the concrete windows asks for a name CoreDWFactory lists as an extension;
+        /// the NonRLTranslated copies ask for their own (the core name in the slot carries the suffix).
+        /// Without a site window a slot folds away.
+        /// </summary>
+        [Fact]
+        public void TheSiteSlotsOfEachConcreteWindowAskForTheExtensionsTheFactoryLists()
+        {
+            CachableDWContainer c = CachableDWContainer.GetNewInstance("Tests.dll", typeof(AllConcreteWindows).FullName);
+            mForm.Controls.Add(c);
+            c.DataWindowLoadData(StoredSets());
+            var slots = CachableDWContainer.FindDWContainer(c).dwTabs1.GetDataWindows()
+                .SelectMany(w => Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.ControlHelper.GetControls(w).OfType<DataWindowChild>()).ToList();
+
+            Assert.Equal(10, slots.Count);
+            Assert.Subset(new System.Collections.Generic.HashSet<string>(Velneto.RISr2.DataWindow.DataWindowBase.Core.CoreDWFactory.GetExtensionDWs()),
+                new System.Collections.Generic.HashSet<string>(slots.Select(s => s.ChildDW)));
+            Assert.Contains(slots, s => s.ChildDW == "Site_CoreLT_PersonResourceNonRLTranslatedUnderContactInfo");
+            Assert.All(slots, s => Assert.False(s.Visible));
+        }
+
+        /// <summary>
+        /// While a test version of DataWindow.dll runs in the RIS (here this assembly, version 1), its
+        /// site windows fill the slots of a core window: the inner slot takes the site's controls and
+        /// their mapping, the Top slot is docked above the window's own controls; data loads into both.
+        /// </summary>
+        [Fact]
+        public void TheSiteWindowsOfATestVersionFillTheSlotsOfACoreWindowAndTakeItsData()
+        {
+            Velneto.RISr2.r2Lib.util.TestingDWVersion.TestVer = 1;
+            Velneto.RISr2.r2Lib.util.TestingDWVersion.curTestAsm = typeof(ConcreteWindowsTests).Assembly;
+            try
+            {
+                DataWindow roles = CachableDWContainer.CreateDWInstance(typeof(global::DataWindow.dw.CoreUserRoles));
+                mForm.Controls.Add(roles);
+                roles.LoadData(new ArrayList { RISDataStore.getInstance().getUserDetailByUserID("admin", true) });
+
+                Control worklists = Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.ControlHelper.FindControlByName("txtSiteWorklists", roles);
+                Assert.Equal("pnlUnderRolesGrid", worklists.Parent.Name);
+                Assert.Equal("2", worklists.Text);
+                Control banner = Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.ControlHelper.FindControlByName("lblSiteBanner", roles);
+                Assert.Equal("Site_CoreUserRolesTop", ((DataWindowChild)banner.Parent).ChildDW);
+                Assert.Equal(DockStyle.Top, banner.Parent.Dock);
+            }
+            finally
+            {
+                Velneto.RISr2.r2Lib.util.TestingDWVersion.TestVer = 0;
+                Velneto.RISr2.r2Lib.util.TestingDWVersion.curTestAsm = null;
             }
         }
 
@@ -113,6 +165,37 @@ namespace Tests.R2dw
             Assert.Equal(people.PERSON[0].FIRST_NAME, TextOf(windows[2], "PERSON", "FIRST_NAME"));
             Assert.Equal(people.PERSON[0].FIRST_NAME, TextOf(windows[3], "PERSON", "FIRST_NAME"));
             Assert.Equal("asmith", TextOf(windows[4], "APPLICATION_USER", "VUE_MOTION_USERNAME"));
+        }
+    }
+}
+
+namespace DataWindow.v1.dw
+{
+    using System.Windows.Forms;
+
+    /// <summary>A site's window for the slot under the roles grid, as a test version of DataWindow.dll holds it.</summary>
+    public class Site_CoreUserRolesUnderGrid : Velneto.RISr2.DataWindow.DataWindowBase.DataWindow
+    {
+        public Site_CoreUserRolesUnderGrid()
+        {
+            Name = "Site_CoreUserRolesUnderGrid";
+            Size = new System.Drawing.Size(500, 40);
+            TextBox worklists = new TextBox { Name = "txtSiteWorklists" };
+            Controls.Add(worklists);
+            fieldInfoProvider.SetDataSet(worklists, "ApplicationUser");
+            fieldInfoProvider.SetDataTable(worklists, "APPLICATION_USER");
+            fieldInfoProvider.SetField(worklists, "WORKLIST_ORGANIZATIONS");
+        }
+    }
+
+    /// <summary>A site's window for the slot above the whole roles window.</summary>
+    public class Site_CoreUserRolesTop : Velneto.RISr2.DataWindow.DataWindowBase.DataWindow
+    {
+        public Site_CoreUserRolesTop()
+        {
+            Name = "Site_CoreUserRolesTop";
+            Size = new System.Drawing.Size(500, 30);
+            Controls.Add(new Label { Name = "lblSiteBanner", Text = "Site roles" });
         }
     }
 }
