@@ -117,5 +117,40 @@ namespace Tests.R2dw
             Assert.Contains("Alice Smith", cc.ReportText);
             Assert.Contains("1 Hospital Road", cc.ReportText);
         }
+
+        [Fact]
+        public void RefreshLeavesTheCarbonCopyAsItIsWhenTheOrderNamesNoSingleAddress()
+        {
+            DWContainer dwc = OpenUserReport();
+            Velneto.RISr2.Datastore.WebReference.DataSetContainer dsc = RISDataStore.getInstance().getSPSDetails(600);
+            dsc.orderDetail.ORDERS[0].SetREQUESTED_BY_RESOURCE_ID_KEYNull();
+            InternalField cc = new InternalField { Name = "Carbon-Copy", ReportText = "typed copy list" };
+
+            ReportHelper.Refresh(new ReportingSystem("UserReport.dwc", cc), dwc, dsc);
+
+            Assert.Equal("typed copy list", cc.ReportText);
+        }
+
+        /// <summary>An addendum to a signed report read-only: the addendum field is opened again, and takes an editor only when editing is allowed.</summary>
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void AnAddendumToASignedReportIsUnapprovedAndEditableOnlyWhenAllowed(bool allowEdit)
+        {
+            DWContainer dwc = OpenUserReport();
+            DataField first = Field("txtFirstName1", "Signed off");
+            first.Approved = true;
+            InternalField addendum = new InternalField { Name = "Addendum", Approved = true };
+            ReportingSystem wp = new ReportingSystem("UserReport.dwc", first, addendum);
+            ReportHelper.Populate(wp, null, "user.docx", dwc, true, false, new Velneto.RISr2.Datastore.WebReference.DataSetContainer());
+
+            Assert.True(ReportHelper.SetEditorOnAddendum(wp, allowEdit));
+
+            Assert.False(addendum.Approved);
+            Assert.Equal(allowEdit, addendum.Editable);
+            Assert.Equal(allowEdit, addendum.HasEditor);
+            Assert.False(first.HasEditor);
+            Assert.Equal("Signed off", first.ReportText);
+        }
     }
 }
