@@ -6,7 +6,7 @@ public partial class InterpretationOption : DataSet {
   public InterpretationOption() { Schema.Init(this, "InterpretationOption", new INTERPRETATION_OPTIONDataTable(), new INTERP_OPTION_X_SPS_CODEDataTable()); }
   public INTERPRETATION_OPTIONDataTable INTERPRETATION_OPTION => (INTERPRETATION_OPTIONDataTable)Tables["INTERPRETATION_OPTION"];
   public partial class INTERPRETATION_OPTIONDataTable : TypedTable<INTERPRETATION_OPTIONRow> {
-    public INTERPRETATION_OPTIONDataTable() : base("INTERPRETATION_OPTION", b => new INTERPRETATION_OPTIONRow(b), "ACTIVE:s INTERPRETATION_OPTION_KEY:d", "") { }
+    public INTERPRETATION_OPTIONDataTable() : base("INTERPRETATION_OPTION", b => new INTERPRETATION_OPTIONRow(b), "ACTIVE:s INTERPRETATION_OPTION_KEY:d OVERALL_INTERPRETATION:s AVAILABLE_TO_THIRD_READER:s", "") { }
     public DataColumn ACTIVEColumn => Columns["ACTIVE"];
     public DataColumn INTERPRETATION_OPTION_KEYColumn => Columns["INTERPRETATION_OPTION_KEY"];
     public INTERPRETATION_OPTIONRow NewINTERPRETATION_OPTIONRow() => NewTypedRow(); public void AddINTERPRETATION_OPTIONRow(INTERPRETATION_OPTIONRow row) => Rows.Add(row); public void RemoveINTERPRETATION_OPTIONRow(INTERPRETATION_OPTIONRow row) => Rows.Remove(row);

@@ -1,0 +1,134 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Velneto.RISr2.Datastore;
+using Velneto.RISr2.Datastore.WebReference;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
+using Xunit;
+
+namespace Tests.Providers
+{
+    /// <summary>The EAMER and Israel mammography strategies on the exam of the data store (PPS 700, SPS code 1).</summary>
+    public class RegionalMammoStrategyTests
+    {
+        /// <summary>The exam with my editable reading (1) and another reader's final one (2), and the site's EAMER findings table.</summary>
+        private static PPSDetail Exam(decimal currentDW)
+        {
+            var pps = RISDataStore.getInstance().getSPSDetails(600).ppsDetail;
+            foreach (var (key, enabled, draft) in new[] { (1m, "Y", "Y"), (2m, "N", "N") })
+            {
+                var r = pps.INTERPRETATION.NewINTERPRETATIONRow();
+                r.INTERPRETATION_KEY = key; r.SEQUENCE_ID = key; r.READ_ENABLED = enabled; r.DRAFT = draft; r.CURRENT_DW_TO_DISPLAY = currentDW;
+                pps.INTERPRETATION.AddINTERPRETATIONRow(r);
+            }
+            DataTable site = pps.Tables.Add("SITE_PROT_EAMER_MM");
+            foreach (var c in new[] { "SITE_PROT_EAMER_MM_KEY", "INTERPRETATION_KEY" }) site.Columns.Add(c, typeof(decimal));
+            foreach (var c in new[] { "MASS_SIDE", "RECALL_REASON" }) site.Columns.Add(c);
+            site.Rows.Add(1m, 2m, "L", "Motion");
+            site.Rows.Add(2m, 1m, "R", "Motion");
+            pps.AcceptChanges();
+            return pps;
+        }
+
+        private static void InterpretationOptions()
+        {
+            var options = new InterpretationOption();
+            foreach (var (key, active, overall, third) in new[] { (1m, "Y", "Normal", "Y"), (2m, "Y", "Benign", "Y"), (3m, "Y", "TechRecall", "Y"), (4m, "N", "Benign", "Y"), (5m, "Y", "Suspicious", "N") })
+                options.INTERPRETATION_OPTION.Rows.Add(active, key, overall, third);
+            foreach (var (key, option, code, active) in new[] { (101m, 1m, 1m, "Y"), (102m, 2m, 1m, "Y"), (103m, 3m, 1m, "Y"), (104m, 4m, 1m, "Y"), (105m, 5m, 1m, "Y"), (106m, 2m, 2m, "Y"), (107m, 5m, 1m, "N") })
+                options.INTERP_OPTION_X_SPS_CODE.Rows.Add(code, active, option, key);
+            RISDataStore.getInstance().updateLookupTable(options);
+        }
+
+        [Theory]
+        [InlineData("rbNegative", 1, "N", "101")]       // only Normal options of the exam's SPS code
+        [InlineData("rbPositive", 1, "A", "101,102,105")] // all but tech recall; active options and links only
+        [InlineData("rbPositive", 3, "A", "101,102")]   // the third reader sees only the options meant for him
+        [InlineData("rbTechRecall", 1, "TR", "103")]
+        public void ChoosingTheOverallInterpretationNarrowsTheOptionsSetsTheOutcomeAndClearsMySiteFindings(string radio, int currentDW, string outcome, string optionKeys)
+        {
+            InterpretationOptions();
+            var pps = Exam(currentDW);
+            var sps = RISDataStore.getInstance().getSPSDetails(600).spsDetail;
+            using (var form = new Form())
+            {
+                var overall = new TextBox { Name = "txtOverall" };
+                var keys = new TextBox { Name = "txtOptionKeys" };
+                var parameters = new Dictionary<string, Control> { { "INTERP_OPTION_KEYS", keys }, { "NO_OVERALL_INTERPRETATION_SET", new TextBox() }, { "DW_LOADED", new TextBox() } };
+                var controls = new List<Control> { overall, keys };
+                foreach (var (kind, name, value) in new[] { ("NEGATIVE_INTERPRETATION", "rbNegative", "N"), ("POSITIVE_INTERPRETATION", "rbPositive", "A"), ("TECH_RECALL", "rbTechRecall", "TR"), ("DISCUSSION", "rbDiscussion", "D") })
+                {
+                    var set = new SetControlValueButton { Name = "btnSet" + value, A_ControlToSet = "{c:txtOverall}", A_ValueForControl = value };
+                    var finding = new TextBox { Name = "txtFinding" + value };
+                    var panel = new Panel { Name = "pnl" + value };
+                    panel.Controls.Add(finding);
+                    parameters.Add(kind + "_RADIO_BUTTON", new RadioButton { Name = name });
+                    parameters.Add(kind + "_SET_BUTTON", set);
+                    parameters.Add(kind + "_PANEL", panel);
+                    controls.AddRange(new[] { parameters[kind + "_RADIO_BUTTON"], set, panel });
+                }
+                var dw = StrategyEngineTests.HostedWindow(form, controls.ToArray());
+                foreach (var (ctr, table, field) in new[] { (overall, "INTERPRETATION", "OVERALL_INTERPRETATION") }.Concat(
+                    new[] { "N", "A", "TR", "D" }.Select(v => ((TextBox)form.Controls.Find("txtFinding" + v, true)[0], "SITE_PROT_EAMER_MM", v.Length == 1 ? "MASS_SIDE" : "RECALL_REASON"))))
+                {
+                    dw.fieldInfoProvider.SetDataSet(ctr, pps.DataSetName);
+                    dw.fieldInfoProvider.SetDataTable(ctr, table);
+                    dw.fieldInfoProvider.SetField(ctr, field);
+                }
+                dw.fieldInfoProvider.SetFilterField(overall, "READ_ENABLED");
+                dw.fieldInfoProvider.SetFilterValue(overall, "Y");
+                form.Show();
+                dw.LoadData(new ArrayList { pps, sps });
+                StrategyEngineTests.AddStrategy(dw, "stratOverall", "CheckOverallInterpretationStrategy", parameters);
+
+                var chosen = (RadioButton)form.Controls.Find(radio, true)[0];
+                chosen.Checked = true;
+                dw.CommitChanges(chosen);
+
+                Assert.Equal(optionKeys, keys.Text);
+            }
+            Assert.Equal(outcome, pps.INTERPRETATION[0]["OVERALL_INTERPRETATION"]);
+            Assert.True(pps.INTERPRETATION[1].IsOVERALL_INTERPRETATIONNull());
+            DataTable site = pps.Tables["SITE_PROT_EAMER_MM"];
+            Assert.Equal(new object[] { System.DBNull.Value, System.DBNull.Value, 1m }, new[] { site.Rows[1]["MASS_SIDE"], site.Rows[1]["RECALL_REASON"], site.Rows[1]["INTERPRETATION_KEY"] });
+            Assert.Equal("L", site.Rows[0]["MASS_SIDE"]);   // the other reader's findings stay
+        }
+
+        [Fact]
+        public void TheExamSideIsMergedAndAnotherReadersFinishedReadingIsShownInTheNonBlindFlow()
+        {
+            var pps = Exam(1);
+            using (var form = new Form())
+            {
+                var side = new TextBox { Name = "txtSide" };
+                var another = new TextBox { Name = "txtDisplayAnother" };
+                var sequence = new TextBox { Name = "txtAnotherSequence" };
+                var dw = StrategyEngineTests.HostedWindow(form, side, another, sequence);
+                dw.LoadData(new ArrayList { pps });
+                var sideStrategy = StrategyEngineTests.AddStrategy(dw, "stratSide", "GetExamLateralityStrategy", new Dictionary<string, Control> { { "LATERALITY_TEXT_BOX", side } });
+                var flow = StrategyEngineTests.AddStrategy(dw, "stratNonBlind", "NonBlindFlowStrategy", new Dictionary<string, Control>
+                    { { "DISPLAY_ANOTHER_READER_TEXTBOX", another }, { "ANOTHER_READER_SEQUENCE_ID_TEXTBOX", sequence } });
+
+                dw.strategyProvider.ExecuteStrategy(sideStrategy, side);
+                Assert.Equal("3", side.Text);                  // no side on the procedure: both breasts
+                pps.PPS_ITEM[0].LATERALITY_KEY = 1m;
+                dw.strategyProvider.ExecuteStrategy(sideStrategy, side);
+                Assert.Equal("1", side.Text);
+                var right = pps.PPS_ITEM.NewPPS_ITEMRow();
+                right.PPS_ITEM_KEY = 702m; right.PPS_KEY = 700m; right.LATERALITY_KEY = 2m;
+                pps.PPS_ITEM.AddPPS_ITEMRow(right);
+                dw.strategyProvider.ExecuteStrategy(sideStrategy, side);
+                Assert.Equal("3", side.Text);                  // left and right make bilateral
+
+                sequence.Text = "1";                           // reader 1's reading is a draft
+                dw.strategyProvider.ExecuteStrategy(flow, sequence);
+                Assert.Equal("", another.Text);
+                sequence.Text = "2";
+                dw.strategyProvider.ExecuteStrategy(flow, sequence);
+                Assert.Equal("Y", another.Text);
+            }
+        }
+    }
+}
