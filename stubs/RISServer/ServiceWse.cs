@@ -754,7 +754,7 @@ namespace Velneto.RISr2.Datastore.WebReference
             lock (Sync) mAudit.Add("import " + patientPersonKey + ": " + auditInfo + " " + string.Join("/", source ?? new string[0]));
         }
 
-        /// <summary>The impressions of the patient's reports in the given states, filtered by the field filter.</summary>
+        /// <summary>The patient's reports in the given states (';'-separated) that have a value in the impression field named by the filter.</summary>
         public virtual DataTable getImpressionData_IS_MM(decimal patientPersonKey, string impressionFieldFilter, string reportStates)
         {
             Call("getImpressionData_IS_MM", patientPersonKey, impressionFieldFilter, reportStates);
@@ -762,8 +762,8 @@ namespace Velneto.RISr2.Datastore.WebReference
             {
                 DataTable reports = Record<ReportDetail>().REPORT;
                 DataTable result = reports.Clone();
-                var states = (reportStates ?? "").Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                foreach (DataRow r in reports.Select(string.IsNullOrEmpty(impressionFieldFilter) ? "" : impressionFieldFilter))
+                var states = (reportStates ?? "").Split(new[] { ',', ' ', ';' }, StringSplitOptions.RemoveEmptyEntries);
+                foreach (DataRow r in reports.Select(string.IsNullOrEmpty(impressionFieldFilter) ? "" : impressionFieldFilter + " IS NOT NULL"))
                     if (In(r, "PATIENT_PERSON_KEY", new[] { patientPersonKey }) && (states.Length == 0 || states.Contains(Convert.ToString(r["STATUS_KEY"]))))
                         result.ImportRow(r);
                 return result;

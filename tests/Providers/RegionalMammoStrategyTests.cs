@@ -130,5 +130,72 @@ namespace Tests.Providers
                 Assert.Equal("Y", another.Text);
             }
         }
+
+        /// <summary>The order of the data store with the site's import columns and its prior risk-factor table.</summary>
+        private static OrderDetail RiskFactorOrder()
+        {
+            var order = RISDataStore.getInstance().getRequestedProcedureDetails(500m).orderDetail;   // order 400 of patient 200
+            order.ORDERS.Columns.Add("IS_IMPORT_DONE");
+            order.ORDERS.Columns.Add("IMPORT_DATE", typeof(System.DateTime));
+            DataTable risk = order.Tables.Add("SITE_IS_MM_RISK_FACTORS");
+            risk.Columns.Add("CATEGORY");
+            risk.Columns.Add("PRIOR_IMPRESSION");
+            risk.Columns.Add("PRIOR_REPORT_KEY", typeof(decimal));
+            order.AcceptChanges();
+            return order;
+        }
+
+        private static void LoadRiskFactors(OrderDetail order)
+        {
+            using (var form = new Form())
+            {
+                var patient = new TextBox { Name = "txtPatient" };
+                var parameters = new Dictionary<string, Control>
+                {
+                    { "PATIENT_PERSON_KEY", patient }, { "IMPRESSION_FIELD_FILTER", new TextBox { Text = "IMPRESSION" } },
+                    { "TABLEFIELD_MAPPINGS", new TextBox { Text = "IMPRESSION~PRIOR_IMPRESSION,REPORT_KEY~PRIOR_REPORT_KEY" } },
+                    { "DESTINATION_DATA_SET", new TextBox { Text = "OrderDetail" } }, { "DESTINATION_DATA_TABLE", new TextBox { Text = "SITE_IS_MM_RISK_FACTORS" } },
+                    { "DESTINATION_ROWFILTER_FIELD_AND_VALUE", new TextBox { Text = "CATEGORY~R1" } }, { "REPORT_STATUSES", new TextBox { Text = "1;2" } },
+                    { "TXT_SYNC", new TextBox() },
+                };
+                var dw = StrategyEngineTests.HostedWindow(form, parameters.Values.ToArray());   // hidden boxes of the window
+                foreach (var box in parameters.Values.Where(b => b != patient))
+                    dw.fieldInfoProvider.SetDataLoadingEnabled(box, false);                        // they keep their settings
+                var procedures = RISDataStore.getInstance().getRequestedProcedureDetails(500m).spsDetail;
+                dw.fieldInfoProvider.SetDataSet(patient, procedures.DataSetName);
+                dw.fieldInfoProvider.SetDataTable(patient, "REQUESTED_PROCEDURE");
+                dw.fieldInfoProvider.SetField(patient, "PATIENT_PERSON_KEY");
+                StrategyEngineTests.AddStrategy(dw, "stratImpressions", "CopyImpressionsToRiskFactors", parameters);
+                dw.LoadData(new ArrayList { order, procedures });
+            }
+        }
+
+        [Fact]
+        public void OnLoadThePriorReportImpressionsAreCopiedIntoTheRiskFactorsOncePerOrder()
+        {
+            var order = RiskFactorOrder();
+            LoadRiskFactors(order);
+            DataTable risk = order.Tables["SITE_IS_MM_RISK_FACTORS"];
+            Assert.Equal(new object[] { "R1", "No acute findings.", 800m }, risk.Rows.Cast<DataRow>().Single().ItemArray);
+            Assert.Equal("Y", order.ORDERS[0]["IS_IMPORT_DONE"]);
+
+            order.AcceptChanges();
+            risk.Rows[0].Delete();                                  // the reader removed it: the import is not repeated
+            LoadRiskFactors(order);
+            Assert.Equal(0, risk.Select().Length);
+        }
+
+        [Fact]
+        public void ImpressionsAreNotCopiedOverRiskFactorsAlreadyThere()
+        {
+            var order = RiskFactorOrder();
+            order.Tables["SITE_IS_MM_RISK_FACTORS"].Rows.Add("R1", "Dense tissue", 5m);
+            var shown = new List<string>();
+            Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = (text, caption, buttons) => { shown.Add(text); return DialogResult.OK; };
+            try { LoadRiskFactors(order); }
+            finally { Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = null; }
+            Assert.Equal("Dense tissue", order.Tables["SITE_IS_MM_RISK_FACTORS"].Rows.Cast<DataRow>().Single()["PRIOR_IMPRESSION"]);
+            Assert.Equal(new[] { "Data already exists for IMPRESSION column. Therefore, no prior report data will be copied for this column." }, shown);
+        }
     }
 }
