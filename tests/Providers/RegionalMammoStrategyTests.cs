@@ -197,5 +197,134 @@ namespace Tests.Providers
             Assert.Equal("Dense tissue", order.Tables["SITE_IS_MM_RISK_FACTORS"].Rows.Cast<DataRow>().Single()["PRIOR_IMPRESSION"]);
             Assert.Equal(new[] { "Data already exists for IMPRESSION column. Therefore, no prior report data will be copied for this column." }, shown);
         }
+
+        [Fact]
+        public void GridRowsAreMirroredIntoTheDestinationTableThroughTheFieldMappings()
+        {
+            var findings = new FindingDetail();
+            DataTable lesions = findings.Tables.Add("SITE_IS_MM_LESIONS");
+            lesions.Columns.Add("LESION_FINDING_KEY", typeof(decimal));
+            lesions.Columns.Add("LESION");
+            lesions.Columns.Add("LESION_SIDE", typeof(decimal));
+            AddFinding(findings, 1m, "mass", 1m);
+            findings.AcceptChanges();
+            using (var form = new Form())
+            {
+                var dw = StrategyEngineTests.HostedWindow(form);
+                var grid = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgFindings", findings, "FINDING");
+                StrategyEngineTests.AddStrategy(dw, "stratMirror", "CopyGridToTableStrategy", new Dictionary<string, Control>
+                {
+                    { "SOURCE_GRID", grid }, { "DESTINATION_DATA_SET", new TextBox { Text = "FindingDetail" } },
+                    { "DESTINATION_DATA_TABLE", new TextBox { Text = "SITE_IS_MM_LESIONS" } },
+                    { "FIELD_MAPPINGS", new TextBox { Text = "FINDING_KEY~LESION_FINDING_KEY,DESCRIPTION~LESION,SIDE_KEY~LESION_SIDE" } },
+                    { "SOURCE_RELATION_KEY_COLUMN", new TextBox { Text = "FINDING_KEY" } }, { "DEST_RELATION_KEY_COLUMN", new TextBox { Text = "LESION_FINDING_KEY" } },
+                });
+                form.Show();
+                dw.LoadData(new ArrayList { findings });
+
+                AddFinding(findings, 2m, "calcification", 2m);
+                AddFinding(findings, 3m, "asymmetry", 1m);
+                Assert.Equal(new[] { "3 asymmetry 1", "2 calcification 2" }, Lesions(lesions));   // the newest first
+                findings.FINDING[1].DESCRIPTION = "clustered calcification";
+                findings.FINDING[0].DESCRIPTION = "spiculated mass";   // row 1 was never mirrored: nothing to update
+                Assert.Equal(new[] { "3 asymmetry 1", "2 clustered calcification 2" }, Lesions(lesions));
+                findings.AcceptChanges();
+                findings.FINDING[1].Delete();
+                Assert.Equal(new[] { "3 asymmetry 1" }, Lesions(lesions));
+            }
+        }
+
+        private static void AddFinding(FindingDetail ds, decimal key, string description, decimal side)
+        {
+            var f = ds.FINDING.NewFINDINGRow();
+            f.FINDING_KEY = key; f.DESCRIPTION = description; f["SIDE_KEY"] = side;
+            ds.FINDING.AddFINDINGRow(f);
+        }
+
+        private static IEnumerable<string> Lesions(DataTable lesions)
+        {
+            return lesions.Select().Select(r => string.Format("{0} {1} {2}", r[0], r[1], r[2]));
+        }
+
+        [Fact]
+        public void ClearingTheRiskCheckBoxEmptiesItsPanelAndRunsTheClearOfTheControlsInIt()
+        {
+            var order = RiskFactorOrder();
+            foreach (var c in new[] { "FAMILY_HISTORY", "FAMILY_RELATION", "HAS_IMPLANT", "IMPLANT_TYPE" }) order.ORDERS.Columns.Add(c);
+            var o = order.ORDERS[0];
+            o["FAMILY_HISTORY"] = "Y"; o["FAMILY_RELATION"] = "Mother"; o["HAS_IMPLANT"] = "Y"; o["IMPLANT_TYPE"] = "Silicone";
+            order.Tables["SITE_IS_MM_RISK_FACTORS"].Rows.Add("R1", "Dense tissue", 5m);
+            order.AcceptChanges();
+            using (var form = new Form())
+            {
+                var family = new CheckBox { Name = "chkFamily" };
+                var relation = new TextBox { Name = "txtRelation" };
+                var implant = new CheckBox { Name = "chkImplant" };
+                var implantType = new TextBox { Name = "txtImplantType" };
+                var label = new Label { Name = "lblRelation", Text = "Relation" };
+                var grid = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid.DataGridTable { Name = "dgPrior" };
+                var familyPanel = new Panel { Name = "pnlFamily" };
+                var implantPanel = new Panel { Name = "pnlImplant" };
+                familyPanel.Controls.AddRange(new Control[] { label, relation, implant, grid });
+                implantPanel.Controls.Add(implantType);
+                var dw = StrategyEngineTests.HostedWindow(form, family, familyPanel, implantPanel);
+                foreach (var (ctr, field) in new (Control, string)[] { (family, "FAMILY_HISTORY"), (relation, "FAMILY_RELATION"), (implant, "HAS_IMPLANT"), (implantType, "IMPLANT_TYPE"), (grid, null) })
+                {
+                    dw.fieldInfoProvider.SetDataSet(ctr, order.DataSetName);
+                    dw.fieldInfoProvider.SetDataTable(ctr, field == null ? "SITE_IS_MM_RISK_FACTORS" : "ORDERS");
+                    if (field != null) dw.fieldInfoProvider.SetField(ctr, field);
+                }
+                form.Show();
+                dw.LoadData(new ArrayList { order });
+                foreach (var (name, box, panel) in new[] { ("stratClearFamily", family, familyPanel), ("stratClearImplant", implant, implantPanel) })
+                {
+                    var sc = StrategyEngineTests.AddStrategy(dw, name, "ClearContainerFieldsStrategy",
+                        new Dictionary<string, Control> { { "CHECKED_CONTROL", box }, { "CONTAINER_TO_CLEAR", panel } });
+                    dw.strategyProvider.SetStrategyRunOnParentChange(sc, true);
+                }
+                Assert.Equal("Silicone", implantType.Text);
+
+                family.Checked = false;
+                dw.CommitChanges(family);
+            }
+            Assert.Equal(new object[] { "N", System.DBNull.Value, System.DBNull.Value, System.DBNull.Value },
+                new[] { o["FAMILY_HISTORY"], o["FAMILY_RELATION"], o["HAS_IMPLANT"], o["IMPLANT_TYPE"] });
+            Assert.Empty(order.Tables["SITE_IS_MM_RISK_FACTORS"].Select());
+        }
+
+        [Fact]
+        public void EachNewLesionGetsItsOwnGuid()
+        {
+            var findings = new FindingDetail();
+            DataTable lesions = findings.Tables.Add("SITE_IS_MM_LESIONS");
+            lesions.Columns.Add("GUID");
+            lesions.Columns.Add("LESION");
+            using (var form = new Form())
+            {
+                var guid = new TextBox { Name = "txtGuid" };
+                var add = new AddButton { Name = "btnAddLesion", LinkedDataGrid = "dgLesions", AutoAddRowIfEmpty = true };
+                var dw = StrategyEngineTests.HostedWindow(form, guid, add);
+                DosageImportInventoryStrategyTests.BoundGrid(dw, "dgLesions", findings, "SITE_IS_MM_LESIONS").IsAutomaticRowAdditionSupported = true;
+                StrategyEngineTests.AddStrategy(dw, "stratGuid", "GenerateGuidOnRowAdd", new Dictionary<string, Control>
+                {
+                    { "ADD_BUTTON", add }, { "GUID_TEXTBOX", guid }, { "DUMMY_TEXT", new Label { Text = "NEW" } }, { "AUTO_ADD_ROW_COLUMN", new Label { Text = "GUID" } },
+                });
+                form.Show();
+                dw.LoadData(new ArrayList { findings });
+
+                add.PerformClick();
+                add.PerformClick();
+                var keys = lesions.Select().Select(r => r["GUID"] as string).ToList();
+                Assert.Equal(3, keys.Distinct().Count());         // the blank row of the empty grid and the two added
+                Assert.All(keys, k => Assert.True(System.Guid.TryParse(k, out _)));
+                string first = guid.Text;
+                Assert.True(System.Guid.TryParse(first, out _));
+                guid.Text = "NEW";                                 // reset to the dummy text: a new one
+                Assert.True(System.Guid.TryParse(guid.Text, out _));
+                Assert.NotEqual(first, guid.Text);
+                guid.Text = first;                                 // a key reloaded with the record stays
+                Assert.Equal(first, guid.Text);
+            }
+        }
     }
 }
