@@ -326,5 +326,55 @@ namespace Tests.Providers
                 Assert.Equal(first, guid.Text);
             }
         }
+
+        [Fact]
+        public void ImportingThePriorExamMarksTheConcurrentExamAndReloadsTheAlert()
+        {
+            var store = RISDataStore.getInstance();
+            var patient = store.getPatientDetails(200m).patientDetail;
+            var current = new SPSDetail();
+            var sps = current.SPS.NewSPSRow();
+            sps.SPS_ID = -1m;
+            current.SPS.AddSPSRow(sps);
+            var order = RiskFactorOrder();
+            order.ORDERS.Columns.Add("HAS_CONCURRENT_EXAM");
+            using (var form = new Form())
+            {
+                var prior = new TextBox { Name = "txtPriorStudy" };
+                var priorPanel = new Panel { Name = "pnlPrior" };
+                priorPanel.Controls.Add(prior);
+                var concurrent = new RadioButton { Name = "rbConcurrent" };
+                var alert = new Label { Name = "lblConcurrentAlert" };
+                var import = new Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.IsraelMammoStrategy.ImportDataStrategyISMMStrategy
+                    { Name = "btnImportPrior", ColumnSelectString = "MODALITY_KEY", ColumnSelectStringValue = "1", SortString = "START_DATETIME" };
+                var firstTime = new TextBox { Name = "txtImported" };
+                var dw = StrategyEngineTests.HostedWindow(form, priorPanel, concurrent, alert, import, firstTime);
+                var exams = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgExams", current, "SPS");
+                foreach (var (ctr, ds, table, field) in new (Control, DataSet, string, string)[] { (prior, current, "SPS", "DESCRIPTION"), (concurrent, order, "ORDERS", "HAS_CONCURRENT_EXAM"), (alert, order, "ORDERS", "HAS_CONCURRENT_EXAM") })
+                {
+                    dw.fieldInfoProvider.SetDataSet(ctr, ds.DataSetName);
+                    dw.fieldInfoProvider.SetDataTable(ctr, table);
+                    dw.fieldInfoProvider.SetField(ctr, field);
+                }
+                dw.fieldInfoProvider.SetItemValue(concurrent, "Y");
+                dw.fieldInfoProvider.SetDataLoadingEnabled(firstTime, false);
+                dw.strategyProvider.SetStrategy(import, "ImportDataStrategyISMMStrategy");
+                import.ActivateImportOnLoad = false;
+                form.Show();
+                dw.LoadData(new ArrayList { patient, current, order });
+                dw.strategyProvider.CreateStrategyInstance(import, dw, new Dictionary<string, Control>
+                {
+                    { "isFirstTimeLoad", firstTime }, { "ContainingControl", priorPanel }, { "DataGridToCount", exams },
+                    { "ControlToCheck", concurrent }, { "VisualAlertControl", alert },
+                });
+
+                import.PerformClick();
+
+                Assert.Equal("CT Head", sps.DESCRIPTION);       // from the patient's CT exam in the history
+                Assert.True(concurrent.Checked);
+                Assert.Equal("Y", order.ORDERS[0]["HAS_CONCURRENT_EXAM"]);
+                Assert.Equal("Y", alert.Text);
+            }
+        }
     }
 }
