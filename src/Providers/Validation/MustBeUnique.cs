@@ -61,7 +61,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Validation
                 // check runs against the stored lookup table from RISDataStore rather than the
                 // window's own copy.
                 if (("LT_" + ctrDataSet.DataSetName.ToUpper()).Equals(parentDW.Name.ToUpper()) ||
-                    ("CoreLT_" + ctrDataSet.DataSetName.ToUpper()).Equals(parentDW.Name.ToUpper()))
+                    ("CoreLT_" + ctrDataSet.DataSetName).ToUpper().Equals(parentDW.Name.ToUpper()))
                 {
                    ctrDataSet = RISDataStore.getInstance().getLookupTable(ctrDataSet.DataSetName);
                 }
