@@ -148,5 +148,48 @@ namespace Tests.Providers
             r.QA_AUDIT_FINAL_GRADE_KEY = key; r.GRADE_SET_ID = 7m; r.MAX_SCORE = maxScore; r.SEQUENCE = sequence;
             ds.QA_AUDIT_FINAL_GRADE.AddQA_AUDIT_FINAL_GRADERow(r);
         }
+
+        [Fact]
+        public void TheNotApplicableButtonTicksTheNotApplicableAnswerOfEveryQuestionOfItsSection()
+        {
+            var pps = new PPSDetail();
+            foreach (var q in new[] { "Q1", "Q2", "Q3" }) pps.QA_STUDY_INDIVIDUAL_AUDIT.Columns.Add(q, typeof(decimal));
+            var audit = pps.QA_STUDY_INDIVIDUAL_AUDIT.NewQA_STUDY_INDIVIDUAL_AUDITRow();
+            audit["Q2"] = 2m;
+            pps.QA_STUDY_INDIVIDUAL_AUDIT.AddQA_STUDY_INDIVIDUAL_AUDITRow(audit);
+            using (var form = new Form())
+            {
+                var section = new Panel { Name = "pnlSection" };
+                var other = new Panel { Name = "pnlOther" };
+                var radios = new Dictionary<string, RadioButton>();
+                foreach (var (question, value) in new[] { ("Q1", "0"), ("Q1", "1"), ("Q2", "0"), ("Q2", "2"), ("Q3", "0") })
+                    radios[question + value] = new RadioButton { Name = "rb" + question + "_" + value };
+                var q2 = new Panel { Name = "pnlQ2" };                  // a question nested in the section
+                q2.Controls.AddRange(new Control[] { radios["Q20"], radios["Q22"] });
+                section.Controls.AddRange(new Control[] { radios["Q10"], radios["Q11"], q2 });
+                other.Controls.Add(radios["Q30"]);
+                var setNA = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.StrategyControl { Name = "stratSetNA" };
+                section.Controls.Add(setNA);
+                var dw = StrategyEngineTests.HostedWindow(form, section, other);
+                foreach (var r in radios)
+                {
+                    dw.fieldInfoProvider.SetDataSet(r.Value, pps.DataSetName);
+                    dw.fieldInfoProvider.SetDataTable(r.Value, "QA_STUDY_INDIVIDUAL_AUDIT");
+                    dw.fieldInfoProvider.SetField(r.Value, r.Key.Substring(0, 2));
+                    dw.fieldInfoProvider.SetItemValue(r.Value, r.Key.Substring(2));
+                }
+                form.Show();
+                dw.LoadData(new ArrayList { pps });
+                dw.strategyProvider.SetStrategy(setNA, "SetNARadioButtonStrategy");
+                dw.strategyProvider.CreateStrategyInstance(setNA, dw, new Dictionary<string, Control> { { "ThisControl", setNA } });
+                Assert.True(radios["Q22"].Checked);
+
+                setNA.PerformClick();
+
+                Assert.True(radios["Q10"].Checked && radios["Q20"].Checked);
+                Assert.False(radios["Q22"].Checked || radios["Q30"].Checked);   // another section is left alone
+            }
+            Assert.Equal(new object[] { 0m, 0m, System.DBNull.Value }, new[] { audit["Q1"], audit["Q2"], audit["Q3"] });
+        }
     }
 }
