@@ -191,5 +191,44 @@ namespace Tests.Providers
             }
             Assert.Equal(new object[] { 0m, 0m, System.DBNull.Value }, new[] { audit["Q1"], audit["Q2"], audit["Q3"] });
         }
+
+        [Fact]
+        public void ThePathologyOverallIsTheMostSevereOfItsThreeResults()
+        {
+            var overall = new PathologyOverall();
+            foreach (var (key, severity) in new[] { (31m, (object)1m), (32m, 3m), (33m, 5m), (34m, System.DBNull.Value) })
+                overall.PATHOLOGY_OVERALL.Rows.Add(key, severity);
+            var types = new PathologyResultType();
+            foreach (var (key, overallKey) in new[] { (41m, (object)31m), (42m, 33m), (43m, 32m), (44m, 34m), (45m, System.DBNull.Value) })
+                types.PATHOLOGY_RESULT_TYPE.Rows.Add(key, overallKey);
+            RISDataStore.getInstance().updateLookupTable(overall);
+            RISDataStore.getInstance().updateLookupTable(types);
+            var pathology = new PathologyDetail();
+            var row = pathology.PATHOLOGY.NewPATHOLOGYRow();
+            row.PATHOLOGY_KEY = 7m; row.PATHOLOGY_1_KEY = 41m; row.PATHOLOGY_2_KEY = 42m; row.PATHOLOGY_3_KEY = 43m;
+            pathology.PATHOLOGY.AddPATHOLOGYRow(row);
+            using (var form = new Form())
+            {
+                var shown = new TextBox { Name = "txtOverall" };
+                var dw = StrategyEngineTests.HostedWindow(form, shown);
+                dw.fieldInfoProvider.SetDataSet(shown, pathology.DataSetName);
+                dw.fieldInfoProvider.SetDataTable(shown, "PATHOLOGY");
+                dw.fieldInfoProvider.SetField(shown, "PATHOLOGY_OVERALL");
+                var grid = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgPathology", pathology, "PATHOLOGY");
+                var keys = new Dictionary<string, Control> { { "PathologyOverall", shown }, { "PathologyGrid", grid } };
+                foreach (var k in new[] { "PathologyKey", "Pathology1Key", "Pathology2Key", "Pathology3Key" }) keys.Add(k, new TextBox());
+                form.Show();
+                dw.LoadData(new ArrayList { pathology });
+                var sc = StrategyEngineTests.AddStrategy(dw, "stratOverall", "UpdatePathologyOverallStrategy", keys);
+
+                dw.strategyProvider.ExecuteStrategy(sc, keys["Pathology2Key"]);
+                Assert.Equal("33", row.PATHOLOGY_OVERALL);      // malignant (5) over high risk (3) and benign (1)
+                Assert.Equal("33", shown.Text);
+
+                row.PATHOLOGY_1_KEY = 44m; row.PATHOLOGY_2_KEY = 45m; row.SetPATHOLOGY_3_KEYNull();   // no severity to be had
+                dw.strategyProvider.ExecuteStrategy(sc, keys["Pathology2Key"]);
+                Assert.Equal("33", row.PATHOLOGY_OVERALL);      // the overall stays
+            }
+        }
     }
 }
