@@ -1,6 +1,8 @@
 using System.Data;
 using System.Linq;
+using System;
 using Velneto.RISr2.Datastore;
+using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.r2Common.Utils;
@@ -30,6 +32,32 @@ namespace Tests.Providers
             CustomViewFactory.PopulateCustomViews(folder);
             Assert.Equal(UserContext.getInstance().userPersonKey, folder.Tables["CurrentUser"].Rows[0]["LoggedInPersonKey"]);
             Assert.Contains("CurrentUser", CustomViewFactory.GetTables(folder.DataSetName));
+        }
+
+        // The scheduling task's summary and resource tables, computed from the store's SPS 600 (a CT head in CT Room 1,
+        // Radiology, 15 minutes, with resource 10 as its performing person); a resource added in the assignment
+        // table becomes an SPS_PERSON_REFERENCE row and shows in the summary's count.
+        [Fact]
+        public void SchedulingSummaryAndResourceTablesAreComputedFromTheSpsRowsAndWriteBack()
+        {
+            UserContext.getInstance().Login("admin", "");
+            SPSDetail sps = RISDataStore.getInstance().getSPSDetails(600).spsDetail;
+            CustomViewFactory.PopulateCustomViews(sps);
+
+            DataRow summary = sps.Tables[TableSPSSummary.TableName].Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { 600m, "CT Room 1", "Radiology", "15", "CT Head without contrast", "1/1 " },
+                new[] { "SPS_ID", "MODALITY", "Location", "DURATION", "REQUEST_OR_SERIES_DESCRIPTION", "Resources" }.Select(c => summary[c]));
+            Assert.Equal(new DateTime(2026, 12, 21, 9, 0, 0), ((DateTimeObj)summary["START_DATETIME"]).Date);
+            Assert.NotNull(summary["BOOKING_STATUS_IMAGE"] as byte[]);    // booked in a room: the green mark
+
+            DataTable assignments = sps.Tables[TableMultiResourceAssignments.TableName];
+            Assert.Equal(new object[] { 10m, 600m, 1m }, new[] { "RESOURCE_ID_KEY", "SPS_ID", "PERSON_REFERENCE_TYPE_KEY" }.Select(c => assignments.Rows[0][c]));
+
+            DataRow added = assignments.NewRow();
+            added["RESOURCE_ID_KEY"] = 11m; added["SPS_ID"] = 600m; added["PERSON_REFERENCE_TYPE_KEY"] = 1m;
+            assignments.Rows.Add(added);
+            Assert.Equal(2m, sps.SPS_PERSON_REFERENCE.Single(r => r.RESOURCE_ID_KEY == 11m).SEQUENCE_ID);
+            Assert.Equal("2/2 ", summary["Resources"]);
         }
     }
 }
