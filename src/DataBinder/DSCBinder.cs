@@ -795,7 +795,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DataBinder
                 if (lstOfControllerFieldToUpdate != null)
                 {
 
-                    foreach (ControllerField controllerField in lstOfControllerFieldToUpdate)
+                    foreach (ControllerField controllerField in lstOfControllerFieldToUpdate.ToArray()) // a copy: a label field re-registers its helpers while it recalculates
                     {
                         // The field that made the edit is skipped, so its own pending state is not
                         // overwritten with the value it just wrote.

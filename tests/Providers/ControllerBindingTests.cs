@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Data;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
@@ -8,6 +9,7 @@ using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase.Commands;
+using Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase.RuleOperators;
 using Velneto.RISr2.DataWindow.DataWindowBase.DataBinder;
 using Velneto.RISr2.DataWindow.DataWindowBase.Viewer;
 using Velneto.RISr2.DataWindow.DataWindowBase.Viewer.Buttons;
@@ -104,6 +106,107 @@ namespace Tests.Providers
             controller.GetControllerField("LastName").CurrentValue = "Katz";
             Assert.Equal("Katz", person.LAST_NAME);
             Assert.Equal("Other", controller.GetControllerField("Title").CurrentValue);
+        }
+
+        // A person's addresses in a grid: the street box follows the grid's row, the delete button removes the selected
+        // row, and the radio buttons write their item value into the first address's country.
+        [Fact]
+        public void ViewerFollowsTheGridRowDeletesTheSelectedRowAndRadioButtonsWriteTheirValue()
+        {
+            var person = new PersonResource();
+            foreach (var (key, street) in new[] { (70m, "Herzl 1"), (71m, "Weizmann 2") })
+            {
+                var a = person.ADDRESS.NewADDRESSRow();
+                a.ADDRESS_KEY = key; a.PERSON_KEY = 7; a.STREET_ADDRESS = street; a.COUNTRY = "IL";
+                person.ADDRESS.AddADDRESSRow(a);
+            }
+            person.AcceptChanges();
+            var controller = new Controller("Person");
+            controller.ControllerFields["Addresses"] = new BoundedTableField("Addresses", controller, new DSCBindMappingFormat("PersonResource", "ADDRESS", null));
+            controller.ControllerFields["Street"] = new BoundedField("Street", controller, new DSCBindMappingFormat("PersonResource", "ADDRESS", "STREET_ADDRESS")) { IsLinkedToTable = true };
+            controller.ControllerFields["InIsrael"] = new BoundedRadioButtonField("InIsrael", controller, new DSCBindMappingFormat("PersonResource", "ADDRESS", "COUNTRY"), "IL");
+            controller.ControllerFields["Abroad"] = new BoundedRadioButtonField("Abroad", controller, new DSCBindMappingFormat("PersonResource", "ADDRESS", "COUNTRY"), "US");
+            controller.ControllerFieldCommandsList["DeleteAddress"] = new DeleteButtonCommand("Addresses", "DeleteAddress", controller);
+            IBinder binder = new DSCBinder();
+            binder.SetDataToBinder(new ArrayList { person });
+            controller.DataBinder = binder;
+            controller.BindAllControllerFields();
+            controller.InitControllerFields();
+
+            using (var form = new Form())
+            {
+                var vdw = new ViewerDataWindow { Name = "vdwPerson" };
+                var grid = new DataGridViewWrapper { Name = "dgvAddresses" };
+                var street = new TextBoxWrapper { Name = "txtStreet" };
+                var israel = new RadioButtonWrapper { Name = "rbIsrael" };
+                var abroad = new RadioButtonWrapper { Name = "rbAbroad" };
+                var delete = new DeleteButtonWrapper { Name = "btnDelete", CurrentTableName = "dgvAddresses" };
+                vdw.Controls.AddRange(new Control[] { grid, street, israel, abroad, delete });
+                form.Controls.Add(vdw);
+                var info = vdw.ViewerDataWindowControlInfoProvider;
+                info.SetDataSourceControllerField(grid, "Addresses");
+                info.SetTextControllerField(street, "Street");
+                info.SetLinkedToControllerFieldTableName(street, "Addresses");
+                info.SetCheckedControllerField(israel, "InIsrael");
+                info.SetCheckedControllerField(abroad, "Abroad");
+                info.SetButtonCommandName(delete, "DeleteAddress");
+                form.Show();
+
+                var viewer = new WinFormsViewer(controller, vdw.Name, vdw);
+                foreach (TableRowPositionChanged rows in viewer.TableRowPositionChangedDictionary.Values)
+                    rows.RegisterTableToPositionChangedEvents(controller);   // as the container does after binding
+                Assert.True(israel.Checked);
+                Assert.False(abroad.Checked);
+
+                abroad.Checked = true;
+                Assert.Equal("US", person.ADDRESS[0].COUNTRY);
+
+                grid.CurrentCell = grid[0, 1];
+                street.DataBindings[0].ReadValue();   // Mono's bindings don't listen to PropertyChanged; .NET's read it on their own
+                Assert.Equal("Weizmann 2", street.Text);
+                delete.PerformClick();
+                Assert.Equal(DataRowState.Deleted, person.ADDRESS.Rows[1].RowState);
+                Assert.NotEqual(DataRowState.Deleted, person.ADDRESS.Rows[0].RowState);
+            }
+        }
+
+        // A rule-calculated title, a stored field that takes the calculated value, and a label built from two fields:
+        // each follows the fields it rests on.
+        [Fact]
+        public void CalculatedFieldsFollowTheirRuleTheirSourceAndTheirMappedValues()
+        {
+            var controller = new Controller("Titles");
+            var patient = new PatientDetail();
+            var person = patient.PERSON.NewPERSONRow();
+            person.PERSON_KEY = 7; person.FIRST_NAME = "Dana"; person.LAST_NAME = "Levi";
+            patient.PERSON.AddPERSONRow(person);
+            var address = patient.ADDRESS.NewADDRESSRow();
+            address.ADDRESS_KEY = 70; address.PERSON_KEY = 7; address.COUNTRY = "IL";
+            patient.ADDRESS.AddADDRESSRow(address);
+            var first = new BoundedField("FirstName", controller, new DSCBindMappingFormat("PatientDetail", "PERSON", "FIRST_NAME"));
+            var country = new BoundedField("Country", controller, new DSCBindMappingFormat("PatientDetail", "ADDRESS", "COUNTRY"));
+            var phonePrefix = new StandardCalculatedField("PhonePrefix", controller, new CalculationRule(country, "IL", new EqualsRuleOperator(), "+972", new CalculationRule("+1")));
+            controller.ControllerFields["FirstName"] = first;
+            controller.ControllerFields["Country"] = country;
+            controller.ControllerFields["PhonePrefix"] = phonePrefix;
+            controller.ControllerFields["Phone"] = new CalculatedBoundedField("Phone", controller, new DSCBindMappingFormat("PatientDetail", "ADDRESS", "PHONE_NUMBER"), phonePrefix) { IsCalculateOnLoad = true };
+            controller.ControllerFields["FullName"] = new DataMappedLabelCalculatedField("FullName", controller, new IBindMappingFormat[] {
+                new DSCBindMappingFormat("PatientDetail", "PERSON", "FIRST_NAME"), new DSCBindMappingFormat("PatientDetail", "PERSON", "LAST_NAME") }, "{1}, {0}");
+            IBinder binder = new DSCBinder();
+            binder.SetDataToBinder(new ArrayList { patient });
+            controller.DataBinder = binder;
+            controller.BindAllControllerFields();
+            controller.InitControllerFields();
+
+            Assert.Equal("+972", phonePrefix.CurrentValue);
+            Assert.Equal("+972", controller.GetControllerField("Phone").CurrentValue);
+            Assert.Equal("Levi, Dana", controller.GetControllerField("FullName").CurrentValue);
+
+            country.CurrentValue = "US";
+            first.CurrentValue = "Dina";
+            Assert.Equal("+1", phonePrefix.CurrentValue);
+            Assert.Equal("+1", address.PHONE_NUMBER);                 // written back into the row
+            Assert.Equal("Levi, Dina", controller.GetControllerField("FullName").CurrentValue);
         }
     }
 }
