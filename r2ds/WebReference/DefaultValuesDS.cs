@@ -7,7 +7,7 @@ public partial class DefaultValuesDS : DataSet {
   public DefaultValuesDS() { Schema.Init(this, "DefaultValuesDS", new DEFAULT_VALUEDataTable(), new FLAGSDataTable()); }
   public DEFAULT_VALUEDataTable DEFAULT_VALUE => (DEFAULT_VALUEDataTable)Tables["DEFAULT_VALUE"];
   public partial class DEFAULT_VALUEDataTable : TypedTable<DEFAULT_VALUERow> {
-    public DEFAULT_VALUEDataTable() : base("DEFAULT_VALUE", b => new DEFAULT_VALUERow(b), "LHS:s RHS:s VALUE:s OPERATOR:s DEFAULT_VALUE_KEY:i", "") { }
+    public DEFAULT_VALUEDataTable() : base("DEFAULT_VALUE", b => new DEFAULT_VALUERow(b), "LHS:s RHS:s VALUE:s OPERATOR:s DEFAULT_VALUE_KEY:i", "") { DEFAULT_VALUE_KEYColumn.AutoIncrement = true; } // rules are ordered by key: each new row gets the next one
     public DataColumn LHSColumn => Columns["LHS"];
     public DataColumn RHSColumn => Columns["RHS"];
     public DataColumn VALUEColumn => Columns["VALUE"];

@@ -20,10 +20,10 @@ namespace Tests.Providers
         /// <summary>The property grid's context: the instance whose property is edited.</summary>
         private sealed class Context : ITypeDescriptorContext
         {
-            public Context(object instance) { Instance = instance; }
+            public Context(object instance, PropertyDescriptor property = null) { Instance = instance; PropertyDescriptor = property; }
             public object Instance { get; }
             public IContainer Container => null;
-            public PropertyDescriptor PropertyDescriptor => null;
+            public PropertyDescriptor PropertyDescriptor { get; }
             public object GetService(Type serviceType) => null;
             public void OnComponentChanged() { }
             public bool OnComponentChanging() => true;
@@ -91,6 +91,100 @@ namespace Tests.Providers
                 typeof(LabelAndFormEditor).GetMethod("btnOK_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editor, new object[] { editor, EventArgs.Empty });
                 Assert.Equal("ConsentForm.rpt", editor.File);                 // forms sort before labels
                 Assert.Equal(2m, editor.WLSpecColumnKey);
+            }
+        }
+
+        private static T Field<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+
+        /// <summary>Acts on the editor's dialog once its modal loop shows it, as the designer's user would.</summary>
+        private static void WhenShown<T>(Action<T> act) where T : Form
+        {
+            EventHandler idle = null;
+            idle = (s, e) =>
+            {
+                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (dialog == null) return;
+                Application.Idle -= idle;
+                act(dialog);
+            };
+            Application.Idle += idle;
+        }
+
+        private static object Edit(System.Drawing.Design.UITypeEditor editor, Control control, string property, object value)
+        {
+            Assert.Equal(System.Drawing.Design.UITypeEditorEditStyle.Modal, editor.GetEditStyle(new Context(control)));
+            return editor.EditValue(new Context(control, TypeDescriptor.CreateProperty(typeof(Control), property, typeof(string))), null, value);
+        }
+
+        [Fact]
+        public void ValidationEditorOffersTheOtherControlsShowsTheRegexAndStoresTheRule()
+        {
+            using (var form = new Form())
+            {
+                var mrn = new TextBox { Name = "txtMRN" };
+                var birth = new DateTimePicker { Name = "dtpBirth" };
+                var dw = StrategyEngineTests.HostedWindow(form, mrn, birth);
+                dw.validationiProvider1.SetValidationRegEx(mrn, "^[0-9]+$");
+                string[] offered = null;
+                string regex = null;
+                WhenShown<ValidationPopup>(popup =>
+                {
+                    offered = Field<ComboBox>(popup, "cbxOtherValueFormula").Items.Cast<string>().ToArray();
+                    regex = Field<ComboBox>(popup, "cbxRegExpr").Text;
+                    Field<CheckBox>(popup, "chkIsRequired").Checked = true;
+                    Field<TextBox>(popup, "txtErrorMsg").Text = "Digits only";
+                    Field<Button>(popup, "btnOK").PerformClick();
+                });
+                var rule = (string)Edit(new ValidationEditor(), mrn, "ValidationEditor", "==\n\n{c:dtpBirth}");
+
+                Assert.Contains("{c:dtpBirth}", offered);
+                Assert.DoesNotContain("{c:txtMRN}", offered);
+                Assert.Equal("^[0-9]+$", regex);
+                Assert.Equal(new[] { "==", "", "{c:dtpBirth}", "Digits only" }, rule.Split('\n').Take(4));
+                Assert.True(dw.validationiProvider1.GetIsRequired(mrn));
+
+                string title = null;
+                WhenShown<ValidationPopup>(popup => { title = popup.Text; Field<Button>(popup, "btnCancel").PerformClick(); });
+                Edit(new ValidationEditor(), mrn, "VisualAlertEditor", "");
+                Assert.Equal("Visual Alert Editor", title);
+            }
+        }
+
+        // The stored default is shown in the "Default" panel; Add Condition puts a conditional rule before it, and OK
+        // stores both rules in the control's DefaultValueDS.
+        [Fact]
+        public void DefaultValuesEditorAddsAConditionBeforeTheStoredDefault()
+        {
+            using (var form = new Form())
+            {
+                var title = new TextBox { Name = "txtTitle" };
+                var age = new TextBox { Name = "txtAge" };
+                var dw = StrategyEngineTests.HostedWindow(form, title, age);
+                var stored = new DefaultValuesDS();
+                var only = stored.DEFAULT_VALUE.NewDEFAULT_VALUERow();
+                only.VALUE = "'Mr.'";
+                stored.DEFAULT_VALUE.AddDEFAULT_VALUERow(only);
+                dw.fieldInfoProvider.SetDefaultValueDS(title, stored.GetXml());
+
+                string shown = null;
+                WhenShown<DefaultValuesPopup>(popup =>
+                {
+                    var panels = Field<Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors.Defaults.ConditonalSet>(popup, "mSet").pnlConditions.Controls;
+                    shown = Field<TextBox>(panels[0], "txtValue").Text;
+                    Field<ToolStripButton>(panels[0], "btnAddCondition").PerformClick();
+                    Field<TextBox>(panels[0], "txtLHS").Text = "{c:txtAge}";
+                    Field<TextBox>(panels[0], "txtRHS").Text = "0";
+                    Field<TextBox>(panels[0], "txtValue").Text = "'Baby'";
+                    popup.AcceptButton.PerformClick();
+                });
+                Edit(new DefaultValuesEditor(), title, "DefaultValuesEditor", "");
+
+                Assert.Equal("'Mr.'", shown);
+                var saved = new DefaultValuesDS();
+                saved.ReadXml(new System.IO.StringReader(dw.fieldInfoProvider.GetDefaultValueDS(title)));
+                Assert.Equal(new[] { "{c:txtAge} == 0 : 'Baby'", ": 'Mr.'" },
+                    saved.DEFAULT_VALUE.Select("", "DEFAULT_VALUE_KEY").Cast<DefaultValuesDS.DEFAULT_VALUERow>().Select(r => (r.LHS + " " + r.OPERATOR + " " + r.RHS + " : " + r.VALUE).Trim()));
             }
         }
     }
