@@ -426,8 +426,10 @@ namespace Velneto.RISr2.Datastore.WebReference
                     if (i > 0 && t.TableName != levels[i] && t.Columns.Contains(links[i]))
                     {
                         list.Add(t.TableName);
-                        if (t.ExtendedProperties["LinkToSITE_WORKLIST"] == null) t.ExtendedProperties["LinkToSITE_WORKLIST"] = levels[i] + "." + links[i];
-                        else t.ExtendedProperties[levels[i] + "LinkToSITE_WORKLIST"] = levels[i] + "." + links[i];
+                        // the path from the worklist as the tree writes it: LEVEL-SITE_WORKLIST.LEVEL (parent)(child).TABLE (parent)(child)
+                        string link = levels[i] + "-SITE_WORKLIST." + levels[i] + " (" + links[i] + ")(" + links[i] + ")." + t.TableName + " (" + links[i] + ")(" + links[i] + ")";
+                        if (t.ExtendedProperties["LinkToSITE_WORKLIST"] == null) t.ExtendedProperties["LinkToSITE_WORKLIST"] = link;
+                        else t.ExtendedProperties[levels[i] + "LinkToSITE_WORKLIST"] = link;
                     }
                 first[i] = list.ToArray();
             }

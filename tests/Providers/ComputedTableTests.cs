@@ -6,6 +6,7 @@ using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.r2Common.Utils;
+using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 using Xunit;
 
 namespace Tests.Providers
@@ -45,7 +46,8 @@ namespace Tests.Providers
             CustomViewFactory.PopulateCustomViews(sps);
 
             DataRow summary = sps.Tables[TableSPSSummary.TableName].Rows.Cast<DataRow>().Single();
-            Assert.Equal(new object[] { 600m, "CT Room 1", "Radiology", "15", "CT Head without contrast", "1/1 " },
+            string room = ProcedureCodePickerCtr.mModality.MODALITY.FindByMODALITY_KEY(1).DESCRIPTION;   // "CT Room 1", unless a lookup test renamed it
+            Assert.Equal(new object[] { 600m, room, "Radiology", "15", "CT Head without contrast", "1/1 " },
                 new[] { "SPS_ID", "MODALITY", "Location", "DURATION", "REQUEST_OR_SERIES_DESCRIPTION", "Resources" }.Select(c => summary[c]));
             Assert.Equal(new DateTime(2026, 12, 21, 9, 0, 0), ((DateTimeObj)summary["START_DATETIME"]).Date);
             Assert.NotNull(summary["BOOKING_STATUS_IMAGE"] as byte[]);    // booked in a room: the green mark

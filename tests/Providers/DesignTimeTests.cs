@@ -187,5 +187,58 @@ namespace Tests.Providers
                     saved.DEFAULT_VALUE.Select("", "DEFAULT_VALUE_KEY").Cast<DefaultValuesDS.DEFAULT_VALUERow>().Select(r => (r.LHS + " " + r.OPERATOR + " " + r.RHS + " : " + r.VALUE).Trim()));
             }
         }
+
+        // The tree of the store's search tables: a column picked under a table of the SPS level becomes the control's
+        // dynamic search path, the path that the search reads back as that level and column.
+        [Fact]
+        public void DynamicSearchTablesEditorStoresThePathOfThePickedColumn()
+        {
+            using (var form = new Form())
+            {
+                var box = new TextBox { Name = "txtProcedure" };
+                var dw = StrategyEngineTests.HostedWindow(form, box);
+                WhenShown<DynamicSearchTablesTreeForm>(dialog =>
+                {
+                    var tree = Field<TreeView>(Field<DynamicSearchTablesTreeControl>(dialog, "dynamicSearchTablesTreeControl1"), "treeView1");
+                    TreeNode level = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "SPS Level");
+                    level.Expand();
+                    TreeNode items = level.Nodes.Cast<TreeNode>().Single(n => n.Text == "SPS_ITEM");
+                    items.Expand();
+                    tree.SelectedNode = items.Nodes.Cast<TreeNode>().Single(n => n.Text == "PROCEDURE_CODE_KEY");
+                    Field<Button>(dialog, "btnOK").PerformClick();
+                });
+                var path = (string)Edit(new DynamicSearchTablesTreeEditor(), box, "DynamicSearchPath", "");
+                Assert.Equal(path, dw.fieldInfoProvider.GetDynamicSearchPath(box));
+                var read = new Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.DynamicSearchTreeHelper(path);
+                Assert.Equal("SPS", read.LevelName);
+                Assert.Equal("PROCEDURE_CODE_KEY", read.SelectedColumn);
+                Assert.Equal(new[] { "SITE_WORKLIST", "SPS", "SPS_ITEM" }, read.DynamicSearchTableStructure.Select(t => t.TableName));
+            }
+        }
+
+        // An output column that looks up the address usage's description: the lists come from the data sets' tables,
+        // the saved choice is shown again and serialised back, and a caption that names a source column is refused.
+        [Fact]
+        public void LookUpColumnListsTheTablesFieldsAndWritesBackTheSavedLookup()
+        {
+            using (var form = new Form())
+            using (var column = new LookUpColumn())
+            {
+                form.Controls.Add(column);
+                column.LoadControl("PersonResource", "ADDRESS", new Dictionary<string, object> {
+                    { "ColumnType", "Lookup" }, { "ColumnCaption", "Usage" }, { "ColumnToExtend", "ADDRESS_USAGE_KEY" }, { "ExtendedDataSet", "AddressUsage" },
+                    { "ExtendedDataTable", "ADDRESS_USAGE" }, { "ExtendedColumnForeignKey", "ADDRESS_USAGE_KEY" }, { "ColumeToAdd", "DESCRIPTION" } });
+
+                Assert.Contains("STREET_ADDRESS", Field<ComboBox>(column, "comboBoxLookUpColumns").Items.Cast<string>());
+                Assert.Contains("DESCRIPTION", Field<ComboBox>(column, "comboBoxColumeToAdd").Items.Cast<string>());
+                var saved = column.Serialize(3);
+                Assert.Equal(new[] { "Lookup", "Usage", "ADDRESS_USAGE_KEY", "AddressUsage", "ADDRESS_USAGE", "ADDRESS_USAGE_KEY", "DESCRIPTION", "3" },
+                    saved.Elements().Select(e => e.Value));
+                Assert.Equal("", column.IsValid());
+
+                Field<TextBox>(column, "txtColumnCaption").Text = "city";
+                Assert.NotEqual("", column.IsValid());
+            }
+        }
     }
 }
