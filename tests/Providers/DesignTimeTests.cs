@@ -7,10 +7,12 @@ using System.Reflection;
 using System.Windows.Forms;
 using Velneto.RISr2.DataWindow.DataWindowBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
+using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.DataWindow.DataWindowBase.Providers.Converters;
 using Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors;
 using Velneto.RISr2.DataWindow.DataWindowBase.Viewer;
 using Velneto.RISr2.DataWindow.DataWindowBase.Viewer.ControlWrappers;
+using Velneto.RISr2.r2Common.Utils;
 using Xunit;
 
 namespace Tests.Providers
@@ -20,9 +22,9 @@ namespace Tests.Providers
         /// <summary>The property grid's context: the instance whose property is edited.</summary>
         private sealed class Context : ITypeDescriptorContext
         {
-            public Context(object instance, PropertyDescriptor property = null) { Instance = instance; PropertyDescriptor = property; }
+            public Context(object instance, PropertyDescriptor property = null, IContainer container = null) { Instance = instance; PropertyDescriptor = property; Container = container; }
             public object Instance { get; }
-            public IContainer Container => null;
+            public IContainer Container { get; }
             public PropertyDescriptor PropertyDescriptor { get; }
             public object GetService(Type serviceType) => null;
             public void OnComponentChanged() { }
@@ -54,6 +56,12 @@ namespace Tests.Providers
             vdw.Controls.Add(text);
             vdw.ViewerDataWindowControlInfoProvider.SetControllerName(text, "CorePatientController.xml");
             Assert.Equal(new[] { "", "Addresses", "FirstName", "LastName", "PrimaryAddress" }, Values(new ControllerFieldNameConverter(), text).OrderBy(s => s));
+            var add = new Velneto.RISr2.DataWindow.DataWindowBase.Viewer.Buttons.ButtonWrapper();
+            vdw.Controls.Add(add);
+            vdw.ViewerDataWindowControlInfoProvider.SetControllerName(add, "CorePatientController.xml");
+            Assert.Equal(new[] { "AddAddress", "DeleteAddress" }, Values(new ControllerFieldCommandNameConverter(), add).OrderBy(s => s));
+            UserContext.getInstance().Login("admin", "");
+            Assert.Equal(new[] { "", "CorePatientController.xml" }, Values(new ControllerNameConverter(), add));
         }
 
         [Fact]
@@ -238,6 +246,44 @@ namespace Tests.Providers
 
                 Field<TextBox>(column, "txtColumnCaption").Text = "city";
                 Assert.NotEqual("", column.IsValid());
+            }
+        }
+
+        // The property grid of the person-resource window: the drop-downs list its mapped data set, the tables and fields
+        // of the data sets and lookups its controls map to, its other grids and labels, and the references to its other
+        // controls.
+        [Fact]
+        public void ConvertersListTheDataSetsTablesFieldsGridsAndControlsOfTheWindow()
+        {
+            UserContext.getInstance().Login("admin", "");
+            using (var dw = new global::DataWindow.dw.CoreLT_PersonResource())
+            using (var designer = new Container())
+            {
+                designer.Add(dw.fieldInfoProvider);
+                foreach (Control c in ControlHelper.GetControls(dw))
+                    if ((c is DataGrid || c is Label) && c.Name.Length > 0 && designer.Components[c.Name] == null)
+                        designer.Add(c, c.Name);
+                Control city = ControlHelper.FindControlByName("txtCity1", dw), usage = ControlHelper.FindControlByName("cbxAddressUsageKey1", dw);
+                Control addresses = ControlHelper.FindControlByName("dgADDRESS", dw);
+                string[] List(TypeConverter converter, Control instance, string property = "") =>
+                    converter.GetStandardValues(new Context(instance, TypeDescriptor.CreateProperty(typeof(Control), property.Length > 0 ? property : "Value", typeof(string)), designer))
+                        .Cast<object>().Select(o => o.ToString()).ToArray();
+
+                string[] sets = List(new DataSetNameConverter(), city);
+                Assert.Contains("PersonResource", sets);
+                Assert.DoesNotContain("PersonDetail", sets);
+                Assert.Contains("STREET_ADDRESS", List(new FieldNameConverter(), city));
+                Assert.Contains("<FreeForm>", List(new FilterNameConverter(), city, "FilterField"));
+                Assert.Contains("ADDRESS_USAGE", List(new SourceTableNameConverter(), usage));
+                Assert.Contains("DESCRIPTION", List(new SourceFieldNameConverter(), usage));
+                string[] grids = List(new DataGridConverter(), addresses);
+                Assert.DoesNotContain("dgADDRESS", grids);
+                Assert.Contains(designer.Components.OfType<DataGrid>(), g => g.Name != "dgADDRESS" && grids.Contains(g.Name));
+                Assert.Equal(designer.Components.OfType<Label>().Select(l => l.Name), List(new LabelNameConverter(), city));
+                string[] references = List(new OtherValueConverter(), city);
+                Assert.Contains("{c:txtCountry1}", references);
+                Assert.Contains("{c:dgADDRESS:ADDRESS_KEY}", references);
+                Assert.DoesNotContain("{c:txtCity1}", references);
             }
         }
     }
