@@ -286,5 +286,60 @@ namespace Tests.Providers
                 Assert.DoesNotContain("{c:txtCity1}", references);
             }
         }
+
+        /// <summary>The property grid's entry for the property being edited: editors read its PropertyName.</summary>
+        private class GridEntry { public string PropertyName { get; set; } }
+        private sealed class PropertyEntry : GridEntry, IServiceProvider { public object GetService(Type serviceType) => null; }
+
+        // A show condition's ShowValues opens the show/hide dialog on the field it is mapped to; its OK keeps both lists.
+        [Fact]
+        public void ShowHideEditorEditsTheValuesOfTheMappedField()
+        {
+            using (var form = new Form())
+            {
+                var condition = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional.ShowCondition { Name = "othGender", ShowValues = "1" };
+                var dw = StrategyEngineTests.HostedWindow(form, condition);
+                dw.fieldInfoProvider.SetDataSet(condition, "PatientDetail");
+                dw.fieldInfoProvider.SetDataTable(condition, "PERSON");
+                dw.fieldInfoProvider.SetField(condition, "GENDER_KEY");
+                PropertyDescriptor show = TypeDescriptor.GetProperties(condition)["ShowValues"];
+                string field = null;
+                WhenShown<Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional.ShowHideEditorDialog>(dialog =>
+                {
+                    var boxes = dialog.Controls.OfType<TextBox>().ToArray();
+                    field = dialog.Controls.OfType<Label>().First().Text;
+                    boxes[0].Text = "1,2";
+                    boxes[1].Text = "{BLANK}";
+                    dialog.AcceptButton.PerformClick();
+                });
+                var value = ((System.Drawing.Design.UITypeEditor)show.GetEditor(typeof(System.Drawing.Design.UITypeEditor)))
+                    .EditValue(new Context(condition, show), new PropertyEntry { PropertyName = "ShowValues" }, condition.ShowValues);
+                Assert.Equal("PatientDetail.PERSON.GENDER_KEY", field);
+                Assert.Equal("1,2", value);
+                Assert.Equal("{BLANK}", condition.HideValues);
+            }
+        }
+
+        // The tabs editor of a container shows its tabs; a tab added there is written back into the container's tabs.
+        [Fact]
+        public void DwcTabsEditorAddsATabToTheContainer()
+        {
+            using (var container = new Tests.R2dw.UserRoles())
+            {
+                PropertyDescriptor tabs = TypeDescriptor.GetProperties(container.dwTabs1)["DWCTabs"];
+                object shown = null;
+                WhenShown<DWCTabsPopup>(popup =>
+                {
+                    var grid = popup.Controls.OfType<DataGridView>().Single();
+                    shown = grid[1, 0].Value;
+                    grid.Rows.Add("Info", "DataWindow.dw.CoreUserInfo", true);
+                    popup.AcceptButton.PerformClick();
+                });
+                ((System.Drawing.Design.UITypeEditor)tabs.GetEditor(typeof(System.Drawing.Design.UITypeEditor))).EditValue(new Context(container.dwTabs1, tabs), null, container.dwTabs1.DWCTabs);
+
+                Assert.Equal("DataWindow.dw.CoreUserRoles", shown);
+                Assert.Equal("Roles\rDataWindow.dw.CoreUserRoles\rN\nInfo\rDataWindow.dw.CoreUserInfo\rY\n", container.dwTabs1.DWCTabs);
+            }
+        }
     }
 }

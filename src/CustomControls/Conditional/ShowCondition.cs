@@ -27,6 +27,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional
         }
 
         [DefaultValue(null)]
+        [Editor(typeof(CustsomControls.Conditional.ShowHideEditor), typeof(System.Drawing.Design.UITypeEditor))]
         public string ShowValues
         {
             get { return mShowValues; }
@@ -34,6 +35,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional
         }
 
         [DefaultValue(null)]
+        [Editor(typeof(CustsomControls.Conditional.ShowHideEditor), typeof(System.Drawing.Design.UITypeEditor))]
         public string HideValues
         {
             get { return mHideValues; }
