@@ -341,5 +341,22 @@ namespace Tests.Providers
                 Assert.Equal("Roles\rDataWindow.dw.CoreUserRoles\rN\nInfo\rDataWindow.dw.CoreUserInfo\rY\n", container.dwTabs1.DWCTabs);
             }
         }
+
+        // The drop-downs of a tab and of the grid-import button: the windows a tab can hold, the grids of the window the
+        // button opens, and the web method that fills it.
+        [Fact]
+        public void TabAndPopupDropDownsListTheWindowsTheirGridsAndTheWebMethod()
+        {
+            CachableDWContainer.RegisterDLL(typeof(global::DataWindow.dw.CoreUserInfo).Assembly, "DataWindow.dll");
+            using (var tabs = new DWTabs())
+            using (var import = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.DWPopupWithGridWS { DataWindowName = "CoreUserRoles" })
+            {
+                string[] Listed(object instance, string property) => TypeDescriptor.GetProperties(instance)[property].Converter
+                    .GetStandardValues(new Context(instance)).Cast<object>().Select(o => o.ToString()).ToArray();
+                Assert.Contains("CoreSchedulerCalendarOnly", Listed(tabs, "Tab1Ctr"));
+                Assert.Equal(new[] { "", "dgRESOURCE_ID" }, Listed(import, "DWSelectedGrid"));
+                Assert.Equal(new[] { "", "GetModalityRadDose" }, Listed(import, "WebMethod"));
+            }
+        }
     }
 }
