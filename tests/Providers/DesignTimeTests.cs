@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Velneto.RISr2.DataWindow.DataWindowBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
+using Velneto.RISr2.DataWindow.DataWindowBase.Providers;
 using Velneto.RISr2.DataWindow.DataWindowBase.Providers.Converters;
 using Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors;
 using Velneto.RISr2.DataWindow.DataWindowBase.Viewer;
@@ -356,6 +357,53 @@ namespace Tests.Providers
                 Assert.Contains("CoreSchedulerCalendarOnly", Listed(tabs, "Tab1Ctr"));
                 Assert.Equal(new[] { "", "dgRESOURCE_ID" }, Listed(import, "DWSelectedGrid"));
                 Assert.Equal(new[] { "", "GetModalityRadDose" }, Listed(import, "WebMethod"));
+            }
+        }
+
+        /// <summary>The property grid's drop-down service: the user picks an item of the list it drops.</summary>
+        private sealed class DropDownService : System.Windows.Forms.Design.IWindowsFormsEditorService, IServiceProvider
+        {
+            private readonly string mPick;
+            public DropDownService(string pick) { mPick = pick; }
+            public object Selected;
+            public object GetService(Type serviceType) => this;
+            public void DropDownControl(Control control)
+            {
+                var list = (ListBox)control;
+                Selected = list.SelectedItem;
+                list.SelectedItem = mPick;
+            }
+            public void CloseDropDown() { }
+            public DialogResult ShowDialog(Form dialog) => DialogResult.None;
+        }
+
+        // A shortcut button's key drops the menu shortcuts with its own key selected; "None" clears it.
+        [Fact]
+        public void ShortcutKeyDropDownShowsTheKeyAndTakesThePickedOne()
+        {
+            using (var button = new ButtonShortcutsProvider { ShortCutKey = "F5" })
+            {
+                PropertyDescriptor key = TypeDescriptor.GetProperties(button)["ShortCutKey"];
+                var editor = (System.Drawing.Design.UITypeEditor)key.GetEditor(typeof(System.Drawing.Design.UITypeEditor));
+                var pickCtrlS = new DropDownService("CtrlS");
+                Assert.Equal("CtrlS", editor.EditValue(new Context(button, key), pickCtrlS, button.ShortCutKey));
+                Assert.Equal("F5", pickCtrlS.Selected);
+                Assert.Equal("", editor.EditValue(new Context(button, key), new DropDownService("None"), "CtrlS"));
+            }
+        }
+
+        // The tabs' designer leaves only the tab properties in the property grid.
+        [Fact]
+        public void TabsDesignerShowsOnlyTheTabProperties()
+        {
+            using (var tabs = new DWTabs())
+            {
+                var properties = new Hashtable();
+                foreach (PropertyDescriptor p in TypeDescriptor.GetProperties(tabs)) properties[p.Name] = p;
+                ((System.ComponentModel.Design.IDesignerFilter)new MyControlDesigner()).PreFilterProperties(properties);
+                Assert.True(((PropertyDescriptor)properties["Tab1Ctr"]).IsBrowsable);
+                Assert.False(((PropertyDescriptor)properties["BackColor"]).IsBrowsable);
+                Assert.False(((PropertyDescriptor)properties["TabIndex"]).IsBrowsable);
             }
         }
     }
