@@ -374,7 +374,8 @@ namespace Tests.Providers
                 list.SelectedItem = mPick;
             }
             public void CloseDropDown() { }
-            public DialogResult ShowDialog(Form dialog) => DialogResult.None;
+            public Func<Form, DialogResult> OnDialog = dialog => DialogResult.None;
+            public DialogResult ShowDialog(Form dialog) => OnDialog(dialog);
         }
 
         // A shortcut button's key drops the menu shortcuts with its own key selected; "None" clears it.
@@ -404,6 +405,39 @@ namespace Tests.Providers
                 Assert.True(((PropertyDescriptor)properties["Tab1Ctr"]).IsBrowsable);
                 Assert.False(((PropertyDescriptor)properties["BackColor"]).IsBrowsable);
                 Assert.False(((PropertyDescriptor)properties["TabIndex"]).IsBrowsable);
+            }
+        }
+
+        // The grid's column styles collection: Add offers the five column kinds; outside a designer host a new column
+        // is made directly, and each is listed by its header.
+        [Fact]
+        public void ColumnStylesEditorOffersTheColumnKindsAndNamesColumnsByHeader()
+        {
+            using (var form = new Form())
+            {
+                var grid = new DataGrid { Name = "dgStudies" };
+                StrategyEngineTests.HostedWindow(form, new Panel { Controls = { grid } });
+                var style = new DataGridTableStyle();
+                var editor = new CustomColumnStylesCollectionEditor(typeof(GridColumnStylesCollection));
+                object Call(string method, params object[] args) =>
+                    typeof(CustomColumnStylesCollectionEditor).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, args.Select(a => a.GetType()).ToArray(), null).Invoke(editor, args);
+                Type[] kinds = null;
+                object column = null;
+                var service = new DropDownService(null) { OnDialog = dialog =>
+                {
+                    kinds = (Type[])Call("CreateNewItemTypes");
+                    column = Call("CreateInstance", typeof(DataGridBoolColumn));
+                    return DialogResult.Cancel;
+                } };
+                using (var designer = new Container())
+                {
+                    designer.Add(grid, grid.Name);
+                    editor.EditValue(new Context(style, null, designer), service, style.GridColumnStyles);
+                }
+                Assert.Equal(5, kinds.Length);
+                Assert.Contains(typeof(Velneto.RISr2.r2Common.DataGrid.DataGridLinkedControlColumn), kinds);
+                Assert.IsType<DataGridBoolColumn>(column);
+                Assert.Equal("dgcAge", Call("GetDisplayText", new DataGridTextBoxColumn { HeaderText = "Age" }));
             }
         }
     }
