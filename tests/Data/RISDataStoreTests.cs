@@ -129,8 +129,8 @@ namespace Tests.Data
             var summary = store.LoadSPSBookingSummary(day, 1, new List<decimal> { 1, 2 });
             string ct = summary[day][1m];
             int nine = store.ConvertTimeToSlot(day.AddHours(9));
-            Assert.Equal("010101", ct.Substring(nine, 6));
-            Assert.Equal("00", ct.Substring(nine + 6, 2));
+            Assert.Equal("0101", ct.Substring(nine, 4));       // the 15-minute CT head from 09:00
+            Assert.Equal("0100", ct.Substring(nine + 28, 4));  // up to 09:15
             Assert.Equal("", summary[day][2m].Replace("0", ""));
             Assert.Single(store.getSPSListFromCache(day, new List<decimal> { 1, 2 }).Rows.Cast<DataRow>());
         }

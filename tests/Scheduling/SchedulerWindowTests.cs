@@ -18,7 +18,7 @@ namespace Tests.Scheduling
     public class SchedulerWindowTests
     {
         // The form that hosts scheduling windows shares one settings state with them.
-        class SchedulingForm : Form, ISchedulingSettingsStateContainer
+        internal class SchedulingForm : Form, ISchedulingSettingsStateContainer
         {
             public SchedulingSettingsState SchedulingSettingsState { get; set; }
 
@@ -34,7 +34,7 @@ namespace Tests.Scheduling
 
         // The calendar-only scheduler window of DataWindow.dll, loaded with the store's SPS 600 (a CT head booked in
         // room 1 on Monday 21 December at 09:00) and then shown in a form, as a container does.
-        static AppointmentCalendarCtr OpenWindow(Form form, global::Velneto.RISr2.DataWindow.DataWindowBase.DataWindow dw = null)
+        internal static AppointmentCalendarCtr OpenWindow(Form form, global::Velneto.RISr2.DataWindow.DataWindowBase.DataWindow dw = null)
         {
             UserContext.getInstance().Login("admin", "");
             dw = dw ?? new global::DataWindow.dw.CoreSchedulerCalendarOnly();
@@ -48,7 +48,7 @@ namespace Tests.Scheduling
             return (AppointmentCalendarCtr)ControlHelper.GetControlsByType(dw, typeof(AppointmentCalendarCtr))[0];
         }
 
-        static UltraDayView DayBoard(AppointmentCalendarCtr calendar) =>
+        internal static UltraDayView DayBoard(AppointmentCalendarCtr calendar) =>
             ControlHelper.GetControlsByType(calendar, typeof(UltraDayView)).Cast<UltraDayView>().Single(v => v.Name == "calTimeSlots");
 
         [Fact]

@@ -53,6 +53,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             TransparentColor = GetColorByIndicatorKey(GUIConfiguration.getInstance().DefTransparentExceptionIndicatorKey);
             cmsChangeResource.Click += (s, args) => DisplayResourcesTable();
             modalityTree1.ContextMenuStrip = cmsApptSort;
+            ColorIndicatorCheckboxes();
             FormatDateHeader();
             Search_Init();
             MonthView_Init();

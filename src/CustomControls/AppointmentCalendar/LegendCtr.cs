@@ -115,7 +115,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 {
                     Label label = (Label)ctl;
                     if (label.Image != null)
-                        label.Image.Dispose();
+                    { Image image = label.Image; label.Image = null; image.Dispose(); } // the label may still paint while the panel is cleared
                 }
             }
             pnlLegendLabels.Controls.Clear();

@@ -402,7 +402,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 schedulingGroupsCombobox.DisplayMember = displayMember;
                 schedulingGroupsCombobox.ValueMember = dsScheduleGroup.MODALITY_SCHEDULE_GROUP.MODALITY_SCHEDULE_GROUP_KEYColumn.ColumnName;
 
-                DataView dv = dsScheduleGroup.MODALITY_SCHEDULE_GROUP.AsDataView();
+                DataView dv = new DataView(dsScheduleGroup.MODALITY_SCHEDULE_GROUP); // the same view of the table; Mono has no AsDataView
                 // Keeps only the user's groups, e.g. "MODALITY_SCHEDULE_GROUP_KEY in (3, 7, 9)",
                 // sorted by name.
                 dv.RowFilter = string.Format("{0} in {1}", dsScheduleGroup.MODALITY_SCHEDULE_GROUP.MODALITY_SCHEDULE_GROUP_KEYColumn.ColumnName, schedulingGroupKeys);

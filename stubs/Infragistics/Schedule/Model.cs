@@ -149,7 +149,7 @@ namespace Infragistics.Win.UltraWinSchedule
         internal OwnersCollection(UltraCalendarInfo info)
         {
             Info = info;
-            UnassignedOwner = new Owner("", "Unassigned") { IsUnassigned = true, Visible = false, Collection = this };
+            UnassignedOwner = new Owner("{unassigned_owner}", "Unassigned") { IsUnassigned = true, Visible = false, Collection = this };
             owners.Add(UnassignedOwner); // the calendar finds it at index 0, also after Clear
         }
         internal UltraCalendarInfo Info { get; }

@@ -20,7 +20,7 @@ namespace Velneto.RISr2.Datastore
         public event LookupTableChangedHandler LookupTableChanged;
 
         /// <summary>Length of a booking-summary slot; a summary holds two digits a slot, 24 hours a day.</summary>
-        public const int SlotMinutes = 5;
+        public const int SlotMinutes = 1; // one a minute, as the calendar reads a summary (ConvertIndexToTime)
 
         static RISDataStore mInstance;
         static readonly object mInstanceLock = new object();

@@ -17,6 +17,9 @@ namespace Velneto.RISr2.r2Common.Utils
         {
             Key = key;
             Value = value;
+            // a (decimal, text) pair is read through key/value too, as the availability overview's exam list does
+            if (key is decimal) this.key = (decimal)key;
+            this.value = value as string;
         }
 
         public object Key { get; set; }
