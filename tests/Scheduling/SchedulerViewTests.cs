@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
+using Infragistics.Win.UltraWinSchedule;
+using Velneto.RISr2.Datastore;
+using Velneto.RISr2.Datastore.WebReference;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.Availability;
+using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
+using Velneto.RISr2.r2Common.Utils;
+using Xunit;
+using static Tests.Scheduling.SchedulerWindowTests;
+
+namespace Tests.Scheduling
+{
+    // The calendar's other views, its filters and its settings dialog, on the scheduler window of SchedulerWindowTests
+    // (the store's CT head booked in room 1, weekdays 08:00-17:00, on Monday 21 December 2026 at 09:00 for 15 minutes).
+    [Collection("UI state")]
+    public class SchedulerViewTests : IDisposable
+    {
+        static readonly DateTime Monday = new DateTime(2026, 12, 21);
+
+        // The settings test saves the user's default filter in the store: each test starts from the seed data.
+        public void Dispose()
+        {
+            RISShellViewDataElements.SectionCode = 0;
+            ServiceWse.ResetStore();
+            RISDataStore.getInstance().ClearLookupTableControlFromCache();
+            RISDataStore.getInstance().clearSignatureSummaryCache();
+        }
+
+        static T Field<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
+
+        // The window opened on the booking's day, then one item of its View menu chosen.
+        static AppointmentCalendarCtr OpenOnMonday(Form form, string viewItem = null)
+        {
+            var calendar = OpenWindow(form);
+            var info = DayBoard(calendar).CalendarInfo;
+            info.ActiveDay = info.GetDay(Monday, true);
+            if (viewItem != null)
+                Field<ToolStripMenuItem>(calendar, viewItem).PerformClick();
+            Application.DoEvents();
+            return calendar;
+        }
+
+        // Month: each day's note is the free time of the shown rooms in the valid colour (Available), less the bookings.
+        [Fact]
+        public void MonthViewNotesEachDaysFreeMinutesFromTheTemplatesHolidaysAndBookings()
+        {
+            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            {
+                var calendar = OpenOnMonday(form, "ToolStripMnubtnMonth");
+                var notes = DayBoard(calendar).CalendarInfo.Notes;
+                for (int i = 0; i < 40 && !notes.Cast<Note>().Any(); i++) { System.Threading.Thread.Sleep(25); Application.DoEvents(); }
+                Func<DateTime, string> note = day => notes.Cast<Note>().Single(n => n.Date == day).Description;
+                Assert.Equal("525 min", note(Monday));              // 08:00-17:00 less the CT head's 15 minutes
+                Assert.Equal("540 min", note(Monday.AddDays(1)));
+                Assert.Equal("0 min", note(Monday.AddDays(4)));     // Christmas Day, a holiday
+                Assert.Equal("0 min", note(Monday.AddDays(5)));     // Saturday, closed by the template
+            }
+        }
+
+        // Utilization: the booked share of each room's opening time over the chosen days, here the mornings (08:00-12:00)
+        // of Monday and Tuesday: 15 of 480 minutes.
+        [Fact]
+        public void UtilizationViewShowsTheBookedShareOfTheRoomsOpeningTime()
+        {
+            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            {
+                var calendar = OpenOnMonday(form, "ToolStripMnubtnUtilization");
+                Field<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(calendar, "udtUsageFrom").DateTime = Monday;
+                Field<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(calendar, "udtUsageTo").DateTime = Monday.AddDays(1);
+                Field<ToolStripMenuItem>(calendar, "morningUsageMenuItem").PerformClick();
+                Field<Button>(calendar, "btnApplyToUsageWeek").PerformClick();
+                Field<Button>(calendar, "btnApply").PerformClick();
+
+                var usage = (DataTable)Field<UltraGrid>(calendar, "ugModalityUsage").DataSource;
+                DataRow room = usage.Rows.Cast<DataRow>().Single();
+                Assert.StartsWith("CT Room 1", (string)room[0]);
+                Assert.Equal(3m, room[1]);
+            }
+        }
+
+        // Availability: for the patient's study, a tab per room it can use (in the user's section) and a column per day
+        // from the active day, a week by default; the CT head's booking stands in Monday's column.
+        [Fact]
+        public void AvailabilityViewShowsTheStudysRoomWithItsBookingInTheDaysColumn()
+        {
+            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            {
+                RISShellViewDataElements.SectionCode = 1; // the host's section: the hospital
+                var calendar = OpenOnMonday(form, "ToolStripMenuItemAvailability");
+                var overview = Field<AvailabilityCtr>(calendar, "AppointmentAvailibityCtrl");
+                overview.btnApplyRange.PerformClick(); // the range the view set from the active day
+                Assert.Equal(new[] { "CT Room 1" }, overview.tabControl1.TabPages.Cast<TabPage>().Select(p => p.Text));
+                string mondayColumn = Monday.Ticks + "~1";
+                Assert.Contains(overview.UCAvailabilityInfo.Owners.Cast<Owner>(), o => o.Key == Monday.AddDays(6).Ticks + "~1");
+                Assert.Contains(overview.UCAvailabilityInfo.Appointments.Cast<Appointment>(), a => a.OwnerKey == mondayColumn && a.StartDateTime.TimeOfDay == TimeSpan.FromHours(9));
+            }
+        }
+
+        // Filters: the availability-indicator boxes and the legend take the store's indicators (Available ticked, so
+        // only its colour counts as free), and unticking a room in the modality tree hides the room's column.
+        [Fact]
+        public void FiltersTakeTheStoresIndicatorsAndAnUntickedRoomLeavesTheBoard()
+        {
+            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            {
+                var calendar = OpenOnMonday(form);
+                var boxes = Field<FlowLayoutPanel>(calendar, "FlowLayoutIndicators").Controls.Cast<CheckBox>().ToList();
+                Assert.Equal(new[] { "Available", "Unavailable", "Holiday" }, boxes.Select(b => ((AvailabilityIndicator.AVAILABILITY_INDICATORRow)b.Tag).DESCRIPTION));
+                Assert.Equal(Color.FromArgb(144, 238, 144), boxes[0].BackColor);
+                Assert.Equal(new[] { true, false, false }, boxes.Select(b => b.Checked));
+                var legend = ControlHelper.GetControlsByType(Field<LegendCtr>(calendar, "legendCtr1"), typeof(Label)).Cast<Label>();
+                Assert.Contains(legend, l => l.Text.Trim() == "Available");
+
+                var room = DayBoard(calendar).CalendarInfo.Owners["1"];
+                Assert.True(room.Visible);
+                calendar.ModalityTree.CheckModality("1", false, true); // as the user's click in the tree
+                Assert.False(room.Visible);
+            }
+        }
+
+        // The resources offered for a study keep those scheduled for it at the rooms' location or at any location.
+        [Fact]
+        public void ResourcesScheduledOnlyElsewhereAreFilteredOut()
+        {
+            var rooms = (Modality)RISDataStore.getInstance().getLookupTable(new Modality().DataSetName);
+            var schedules = (ResourceSchedule)RISDataStore.getInstance().getLookupTable(new ResourceSchedule().DataSetName);
+            rooms.MODALITY.FindByMODALITY_KEY(1).RESOURCE_LOCATION_KEY = 70;
+            var elsewhere = schedules.RESOURCE_SCHEDULE.NewRESOURCE_SCHEDULERow(); // person 101 only at location 71
+            elsewhere.RESOURCE_PERSON_KEY = 101;
+            elsewhere.SPS_CODE_KEY = 1;
+            elsewhere.RESOURCE_LOCATION_KEY = 71;
+            schedules.RESOURCE_SCHEDULE.AddRESOURCE_SCHEDULERow(elsewhere);
+
+            var resources = new DataTable();
+            resources.Columns.Add("RESOURCE_ID_KEY", typeof(decimal));
+            resources.Rows.Add(10m); // person 100, scheduled for the CT head at any location
+            resources.Rows.Add(11m); // person 101
+            AppointmentCalendarCtr.FilterDataTableByModalityResourceLocation(new List<decimal> { 1 }, new ConvertResourceIDKeytoPersonKey(), 1, resources);
+            Assert.Equal(new[] { 10m }, resources.Rows.Cast<DataRow>().Select(r => (decimal)r[0]));
+        }
+
+        // Settings: the user turns "Show All" off with no room ticked and saves it as the group's default; on OK no room
+        // is valid for the calendar any more, and the default is kept in the user's row of the store.
+        [Fact]
+        public void SettingsDialogFilterAppliesToTheCalendarAndPersistsAsTheUsersDefault()
+        {
+            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            {
+                var calendar = OpenOnMonday(form);
+                Assert.True(form.SchedulingSettingsState.IsValidModality(1));
+                using (var timer = new Timer { Interval = 20 })
+                {
+                    timer.Tick += (s, e) =>
+                    {
+                        var dialog = Application.OpenForms.OfType<SchedulingSettingsForm>().FirstOrDefault(f => f.Visible);
+                        if (dialog == null) return;
+                        timer.Stop();
+                        Field<CheckBox>(dialog, "showAllCheckBox").Checked = false;
+                        Field<Velneto.RISr2.r2Common.Controls.SearchTreeView.UltraSearchTree>(dialog, "modalitiesSearchTreeView").SelectedNodesKeys = new List<string>();
+                        Field<Button>(dialog, "setOrganizationFilterDefault").PerformClick();
+                        Field<Button>(dialog, "okButton").PerformClick();
+                    };
+                    timer.Start();
+                    Field<Button>(calendar, "btnSchedulingSettings").PerformClick();
+                }
+                calendar.SchedulingSettingsState.Form.Dispose();
+                Assert.False(form.SchedulingSettingsState.IsValidModality(1));
+                Assert.DoesNotContain("1", (List<string>)typeof(AppointmentCalendarCtr).GetMethod("Modalities_getListOfValidModalities", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(calendar, null));
+
+                // A scheduling screen's state (group and organisation filters), set up after a new login, starts from the default.
+                UserContext.getInstance().Login("admin", "");
+                var fresh = new SchedulingSettingsState { FilterMode = FilterModeEnum.GroupAndOrgFilters };
+                SchedulingSettingsState.ComputeListOfValidModalities(fresh);
+                Assert.False(fresh.ShowAllChecked);
+                Assert.False(fresh.IsValidModality(1));
+            }
+        }
+    }
+}
