@@ -11,6 +11,7 @@ using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.Availability;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar.ModalityAvailabilityViewer;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 using Velneto.RISr2.r2Common.Utils;
 using Xunit;
@@ -182,6 +183,38 @@ namespace Tests.Scheduling
                 SchedulingSettingsState.ComputeListOfValidModalities(fresh);
                 Assert.False(fresh.ShowAllChecked);
                 Assert.False(fresh.IsValidModality(1));
+            }
+        }
+
+        // The modality availability viewer (J36) in its availability view: the study's rooms in the tree and as tabs, a
+        // column a day of the chosen range, each slot coloured by the selected room's availability that day.
+        [Fact]
+        public void AvailabilityViewerColoursEachDaysColumnByTheRoomsAvailability()
+        {
+            UserContext.getInstance().Login("admin", "");
+            Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker.ProcedureCodePickerCtr.LookupTables_Load(); // as the hosting screen's picker
+            using (var form = new Form { Size = new Size(1200, 800) })
+            {
+                var viewer = new CalendarViewContainer { Dock = DockStyle.Fill };
+                form.Controls.Add(viewer);
+                form.Show();
+                viewer.SetViewType(CalendarViewContainer.CalendarViewType.AvailabilityView);
+                viewer.SetSpsCodeKey(1);
+                var view = (AvailabilityViewControl)viewer.CurrentCalendarView;
+                var overview = Field<AvailabilityCtr>(view, "availability");
+                overview.dtAvailabilityFrom.DateTime = Monday;
+                overview.dtAvailabilityTo.DateTime = Monday.AddDays(6);
+                overview.btnApplyRange.PerformClick();
+                Application.DoEvents();
+
+                Assert.Equal(new List<string> { "1" }, viewer.ModalityTree.GetAllActiveModalities());
+                Assert.Equal("CT Room 1", overview.tabControl1.SelectedTab.Text);
+                Assert.Equal(7, view.CalendarInfo.Owners.Cast<Owner>().Count(o => o.Visible));
+                var colour = typeof(AvailabilityViewControl).GetMethod("DaySlotColor", BindingFlags.NonPublic | BindingFlags.Instance);
+                Func<DateTime, Color> slot = time => (Color)colour.Invoke(view, new object[] { view.DayView, time.Date.Ticks.ToString(), time });
+                Assert.NotEqual(slot(Monday.AddHours(10)), slot(Monday.AddHours(20)));               // open, closed
+                Assert.NotEqual(slot(Monday.AddHours(10)), slot(Monday.AddDays(4).AddHours(10)));    // Christmas Day
+                Assert.Equal(slot(Monday.AddHours(10)), slot(Monday.AddDays(1).AddHours(10)));
             }
         }
     }
