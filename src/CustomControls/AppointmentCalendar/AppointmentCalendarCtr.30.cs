@@ -54,6 +54,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             cmsChangeResource.Click += (s, args) => DisplayResourcesTable();
             cmsApptRightClick.Opening += cmsApptRightClick_Opening;
             modalityTree1.ContextMenuStrip = cmsApptSort;
+            ColorIndicatorCheckboxes();
             FormatDateHeader();
             Search_Init();
             MonthView_Init();
