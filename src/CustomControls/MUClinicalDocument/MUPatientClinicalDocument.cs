@@ -509,9 +509,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
         /// </summary>
         private void ClearWebBrowserControl()
         {
-            // A null Url empties the browser. The print and export items are disabled with it,
+            // A blank page empties the browser. The print and export items are disabled with it,
             // since they act on the displayed, selected document.
-            webBrowserControl.Url = null;
+            webBrowserControl.Navigate("about:blank");
             msiPrint.Enabled = false;
             msiPrintPreview.Enabled = false;
             msiExport.Enabled = false;

@@ -1,0 +1,102 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Velneto.RISr2.Datastore;
+using Velneto.RISr2.Datastore.WebReference;
+using Velneto.RISr2.DataWindow.DataWindowBase;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocument;
+using Velneto.RISr2.r2Common.Utils;
+using Xunit;
+
+namespace Tests.Controls
+{
+    using DataWindow = Velneto.RISr2.DataWindow.DataWindowBase.DataWindow;
+
+    internal static class Dialogs
+    {
+        /// <summary>Runs trigger, which opens a modal form of type T, and answers that form with answer once it is shown.</summary>
+        public static bool Answer<T>(Action trigger, Action<T> answer) where T : Form
+        {
+            bool answered = false;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    T frm = Application.OpenForms.OfType<T>().FirstOrDefault();
+                    if (frm == null || !frm.Visible)
+                        return;
+                    timer.Stop();
+                    answered = true;
+                    answer(frm);
+                };
+                timer.Start();
+                trigger();
+            }
+            return answered;
+        }
+
+        public static T Field<T>(this object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+        }
+    }
+
+    [Collection("UI state")]
+    public class HostControlsTests : IDisposable
+    {
+        private readonly Form mForm = new Form();
+
+        public HostControlsTests()
+        {
+            UserContext.getInstance().Login("admin", "");
+        }
+
+        public void Dispose()
+        {
+            mForm.Dispose();
+        }
+
+        [Fact]
+        public void AClinicalDocumentIsGeneratedListedViewedAndTransmitted()
+        {
+            PatientDetail patient = RISDataStore.getInstance().getPatientDetails(200m).patientDetail;
+            DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(800, 600) };
+            DataWindow dw = new DataWindow { Name = "PatientDocuments", Dock = DockStyle.Fill };
+            MUPatientClinicalDocument documents = new MUPatientClinicalDocument();
+            dw.Controls.Add(documents);
+            dwc.Controls.Add(dw);
+            mForm.Controls.Add(dwc);
+            mForm.Show();
+            dw.LoadData(new ArrayList { patient });
+            documents.LoadPatientClinicalDocumentControl();
+            ListView list = documents.Field<ListView>("lstPatientClinicalDocuments");
+            int before = list.Items.Count;
+
+            Assert.True(Dialogs.Answer<MUGenerateClinicalDocument>(documents.Field<ToolStripButton>("tbsGenerate").PerformClick,
+                frm => ((Button)frm.AcceptButton).PerformClick()));
+            ListViewItem item = list.Items.Cast<ListViewItem>().OrderBy(i => decimal.Parse(i.Name)).Last();
+            Assert.Equal(before + 1, list.Items.Count);
+            Assert.Equal("Summary of Care", item.SubItems[1].Text);
+            Assert.Equal("CCD", item.Group.Name);
+
+            string[] temp = Directory.GetFiles(Path.GetTempPath());
+            item.Selected = true;
+            string shown = Directory.GetFiles(Path.GetTempPath()).Except(temp).Single(f => File.ReadAllText(f).Contains("<ClinicalDocument"));
+            Assert.Contains("<family>", File.ReadAllText(shown));
+            Assert.True(documents.Field<ToolStripMenuItem>("msiExport").Enabled);
+
+            Assert.True(Dialogs.Answer<MUTransmitClinicalDocument>(documents.Field<ToolStripButton>("tbsTransmit").PerformClick, frm =>
+            {
+                frm.Controls.OfType<TextBox>().Last().Text = "doctor@direct.example";
+                frm.Controls.OfType<Panel>().Single().Controls.OfType<Button>().First(b => b.Text == "Send").PerformClick();
+            }));
+            MUClinicalDocumentDS stored = ((ServiceWse)RISDataStore.getInstance()).GetMUClinicalDocument(decimal.Parse(item.Name), false);
+            Assert.False(stored.MU_CLINICAL_DOCUMENT[0].IsDATE_TRANSMITTEDNull());
+            dwc.Dispose();
+        }
+    }
+}
