@@ -8,7 +8,10 @@ using System.Windows.Forms;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocument;
+using Velneto.RISr2.r2Common.Controls;
 using Velneto.RISr2.r2Common.Utils;
 using Xunit;
 
@@ -97,6 +100,39 @@ namespace Tests.Controls
             MUClinicalDocumentDS stored = ((ServiceWse)RISDataStore.getInstance()).GetMUClinicalDocument(decimal.Parse(item.Name), false);
             Assert.False(stored.MU_CLINICAL_DOCUMENT[0].IsDATE_TRANSMITTEDNull());
             dwc.Dispose();
+        }
+
+        [Fact]
+        public void TheInfoButtonReadsItsFeedFromTheAddressInItsControl()
+        {
+            DataWindow dw = new DataWindow { Name = "InfoWindow", Size = new System.Drawing.Size(400, 300) };
+            TextBox txtUrl = new TextBox { Name = "txtUrl" };
+            InfoButton button = new InfoButton { Name = "btnInfo", UrlControl = "{c:txtUrl}", PopupTitle = "Procedure information" };
+            dw.Controls.Add(txtUrl);
+            dw.Controls.Add(button);
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            txtUrl.Text = global::Stubs.Web.LocalWebHost.FeedUrl("procedure-info.xml");
+            System.Collections.Generic.List<string> messages = new System.Collections.Generic.List<string>();
+            MessageBoxCS.Answerer = (text, caption, buttons) => { messages.Add(text); return DialogResult.OK; };
+            try
+            {
+                bool shown = Dialogs.Answer<DataWindowDialogWithWBPrint>(button.PerformClick, frm =>
+                {
+                    Assert.Equal("Procedure information", frm.Text);
+                    frm.BtnOK.PerformClick();
+                });
+                Assert.Empty(messages);
+                Assert.True(shown);
+
+                txtUrl.Text = global::Stubs.Web.LocalWebHost.FeedUrl("no-such-feed.xml");
+                button.PerformClick();
+                Assert.Equal(new[] { "Unable to get information" }, messages);
+            }
+            finally
+            {
+                MessageBoxCS.Answerer = null;
+            }
         }
     }
 }
