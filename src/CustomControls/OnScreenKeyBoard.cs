@@ -117,7 +117,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
         }
 
         /// <summary>
-        /// Starts the keyboard program (setting OnScreenKeyboardPath) when it is not running, and
+        /// Starts the keyboard program (setting OnScreenKeyboardPath, beside the program unless a full path) when it is not running, and
         /// moves its window under the control; leaving the control or its form hides it again.
         /// </summary>
         internal static void Show(Control ctr, KeyBoardType kbType)
@@ -130,7 +130,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             }
             if (Init().Length == 0)
             {
-                string exe = System.Configuration.ConfigurationManager.AppSettings["OnScreenKeyboardPath"] ?? "OnScreenKeyboard.exe";
+                string exe = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, System.Configuration.ConfigurationManager.AppSettings["OnScreenKeyboardPath"] ?? "OnScreenKeyboard.exe");
                 try
                 {
                     Process.Start(exe, ((int)kbType).ToString()).WaitForInputIdle(5000);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -132,6 +133,32 @@ namespace Tests.Controls
             finally
             {
                 MessageBoxCS.Answerer = null;
+            }
+        }
+
+        [Fact]
+        public void TouchingAKeyboardFieldStartsTheOnScreenKeyboardOnce()
+        {
+            DataWindow dw = new DataWindow { Name = "TouchWindow", Size = new System.Drawing.Size(400, 300) };
+            TextBox txtName = new TextBox { Name = "txtName" };
+            dw.Controls.Add(txtName);
+            dw.fieldInfoProvider.SetOnScreenKeyboardType(txtName, "TEXT");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList());
+            Assert.Empty(Process.GetProcessesByName("OnScreenKeyboard"));
+            MethodInfo mouseDown = typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic);
+            mouseDown.Invoke(txtName, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0) });
+            mouseDown.Invoke(txtName, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0) });
+            Process keyboard = Process.GetProcessesByName("OnScreenKeyboard").Single();
+            try
+            {
+                // started with the text keyboard's type
+                Assert.Equal("0", File.ReadAllText("/proc/" + keyboard.Id + "/cmdline").Split('\0')[1]);
+            }
+            finally
+            {
+                keyboard.Kill();
             }
         }
     }
