@@ -23,14 +23,14 @@ namespace Tests.Controls
     internal static class Dialogs
     {
         /// <summary>Runs trigger, which opens a modal form of type T, and answers that form with answer once it is shown.</summary>
-        public static bool Answer<T>(Action trigger, Action<T> answer) where T : Form
+        public static bool Answer<T>(Action trigger, Action<T> answer, string title = null) where T : Form
         {
             bool answered = false;
             using (Timer timer = new Timer { Interval = 100 })
             {
                 timer.Tick += (s, e) =>
                 {
-                    T frm = Application.OpenForms.OfType<T>().FirstOrDefault();
+                    T frm = Application.OpenForms.OfType<T>().FirstOrDefault(f => title == null || f.Text == title);
                     if (frm == null || !frm.Visible)
                         return;
                     timer.Stop();
@@ -160,6 +160,25 @@ namespace Tests.Controls
             {
                 keyboard.Kill();
             }
+        }
+    
+        [Fact]
+        public void ALabelOfTheExamIsRenderedAndShownAsPdf()
+        {
+            SPSDetail sps = RISDataStore.getInstance().getRequestedProcedureDetails(500m).spsDetail;
+            DataWindow dw = new DataWindow { Name = "ExamWindow", Size = new System.Drawing.Size(400, 300) };
+            LabelsAndFormsButton button = new LabelsAndFormsButton { Name = "btnLabel", _Name = "Patient label;PatientLabel.rpt", _Action = "PdfReportViewer", _WorklistSpecColumnKey = 1m };
+            dw.Controls.Add(button);
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { sps });
+            string shown = null;
+            Assert.True(Dialogs.Answer<Form>(button.PerformClick, frm =>
+            {
+                shown = System.Text.Encoding.UTF8.GetString(frm.Controls.OfType<global::Stubs.Pdf.PdfViewerControl>().Single().Document);
+                frm.Close();
+            }, "Patient label"));
+            Assert.Equal("PATIENT LABEL\nExam 600\n", shown);
         }
     }
 }
