@@ -189,7 +189,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
                                     mLinkedDataGrid.ContextMenuStrip.MaximumSize = new System.Drawing.Size(130, 200);
                                     mLinkedDataGrid.ContextMenuStrip.Opening += ContextMenuStrip_Opening;
                                 }
-                                if (!mLinkedDataGrid.ContextMenuStrip.Items.ContainsKey(this.Text))
+                                // An empty key is never found (Mono's ContainsKey("") would match the unnamed entries).
+                                if (string.IsNullOrEmpty(this.Text) || !mLinkedDataGrid.ContextMenuStrip.Items.ContainsKey(this.Text))
                                 {
                                     // The entry's click runs GridButtonBase_Click, and its Tag
                                     // lets the Opening handler and GetIndex get back to this

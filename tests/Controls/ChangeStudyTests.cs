@@ -218,6 +218,35 @@ namespace Tests.Controls
             Assert.Equal(3m, tag.ACR_PATHOLOGY_CODE_KEY);
         }
 
+        [Fact]
+        public void TheAngioCodePickedTagsThePPSBesideAnACRButton()
+        {
+            PPSDetail pps = RISDataStore.getInstance().getRequestedProcedureDetails(500m).ppsDetail;
+            DataWindow dw = new DataWindow { Name = "PPSWindow", Size = new System.Drawing.Size(600, 400) };
+            DataGridTable grid = new DataGridTable { Name = "dgPPS" };
+            grid.TableStyles.Add(new DataGridTableStyle { MappingName = "PPS" });
+            ACRAngioPickerButton button = new ACRAngioPickerButton { Name = "btnAngio", LinkedDataGrid = "dgPPS" };
+            dw.Controls.Add(grid);
+            dw.Controls.Add(new ACRCodePickerButton { Name = "btnACR", LinkedDataGrid = "dgPPS" });
+            dw.Controls.Add(button);
+            dw.fieldInfoProvider.SetDataSet(grid, "PPSDetail");
+            dw.fieldInfoProvider.SetDataTable(grid, "PPS");
+            dw.fieldInfoProvider.SetField(grid, "");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { pps });
+            button.GridButtonBase_Layout(button, null);
+
+            Assert.True(Dialogs.Answer<Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR.ACRAngioForm>(button.PerformClick, frm =>
+            {
+                frm.SetSelection(2m);
+                ((Button)frm.AcceptButton).PerformClick();
+            }));
+            PPSDetail.PPS_ACR_CODESRow tag = pps.PPS_ACR_CODES.Single();
+            Assert.Equal(700m, tag.PPS_KEY);
+            Assert.Equal(2m, tag.ACR_ANGIO_CODE_KEY);
+        }
+
         private static DataRow Row(DataTable t, params object[] values)
         {
             DataRow r = t.NewRow();
