@@ -180,5 +180,57 @@ namespace Tests.Controls
             }, "Patient label"));
             Assert.Equal("PATIENT LABEL\nExam 600\n", shown);
         }
+    
+        [Fact]
+        public void TheOrderIsLinkedToTheVisitPickedFromThePatientsVisits()
+        {
+            RISDataStore store = RISDataStore.getInstance();
+            OrderDetail order = store.getRequestedProcedureDetails(500m).orderDetail;
+            ArrayList sets = new ArrayList { store.getPatientDetails(200m).patientDetail, order, store.getVisitDetail(300m).visitDetail };
+            DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(800, 600) };
+            DataWindow dw = new DataWindow { Name = "OrderVisitWindow", Size = new System.Drawing.Size(800, 600) };
+            LinkOrderToVisitButton button = new LinkOrderToVisitButton { Name = "btnLinkVisit" };
+            dw.Controls.Add(button);
+            dwc.Controls.Add(dw);
+            mForm.Controls.Add(dwc);
+            mForm.Show();
+            dwc.LoadData(sets);
+            dw.LoadData(sets);
+
+            button.Field<Button>("DropDownVisitsButton").PerformClick();
+            Infragistics.Win.UltraWinGrid.UltraGrid visits = button.Field<Infragistics.Win.UltraWinGrid.UltraGrid>("DropDownVisitsDataGrid");
+            Assert.Equal(new[] { 300m, 302m }, visits.Rows.Select(r => (decimal)r.Cells["VISIT_KEY"].Value).OrderBy(k => k).ToArray());
+            Application.DoEvents();
+            visits.Rows.Single(r => (decimal)r.Cells["VISIT_KEY"].Value == 302m).Selected = true;
+
+            Assert.Equal(302m, order.ORDERS[0].VISIT_KEY);
+            VisitDetail linked = dwc.GetActiveSets().OfType<VisitDetail>().Single();
+            Assert.Equal(302m, linked.VISIT[0].VISIT_KEY);
+            Assert.True(dwc.HasChanges());
+            dwc.Dispose();
+        }
+    
+        [Fact]
+        public void TheVisitPickedFromThePatientsVisitsIsSelected()
+        {
+            DataWindow dw = new DataWindow { Name = "VisitWindow", Size = new System.Drawing.Size(800, 600) };
+            SelectVisitButton button = new SelectVisitButton { Name = "btnSelectVisit", PatientPersonKey = 200m };
+            dw.Controls.Add(button);
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList());
+            bool changed = false;
+            button.AfterSelectedChanaged += (s, e) => changed = true;
+
+            button.Field<Button>("DropDownVisitsButton").PerformClick();
+            Application.DoEvents();
+            Infragistics.Win.UltraWinGrid.UltraGrid visits = button.Field<Infragistics.Win.UltraWinGrid.UltraGrid>("DropDownVisitsDataGrid");
+            visits.Rows.Single(r => (decimal)r.Cells["VISIT_KEY"].Value == 302m).Selected = true;
+
+            Assert.True(changed);
+            Assert.Equal(302m, button.SelectedVisitKey);
+            Assert.Equal(new DateTime(2026, 12, 28, 8, 0, 0), button.VisitDate);
+            Assert.False(visits.Visible);
+        }
     }
 }
