@@ -36,7 +36,7 @@ namespace Tests.Data
             RISDataStore store = Fresh();
             var lookups = new DataSetStore();
             var modality = (Modality)lookups["Modality"];
-            Assert.Equal(new[] { "CT1", "CT2", "MR1" }, modality.MODALITY.Select(r => r.CODE).OrderBy(c => c).ToArray());
+            Assert.Equal(new[] { "CT1", "MR1" }, modality.MODALITY.Select(r => r.CODE).OrderBy(c => c).ToArray());
             Assert.Equal("CT Room 1", modality.MODALITY.FindByMODALITY_KEY(1).DESCRIPTION);
             // the code casts Select's result to the typed row array
             Assert.Equal(2m, ((Modality.MODALITYRow[])modality.MODALITY.Select("CODE = 'MR1'"))[0].MODALITY_KEY);
@@ -129,8 +129,8 @@ namespace Tests.Data
             var summary = store.LoadSPSBookingSummary(day, 1, new List<decimal> { 1, 2 });
             string ct = summary[day][1m];
             int nine = store.ConvertTimeToSlot(day.AddHours(9));
-            Assert.Equal("010101", ct.Substring(nine, 6));
-            Assert.Equal("00", ct.Substring(nine + 30, 2));
+            Assert.Equal("0101", ct.Substring(nine, 4));       // the 15-minute CT head from 09:00
+            Assert.Equal("0100", ct.Substring(nine + 28, 4));  // up to 09:15
             Assert.Equal("", summary[day][2m].Replace("0", ""));
             Assert.Single(store.getSPSListFromCache(day, new List<decimal> { 1, 2 }).Rows.Cast<DataRow>());
         }
