@@ -102,8 +102,9 @@ namespace Tests.Scheduling
             }
         }
 
-        // Right-clicking the booking: the menu's items; zoom 300%; reset duration undoes a resize; show details gives the
-        // store's bookings their SPS, so edit raises it for the host; remove (answered yes) unbooks the study.
+        // Right-clicking the booking: the menu's items; reset duration drops a duration modifier; zoom 300%; show details
+        // gives the store's bookings their SPS, so edit raises it for the host; change resources opens the studies group;
+        // remove (answered yes) unbooks the study.
         [Fact]
         public void RightClickMenuZoomsResetsShowsDetailsEditsAndRemoves()
         {
@@ -144,6 +145,10 @@ namespace Tests.Scheduling
                     Assert.Equal(600m, edited);
                 }
                 finally { AppointmentCalendarCtr.EditAppointmentClick -= onEdit; }
+
+                item("Change Allocated Resources").PerformClick();
+                var groups = calendar.ExplorerBar.Groups.Cast<Infragistics.Win.UltraWinExplorerBar.UltraExplorerBarGroup>().ToList();
+                Assert.Equal(new[] { "SearchGroup", "pnlStudiesToBeScheduled5" }, groups.Where(g => g.Expanded).Select(g => g.Key)); // the window's studies panel
 
                 MessageBoxCS.Answerer = (text, caption, buttons) => DialogResult.Yes;
                 try
@@ -247,6 +252,38 @@ namespace Tests.Scheduling
                 Assert.Equal(At(11, 0), (DateTime)rows[601m]["START_DATETIME"]);
                 Assert.Equal(1m, rows[601m]["MODALITY_KEY"]);
                 Assert.Equal(At(9, 0), (DateTime)rows[600m]["START_DATETIME"]);
+            }
+        }
+
+        // Move Together (on by default): the CT head and the contrast study booked right after it move as one; with it
+        // switched off in the right-click menu, the CT head moves alone.
+        [Fact]
+        public void MoveTogetherMovesTheBackToBackStudyWithTheBooking()
+        {
+            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            {
+                var calendar = OpenWindow(form, prepare: sps =>
+                {
+                    var contrast = sps.SPS.NewSPSRow();
+                    contrast.SPS_ID = 601; contrast.SPS_CODE_KEY = 3; contrast.REQUESTED_PROCEDURE_ID = 500; contrast.DESCRIPTION = "CT Head with contrast";
+                    contrast.DURATION = 20; contrast.MODALITY_SCHEDULE_GROUP_KEY = 1; contrast.MODALITY_KEY = 1; contrast.START_DATETIME = At(9, 15);
+                    sps.SPS.AddSPSRow(contrast);
+                    sps.AcceptChanges();
+                });
+                var board = BoardOnTheBookingsDay(calendar);
+                Func<decimal, DateTime> start = id => (DateTime)SpsRow(calendar).Table.Select("SPS_ID = " + id)[0]["START_DATETIME"];
+
+                Drag(board, "1", At(9, 5), "1", At(10, 5));
+                Assert.Equal(At(10, 0), start(600m));
+                Assert.Equal(At(10, 15), start(601m));
+
+                var p = PointOf(board, "1", At(10, 5));
+                Cursor.Position = board.PointToScreen(p);
+                board.ContextMenuStrip.Show(board, p);
+                board.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Move Together").PerformClick();
+                Drag(board, "1", At(10, 5), "1", At(11, 5));
+                Assert.Equal(At(11, 0), start(600m));
+                Assert.Equal(At(10, 15), start(601m));
             }
         }
     }
