@@ -36,7 +36,7 @@ namespace Tests.Data
             RISDataStore store = Fresh();
             var lookups = new DataSetStore();
             var modality = (Modality)lookups["Modality"];
-            Assert.Equal(new[] { "CT1", "MR1" }, modality.MODALITY.Select(r => r.CODE).OrderBy(c => c).ToArray());
+            Assert.Equal(new[] { "CT1", "CT2", "MR1" }, modality.MODALITY.Select(r => r.CODE).OrderBy(c => c).ToArray());
             Assert.Equal("CT Room 1", modality.MODALITY.FindByMODALITY_KEY(1).DESCRIPTION);
             // the code casts Select's result to the typed row array
             Assert.Equal(2m, ((Modality.MODALITYRow[])modality.MODALITY.Select("CODE = 'MR1'"))[0].MODALITY_KEY);

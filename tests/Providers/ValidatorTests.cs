@@ -179,7 +179,7 @@ namespace Tests.Providers
         {
             var modalities = (Modality)RISDataStore.getInstance().getLookupTable("Modality").Copy();   // the window's copy
             var added = modalities.MODALITY.NewMODALITYRow();
-            added.MODALITY_KEY = -1m; added.CODE = "CT2";
+            added.MODALITY_KEY = -1m; added.CODE = "CT3";
             modalities.MODALITY.AddMODALITYRow(added);
             Assert.Equal("", Validate(new TextBox(), "MustBeUnique", "MODALITY", "CODE", "CoreLT_Modality", modalities));   // the window shows the new room
             modalities.MODALITY.FindByMODALITY_KEY(2m).CODE = "MR2";   // renamed but not yet saved: the stored MR1 still counts
