@@ -16,6 +16,9 @@ namespace Tests.Scheduling
     [Collection("UI state")]
     public class DayBoardTests
     {
+        // The window's form at the screen's top left, so every point of the board can take the pointer.
+        static SchedulingForm NewForm() => new SchedulingForm { Size = new Size(1200, 800), StartPosition = FormStartPosition.Manual, Location = Point.Empty };
+
         static System.Data.DataRow SpsRow(AppointmentCalendarCtr calendar) =>
             ((global::Velneto.RISr2.DataWindow.DataWindowBase.DataWindow)calendar.FindForm().Controls[0]).GetDataSet("SPSDetail").Tables["SPS"].Rows[0];
 
@@ -87,7 +90,7 @@ namespace Tests.Scheduling
         [Fact]
         public void ResizingAndDraggingTheBookingChangeItsSpsRow()
         {
-            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            using (var form = NewForm())
             {
                 var calendar = OpenWindow(form);
                 var board = BoardOnTheBookingsDay(calendar);
@@ -108,7 +111,7 @@ namespace Tests.Scheduling
         [Fact]
         public void RightClickMenuZoomsResetsShowsDetailsEditsAndRemoves()
         {
-            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            using (var form = NewForm())
             {
                 var calendar = OpenWindow(form);
                 var board = BoardOnTheBookingsDay(calendar);
@@ -165,7 +168,7 @@ namespace Tests.Scheduling
         [Fact]
         public void WalkInBooksTheStudyNowInTheChosenRoom()
         {
-            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            using (var form = NewForm())
             {
                 var calendar = OpenWindow(form);
                 var walkIn = (Infragistics.Win.Misc.UltraDropDownButton)typeof(AppointmentCalendarCtr).GetField("uddRelevantModalities", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(calendar);
@@ -187,7 +190,7 @@ namespace Tests.Scheduling
         [Fact]
         public void ValidationMarksABookingOutsideTheRoomsHours()
         {
-            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            using (var form = NewForm())
             {
                 var calendar = OpenWindow(form);
                 var board = BoardOnTheBookingsDay(calendar);
@@ -217,7 +220,7 @@ namespace Tests.Scheduling
         [Fact]
         public void DoubleClickWithTwoStudiesBooksTheOneChosenInThePopup()
         {
-            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            using (var form = NewForm())
             {
                 var calendar = OpenWindow(form, prepare: sps =>
                 {
@@ -260,7 +263,7 @@ namespace Tests.Scheduling
         [Fact]
         public void MoveTogetherMovesTheBackToBackStudyWithTheBooking()
         {
-            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            using (var form = NewForm())
             {
                 var calendar = OpenWindow(form, prepare: sps =>
                 {

@@ -626,6 +626,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 if (mValidationThread == null)
                 {
                     Thread validationThread = new Thread(new ParameterizedThreadStart(DoValidation));
+                    mValidationThread = validationThread;
 
                     if (mValidateMultiResourceResult)
                     {
