@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using System.Windows.Forms;
 using r2Common.Fields;
 using WordProxyInf;
@@ -8,6 +9,7 @@ using Xunit;
 namespace Tests.R2dw
 {
     using Velneto.RISr2.Datastore;
+    using Velneto.RISr2.Datastore.WebReference;
     using Velneto.RISr2.DataWindow.DataWindowBase;
     using Velneto.RISr2.r2Common.Utils;
     using Velneto.RISr2.r2Common.Word;
@@ -151,6 +153,32 @@ namespace Tests.R2dw
             Assert.Equal(allowEdit, addendum.HasEditor);
             Assert.False(first.HasEditor);
             Assert.Equal("Signed off", first.ReportText);
+        }
+
+        /// <summary>Populated to refresh on tabs: moving to another tab leaves the report as it is, moving to the report's tab writes the edits made since.</summary>
+        [Fact]
+        public void AReportSubscribedToTabsIsRefreshedWhenTheUserMovesToTheReportTab()
+        {
+            ReportDetail report = new ReportDetail();
+            report.REPORT.Rows.Add(report.REPORT.NewREPORTRow().ItemArray.Select((v, i) => i == 0 ? (object)800m : DBNull.Value).ToArray());
+            CachableDWContainer c = CachableDWContainer.GetNewInstance("Tests.dll", typeof(AllConcreteWindows).FullName);
+            mForm.Controls.Add(c);
+            c.DataWindowLoadData(new ArrayList { RISDataStore.getInstance().getUserDetailByUserID("admin", true),
+                RISDataStore.getInstance().getLookupTable(new PersonResource().DataSetName).Copy(), report });
+            DWContainer dwc = CachableDWContainer.FindDWContainer(c);
+            DataField first = new DataField { Name = "txtFirstName1", DataWindow = "CoreUserInfo", XPathExpression = "txtFirstName1" };
+            ReportingSystem wp = new ReportingSystem("AllConcreteWindows.dwc", first);
+            ReportHelper.Populate(wp, null, "user.docx", dwc, false, false, new Velneto.RISr2.Datastore.WebReference.DataSetContainer(), Velneto.RISr2.Lib.Reporting.PopulateSubscriptionType.Tabs);
+            DataWindow info = dwc.dwTabs1.GetDataWindows()[0];
+            Control name = Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.ControlHelper.FindControlByName("txtFirstName1", info);
+
+            name.Text = "Alicia";
+            info.ctr_LostFocus(name, EventArgs.Empty);
+            c.DataWindowSaveData();
+            dwc.dwTabs1.SelectTab("CoreUserRoles");
+            Assert.Equal("Alice", first.ReportText);
+            dwc.dwTabs1.SelectTab("CoreReportViewer");
+            Assert.Equal("Alicia", first.ReportText);
         }
     }
 }
