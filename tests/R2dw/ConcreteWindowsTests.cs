@@ -145,6 +145,33 @@ namespace Tests.R2dw
             }
         }
 
+        /// <summary>The form designer's context for a property of a control placed on a window.</summary>
+        private sealed class DesignContext : System.ComponentModel.ITypeDescriptorContext
+        {
+            public DesignContext(object instance) { Instance = instance; }
+            public object Instance { get; }
+            public System.ComponentModel.IContainer Container { get; } = new System.ComponentModel.Container();
+            public System.ComponentModel.PropertyDescriptor PropertyDescriptor => null;
+            public object GetService(Type serviceType) => null;
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() => true;
+        }
+
+        /// <summary>In the designer of a site window, a grid button may link to the grids of the core window the site extends, NonRLTranslated copies included.</summary>
+        [Theory]
+        [InlineData("Site_CoreUserRolesUnderGrid", "dgRESOURCE_ID")]
+        [InlineData("Site_CoreLT_PersonResourceNonRLTranslatedAboveRolesGrid", "dgRESOURCE_ID,dgADDRESS")]
+        public void AGridButtonOnASiteWindowLinksToTheGridsOfTheCoreWindowItExtends(string site, string grids)
+        {
+            using (DataWindow dw = new DataWindow { Name = site })
+            {
+                AddButton add = new AddButton();
+                dw.Controls.Add(add);
+                string[] values = new DataGridConverter().GetStandardValues(new DesignContext(add)).Cast<string>().ToArray();
+                Assert.Equal(new[] { "" }.Concat(grids.Split(',')), values);
+            }
+        }
+
         [Fact]
         public void EachConcreteWindowOpensFromDataWindowDllInAContainerWithItsData()
         {
