@@ -25,16 +25,14 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             DataWindow host = ControlHelper.FindParentDataWindow(this);
             if (host == null || child == null || host == child)
                 return;
-            // the controls already moved out of the child (the caller moves them one by one) keep their settings there too
-            System.Collections.ArrayList ctrs = ControlHelper.GetControls(child);
-            ctrs.AddRange(child.fieldInfoProvider.Extendees);
-            foreach (Component ctr in ctrs)
+            // by the providers' bags, not the child's controls: the caller moves each control out before it merges
+            host.fieldInfoProvider.Merge(child.fieldInfoProvider);
+            host.validationiProvider1.Merge(child.validationiProvider1);
+            foreach (Control ctr in ControlHelper.GetControls(child))
             {
-                host.fieldInfoProvider.SetKeysValuesByControl(child.fieldInfoProvider.GetKeysValuesByControl(ctr), ctr);
-                host.validationiProvider1.SetKeysValuesByControl(child.validationiProvider1.GetKeysValuesByControl(ctr), ctr);
-                string tip = child.toolTip == null || !(ctr is Control) ? null : child.toolTip.GetToolTip((Control)ctr);
+                string tip = child.toolTip == null ? null : child.toolTip.GetToolTip(ctr);
                 if (!string.IsNullOrEmpty(tip) && host.toolTip != null)
-                    host.toolTip.SetToolTip((Control)ctr, tip);
+                    host.toolTip.SetToolTip(ctr, tip);
             }
         }
     }
