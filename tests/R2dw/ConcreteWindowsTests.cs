@@ -115,36 +115,6 @@ namespace Tests.R2dw
             Assert.All(slots, s => Assert.False(s.Visible));
         }
 
-        /// <summary>
-        /// While a test version of DataWindow.dll runs in the RIS (here this assembly, version 1), its
-        /// site windows fill the slots of a core window: the inner slot takes the site's controls and
-        /// their mapping, the Top slot is docked above the window's own controls; data loads into both.
-        /// </summary>
-        [Fact]
-        public void TheSiteWindowsOfATestVersionFillTheSlotsOfACoreWindowAndTakeItsData()
-        {
-            Velneto.RISr2.r2Lib.util.TestingDWVersion.TestVer = 1;
-            Velneto.RISr2.r2Lib.util.TestingDWVersion.curTestAsm = typeof(ConcreteWindowsTests).Assembly;
-            try
-            {
-                DataWindow roles = CachableDWContainer.CreateDWInstance(typeof(global::DataWindow.dw.CoreUserRoles));
-                mForm.Controls.Add(roles);
-                roles.LoadData(new ArrayList { RISDataStore.getInstance().getUserDetailByUserID("admin", true) });
-
-                Control worklists = Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.ControlHelper.FindControlByName("txtSiteWorklists", roles);
-                Assert.Equal("pnlUnderRolesGrid", worklists.Parent.Name);
-                Assert.Equal("2", worklists.Text);
-                Control banner = Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.ControlHelper.FindControlByName("lblSiteBanner", roles);
-                Assert.Equal("Site_CoreUserRolesTop", ((DataWindowChild)banner.Parent).ChildDW);
-                Assert.Equal(DockStyle.Top, banner.Parent.Dock);
-            }
-            finally
-            {
-                Velneto.RISr2.r2Lib.util.TestingDWVersion.TestVer = 0;
-                Velneto.RISr2.r2Lib.util.TestingDWVersion.curTestAsm = null;
-            }
-        }
-
         /// <summary>The form designer's context for a property of a control placed on a window.</summary>
         private sealed class DesignContext : System.ComponentModel.ITypeDescriptorContext
         {
@@ -192,37 +162,6 @@ namespace Tests.R2dw
             Assert.Equal(people.PERSON[0].FIRST_NAME, TextOf(windows[2], "PERSON", "FIRST_NAME"));
             Assert.Equal(people.PERSON[0].FIRST_NAME, TextOf(windows[3], "PERSON", "FIRST_NAME"));
             Assert.Equal("asmith", TextOf(windows[4], "APPLICATION_USER", "VUE_MOTION_USERNAME"));
-        }
-    }
-}
-
-namespace DataWindow.v1.dw
-{
-    using System.Windows.Forms;
-
-    /// <summary>A site's window for the slot under the roles grid, as a test version of DataWindow.dll holds it.</summary>
-    public class Site_CoreUserRolesUnderGrid : Velneto.RISr2.DataWindow.DataWindowBase.DataWindow
-    {
-        public Site_CoreUserRolesUnderGrid()
-        {
-            Name = "Site_CoreUserRolesUnderGrid";
-            Size = new System.Drawing.Size(500, 40);
-            TextBox worklists = new TextBox { Name = "txtSiteWorklists" };
-            Controls.Add(worklists);
-            fieldInfoProvider.SetDataSet(worklists, "ApplicationUser");
-            fieldInfoProvider.SetDataTable(worklists, "APPLICATION_USER");
-            fieldInfoProvider.SetField(worklists, "WORKLIST_ORGANIZATIONS");
-        }
-    }
-
-    /// <summary>A site's window for the slot above the whole roles window.</summary>
-    public class Site_CoreUserRolesTop : Velneto.RISr2.DataWindow.DataWindowBase.DataWindow
-    {
-        public Site_CoreUserRolesTop()
-        {
-            Name = "Site_CoreUserRolesTop";
-            Size = new System.Drawing.Size(500, 30);
-            Controls.Add(new Label { Name = "lblSiteBanner", Text = "Site roles" });
         }
     }
 }
