@@ -7,6 +7,8 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinSchedule;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
 using Velneto.RISr2.r2Common.Controls;
+using Velneto.RISr2.r2Common.Login;
+using Velneto.RISr2.r2Common.Utils;
 using Xunit;
 using static Tests.Scheduling.SchedulerWindowTests;
 
@@ -102,6 +104,24 @@ namespace Tests.Scheduling
                 Assert.Equal(At(10, 30), (DateTime)sps["START_DATETIME"]);
                 Assert.Equal(3m, sps["MODALITY_KEY"]);
                 Assert.Equal(30m, sps["DURATION"]);
+            }
+        }
+
+        // Without the right to modify durations, dragging the booking's lower edge with Ctrl held does not resize it.
+        [Fact]
+        public void ResizingNeedsTheRightToModifyDurations()
+        {
+            using (var form = NewForm())
+            {
+                var calendar = OpenWindow(form);
+                var board = BoardOnTheBookingsDay(calendar);
+                AuthorizationManager.SetRights(UserContext.getInstance().userPersonKey, new Dictionary<string, AuthLevelEnum> { { "UI.Scheduling", AuthLevelEnum.Full }, { "UI.Scheduling.AllowModifyDuration", AuthLevelEnum.DenyAccess } });
+                try
+                {
+                    Drag(board, "1", At(9, 5), "1", At(9, 30), resize: true);
+                    Assert.Equal(15m, SpsRow(calendar)["DURATION"]);
+                }
+                finally { UserContext.getInstance().Login("admin", ""); }
             }
         }
 
