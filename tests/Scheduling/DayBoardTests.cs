@@ -205,8 +205,8 @@ namespace Tests.Scheduling
             }
         }
 
-        // Validation in the background: the booking dragged to 18:00, after the room's hours, turns to an error bar and
-        // the calendar is not valid; dragged back to 10:00 it is good again.
+        // Validation in the background: the booking dragged to 18:00, after the room's hours, turns to an error bar that
+        // proposes a valid start that day, and the calendar is not valid; dragged back to 10:00 it is good again.
         [Fact]
         public void ValidationMarksABookingOutsideTheRoomsHours()
         {
@@ -227,6 +227,7 @@ namespace Tests.Scheduling
                 dragAndValidate(At(9, 5), At(18, 5));
                 Assert.Equal(At(18, 0), (DateTime)SpsRow(calendar)["START_DATETIME"]);
                 Assert.Equal(AppointmentCalendarCtr.mActiveItemErrorBarColor, Booking(board).BarColor);
+                Assert.Contains("Please try an appointment that starts on " + At(0, 0).ToShortDateString(), Booking(board).Description); // the re-search for valid appointments
                 Assert.False(isValid());
 
                 dragAndValidate(At(18, 5), At(10, 5));
