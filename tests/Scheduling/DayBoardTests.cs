@@ -184,13 +184,13 @@ namespace Tests.Scheduling
             }
         }
 
-        // Walk-in: the drop-down lists the CT head's rooms; choosing CT room 2 books the study there from now.
+        // Walk-in for the CT head not yet booked: the drop-down lists its rooms; choosing CT room 2 books it there from now.
         [Fact]
         public void WalkInBooksTheStudyNowInTheChosenRoom()
         {
             using (var form = NewForm())
             {
-                var calendar = OpenWindow(form);
+                var calendar = OpenWindow(form, prepare: sps => { sps.SPS[0].SetSTART_DATETIMENull(); sps.SPS[0].SetMODALITY_KEYNull(); sps.AcceptChanges(); });
                 var walkIn = (Infragistics.Win.Misc.UltraDropDownButton)typeof(AppointmentCalendarCtr).GetField("uddRelevantModalities", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(calendar);
                 var before = DateTime.Now.AddMinutes(-1);
                 walkIn.DropDown();
@@ -202,6 +202,7 @@ namespace Tests.Scheduling
                 var sps = SpsRow(calendar);
                 Assert.Equal(3m, sps["MODALITY_KEY"]);
                 Assert.InRange((DateTime)sps["START_DATETIME"], before, DateTime.Now.AddMinutes(1));
+                Assert.Contains(DayBoard(calendar).CalendarInfo.Appointments.Cast<Appointment>(), a => a.OwnerKey == "3" && a.StudyKeys != null && a.StudyKeys.Contains(1m));
             }
         }
 
