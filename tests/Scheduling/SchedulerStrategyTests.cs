@@ -101,6 +101,7 @@ namespace Tests.Scheduling
                     { "resourcesDataGrid", resources }, { "resourceSearchBox", new TextBoxSearch() }, { "proceduresDataGrid", new DataGridTable() } });
 
                 List<decimal> offered = null;
+                ResourcePickerForm shown = null;
                 using (var timer = new Timer { Interval = 50 })
                 {
                     timer.Tick += (sender, e) =>
@@ -108,6 +109,7 @@ namespace Tests.Scheduling
                         var picker = Application.OpenForms.OfType<ResourcePickerForm>().FirstOrDefault();
                         if (picker == null) return;
                         timer.Stop();
+                        shown = picker;
                         var all = (UltraGrid)picker.Controls.Find("ugridAll", true)[0];
                         offered = all.Rows.Select(r => (decimal)((DataRowView)r.ListObject)["RESOURCE_ID_KEY"]).OrderBy(k => k).ToList();
                         foreach (var r in all.Rows) r.Selected = 12m.Equals(((DataRowView)r.ListObject)["RESOURCE_ID_KEY"]); // Carol's row clicked
@@ -117,6 +119,7 @@ namespace Tests.Scheduling
                     timer.Start();
                     strategy.PerformStrategy(dw, button);
                 }
+                shown?.Dispose(); // the strategy leaves its dialog undisposed
                 Assert.Equal(new[] { 10m, 12m }, offered);
                 var row = ((CurrencyManager)resources.BindingContext[assignments]).Current as DataRowView;
                 Assert.Equal("Single", row["SELECTION_TEXT"]);
