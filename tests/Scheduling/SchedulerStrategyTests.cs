@@ -94,11 +94,13 @@ namespace Tests.Scheduling
                 var resources = new DataGridTable { DataSource = assignments };
                 var role = new Combobox { DisplayMember = "PERSON_REFERENCE_TYPE_KEY", ValueMember = "PERSON_REFERENCE_TYPE_KEY" };
                 var button = new StrategyControl();
-                form.Controls.AddRange(new Control[] { resources, role, button });
+                var search = new TextBoxSearch();
+                var procedures = new DataGridTable();
+                form.Controls.AddRange(new Control[] { resources, role, button, search, procedures });
                 role.DataSource = ((PersonReferenceType)RISDataStore.getInstance().getLookupTable("PersonReferenceType")).PERSON_REFERENCE_TYPE;
                 role.SelectedValue = 1m;
                 var strategy = StrategyFactory.getStrategy("ResourceSubsetStrategy", new Dictionary<string, Control> { { "strategyButton", button }, { "personReferenceTypeKey", role },
-                    { "resourcesDataGrid", resources }, { "resourceSearchBox", new TextBoxSearch() }, { "proceduresDataGrid", new DataGridTable() } });
+                    { "resourcesDataGrid", resources }, { "resourceSearchBox", search }, { "proceduresDataGrid", procedures } });
 
                 List<decimal> offered = null;
                 ResourcePickerForm shown = null;
