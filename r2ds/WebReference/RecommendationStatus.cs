@@ -6,7 +6,7 @@ public partial class RecommendationStatus : DataSet {
   public RecommendationStatus() { Schema.Init(this, "RecommendationStatus", new RECOMMENDATION_STATUSDataTable()); }
   public RECOMMENDATION_STATUSDataTable RECOMMENDATION_STATUS => (RECOMMENDATION_STATUSDataTable)Tables["RECOMMENDATION_STATUS"];
   public partial class RECOMMENDATION_STATUSDataTable : TypedTable<RECOMMENDATION_STATUSRow> {
-    public RECOMMENDATION_STATUSDataTable() : base("RECOMMENDATION_STATUS", b => new RECOMMENDATION_STATUSRow(b), "RECOMMENDATION_STATUS_KEY:d", "") { }
+    public RECOMMENDATION_STATUSDataTable() : base("RECOMMENDATION_STATUS", b => new RECOMMENDATION_STATUSRow(b), "RECOMMENDATION_STATUS_KEY:d CODE:s", "") { }
     public DataColumn RECOMMENDATION_STATUS_KEYColumn => Columns["RECOMMENDATION_STATUS_KEY"];
     public RECOMMENDATION_STATUSRow NewRECOMMENDATION_STATUSRow() => NewTypedRow(); public void AddRECOMMENDATION_STATUSRow(RECOMMENDATION_STATUSRow row) => Rows.Add(row); public void RemoveRECOMMENDATION_STATUSRow(RECOMMENDATION_STATUSRow row) => Rows.Remove(row);
   }

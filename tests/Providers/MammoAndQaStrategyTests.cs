@@ -230,5 +230,32 @@ namespace Tests.Providers
                 Assert.Equal("33", row.PATHOLOGY_OVERALL);      // the overall stays
             }
         }
+
+        [Fact]
+        public void TheFinalRecommendationsOfTheReportAreTheEarliestFindingRecommendations()
+        {
+            var exam = RISDataStore.getInstance().getSPSDetails(600);             // PPS 700, reported in report 800
+            var report = new ReportDetail();
+            var r = report.REPORT.NewREPORTRow();
+            r.REPORT_KEY = 800m;
+            report.REPORT.AddREPORTRow(r);
+            var findings = new FindingDetail();
+            var baseDate = new System.DateTime(2026, 12, 21);
+            foreach (var (rp, side, months) in new[] { (1m, 1m, 6), (1m, 2m, 6), (2m, 3m, 12) })
+                findings.FINDING_RECOMENDATION.Rows.Add(1m, rp, rp, side, baseDate, baseDate.AddMonths(months));
+            findings.FINAL_RECOMENDATION.Rows.Add(baseDate.AddMonths(1), 1m, 1m, 1m, baseDate, 9m, 800m);   // an earlier calculation of this report
+            findings.FINAL_RECOMENDATION.Rows.Add(baseDate.AddMonths(3), 1m, 1m, 1m, baseDate, 9m, 799m);   // another report's
+            using (var form = new Form())
+            {
+                var recalc = new Button { Name = "btnRecalculate" };
+                var dw = StrategyEngineTests.HostedWindow(form, recalc);
+                dw.LoadData(new ArrayList { findings, exam.ppsDetail, report });
+                var sc = StrategyEngineTests.AddStrategy(dw, "stratFinalRecommendations", "CalculateFinalRecommendations", new Dictionary<string, Control> { { "BUTTON", recalc } });
+                dw.strategyProvider.ExecuteStrategy(sc, recalc);
+            }
+            // the six-month follow-ups of both sides become final and current; the yearly one waits
+            Assert.Equal(new[] { "799 1 2027-03 9", "- 1 2027-06 1", "- 2 2027-06 1" }, findings.FINAL_RECOMENDATION.Select(f =>
+                (f.IsREPORT_KEYNull() ? "-" : f.REPORT_KEY.ToString()) + " " + f.SIDE_KEY + " " + f.RECOMMENDED_DATE.ToString("yyyy-MM") + " " + f.STATUS_KEY));
+        }
     }
 }
