@@ -6,7 +6,7 @@ public partial class BreastImagingFollowup : DataSet {
   public BreastImagingFollowup() { Schema.Init(this, "BreastImagingFollowup", new BREAST_IMAGING_FOLLOWUPDataTable()); }
   public BREAST_IMAGING_FOLLOWUPDataTable BREAST_IMAGING_FOLLOWUP => (BREAST_IMAGING_FOLLOWUPDataTable)Tables["BREAST_IMAGING_FOLLOWUP"];
   public partial class BREAST_IMAGING_FOLLOWUPDataTable : TypedTable<BREAST_IMAGING_FOLLOWUPRow> {
-    public BREAST_IMAGING_FOLLOWUPDataTable() : base("BREAST_IMAGING_FOLLOWUP", b => new BREAST_IMAGING_FOLLOWUPRow(b), "FOLLOWUP_RP_CODE_KEY:d FOLLOWUP_SPS_CODE_KEY:d LATERALITY_KEY:d", "") { }
+    public BREAST_IMAGING_FOLLOWUPDataTable() : base("BREAST_IMAGING_FOLLOWUP", b => new BREAST_IMAGING_FOLLOWUPRow(b), "FOLLOWUP_RP_CODE_KEY:d FOLLOWUP_SPS_CODE_KEY:d LATERALITY_KEY:d RP_CODE_KEY:d SPS_CODE_KEY:d BIRADS_KEY:d IS_DEFAULT:s ACTIVE:s", "") { }
     public DataColumn FOLLOWUP_RP_CODE_KEYColumn => Columns["FOLLOWUP_RP_CODE_KEY"];
     public DataColumn FOLLOWUP_SPS_CODE_KEYColumn => Columns["FOLLOWUP_SPS_CODE_KEY"];
     public DataColumn LATERALITY_KEYColumn => Columns["LATERALITY_KEY"];

@@ -166,7 +166,7 @@ public partial class PPSDetail : DataSet {
   }
   public RP_X_PPSDataTable RP_X_PPS => (RP_X_PPSDataTable)Tables["RP_X_PPS"];
   public partial class RP_X_PPSDataTable : TypedTable<RP_X_PPSRow> {
-    public RP_X_PPSDataTable() : base("RP_X_PPS", b => new RP_X_PPSRow(b), "REQUESTED_PROCEDURE_ID:d", "") { }
+    public RP_X_PPSDataTable() : base("RP_X_PPS", b => new RP_X_PPSRow(b), "REQUESTED_PROCEDURE_ID:d PPS_KEY:d", "") { }
     public DataColumn REQUESTED_PROCEDURE_IDColumn => Columns["REQUESTED_PROCEDURE_ID"];
     public RP_X_PPSRow NewRP_X_PPSRow() => NewTypedRow(); public void AddRP_X_PPSRow(RP_X_PPSRow row) => Rows.Add(row); public void RemoveRP_X_PPSRow(RP_X_PPSRow row) => Rows.Remove(row);
   }

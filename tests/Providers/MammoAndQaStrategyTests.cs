@@ -257,5 +257,52 @@ namespace Tests.Providers
             Assert.Equal(new[] { "799 1 2027-03 9", "- 1 2027-06 1", "- 2 2027-06 1" }, findings.FINAL_RECOMENDATION.Select(f =>
                 (f.IsREPORT_KEYNull() ? "-" : f.REPORT_KEY.ToString()) + " " + f.SIDE_KEY + " " + f.RECOMMENDED_DATE.ToString("yyyy-MM") + " " + f.STATUS_KEY));
         }
+
+        [Fact]
+        public void AFindingIsRecommendedTheDefaultFollowupExamOfItsBiradsAndSideAtItsFollowupTime()
+        {
+            var rules = new BreastImagingFollowup();
+            // columns: FOLLOWUP_RP_CODE_KEY FOLLOWUP_SPS_CODE_KEY LATERALITY_KEY RP_CODE_KEY SPS_CODE_KEY BIRADS_KEY IS_DEFAULT ACTIVE
+            rules.BREAST_IMAGING_FOLLOWUP.Rows.Add(7m, 7m, 1m, System.DBNull.Value, 1m, 904m, "Y", "Y");           // left, any requested procedure
+            rules.BREAST_IMAGING_FOLLOWUP.Rows.Add(6m, 6m, 2m, 1m, 1m, 904m, "N", "Y");                             // right, not the default
+            rules.BREAST_IMAGING_FOLLOWUP.Rows.Add(8m, 8m, System.DBNull.Value, 1m, System.DBNull.Value, 904m, "Y", "Y");   // either side
+            RISDataStore.getInstance().updateLookupTable(rules);
+            var exam = RISDataStore.getInstance().getSPSDetails(600);             // PPS 700 of requested procedure 500 (RP code 1, SPS code 1)
+            var report = new ReportDetail();
+            report.REPORT.Rows.Add(report.REPORT.NewREPORTRow().ItemArray.Select((v, i) => i == 0 ? (object)800m : System.DBNull.Value).ToArray());
+            var findings = new FindingDetail();
+            var finding = findings.FINDING.NewFINDINGRow();
+            finding.FINDING_KEY = 1m; finding.BIRADS_KEY = 904m; finding.SIDE_KEY = 1m; finding.FOLLOWUP_TIME = 6m;
+            findings.FINDING.AddFINDINGRow(finding);
+            var sets = new ArrayList { findings, exam.ppsDetail, exam.spsDetail, report };
+            using (var form = new Form())
+            using (var container = new Velneto.RISr2.DataWindow.DataWindowBase.DWContainer())
+            {
+                var birads = new ComboBox { Name = "cbBirads" };
+                var side = new ComboBox { Name = "cbSide" };
+                var followup = new ComboBox { Name = "cbFollowup" };
+                var dw = StrategyEngineTests.HostedWindow(form);
+                var grid = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgFindings", findings, "FINDING");
+                container.LoadData(sets);
+                dw.dwc = container;                                                   // as the container's tabs join their windows
+                form.Show();
+                dw.LoadData(sets);
+                var sc = StrategyEngineTests.AddStrategy(dw, "stratRecommendations", "CalculateRecommendationsStrategy", new Dictionary<string, Control>
+                    { { "FINDINGS_GRID", grid }, { "BIRADS", birads }, { "SIDE", side }, { "FOLLOWUP", followup }, { "FINDING_AUTO_RECOMMENDATIONS_BUTTON", new Button() } });
+
+                System.Func<string> recommended = () => string.Join(",", findings.FINDING_RECOMENDATION.Select("", "", DataViewRowState.CurrentRows)
+                    .Cast<FindingDetail.FINDING_RECOMENDATIONRow>().Select(r => r.RP_CODE_KEY + "/" + r.SIDE_KEY + "/" + r.RECOMMENDED_DATE.ToString("yyyy-MM")));
+                dw.strategyProvider.ExecuteStrategy(sc, birads);
+                Assert.Equal("7/1/2027-06", recommended());                          // six months after the exam of 2026-12-21
+                Assert.Equal(1, findings.FINAL_RECOMENDATION.Count);
+
+                finding.SIDE_KEY = 2m;                                                // no default for the right side: the either-side one, bilateral
+                dw.strategyProvider.ExecuteStrategy(sc, side);
+                Assert.Equal("8/3/2027-06", recommended());
+                finding.FOLLOWUP_TIME = 12m;
+                dw.strategyProvider.ExecuteStrategy(sc, followup);
+                Assert.Equal("8/3/2027-12", recommended());
+            }
+        }
     }
 }
