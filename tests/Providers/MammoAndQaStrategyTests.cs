@@ -304,5 +304,62 @@ namespace Tests.Providers
                 Assert.Equal("8/3/2027-12", recommended());
             }
         }
+
+        [Fact]
+        public void TickingAPriorFindingCorrelatesItUnlessItsExamWasNegativeAndTickingAFindingResolvesItManually()
+        {
+            var findings = new FindingDetail();
+            var current = findings.FINDING.NewFINDINGRow();
+            current.FINDING_KEY = 1m; current.RESOLUTION_REASON_KEY = 3m; current.RESOLUTION_NOTE = "seen on US";
+            findings.FINDING.AddFINDINGRow(current);
+            foreach (var (prior, negative) in new[] { (11m, "N"), (12m, "Y") })
+            {
+                var p = findings.VWFINDINGLIST.NewVWFINDINGLISTRow();
+                p.FINDING_KEY = prior; p.SELECTED_FINDING_KEY = 1m; p["NEGATIVE_EXAM"] = negative; p.SELECTED = "N";
+                findings.VWFINDINGLIST.AddVWFINDINGLISTRow(p);
+            }
+            var shown = new List<string>();
+            Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = (text, caption, buttons) => { shown.Add(text); return DialogResult.OK; };
+            try
+            {
+                using (var form = new Form())
+                {
+                    var correlate = new CheckBox { Name = "chkCorrelate" };
+                    var resolve = new CheckBox { Name = "chkResolved" };
+                    var dw = StrategyEngineTests.HostedWindow(form);
+                    var priors = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgPriors", findings, "VWFINDINGLIST");
+                    var grid = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgFindings", findings, "FINDING");
+                    form.Show();
+                    dw.LoadData(new ArrayList { findings });
+                    var correlation = StrategyEngineTests.AddStrategy(dw, "stratCorrelate", "UpdateManualCorrelationStrategy", new Dictionary<string, Control> { { "PRIOR_FINDINGS_GRID", priors }, { "CHECK_BOX", correlate } });
+                    var resolution = StrategyEngineTests.AddStrategy(dw, "stratResolve", "CheckManualResolutionStrategy", new Dictionary<string, Control> { { "FINDINGS_GRID", grid }, { "RESOLUTION_CHECK_BOX", resolve } });
+
+                    findings.VWFINDINGLIST[0].SELECTED = "Y";
+                    dw.strategyProvider.ExecuteStrategy(correlation, correlate);
+                    Assert.Equal(new[] { "1>11 N" }, findings.FINDING_CORRELATION.Select(c => c.FINDING_KEY + ">" + c.CORRELATED_TO_FINDING_KEY + " " + c.COPIED_FROM_PRIOR_FINDING));
+                    findings.VWFINDINGLIST[0].SELECTED = "N";
+                    dw.strategyProvider.ExecuteStrategy(correlation, correlate);
+                    Assert.Empty(findings.FINDING_CORRELATION.Select());
+
+                    ((CurrencyManager)priors.BindingContext[priors.DataSource]).Position = 1;
+                    findings.VWFINDINGLIST[1].SELECTED = "Y";
+                    dw.strategyProvider.ExecuteStrategy(correlation, correlate);
+                    Assert.Equal(new[] { "Can not correlate finding to a negative exam." }, shown);
+                    Assert.Equal("N", findings.VWFINDINGLIST[1].SELECTED);
+                    Assert.Empty(findings.FINDING_CORRELATION.Select());
+
+                    current.SELECTED = "Y";
+                    dw.strategyProvider.ExecuteStrategy(resolution, resolve);
+                    Assert.Equal(1m, current.RESOLUTION_STATUS_KEY);   // ResolvedManually
+                    current.SELECTED = "N";
+                    dw.strategyProvider.ExecuteStrategy(resolution, resolve);
+                    Assert.True(current.IsRESOLUTION_STATUS_KEYNull() && current.IsRESOLUTION_REASON_KEYNull() && current.IsRESOLUTION_NOTENull());
+                }
+            }
+            finally
+            {
+                Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = null;
+            }
+        }
     }
 }
