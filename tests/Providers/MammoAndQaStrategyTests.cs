@@ -361,5 +361,87 @@ namespace Tests.Providers
                 Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = null;
             }
         }
+
+        [Fact]
+        public void DeletingAFindingRenumbersTheRestAndAnApprovedFindingStays()
+        {
+            var findings = new FindingDetail();
+            foreach (var (key, canDelete) in new[] { (1m, "Y"), (2m, (string)null), (3m, "N") })
+            {
+                var f = findings.FINDING.NewFINDINGRow();
+                f.FINDING_KEY = key; f.FINDING_NUMBER = key; f.DESCRIPTION = "finding " + key;
+                if (canDelete != null) f.CAN_DELETE = canDelete;
+                findings.FINDING.AddFINDINGRow(f);
+            }
+            findings.AcceptChanges();
+            var shown = new List<string>();
+            Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = (text, caption, buttons) => { shown.Add(text); return DialogResult.OK; };
+            try
+            {
+                using (var form = new Form())
+                {
+                    var delete = new Button { Name = "btnDeleteFinding" };
+                    var dw = StrategyEngineTests.HostedWindow(form, delete);
+                    var grid = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgFindings", findings, "FINDING");
+                    form.Show();
+                    dw.LoadData(new ArrayList { findings });
+                    var sc = StrategyEngineTests.AddStrategy(dw, "stratDeleteFinding", "DeleteFindingStrategy", new Dictionary<string, Control> { { "FINDINGS_GRID", grid }, { "DELETE_BUTTON", delete } });
+                    var cm = (CurrencyManager)grid.BindingContext[grid.DataSource];
+
+                    cm.Position = 1;                                   // never approved: may go
+                    dw.strategyProvider.ExecuteStrategy(sc, delete);
+                    Assert.Equal(new[] { "finding 1 #1", "finding 3 #2" }, findings.FINDING.Select("", "", DataViewRowState.CurrentRows).Select(f => f["DESCRIPTION"] + " #" + f["FINDING_NUMBER"]));
+
+                    ((CurrencyManager)grid.BindingContext[grid.DataSource]).Position = 1;   // finding 3 was approved
+                    dw.strategyProvider.ExecuteStrategy(sc, delete);
+                    Assert.Equal(2, findings.FINDING.Select().Length);
+                    Assert.Equal(new[] { "The selected finding was approved and can not be deleted" }, shown);
+                }
+            }
+            finally
+            {
+                Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = null;
+            }
+        }
+
+        [Fact]
+        public void TickingAPriorExamAddsItsFilmComparisonByReportOrElseByExam()
+        {
+            var findings = new FindingDetail();
+            foreach (var (report, pps) in new[] { (800m, 700m), (-1m, 701m) })
+            {
+                var e = findings.VWEXAMLIST.NewVWEXAMLISTRow();
+                e.PPS_KEY = pps; e.SELECTED = "N";
+                if (report > 0) { e.REPORT_KEY = report; e.REPORT_MAX_VERSION = 2m; }
+                findings.VWEXAMLIST.AddVWEXAMLISTRow(e);
+            }
+            using (var form = new Form())
+            {
+                var check = new CheckBox { Name = "chkCompare" };
+                var dw = StrategyEngineTests.HostedWindow(form);
+                var exams = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgPriorExams", findings, "VWEXAMLIST");
+                var comparisons = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgComparisons", findings, "FILM_COMPARISON");
+                form.Show();
+                dw.LoadData(new ArrayList { findings });
+                var sc = StrategyEngineTests.AddStrategy(dw, "stratCompare", "UpdateFilmComparisonStrategy", new Dictionary<string, Control>
+                    { { "PRIOR_EXAMS_GRID", exams }, { "FILM_COMPARISON_GRID", comparisons }, { "CHECK_BOX", check } });
+                var cm = (CurrencyManager)exams.BindingContext[exams.DataSource];
+                System.Func<string> compared = () => string.Join(",", findings.FILM_COMPARISON.Select("", "", DataViewRowState.CurrentRows)
+                    .Select(c => c["COMPARED_TO_REPORT_KEY"] + "/" + c["COMPARED_TO_REPORT_VERSION"] + "/" + c["COMPARED_TO_PPS_KEY"]));
+
+                foreach (var row in new[] { 0, 1 })
+                {
+                    cm.Position = row;
+                    findings.VWEXAMLIST[row].SELECTED = "Y";
+                    dw.strategyProvider.ExecuteStrategy(sc, check);
+                    dw.strategyProvider.ExecuteStrategy(sc, check);   // once only
+                }
+                Assert.Equal("800/2/,//701", compared());
+                cm.Position = 0;
+                findings.VWEXAMLIST[0].SELECTED = "N";
+                dw.strategyProvider.ExecuteStrategy(sc, check);
+                Assert.Equal("//701", compared());
+            }
+        }
     }
 }
