@@ -443,5 +443,75 @@ namespace Tests.Providers
                 Assert.Equal("//701", compared());
             }
         }
+
+        [Theory]
+        [InlineData(new double[0], "No right findings", "No left findings")]
+        [InlineData(new[] { 1d }, "No right findings", "")]  // a left finding: only the right breast is clear
+        [InlineData(new[] { 3d }, "", "")]                   // a bilateral finding covers both
+        public void OnABilateralExamEachBreastWithoutFindingsGetsItsClearText(double[] sides, string right, string left)
+        {
+            var pps = RISDataStore.getInstance().getSPSDetails(600).ppsDetail;   // no side on the procedure: both breasts
+            var findings = new FindingDetail();
+            foreach (var side in sides)
+            {
+                var f = findings.FINDING.NewFINDINGRow();
+                f.FINDING_KEY = findings.FINDING.Count + 1; f.SIDE_KEY = (decimal)side;
+                findings.FINDING.AddFINDINGRow(f);
+            }
+            using (var form = new Form())
+            {
+                var rightText = new TextBox { Name = "txtRight" };
+                var leftText = new TextBox { Name = "txtLeft" };
+                var dw = StrategyEngineTests.HostedWindow(form);
+                var grid = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgFindings", findings, "FINDING");
+                dw.LoadData(new ArrayList { pps, findings });
+                var sc = StrategyEngineTests.AddStrategy(dw, "stratSides", "ExamLateralityStrategy", new Dictionary<string, Control>
+                {
+                    { "RIGHT_TEXT_FIELD", rightText }, { "LEFT_TEXT_FIELD", leftText }, { "FINDING_GRID", grid },
+                    { "RIGHT_EXPR", new Label { Text = "No right findings" } }, { "LEFT_EXPR", new Label { Text = "No left findings" } },
+                });
+                dw.strategyProvider.ExecuteStrategy(sc, grid);
+                Assert.Equal(right, rightText.Text);
+                Assert.Equal(left, leftText.Text);
+            }
+        }
+
+        [Fact]
+        public void SelectingAFindingTicksThePriorFindingsCorrelatedWithIt()
+        {
+            var findings = new FindingDetail();
+            foreach (var key in new[] { 1m, 2m })
+            {
+                var f = findings.FINDING.NewFINDINGRow();
+                f.FINDING_KEY = key;
+                findings.FINDING.AddFINDINGRow(f);
+            }
+            foreach (var prior in new[] { 11m, 12m, 13m })
+            {
+                var p = findings.VWFINDINGLIST.NewVWFINDINGLISTRow();
+                p.FINDING_KEY = prior; p.SELECTED = "N";
+                findings.VWFINDINGLIST.AddVWFINDINGLISTRow(p);
+            }
+            foreach (var (finding, prior) in new[] { (1m, 11m), (1m, 13m), (2m, 12m) })
+                findings.FINDING_CORRELATION.Rows.Add(finding, prior, "N");
+            using (var form = new Form())
+            {
+                var manual = new Button { Name = "btnManualCorrelation" };
+                var dw = StrategyEngineTests.HostedWindow(form, manual);
+                var grid = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgFindings", findings, "FINDING");
+                form.Show();
+                dw.LoadData(new ArrayList { findings });
+                var sc = StrategyEngineTests.AddStrategy(dw, "stratCorrelated", "CheckCorrelatedFindingsStrategy", new Dictionary<string, Control>
+                    { { "FINDINGS_GRID", grid }, { "MANUAL_CORRELATION_BUTTON", manual }, { "FINDING_KEY_AFTER_ROW_WAS_CHANGED", new TextBox() } });
+
+                foreach (var (row, ticked) in new[] { (0, "Y N Y"), (1, "N Y N") })
+                {
+                    ((CurrencyManager)grid.BindingContext[grid.DataSource]).Position = row;
+                    dw.strategyProvider.ExecuteStrategy(sc, manual);
+                    Assert.Equal(ticked, string.Join(" ", findings.VWFINDINGLIST.Select(p => p.SELECTED)));
+                    Assert.All(findings.VWFINDINGLIST, p => Assert.Equal(row + 1m, p.SELECTED_FINDING_KEY));
+                }
+            }
+        }
     }
 }
