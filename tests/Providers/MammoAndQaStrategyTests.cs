@@ -513,5 +513,55 @@ namespace Tests.Providers
                 }
             }
         }
+
+        [Fact]
+        public void FindingsTickedForAPathologyAreLinkedToItShownTickedAndListedUnderIt()
+        {
+            var pathology = new PathologyDetail();
+            foreach (var finding in new[] { 1m, 2m, 3m }) pathology.VWFINDINGLIST.Rows.Add(finding, "N", 7m);
+            pathology.FINDING_X_PATHOLOGY.Rows.Add(3m, 8m, System.DateTime.Today);       // linked to another pathology
+            var findings = new FindingDetail();
+            foreach (var key in new[] { 1m, 2m, 3m })
+            {
+                var f = findings.FINDING.NewFINDINGRow();
+                f.FINDING_KEY = key;
+                findings.FINDING.AddFINDINGRow(f);
+            }
+            using (var form = new Form())
+            {
+                var key = new TextBox { Name = "txtPathologyKey" };
+                var tick = new CheckBox { Name = "chkLinked" };
+                var show = new Button { Name = "btnFindings" };
+                var dw = StrategyEngineTests.HostedWindow(form, show);
+                var list = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgPathologyFindings", pathology, "VWFINDINGLIST");
+                var linked = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgLinkedFindings", findings, "FINDING");
+                dw.fieldInfoProvider.SetFilterField(linked, "<FreeForm>");
+                form.Show();
+                dw.LoadData(new ArrayList { pathology, findings });
+                var update = StrategyEngineTests.AddStrategy(dw, "stratLink", "UpdatePathologyFindings", new Dictionary<string, Control> { { "FindingsGrid", list }, { "Checkbox", tick } });
+                var check = StrategyEngineTests.AddStrategy(dw, "stratTicked", "CheckPathologyFindings", new Dictionary<string, Control> { { "PathologyKey", key }, { "FindingButton", show } });
+                var display = StrategyEngineTests.AddStrategy(dw, "stratShow", "DisplayFindingsStrategy", new Dictionary<string, Control>
+                    { { "PathologyKey", key }, { "FindingDataGrid", linked }, { "PathologyFindingsDataGrid", list } });
+                var cm = (CurrencyManager)list.BindingContext[list.DataSource];
+                foreach (var row in new[] { 0, 1 })
+                {
+                    cm.Position = row;
+                    pathology.VWFINDINGLIST[row].SELECTED = "Y";
+                    dw.strategyProvider.ExecuteStrategy(update, tick);
+                    dw.strategyProvider.ExecuteStrategy(update, tick);   // linked once
+                }
+                cm.Position = 0;
+                pathology.VWFINDINGLIST[0].SELECTED = "N";
+                dw.strategyProvider.ExecuteStrategy(update, tick);
+                Assert.Equal(new[] { "3>8", "2>7" }, pathology.FINDING_X_PATHOLOGY.Select("", "", DataViewRowState.CurrentRows).Select(x => x["FINDING_KEY"] + ">" + x["PATHOLOGY_KEY"]));
+
+                key.Text = "7";
+                pathology.VWFINDINGLIST[1].SELECTED = "N";
+                dw.strategyProvider.ExecuteStrategy(check, show);
+                Assert.Equal("N Y N", string.Join(" ", pathology.VWFINDINGLIST.Select(r => r.SELECTED)));
+                dw.strategyProvider.ExecuteStrategy(display, key);
+                Assert.Equal(new[] { 2m }, ((System.Data.DataView)linked.DataSource).Cast<DataRowView>().Select(v => (decimal)v["FINDING_KEY"]));
+            }
+        }
     }
 }
