@@ -245,17 +245,30 @@ namespace Tests.Providers
                 findings.FINDING_RECOMENDATION.Rows.Add(1m, rp, rp, side, baseDate, baseDate.AddMonths(months));
             findings.FINAL_RECOMENDATION.Rows.Add(baseDate.AddMonths(1), 1m, 1m, 1m, baseDate, 9m, 800m);   // an earlier calculation of this report
             findings.FINAL_RECOMENDATION.Rows.Add(baseDate.AddMonths(3), 1m, 1m, 1m, baseDate, 9m, 799m);   // another report's
+            System.Func<string[]> final = () => findings.FINAL_RECOMENDATION.Select("", "", DataViewRowState.CurrentRows).Cast<FindingDetail.FINAL_RECOMENDATIONRow>().Select(f =>
+                (f.IsREPORT_KEYNull() ? "-" : f.REPORT_KEY.ToString()) + " " + f.SIDE_KEY + " " + f.RECOMMENDED_DATE.ToString("yyyy-MM") + " " + f.STATUS_KEY).ToArray();
             using (var form = new Form())
             {
                 var recalc = new Button { Name = "btnRecalculate" };
-                var dw = StrategyEngineTests.HostedWindow(form, recalc);
+                var delete = new Button { Name = "btnDeleteRecommendation" };
+                var dw = StrategyEngineTests.HostedWindow(form, recalc, delete);
+                var grid = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgRecommendations", findings, "FINDING_RECOMENDATION");
+                form.Show();
                 dw.LoadData(new ArrayList { findings, exam.ppsDetail, report });
                 var sc = StrategyEngineTests.AddStrategy(dw, "stratFinalRecommendations", "CalculateFinalRecommendations", new Dictionary<string, Control> { { "BUTTON", recalc } });
                 dw.strategyProvider.ExecuteStrategy(sc, recalc);
+                // the six-month follow-ups of both sides become final and current; the yearly one waits
+                Assert.Equal(new[] { "799 1 2027-03 9", "- 1 2027-06 1", "- 2 2027-06 1" }, final());
+
+                var removal = StrategyEngineTests.AddStrategy(dw, "stratDeleteRecommendation", "DeleteRecommendationStrategy",
+                    new Dictionary<string, Control> { { "FINDING_RECOMMENDATION_GRID", grid }, { "DELETE_BUTTON", delete } });
+                foreach (var row in new[] { 1, 0 })                   // both six-month ones deleted: the yearly one is final
+                {
+                    ((CurrencyManager)grid.BindingContext[grid.DataSource]).Position = row;
+                    dw.strategyProvider.ExecuteStrategy(removal, delete);
+                }
+                Assert.Equal(new[] { "799 1 2027-03 9", "- 3 2027-12 1" }, final());
             }
-            // the six-month follow-ups of both sides become final and current; the yearly one waits
-            Assert.Equal(new[] { "799 1 2027-03 9", "- 1 2027-06 1", "- 2 2027-06 1" }, findings.FINAL_RECOMENDATION.Select(f =>
-                (f.IsREPORT_KEYNull() ? "-" : f.REPORT_KEY.ToString()) + " " + f.SIDE_KEY + " " + f.RECOMMENDED_DATE.ToString("yyyy-MM") + " " + f.STATUS_KEY));
         }
 
         [Fact]
