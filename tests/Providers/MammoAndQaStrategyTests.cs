@@ -576,5 +576,62 @@ namespace Tests.Providers
                 Assert.Equal(new[] { 2m }, ((System.Data.DataView)linked.DataSource).Cast<DataRowView>().Select(v => (decimal)v["FINDING_KEY"]));
             }
         }
+
+        [Fact]
+        public void ANegativeAssessmentReplacesTheFindingsByOneNegativeFindingOnceTheReaderAgrees()
+        {
+            var exam = RISDataStore.getInstance().getSPSDetails(600);             // no side on the procedure: both breasts
+            var findings = new FindingDetail();
+            var mass = findings.FINDING.NewFINDINGRow();
+            mass.FINDING_KEY = 1m; mass.BIRADS_KEY = 4m; mass.SIDE_KEY = 1m; mass.DESCRIPTION = "mass";
+            findings.FINDING.AddFINDINGRow(mass);
+            var assessment = findings.FINAL_ASSESMENT.NewFINAL_ASSESMENTRow();
+            assessment.ASSESMENT_TYPE = "A";
+            findings.FINAL_ASSESMENT.AddFINAL_ASSESMENTRow(assessment);
+            findings.AcceptChanges();
+            var sets = new ArrayList { findings, exam.ppsDetail, exam.spsDetail };
+            var answer = DialogResult.No;
+            Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = (text, caption, buttons) => answer;
+            try
+            {
+                using (var form = new Form())
+                using (var container = new Velneto.RISr2.DataWindow.DataWindowBase.DWContainer())
+                {
+                    var negative = new RadioButton { Name = "rbNegative" };
+                    var auto = new RadioButton { Name = "rbAuto", Checked = true };
+                    var previous = new TextBox { Name = "txtPreviousState" };
+                    form.Controls.AddRange(new Control[] { negative, auto });
+                    var dw = StrategyEngineTests.HostedWindow(form);
+                    container.LoadData(sets);
+                    dw.dwc = container;
+                    dw.LoadData(sets);
+                    var sc = StrategyEngineTests.AddStrategy(dw, "stratAssessment", "ChangingAssesmentTypeStrategy", new Dictionary<string, Control>
+                        { { "NEGATIVE_RADIO_BUTTON", negative }, { "AUTO_RADIO_BUTTON", auto }, { "PREVIOUS_STATE", previous } });
+                    System.Func<string> current = () => string.Join(",", findings.FINDING.Select("", "", DataViewRowState.CurrentRows)
+                        .Select(f => f["DESCRIPTION"] + " " + f["BIRADS_KEY"] + "/" + f["SIDE_KEY"] + "/" + f["FOLLOWUP_TIME"]));
+
+                    negative.Checked = true;                                     // the reader keeps the findings
+                    dw.strategyProvider.ExecuteStrategy(sc, negative);
+                    Assert.True(auto.Checked);
+                    Assert.Equal("mass 4/1/", current());
+
+                    answer = DialogResult.Yes;
+                    negative.Checked = true;
+                    dw.strategyProvider.ExecuteStrategy(sc, negative);
+                    Assert.Equal("Negative Exam 2/3/12", current());              // C1 on both breasts, its default follow-up
+                    Assert.Equal(new object[] { 2m, 12m }, new[] { assessment["BIRADS_KEY"], assessment["FOLLOWUP_TIME"] });
+                    Assert.Equal("N", previous.Text);
+
+                    auto.Checked = true;                                         // back to findings of its own: the negative one goes
+                    dw.strategyProvider.ExecuteStrategy(sc, auto);
+                    Assert.Equal("", current());
+                    Assert.Equal("A", previous.Text);
+                }
+            }
+            finally
+            {
+                Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = null;
+            }
+        }
     }
 }
