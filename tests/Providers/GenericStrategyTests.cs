@@ -105,5 +105,44 @@ namespace Tests.Providers
                 Assert.Equal("12", total.Text);
             }
         }
+
+        [Fact]
+        public void TheResultTellsWhetherAGridRowIsInTheFilteredLookupAndAUserTickIsKept()
+        {
+            var pps = Velneto.RISr2.Datastore.RISDataStore.getInstance().getSPSDetails(600).ppsDetail;   // CT head: no side needed
+            using (var form = new Form())
+            {
+                var result = new TextBox { Name = "txtNeedsSide" };
+                var ticked = new CheckBox { Name = "chkNeedsSide" };
+                var pressed = new TextBox { Name = "txtPressedByUser" };
+                var dw = StrategyEngineTests.HostedWindow(form, result, ticked, pressed);
+                var grid = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgProcedures", pps, "PPS_ITEM");
+                StrategyEngineTests.AddStrategy(dw, "stratNeedsSide", "SearchDataInGridStrategy", new Dictionary<string, Control>
+                {
+                    { "SEARCHED_GRID", grid }, { "SEARCHED_COLUMN", new TextBox { Text = "PROCEDURE_CODE_KEY" } },
+                    { "LOOKUP_DATA_SET", new TextBox { Text = "ProcedureCodes" } }, { "LOOKUP_DATA_TABLE", new TextBox { Text = "PROCEDURE_CODE" } },
+                    { "LOOKUP_COLUMN", new TextBox { Text = "PROCEDURE_CODE_KEY" } }, { "LOOKUP_FILTER_FIELD", new TextBox { Text = "REQUIRED_LATERALITY" } },
+                    { "LOOKUP_FILTER_VALUE", new TextBox { Text = "Y" } }, { "RESULT_CONTROL", result }, { "CHECKED_RESULT_CONTROL", ticked },
+                    { "PRESSED_BY_USER_TEXTBOX", pressed },
+                });
+                form.Show();
+                dw.LoadData(new ArrayList { pps });
+                Assert.Equal("0", result.Text);
+                Assert.False(ticked.Checked);
+
+                var knee = pps.PPS_ITEM.NewPPS_ITEMRow();
+                knee.PPS_ITEM_KEY = 702m; knee.PPS_KEY = 700m; knee.PROCEDURE_CODE_KEY = 2m;   // MRI knee needs a side
+                pps.PPS_ITEM.AddPPS_ITEMRow(knee);
+                Assert.Equal("1", result.Text);
+                Assert.True(ticked.Checked);
+
+                knee.Delete();
+                Assert.Equal("0", result.Text);
+                Assert.False(ticked.Checked);
+
+                typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(ticked, new object[] { EventArgs.Empty });
+                Assert.Equal("Y", pressed.Text);                    // the user's choice is kept with the record
+            }
+        }
     }
 }
