@@ -144,5 +144,53 @@ namespace Tests.Providers
                 Assert.Equal("Y", pressed.Text);                    // the user's choice is kept with the record
             }
         }
+
+        [Fact]
+        public void EachKeystrokeOfTheControlIsCommittedToItsDataSet()
+        {
+            var patient = Velneto.RISr2.Datastore.RISDataStore.getInstance().getPatientDetails(200m).patientDetail;   // John Doe
+            using (var form = new Form())
+            {
+                var name = new TextBox { Name = "txtFirstName" };
+                var dw = StrategyEngineTests.HostedWindow(form, name);
+                dw.fieldInfoProvider.SetDataSet(name, patient.DataSetName);
+                dw.fieldInfoProvider.SetDataTable(name, "PERSON");
+                dw.fieldInfoProvider.SetField(name, "FIRST_NAME");
+                dw.LoadData(new ArrayList { patient });
+                StrategyEngineTests.AddStrategy(dw, "stratLiveName", "ControlCommitChangesStrategy", new Dictionary<string, Control> { { "CONTROL", name } });
+
+                name.Text = "Jo";
+                Assert.Equal("Jo", patient.PERSON[0].FIRST_NAME);       // no need to leave the field
+                name.Text = "Jon";
+                Assert.Equal("Jon", patient.PERSON[0].FIRST_NAME);
+            }
+        }
+
+        [Fact]
+        public void TheHostRunsTheNegativeButtonOfTheWindow()
+        {
+            var pps = new PPSDetail();
+            var reading = pps.INTERPRETATION.NewINTERPRETATIONRow();
+            reading.INTERPRETATION_KEY = 1m;
+            pps.INTERPRETATION.AddINTERPRETATIONRow(reading);
+            using (var form = new Form())
+            {
+                var overall = new TextBox { Name = "txtOverall" };
+                var setNegative = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.SetControlValueButton { Name = "btnNegative", A_ControlToSet = "{c:txtOverall}", A_ValueForControl = "N" };
+                var dw = StrategyEngineTests.HostedWindow(form, overall, setNegative);
+                dw.fieldInfoProvider.SetDataSet(overall, pps.DataSetName);
+                dw.fieldInfoProvider.SetDataTable(overall, "INTERPRETATION");
+                dw.fieldInfoProvider.SetField(overall, "OVERALL_INTERPRETATION");
+                form.Show();
+                dw.LoadData(new ArrayList { pps });
+                var sc = StrategyEngineTests.AddStrategy(dw, "stratNegative", "NegativeButtonClickedStrategy", new Dictionary<string, Control> { { "NEGATIVE_INTERPRETATION_SET_BUTTON", setNegative } });
+
+                dw.strategyProvider.ExecuteStrategy(sc, setNegative);     // a control of the window: nothing
+                Assert.True(reading.IsOVERALL_INTERPRETATIONNull());
+                foreach (var strategy in dw.strategyProvider.GetStrategyByType(typeof(Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.NegativeButtonClickedStrategy)))
+                    strategy.PerformStrategy(dw, null);                   // the host, for the whole window
+                Assert.Equal("N", reading.OVERALL_INTERPRETATION);
+            }
+        }
     }
 }
