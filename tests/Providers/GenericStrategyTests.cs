@@ -192,5 +192,45 @@ namespace Tests.Providers
                 Assert.Equal("N", reading.OVERALL_INTERPRETATION);
             }
         }
+
+        [Theory]
+        [InlineData(-1, false, "Haifa")]   // a new order
+        [InlineData(400, false, null)]     // a stored order on a tab that was shown from the start
+        [InlineData(400, true, "Haifa")]   // a stored order on a tab shown later (listed in the tab control's Tag)
+        public void OrderBundleCopiesTheSourceOnlyForANewOrderOrATabShownLater(int orderKey, bool tabShownLater, string expected)
+        {
+            var patient = new PatientDetail();
+            var address = patient.ADDRESS.NewADDRESSRow();
+            address.ADDRESS_KEY = 1; address.CITY = "Haifa";
+            patient.ADDRESS.AddADDRESSRow(address);
+            var order = Velneto.RISr2.Datastore.RISDataStore.getInstance().getRequestedProcedureDetails(500m).orderDetail;
+            order.ORDERS[0].ORDER_KEY = orderKey;
+            using (var form = new Form())
+            {
+                var tabs = new TabControl();
+                var page = new TabPage("Address");
+                tabs.TabPages.Add(page);
+                tabs.Tag = tabShownLater ? new List<TabPage> { page } : new List<TabPage>();
+                form.Controls.Add(tabs);
+                var city = new TextBox { Name = "txtCity" };
+                var country = new TextBox { Name = "txtCountry" };
+                var dw = new Velneto.RISr2.DataWindow.DataWindowBase.DataWindow { Name = "dwAddress" };
+                dw.Controls.AddRange(new Control[] { city, country });
+                page.Controls.Add(dw);
+                foreach (var (box, field) in new[] { (city, "CITY"), (country, "COUNTRY") })
+                {
+                    dw.fieldInfoProvider.SetDataSet(box, patient.DataSetName);
+                    dw.fieldInfoProvider.SetDataTable(box, "ADDRESS");
+                    dw.fieldInfoProvider.SetField(box, field);
+                }
+                StrategyEngineTests.AddStrategy(dw, "stratSameCountry", "IdenticalFieldsStrategy_CB", new Dictionary<string, Control>
+                {
+                    { "SOURCE_CONTROL", city }, { "DESTINATION_CONTROL", country },
+                    { "SOURCE_CONTROL_VALID_VALUE_LIST", new TextBox { Text = "*" } }, { "CONDITIONAL_CONTROL", new TextBox() },
+                });
+                dw.LoadData(new ArrayList { patient, order });
+            }
+            Assert.Equal(expected ?? (object)DBNull.Value, address["COUNTRY"]);
+        }
     }
 }
