@@ -633,5 +633,28 @@ namespace Tests.Providers
                 Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = null;
             }
         }
+
+        [Fact]
+        public void SelectInGridSelectsEveryFinding()
+        {
+            var findings = new FindingDetail();
+            foreach (var key in new[] { 1m, 2m, 3m })
+            {
+                var f = findings.FINDING.NewFINDINGRow();
+                f.FINDING_KEY = key;
+                findings.FINDING.AddFINDINGRow(f);
+            }
+            using (var form = new Form())
+            {
+                var dw = StrategyEngineTests.HostedWindow(form);
+                var grid = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgFindings", findings, "FINDING");
+                form.Show();
+                dw.LoadData(new ArrayList { findings });
+                var sc = StrategyEngineTests.AddStrategy(dw, "stratSelectAll", "SelectInGridStrategy", new Dictionary<string, Control> { { "FINDING_GRID", grid } });
+                Assert.False(grid.IsSelected(1));
+                dw.strategyProvider.ExecuteStrategy(sc, grid);
+                Assert.True(new[] { 0, 1, 2 }.All(grid.IsSelected));
+            }
+        }
     }
 }
