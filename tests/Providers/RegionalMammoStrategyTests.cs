@@ -42,6 +42,69 @@ namespace Tests.Providers
             RISDataStore.getInstance().updateLookupTable(options);
         }
 
+        /// <summary>
+        /// The EAMER reading window: the outcome box, the option keys, and for each outcome its radio, its
+        /// set button and its panel of site findings; loaded with the exam and its strategy created.
+        /// </summary>
+        private static Dictionary<string, Control> OverallInterpretationWindow(Form form, PPSDetail pps, SPSDetail sps, out Velneto.RISr2.DataWindow.DataWindowBase.DataWindow dw)
+        {
+            var overall = new TextBox { Name = "txtOverall" };
+            var keys = new TextBox { Name = "txtOptionKeys" };
+            var parameters = new Dictionary<string, Control> { { "INTERP_OPTION_KEYS", keys }, { "NO_OVERALL_INTERPRETATION_SET", new TextBox() }, { "DW_LOADED", new TextBox() } };
+            var controls = new List<Control> { overall, keys };
+            foreach (var (kind, name, value) in new[] { ("NEGATIVE_INTERPRETATION", "rbNegative", "N"), ("POSITIVE_INTERPRETATION", "rbPositive", "A"), ("TECH_RECALL", "rbTechRecall", "TR"), ("DISCUSSION", "rbDiscussion", "D") })
+            {
+                var set = new SetControlValueButton { Name = "btnSet" + value, A_ControlToSet = "{c:txtOverall}", A_ValueForControl = value };
+                var finding = new TextBox { Name = "txtFinding" + value };
+                var panel = new Panel { Name = "pnl" + value };
+                panel.Controls.Add(finding);
+                parameters.Add(kind + "_RADIO_BUTTON", new RadioButton { Name = name });
+                parameters.Add(kind + "_SET_BUTTON", set);
+                parameters.Add(kind + "_PANEL", panel);
+                controls.AddRange(new[] { parameters[kind + "_RADIO_BUTTON"], set, panel });
+            }
+            dw = StrategyEngineTests.HostedWindow(form, controls.ToArray());
+            foreach (var (ctr, table, field) in new[] { (overall, "INTERPRETATION", "OVERALL_INTERPRETATION") }.Concat(
+                new[] { "N", "A", "TR", "D" }.Select(v => ((TextBox)form.Controls.Find("txtFinding" + v, true)[0], "SITE_PROT_EAMER_MM", v.Length == 1 ? "MASS_SIDE" : "RECALL_REASON"))))
+            {
+                dw.fieldInfoProvider.SetDataSet(ctr, pps.DataSetName);
+                dw.fieldInfoProvider.SetDataTable(ctr, table);
+                dw.fieldInfoProvider.SetField(ctr, field);
+            }
+            dw.fieldInfoProvider.SetFilterField(overall, "READ_ENABLED");
+            dw.fieldInfoProvider.SetFilterValue(overall, "Y");
+            form.Show();
+            dw.LoadData(new ArrayList { pps, sps });
+            StrategyEngineTests.AddStrategy(dw, "stratOverall", "CheckOverallInterpretationStrategy", parameters);
+            return parameters;
+        }
+
+        [Fact]
+        public void OnLoadTheOptionsFollowTheStoredOutcomeAndWithoutOneTheReadingStartsNegative()
+        {
+            InterpretationOptions();
+            var pps = Exam(1);
+            pps.INTERPRETATION[1].Delete();                    // a single reading (which of several comes first is not ordered)
+            pps.INTERPRETATION[0].OVERALL_INTERPRETATION = "TR";
+            var sps = RISDataStore.getInstance().getSPSDetails(600).spsDetail;
+            using (var form = new Form())
+            {
+                var parameters = OverallInterpretationWindow(form, pps, sps, out var dw);
+                var loaded = parameters["DW_LOADED"];
+                loaded.Text = "Y";
+                dw.strategyProvider.ExecuteStrategy(form.Controls.Find("stratOverall", true)[0], loaded);
+                Assert.Equal("103", parameters["INTERP_OPTION_KEYS"].Text);   // the tech-recall options
+                Assert.Equal("N", loaded.Text);                                // once
+
+                var noOutcome = parameters["NO_OVERALL_INTERPRETATION_SET"];
+                noOutcome.Text = "Y";
+                dw.strategyProvider.ExecuteStrategy(form.Controls.Find("stratOverall", true)[0], noOutcome);
+                Assert.Equal("101", parameters["INTERP_OPTION_KEYS"].Text);
+                Assert.Equal("N", pps.INTERPRETATION[0].OVERALL_INTERPRETATION);
+                Assert.Equal("N", noOutcome.Text);
+            }
+        }
+
         [Theory]
         [InlineData("rbNegative", 1, "N", "101")]       // only Normal options of the exam's SPS code
         [InlineData("rbPositive", 1, "A", "101,102,105")] // all but tech recall; active options and links only
@@ -54,35 +117,8 @@ namespace Tests.Providers
             var sps = RISDataStore.getInstance().getSPSDetails(600).spsDetail;
             using (var form = new Form())
             {
-                var overall = new TextBox { Name = "txtOverall" };
-                var keys = new TextBox { Name = "txtOptionKeys" };
-                var parameters = new Dictionary<string, Control> { { "INTERP_OPTION_KEYS", keys }, { "NO_OVERALL_INTERPRETATION_SET", new TextBox() }, { "DW_LOADED", new TextBox() } };
-                var controls = new List<Control> { overall, keys };
-                foreach (var (kind, name, value) in new[] { ("NEGATIVE_INTERPRETATION", "rbNegative", "N"), ("POSITIVE_INTERPRETATION", "rbPositive", "A"), ("TECH_RECALL", "rbTechRecall", "TR"), ("DISCUSSION", "rbDiscussion", "D") })
-                {
-                    var set = new SetControlValueButton { Name = "btnSet" + value, A_ControlToSet = "{c:txtOverall}", A_ValueForControl = value };
-                    var finding = new TextBox { Name = "txtFinding" + value };
-                    var panel = new Panel { Name = "pnl" + value };
-                    panel.Controls.Add(finding);
-                    parameters.Add(kind + "_RADIO_BUTTON", new RadioButton { Name = name });
-                    parameters.Add(kind + "_SET_BUTTON", set);
-                    parameters.Add(kind + "_PANEL", panel);
-                    controls.AddRange(new[] { parameters[kind + "_RADIO_BUTTON"], set, panel });
-                }
-                var dw = StrategyEngineTests.HostedWindow(form, controls.ToArray());
-                foreach (var (ctr, table, field) in new[] { (overall, "INTERPRETATION", "OVERALL_INTERPRETATION") }.Concat(
-                    new[] { "N", "A", "TR", "D" }.Select(v => ((TextBox)form.Controls.Find("txtFinding" + v, true)[0], "SITE_PROT_EAMER_MM", v.Length == 1 ? "MASS_SIDE" : "RECALL_REASON"))))
-                {
-                    dw.fieldInfoProvider.SetDataSet(ctr, pps.DataSetName);
-                    dw.fieldInfoProvider.SetDataTable(ctr, table);
-                    dw.fieldInfoProvider.SetField(ctr, field);
-                }
-                dw.fieldInfoProvider.SetFilterField(overall, "READ_ENABLED");
-                dw.fieldInfoProvider.SetFilterValue(overall, "Y");
-                form.Show();
-                dw.LoadData(new ArrayList { pps, sps });
-                StrategyEngineTests.AddStrategy(dw, "stratOverall", "CheckOverallInterpretationStrategy", parameters);
-
+                var parameters = OverallInterpretationWindow(form, pps, sps, out var dw);
+                var keys = parameters["INTERP_OPTION_KEYS"];
                 var chosen = (RadioButton)form.Controls.Find(radio, true)[0];
                 chosen.Checked = true;
                 dw.CommitChanges(chosen);
