@@ -232,5 +232,32 @@ namespace Tests.Providers
             }
             Assert.Equal(expected ?? (object)DBNull.Value, address["COUNTRY"]);
         }
+
+        [Fact]
+        public void TickingTheBoxMakesTheCurrentRowTheOnlyPrimaryOne()
+        {
+            var patient = Velneto.RISr2.Datastore.RISDataStore.getInstance().getPatientDetails(200m).patientDetail;   // 1 Main Street, primary
+            var second = patient.ADDRESS.NewADDRESSRow();
+            second.ADDRESS_KEY = 2m; second.PERSON_KEY = 200m; second.STREET_ADDRESS = "5 Harbour Road"; second.PRIMARY = "N";
+            patient.ADDRESS.AddADDRESSRow(second);
+            using (var form = new Form())
+            {
+                var primary = new CheckBox { Name = "chkPrimary" };
+                var dw = StrategyEngineTests.HostedWindow(form, primary);
+                var grid = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgAddresses", patient, "ADDRESS");
+                // as the container builds its windows: the strategy exists before any data is loaded
+                StrategyEngineTests.AddStrategy(dw, "stratOnePrimary", "OnlyOneDataGridRowCheckedStrategy", new Dictionary<string, Control>
+                    { { "GRID", grid }, { "COLUMN_NAME", new TextBox { Text = "PRIMARY" } }, { "CHECKBOX", primary } });
+                form.Show();
+                dw.LoadData(new ArrayList { patient });
+
+                ((CurrencyManager)grid.BindingContext[grid.DataSource]).Position = 1;
+                primary.Checked = true;
+                Assert.Equal(new[] { "N", "Y" }, patient.ADDRESS.Select(a => a.PRIMARY));
+
+                second.PRIMARY = "N";                              // no primary left: the first row becomes it
+                Assert.Equal(new[] { "Y", "N" }, patient.ADDRESS.Select(a => a.PRIMARY));
+            }
+        }
     }
 }

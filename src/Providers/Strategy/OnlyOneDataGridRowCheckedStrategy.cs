@@ -27,11 +27,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy
             mColumnName = ((TextBox)parameters["COLUMN_NAME"]).Text;
             mCheckBox = (CheckBox)parameters["CHECKBOX"];
 
-            if (mDataGrid.DataSource is DataView)
-            {
-                EventHelper.RegisterEvent(mDataGrid, "DataSourceChanged", new EventHandler(_DataSourceChanged));
-                EventHelper.RegisterEvent(mCheckBox, "CheckedChanged", new EventHandler(RowCheckedChanged));
-            }
+            EventHelper.RegisterEvent(mDataGrid, "DataSourceChanged", new EventHandler(_DataSourceChanged));
+            EventHelper.RegisterEvent(mCheckBox, "CheckedChanged", new EventHandler(RowCheckedChanged));
         }
         public void _DataSourceChanged(object sender, EventArgs e)
         {
