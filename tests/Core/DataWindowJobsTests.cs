@@ -105,7 +105,11 @@ namespace Tests.Core
 
         private UserWindow Show(ApplicationUser ds)
         {
-            UserWindow dw = new UserWindow();
+            return Show(new UserWindow(), ds);
+        }
+
+        private UserWindow Show(UserWindow dw, ApplicationUser ds)
+        {
             mForm.Controls.Add(dw);
             mForm.Show();
             dw.LoadData(new ArrayList { ds });
@@ -377,6 +381,46 @@ namespace Tests.Core
                 timer.Start();
                 action();
             }
+        }
+
+        [Fact]
+        public void ADatePlaceholderIsSwappedForTheDatePickerThatShowsAndSavesTheDate()
+        {
+            UserWindow dw = new UserWindow();
+            Velneto.RISr2.r2Common.Controls.DateTimeSlicker birth = new Velneto.RISr2.r2Common.Controls.DateTimeSlicker { Name = "dtBirth", Location = new System.Drawing.Point(10, 200) };
+            dw.Controls.Add(birth);
+            dw.fieldInfoProvider.SetDataSet(birth, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(birth, "PERSON");
+            dw.fieldInfoProvider.SetField(birth, "BIRTH_DATE");
+            dw.fieldInfoProvider.SetFilterField(birth, "PERSON_KEY");
+            dw.fieldInfoProvider.SetFilterValue(birth, "{c:txtKey}");
+            ApplicationUser ds = Users(100);
+            Person(ds, 100)["BIRTH_DATE"] = new DateTime(1980, 5, 17);
+            ds.AcceptChanges();
+            UserWindow shown = Show(dw, ds);
+
+            VelnetoDateTimePicker picker = Assert.IsType<VelnetoDateTimePicker>(ControlHelper.FindControlByName("dtBirth", shown));
+            Assert.Equal(new DateTime(1980, 5, 17), ((DateTime)picker.Value).Date);
+            picker.Value = new DateTime(1981, 6, 18);
+            shown.ctr_LostFocus(picker, EventArgs.Empty);
+            Assert.Equal(new DateTime(1981, 6, 18), ((DateTime)Person(ds, 100)["BIRTH_DATE"]).Date);
+        }
+
+        [Fact]
+        public void ATreeNodeNamingAnEditedFieldTurnsBoldUntilTheEditIsUndone()
+        {
+            UserWindow dw = new UserWindow();
+            MetadataTreeView tree = new MetadataTreeView { Name = "tvSections" };
+            TreeNode name = tree.Nodes.Add("Name");
+            name.Tag = "name";
+            dw.Controls.Add(tree);
+            dw.fieldInfoProvider.SetNodesMetadata(tree, "<Nodes><Node Identifier=\"name\"><IsDirtyControl>txtFirstName</IsDirtyControl></Node></Nodes>");
+            UserWindow shown = Show(dw, Users(100));
+
+            shown.txtFirstName.Text = "Alicia";
+            Assert.True(name.NodeFont != null && name.NodeFont.Bold);
+            shown.txtFirstName.Text = "Alice";
+            Assert.False(name.NodeFont != null && name.NodeFont.Bold);
         }
 
         [Fact]
