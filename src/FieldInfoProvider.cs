@@ -108,6 +108,16 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
             mDefaultValueDataSets.Remove(ctr);
         }
 
+        /// <summary>Makes the controls inside a read-only group or panel of a window read-only, or editable again.</summary>
+        private static void SetReadOnlyContents(Component c, bool blnReadOnly)
+        {
+            Control container = c as Control;
+            if (container == null || Velneto.RISr2.r2Common.Utils.DesignTime.Check)
+                return;
+            foreach (Control ctr in DWHelpers.ControlHelper.GetControls(container))
+                DWHelpers.ControlHelper.SetReadOnly(ctr, blnReadOnly);
+        }
+
         /// <summary>Makes a control read-only (text boxes) or disabled (other controls).</summary>
         public static void ChangeReadOnly(Control ctr, bool blnReadOnly)
         {
@@ -353,17 +363,17 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 
         #region Read-only, show, hide, enable and disable by value
         public bool GetReadOnlyGroup(Component c) { return Bool(c, "ReadOnlyGroup"); }
-        public void SetReadOnlyGroup(Component c, bool v) { Put(c, "ReadOnlyGroup", v); }
+        public void SetReadOnlyGroup(Component c, bool v) { Put(c, "ReadOnlyGroup", v); SetReadOnlyContents(c, v); }
         public bool GetReadOnlyGroupWraper(Component c) { return Bool(c, "ReadOnlyGroupWraper"); }
         public void SetReadOnlyGroupWraper(Component c, bool v) { Put(c, "ReadOnlyGroupWraper", v); }
         public string GetReadOnlyGroupValues(Component c) { return Str(c, "ReadOnlyGroupValues"); }
         public void SetReadOnlyGroupValues(Component c, string v) { Put(c, "ReadOnlyGroupValues", v); }
         public bool GetReadOnlyUltraGroup(Component c) { return Bool(c, "ReadOnlyUltraGroup"); }
-        public void SetReadOnlyUltraGroup(Component c, bool v) { Put(c, "ReadOnlyUltraGroup", v); }
+        public void SetReadOnlyUltraGroup(Component c, bool v) { Put(c, "ReadOnlyUltraGroup", v); SetReadOnlyContents(c, v); }
         public string GetReadOnlyUltraGroupValues(Component c) { return Str(c, "ReadOnlyUltraGroupValues"); }
         public void SetReadOnlyUltraGroupValues(Component c, string v) { Put(c, "ReadOnlyUltraGroupValues", v); }
         public bool GetReadOnlyPanel(Component c) { return Bool(c, "ReadOnlyPanel"); }
-        public void SetReadOnlyPanel(Component c, bool v) { Put(c, "ReadOnlyPanel", v); }
+        public void SetReadOnlyPanel(Component c, bool v) { Put(c, "ReadOnlyPanel", v); SetReadOnlyContents(c, v); }
         public string GetReadOnlyPanelValues(Component c) { return Str(c, "ReadOnlyPanelValues"); }
         public void SetReadOnlyPanelValues(Component c, string v) { Put(c, "ReadOnlyPanelValues", v); }
         public bool GetMakeControlsEnabledIfPnlIsEnabled(Component c) { return Bool(c, "MakeControlsEnabledIfPnlIsEnabled"); }

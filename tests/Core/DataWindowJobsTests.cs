@@ -421,6 +421,38 @@ namespace Tests.Core
             Assert.True(name.NodeFont != null && name.NodeFont.Bold);
             shown.txtFirstName.Text = "Alice";
             Assert.False(name.NodeFont != null && name.NodeFont.Bold);
+            // the selected node's delayed refresh runs while the window is still there
+            for (int i = 0; i < 20; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+        }
+
+        [Fact]
+        public void AGroupIsReadOnlyWhileItsFieldHoldsOneOfItsReadOnlyValues()
+        {
+            UserWindow dw = new UserWindow();
+            GroupBox account = new GroupBox { Name = "grpAccount", Location = new System.Drawing.Point(10, 300) };
+            TextBox userId = new TextBox { Name = "txtUserId" };
+            account.Controls.Add(userId);
+            dw.Controls.Add(account);
+            dw.fieldInfoProvider.SetDataSet(account, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(account, "APPLICATION_USER");
+            dw.fieldInfoProvider.SetField(account, "ENABLED");
+            dw.fieldInfoProvider.SetReadOnlyGroupValues(account, "N");
+            dw.fieldInfoProvider.SetDataSet(userId, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(userId, "APPLICATION_USER");
+            dw.fieldInfoProvider.SetField(userId, "USERID");
+            ApplicationUser ds = Users(100);
+            ds.Tables["APPLICATION_USER"].Rows[0]["ENABLED"] = "N";
+            UserWindow shown = Show(dw, ds);
+            Assert.True(userId.ReadOnly);
+            Assert.False(shown.txtFirstName.ReadOnly);
+
+            ds.Tables["APPLICATION_USER"].Rows[0]["ENABLED"] = "Y";
+            shown.LoadControl(account);
+            Assert.False(userId.ReadOnly);
         }
 
         [Fact]
