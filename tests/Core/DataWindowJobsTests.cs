@@ -63,6 +63,21 @@ namespace Tests.Core
         }
     }
 
+    /// <summary>The user window with a lookup column in its address grid, as a designer declares one.</summary>
+    public class UserAddressWindow : UserWindow
+    {
+        public DataGridComboBoxColumn colUsage = new DataGridComboBoxColumn { MappingName = "ADDRESS_USAGE_KEY", HeaderText = "Usage" };
+
+        public UserAddressWindow()
+        {
+            dgAddress.TableStyles[0].GridColumnStyles.Add(colUsage);
+            fieldInfoProvider.Set_LookupDataSet(colUsage, "AddressUsage");
+            fieldInfoProvider.Set_LookupDataTable(colUsage, "ADDRESS_USAGE");
+            fieldInfoProvider.SetLookupID(colUsage, "ADDRESS_USAGE_KEY");
+            fieldInfoProvider.SetLookupDesc(colUsage, "DESCRIPTION");
+        }
+    }
+
     public class DataWindowJobsTests : IDisposable
     {
         private readonly Form mForm = new Form();
@@ -453,6 +468,19 @@ namespace Tests.Core
             ds.Tables["APPLICATION_USER"].Rows[0]["ENABLED"] = "Y";
             shown.LoadControl(account);
             Assert.False(userId.ReadOnly);
+        }
+
+        [Fact]
+        public void ALookupColumnShowsTheDescriptionOfTheRowsKeyAndStoresTheKeyOfThePickedDescription()
+        {
+            ApplicationUser ds = Users(100);
+            ds.Tables["ADDRESS"].Rows[0]["ADDRESS_USAGE_KEY"] = 1m;
+            ds.AcceptChanges();
+            UserAddressWindow dw = (UserAddressWindow)Show(new UserAddressWindow(), ds);
+            int usage = dw.dgAddress.TableStyles[0].GridColumnStyles.IndexOf(dw.colUsage);
+            Assert.Equal("Home", dw.dgAddress[0, usage]);
+            dw.dgAddress[0, usage] = "Work";
+            Assert.Equal(2m, ds.Tables["ADDRESS"].Rows[0]["ADDRESS_USAGE_KEY"]);
         }
 
         [Fact]
