@@ -66,7 +66,7 @@ namespace Tests.Core
     /// <summary>The user window with a lookup column in its address grid, as a designer declares one.</summary>
     public class UserAddressWindow : UserWindow
     {
-        public DataGridComboBoxColumn colUsage = new DataGridComboBoxColumn { MappingName = "ADDRESS_USAGE_KEY", HeaderText = "Usage" };
+        public Velneto.RISr2.r2Common.DataGrid.DataGridComboBoxColumn colUsage = new Velneto.RISr2.r2Common.DataGrid.DataGridComboBoxColumn { MappingName = "ADDRESS_USAGE_KEY", HeaderText = "Usage" };
 
         public UserAddressWindow()
         {
