@@ -209,6 +209,28 @@ namespace Tests.Core
         }
 
         [Fact]
+        public void PatternAndCompareRulesFailTheirFieldWithTheirTextAndAnAlertRuleMarksItsField()
+        {
+            UserWindow dw = new UserWindow();
+            dw.validationiProvider1.SetValidationRegEx(dw.txtStreet, "^[0-9]+ .+$");
+            dw.validationiProvider1.SetValidationErrorText(dw.txtStreet, "Start with the house number");
+            // editor lines: comparator, option, other value, message
+            dw.validationiProvider1.SetValidationEditor(dw.txtFirstName, "==\n\n{c:txtStreet}\nThe name is the street");
+            dw.validationiProvider1.SetVisualAlertEditor(dw.txtKey, "==\n\n100\nThe administrator");
+            Show(dw, Users(100));
+            Assert.True(dw.DoValidation());
+            Assert.Equal("The administrator", dw.alertProvider.GetError(dw.txtKey));
+
+            dw.txtStreet.Text = "Hospital Road";
+            Assert.False(dw.DoValidation());
+            Assert.Equal("Start with the house number", dw.errProvider.GetError(dw.txtStreet));
+            dw.txtStreet.Text = "1 Hospital Road";
+            dw.txtFirstName.Text = "1 Hospital Road";
+            Assert.False(dw.DoValidation());
+            Assert.Equal("The name is the street", dw.errProvider.GetError(dw.txtFirstName));
+        }
+
+        [Fact]
         public void ControlsOfAReadOnlyDataSetCannotBeEdited()
         {
             UserWindow dw = Show(Users(100));
