@@ -131,6 +131,24 @@ namespace Tests.Core
         }
 
         [Fact]
+        public void ANavigationButtonSelectsThePageOfTheWindowItNames()
+        {
+            CachableDWContainer c = CachableDWContainer.GetNewInstance(Dll, typeof(UserTabs).FullName);
+            mForm.Controls.Add(c);
+            mForm.Show();
+            c.DataWindowLoadData(AdminSets());
+            int changes = 0;
+            c.TabChanged += (s, e) => changes++;
+            DataWindow info = CachableDWContainer.FindDWContainer(c).dwTabs1.GetDataWindows()[0];
+            Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.DWNavigationButton toRoles =
+                new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.DWNavigationButton { DataWindowNameToNavigate = "CoreUserRoles" };
+            info.Controls.Add(toRoles);
+            toRoles.PerformClick();
+            Assert.Equal(1, c.GetCurrentTabIndex());
+            Assert.True(changes > 0);
+        }
+
+        [Fact]
         public void CachedContainersAreReusedOnlyWhileNotShownAndWithinTheirPolicysCopies()
         {
             CachableDWContainer first = CachableDWContainer.GetInstance(Dll, typeof(UserTabs).FullName);
