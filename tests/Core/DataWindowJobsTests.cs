@@ -204,6 +204,7 @@ namespace Tests.Core
             dw.LoadData(new ArrayList { ds });
             Assert.False(dw.DoValidation());
             Assert.NotEqual("", dw.requiredProvider.GetError(dw.txtFirstName) + dw.errProvider.GetError(dw.txtFirstName));
+            Assert.Equal(StyleManager.RequiredBackColor, dw.txtFirstName.BackColor);
             dw.txtFirstName.Text = "Alice";
             Assert.True(dw.DoValidation());
         }
