@@ -507,6 +507,39 @@ namespace Tests.Core
         }
 
         [Fact]
+        public void AForeignControlEditsTheGridCellItIsLaidOverAndGoesBackWhenLeft()
+        {
+            UserWindow dw = new UserWindow();
+            Combobox usage = new Combobox { Name = "cbxUsage", Location = new System.Drawing.Point(10, 400) };
+            dw.Controls.Add(usage);
+            dw.fieldInfoProvider.SetDataSet(usage, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(usage, "ADDRESS");
+            dw.fieldInfoProvider.SetField(usage, "ADDRESS_USAGE_KEY");
+            dw.fieldInfoProvider.SetLinkedToDataGridRow(usage, "dgAddress");
+            dw.fieldInfoProvider.SetLookupDataSet(usage, "AddressUsage");
+            dw.fieldInfoProvider.SetLookupDataTable(usage, "ADDRESS_USAGE");
+            dw.fieldInfoProvider.SetLookupID(usage, "ADDRESS_USAGE_KEY");
+            dw.fieldInfoProvider.SetLookupDesc(usage, "DESCRIPTION");
+            DataGridForeignControlColumn column = new DataGridForeignControlColumn { MappingName = "ADDRESS_USAGE_KEY", HeaderText = "Usage", ForeignControlName = "cbxUsage" };
+            dw.dgAddress.TableStyles[0].GridColumnStyles.Add(column);
+            ApplicationUser ds = Users(100);
+            ds.Tables["ADDRESS"].Rows[0]["ADDRESS_USAGE_KEY"] = 1m;
+            ds.AcceptChanges();
+            Show(dw, ds);
+
+            dw.dgAddress.Focus();
+            dw.dgAddress.CurrentCell = new DataGridCell(0, 1);
+            Assert.Same(dw.dgAddress, usage.Parent);
+            Assert.Equal("Home", usage.Text);
+            usage.Focus();
+            usage.SelectedIndex = usage.FindStringExact("Work");
+            usage.FireSelectionChangeCommitted();
+            dw.txtFirstName.Focus();
+            Assert.Equal(2m, ds.Tables["ADDRESS"].Rows[0]["ADDRESS_USAGE_KEY"]);
+            Assert.Same(dw, usage.Parent);
+        }
+
+        [Fact]
         public void AShowConditionParksThePageOfItsWindowUntilItsValueComesBack()
         {
             TabControl tabs = new TabControl { Name = "tabs" };
