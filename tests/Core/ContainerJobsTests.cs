@@ -278,6 +278,18 @@ namespace Tests.Core
         }
 
         [Fact]
+        public void OnLoadTheFocusGoesToTheFirstEmptyRequiredField()
+        {
+            CachableDWContainer c = CachableDWContainer.GetNewInstance(Dll, typeof(UserTabs).FullName);
+            mForm.Controls.Add(c);
+            mForm.Show();
+            ArrayList sets = AdminSets();
+            ((DataSet)sets[0]).Tables["PERSON"].Select("PERSON_KEY = 100")[0]["LAST_NAME"] = DBNull.Value;
+            c.DataWindowLoadData(sets);
+            Assert.True(MappedTo(CachableDWContainer.FindDWContainer(c).dwTabs1.GetDataWindows()[0], "PERSON", "LAST_NAME").Focused);
+        }
+
+        [Fact]
         public void TheNextMandatoryFieldShortcutFocusesTheEmptyRequiredField()
         {
             CachableDWContainer c = CachableDWContainer.GetNewInstance(Dll, typeof(UserTabs).FullName);
