@@ -539,6 +539,41 @@ namespace Tests.Core
             Assert.Same(dw, usage.Parent);
         }
 
+        /// <summary>A user window on the page, shown only while the user is enabled.</summary>
+        private UserWindow ShownOnlyWhenEnabled(TabControl tabs, TabPage page, string name = null)
+        {
+            mForm.Controls.Add(tabs);
+            UserWindow dw = new UserWindow();
+            dw.Name = name ?? dw.Name;
+            Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional.ShowCondition enabled =
+                new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional.ShowCondition { Name = "scEnabled", ShowValues = "Y" };
+            dw.Controls.Add(enabled);
+            dw.fieldInfoProvider.SetDataSet(enabled, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(enabled, "APPLICATION_USER");
+            dw.fieldInfoProvider.SetField(enabled, "ENABLED");
+            page.Controls.Add(dw);
+            mForm.Show();
+            return dw;
+        }
+
+        [Fact]
+        public void AWindowListedInExtraShowConditionIsLeftToItsHostWhateverItsOwnCondition()
+        {
+            TabControl tabs = new TabControl { Name = "tabs" };
+            TabPage user = new TabPage("User");
+            tabs.TabPages.Add(user);
+            DataSet extra = RISDataStore.getInstance().getLookupTable("ExtraShowCondition");
+            DataRow listed = extra.Tables["EXTRA_SHOW_CONDITION"].NewRow();
+            listed["DATA_WINDOW_NAME"] = "UserWindowShownByHost";
+            listed["ACTIVE"] = "Y";
+            extra.Tables["EXTRA_SHOW_CONDITION"].Rows.Add(listed);
+            UserWindow dw = ShownOnlyWhenEnabled(tabs, user, "UserWindowShownByHost");
+            ApplicationUser ds = Users(100);
+            ds.Tables["APPLICATION_USER"].Rows[0]["ENABLED"] = "N";
+            dw.LoadData(new ArrayList { ds });
+            Assert.True(tabs.TabPages.Contains(user));
+        }
+
         [Fact]
         public void AShowConditionParksThePageOfItsWindowUntilItsValueComesBack()
         {
@@ -546,16 +581,7 @@ namespace Tests.Core
             TabPage first = new TabPage("First"), user = new TabPage("User");
             tabs.TabPages.Add(first);
             tabs.TabPages.Add(user);
-            mForm.Controls.Add(tabs);
-            UserWindow dw = new UserWindow();
-            Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional.ShowCondition enabled =
-                new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional.ShowCondition { Name = "scEnabled", ShowValues = "Y" };
-            dw.Controls.Add(enabled);
-            dw.fieldInfoProvider.SetDataSet(enabled, "ApplicationUser");
-            dw.fieldInfoProvider.SetDataTable(enabled, "APPLICATION_USER");
-            dw.fieldInfoProvider.SetField(enabled, "ENABLED");
-            user.Controls.Add(dw);
-            mForm.Show();
+            UserWindow dw = ShownOnlyWhenEnabled(tabs, user);
 
             ApplicationUser ds = Users(100);
             ds.Tables["APPLICATION_USER"].Rows[0]["ENABLED"] = "N";
