@@ -432,6 +432,7 @@ namespace Tests.Core
             dw.fieldInfoProvider.SetField(birth, "BIRTH_DATE");
             dw.fieldInfoProvider.SetFilterField(birth, "PERSON_KEY");
             dw.fieldInfoProvider.SetFilterValue(birth, "{c:txtKey}");
+            dw.validationiProvider1.SetValidationEditor(birth, "\n\n\n\n\n{today_end}");   // line 5: the latest date allowed
             ApplicationUser ds = Users(100);
             Person(ds, 100)["BIRTH_DATE"] = new DateTime(1980, 5, 17);
             ds.AcceptChanges();
@@ -442,6 +443,10 @@ namespace Tests.Core
             picker.Value = new DateTime(1981, 6, 18);
             shown.ctr_LostFocus(picker, EventArgs.Empty);
             Assert.Equal(new DateTime(1981, 6, 18), ((DateTime)Person(ds, 100)["BIRTH_DATE"]).Date);
+            Assert.True(shown.DoValidation());
+            picker.Value = DateTime.Today.AddDays(2);
+            Assert.False(shown.DoValidation());
+            Assert.StartsWith("Value exceeds maximum date", shown.errProviderLeft.GetError(picker));
         }
 
         [Fact]
