@@ -63,6 +63,21 @@ namespace Tests.Core
         }
     }
 
+    /// <summary>The user window with a lookup column in its address grid, as a designer declares one.</summary>
+    public class UserAddressWindow : UserWindow
+    {
+        public Velneto.RISr2.r2Common.DataGrid.DataGridComboBoxColumn colUsage = new Velneto.RISr2.r2Common.DataGrid.DataGridComboBoxColumn { MappingName = "ADDRESS_USAGE_KEY", HeaderText = "Usage" };
+
+        public UserAddressWindow()
+        {
+            dgAddress.TableStyles[0].GridColumnStyles.Add(colUsage);
+            fieldInfoProvider.Set_LookupDataSet(colUsage, "AddressUsage");
+            fieldInfoProvider.Set_LookupDataTable(colUsage, "ADDRESS_USAGE");
+            fieldInfoProvider.SetLookupID(colUsage, "ADDRESS_USAGE_KEY");
+            fieldInfoProvider.SetLookupDesc(colUsage, "DESCRIPTION");
+        }
+    }
+
     public class DataWindowJobsTests : IDisposable
     {
         private readonly Form mForm = new Form();
@@ -105,7 +120,11 @@ namespace Tests.Core
 
         private UserWindow Show(ApplicationUser ds)
         {
-            UserWindow dw = new UserWindow();
+            return Show(new UserWindow(), ds);
+        }
+
+        private UserWindow Show(UserWindow dw, ApplicationUser ds)
+        {
             mForm.Controls.Add(dw);
             mForm.Show();
             dw.LoadData(new ArrayList { ds });
@@ -185,8 +204,31 @@ namespace Tests.Core
             dw.LoadData(new ArrayList { ds });
             Assert.False(dw.DoValidation());
             Assert.NotEqual("", dw.requiredProvider.GetError(dw.txtFirstName) + dw.errProvider.GetError(dw.txtFirstName));
+            Assert.Equal(StyleManager.RequiredBackColor, dw.txtFirstName.BackColor);
             dw.txtFirstName.Text = "Alice";
             Assert.True(dw.DoValidation());
+        }
+
+        [Fact]
+        public void PatternAndCompareRulesFailTheirFieldWithTheirTextAndAnAlertRuleMarksItsField()
+        {
+            UserWindow dw = new UserWindow();
+            dw.validationiProvider1.SetValidationRegEx(dw.txtStreet, "^[0-9]+ .+$");
+            dw.validationiProvider1.SetValidationErrorText(dw.txtStreet, "Start with the house number");
+            // editor lines: comparator, option, other value, message
+            dw.validationiProvider1.SetValidationEditor(dw.txtFirstName, "==\n\n{c:txtStreet}\nThe name is the street");
+            dw.validationiProvider1.SetVisualAlertEditor(dw.txtKey, "==\n\n100\nThe administrator");
+            Show(dw, Users(100));
+            Assert.True(dw.DoValidation());
+            Assert.Equal("The administrator", dw.alertProvider.GetError(dw.txtKey));
+
+            dw.txtStreet.Text = "Hospital Road";
+            Assert.False(dw.DoValidation());
+            Assert.Equal("Start with the house number", dw.errProvider.GetError(dw.txtStreet));
+            dw.txtStreet.Text = "1 Hospital Road";
+            dw.txtFirstName.Text = "1 Hospital Road";
+            Assert.False(dw.DoValidation());
+            Assert.Equal("The name is the street", dw.errProvider.GetError(dw.txtFirstName));
         }
 
         [Fact]
@@ -380,22 +422,171 @@ namespace Tests.Core
         }
 
         [Fact]
-        public void AShowConditionParksThePageOfItsWindowUntilItsValueComesBack()
+        public void ADatePlaceholderIsSwappedForTheDatePickerThatShowsAndSavesTheDate()
         {
-            TabControl tabs = new TabControl { Name = "tabs" };
-            TabPage first = new TabPage("First"), user = new TabPage("User");
-            tabs.TabPages.Add(first);
-            tabs.TabPages.Add(user);
+            UserWindow dw = new UserWindow();
+            Velneto.RISr2.r2Common.Controls.DateTimeSlicker birth = new Velneto.RISr2.r2Common.Controls.DateTimeSlicker { Name = "dtBirth", Location = new System.Drawing.Point(10, 200) };
+            dw.Controls.Add(birth);
+            dw.fieldInfoProvider.SetDataSet(birth, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(birth, "PERSON");
+            dw.fieldInfoProvider.SetField(birth, "BIRTH_DATE");
+            dw.fieldInfoProvider.SetFilterField(birth, "PERSON_KEY");
+            dw.fieldInfoProvider.SetFilterValue(birth, "{c:txtKey}");
+            dw.validationiProvider1.SetValidationEditor(birth, "\n\n\n\n\n{today_end}");   // line 5: the latest date allowed
+            ApplicationUser ds = Users(100);
+            Person(ds, 100)["BIRTH_DATE"] = new DateTime(1980, 5, 17);
+            ds.AcceptChanges();
+            UserWindow shown = Show(dw, ds);
+
+            VelnetoDateTimePicker picker = Assert.IsType<VelnetoDateTimePicker>(ControlHelper.FindControlByName("dtBirth", shown));
+            Assert.Equal(new DateTime(1980, 5, 17), ((DateTime)picker.Value).Date);
+            picker.Value = new DateTime(1981, 6, 18);
+            shown.ctr_LostFocus(picker, EventArgs.Empty);
+            Assert.Equal(new DateTime(1981, 6, 18), ((DateTime)Person(ds, 100)["BIRTH_DATE"]).Date);
+            Assert.True(shown.DoValidation());
+            picker.Value = DateTime.Today.AddDays(2);
+            Assert.False(shown.DoValidation());
+            Assert.StartsWith("Value exceeds maximum date", shown.errProviderLeft.GetError(picker));
+        }
+
+        [Fact]
+        public void ATreeNodeNamingAnEditedFieldTurnsBoldUntilTheEditIsUndone()
+        {
+            UserWindow dw = new UserWindow();
+            MetadataTreeView tree = new MetadataTreeView { Name = "tvSections" };
+            TreeNode name = tree.Nodes.Add("Name");
+            name.Tag = "name";
+            dw.Controls.Add(tree);
+            dw.fieldInfoProvider.SetNodesMetadata(tree, "<Nodes><Node Identifier=\"name\"><IsDirtyControl>txtFirstName</IsDirtyControl></Node></Nodes>");
+            UserWindow shown = Show(dw, Users(100));
+
+            shown.txtFirstName.Text = "Alicia";
+            Assert.True(name.NodeFont != null && name.NodeFont.Bold);
+            shown.txtFirstName.Text = "Alice";
+            Assert.False(name.NodeFont != null && name.NodeFont.Bold);
+            // the selected node's delayed refresh runs while the window is still there
+            for (int i = 0; i < 20; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+        }
+
+        [Fact]
+        public void AGroupIsReadOnlyWhileItsFieldHoldsOneOfItsReadOnlyValues()
+        {
+            UserWindow dw = new UserWindow();
+            GroupBox account = new GroupBox { Name = "grpAccount", Location = new System.Drawing.Point(10, 300) };
+            TextBox userId = new TextBox { Name = "txtUserId" };
+            account.Controls.Add(userId);
+            dw.Controls.Add(account);
+            dw.fieldInfoProvider.SetDataSet(account, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(account, "APPLICATION_USER");
+            dw.fieldInfoProvider.SetField(account, "ENABLED");
+            dw.fieldInfoProvider.SetReadOnlyGroupValues(account, "N");
+            dw.fieldInfoProvider.SetDataSet(userId, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(userId, "APPLICATION_USER");
+            dw.fieldInfoProvider.SetField(userId, "USERID");
+            ApplicationUser ds = Users(100);
+            ds.Tables["APPLICATION_USER"].Rows[0]["ENABLED"] = "N";
+            UserWindow shown = Show(dw, ds);
+            Assert.True(userId.ReadOnly);
+            Assert.False(shown.txtFirstName.ReadOnly);
+
+            ds.Tables["APPLICATION_USER"].Rows[0]["ENABLED"] = "Y";
+            shown.LoadControl(account);
+            Assert.False(userId.ReadOnly);
+        }
+
+        [Fact]
+        public void ALookupColumnShowsTheDescriptionOfTheRowsKeyAndStoresTheKeyOfThePickedDescription()
+        {
+            ApplicationUser ds = Users(100);
+            ds.Tables["ADDRESS"].Rows[0]["ADDRESS_USAGE_KEY"] = 1m;
+            ds.AcceptChanges();
+            UserAddressWindow dw = (UserAddressWindow)Show(new UserAddressWindow(), ds);
+            int usage = dw.dgAddress.TableStyles[0].GridColumnStyles.IndexOf(dw.colUsage);
+            Assert.Equal("Home", dw.dgAddress[0, usage]);
+            dw.dgAddress[0, usage] = "Work";
+            Assert.Equal(2m, ds.Tables["ADDRESS"].Rows[0]["ADDRESS_USAGE_KEY"]);
+        }
+
+        [Fact]
+        public void AForeignControlEditsTheGridCellItIsLaidOverAndGoesBackWhenLeft()
+        {
+            UserWindow dw = new UserWindow();
+            Combobox usage = new Combobox { Name = "cbxUsage", Location = new System.Drawing.Point(10, 400) };
+            dw.Controls.Add(usage);
+            dw.fieldInfoProvider.SetDataSet(usage, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(usage, "ADDRESS");
+            dw.fieldInfoProvider.SetField(usage, "ADDRESS_USAGE_KEY");
+            dw.fieldInfoProvider.SetLinkedToDataGridRow(usage, "dgAddress");
+            dw.fieldInfoProvider.SetLookupDataSet(usage, "AddressUsage");
+            dw.fieldInfoProvider.SetLookupDataTable(usage, "ADDRESS_USAGE");
+            dw.fieldInfoProvider.SetLookupID(usage, "ADDRESS_USAGE_KEY");
+            dw.fieldInfoProvider.SetLookupDesc(usage, "DESCRIPTION");
+            DataGridForeignControlColumn column = new DataGridForeignControlColumn { MappingName = "ADDRESS_USAGE_KEY", HeaderText = "Usage", ForeignControlName = "cbxUsage" };
+            dw.dgAddress.TableStyles[0].GridColumnStyles.Add(column);
+            ApplicationUser ds = Users(100);
+            ds.Tables["ADDRESS"].Rows[0]["ADDRESS_USAGE_KEY"] = 1m;
+            ds.AcceptChanges();
+            Show(dw, ds);
+
+            dw.dgAddress.Focus();
+            dw.dgAddress.CurrentCell = new DataGridCell(0, 1);
+            Assert.Same(dw.dgAddress, usage.Parent);
+            Assert.Equal("Home", usage.Text);
+            usage.Focus();
+            usage.SelectedIndex = usage.FindStringExact("Work");
+            usage.FireSelectionChangeCommitted();
+            dw.txtFirstName.Focus();
+            Assert.Equal(2m, ds.Tables["ADDRESS"].Rows[0]["ADDRESS_USAGE_KEY"]);
+            Assert.Same(dw, usage.Parent);
+        }
+
+        /// <summary>A user window on the page, shown only while the user is enabled.</summary>
+        private UserWindow ShownOnlyWhenEnabled(TabControl tabs, TabPage page, string name = null)
+        {
             mForm.Controls.Add(tabs);
             UserWindow dw = new UserWindow();
+            dw.Name = name ?? dw.Name;
             Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional.ShowCondition enabled =
                 new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional.ShowCondition { Name = "scEnabled", ShowValues = "Y" };
             dw.Controls.Add(enabled);
             dw.fieldInfoProvider.SetDataSet(enabled, "ApplicationUser");
             dw.fieldInfoProvider.SetDataTable(enabled, "APPLICATION_USER");
             dw.fieldInfoProvider.SetField(enabled, "ENABLED");
-            user.Controls.Add(dw);
+            page.Controls.Add(dw);
             mForm.Show();
+            return dw;
+        }
+
+        [Fact]
+        public void AWindowListedInExtraShowConditionIsLeftToItsHostWhateverItsOwnCondition()
+        {
+            TabControl tabs = new TabControl { Name = "tabs" };
+            TabPage user = new TabPage("User");
+            tabs.TabPages.Add(user);
+            DataSet extra = RISDataStore.getInstance().getLookupTable("ExtraShowCondition");
+            DataRow listed = extra.Tables["EXTRA_SHOW_CONDITION"].NewRow();
+            listed["DATA_WINDOW_NAME"] = "UserWindowShownByHost";
+            listed["ACTIVE"] = "Y";
+            extra.Tables["EXTRA_SHOW_CONDITION"].Rows.Add(listed);
+            UserWindow dw = ShownOnlyWhenEnabled(tabs, user, "UserWindowShownByHost");
+            ApplicationUser ds = Users(100);
+            ds.Tables["APPLICATION_USER"].Rows[0]["ENABLED"] = "N";
+            dw.LoadData(new ArrayList { ds });
+            Assert.True(tabs.TabPages.Contains(user));
+        }
+
+        [Fact]
+        public void AShowConditionParksThePageOfItsWindowUntilItsValueComesBack()
+        {
+            TabControl tabs = new TabControl { Name = "tabs" };
+            TabPage first = new TabPage("First"), user = new TabPage("User");
+            tabs.TabPages.Add(first);
+            tabs.TabPages.Add(user);
+            UserWindow dw = ShownOnlyWhenEnabled(tabs, user);
 
             ApplicationUser ds = Users(100);
             ds.Tables["APPLICATION_USER"].Rows[0]["ENABLED"] = "N";
