@@ -343,10 +343,10 @@ namespace Tests.Providers
             }
         }
 
-        // The drop-downs of a tab and of the grid-import button: the windows a tab can hold, the grids of the window the
-        // button opens, and the web method that fills it.
+        // The drop-downs of a tab and of the import buttons: the windows a tab can hold, the grids of the window the
+        // button opens, the web method that fills it, and the worklist columns an import selects and sorts by.
         [Fact]
-        public void TabAndPopupDropDownsListTheWindowsTheirGridsAndTheWebMethod()
+        public void TabAndImportDropDownsListTheWindowsGridsWebMethodAndWorklistColumns()
         {
             CachableDWContainer.RegisterDLL(typeof(global::DataWindow.dw.CoreUserInfo).Assembly, "DataWindow.dll");
             using (var tabs = new DWTabs())
@@ -357,6 +357,10 @@ namespace Tests.Providers
                 Assert.Contains("CoreSchedulerCalendarOnly", Listed(tabs, "Tab1Ctr"));
                 Assert.Equal(new[] { "", "dgRESOURCE_ID" }, Listed(import, "DWSelectedGrid"));
                 Assert.Equal(new[] { "", "GetModalityRadDose" }, Listed(import, "WebMethod"));
+                var button = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ImportDataButton();   // the patient-history worklist's columns, for the imported rows' select and sort
+                Assert.Equal(new[] { "", "<FreeForm>", "Accession Number", "Exam Date" }, Listed(button, "ColumnSelectString"));
+                Assert.Equal(new[] { "", "Accession Number", "Exam Date" }, Listed(button, "SortString"));
+                button.Dispose();
             }
         }
 
