@@ -358,8 +358,8 @@ namespace Tests.Providers
                 Assert.Equal(new[] { "", "dgRESOURCE_ID" }, Listed(import, "DWSelectedGrid"));
                 Assert.Equal(new[] { "", "GetModalityRadDose" }, Listed(import, "WebMethod"));
                 var button = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ImportDataButton();   // the patient-history worklist's columns, for the imported rows' select and sort
-                Assert.Equal(new[] { "", "<FreeForm>", "Accession Number", "Exam Date" }, Listed(button, "ColumnSelectString"));
-                Assert.Equal(new[] { "", "Accession Number", "Exam Date" }, Listed(button, "SortString"));
+                Assert.Equal(new[] { "", "<FreeForm>", "SPS_ID", "ORDER_KEY" }, Listed(button, "ColumnSelectString"));
+                Assert.Equal(new[] { "", "SPS_ID", "ORDER_KEY" }, Listed(button, "SortString"));
                 button.Dispose();
             }
         }
