@@ -692,12 +692,14 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 							{
 								Control dw = null;
 
-								dw = CachableDWContainer.CreateDWInstance(DWType);
+								// a viewer window (ViewerDataWindow, bound through the tabs' controller) is no DataWindow
+								dw = typeof(DataWindow).IsAssignableFrom(DWType) ? CachableDWContainer.CreateDWInstance(DWType) : (Control)Activator.CreateInstance(DWType);
 								// Layout is suspended while the DataWindow is configured and
 								// docked, and resumed in finally even if setup throws.
 								dw.SuspendLayout();
 								try
 								{
+									if (dw is DataWindow) {
 									// This is set so the Dws have access to the gradient used to paint the background of the container.
 									(dw as DataWindow).BgColor1 = DWContainer.BgColor1;
 									(dw as DataWindow).BgColor2 = DWContainer.BgColor2;
@@ -724,6 +726,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 									// ChangesMade from each DataWindow is passed on through
 									// DWTabs_ChangesMade, which drops it while a load is running.
 									EventHelper.RegisterEvent((DataWindow)dw, "ChangesMade", new System.EventHandler(this.DWTabs_ChangesMade));
+									}
 
 									tabControl1.TabPages[tabControl1.TabPages.Count - 1].Controls.Add(dw);
 									dw.Dock = DockStyle.Fill;

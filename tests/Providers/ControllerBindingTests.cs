@@ -14,12 +14,28 @@ using Velneto.RISr2.DataWindow.DataWindowBase.DataBinder;
 using Velneto.RISr2.DataWindow.DataWindowBase.Viewer;
 using Velneto.RISr2.DataWindow.DataWindowBase.Viewer.Buttons;
 using Velneto.RISr2.DataWindow.DataWindowBase.Viewer.ControlWrappers;
+using Velneto.RISr2.r2Lib.util;
+using Velneto.RISr2.r2Common.Utils;
 using Xunit;
 
 namespace Tests.Providers
 {
     public class ControllerBindingTests
     {
+        /// <summary>Dana Levi (person 7) with her primary address 70.</summary>
+        private static (PatientDetail, PatientDetail.PERSONRow, PatientDetail.ADDRESSRow) Patient()
+        {
+            var patient = new PatientDetail();
+            var person = patient.PERSON.NewPERSONRow();
+            person.PERSON_KEY = 7; person.FIRST_NAME = "Dana"; person.LAST_NAME = "Levi";
+            patient.PERSON.AddPERSONRow(person);
+            var address = patient.ADDRESS.NewADDRESSRow();
+            address.ADDRESS_KEY = 70; address.PERSON_KEY = 7; address.PRIMARY = "Y";
+            patient.ADDRESS.AddADDRESSRow(address);
+            patient.AcceptChanges();
+            return (patient, person, address);
+        }
+
         [Fact]
         public void ControllerFromItsFileBindsViewerControlsBothWaysAndItsCommandAddsARow()
         {
@@ -30,14 +46,7 @@ namespace Tests.Providers
             var controller = (Controller)new DataContractSerializer(typeof(Controller), types)
                 .ReadObject(new MemoryStream(RISDataStore.getInstance().getConfigurationFile("CorePatientController.xml", -1)));
 
-            var patient = new PatientDetail();
-            var person = patient.PERSON.NewPERSONRow();
-            person.PERSON_KEY = 7; person.FIRST_NAME = "Dana"; person.LAST_NAME = "Levi";
-            patient.PERSON.AddPERSONRow(person);
-            var address = patient.ADDRESS.NewADDRESSRow();
-            address.ADDRESS_KEY = 70; address.PERSON_KEY = 7; address.PRIMARY = "Y";
-            patient.ADDRESS.AddADDRESSRow(address);
-            patient.AcceptChanges();
+            var (patient, person, address) = Patient();
 
             IBinder binder = new DSCBinder();
             binder.SetDataToBinder(new ArrayList { patient });
@@ -207,6 +216,70 @@ namespace Tests.Providers
             Assert.Equal("+1", phonePrefix.CurrentValue);
             Assert.Equal("+1", address.PHONE_NUMBER);                 // written back into the row
             Assert.Equal("Levi, Dina", controller.GetControllerField("FullName").CurrentValue);
+        }
+
+        // The container reads the controller named on its tabs from the store, binds it to the data it loads and wires
+        // the viewer window of its tab: the window shows the patient, and an edit there reaches the row and the host.
+        [Fact]
+        public void ContainerBindsItsTabsControllerToTheViewerWindowItLoads()
+        {
+            UserContext.getInstance().Login("admin", "");
+            CachableDWContainer.RegisterDLL(typeof(PatientViewerContainer).Assembly, "Tests.dll");
+            TestingDWVersion.TestVer = 1;                       // the viewer window is looked up in this assembly
+            TestingDWVersion.curTestAsm = typeof(PatientViewerContainer).Assembly;
+            try
+            {
+                using (var form = new Form())
+                {
+                    CachableDWContainer c = CachableDWContainer.GetNewInstance("Tests.dll", typeof(PatientViewerContainer).FullName);
+                    int changes = 0;
+                    c.ChangesMade += (s, e) => changes++;
+                    form.Controls.Add(c);
+                    form.Show();
+                    var (patient, person, _) = Patient();
+                    c.DataWindowLoadData(new ArrayList { patient });
+
+                    var viewer = (global::DataWindow.dw.PatientViewer)CachableDWContainer.FindDWContainer(c).dwTabs1.tabControl1.TabPages[0].Controls[0];
+                    Assert.Equal("Dana", viewer.FirstName.Text);
+                    viewer.FirstName.Text = "Dina";
+                    viewer.FirstName.DataBindings[0].WriteValue();
+                    Assert.Equal("Dina", person.FIRST_NAME);
+                    Assert.Equal(1, changes);
+                }
+            }
+            finally
+            {
+                TestingDWVersion.TestVer = 0;
+                TestingDWVersion.curTestAsm = null;
+            }
+        }
+    }
+
+    /// <summary>A container whose one tab holds the patient viewer, bound through the patient controller.</summary>
+    public class PatientViewerContainer : DWContainer
+    {
+        public PatientViewerContainer()
+        {
+            Name = "PatientViewerContainer";
+            dwTabs1.ControllerName = "CorePatientController.xml";
+            dwTabs1.DWCTabs = "Patient\rDataWindow.dw.PatientViewer\rN\n";
+        }
+    }
+}
+
+namespace DataWindow.dw
+{
+    /// <summary>A viewer window showing the patient's first name, as its designer would lay it out.</summary>
+    public class PatientViewer : Velneto.RISr2.DataWindow.DataWindowBase.Viewer.ViewerDataWindow
+    {
+        public readonly Velneto.RISr2.DataWindow.DataWindowBase.Viewer.ControlWrappers.TextBoxWrapper FirstName =
+            new Velneto.RISr2.DataWindow.DataWindowBase.Viewer.ControlWrappers.TextBoxWrapper { Name = "txtFirstName" };
+
+        public PatientViewer()
+        {
+            Name = "PatientViewer";
+            Controls.Add(FirstName);
+            ViewerDataWindowControlInfoProvider.SetTextControllerField(FirstName, "FirstName");
         }
     }
 }
