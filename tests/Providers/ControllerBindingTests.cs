@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Linq;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
@@ -150,7 +151,9 @@ namespace Tests.Providers
                 var israel = new RadioButtonWrapper { Name = "rbIsrael" };
                 var abroad = new RadioButtonWrapper { Name = "rbAbroad" };
                 var delete = new DeleteButtonWrapper { Name = "btnDelete", CurrentTableName = "dgvAddresses" };
-                vdw.Controls.AddRange(new Control[] { grid, street, israel, abroad, delete });
+                var streets = new ComboBoxWrapper { Name = "cbxStreets", DisplayMember = "STREET_ADDRESS" };
+                var list = new DataGridWrapper { Name = "dgAddresses" };
+                vdw.Controls.AddRange(new Control[] { grid, street, israel, abroad, delete, streets, list });
                 form.Controls.Add(vdw);
                 var info = vdw.ViewerDataWindowControlInfoProvider;
                 info.SetDataSourceControllerField(grid, "Addresses");
@@ -159,6 +162,8 @@ namespace Tests.Providers
                 info.SetCheckedControllerField(israel, "InIsrael");
                 info.SetCheckedControllerField(abroad, "Abroad");
                 info.SetButtonCommandName(delete, "DeleteAddress");
+                info.SetDataSourceControllerField(streets, "Addresses");
+                info.SetDataSourceControllerField(list, "Addresses");
                 form.Show();
 
                 var viewer = new WinFormsViewer(controller, vdw.Name, vdw);
@@ -166,6 +171,8 @@ namespace Tests.Providers
                     rows.RegisterTableToPositionChangedEvents(controller);   // as the container does after binding
                 Assert.True(israel.Checked);
                 Assert.False(abroad.Checked);
+                Assert.Equal(new[] { "Herzl 1", "Weizmann 2" }, streets.Items.Cast<DataRowView>().Select(r => r["STREET_ADDRESS"]));
+                Assert.Equal(2, ((DataView)list.DataSource).Count);
 
                 abroad.Checked = true;
                 Assert.Equal("US", person.ADDRESS[0].COUNTRY);

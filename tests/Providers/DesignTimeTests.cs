@@ -63,6 +63,14 @@ namespace Tests.Providers
             Assert.Equal(new[] { "AddAddress", "DeleteAddress" }, Values(new ControllerFieldCommandNameConverter(), add).OrderBy(s => s));
             UserContext.getInstance().Login("admin", "");
             Assert.Equal(new[] { "", "CorePatientController.xml" }, Values(new ControllerNameConverter(), add));
+            using (var designer = new Container())
+            {
+                var delete = new Velneto.RISr2.DataWindow.DataWindowBase.Viewer.Buttons.DeleteButtonWrapper();
+                designer.Add(new DataGridViewWrapper(), "dgvAddresses");
+                designer.Add(delete, "btnDelete");
+                Assert.Equal(new[] { "", "dgvAddresses" }, TypeDescriptor.GetProperties(delete)["CurrentTableName"].Converter
+                    .GetStandardValues(new Context(delete, null, designer)).Cast<string>());   // the grids a delete button can act on
+            }
         }
 
         [Fact]
