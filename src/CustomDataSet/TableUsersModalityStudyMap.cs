@@ -91,6 +91,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet
             }
 
             Modality.MODALITYRow mod = null;
+            ProcedureCodePickerCtr.LookupTables_Load();   // the picker's lookups, read below, load on first use (as the SPS summary loads them)
             Modality modalityTable = ProcedureCodePickerCtr.mModality;
             decimal userGrp = UserContext.getInstance().ModalityScheduleGroupKey;
 
