@@ -24,7 +24,7 @@ namespace Tests.Providers
 
             DataTable session = user.Tables["UserSession"];
             Assert.Equal(new[] { "CurrentRoom=CT-2" }, session.Rows.Cast<DataRow>().Select(r => r[0] + "=" + r[1]));
-            Assert.True(user.Tables.Contains("CurrentUserPreferences"));
+            Assert.Equal(1m, user.Tables["CurrentUserPreferences"].Rows[0]["ModalityScheduleGroup"]);
             Assert.Equal(new[] { "1:1:1:Y", "3:1:3:Y", "4:3:1:Y" }, user.Tables["ModalityStudyMap"].Rows.Cast<DataRow>()   // the group's room-study pairs
                 .Select(r => r["MODALITY_SCHEDULE_KEY"] + ":" + r["MODALITY_KEY"] + ":" + r["SPS_CODE_KEY"] + ":" + r["ACTIVE"]).OrderBy(k => k));
 
