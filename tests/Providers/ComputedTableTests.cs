@@ -3,6 +3,7 @@ using System.Linq;
 using System;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
+using Velneto.RISr2.DataWindow.DataWindowBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.r2Common.Utils;
@@ -63,6 +64,10 @@ namespace Tests.Providers
             assignments.Rows.Add(added);
             Assert.Equal(2m, sps.SPS_PERSON_REFERENCE.Single(r => r.RESOURCE_ID_KEY == 11m).SEQUENCE_ID);
             Assert.Equal("2/2 ", summary["Resources"]);
+
+            // and the designer's lists offer them beside the data set's own tables
+            Assert.Contains("SPS_Sumary", TablesAndFields.GetDataTablesBySet("SPSDetail"));
+            Assert.Contains("Resources", TablesAndFields.GetDataFieldsByTable("SPSDetail", "SPS_Sumary"));
         }
     }
 }
