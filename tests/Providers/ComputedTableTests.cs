@@ -3,6 +3,7 @@ using System.Linq;
 using System;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
+using Velneto.RISr2.DataWindow.DataWindowBase;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet;
 using Velneto.RISr2.Lib.util;
 using Velneto.RISr2.r2Common.Utils;
@@ -16,6 +17,7 @@ namespace Tests.Providers
         [Fact]
         public void EachComputedTableIsAddedToItsDataSetAndMirrorsItsSource()
         {
+            UserContext.getInstance().Login("admin", "");    // in modality schedule group 1
             RisState.GetInstance().Clear();
             RisState.GetInstance().Add("CurrentRoom", "CT-2");
             DataSet user = DSDetails.applicationUser.Clone();
@@ -23,7 +25,9 @@ namespace Tests.Providers
 
             DataTable session = user.Tables["UserSession"];
             Assert.Equal(new[] { "CurrentRoom=CT-2" }, session.Rows.Cast<DataRow>().Select(r => r[0] + "=" + r[1]));
-            Assert.True(user.Tables.Contains("CurrentUserPreferences"));
+            Assert.Equal(1m, user.Tables["CurrentUserPreferences"].Rows[0]["ModalityScheduleGroup"]);
+            Assert.Equal(new[] { "1:1:1:Y", "3:1:3:Y", "4:3:1:Y" }, user.Tables["ModalityStudyMap"].Rows.Cast<DataRow>()   // the group's room-study pairs
+                .Select(r => r["MODALITY_SCHEDULE_KEY"] + ":" + r["MODALITY_KEY"] + ":" + r["SPS_CODE_KEY"] + ":" + r["ACTIVE"]).OrderBy(k => k));
 
             session.Rows.Add("Shift", "Night");
             ((DSCustomView)session.ExtendedProperties[typeof(UserSession)]).Sync(session);
@@ -60,6 +64,10 @@ namespace Tests.Providers
             assignments.Rows.Add(added);
             Assert.Equal(2m, sps.SPS_PERSON_REFERENCE.Single(r => r.RESOURCE_ID_KEY == 11m).SEQUENCE_ID);
             Assert.Equal("2/2 ", summary["Resources"]);
+
+            // and the designer's lists offer them beside the data set's own tables
+            Assert.Contains("SPS_Sumary", TablesAndFields.GetDataTablesBySet("SPSDetail"));
+            Assert.Contains("Resources", TablesAndFields.GetDataFieldsByTable("SPSDetail", "SPS_Sumary"));
         }
     }
 }

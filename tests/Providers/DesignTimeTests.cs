@@ -63,6 +63,14 @@ namespace Tests.Providers
             Assert.Equal(new[] { "AddAddress", "DeleteAddress" }, Values(new ControllerFieldCommandNameConverter(), add).OrderBy(s => s));
             UserContext.getInstance().Login("admin", "");
             Assert.Equal(new[] { "", "CorePatientController.xml" }, Values(new ControllerNameConverter(), add));
+            using (var designer = new Container())
+            {
+                var delete = new Velneto.RISr2.DataWindow.DataWindowBase.Viewer.Buttons.DeleteButtonWrapper();
+                designer.Add(new DataGridViewWrapper(), "dgvAddresses");
+                designer.Add(delete, "btnDelete");
+                Assert.Equal(new[] { "", "dgvAddresses" }, TypeDescriptor.GetProperties(delete)["CurrentTableName"].Converter
+                    .GetStandardValues(new Context(delete, null, designer)).Cast<string>());   // the grids a delete button can act on
+            }
         }
 
         [Fact]
@@ -343,10 +351,10 @@ namespace Tests.Providers
             }
         }
 
-        // The drop-downs of a tab and of the grid-import button: the windows a tab can hold, the grids of the window the
-        // button opens, and the web method that fills it.
+        // The drop-downs of a tab and of the import buttons: the windows a tab can hold, the grids of the window the
+        // button opens, the web method that fills it, and the worklist columns an import selects and sorts by.
         [Fact]
-        public void TabAndPopupDropDownsListTheWindowsTheirGridsAndTheWebMethod()
+        public void TabAndImportDropDownsListTheWindowsGridsWebMethodAndWorklistColumns()
         {
             CachableDWContainer.RegisterDLL(typeof(global::DataWindow.dw.CoreUserInfo).Assembly, "DataWindow.dll");
             using (var tabs = new DWTabs())
@@ -357,6 +365,10 @@ namespace Tests.Providers
                 Assert.Contains("CoreSchedulerCalendarOnly", Listed(tabs, "Tab1Ctr"));
                 Assert.Equal(new[] { "", "dgRESOURCE_ID" }, Listed(import, "DWSelectedGrid"));
                 Assert.Equal(new[] { "", "GetModalityRadDose" }, Listed(import, "WebMethod"));
+                var button = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ImportDataButton();   // the patient-history worklist's columns, for the imported rows' select and sort
+                Assert.Equal(new[] { "", "<FreeForm>", "SPS_ID", "ORDER_KEY" }, Listed(button, "ColumnSelectString"));
+                Assert.Equal(new[] { "", "SPS_ID", "ORDER_KEY" }, Listed(button, "SortString"));
+                button.Dispose();
             }
         }
 
