@@ -7,6 +7,8 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinSchedule;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
 using Velneto.RISr2.r2Common.Controls;
+using Velneto.RISr2.r2Common.Login;
+using Velneto.RISr2.r2Common.Utils;
 using Xunit;
 using static Tests.Scheduling.SchedulerWindowTests;
 
@@ -16,6 +18,9 @@ namespace Tests.Scheduling
     [Collection("UI state")]
     public class DayBoardTests
     {
+        // The window's form at the screen's top left, so every point of the board can take the pointer.
+        static SchedulingForm NewForm() => new SchedulingForm { Size = new Size(1200, 800), StartPosition = FormStartPosition.Manual, Location = Point.Empty };
+
         static System.Data.DataRow SpsRow(AppointmentCalendarCtr calendar) =>
             ((global::Velneto.RISr2.DataWindow.DataWindowBase.DataWindow)calendar.FindForm().Controls[0]).GetDataSet("SPSDetail").Tables["SPS"].Rows[0];
 
@@ -87,7 +92,7 @@ namespace Tests.Scheduling
         [Fact]
         public void ResizingAndDraggingTheBookingChangeItsSpsRow()
         {
-            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            using (var form = NewForm())
             {
                 var calendar = OpenWindow(form);
                 var board = BoardOnTheBookingsDay(calendar);
@@ -102,12 +107,31 @@ namespace Tests.Scheduling
             }
         }
 
-        // Right-clicking the booking: the menu's items; zoom 300%; reset duration undoes a resize; show details gives the
-        // store's bookings their SPS, so edit raises it for the host; remove (answered yes) unbooks the study.
+        // Without the right to modify durations, dragging the booking's lower edge with Ctrl held does not resize it.
+        [Fact]
+        public void ResizingNeedsTheRightToModifyDurations()
+        {
+            using (var form = NewForm())
+            {
+                var calendar = OpenWindow(form);
+                var board = BoardOnTheBookingsDay(calendar);
+                AuthorizationManager.SetRights(UserContext.getInstance().userPersonKey, new Dictionary<string, AuthLevelEnum> { { "UI.Scheduling", AuthLevelEnum.Full }, { "UI.Scheduling.AllowModifyDuration", AuthLevelEnum.DenyAccess } });
+                try
+                {
+                    Drag(board, "1", At(9, 5), "1", At(9, 30), resize: true);
+                    Assert.Equal(15m, SpsRow(calendar)["DURATION"]);
+                }
+                finally { UserContext.getInstance().Login("admin", ""); }
+            }
+        }
+
+        // Right-clicking the booking: the menu's items; reset duration drops a duration modifier; zoom 300%; show details
+        // gives the store's bookings their SPS, so edit raises it for the host; change resources opens the studies group;
+        // remove (answered yes) unbooks the study.
         [Fact]
         public void RightClickMenuZoomsResetsShowsDetailsEditsAndRemoves()
         {
-            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            using (var form = NewForm())
             {
                 var calendar = OpenWindow(form);
                 var board = BoardOnTheBookingsDay(calendar);
@@ -145,6 +169,10 @@ namespace Tests.Scheduling
                 }
                 finally { AppointmentCalendarCtr.EditAppointmentClick -= onEdit; }
 
+                item("Change Allocated Resources").PerformClick();
+                var groups = calendar.ExplorerBar.Groups.Cast<Infragistics.Win.UltraWinExplorerBar.UltraExplorerBarGroup>().ToList();
+                Assert.Equal(new[] { "SearchGroup", "pnlStudiesToBeScheduled5" }, groups.Where(g => g.Expanded).Select(g => g.Key)); // the window's studies panel
+
                 MessageBoxCS.Answerer = (text, caption, buttons) => DialogResult.Yes;
                 try
                 {
@@ -156,13 +184,13 @@ namespace Tests.Scheduling
             }
         }
 
-        // Walk-in: the drop-down lists the CT head's rooms; choosing CT room 2 books the study there from now.
+        // Walk-in for the CT head not yet booked: the drop-down lists its rooms; choosing CT room 2 books it there from now.
         [Fact]
         public void WalkInBooksTheStudyNowInTheChosenRoom()
         {
-            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            using (var form = NewForm())
             {
-                var calendar = OpenWindow(form);
+                var calendar = OpenWindow(form, prepare: sps => { sps.SPS[0].SetSTART_DATETIMENull(); sps.SPS[0].SetMODALITY_KEYNull(); sps.AcceptChanges(); });
                 var walkIn = (Infragistics.Win.Misc.UltraDropDownButton)typeof(AppointmentCalendarCtr).GetField("uddRelevantModalities", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(calendar);
                 var before = DateTime.Now.AddMinutes(-1);
                 walkIn.DropDown();
@@ -174,15 +202,16 @@ namespace Tests.Scheduling
                 var sps = SpsRow(calendar);
                 Assert.Equal(3m, sps["MODALITY_KEY"]);
                 Assert.InRange((DateTime)sps["START_DATETIME"], before, DateTime.Now.AddMinutes(1));
+                Assert.Contains(DayBoard(calendar).CalendarInfo.Appointments.Cast<Appointment>(), a => a.OwnerKey == "3" && a.StudyKeys != null && a.StudyKeys.Contains(1m));
             }
         }
 
-        // Validation in the background: the booking dragged to 18:00, after the room's hours, turns to an error bar and
-        // the calendar is not valid; dragged back to 10:00 it is good again.
+        // Validation in the background: the booking dragged to 18:00, after the room's hours, turns to an error bar that
+        // proposes a valid start that day, and the calendar is not valid; dragged back to 10:00 it is good again.
         [Fact]
         public void ValidationMarksABookingOutsideTheRoomsHours()
         {
-            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            using (var form = NewForm())
             {
                 var calendar = OpenWindow(form);
                 var board = BoardOnTheBookingsDay(calendar);
@@ -199,11 +228,110 @@ namespace Tests.Scheduling
                 dragAndValidate(At(9, 5), At(18, 5));
                 Assert.Equal(At(18, 0), (DateTime)SpsRow(calendar)["START_DATETIME"]);
                 Assert.Equal(AppointmentCalendarCtr.mActiveItemErrorBarColor, Booking(board).BarColor);
+                Assert.Contains("Please try an appointment that starts on " + At(0, 0).ToShortDateString(), Booking(board).Description); // the re-search for valid appointments
                 Assert.False(isValid());
 
                 dragAndValidate(At(18, 5), At(10, 5));
                 Assert.Equal(AppointmentCalendarCtr.mActiveItemGoodBarColor, Booking(board).BarColor);
                 Assert.True(isValid());
+            }
+        }
+
+        // Double-clicking room 1 at 11:00 for a patient with a second, unbooked CT study: the popup asks which study goes
+        // there; the one chosen is booked in the slot, the other keeps its booking.
+        [Fact]
+        public void DoubleClickWithTwoStudiesBooksTheOneChosenInThePopup()
+        {
+            using (var form = NewForm())
+            {
+                var calendar = OpenWindow(form, prepare: sps =>
+                {
+                    var contrast = sps.SPS.NewSPSRow();
+                    contrast.SPS_ID = 601; contrast.SPS_CODE_KEY = 3; contrast.REQUESTED_PROCEDURE_ID = 500; contrast.DESCRIPTION = "CT Head with contrast";
+                    contrast.DURATION = 20; contrast.MODALITY_SCHEDULE_GROUP_KEY = 1;
+                    sps.SPS.AddSPSRow(contrast);
+                    sps.AcceptChanges();
+                });
+                var board = BoardOnTheBookingsDay(calendar);
+                List<string> offered = null;
+                using (var timer = new Timer { Interval = 50 })
+                {
+                    timer.Tick += (sender, e) =>
+                    {
+                        var popup = Application.OpenForms.OfType<RescheduleAppPopup>().FirstOrDefault();
+                        if (popup == null) return;
+                        timer.Stop();
+                        var list = (ListBox)popup.Controls.Find("listBox1", true)[0];
+                        offered = list.Items.Cast<System.Data.DataRowView>().Select(v => (string)v["DESCRIPTION"]).OrderBy(d => d).ToList();
+                        list.ClearSelected();
+                        list.SelectedIndex = list.FindStringExact("CT Head with contrast");
+                        ((Button)popup.Controls.Find("btnOK", true)[0]).PerformClick();
+                    };
+                    timer.Start();
+                    Cursor.Position = board.PointToScreen(PointOf(board, "1", At(11, 0)));
+                    typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(board, new object[] { EventArgs.Empty });
+                }
+                Application.DoEvents();
+                Assert.Equal(new[] { "CT Head", "CT Head with contrast" }, offered);
+                var rows = SpsRow(calendar).Table.Rows.Cast<System.Data.DataRow>().ToDictionary(r => (decimal)r["SPS_ID"]);
+                Assert.Equal(At(11, 0), (DateTime)rows[601m]["START_DATETIME"]);
+                Assert.Equal(1m, rows[601m]["MODALITY_KEY"]);
+                Assert.Equal(At(9, 0), (DateTime)rows[600m]["START_DATETIME"]);
+            }
+        }
+
+        // Move Together (on by default): the CT head and the contrast study booked right after it move as one; with it
+        // switched off in the right-click menu, the CT head moves alone.
+        [Fact]
+        public void MoveTogetherMovesTheBackToBackStudyWithTheBooking()
+        {
+            using (var form = NewForm())
+            {
+                var calendar = OpenWindow(form, prepare: sps =>
+                {
+                    var contrast = sps.SPS.NewSPSRow();
+                    contrast.SPS_ID = 601; contrast.SPS_CODE_KEY = 3; contrast.REQUESTED_PROCEDURE_ID = 500; contrast.DESCRIPTION = "CT Head with contrast";
+                    contrast.DURATION = 20; contrast.MODALITY_SCHEDULE_GROUP_KEY = 1; contrast.MODALITY_KEY = 1; contrast.START_DATETIME = At(9, 15);
+                    sps.SPS.AddSPSRow(contrast);
+                    sps.AcceptChanges();
+                });
+                var board = BoardOnTheBookingsDay(calendar);
+                Func<decimal, DateTime> start = id => (DateTime)SpsRow(calendar).Table.Select("SPS_ID = " + id)[0]["START_DATETIME"];
+
+                Drag(board, "1", At(9, 5), "1", At(10, 5));
+                Assert.Equal(At(10, 0), start(600m));
+                Assert.Equal(At(10, 15), start(601m));
+
+                var p = PointOf(board, "1", At(10, 5));
+                Cursor.Position = board.PointToScreen(p);
+                board.ContextMenuStrip.Show(board, p);
+                board.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Move Together").PerformClick();
+                Drag(board, "1", At(10, 5), "1", At(11, 5));
+                Assert.Equal(At(11, 0), start(600m));
+                Assert.Equal(At(10, 15), start(601m));
+            }
+        }
+
+        // Navigation: next day clicked twice in a row moves the board two days on (the clicks add up before it loads),
+        // previous day one back.
+        [Fact]
+        public void NextAndPreviousDayStepTheBoard()
+        {
+            using (var form = NewForm())
+            {
+                var calendar = OpenWindow(form);
+                var board = BoardOnTheBookingsDay(calendar);
+                Action<string, int> click = (name, times) =>
+                {
+                    var button = (ToolStripItem)typeof(AppointmentCalendarCtr).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(calendar);
+                    for (int i = 0; i < times; i++) button.PerformClick();
+                    for (var until = DateTime.Now.AddSeconds(1); DateTime.Now < until; ) Application.DoEvents();
+                };
+
+                click("toolStripbtnNext", 2);
+                Assert.Equal(new DateTime(2026, 12, 23), board.CalendarInfo.ActiveDay.Date);
+                click("toolStripbtnPrevious", 1);
+                Assert.Equal(new DateTime(2026, 12, 22), board.CalendarInfo.ActiveDay.Date);
             }
         }
     }
