@@ -44,6 +44,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
             if (mFieldListLimiter != null && !mFieldListLimiter.Contains(ctr.Name))
                 return;
             mHashOfControlsThatHaveBeenLoaded[ctr] = true;
+            if (ctr is CustomControls.AppointmentCalendar.AppointmentCalendarCtr)
+            {
+                ((CustomControls.AppointmentCalendar.AppointmentCalendarCtr)ctr).ReloadPatientData();
+                return;
+            }
             if (!fieldInfoProvider.GetDataLoadingEnabled(ctr))
                 return;
 

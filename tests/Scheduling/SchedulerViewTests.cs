@@ -150,7 +150,7 @@ namespace Tests.Scheduling
         }
 
         // Settings: the user turns "Show All" off with no room ticked and saves it as the group's default; on OK no room
-        // is valid for the calendar any more, and the default is kept in the user's row of the store.
+        // is valid for the calendar any more and room 1 leaves the board, and the default is kept in the user's row.
         [Fact]
         public void SettingsDialogFilterAppliesToTheCalendarAndPersistsAsTheUsersDefault()
         {
@@ -158,6 +158,7 @@ namespace Tests.Scheduling
             {
                 var calendar = OpenOnMonday(form);
                 Assert.True(form.SchedulingSettingsState.IsValidModality(1));
+                Assert.True(DayBoard(calendar).CalendarInfo.Owners["1"].Visible);
                 using (var timer = new Timer { Interval = 20 })
                 {
                     timer.Tick += (s, e) =>
@@ -175,6 +176,7 @@ namespace Tests.Scheduling
                 }
                 calendar.SchedulingSettingsState.Form.Dispose();
                 Assert.False(form.SchedulingSettingsState.IsValidModality(1));
+                Assert.False(DayBoard(calendar).CalendarInfo.Owners["1"].Visible); // the window reloaded the calendar
                 Assert.DoesNotContain("1", (List<string>)typeof(AppointmentCalendarCtr).GetMethod("Modalities_getListOfValidModalities", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(calendar, null));
 
                 // A scheduling screen's state (group and organisation filters), set up after a new login, starts from the default.

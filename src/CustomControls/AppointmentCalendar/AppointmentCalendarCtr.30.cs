@@ -60,7 +60,15 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             Utilization_Init();
             SummaryArea_Init();
             LoadPatientData();
+            blnFirstControlLoad = false;
             calTimeSlots.Focus();
+        }
+
+        /// <summary>The host window's LoadControl step: once the calendar has loaded, it reloads the SPS detail (rooms, bookings), as after new settings or resources.</summary>
+        internal void ReloadPatientData()
+        {
+            if (!blnFirstControlLoad)
+                LoadPatientData();
         }
 
         /// <summary>Loads the host data window's SPS detail: the patient, the rooms and bookings, the series rules and the studies' appointments.</summary>
