@@ -1,0 +1,236 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Velneto.RISr2.Datastore;
+using Velneto.RISr2.Datastore.WebReference;
+using Velneto.RISr2.DataWindow.DataWindowBase;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocument;
+using Velneto.RISr2.r2Common.Controls;
+using Velneto.RISr2.r2Common.Utils;
+using Xunit;
+
+namespace Tests.Controls
+{
+    using DataWindow = Velneto.RISr2.DataWindow.DataWindowBase.DataWindow;
+
+    internal static class Dialogs
+    {
+        /// <summary>Runs trigger, which opens a modal form of type T, and answers that form with answer once it is shown.</summary>
+        public static bool Answer<T>(Action trigger, Action<T> answer, string title = null) where T : Form
+        {
+            bool answered = false;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    T frm = Application.OpenForms.OfType<T>().FirstOrDefault(f => title == null || f.Text == title);
+                    if (frm == null || !frm.Visible)
+                        return;
+                    timer.Stop();
+                    answered = true;
+                    answer(frm);
+                };
+                timer.Start();
+                trigger();
+            }
+            return answered;
+        }
+
+        public static T Field<T>(this object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+        }
+    }
+
+    [Collection("UI state")]
+    public class HostControlsTests : IDisposable
+    {
+        private readonly Form mForm = new Form();
+
+        public HostControlsTests()
+        {
+            UserContext.getInstance().Login("admin", "");
+        }
+
+        public void Dispose()
+        {
+            mForm.Dispose();
+        }
+
+        [Fact]
+        public void AClinicalDocumentIsGeneratedListedViewedAndTransmitted()
+        {
+            PatientDetail patient = RISDataStore.getInstance().getPatientDetails(200m).patientDetail;
+            DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(800, 600) };
+            DataWindow dw = new DataWindow { Name = "PatientDocuments", Dock = DockStyle.Fill };
+            MUPatientClinicalDocument documents = new MUPatientClinicalDocument();
+            dw.Controls.Add(documents);
+            dwc.Controls.Add(dw);
+            mForm.Controls.Add(dwc);
+            mForm.Show();
+            dw.LoadData(new ArrayList { patient });
+            documents.LoadPatientClinicalDocumentControl();
+            ListView list = documents.Field<ListView>("lstPatientClinicalDocuments");
+            int before = list.Items.Count;
+
+            Assert.True(Dialogs.Answer<MUGenerateClinicalDocument>(documents.Field<ToolStripButton>("tbsGenerate").PerformClick,
+                frm => ((Button)frm.AcceptButton).PerformClick()));
+            ListViewItem item = list.Items.Cast<ListViewItem>().OrderBy(i => decimal.Parse(i.Name)).Last();
+            Assert.Equal(before + 1, list.Items.Count);
+            Assert.Equal("Summary of Care", item.SubItems[1].Text);
+            Assert.Equal("CCD", item.Group.Name);
+
+            string[] temp = Directory.GetFiles(Path.GetTempPath());
+            item.Selected = true;
+            string shown = Directory.GetFiles(Path.GetTempPath()).Except(temp).Single(f => File.ReadAllText(f).Contains("<ClinicalDocument"));
+            Assert.Contains("<family>", File.ReadAllText(shown));
+            Assert.True(documents.Field<ToolStripMenuItem>("msiExport").Enabled);
+
+            Assert.True(Dialogs.Answer<MUTransmitClinicalDocument>(documents.Field<ToolStripButton>("tbsTransmit").PerformClick, frm =>
+            {
+                frm.Controls.OfType<TextBox>().Last().Text = "doctor@direct.example";
+                frm.Controls.OfType<Panel>().Single().Controls.OfType<Button>().First(b => b.Text == "Send").PerformClick();
+            }));
+            MUClinicalDocumentDS stored = ((ServiceWse)RISDataStore.getInstance()).GetMUClinicalDocument(decimal.Parse(item.Name), false);
+            Assert.False(stored.MU_CLINICAL_DOCUMENT[0].IsDATE_TRANSMITTEDNull());
+            dwc.Dispose();
+        }
+
+        [Fact]
+        public void TheInfoButtonReadsItsFeedFromTheAddressInItsControl()
+        {
+            DataWindow dw = new DataWindow { Name = "InfoWindow", Size = new System.Drawing.Size(400, 300) };
+            TextBox txtUrl = new TextBox { Name = "txtUrl" };
+            InfoButton button = new InfoButton { Name = "btnInfo", UrlControl = "{c:txtUrl}", PopupTitle = "Procedure information" };
+            dw.Controls.Add(txtUrl);
+            dw.Controls.Add(button);
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            txtUrl.Text = global::Stubs.Web.LocalWebHost.FeedUrl("procedure-info.xml");
+            System.Collections.Generic.List<string> messages = new System.Collections.Generic.List<string>();
+            MessageBoxCS.Answerer = (text, caption, buttons) => { messages.Add(text); return DialogResult.OK; };
+            try
+            {
+                bool shown = Dialogs.Answer<DataWindowDialogWithWBPrint>(button.PerformClick, frm =>
+                {
+                    Assert.Equal("Procedure information", frm.Text);
+                    frm.BtnOK.PerformClick();
+                });
+                Assert.Empty(messages);
+                Assert.True(shown);
+
+                txtUrl.Text = global::Stubs.Web.LocalWebHost.FeedUrl("no-such-feed.xml");
+                button.PerformClick();
+                Assert.Equal(new[] { "Unable to get information" }, messages);
+            }
+            finally
+            {
+                MessageBoxCS.Answerer = null;
+            }
+        }
+
+        [Fact]
+        public void TouchingAKeyboardFieldStartsTheOnScreenKeyboardOnce()
+        {
+            DataWindow dw = new DataWindow { Name = "TouchWindow", Size = new System.Drawing.Size(400, 300) };
+            TextBox txtName = new TextBox { Name = "txtName" };
+            dw.Controls.Add(txtName);
+            dw.fieldInfoProvider.SetOnScreenKeyboardType(txtName, "TEXT");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList());
+            Assert.Empty(Process.GetProcessesByName("OnScreenKeyboard"));
+            MethodInfo mouseDown = typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic);
+            mouseDown.Invoke(txtName, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0) });
+            mouseDown.Invoke(txtName, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0) });
+            Process keyboard = Process.GetProcessesByName("OnScreenKeyboard").Single();
+            try
+            {
+                // started with the text keyboard's type
+                Assert.Equal("0", File.ReadAllText("/proc/" + keyboard.Id + "/cmdline").Split('\0')[1]);
+            }
+            finally
+            {
+                keyboard.Kill();
+            }
+        }
+    
+        [Fact]
+        public void ALabelOfTheExamIsRenderedAndShownAsPdf()
+        {
+            SPSDetail sps = RISDataStore.getInstance().getRequestedProcedureDetails(500m).spsDetail;
+            DataWindow dw = new DataWindow { Name = "ExamWindow", Size = new System.Drawing.Size(400, 300) };
+            LabelsAndFormsButton button = new LabelsAndFormsButton { Name = "btnLabel", _Name = "Patient label;PatientLabel.rpt", _Action = "PdfReportViewer", _WorklistSpecColumnKey = 1m };
+            dw.Controls.Add(button);
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { sps });
+            string shown = null;
+            Assert.True(Dialogs.Answer<Form>(button.PerformClick, frm =>
+            {
+                shown = System.Text.Encoding.UTF8.GetString(frm.Controls.OfType<global::Stubs.Pdf.PdfViewerControl>().Single().Document);
+                frm.Close();
+            }, "Patient label"));
+            Assert.Equal("PATIENT LABEL\nExam 600\n", shown);
+        }
+    
+        [Fact]
+        public void TheOrderIsLinkedToTheVisitPickedFromThePatientsVisits()
+        {
+            RISDataStore store = RISDataStore.getInstance();
+            OrderDetail order = store.getRequestedProcedureDetails(500m).orderDetail;
+            ArrayList sets = new ArrayList { store.getPatientDetails(200m).patientDetail, order, store.getVisitDetail(300m).visitDetail };
+            DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(800, 600) };
+            DataWindow dw = new DataWindow { Name = "OrderVisitWindow", Size = new System.Drawing.Size(800, 600) };
+            LinkOrderToVisitButton button = new LinkOrderToVisitButton { Name = "btnLinkVisit" };
+            dw.Controls.Add(button);
+            dwc.Controls.Add(dw);
+            mForm.Controls.Add(dwc);
+            mForm.Show();
+            dwc.LoadData(sets);
+            dw.LoadData(sets);
+
+            button.Field<Button>("DropDownVisitsButton").PerformClick();
+            Infragistics.Win.UltraWinGrid.UltraGrid visits = button.Field<Infragistics.Win.UltraWinGrid.UltraGrid>("DropDownVisitsDataGrid");
+            Assert.Equal(new[] { 300m, 302m }, visits.Rows.Select(r => (decimal)r.Cells["VISIT_KEY"].Value).OrderBy(k => k).ToArray());
+            Application.DoEvents();
+            visits.Rows.Single(r => (decimal)r.Cells["VISIT_KEY"].Value == 302m).Selected = true;
+
+            Assert.Equal(302m, order.ORDERS[0].VISIT_KEY);
+            VisitDetail linked = dwc.GetActiveSets().OfType<VisitDetail>().Single();
+            Assert.Equal(302m, linked.VISIT[0].VISIT_KEY);
+            Assert.True(dwc.HasChanges());
+            dwc.Dispose();
+        }
+    
+        [Fact]
+        public void TheVisitPickedFromThePatientsVisitsIsSelected()
+        {
+            DataWindow dw = new DataWindow { Name = "VisitWindow", Size = new System.Drawing.Size(800, 600) };
+            SelectVisitButton button = new SelectVisitButton { Name = "btnSelectVisit", PatientPersonKey = 200m };
+            dw.Controls.Add(button);
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList());
+            bool changed = false;
+            button.AfterSelectedChanaged += (s, e) => changed = true;
+
+            button.Field<Button>("DropDownVisitsButton").PerformClick();
+            Application.DoEvents();
+            Infragistics.Win.UltraWinGrid.UltraGrid visits = button.Field<Infragistics.Win.UltraWinGrid.UltraGrid>("DropDownVisitsDataGrid");
+            visits.Rows.Single(r => (decimal)r.Cells["VISIT_KEY"].Value == 302m).Selected = true;
+
+            Assert.True(changed);
+            Assert.Equal(302m, button.SelectedVisitKey);
+            Assert.Equal(new DateTime(2026, 12, 28, 8, 0, 0), button.VisitDate);
+            Assert.False(visits.Visible);
+        }
+    }
+}
