@@ -82,9 +82,9 @@ namespace Tests.Scheduling
                 Field<Button>(calendar, "btnApply").PerformClick();
 
                 var usage = (DataTable)Field<UltraGrid>(calendar, "ugModalityUsage").DataSource;
-                DataRow room = usage.Rows.Cast<DataRow>().Single();
-                Assert.StartsWith("CT Room 1", (string)room[0]);
-                Assert.Equal(3m, room[1]);
+                Func<string, object> share = room => usage.Rows.Cast<DataRow>().Single(r => ((string)r[0]).StartsWith(room))[1];
+                Assert.Equal(3m, share("CT Room 1"));
+                Assert.Equal(0m, share("CT Room 2"));
             }
         }
 
@@ -99,7 +99,7 @@ namespace Tests.Scheduling
                 var calendar = OpenOnMonday(form, "ToolStripMenuItemAvailability");
                 var overview = Field<AvailabilityCtr>(calendar, "AppointmentAvailibityCtrl");
                 overview.btnApplyRange.PerformClick(); // the range the view set from the active day
-                Assert.Equal(new[] { "CT Room 1" }, overview.tabControl1.TabPages.Cast<TabPage>().Select(p => p.Text));
+                Assert.Equal(new[] { "CT Room 1", "CT Room 2" }, overview.tabControl1.TabPages.Cast<TabPage>().Select(p => p.Text));
                 string mondayColumn = Monday.Ticks + "~1";
                 Assert.Contains(overview.UCAvailabilityInfo.Owners.Cast<Owner>(), o => o.Key == Monday.AddDays(6).Ticks + "~1");
                 Assert.Contains(overview.UCAvailabilityInfo.Appointments.Cast<Appointment>(), a => a.OwnerKey == mondayColumn && a.StartDateTime.TimeOfDay == TimeSpan.FromHours(9));
@@ -209,7 +209,7 @@ namespace Tests.Scheduling
                 overview.btnApplyRange.PerformClick();
                 Application.DoEvents();
 
-                Assert.Equal(new List<string> { "1" }, viewer.ModalityTree.GetAllActiveModalities());
+                Assert.Equal(new List<string> { "1", "3" }, viewer.ModalityTree.GetAllActiveModalities());
                 Assert.Equal("CT Room 1", overview.tabControl1.SelectedTab.Text);
                 Assert.Equal(7, view.CalendarInfo.Owners.Cast<Owner>().Count(o => o.Visible));
                 var colour = typeof(AvailabilityViewControl).GetMethod("DaySlotColor", BindingFlags.NonPublic | BindingFlags.Instance);

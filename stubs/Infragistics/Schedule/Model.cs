@@ -122,12 +122,6 @@ namespace Infragistics.Win.UltraWinSchedule
             Info?.OnChanged();
         }
 
-        public override void Dispose()
-        {
-            Info?.Appointments.Remove(this);
-            base.Dispose();
-        }
-
         public override string ToString() => Subject;
     }
 
