@@ -219,5 +219,27 @@ namespace Tests.Scheduling
                 Assert.Equal(slot(Monday.AddHours(10)), slot(Monday.AddDays(1).AddHours(10)));
             }
         }
+
+        // Navigation: Previous and Next step the board a day at a time, once their short delay has passed.
+        [Fact]
+        public void PreviousAndNextStepTheBoardADay()
+        {
+            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            {
+                var calendar = OpenOnMonday(form);
+                var info = DayBoard(calendar).CalendarInfo;
+                Action<string> step = button =>
+                {
+                    Field<ToolStripButton>(calendar, button).PerformClick();
+                    var wait = DateTime.Now.AddSeconds(2);
+                    while (DateTime.Now < wait && Field<Timer>(calendar, "tmrDelatedNextPervDaySet").Enabled) { System.Threading.Thread.Sleep(20); Application.DoEvents(); }
+                };
+                step("toolStripbtnPrevious");
+                Assert.Equal(Monday.AddDays(-1), info.ActiveDay.Date);
+                step("toolStripbtnNext");
+                step("toolStripbtnNext");
+                Assert.Equal(Monday.AddDays(1), info.ActiveDay.Date);
+            }
+        }
     }
 }
