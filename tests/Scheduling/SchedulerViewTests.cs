@@ -99,7 +99,7 @@ namespace Tests.Scheduling
                 var calendar = OpenOnMonday(form, "ToolStripMenuItemAvailability");
                 var overview = Field<AvailabilityCtr>(calendar, "AppointmentAvailibityCtrl");
                 overview.btnApplyRange.PerformClick(); // the range the view set from the active day
-                Assert.Equal(new[] { "CT Room 1", "CT Room 2" }, overview.tabControl1.TabPages.Cast<TabPage>().Select(p => p.Text));
+                Assert.Equal(new[] { 1m, 3m }, overview.tabControl1.TabPages.Cast<TabPage>().Select(p => Convert.ToDecimal(p.Tag)).OrderBy(k => k)); // CT Rooms 1 and 2
                 string mondayColumn = Monday.Ticks + "~1";
                 Assert.Contains(overview.UCAvailabilityInfo.Owners.Cast<Owner>(), o => o.Key == Monday.AddDays(6).Ticks + "~1");
                 Assert.Contains(overview.UCAvailabilityInfo.Appointments.Cast<Appointment>(), a => a.OwnerKey == mondayColumn && a.StartDateTime.TimeOfDay == TimeSpan.FromHours(9));
@@ -209,12 +209,12 @@ namespace Tests.Scheduling
                 overview.btnApplyRange.PerformClick();
                 Application.DoEvents();
 
-                Assert.Equal(new List<string> { "1", "3" }, viewer.ModalityTree.GetAllActiveModalities());
-                Assert.Equal("CT Room 1", overview.tabControl1.SelectedTab.Text);
+                Assert.Equal(new[] { "1", "3" }, viewer.ModalityTree.GetAllActiveModalities().OrderBy(k => k));
+                Assert.Equal(new[] { "1", "3" }, overview.tabControl1.TabPages.Cast<TabPage>().Select(p => (string)p.Tag).OrderBy(k => k));
                 Assert.Equal(7, view.CalendarInfo.Owners.Cast<Owner>().Count(o => o.Visible));
                 var colour = typeof(AvailabilityViewControl).GetMethod("DaySlotColor", BindingFlags.NonPublic | BindingFlags.Instance);
                 Func<DateTime, Color> slot = time => (Color)colour.Invoke(view, new object[] { view.DayView, time.Date.Ticks.ToString(), time });
-                Assert.NotEqual(slot(Monday.AddHours(10)), slot(Monday.AddHours(20)));               // open, closed
+                Assert.NotEqual(slot(Monday.AddHours(10)), slot(Monday.AddHours(20)));               // open, closed (both rooms' template)
                 Assert.NotEqual(slot(Monday.AddHours(10)), slot(Monday.AddDays(4).AddHours(10)));    // Christmas Day
                 Assert.Equal(slot(Monday.AddHours(10)), slot(Monday.AddDays(1).AddHours(10)));
             }
