@@ -26,7 +26,7 @@ namespace Tests.Scheduling
     {
         static readonly DateTime Monday = new DateTime(2026, 12, 21);
 
-        // The settings test saves the user's default filter in the store: each test starts from the seed data.
+        // The settings test saves the user's default filter in the store: the next test starts from the seed data.
         public void Dispose()
         {
             RISShellViewDataElements.SectionCode = 0;
@@ -102,7 +102,8 @@ namespace Tests.Scheduling
                 Assert.Equal(new[] { 1m, 3m }, overview.tabControl1.TabPages.Cast<TabPage>().Select(p => Convert.ToDecimal(p.Tag)).OrderBy(k => k)); // CT Rooms 1 and 2
                 string mondayColumn = Monday.Ticks + "~1";
                 Assert.Contains(overview.UCAvailabilityInfo.Owners.Cast<Owner>(), o => o.Key == Monday.AddDays(6).Ticks + "~1");
-                Assert.Contains(overview.UCAvailabilityInfo.Appointments.Cast<Appointment>(), a => a.OwnerKey == mondayColumn && a.StartDateTime.TimeOfDay == TimeSpan.FromHours(9));
+                Owner monday = overview.UCAvailabilityInfo.Owners[mondayColumn];
+                Assert.Contains(overview.UCAvailabilityInfo.Appointments.Cast<Appointment>(), a => a.Owner == monday && a.StartDateTime.TimeOfDay == TimeSpan.FromHours(9));
             }
         }
 
@@ -134,19 +135,27 @@ namespace Tests.Scheduling
         {
             var rooms = (Modality)RISDataStore.getInstance().getLookupTable(new Modality().DataSetName);
             var schedules = (ResourceSchedule)RISDataStore.getInstance().getLookupTable(new ResourceSchedule().DataSetName);
-            rooms.MODALITY.FindByMODALITY_KEY(1).RESOURCE_LOCATION_KEY = 70;
             var elsewhere = schedules.RESOURCE_SCHEDULE.NewRESOURCE_SCHEDULERow(); // person 101 only at location 71
             elsewhere.RESOURCE_PERSON_KEY = 101;
             elsewhere.SPS_CODE_KEY = 1;
             elsewhere.RESOURCE_LOCATION_KEY = 71;
             schedules.RESOURCE_SCHEDULE.AddRESOURCE_SCHEDULERow(elsewhere);
-
-            var resources = new DataTable();
-            resources.Columns.Add("RESOURCE_ID_KEY", typeof(decimal));
-            resources.Rows.Add(10m); // person 100, scheduled for the CT head at any location
-            resources.Rows.Add(11m); // person 101
-            AppointmentCalendarCtr.FilterDataTableByModalityResourceLocation(new List<decimal> { 1 }, new ConvertResourceIDKeytoPersonKey(), 1, resources);
-            Assert.Equal(new[] { 10m }, resources.Rows.Cast<DataRow>().Select(r => (decimal)r[0]));
+            rooms.MODALITY.FindByMODALITY_KEY(1).RESOURCE_LOCATION_KEY = 70;
+            try
+            {
+                var resources = new DataTable();
+                resources.Columns.Add("RESOURCE_ID_KEY", typeof(decimal));
+                resources.Rows.Add(10m); // person 100, scheduled for the CT head at any location
+                resources.Rows.Add(11m); // person 101
+                AppointmentCalendarCtr.FilterDataTableByModalityResourceLocation(new List<decimal> { 1 }, new ConvertResourceIDKeytoPersonKey(), 1, resources);
+                Assert.Equal(new[] { 10m }, resources.Rows.Cast<DataRow>().Select(r => (decimal)r[0]));
+            }
+            finally
+            {
+                rooms.MODALITY.FindByMODALITY_KEY(1).SetRESOURCE_LOCATION_KEYNull(); // the lookups are shared with the picker's cache
+                elsewhere.Delete();
+                schedules.AcceptChanges();
+            }
         }
 
         // Settings: the user turns "Show All" off with no room ticked and saves it as the group's default; on OK no room
