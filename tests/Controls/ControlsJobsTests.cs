@@ -362,6 +362,37 @@ namespace Tests.Controls
             Assert.Equal(301m, imported["VISIT_KEY"]);
             Assert.NotEqual(400m, imported["GUARANTOR_KEY"]);
         }
+
+        [Fact]
+        public void AnInsurerOfAnotherVisitIsImportedIntoThisVisit()
+        {
+            RISDataStore store = RISDataStore.getInstance();
+            PatientDetail patient = store.getPatientDetails(200m).patientDetail;
+            VisitDetail visit = store.getVisitDetail(302m).visitDetail;
+            DataWindow dw = new DataWindow { Name = "VisitInsurerWindow", Size = new System.Drawing.Size(600, 400) };
+            DataGridTable grid = new DataGridTable { Name = "dgInsurer" };
+            grid.TableStyles.Add(new DataGridTableStyle { MappingName = "INSURER" });
+            ImportInsurerButton button = new ImportInsurerButton { Name = "btnImport", Text = "Import", LinkedDataGrid = "dgInsurer" };
+            dw.Controls.Add(grid);
+            dw.Controls.Add(button);
+            dw.fieldInfoProvider.SetDataSet(grid, "VisitDetail");
+            dw.fieldInfoProvider.SetDataTable(grid, "INSURER");
+            dw.fieldInfoProvider.SetField(grid, "");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { patient, visit });
+            button.GridButtonBase_Layout(button, null);
+
+            Assert.True(Dialogs.Answer<ImportInsurerDialog>(button.PerformClick, dialog =>
+            {
+                dialog.Controls.OfType<System.Windows.Forms.DataGrid>().Single().Select(0);
+                ((Button)dialog.AcceptButton).PerformClick();
+            }));
+            DataRow imported = visit.INSURER.Select("", "", DataViewRowState.Added).Single();
+            Assert.Equal("Northern Health Mutual", imported["NAME"]);
+            Assert.Equal(302m, imported["VISIT_KEY"]);
+            Assert.True((decimal)imported["INSURER_KEY"] < 0);
+        }
     }
 
     internal static class DatePickerKeys

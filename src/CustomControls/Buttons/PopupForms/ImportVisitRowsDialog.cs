@@ -54,8 +54,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.PopupFo
         {
             DataTable visitTable = mDataGrid != null && mDataGrid.DataSource is DataView ? ((DataView)mDataGrid.DataSource).Table : null;
             DataTable target = visitTable != null ? visitTable.Clone() : mRows.Clone();
-            // The rows become new rows of the grid's visit: its VISIT_KEY and fresh negative keys.
-            DataRow visitRow = visitTable == null ? null : visitTable.Select("", "", DataViewRowState.CurrentRows).FirstOrDefault();
+            // The rows become new rows of the grid's visit (the VISIT row of its data set): its VISIT_KEY and fresh negative keys.
+            DataTable visits = visitTable == null ? null : visitTable.DataSet != null && visitTable.DataSet.Tables.Contains("VISIT") ? visitTable.DataSet.Tables["VISIT"] : visitTable;
+            DataRow visitRow = visits == null ? null : visits.Select("", "", DataViewRowState.CurrentRows).FirstOrDefault();
             string keyColumn = TableName + "_KEY";
             decimal nextKey = -1;
             if (visitTable != null && visitTable.Columns.Contains(keyColumn))
