@@ -232,5 +232,61 @@ namespace Tests.Controls
             Assert.Equal(new DateTime(2026, 12, 28, 8, 0, 0), button.VisitDate);
             Assert.False(visits.Visible);
         }
+    
+        [Fact]
+        public void TheSessionParameterTypedInThePopupIsSetForTheSession()
+        {
+            DataWindow dw = new DataWindow { Name = "SessionWindow", Size = new System.Drawing.Size(400, 300) };
+            SessionParameterSetButton button = new SessionParameterSetButton { Name = "btnRoom", SessionParameterName = "ROOM", PopupTitle = "Room", TextToDisplay = "Room to work in" };
+            dw.Controls.Add(button);
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList());
+            Assert.True(Dialogs.Answer<Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.PopupForms.SessionParameterPopupForm>(button.PerformClick, frm =>
+            {
+                frm.Controls.OfType<TextBox>().Single().Text = "CT 2";
+                ((Button)frm.AcceptButton).PerformClick();
+            }, "Room"));
+            Assert.Equal("CT 2", Velneto.RISr2.Lib.util.RisState.GetInstance()["ROOM"]);
+            Velneto.RISr2.Lib.util.RisState.GetInstance().Remove("ROOM");
+        }
+    
+        [Fact]
+        public void TheWorklistOrganisationsPickedAreStoredForTheUser()
+        {
+            var settings = typeof(Velneto.RISr2.Configuration.SystemConfiguration).GetField("mValues", BindingFlags.Instance | BindingFlags.NonPublic)
+                .GetValue(GUIConfiguration.getInstance()) as System.Collections.Generic.Dictionary<string, string>;
+            settings["WorklistOrganizationsPerUser"] = "Y";
+            try
+            {
+                ApplicationUser user = ((ServiceWse)RISDataStore.getInstance()).getUserDetailByUserID("admin", true);
+                DataWindow dw = new DataWindow { Name = "UserWindow", Size = new System.Drawing.Size(600, 400) };
+                Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid.DataGridTable grid = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid.DataGridTable { Name = "dgRoles" };
+                grid.TableStyles.Add(new DataGridTableStyle { MappingName = "RESOURCE_ID" });
+                var button = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.WorklistOrganizations.WorklistOrganizationsButton { Name = "btnOrgs", Text = "Worklists", LinkedDataGrid = "dgRoles" };
+                dw.Controls.Add(grid);
+                dw.Controls.Add(button);
+                dw.fieldInfoProvider.SetDataSet(grid, "ApplicationUser");
+                dw.fieldInfoProvider.SetDataTable(grid, "RESOURCE_ID");
+                dw.fieldInfoProvider.SetField(grid, "");
+                mForm.Controls.Add(dw);
+                mForm.Show();
+                dw.LoadData(new ArrayList { user });
+                button.GridButtonBase_Layout(button, null);
+
+                Assert.True(Dialogs.Answer<Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.WorklistOrganizations.WorklistOrganizationsPickerForm>(button.PerformClick, frm =>
+                {
+                    Assert.Equal(new[] { "2" }, frm.GetAllCheckedOrgKeys());
+                    frm.CheckOrgKeysInTree(new System.Collections.Generic.List<string> { "1" });
+                    ((Button)frm.AcceptButton).PerformClick();
+                }));
+                Assert.Equal(new[] { "1", "2" }, user.APPLICATION_USER[0].WORKLIST_ORGANIZATIONS.Split(',').OrderBy(k => k).ToArray());
+                Assert.True(button.DoValidation());
+            }
+            finally
+            {
+                settings.Remove("WorklistOrganizationsPerUser");
+            }
+        }
     }
 }
