@@ -288,5 +288,86 @@ namespace Tests.Controls
                 settings.Remove("WorklistOrganizationsPerUser");
             }
         }
+    
+        [Fact]
+        public void TheScansAndActionButtonsHandTheirRequestToTheHost()
+        {
+            DataWindow dw = new DataWindow { Name = "ScansWindow", Size = new System.Drawing.Size(400, 300) };
+            var scans = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ViewScansButton.ViewScansButton { Name = "btnScans", ScanDocType = "Requisition", CurrentOrderOnly = true };
+            var action = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.RISAction.RISActionButton { Name = "btnAction", RISAction = "OpenPatientFolder" };
+            dw.Controls.Add(scans);
+            dw.Controls.Add(action);
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList());
+            var docTypes = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ViewScansButton.ViewScansDocTypeValueEditor().GetStandardValues(null).Cast<string>().ToList();
+            Assert.Equal("All Scans (No Filter)", docTypes[0]);
+            Assert.Contains("Requisition", docTypes);
+
+            var asked = new System.Collections.Generic.List<EventArgs>();
+            Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ViewScansButton.ScanButtonButtonClickedEventHandler onScans = (s, e) => asked.Add(e);
+            Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.RISAction.RISActionButtonClickedEventHandler onAction = (s, e) => asked.Add(e);
+            Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ViewScansButton.ViewScansButton.ViewScansButtonClick += onScans;
+            Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.RISAction.RISActionButton.RISActionButtonClick += onAction;
+            try
+            {
+                scans.PerformClick();
+                action.PerformClick();
+            }
+            finally
+            {
+                Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ViewScansButton.ViewScansButton.ViewScansButtonClick -= onScans;
+                Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.RISAction.RISActionButton.RISActionButtonClick -= onAction;
+            }
+            var scansAsked = (Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ViewScansButton.ScanButtonClickedEventArgs)asked[0];
+            Assert.Equal("Requisition", scansAsked.ScanDocType);
+            Assert.True(scansAsked.CurrentOrderOnly);
+            Assert.Equal("OpenPatientFolder", ((Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.RISAction.RISActionButtonClickedEventArgs)asked[1]).Action);
+        }
+    
+        [Fact]
+        public void ALookupRowIsInsertedAndRemovedFromTheCombosMenu()
+        {
+            ApplicationUser user = new ApplicationUser();
+            DataRow u = user.Tables["APPLICATION_USER"].NewRow();
+            u["USERID"] = "u100";
+            u["PERSON_KEY"] = 100m;
+            user.Tables["APPLICATION_USER"].Rows.Add(u);
+            DataRow p = user.Tables["PERSON"].NewRow();
+            p["PERSON_KEY"] = 100m;
+            p["GENDER_KEY"] = 2m;
+            user.Tables["PERSON"].Rows.Add(p);
+            user.AcceptChanges();
+            Tests.Core.UserWindow dw = new Tests.Core.UserWindow();
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { user });
+            dw.cbxGender.Refresh();
+            Application.DoEvents();
+
+            Assert.True(Dialogs.Answer<Form>(dw.cbxGender.Field<ToolStripButton>("tsbAdd").PerformClick, frm =>
+            {
+                TextBox[] boxes = frm.Controls.OfType<TextBox>().ToArray();
+                boxes[0].Text = "U";
+                boxes[1].Text = "Unknown";
+                ((Button)frm.AcceptButton).PerformClick();
+            }, "GENDER"));
+            Gender genders = (Gender)RISDataStore.getInstance().getLookupTable("Gender");
+            decimal added = genders.GENDER.Single(g => g.DESCRIPTION == "Unknown").GENDER_KEY;
+            Assert.True(added > 0);
+            Assert.Equal("Unknown", dw.cbxGender.Text);
+            Assert.Equal(added, p["GENDER_KEY"]);
+
+            MessageBoxCS.Answerer = (text, caption, buttons) => DialogResult.Yes;
+            try
+            {
+                dw.cbxGender.Field<ToolStripButton>("tsbDel").PerformClick();
+            }
+            finally
+            {
+                MessageBoxCS.Answerer = null;
+            }
+            Assert.DoesNotContain(((Gender)RISDataStore.getInstance().getLookupTable("Gender")).GENDER.Select(), g => (string)g["DESCRIPTION"] == "Unknown");
+        }
     }
 }
