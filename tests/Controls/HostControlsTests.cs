@@ -369,5 +369,26 @@ namespace Tests.Controls
             }
             Assert.DoesNotContain(((Gender)RISDataStore.getInstance().getLookupTable("Gender")).GENDER.Select(), g => (string)g["DESCRIPTION"] == "Unknown");
         }
+    
+        [Fact]
+        public void TheModalitysRadiationDosesOfThePatientAreImportedToTheExam()
+        {
+            RISDataStore store = RISDataStore.getInstance();
+            PatientDetail patient = store.getPatientDetails(200m).patientDetail;
+            PPSDetail pps = store.getRequestedProcedureDetails(500m).ppsDetail;
+            DataWindow dw = new DataWindow { Name = "DoseWindow", Size = new System.Drawing.Size(400, 300) };
+            TextBox txtPatient = new TextBox { Name = "txtPatient" };
+            DWPopupWithGridWS button = new DWPopupWithGridWS { Name = "btnDose", WebMethod = "GetModalityRadDose", QueryString = "PATIENT_PERSON_KEY = {c:txtPatient}", AutoImport = true };
+            dw.Controls.Add(txtPatient);
+            dw.Controls.Add(button);
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { patient, pps });
+            txtPatient.Text = "200";
+
+            button.PerformClick();
+            Assert.Equal(new[] { 1001m, 1002m }, patient.RADIATION_DOSE.Select(r => r.ACCESSION_NUMBER).OrderBy(a => a).ToArray());
+            Assert.All(patient.RADIATION_DOSE, r => Assert.Equal(pps.PPS[0].PPS_KEY, r.PPS_KEY));
+        }
     }
 }
