@@ -390,5 +390,37 @@ namespace Tests.Controls
             Assert.Equal(new[] { 1001m, 1002m }, patient.RADIATION_DOSE.Select(r => r.ACCESSION_NUMBER).OrderBy(a => a).ToArray());
             Assert.All(patient.RADIATION_DOSE, r => Assert.Equal(pps.PPS[0].PPS_KEY, r.PPS_KEY));
         }
+    
+        [Fact]
+        public void APictureTakenByTheCameraMarksThePatientsWindowChanged()
+        {
+            PatientDetail patient = RISDataStore.getInstance().getPatientDetails(200m).patientDetail;
+            DataWindow dw = new DataWindow { Name = "PictureWindow", Size = new System.Drawing.Size(400, 300) };
+            CapturePatientPictureButton button = new CapturePatientPictureButton { Name = "btnPicture" };
+            dw.Controls.Add(button);
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { patient });
+            bool changed = false;
+            dw.ChangesMade += (s, e) => changed = changed || s == button;
+            // the host hands the click to its camera and the camera's completion back to the button
+            global::Stubs.Camera.PatientCamera camera = new global::Stubs.Camera.PatientCamera();
+            CapturePatientPictureButtonClickedEventHandler host = (s, e) =>
+            {
+                camera.FireCaptureCompleted += ((CapturePatientPictureButton)s).CapturingButton_CaptureCompleted;
+                camera.Capture();
+            };
+            CapturePatientPictureButton.CapturePatientPictureButtonClick += host;
+            try
+            {
+                button.PerformClick();
+            }
+            finally
+            {
+                CapturePatientPictureButton.CapturePatientPictureButtonClick -= host;
+            }
+            Assert.NotNull(camera.Picture);
+            Assert.True(changed);
+        }
     }
 }
