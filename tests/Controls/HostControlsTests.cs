@@ -422,5 +422,34 @@ namespace Tests.Controls
             Assert.NotNull(camera.Picture);
             Assert.True(changed);
         }
+    
+        [Fact]
+        public void TheImportButtonCopiesTheLatestMatchingStudyOfThePatientsHistory()
+        {
+            PatientDetail patient = RISDataStore.getInstance().getPatientDetails(200m).patientDetail;
+            SPSDetail current = new SPSDetail();
+            DataRow sps = current.Tables["SPS"].NewRow();
+            sps["SPS_ID"] = -1m;
+            current.Tables["SPS"].Rows.Add(sps);
+            DataWindow dw = new DataWindow { Name = "NewExamWindow", Size = new System.Drawing.Size(400, 300) };
+            Panel pnlImport = new Panel { Name = "pnlImport" };
+            TextBox txtDescription = new TextBox { Name = "txtDescription" };
+            TextBox txtFirstTime = new TextBox { Name = "txtFirstTime" };
+            ImportDataButton button = new ImportDataButton { Name = "btnImport", ColumnSelectString = "MODALITY_KEY", ColumnSelectStringValue = "1", SortString = "START_DATETIME" };
+            pnlImport.Controls.Add(txtDescription);
+            dw.Controls.AddRange(new Control[] { pnlImport, txtFirstTime, button });
+            dw.fieldInfoProvider.SetDataSet(txtDescription, "SPSDetail");
+            dw.fieldInfoProvider.SetDataTable(txtDescription, "SPS");
+            dw.fieldInfoProvider.SetField(txtDescription, "DESCRIPTION");
+            dw.strategyProvider.SetStrategy(button, "ImportDataButton");
+            dw.strategyProvider.CreateStrategyInstance(button, dw, new System.Collections.Generic.Dictionary<string, Control> { { "ContainingControl", pnlImport }, { "isFirstTimeLoad", txtFirstTime } });
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { patient, current });
+
+            button.PerformClick();
+            Assert.Equal("CT Head", txtDescription.Text);
+            Assert.Equal("CT Head", sps["DESCRIPTION"]);
+        }
     }
 }
