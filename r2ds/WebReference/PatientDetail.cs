@@ -3,7 +3,7 @@ using System;
 using System.Data;
 namespace Velneto.RISr2.Datastore.WebReference {
 public partial class PatientDetail : DataSet {
-  public PatientDetail() { Schema.Init(this, "PatientDetail", new ADDRESSDataTable(), new PATIENTDataTable(), new PATIENT_ID_LISTDataTable(), new PERSONDataTable(), new RADIATION_DOSEDataTable()); Schema.Rel(this, "PERSON", "PERSON_KEY", "PATIENT", "PATIENT_PERSON_KEY"); Schema.Rel(this, "PERSON", "PERSON_KEY", "PATIENT_ID_LIST", "PATIENT_PERSON_KEY"); Schema.Rel(this, "PERSON", "PERSON_KEY", "ADDRESS", "PERSON_KEY"); }
+  public PatientDetail() { Schema.Init(this, "PatientDetail", new ADDRESSDataTable(), new PATIENTDataTable(), new PATIENT_ID_LISTDataTable(), new PERSONDataTable(), new RADIATION_DOSEDataTable(), new VITAL_SIGNSDataTable()); Schema.Rel(this, "PERSON", "PERSON_KEY", "PATIENT", "PATIENT_PERSON_KEY"); Schema.Rel(this, "PERSON", "PERSON_KEY", "PATIENT_ID_LIST", "PATIENT_PERSON_KEY"); Schema.Rel(this, "PERSON", "PERSON_KEY", "ADDRESS", "PERSON_KEY"); }
   public ADDRESSDataTable ADDRESS => (ADDRESSDataTable)Tables["ADDRESS"];
   public partial class ADDRESSDataTable : TypedTable<ADDRESSRow> {
     public ADDRESSDataTable() : base("ADDRESS", b => new ADDRESSRow(b), "PRIMARY:s PHONE_NUMBER:s STREET_ADDRESS:s CITY:s COUNTRY:s POSTAL_CODE:s ADDRESS_KEY:d PERSON_KEY:d", "") { }
@@ -137,6 +137,13 @@ public partial class PatientDetail : DataSet {
     public string SKIN_DOSE { get => Get<string>("SKIN_DOSE"); set => this["SKIN_DOSE"] = value; } public bool IsSKIN_DOSENull() => IsNull("SKIN_DOSE"); public void SetSKIN_DOSENull() => this["SKIN_DOSE"] = DBNull.Value;
     public string TOTAL_NUMBER_OF_EXPOSURES { get => Get<string>("TOTAL_NUMBER_OF_EXPOSURES"); set => this["TOTAL_NUMBER_OF_EXPOSURES"] = value; } public bool IsTOTAL_NUMBER_OF_EXPOSURESNull() => IsNull("TOTAL_NUMBER_OF_EXPOSURES"); public void SetTOTAL_NUMBER_OF_EXPOSURESNull() => this["TOTAL_NUMBER_OF_EXPOSURES"] = DBNull.Value;
     public decimal RADIATION_DOSE_KEY { get => Get<decimal>("RADIATION_DOSE_KEY"); set => this["RADIATION_DOSE_KEY"] = value; } public bool IsRADIATION_DOSE_KEYNull() => IsNull("RADIATION_DOSE_KEY"); public void SetRADIATION_DOSE_KEYNull() => this["RADIATION_DOSE_KEY"] = DBNull.Value;
+  }
+  public VITAL_SIGNSDataTable VITAL_SIGNS => (VITAL_SIGNSDataTable)Tables["VITAL_SIGNS"];
+  public partial class VITAL_SIGNSDataTable : TypedTable<VITAL_SIGNSRow> {
+    public VITAL_SIGNSDataTable() : base("VITAL_SIGNS", b => new VITAL_SIGNSRow(b), "VITAL_SIGNS_KEY:d PATIENT_PERSON_KEY:d MEASURE_DATE:t WEIGHT:d", "") { }
+  }
+  public partial class VITAL_SIGNSRow : TypedRow {
+    internal VITAL_SIGNSRow(DataRowBuilder b) : base(b) { }
   }
 }
 }

@@ -451,5 +451,45 @@ namespace Tests.Controls
             Assert.Equal("CT Head", txtDescription.Text);
             Assert.Equal("CT Head", sps["DESCRIPTION"]);
         }
+    
+        [Fact]
+        public void ThePrescribingPortalPageOfThePatientIsOpenedInThePopup()
+        {
+            global::Stubs.Web.LocalWebHost.Start();
+            PatientDetail patient = RISDataStore.getInstance().getPatientDetails(200m).patientDetail;
+            DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(600, 400) };
+            DataWindow dw = new DataWindow { Name = "PrescribeWindow", Dock = DockStyle.Fill };
+            DWPopupWithWebSupportButton button = new DWPopupWithWebSupportButton { Name = "btnPrescribe", WebMethodName = "Prescribe", PopupTitle = "Prescribe" };
+            dw.Controls.Add(button);
+            dwc.Controls.Add(dw);
+            mForm.Controls.Add(dwc);
+            mForm.Show();
+            ArrayList sets = new ArrayList { patient };
+            dwc.LoadData(sets);
+            dw.LoadData(sets);
+
+            bool shown = false;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    // the warning about missing details is answered "continue"; the portal popup is closed
+                    Form warning = Application.OpenForms.OfType<Form>().FirstOrDefault(f => f.Visible && f.Text == "warning message");
+                    if (warning != null)
+                        warning.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "No").PerformClick();
+                    DataWindowDialog popup = Application.OpenForms.OfType<DataWindowDialog>().FirstOrDefault(f => f.Visible);
+                    if (popup == null)
+                        return;
+                    timer.Stop();
+                    shown = popup.Text == "Prescribe";
+                    popup.Close();
+                };
+                timer.Start();
+                button.PerformClick();
+            }
+            Assert.True(shown);
+            Assert.Equal(global::Stubs.Web.LocalWebHost.Prefix + "portal/Prescribe?system=admin&patient=200", button.URLName);
+            dwc.Dispose();
+        }
     }
 }
