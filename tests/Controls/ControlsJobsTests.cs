@@ -294,6 +294,20 @@ namespace Tests.Controls
         }
 
         [Fact]
+        public void GoToControlMovesItsGridToTheNextRowAndFocusesItsControl()
+        {
+            AddressButtonsWindow dw = Show(Users());
+            GoToControlButton next = new GoToControlButton { Name = "btnNext", LinkedDataGridName = "dgAddress", GoToControlName = "txtFirstName" };
+            dw.Controls.Add(next);
+            Cm(dw.dgAddress).Position = 0;
+            next.PerformClick();
+            Assert.Equal(1, Cm(dw.dgAddress).Position);
+            next.PerformClick();
+            Assert.Equal(1, Cm(dw.dgAddress).Position);
+            Assert.Same(dw.txtFirstName, dw.ActiveControl);
+        }
+
+        [Fact]
         public void SearchFindsTheRowsThatStartWithTheText()
         {
             DataSet ds = new DataSet("People");

@@ -491,5 +491,53 @@ namespace Tests.Controls
             Assert.Equal(global::Stubs.Web.LocalWebHost.Prefix + "portal/Prescribe?system=admin&patient=200", button.URLName);
             dwc.Dispose();
         }
+    
+        [Fact]
+        public void ResetResourcesClearsTheResourcesAssignedToTheStudy()
+        {
+            SPSDetail sps = RISDataStore.getInstance().getSPSDetails(600m).spsDetail;
+            DataWindow dw = new DataWindow { Name = "ResourcesWindow", Size = new System.Drawing.Size(400, 300) };
+            ResetResourcesButton button = new ResetResourcesButton { Name = "btnReset" };
+            dw.Controls.Add(button);
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { sps });
+            Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet.CustomViewFactory.PopulateCustomViews(sps);
+            DataTable assignments = sps.Tables[Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet.TableMultiResourceAssignments.TableName];
+            Assert.Equal(10m, assignments.Rows[0]["RESOURCE_ID_KEY"]);
+
+            button.PerformClick();
+            Assert.Equal(DBNull.Value, assignments.Rows[0]["RESOURCE_ID_KEY"]);
+            Assert.Equal("Undefined", assignments.Rows[0]["SELECTION_TEXT"]);
+        }
+    
+        [Fact]
+        public void TheNavigationButtonSelectsTheTabOfItsWindow()
+        {
+            CachableDWContainer.RegisterDLL(typeof(global::DataWindow.dw.CoreUserInfo).Assembly, "DataWindow.dll");
+            CachableDWContainer.RegisterDLL(typeof(UserTabsContainer).Assembly, "Tests.dll");
+            CachableDWContainer c = CachableDWContainer.GetNewInstance("Tests.dll", typeof(UserTabsContainer).FullName);
+            mForm.Controls.Add(c);
+            mForm.Show();
+            c.DataWindowLoadData(new ArrayList { ((ServiceWse)RISDataStore.getInstance()).getUserDetailByUserID("admin", true) });
+            DWContainer dwc = CachableDWContainer.FindDWContainer(c);
+            DataWindow info = dwc.dwTabs1.GetDataWindows()[0];
+            DataWindow roles = dwc.dwTabs1.GetDataWindows()[1];
+            DWNavigationButton toRoles = new DWNavigationButton { Name = "btnToRoles", DataWindowNameToNavigate = roles.Name };
+            info.Controls.Add(toRoles);
+            Assert.Equal(0, c.GetCurrentTabIndex());
+            toRoles.PerformClick();
+            Assert.Equal(1, c.GetCurrentTabIndex());
+        }
+    }
+
+    /// <summary>A container of the user's info and roles windows of DataWindow.dll, one a tab.</summary>
+    public class UserTabsContainer : DWContainer
+    {
+        public UserTabsContainer()
+        {
+            Name = "UserTabsContainer";
+            dwTabs1.DWCTabs = "Info\rDataWindow.dw.CoreUserInfo\rN\nRoles\rDataWindow.dw.CoreUserRoles\rN\n";
+        }
     }
 }
