@@ -232,5 +232,312 @@ namespace Tests.Controls
             Assert.Equal(new DateTime(2026, 12, 28, 8, 0, 0), button.VisitDate);
             Assert.False(visits.Visible);
         }
+    
+        [Fact]
+        public void TheSessionParameterTypedInThePopupIsSetForTheSession()
+        {
+            DataWindow dw = new DataWindow { Name = "SessionWindow", Size = new System.Drawing.Size(400, 300) };
+            SessionParameterSetButton button = new SessionParameterSetButton { Name = "btnRoom", SessionParameterName = "ROOM", PopupTitle = "Room", TextToDisplay = "Room to work in" };
+            dw.Controls.Add(button);
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList());
+            Assert.True(Dialogs.Answer<Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.PopupForms.SessionParameterPopupForm>(button.PerformClick, frm =>
+            {
+                frm.Controls.OfType<TextBox>().Single().Text = "CT 2";
+                ((Button)frm.AcceptButton).PerformClick();
+            }, "Room"));
+            Assert.Equal("CT 2", Velneto.RISr2.Lib.util.RisState.GetInstance()["ROOM"]);
+            Velneto.RISr2.Lib.util.RisState.GetInstance().Remove("ROOM");
+        }
+    
+        [Fact]
+        public void TheWorklistOrganisationsPickedAreStoredForTheUser()
+        {
+            var settings = typeof(Velneto.RISr2.Configuration.SystemConfiguration).GetField("mValues", BindingFlags.Instance | BindingFlags.NonPublic)
+                .GetValue(GUIConfiguration.getInstance()) as System.Collections.Generic.Dictionary<string, string>;
+            settings["WorklistOrganizationsPerUser"] = "Y";
+            try
+            {
+                ApplicationUser user = ((ServiceWse)RISDataStore.getInstance()).getUserDetailByUserID("admin", true);
+                DataWindow dw = new DataWindow { Name = "UserWindow", Size = new System.Drawing.Size(600, 400) };
+                Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid.DataGridTable grid = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid.DataGridTable { Name = "dgRoles" };
+                grid.TableStyles.Add(new DataGridTableStyle { MappingName = "RESOURCE_ID" });
+                var button = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.WorklistOrganizations.WorklistOrganizationsButton { Name = "btnOrgs", Text = "Worklists", LinkedDataGrid = "dgRoles" };
+                dw.Controls.Add(grid);
+                dw.Controls.Add(button);
+                dw.fieldInfoProvider.SetDataSet(grid, "ApplicationUser");
+                dw.fieldInfoProvider.SetDataTable(grid, "RESOURCE_ID");
+                dw.fieldInfoProvider.SetField(grid, "");
+                mForm.Controls.Add(dw);
+                mForm.Show();
+                dw.LoadData(new ArrayList { user });
+                button.GridButtonBase_Layout(button, null);
+
+                Assert.True(Dialogs.Answer<Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.WorklistOrganizations.WorklistOrganizationsPickerForm>(button.PerformClick, frm =>
+                {
+                    Assert.Equal(new[] { "2" }, frm.GetAllCheckedOrgKeys());
+                    frm.CheckOrgKeysInTree(new System.Collections.Generic.List<string> { "1" });
+                    ((Button)frm.AcceptButton).PerformClick();
+                }));
+                Assert.Equal(new[] { "1", "2" }, user.APPLICATION_USER[0].WORKLIST_ORGANIZATIONS.Split(',').OrderBy(k => k).ToArray());
+                Assert.True(button.DoValidation());
+            }
+            finally
+            {
+                settings.Remove("WorklistOrganizationsPerUser");
+            }
+        }
+    
+        [Fact]
+        public void TheScansAndActionButtonsHandTheirRequestToTheHost()
+        {
+            DataWindow dw = new DataWindow { Name = "ScansWindow", Size = new System.Drawing.Size(400, 300) };
+            var scans = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ViewScansButton.ViewScansButton { Name = "btnScans", ScanDocType = "Requisition", CurrentOrderOnly = true };
+            var action = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.RISAction.RISActionButton { Name = "btnAction", RISAction = "OpenPatientFolder" };
+            dw.Controls.Add(scans);
+            dw.Controls.Add(action);
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList());
+            var docTypes = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ViewScansButton.ViewScansDocTypeValueEditor().GetStandardValues(null).Cast<string>().ToList();
+            Assert.Equal("All Scans (No Filter)", docTypes[0]);
+            Assert.Contains("Requisition", docTypes);
+
+            var asked = new System.Collections.Generic.List<EventArgs>();
+            Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ViewScansButton.ScanButtonButtonClickedEventHandler onScans = (s, e) => asked.Add(e);
+            Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.RISAction.RISActionButtonClickedEventHandler onAction = (s, e) => asked.Add(e);
+            Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ViewScansButton.ViewScansButton.ViewScansButtonClick += onScans;
+            Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.RISAction.RISActionButton.RISActionButtonClick += onAction;
+            try
+            {
+                scans.PerformClick();
+                action.PerformClick();
+            }
+            finally
+            {
+                Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ViewScansButton.ViewScansButton.ViewScansButtonClick -= onScans;
+                Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.RISAction.RISActionButton.RISActionButtonClick -= onAction;
+            }
+            var scansAsked = (Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ViewScansButton.ScanButtonClickedEventArgs)asked[0];
+            Assert.Equal("Requisition", scansAsked.ScanDocType);
+            Assert.True(scansAsked.CurrentOrderOnly);
+            Assert.Equal("OpenPatientFolder", ((Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.RISAction.RISActionButtonClickedEventArgs)asked[1]).Action);
+        }
+    
+        [Fact]
+        public void ALookupRowIsInsertedAndRemovedFromTheCombosMenu()
+        {
+            ApplicationUser user = new ApplicationUser();
+            DataRow u = user.Tables["APPLICATION_USER"].NewRow();
+            u["USERID"] = "u100";
+            u["PERSON_KEY"] = 100m;
+            user.Tables["APPLICATION_USER"].Rows.Add(u);
+            DataRow p = user.Tables["PERSON"].NewRow();
+            p["PERSON_KEY"] = 100m;
+            p["GENDER_KEY"] = 2m;
+            user.Tables["PERSON"].Rows.Add(p);
+            user.AcceptChanges();
+            Tests.Core.UserWindow dw = new Tests.Core.UserWindow();
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { user });
+            dw.cbxGender.Refresh();
+            Application.DoEvents();
+
+            Assert.True(Dialogs.Answer<Form>(dw.cbxGender.Field<ToolStripButton>("tsbAdd").PerformClick, frm =>
+            {
+                TextBox[] boxes = frm.Controls.OfType<TextBox>().ToArray();
+                boxes[0].Text = "U";
+                boxes[1].Text = "Unknown";
+                ((Button)frm.AcceptButton).PerformClick();
+            }, "GENDER"));
+            Gender genders = (Gender)RISDataStore.getInstance().getLookupTable("Gender");
+            decimal added = genders.GENDER.Single(g => g.DESCRIPTION == "Unknown").GENDER_KEY;
+            Assert.True(added > 0);
+            Assert.Equal("Unknown", dw.cbxGender.Text);
+            Assert.Equal(added, p["GENDER_KEY"]);
+
+            MessageBoxCS.Answerer = (text, caption, buttons) => DialogResult.Yes;
+            try
+            {
+                dw.cbxGender.Field<ToolStripButton>("tsbDel").PerformClick();
+            }
+            finally
+            {
+                MessageBoxCS.Answerer = null;
+            }
+            Assert.DoesNotContain(((Gender)RISDataStore.getInstance().getLookupTable("Gender")).GENDER.Select(), g => (string)g["DESCRIPTION"] == "Unknown");
+        }
+    
+        [Fact]
+        public void TheModalitysRadiationDosesOfThePatientAreImportedToTheExam()
+        {
+            RISDataStore store = RISDataStore.getInstance();
+            PatientDetail patient = store.getPatientDetails(200m).patientDetail;
+            PPSDetail pps = store.getRequestedProcedureDetails(500m).ppsDetail;
+            DataWindow dw = new DataWindow { Name = "DoseWindow", Size = new System.Drawing.Size(400, 300) };
+            TextBox txtPatient = new TextBox { Name = "txtPatient" };
+            DWPopupWithGridWS button = new DWPopupWithGridWS { Name = "btnDose", WebMethod = "GetModalityRadDose", QueryString = "PATIENT_PERSON_KEY = {c:txtPatient}", AutoImport = true };
+            dw.Controls.Add(txtPatient);
+            dw.Controls.Add(button);
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { patient, pps });
+            txtPatient.Text = "200";
+
+            button.PerformClick();
+            Assert.Equal(new[] { 1001m, 1002m }, patient.RADIATION_DOSE.Select(r => r.ACCESSION_NUMBER).OrderBy(a => a).ToArray());
+            Assert.All(patient.RADIATION_DOSE, r => Assert.Equal(pps.PPS[0].PPS_KEY, r.PPS_KEY));
+        }
+    
+        [Fact]
+        public void APictureTakenByTheCameraMarksThePatientsWindowChanged()
+        {
+            PatientDetail patient = RISDataStore.getInstance().getPatientDetails(200m).patientDetail;
+            DataWindow dw = new DataWindow { Name = "PictureWindow", Size = new System.Drawing.Size(400, 300) };
+            CapturePatientPictureButton button = new CapturePatientPictureButton { Name = "btnPicture" };
+            dw.Controls.Add(button);
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { patient });
+            bool changed = false;
+            dw.ChangesMade += (s, e) => changed = changed || s == button;
+            // the host hands the click to its camera and the camera's completion back to the button
+            global::Stubs.Camera.PatientCamera camera = new global::Stubs.Camera.PatientCamera();
+            CapturePatientPictureButtonClickedEventHandler host = (s, e) =>
+            {
+                camera.FireCaptureCompleted += ((CapturePatientPictureButton)s).CapturingButton_CaptureCompleted;
+                camera.Capture();
+            };
+            CapturePatientPictureButton.CapturePatientPictureButtonClick += host;
+            try
+            {
+                button.PerformClick();
+            }
+            finally
+            {
+                CapturePatientPictureButton.CapturePatientPictureButtonClick -= host;
+            }
+            Assert.NotNull(camera.Picture);
+            Assert.True(changed);
+        }
+    
+        [Fact]
+        public void TheImportButtonCopiesTheLatestMatchingStudyOfThePatientsHistory()
+        {
+            PatientDetail patient = RISDataStore.getInstance().getPatientDetails(200m).patientDetail;
+            SPSDetail current = new SPSDetail();
+            DataRow sps = current.Tables["SPS"].NewRow();
+            sps["SPS_ID"] = -1m;
+            current.Tables["SPS"].Rows.Add(sps);
+            DataWindow dw = new DataWindow { Name = "NewExamWindow", Size = new System.Drawing.Size(400, 300) };
+            Panel pnlImport = new Panel { Name = "pnlImport" };
+            TextBox txtDescription = new TextBox { Name = "txtDescription" };
+            TextBox txtFirstTime = new TextBox { Name = "txtFirstTime" };
+            ImportDataButton button = new ImportDataButton { Name = "btnImport", ColumnSelectString = "MODALITY_KEY", ColumnSelectStringValue = "1", SortString = "START_DATETIME" };
+            pnlImport.Controls.Add(txtDescription);
+            dw.Controls.AddRange(new Control[] { pnlImport, txtFirstTime, button });
+            dw.fieldInfoProvider.SetDataSet(txtDescription, "SPSDetail");
+            dw.fieldInfoProvider.SetDataTable(txtDescription, "SPS");
+            dw.fieldInfoProvider.SetField(txtDescription, "DESCRIPTION");
+            dw.strategyProvider.SetStrategy(button, "ImportDataButton");
+            dw.strategyProvider.CreateStrategyInstance(button, dw, new System.Collections.Generic.Dictionary<string, Control> { { "ContainingControl", pnlImport }, { "isFirstTimeLoad", txtFirstTime } });
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { patient, current });
+
+            button.PerformClick();
+            Assert.Equal("CT Head", txtDescription.Text);
+            Assert.Equal("CT Head", sps["DESCRIPTION"]);
+        }
+    
+        [Fact]
+        public void ThePrescribingPortalPageOfThePatientIsOpenedInThePopup()
+        {
+            global::Stubs.Web.LocalWebHost.Start();
+            PatientDetail patient = RISDataStore.getInstance().getPatientDetails(200m).patientDetail;
+            DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(600, 400) };
+            DataWindow dw = new DataWindow { Name = "PrescribeWindow", Dock = DockStyle.Fill };
+            DWPopupWithWebSupportButton button = new DWPopupWithWebSupportButton { Name = "btnPrescribe", WebMethodName = "Prescribe", PopupTitle = "Prescribe" };
+            dw.Controls.Add(button);
+            dwc.Controls.Add(dw);
+            mForm.Controls.Add(dwc);
+            mForm.Show();
+            ArrayList sets = new ArrayList { patient };
+            dwc.LoadData(sets);
+            dw.LoadData(sets);
+
+            bool shown = false;
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    // the warning about missing details is answered "continue"; the portal popup is closed
+                    Form warning = Application.OpenForms.OfType<Form>().FirstOrDefault(f => f.Visible && f.Text == "warning message");
+                    if (warning != null)
+                        warning.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "No").PerformClick();
+                    DataWindowDialog popup = Application.OpenForms.OfType<DataWindowDialog>().FirstOrDefault(f => f.Visible);
+                    if (popup == null)
+                        return;
+                    timer.Stop();
+                    shown = popup.Text == "Prescribe";
+                    popup.Close();
+                };
+                timer.Start();
+                button.PerformClick();
+            }
+            Assert.True(shown);
+            Assert.Equal(global::Stubs.Web.LocalWebHost.Prefix + "portal/Prescribe?system=admin&patient=200", button.URLName);
+            dwc.Dispose();
+        }
+    
+        [Fact]
+        public void ResetResourcesClearsTheResourcesAssignedToTheStudy()
+        {
+            SPSDetail sps = RISDataStore.getInstance().getSPSDetails(600m).spsDetail;
+            DataWindow dw = new DataWindow { Name = "ResourcesWindow", Size = new System.Drawing.Size(400, 300) };
+            ResetResourcesButton button = new ResetResourcesButton { Name = "btnReset" };
+            dw.Controls.Add(button);
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { sps });
+            Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet.CustomViewFactory.PopulateCustomViews(sps);
+            DataTable assignments = sps.Tables[Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet.TableMultiResourceAssignments.TableName];
+            Assert.Equal(10m, assignments.Rows[0]["RESOURCE_ID_KEY"]);
+
+            button.PerformClick();
+            Assert.Equal(DBNull.Value, assignments.Rows[0]["RESOURCE_ID_KEY"]);
+            Assert.Equal("Undefined", assignments.Rows[0]["SELECTION_TEXT"]);
+        }
+    
+        [Fact]
+        public void TheNavigationButtonSelectsTheTabOfItsWindow()
+        {
+            CachableDWContainer.RegisterDLL(typeof(global::DataWindow.dw.CoreUserInfo).Assembly, "DataWindow.dll");
+            CachableDWContainer.RegisterDLL(typeof(UserTabsContainer).Assembly, "Tests.dll");
+            CachableDWContainer c = CachableDWContainer.GetNewInstance("Tests.dll", typeof(UserTabsContainer).FullName);
+            mForm.Controls.Add(c);
+            mForm.Show();
+            c.DataWindowLoadData(new ArrayList { ((ServiceWse)RISDataStore.getInstance()).getUserDetailByUserID("admin", true) });
+            DWContainer dwc = CachableDWContainer.FindDWContainer(c);
+            DataWindow info = dwc.dwTabs1.GetDataWindows()[0];
+            DataWindow roles = dwc.dwTabs1.GetDataWindows()[1];
+            DWNavigationButton toRoles = new DWNavigationButton { Name = "btnToRoles", DataWindowNameToNavigate = roles.Name };
+            info.Controls.Add(toRoles);
+            Assert.Equal(0, c.GetCurrentTabIndex());
+            toRoles.PerformClick();
+            Assert.Equal(1, c.GetCurrentTabIndex());
+        }
+    }
+
+    /// <summary>A container of the user's info and roles windows of DataWindow.dll, one a tab.</summary>
+    public class UserTabsContainer : DWContainer
+    {
+        public UserTabsContainer()
+        {
+            Name = "UserTabsContainer";
+            dwTabs1.DWCTabs = "Info\rDataWindow.dw.CoreUserInfo\rN\nRoles\rDataWindow.dw.CoreUserRoles\rN\n";
+        }
     }
 }

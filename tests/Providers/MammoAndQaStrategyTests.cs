@@ -230,5 +230,431 @@ namespace Tests.Providers
                 Assert.Equal("33", row.PATHOLOGY_OVERALL);      // the overall stays
             }
         }
+
+        [Fact]
+        public void TheFinalRecommendationsOfTheReportAreTheEarliestFindingRecommendations()
+        {
+            var exam = RISDataStore.getInstance().getSPSDetails(600);             // PPS 700, reported in report 800
+            var report = new ReportDetail();
+            var r = report.REPORT.NewREPORTRow();
+            r.REPORT_KEY = 800m;
+            report.REPORT.AddREPORTRow(r);
+            var findings = new FindingDetail();
+            var baseDate = new System.DateTime(2026, 12, 21);
+            foreach (var (rp, side, months) in new[] { (1m, 1m, 6), (1m, 2m, 6), (2m, 3m, 12) })
+                findings.FINDING_RECOMENDATION.Rows.Add(1m, rp, rp, side, baseDate, baseDate.AddMonths(months));
+            findings.FINAL_RECOMENDATION.Rows.Add(baseDate.AddMonths(1), 1m, 1m, 1m, baseDate, 9m, 800m);   // an earlier calculation of this report
+            findings.FINAL_RECOMENDATION.Rows.Add(baseDate.AddMonths(3), 1m, 1m, 1m, baseDate, 9m, 799m);   // another report's
+            System.Func<string[]> final = () => findings.FINAL_RECOMENDATION.Select("", "", DataViewRowState.CurrentRows).Cast<FindingDetail.FINAL_RECOMENDATIONRow>().Select(f =>
+                (f.IsREPORT_KEYNull() ? "-" : f.REPORT_KEY.ToString()) + " " + f.SIDE_KEY + " " + f.RECOMMENDED_DATE.ToString("yyyy-MM") + " " + f.STATUS_KEY).ToArray();
+            using (var form = new Form())
+            {
+                var recalc = new Button { Name = "btnRecalculate" };
+                var delete = new Button { Name = "btnDeleteRecommendation" };
+                var dw = StrategyEngineTests.HostedWindow(form, recalc, delete);
+                var grid = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgRecommendations", findings, "FINDING_RECOMENDATION");
+                form.Show();
+                dw.LoadData(new ArrayList { findings, exam.ppsDetail, report });
+                var sc = StrategyEngineTests.AddStrategy(dw, "stratFinalRecommendations", "CalculateFinalRecommendations", new Dictionary<string, Control> { { "BUTTON", recalc } });
+                dw.strategyProvider.ExecuteStrategy(sc, recalc);
+                // the six-month follow-ups of both sides become final and current; the yearly one waits
+                Assert.Equal(new[] { "799 1 2027-03 9", "- 1 2027-06 1", "- 2 2027-06 1" }, final());
+
+                var removal = StrategyEngineTests.AddStrategy(dw, "stratDeleteRecommendation", "DeleteRecommendationStrategy",
+                    new Dictionary<string, Control> { { "FINDING_RECOMMENDATION_GRID", grid }, { "DELETE_BUTTON", delete } });
+                foreach (var row in new[] { 1, 0 })                   // both six-month ones deleted: the yearly one is final
+                {
+                    ((CurrencyManager)grid.BindingContext[grid.DataSource]).Position = row;
+                    dw.strategyProvider.ExecuteStrategy(removal, delete);
+                }
+                Assert.Equal(new[] { "799 1 2027-03 9", "- 3 2027-12 1" }, final());
+            }
+        }
+
+        [Fact]
+        public void AFindingIsRecommendedTheDefaultFollowupExamOfItsBiradsAndSideAtItsFollowupTime()
+        {
+            var rules = new BreastImagingFollowup();
+            // columns: FOLLOWUP_RP_CODE_KEY FOLLOWUP_SPS_CODE_KEY LATERALITY_KEY RP_CODE_KEY SPS_CODE_KEY BIRADS_KEY IS_DEFAULT ACTIVE
+            rules.BREAST_IMAGING_FOLLOWUP.Rows.Add(7m, 7m, 1m, System.DBNull.Value, 1m, 904m, "Y", "Y");           // left, any requested procedure
+            rules.BREAST_IMAGING_FOLLOWUP.Rows.Add(6m, 6m, 2m, 1m, 1m, 904m, "N", "Y");                             // right, not the default
+            rules.BREAST_IMAGING_FOLLOWUP.Rows.Add(8m, 8m, System.DBNull.Value, 1m, System.DBNull.Value, 904m, "Y", "Y");   // either side
+            RISDataStore.getInstance().updateLookupTable(rules);
+            var exam = RISDataStore.getInstance().getSPSDetails(600);             // PPS 700 of requested procedure 500 (RP code 1, SPS code 1)
+            var report = new ReportDetail();
+            report.REPORT.Rows.Add(report.REPORT.NewREPORTRow().ItemArray.Select((v, i) => i == 0 ? (object)800m : System.DBNull.Value).ToArray());
+            var findings = new FindingDetail();
+            var finding = findings.FINDING.NewFINDINGRow();
+            finding.FINDING_KEY = 1m; finding.BIRADS_KEY = 904m; finding.SIDE_KEY = 1m; finding.FOLLOWUP_TIME = 6m;
+            findings.FINDING.AddFINDINGRow(finding);
+            var sets = new ArrayList { findings, exam.ppsDetail, exam.spsDetail, report };
+            using (var form = new Form())
+            using (var container = new Velneto.RISr2.DataWindow.DataWindowBase.DWContainer())
+            {
+                var birads = new ComboBox { Name = "cbBirads" };
+                var side = new ComboBox { Name = "cbSide" };
+                var followup = new ComboBox { Name = "cbFollowup" };
+                var dw = StrategyEngineTests.HostedWindow(form);
+                var grid = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgFindings", findings, "FINDING");
+                container.LoadData(sets);
+                dw.dwc = container;                                                   // as the container's tabs join their windows
+                form.Show();
+                dw.LoadData(sets);
+                var sc = StrategyEngineTests.AddStrategy(dw, "stratRecommendations", "CalculateRecommendationsStrategy", new Dictionary<string, Control>
+                    { { "FINDINGS_GRID", grid }, { "BIRADS", birads }, { "SIDE", side }, { "FOLLOWUP", followup }, { "FINDING_AUTO_RECOMMENDATIONS_BUTTON", new Button() } });
+
+                System.Func<string> recommended = () => string.Join(",", findings.FINDING_RECOMENDATION.Select("", "", DataViewRowState.CurrentRows)
+                    .Cast<FindingDetail.FINDING_RECOMENDATIONRow>().Select(r => r.RP_CODE_KEY + "/" + r.SIDE_KEY + "/" + r.RECOMMENDED_DATE.ToString("yyyy-MM")));
+                dw.strategyProvider.ExecuteStrategy(sc, birads);
+                Assert.Equal("7/1/2027-06", recommended());                          // six months after the exam of 2026-12-21
+                Assert.Equal(1, findings.FINAL_RECOMENDATION.Count);
+
+                finding.SIDE_KEY = 2m;                                                // no default for the right side: the either-side one, bilateral
+                dw.strategyProvider.ExecuteStrategy(sc, side);
+                Assert.Equal("8/3/2027-06", recommended());
+                finding.FOLLOWUP_TIME = 12m;
+                dw.strategyProvider.ExecuteStrategy(sc, followup);
+                Assert.Equal("8/3/2027-12", recommended());
+            }
+        }
+
+        [Fact]
+        public void TickingAPriorFindingCorrelatesItUnlessItsExamWasNegativeAndTickingAFindingResolvesItManually()
+        {
+            var findings = new FindingDetail();
+            var current = findings.FINDING.NewFINDINGRow();
+            current.FINDING_KEY = 1m; current.RESOLUTION_REASON_KEY = 3m; current.RESOLUTION_NOTE = "seen on US";
+            findings.FINDING.AddFINDINGRow(current);
+            foreach (var (prior, negative) in new[] { (11m, "N"), (12m, "Y") })
+            {
+                var p = findings.VWFINDINGLIST.NewVWFINDINGLISTRow();
+                p.FINDING_KEY = prior; p.SELECTED_FINDING_KEY = 1m; p["NEGATIVE_EXAM"] = negative; p.SELECTED = "N";
+                findings.VWFINDINGLIST.AddVWFINDINGLISTRow(p);
+            }
+            var shown = new List<string>();
+            Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = (text, caption, buttons) => { shown.Add(text); return DialogResult.OK; };
+            try
+            {
+                using (var form = new Form())
+                {
+                    var correlate = new CheckBox { Name = "chkCorrelate" };
+                    var resolve = new CheckBox { Name = "chkResolved" };
+                    var dw = StrategyEngineTests.HostedWindow(form);
+                    var priors = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgPriors", findings, "VWFINDINGLIST");
+                    var grid = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgFindings", findings, "FINDING");
+                    form.Show();
+                    dw.LoadData(new ArrayList { findings });
+                    var correlation = StrategyEngineTests.AddStrategy(dw, "stratCorrelate", "UpdateManualCorrelationStrategy", new Dictionary<string, Control> { { "PRIOR_FINDINGS_GRID", priors }, { "CHECK_BOX", correlate } });
+                    var resolution = StrategyEngineTests.AddStrategy(dw, "stratResolve", "CheckManualResolutionStrategy", new Dictionary<string, Control> { { "FINDINGS_GRID", grid }, { "RESOLUTION_CHECK_BOX", resolve } });
+
+                    findings.VWFINDINGLIST[0].SELECTED = "Y";
+                    dw.strategyProvider.ExecuteStrategy(correlation, correlate);
+                    Assert.Equal(new[] { "1>11 N" }, findings.FINDING_CORRELATION.Select(c => c.FINDING_KEY + ">" + c.CORRELATED_TO_FINDING_KEY + " " + c.COPIED_FROM_PRIOR_FINDING));
+                    findings.VWFINDINGLIST[0].SELECTED = "N";
+                    dw.strategyProvider.ExecuteStrategy(correlation, correlate);
+                    Assert.Empty(findings.FINDING_CORRELATION.Select());
+
+                    ((CurrencyManager)priors.BindingContext[priors.DataSource]).Position = 1;
+                    findings.VWFINDINGLIST[1].SELECTED = "Y";
+                    dw.strategyProvider.ExecuteStrategy(correlation, correlate);
+                    Assert.Equal(new[] { "Can not correlate finding to a negative exam." }, shown);
+                    Assert.Equal("N", findings.VWFINDINGLIST[1].SELECTED);
+                    Assert.Empty(findings.FINDING_CORRELATION.Select());
+
+                    current.SELECTED = "Y";
+                    dw.strategyProvider.ExecuteStrategy(resolution, resolve);
+                    Assert.Equal(1m, current.RESOLUTION_STATUS_KEY);   // ResolvedManually
+                    current.SELECTED = "N";
+                    dw.strategyProvider.ExecuteStrategy(resolution, resolve);
+                    Assert.True(current.IsRESOLUTION_STATUS_KEYNull() && current.IsRESOLUTION_REASON_KEYNull() && current.IsRESOLUTION_NOTENull());
+                }
+            }
+            finally
+            {
+                Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = null;
+            }
+        }
+
+        [Fact]
+        public void DeletingAFindingRenumbersTheRestAndAnApprovedFindingStays()
+        {
+            var findings = new FindingDetail();
+            foreach (var (key, canDelete) in new[] { (1m, "Y"), (2m, (string)null), (3m, "N") })
+            {
+                var f = findings.FINDING.NewFINDINGRow();
+                f.FINDING_KEY = key; f.FINDING_NUMBER = key; f.DESCRIPTION = "finding " + key;
+                if (canDelete != null) f.CAN_DELETE = canDelete;
+                findings.FINDING.AddFINDINGRow(f);
+            }
+            findings.AcceptChanges();
+            var shown = new List<string>();
+            Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = (text, caption, buttons) => { shown.Add(text); return DialogResult.OK; };
+            try
+            {
+                using (var form = new Form())
+                {
+                    var delete = new Button { Name = "btnDeleteFinding" };
+                    var dw = StrategyEngineTests.HostedWindow(form, delete);
+                    var grid = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgFindings", findings, "FINDING");
+                    form.Show();
+                    dw.LoadData(new ArrayList { findings });
+                    var sc = StrategyEngineTests.AddStrategy(dw, "stratDeleteFinding", "DeleteFindingStrategy", new Dictionary<string, Control> { { "FINDINGS_GRID", grid }, { "DELETE_BUTTON", delete } });
+                    var cm = (CurrencyManager)grid.BindingContext[grid.DataSource];
+
+                    cm.Position = 1;                                   // never approved: may go
+                    dw.strategyProvider.ExecuteStrategy(sc, delete);
+                    Assert.Equal(new[] { "finding 1 #1", "finding 3 #2" }, findings.FINDING.Select("", "", DataViewRowState.CurrentRows).Select(f => f["DESCRIPTION"] + " #" + f["FINDING_NUMBER"]));
+
+                    ((CurrencyManager)grid.BindingContext[grid.DataSource]).Position = 1;   // finding 3 was approved
+                    dw.strategyProvider.ExecuteStrategy(sc, delete);
+                    Assert.Equal(2, findings.FINDING.Select().Length);
+                    Assert.Equal(new[] { "The selected finding was approved and can not be deleted" }, shown);
+                }
+            }
+            finally
+            {
+                Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = null;
+            }
+        }
+
+        [Fact]
+        public void TickingAPriorExamAddsItsFilmComparisonByReportOrElseByExam()
+        {
+            var findings = new FindingDetail();
+            foreach (var (report, pps) in new[] { (800m, 700m), (-1m, 701m) })
+            {
+                var e = findings.VWEXAMLIST.NewVWEXAMLISTRow();
+                e.PPS_KEY = pps; e.SELECTED = "N";
+                if (report > 0) { e.REPORT_KEY = report; e.REPORT_MAX_VERSION = 2m; }
+                findings.VWEXAMLIST.AddVWEXAMLISTRow(e);
+            }
+            using (var form = new Form())
+            {
+                var check = new CheckBox { Name = "chkCompare" };
+                var dw = StrategyEngineTests.HostedWindow(form);
+                var exams = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgPriorExams", findings, "VWEXAMLIST");
+                var comparisons = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgComparisons", findings, "FILM_COMPARISON");
+                form.Show();
+                dw.LoadData(new ArrayList { findings });
+                var sc = StrategyEngineTests.AddStrategy(dw, "stratCompare", "UpdateFilmComparisonStrategy", new Dictionary<string, Control>
+                    { { "PRIOR_EXAMS_GRID", exams }, { "FILM_COMPARISON_GRID", comparisons }, { "CHECK_BOX", check } });
+                var cm = (CurrencyManager)exams.BindingContext[exams.DataSource];
+                System.Func<string> compared = () => string.Join(",", findings.FILM_COMPARISON.Select("", "", DataViewRowState.CurrentRows)
+                    .Select(c => c["COMPARED_TO_REPORT_KEY"] + "/" + c["COMPARED_TO_REPORT_VERSION"] + "/" + c["COMPARED_TO_PPS_KEY"]));
+
+                foreach (var row in new[] { 0, 1 })
+                {
+                    cm.Position = row;
+                    findings.VWEXAMLIST[row].SELECTED = "Y";
+                    dw.strategyProvider.ExecuteStrategy(sc, check);
+                    dw.strategyProvider.ExecuteStrategy(sc, check);   // once only
+                }
+                Assert.Equal("800/2/,//701", compared());
+                cm.Position = 0;
+                findings.VWEXAMLIST[0].SELECTED = "N";
+                dw.strategyProvider.ExecuteStrategy(sc, check);
+                Assert.Equal("//701", compared());
+            }
+        }
+
+        [Theory]
+        [InlineData(new double[0], "No right findings", "No left findings")]
+        [InlineData(new[] { 1d }, "No right findings", "")]  // a left finding: only the right breast is clear
+        [InlineData(new[] { 3d }, "", "")]                   // a bilateral finding covers both
+        public void OnABilateralExamEachBreastWithoutFindingsGetsItsClearText(double[] sides, string right, string left)
+        {
+            var pps = RISDataStore.getInstance().getSPSDetails(600).ppsDetail;   // no side on the procedure: both breasts
+            var findings = new FindingDetail();
+            foreach (var side in sides)
+            {
+                var f = findings.FINDING.NewFINDINGRow();
+                f.FINDING_KEY = findings.FINDING.Count + 1; f.SIDE_KEY = (decimal)side;
+                findings.FINDING.AddFINDINGRow(f);
+            }
+            using (var form = new Form())
+            {
+                var rightText = new TextBox { Name = "txtRight" };
+                var leftText = new TextBox { Name = "txtLeft" };
+                var dw = StrategyEngineTests.HostedWindow(form);
+                var grid = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgFindings", findings, "FINDING");
+                dw.LoadData(new ArrayList { pps, findings });
+                var sc = StrategyEngineTests.AddStrategy(dw, "stratSides", "ExamLateralityStrategy", new Dictionary<string, Control>
+                {
+                    { "RIGHT_TEXT_FIELD", rightText }, { "LEFT_TEXT_FIELD", leftText }, { "FINDING_GRID", grid },
+                    { "RIGHT_EXPR", new Label { Text = "No right findings" } }, { "LEFT_EXPR", new Label { Text = "No left findings" } },
+                });
+                dw.strategyProvider.ExecuteStrategy(sc, grid);
+                Assert.Equal(right, rightText.Text);
+                Assert.Equal(left, leftText.Text);
+            }
+        }
+
+        [Fact]
+        public void SelectingAFindingTicksThePriorFindingsCorrelatedWithIt()
+        {
+            var findings = new FindingDetail();
+            foreach (var key in new[] { 1m, 2m })
+            {
+                var f = findings.FINDING.NewFINDINGRow();
+                f.FINDING_KEY = key;
+                findings.FINDING.AddFINDINGRow(f);
+            }
+            foreach (var prior in new[] { 11m, 12m, 13m })
+            {
+                var p = findings.VWFINDINGLIST.NewVWFINDINGLISTRow();
+                p.FINDING_KEY = prior; p.SELECTED = "N";
+                findings.VWFINDINGLIST.AddVWFINDINGLISTRow(p);
+            }
+            foreach (var (finding, prior) in new[] { (1m, 11m), (1m, 13m), (2m, 12m) })
+                findings.FINDING_CORRELATION.Rows.Add(finding, prior, "N");
+            using (var form = new Form())
+            {
+                var manual = new Button { Name = "btnManualCorrelation" };
+                var dw = StrategyEngineTests.HostedWindow(form, manual);
+                var grid = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgFindings", findings, "FINDING");
+                form.Show();
+                dw.LoadData(new ArrayList { findings });
+                var sc = StrategyEngineTests.AddStrategy(dw, "stratCorrelated", "CheckCorrelatedFindingsStrategy", new Dictionary<string, Control>
+                    { { "FINDINGS_GRID", grid }, { "MANUAL_CORRELATION_BUTTON", manual }, { "FINDING_KEY_AFTER_ROW_WAS_CHANGED", new TextBox() } });
+
+                foreach (var (row, ticked) in new[] { (0, "Y N Y"), (1, "N Y N") })
+                {
+                    ((CurrencyManager)grid.BindingContext[grid.DataSource]).Position = row;
+                    dw.strategyProvider.ExecuteStrategy(sc, manual);
+                    Assert.Equal(ticked, string.Join(" ", findings.VWFINDINGLIST.Select(p => p.SELECTED)));
+                    Assert.All(findings.VWFINDINGLIST, p => Assert.Equal(row + 1m, p.SELECTED_FINDING_KEY));
+                }
+            }
+        }
+
+        [Fact]
+        public void FindingsTickedForAPathologyAreLinkedToItShownTickedAndListedUnderIt()
+        {
+            var pathology = new PathologyDetail();
+            foreach (var finding in new[] { 1m, 2m, 3m }) pathology.VWFINDINGLIST.Rows.Add(finding, "N", 7m);
+            pathology.FINDING_X_PATHOLOGY.Rows.Add(3m, 8m, System.DateTime.Today);       // linked to another pathology
+            var findings = new FindingDetail();
+            foreach (var key in new[] { 1m, 2m, 3m })
+            {
+                var f = findings.FINDING.NewFINDINGRow();
+                f.FINDING_KEY = key;
+                findings.FINDING.AddFINDINGRow(f);
+            }
+            using (var form = new Form())
+            {
+                var key = new TextBox { Name = "txtPathologyKey" };
+                var tick = new CheckBox { Name = "chkLinked" };
+                var show = new Button { Name = "btnFindings" };
+                var dw = StrategyEngineTests.HostedWindow(form, show);
+                var list = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgPathologyFindings", pathology, "VWFINDINGLIST");
+                var linked = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgLinkedFindings", findings, "FINDING");
+                dw.fieldInfoProvider.SetFilterField(linked, "<FreeForm>");
+                form.Show();
+                dw.LoadData(new ArrayList { pathology, findings });
+                var update = StrategyEngineTests.AddStrategy(dw, "stratLink", "UpdatePathologyFindings", new Dictionary<string, Control> { { "FindingsGrid", list }, { "Checkbox", tick } });
+                var check = StrategyEngineTests.AddStrategy(dw, "stratTicked", "CheckPathologyFindings", new Dictionary<string, Control> { { "PathologyKey", key }, { "FindingButton", show } });
+                var display = StrategyEngineTests.AddStrategy(dw, "stratShow", "DisplayFindingsStrategy", new Dictionary<string, Control>
+                    { { "PathologyKey", key }, { "FindingDataGrid", linked }, { "PathologyFindingsDataGrid", list } });
+                var cm = (CurrencyManager)list.BindingContext[list.DataSource];
+                foreach (var row in new[] { 0, 1 })
+                {
+                    cm.Position = row;
+                    pathology.VWFINDINGLIST[row].SELECTED = "Y";
+                    dw.strategyProvider.ExecuteStrategy(update, tick);
+                    dw.strategyProvider.ExecuteStrategy(update, tick);   // linked once
+                }
+                cm.Position = 0;
+                pathology.VWFINDINGLIST[0].SELECTED = "N";
+                dw.strategyProvider.ExecuteStrategy(update, tick);
+                Assert.Equal(new[] { "3>8", "2>7" }, pathology.FINDING_X_PATHOLOGY.Select("", "", DataViewRowState.CurrentRows).Select(x => x["FINDING_KEY"] + ">" + x["PATHOLOGY_KEY"]));
+
+                key.Text = "7";
+                pathology.VWFINDINGLIST[1].SELECTED = "N";
+                dw.strategyProvider.ExecuteStrategy(check, show);
+                Assert.Equal("N Y N", string.Join(" ", pathology.VWFINDINGLIST.Select(r => r.SELECTED)));
+                dw.strategyProvider.ExecuteStrategy(display, key);
+                Assert.Equal(new[] { 2m }, ((System.Data.DataView)linked.DataSource).Cast<DataRowView>().Select(v => (decimal)v["FINDING_KEY"]));
+            }
+        }
+
+        [Fact]
+        public void ANegativeAssessmentReplacesTheFindingsByOneNegativeFindingOnceTheReaderAgrees()
+        {
+            var exam = RISDataStore.getInstance().getSPSDetails(600);             // no side on the procedure: both breasts
+            var findings = new FindingDetail();
+            var mass = findings.FINDING.NewFINDINGRow();
+            mass.FINDING_KEY = 1m; mass.BIRADS_KEY = 4m; mass.SIDE_KEY = 1m; mass.DESCRIPTION = "mass";
+            findings.FINDING.AddFINDINGRow(mass);
+            var assessment = findings.FINAL_ASSESMENT.NewFINAL_ASSESMENTRow();
+            assessment.ASSESMENT_TYPE = "A";
+            findings.FINAL_ASSESMENT.AddFINAL_ASSESMENTRow(assessment);
+            findings.AcceptChanges();
+            var sets = new ArrayList { findings, exam.ppsDetail, exam.spsDetail };
+            var answer = DialogResult.No;
+            Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = (text, caption, buttons) => answer;
+            try
+            {
+                using (var form = new Form())
+                using (var container = new Velneto.RISr2.DataWindow.DataWindowBase.DWContainer())
+                {
+                    var negative = new RadioButton { Name = "rbNegative" };
+                    var auto = new RadioButton { Name = "rbAuto", Checked = true };
+                    var previous = new TextBox { Name = "txtPreviousState" };
+                    form.Controls.AddRange(new Control[] { negative, auto });
+                    var dw = StrategyEngineTests.HostedWindow(form);
+                    container.LoadData(sets);
+                    dw.dwc = container;
+                    dw.LoadData(sets);
+                    var sc = StrategyEngineTests.AddStrategy(dw, "stratAssessment", "ChangingAssesmentTypeStrategy", new Dictionary<string, Control>
+                        { { "NEGATIVE_RADIO_BUTTON", negative }, { "AUTO_RADIO_BUTTON", auto }, { "PREVIOUS_STATE", previous } });
+                    System.Func<string> current = () => string.Join(",", findings.FINDING.Select("", "", DataViewRowState.CurrentRows)
+                        .Select(f => f["DESCRIPTION"] + " " + f["BIRADS_KEY"] + "/" + f["SIDE_KEY"] + "/" + f["FOLLOWUP_TIME"]));
+
+                    negative.Checked = true;                                     // the reader keeps the findings
+                    dw.strategyProvider.ExecuteStrategy(sc, negative);
+                    Assert.True(auto.Checked);
+                    Assert.Equal("mass 4/1/", current());
+
+                    answer = DialogResult.Yes;
+                    negative.Checked = true;
+                    dw.strategyProvider.ExecuteStrategy(sc, negative);
+                    Assert.Equal("Negative Exam 2/3/12", current());              // C1 on both breasts, its default follow-up
+                    Assert.Equal(new object[] { 2m, 12m }, new[] { assessment["BIRADS_KEY"], assessment["FOLLOWUP_TIME"] });
+                    Assert.Equal("N", previous.Text);
+
+                    auto.Checked = true;                                         // back to findings of its own: the negative one goes
+                    dw.strategyProvider.ExecuteStrategy(sc, auto);
+                    Assert.Equal("", current());
+                    Assert.Equal("A", previous.Text);
+                }
+            }
+            finally
+            {
+                Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = null;
+            }
+        }
+
+        [Fact]
+        public void SelectInGridSelectsEveryFinding()
+        {
+            var findings = new FindingDetail();
+            foreach (var key in new[] { 1m, 2m, 3m })
+            {
+                var f = findings.FINDING.NewFINDINGRow();
+                f.FINDING_KEY = key;
+                findings.FINDING.AddFINDINGRow(f);
+            }
+            using (var form = new Form())
+            {
+                var dw = StrategyEngineTests.HostedWindow(form);
+                var grid = DosageImportInventoryStrategyTests.BoundGrid(dw, "dgFindings", findings, "FINDING");
+                form.Show();
+                dw.LoadData(new ArrayList { findings });
+                var sc = StrategyEngineTests.AddStrategy(dw, "stratSelectAll", "SelectInGridStrategy", new Dictionary<string, Control> { { "FINDING_GRID", grid } });
+                Assert.False(grid.IsSelected(1));
+                dw.strategyProvider.ExecuteStrategy(sc, grid);
+                Assert.True(new[] { 0, 1, 2 }.All(grid.IsSelected));
+            }
+        }
     }
 }
