@@ -216,22 +216,20 @@ namespace Tests.Scheduling
                 var calendar = OpenWindow(form);
                 var board = BoardOnTheBookingsDay(calendar);
                 var isValid = (Func<bool>)Delegate.CreateDelegate(typeof(Func<bool>), calendar, typeof(AppointmentCalendarCtr).GetMethod("IsValid", BindingFlags.NonPublic | BindingFlags.Instance));
-                int validations = 0;
-                calendar.OnValidationThreadsEnded += (s, e) => validations++;
-                Action<DateTime, DateTime> dragAndValidate = (from, to) =>
+                // Waits for the validation in the background to give the booking the error level expected.
+                Action<DateTime, DateTime, int> dragAndValidate = (from, to, errorLevel) =>
                 {
-                    int before = validations;
                     Drag(board, "1", from, "1", to);
-                    for (var until = DateTime.Now.AddSeconds(10); validations == before && DateTime.Now < until; ) Application.DoEvents();
+                    for (var until = DateTime.Now.AddSeconds(10); Booking(board).ErrorLevel != errorLevel && DateTime.Now < until; ) Application.DoEvents();
                 };
 
-                dragAndValidate(At(9, 5), At(18, 5));
+                dragAndValidate(At(9, 5), At(18, 5), 3);
                 Assert.Equal(At(18, 0), (DateTime)SpsRow(calendar)["START_DATETIME"]);
                 Assert.Equal(AppointmentCalendarCtr.mActiveItemErrorBarColor, Booking(board).BarColor);
                 Assert.Contains("Please try an appointment that starts on " + At(0, 0).ToShortDateString(), Booking(board).Description); // the re-search for valid appointments
                 Assert.False(isValid());
 
-                dragAndValidate(At(18, 5), At(10, 5));
+                dragAndValidate(At(18, 5), At(10, 5), 0);
                 Assert.Equal(AppointmentCalendarCtr.mActiveItemGoodBarColor, Booking(board).BarColor);
                 Assert.True(isValid());
             }
