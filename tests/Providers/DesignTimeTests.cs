@@ -190,7 +190,15 @@ namespace Tests.Providers
                     var panels = Field<Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors.Defaults.ConditonalSet>(popup, "mSet").pnlConditions.Controls;
                     shown = Field<TextBox>(panels[0], "txtValue").Text;
                     Field<ToolStripButton>(panels[0], "btnAddCondition").PerformClick();
-                    Field<TextBox>(panels[0], "txtLHS").Text = "{c:txtAge}";
+                    WhenShown<Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors.Defaults.InsertItem>(insert =>
+                    {
+                        var names = Field<ListBox>(insert, "lstControls");
+                        names.SelectedItem = "txtAge";           // a double click on a control of the window inserts its reference
+                        typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(names, new object[] { EventArgs.Empty });
+                        insert.AcceptButton.PerformClick();
+                    });
+                    typeof(Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors.Defaults.ConditionPanel).GetMethod("mi_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(panels[0], new object[] { Field<TextBox>(panels[0], "txtLHS"), EventArgs.Empty });   // Edit Value on the condition's left side
                     Field<TextBox>(panels[0], "txtRHS").Text = "0";
                     Field<TextBox>(panels[0], "txtValue").Text = "'Baby'";
                     popup.AcceptButton.PerformClick();
