@@ -164,6 +164,7 @@ namespace Tests.Providers
                 info.SetButtonCommandName(delete, "DeleteAddress");
                 info.SetDataSourceControllerField(streets, "Addresses");
                 info.SetDataSourceControllerField(list, "Addresses");
+                info.SetIsEnabledControllerField(streets, "InIsrael");
                 form.Show();
 
                 var viewer = new WinFormsViewer(controller, vdw.Name, vdw);
@@ -174,8 +175,11 @@ namespace Tests.Providers
                 Assert.Equal(new[] { "Herzl 1", "Weizmann 2" }, streets.Items.Cast<DataRowView>().Select(r => r["STREET_ADDRESS"]));
                 Assert.Equal(2, ((DataView)list.DataSource).Count);
 
+                Assert.True(streets.Enabled);
                 abroad.Checked = true;
                 Assert.Equal("US", person.ADDRESS[0].COUNTRY);
+                streets.DataBindings["Enabled"].ReadValue();
+                Assert.False(streets.Enabled);             // enabled only while the address is in Israel
 
                 grid.CurrentCell = grid[0, 1];
                 street.DataBindings[0].ReadValue();   // Mono's bindings don't listen to PropertyChanged; .NET's read it on their own
