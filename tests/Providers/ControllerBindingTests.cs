@@ -118,8 +118,9 @@ namespace Tests.Providers
             Assert.Equal("Other", controller.GetControllerField("Title").CurrentValue);
         }
 
-        // A person's addresses in a grid: the street box follows the grid's row, the delete button removes the selected
-        // row, and the radio buttons write their item value into the first address's country.
+        // A person's addresses in a grid (and a combo box and an old-style grid): the street box follows the grid's row,
+        // the delete button removes the selected row, the radio buttons write their item value into the first address's
+        // country, and the combo box is enabled while that country is Israel.
         [Fact]
         public void ViewerFollowsTheGridRowDeletesTheSelectedRowAndRadioButtonsWriteTheirValue()
         {
