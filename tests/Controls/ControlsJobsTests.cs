@@ -266,6 +266,48 @@ namespace Tests.Controls
         }
 
         [Fact]
+        public void AMultiSelectDropDownChecksTheRowsOfItsFieldAndDropsTheUncheckedOne()
+        {
+            ApplicationUser ds = Users();
+            AddressButtonsWindow dw = new AddressButtonsWindow();
+            Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MultiselectionPicker.MultiSelectDropDown usage =
+                new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MultiselectionPicker.MultiSelectDropDown { Name = "msdUsage" };
+            dw.Controls.Add(usage);
+            dw.fieldInfoProvider.SetDataSet(usage, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(usage, "ADDRESS");
+            dw.fieldInfoProvider.SetField(usage, "ADDRESS_USAGE_KEY");
+            dw.fieldInfoProvider.SetFilterField(usage, "PERSON_KEY");
+            dw.fieldInfoProvider.SetFilterValue(usage, "{c:txtKey}");
+            dw.fieldInfoProvider.SetLookupDataSet(usage, "AddressUsage");
+            dw.fieldInfoProvider.SetLookupDataTable(usage, "ADDRESS_USAGE");
+            dw.fieldInfoProvider.SetLookupID(usage, "ADDRESS_USAGE_KEY");
+            dw.fieldInfoProvider.SetLookupDesc(usage, "DESCRIPTION");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { ds });
+            Assert.Equal("Home, Work", usage.Text);
+
+            usage.SetItemChecked(1, false);
+            typeof(ComboBox).GetMethod("OnDropDownClosed", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(usage, new object[] { EventArgs.Empty });
+            Assert.Single(ds.Tables["ADDRESS"].Select("ADDRESS_KEY = 2", "", DataViewRowState.Deleted));
+            Assert.Equal(DataRowState.Unchanged, ds.Tables["ADDRESS"].Rows.Find(1m).RowState);
+        }
+
+        [Fact]
+        public void GoToControlMovesItsGridToTheNextRowAndFocusesItsControl()
+        {
+            AddressButtonsWindow dw = Show(Users());
+            GoToControlButton next = new GoToControlButton { Name = "btnNext", LinkedDataGridName = "dgAddress", GoToControlName = "txtFirstName" };
+            dw.Controls.Add(next);
+            Cm(dw.dgAddress).Position = 0;
+            next.PerformClick();
+            Assert.Equal(1, Cm(dw.dgAddress).Position);
+            next.PerformClick();
+            Assert.Equal(1, Cm(dw.dgAddress).Position);
+            Assert.Same(dw.txtFirstName, dw.ActiveControl);
+        }
+
+        [Fact]
         public void SearchFindsTheRowsThatStartWithTheText()
         {
             DataSet ds = new DataSet("People");
@@ -361,6 +403,37 @@ namespace Tests.Controls
             DataRow imported = visit.Tables["GUARANTOR"].Select("PERSON_KEY = 210").Single();
             Assert.Equal(301m, imported["VISIT_KEY"]);
             Assert.NotEqual(400m, imported["GUARANTOR_KEY"]);
+        }
+
+        [Fact]
+        public void AnInsurerOfAnotherVisitIsImportedIntoThisVisit()
+        {
+            RISDataStore store = RISDataStore.getInstance();
+            PatientDetail patient = store.getPatientDetails(200m).patientDetail;
+            VisitDetail visit = store.getVisitDetail(302m).visitDetail;
+            DataWindow dw = new DataWindow { Name = "VisitInsurerWindow", Size = new System.Drawing.Size(600, 400) };
+            DataGridTable grid = new DataGridTable { Name = "dgInsurer" };
+            grid.TableStyles.Add(new DataGridTableStyle { MappingName = "INSURER" });
+            ImportInsurerButton button = new ImportInsurerButton { Name = "btnImport", Text = "Import", LinkedDataGrid = "dgInsurer" };
+            dw.Controls.Add(grid);
+            dw.Controls.Add(button);
+            dw.fieldInfoProvider.SetDataSet(grid, "VisitDetail");
+            dw.fieldInfoProvider.SetDataTable(grid, "INSURER");
+            dw.fieldInfoProvider.SetField(grid, "");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { patient, visit });
+            button.GridButtonBase_Layout(button, null);
+
+            Assert.True(Dialogs.Answer<ImportInsurerDialog>(button.PerformClick, dialog =>
+            {
+                dialog.Controls.OfType<System.Windows.Forms.DataGrid>().Single().Select(0);
+                ((Button)dialog.AcceptButton).PerformClick();
+            }));
+            DataRow imported = visit.INSURER.Select("", "", DataViewRowState.Added).Single();
+            Assert.Equal("Northern Health Mutual", imported["NAME"]);
+            Assert.Equal(302m, imported["VISIT_KEY"]);
+            Assert.True((decimal)imported["INSURER_KEY"] < 0);
         }
     }
 
