@@ -118,8 +118,9 @@ namespace Tests.Providers
             Assert.Equal("Other", controller.GetControllerField("Title").CurrentValue);
         }
 
-        // A person's addresses in a grid: the street box follows the grid's row, the delete button removes the selected
-        // row, and the radio buttons write their item value into the first address's country.
+        // A person's addresses in a grid (and a combo box and an old-style grid): the street box follows the grid's row,
+        // the delete button removes the selected row, the radio buttons write their item value into the first address's
+        // country, and the combo box is enabled while that country is Israel.
         [Fact]
         public void ViewerFollowsTheGridRowDeletesTheSelectedRowAndRadioButtonsWriteTheirValue()
         {
@@ -164,6 +165,7 @@ namespace Tests.Providers
                 info.SetButtonCommandName(delete, "DeleteAddress");
                 info.SetDataSourceControllerField(streets, "Addresses");
                 info.SetDataSourceControllerField(list, "Addresses");
+                info.SetIsEnabledControllerField(streets, "InIsrael");
                 form.Show();
 
                 var viewer = new WinFormsViewer(controller, vdw.Name, vdw);
@@ -174,8 +176,11 @@ namespace Tests.Providers
                 Assert.Equal(new[] { "Herzl 1", "Weizmann 2" }, streets.Items.Cast<DataRowView>().Select(r => r["STREET_ADDRESS"]));
                 Assert.Equal(2, ((DataView)list.DataSource).Count);
 
+                Assert.True(streets.Enabled);
                 abroad.Checked = true;
                 Assert.Equal("US", person.ADDRESS[0].COUNTRY);
+                streets.DataBindings["Enabled"].ReadValue();
+                Assert.False(streets.Enabled);             // enabled only while the address is in Israel
 
                 grid.CurrentCell = grid[0, 1];
                 street.DataBindings[0].ReadValue();   // Mono's bindings don't listen to PropertyChanged; .NET's read it on their own
