@@ -216,20 +216,21 @@ namespace Tests.Scheduling
                 var calendar = OpenWindow(form);
                 var board = BoardOnTheBookingsDay(calendar);
                 var isValid = (Func<bool>)Delegate.CreateDelegate(typeof(Func<bool>), calendar, typeof(AppointmentCalendarCtr).GetMethod("IsValid", BindingFlags.NonPublic | BindingFlags.Instance));
-                // Waits for the validation in the background to give the booking the error level expected.
-                Action<DateTime, DateTime, int> dragAndValidate = (from, to, errorLevel) =>
+                // Drags the booking, then waits for the validation in the background to mark it at its new start (a drag
+                // makes the bar good again; only the validation of the new start colours it red or clears its error level).
+                Action<DateTime, DateTime, Func<Appointment, bool>> dragAndValidate = (from, to, validated) =>
                 {
                     Drag(board, "1", from, "1", to);
-                    for (var until = DateTime.Now.AddSeconds(10); Booking(board).ErrorLevel != errorLevel && DateTime.Now < until; ) Application.DoEvents();
+                    for (var until = DateTime.Now.AddSeconds(15); !validated(Booking(board)) && DateTime.Now < until; ) Application.DoEvents();
                 };
 
-                dragAndValidate(At(9, 5), At(18, 5), 3);
+                dragAndValidate(At(9, 5), At(18, 5), a => a.BarColor == AppointmentCalendarCtr.mActiveItemErrorBarColor);
                 Assert.Equal(At(18, 0), (DateTime)SpsRow(calendar)["START_DATETIME"]);
                 Assert.Equal(AppointmentCalendarCtr.mActiveItemErrorBarColor, Booking(board).BarColor);
                 Assert.Contains("Please try an appointment that starts on " + At(0, 0).ToShortDateString(), Booking(board).Description); // the re-search for valid appointments
                 Assert.False(isValid());
 
-                dragAndValidate(At(18, 5), At(10, 5), 0);
+                dragAndValidate(At(18, 5), At(10, 5), a => a.ErrorLevel == 0);
                 Assert.Equal(AppointmentCalendarCtr.mActiveItemGoodBarColor, Booking(board).BarColor);
                 Assert.True(isValid());
             }

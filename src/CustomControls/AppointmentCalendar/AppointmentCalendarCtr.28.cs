@@ -71,6 +71,19 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             {
                 Logger.Log(100528, "R2UI - Validation: DoValidation - Message:" + exc.Message);
                 Logger.Log(101566, "R2UI - Validation: DoValidation - Stack Trace:" + exc.StackTrace);
+                // A failed run gives way to the data queued meanwhile, as a finished one does.
+                SPSDetail next = null;
+                lock (mThreadCheckLock)
+                {
+                    if (mValidationThread == Thread.CurrentThread)
+                    {
+                        mValidationThread = null;
+                        next = mNextListToValidate;
+                        mNextListToValidate = null;
+                    }
+                }
+                if (next != null)
+                    TriggerValidate(next);
             }
             finally
             {
