@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using System.IO;
 using System.Windows.Forms;
+using System.Xml.Serialization;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
@@ -11,9 +13,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
 {
     /// <summary>
     /// A text box that picks a row of a searchable data set: the text shows the row, SelectedKey
-    /// holds its primary key. The rows come from the search set in mDataSearch when a search
-    /// panel set one, else from the lookup table named by DataSetName ("DataSet" or
-    /// "DataSet-TABLE"). Typing a text that matches one row's display text selects that row.
+    /// holds its primary key. The rows come from the search set in mDataSearch, made from the
+    /// lookup named by DataSetName ("DataSet" or "DataSet-TABLE") or by the search panel. Typing a text that matches one row's display
+    /// text selects that row.
     /// </summary>
     public class TextBoxSearch : TextBox
     {
@@ -38,6 +40,15 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             }
         }
 
+        /// <summary>A search panel file: the data set it searches, its criteria and its result columns.</summary>
+        public class SearchPanelInfo
+        {
+            public string Title = "";
+            public string DataSetName = "";
+            public FieldEntry[] SearchFields = new FieldEntry[0];
+            public FieldEntry[] ResultFields = new FieldEntry[0];
+        }
+
         /// <summary>When set, keys that are not found in the search set raise no warning.</summary>
         public static bool SupressWarning = false;
 
@@ -56,8 +67,25 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
         /// <summary>Raised when the user (not the code) changed the selection.</summary>
         public event EventHandler SelectionManuallyChanged;
 
-        [DefaultValue("")] public string DataSetName { get; set; } = "";
-        [DefaultValue("")] public string SearchPanel { get; set; } = "";
+        private string mDataSetName = "";
+        private string mSearchPanel = "";
+        private bool mBlnSearchMade = false;
+
+        /// <summary>The searched data set, "DataSet" or "DataSet-TABLE"; without it, the search panel's.</summary>
+        [DefaultValue("")]
+        public string DataSetName
+        {
+            get { return mDataSetName; }
+            set { mDataSetName = value; DropSearch(); }
+        }
+
+        /// <summary>The search panel: the configuration file SearchPanel + ".dws.xml" (a SearchPanelInfo).</summary>
+        [DefaultValue("")]
+        public string SearchPanel
+        {
+            get { return mSearchPanel; }
+            set { mSearchPanel = value; DropSearch(); }
+        }
         [DefaultValue(null)] public string SearchControl { get; set; }
         public Popup.ePlacement PopupPlacement { get; set; }
         [DefaultValue(false)] public bool TouchScreenEnhanced { get; set; }
@@ -173,27 +201,65 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
                 base.OnLostFocus(e);
         }
 
+        private void DropSearch()
+        {
+            mDataSearch = null;
+            mBlnSearchMade = false;
+        }
+
+        /// <summary>The search panel's definition, or null when it has none.</summary>
+        public SearchPanelInfo GetSearchPanelInfo()
+        {
+            if (string.IsNullOrEmpty(SearchPanel))
+                return null;
+            byte[] file = RISDataStore.getInstance().getConfigurationFile(SearchPanel + ".dws.xml", -1);
+            if (file == null)
+                return null;
+            using (MemoryStream stream = new MemoryStream(file))
+                return (SearchPanelInfo)new XmlSerializer(typeof(SearchPanelInfo)).Deserialize(stream);
+        }
+
+        /// <summary>
+        /// Makes the search set once, when first needed (the box's handle made, a key or text
+        /// resolved): the lookup named by DataSetName or the search panel, joined on its primary
+        /// table (the named table, else the set's first primary table).
+        /// </summary>
+        private void MakeSearch()
+        {
+            mBlnSearchMade = true;
+            string name = DataSetName;
+            if (string.IsNullOrEmpty(name))
+            {
+                SearchPanelInfo panel = GetSearchPanelInfo();
+                name = panel == null ? "" : panel.DataSetName;
+            }
+            string table = null;
+            int dash = name.IndexOf('-');
+            if (dash > -1)
+            {
+                table = name.Substring(dash + 1).Trim();
+                name = name.Substring(0, dash).Trim();
+            }
+            if (name.Length == 0 || !RISDataStore.getInstance().IsLookupTable(name))
+                return;
+            DataSet ds = RISDataStore.getInstance().getLookupTable(name);
+            DataTable primary = table != null && ds.Tables.Contains(table) ? ds.Tables[table] : BaseDataSetSearch.GetPrimaryTables(ds)[0];
+            mDataSearch = BaseDataSetSearch.GetInstance(ds, primary);
+        }
+
+        protected override void OnCreateControl()
+        {
+            base.OnCreateControl();
+            if (!DesignMode && !mBlnSearchMade)
+                MakeSearch();
+        }
+
         private DataTable SearchTable()
         {
-            DataSet ds = null;
-            if (mDataSearch != null)
-                ds = mDataSearch.GetOrigDataSet();
-            string table = null;
-            if (ds == null && !string.IsNullOrEmpty(DataSetName))
-            {
-                string name = DataSetName;
-                int dash = name.IndexOf('-');
-                if (dash > -1)
-                {
-                    table = name.Substring(dash + 1);
-                    name = name.Substring(0, dash);
-                }
-                if (RISDataStore.getInstance().IsLookupTable(name))
-                    ds = RISDataStore.getInstance().getLookupTable(name);
-            }
-            if (ds == null || ds.Tables.Count == 0)
-                return null;
-            return table != null && ds.Tables.Contains(table) ? ds.Tables[table] : ds.Tables[0];
+            if (mDataSearch == null && !mBlnSearchMade)
+                MakeSearch();
+            DataSet ds = mDataSearch == null ? null : mDataSearch.GetOrigDataSet();
+            return ds == null || ds.Tables.Count == 0 ? null : ds.Tables[0];
         }
 
         private static string KeyColumn(DataTable dt)

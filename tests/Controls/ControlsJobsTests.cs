@@ -323,6 +323,21 @@ namespace Tests.Controls
             DataView found = search.DoAndSearchActive(new[] { new SearchFilter { ColumnName = "LAST_NAME", Operation = SearchFilter.OperationType.StartsWith, Value = "Sm" } });
             Assert.Equal(new[] { 1m, 2m }, found.Cast<DataRowView>().Select(r => (decimal)r["PERSON_KEY"]).OrderBy(k => k).ToArray());
         }
+
+        [Fact]
+        public void AMultiTableSetIsSearchedInACopyOfItsPrimaryTableAlone()
+        {
+            ApplicationUser ds = Users();
+            IDataSetSearch search = BaseDataSetSearch.GetInstance(ds, ds.Tables["ADDRESS"]);
+            DataTable searched = search.GetOrigDataSet().Tables.Cast<DataTable>().Single();
+            Assert.Equal("ADDRESS", searched.TableName);
+            Assert.NotSame(ds.Tables["ADDRESS"], searched);
+
+            DataView found = search.DoAndSearchActive(new[] { new SearchFilter { ColumnName = "CITY", Operation = SearchFilter.OperationType.StartsWith, Value = "Y" } });
+            Assert.Equal(new[] { 2m }, found.Cast<DataRowView>().Select(r => (decimal)r["ADDRESS_KEY"]).ToArray());
+            found[0]["CITY"] = "Hull";
+            Assert.Equal("York", ds.Tables["ADDRESS"].Rows.Find(2m)["CITY"]);
+        }
     }
 
     /// <summary>A visit's guarantor grid with its import and move-down buttons.</summary>

@@ -78,6 +78,26 @@ namespace Tests.Core
         }
     }
 
+    /// <summary>The shown user's roles in a grid whose role column is picked through a search panel.</summary>
+    public class UserRolesSearchWindow : DataWindow
+    {
+        public DataGridTable dgRoles = new DataGridTable { Name = "dgRoles", Size = new System.Drawing.Size(400, 200) };
+        public DataGridBrowserColumn colRole = new DataGridBrowserColumn { MappingName = "RESOURCE_ROLE_KEY", HeaderText = "Role", Width = 150, SearchPanel = "ResourceRoleSearch" };
+
+        public UserRolesSearchWindow()
+        {
+            Name = "UserRolesSearchWindow";
+            Size = new System.Drawing.Size(600, 400);
+            Controls.Add(dgRoles);
+            fieldInfoProvider.SetDataSet(dgRoles, "ApplicationUser");
+            fieldInfoProvider.SetDataTable(dgRoles, "RESOURCE_ID");
+            fieldInfoProvider.SetField(dgRoles, "");
+            DataGridTableStyle style = new DataGridTableStyle { MappingName = "RESOURCE_ID" };
+            style.GridColumnStyles.Add(colRole);
+            dgRoles.TableStyles.Add(style);
+        }
+    }
+
     public class DataWindowJobsTests : IDisposable
     {
         private readonly Form mForm = new Form();
@@ -542,6 +562,29 @@ namespace Tests.Core
             dw.txtFirstName.Focus();
             Assert.Equal(2m, ds.Tables["ADDRESS"].Rows[0]["ADDRESS_USAGE_KEY"]);
             Assert.Same(dw, usage.Parent);
+        }
+
+        [Fact]
+        public void ABrowserColumnShowsTheRolesTextFromItsSearchPanelAndStoresTheKeyOfTheTextTyped()
+        {
+            ArrayList sets = new ArrayList { RISDataStore.getInstance().getUserDetailByUserID("admin", true) };
+            DataTable roles = ((DataSet)sets[0]).Tables["RESOURCE_ID"];
+            DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(600, 400) };
+            UserRolesSearchWindow dw = new UserRolesSearchWindow();
+            dwc.Controls.Add(dw);
+            mForm.Controls.Add(dwc);
+            mForm.Show();
+            dwc.LoadData(sets);
+            dw.LoadData(sets);
+            Assert.Equal("Radiologist", dw.dgRoles[0, 0]);
+
+            dw.dgRoles.Focus();
+            dw.dgRoles.CurrentCell = new DataGridCell(0, 0);
+            TextBoxSearch box = dw.dgRoles.Controls.OfType<TextBoxSearch>().Single(b => b.Visible);
+            box.Text = "Technologist";
+            Assert.Equal(2m, roles.Rows[0]["RESOURCE_ROLE_KEY"]);
+            box.Text = "Tech";
+            Assert.Equal(DBNull.Value, roles.Rows[0]["RESOURCE_ROLE_KEY"]);
         }
 
         /// <summary>A user window on the page, shown only while the user is enabled.</summary>
