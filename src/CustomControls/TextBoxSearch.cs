@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Velneto.RISr2.Datastore;
+using Velneto.RISr2.r2Common.ControlIntercept;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search;
 using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
 
@@ -70,6 +72,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
         private string mDataSetName = "";
         private string mSearchPanel = "";
         private bool mBlnSearchMade = false;
+        private PopupForm mPopup = null;
 
         /// <summary>The searched data set, "DataSet" or "DataSet-TABLE"; without it, the search panel's.</summary>
         [DefaultValue("")]
@@ -192,6 +195,53 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
                 SelectedKey = key;
                 if (SelectionManuallyChanged != null)
                     SelectionManuallyChanged(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Opens the search popup (oth1) on the search set with the search panel's criteria and
+        /// result columns, at the PopupPlacement corner of the box; the row selected there becomes
+        /// the selection. F2 in the box opens it too. Returns null when there is nothing to search.
+        /// </summary>
+        public oth1 ShowSearch()
+        {
+            if (DisableSearch || SearchTable() == null)
+                return null;
+            SearchPanelInfo panel = GetSearchPanelInfo() ?? new SearchPanelInfo();
+            oth1 search = new oth1();
+            mPopup = new PopupForm { FormBorderStyle = FormBorderStyle.None, StartPosition = FormStartPosition.Manual, ShowInTaskbar = false };
+            mPopup.Controls.Add(search);
+            search.Init(panel.Title, mDataSearch, panel.SearchFields, panel.ResultFields, TouchScreenEnhanced, DataWindowContainerForAddition, AuthorizationForAddition);
+            if (AlternateWidth > 0)
+                search.Width = AlternateWidth;
+            mPopup.ClientSize = search.Size;
+            Rectangle box = RectangleToScreen(ClientRectangle);
+            bool above = PopupPlacement == Popup.ePlacement.TopLeft || PopupPlacement == Popup.ePlacement.TopRight;
+            bool right = PopupPlacement == Popup.ePlacement.BottomRight || PopupPlacement == Popup.ePlacement.TopRight;
+            mPopup.Location = new Point(right ? box.Right - mPopup.Width : box.Left, above ? box.Top - mPopup.Height : box.Bottom);
+            search.RowSelected += Search_RowSelected;
+            mPopup.Show(FindForm());
+            return search;
+        }
+
+        private void Search_RowSelected(object sender, EventArgs e)
+        {
+            DataGrid grid = (DataGrid)sender;
+            DataRowView row = ((CurrencyManager)grid.BindingContext[grid.DataSource]).Current as DataRowView;
+            if (row == null)
+                return;
+            SelectedKeyResolved = row[KeyColumn(row.Row.Table)];
+            if (SelectionManuallyChanged != null)
+                SelectionManuallyChanged(this, EventArgs.Empty);
+            mPopup.DoClose();
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (e.KeyCode == Keys.F2 && !e.Handled)
+            {
+                e.Handled = ShowSearch() != null;
             }
         }
 

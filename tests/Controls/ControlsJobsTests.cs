@@ -325,6 +325,42 @@ namespace Tests.Controls
         }
 
         [Fact]
+        public void TheSearchPopupFindsTheRowsOfItsCriteriaAndTheOnePickedGoesIntoTheRow()
+        {
+            ArrayList sets = new ArrayList { RISDataStore.getInstance().getUserDetailByUserID("admin", true) };
+            DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(600, 400) };
+            DataWindow dw = new DataWindow { Name = "RoleWindow" };
+            TextBoxSearch box = new TextBoxSearch { Name = "txtRole", SearchPanel = "ResourceRoleSearch" };
+            dw.Controls.Add(box);
+            dw.fieldInfoProvider.SetDataSet(box, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(box, "RESOURCE_ID");
+            dw.fieldInfoProvider.SetField(box, "RESOURCE_ROLE_KEY");
+            dwc.Controls.Add(dw);
+            mForm.Controls.Add(dwc);
+            mForm.Show();
+            dwc.LoadData(sets);
+            dw.LoadData(sets);
+            Assert.Equal("Radiologist", box.Text);
+
+            oth1 popup = box.ShowSearch();
+            try
+            {
+                popup.Controls.Find("valCtrpnl2", true).Single().Text = "Tech";
+                popup.btnSearch.PerformClick();
+                DataView found = (DataView)popup.grdResults.DataSource;
+                Assert.Equal(new[] { "Technologist" }, found.Cast<DataRowView>().Select(r => (string)r["DESCRIPTION"]).ToArray());
+                ((Button)popup.Controls.Find("btnSelect", true).Single()).PerformClick();
+                Assert.Equal("Technologist", box.Text);
+                Assert.Equal(2m, ((DataSet)sets[0]).Tables["RESOURCE_ID"].Rows[0]["RESOURCE_ROLE_KEY"]);
+                Assert.True(popup.IsDisposed);
+            }
+            finally
+            {
+                popup.FindForm()?.Dispose();
+            }
+        }
+
+        [Fact]
         public void AMultiTableSetIsSearchedInACopyOfItsPrimaryTableAlone()
         {
             ApplicationUser ds = Users();
