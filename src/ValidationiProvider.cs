@@ -347,7 +347,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase {
                     // The last row of a grid that supports automatic row addition is the empty
                     // new-row placeholder, so controls bound to it are not validated.
                     if (linkedToDataGridRow.Length > 0) {
-                        DataGrid theGrid = (DataGrid)ControlHelper.FindControlByName(linkedToDataGridRow, dw);
+                        DataGrid theGrid = ControlHelper.FindControlByName(linkedToDataGridRow, dw) as DataGrid;
                         if (theGrid != null && ((DataGridTable)theGrid).IsAutomaticRowAdditionSupported) {
                             DataView dv = theGrid.DataSource as DataView;
                             if (dv != null) {
@@ -420,7 +420,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase {
                     if (theDW != null) {
                         string strLinkedToDataGridRow = theDW.fieldInfoProvider.GetLinkedToDataGridRow(ctr);
                         if (strLinkedToDataGridRow != null && strLinkedToDataGridRow.Length > 0) {
-                            DataGrid theGrid = (DataGrid)ControlHelper.FindControlByName(strLinkedToDataGridRow, theDW);
+                            DataGrid theGrid = ControlHelper.FindControlByName(strLinkedToDataGridRow, theDW) as DataGrid;
                             if (theGrid != null && GetCustomValidator(theGrid) != "") {
                                 IDWValidator theValidator = ValidationFactory.GetValidator(GetCustomValidator(theGrid));
                                 if (theValidator != null) {

@@ -138,6 +138,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             {
                 object key = value == DBNull.Value || value is Skip ? null : value;
                 DataRow row = key == null ? null : FindRowByKey(key);
+                // The key is in place before the text changes, so TextChanged handlers (the
+                // controls linked to this box) read the new selection.
+                bool changed = !Equals(mSelectedKey, key);
+                mSelectedKey = key;
                 mBlnSettingText = true;
                 try
                 {
@@ -148,7 +152,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
                     mBlnSettingText = false;
                 }
                 SetValueResult = key == null || row != null || SearchTable() == null;
-                SelectedKey = key;
+                if (changed && SelectedKeyChanged != null)
+                    SelectedKeyChanged(this, EventArgs.Empty);
             }
         }
 

@@ -327,7 +327,7 @@ namespace Tests.Controls
         [Fact]
         public void TheSearchPopupFindsTheRowsOfItsCriteriaAndTheOnePickedGoesIntoTheRow()
         {
-            ArrayList sets = new ArrayList { RISDataStore.getInstance().getUserDetailByUserID("admin", true) };
+            ArrayList sets = new ArrayList { RISDataStore.getInstance().getUserDetailByUserID("admin", true), new ResourceRole() };
             DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(600, 400) };
             DataWindow dw = new DataWindow { Name = "RoleWindow" };
             TextBoxSearch box = new TextBoxSearch { Name = "txtRole", SearchPanel = "ResourceRoleSearch" };
@@ -335,6 +335,12 @@ namespace Tests.Controls
             dw.fieldInfoProvider.SetDataSet(box, "ApplicationUser");
             dw.fieldInfoProvider.SetDataTable(box, "RESOURCE_ID");
             dw.fieldInfoProvider.SetField(box, "RESOURCE_ROLE_KEY");
+            TextBox code = new TextBox { Name = "txtRoleCode" };
+            dw.Controls.Add(code);
+            dw.fieldInfoProvider.SetDataSet(code, "ResourceRole");
+            dw.fieldInfoProvider.SetDataTable(code, "RESOURCE_ROLE");
+            dw.fieldInfoProvider.SetField(code, "CODE");
+            dw.fieldInfoProvider.SetLinkedToDataGridRow(code, "txtRole");
             dwc.Controls.Add(dw);
             mForm.Controls.Add(dwc);
             mForm.Show();
@@ -351,6 +357,7 @@ namespace Tests.Controls
                 Assert.Equal(new[] { "Technologist" }, found.Cast<DataRowView>().Select(r => (string)r["DESCRIPTION"]).ToArray());
                 ((Button)popup.Controls.Find("btnSelect", true).Single()).PerformClick();
                 Assert.Equal("Technologist", box.Text);
+                Assert.Equal("TECH", code.Text);
                 Assert.Equal(2m, ((DataSet)sets[0]).Tables["RESOURCE_ID"].Rows[0]["RESOURCE_ROLE_KEY"]);
                 Assert.True(popup.IsDisposed);
             }
