@@ -72,7 +72,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
         private string mDataSetName = "";
         private string mSearchPanel = "";
         private bool mBlnSearchMade = false;
-        private PopupForm mPopup = null;
 
         /// <summary>The searched data set, "DataSet" or "DataSet-TABLE"; without it, the search panel's.</summary>
         [DefaultValue("")]
@@ -214,18 +213,18 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
                 return null;
             SearchPanelInfo panel = GetSearchPanelInfo() ?? new SearchPanelInfo();
             oth1 search = new oth1();
-            mPopup = new PopupForm { FormBorderStyle = FormBorderStyle.None, StartPosition = FormStartPosition.Manual, ShowInTaskbar = false };
-            mPopup.Controls.Add(search);
+            PopupForm popup = new PopupForm { FormBorderStyle = FormBorderStyle.None, StartPosition = FormStartPosition.Manual, ShowInTaskbar = false };
+            popup.Controls.Add(search);
             search.Init(panel.Title, mDataSearch, panel.SearchFields, panel.ResultFields, TouchScreenEnhanced, DataWindowContainerForAddition, AuthorizationForAddition);
             if (AlternateWidth > 0)
                 search.Width = AlternateWidth;
-            mPopup.ClientSize = search.Size;
+            popup.ClientSize = search.Size;
             Rectangle box = RectangleToScreen(ClientRectangle);
             bool above = PopupPlacement == Popup.ePlacement.TopLeft || PopupPlacement == Popup.ePlacement.TopRight;
             bool right = PopupPlacement == Popup.ePlacement.BottomRight || PopupPlacement == Popup.ePlacement.TopRight;
-            mPopup.Location = new Point(right ? box.Right - mPopup.Width : box.Left, above ? box.Top - mPopup.Height : box.Bottom);
+            popup.Location = new Point(right ? box.Right - popup.Width : box.Left, above ? box.Top - popup.Height : box.Bottom);
             search.RowSelected += Search_RowSelected;
-            mPopup.Show(FindForm());
+            popup.Show(FindForm());
             return search;
         }
 
@@ -238,7 +237,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             SelectedKeyResolved = row[KeyColumn(row.Row.Table)];
             if (SelectionManuallyChanged != null)
                 SelectionManuallyChanged(this, EventArgs.Empty);
-            mPopup.DoClose();
+            ((PopupForm)grid.FindForm()).DoClose();
         }
 
         protected override void OnKeyDown(KeyEventArgs e)

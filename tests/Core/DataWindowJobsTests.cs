@@ -83,12 +83,19 @@ namespace Tests.Core
     {
         public DataGridTable dgRoles = new DataGridTable { Name = "dgRoles", Size = new System.Drawing.Size(400, 200) };
         public DataGridBrowserColumn colRole = new DataGridBrowserColumn { MappingName = "RESOURCE_ROLE_KEY", HeaderText = "Role", Width = 150, SearchPanel = "ResourceRoleSearch" };
+        /// <summary>The current row's role, picked from the lookup by its description.</summary>
+        public TextBoxSearch txtRole = new TextBoxSearch { Name = "txtRole", DataSetName = "ResourceRole", TypeAheadFields = "DESCRIPTION", Location = new System.Drawing.Point(0, 210) };
 
         public UserRolesSearchWindow()
         {
             Name = "UserRolesSearchWindow";
             Size = new System.Drawing.Size(600, 400);
             Controls.Add(dgRoles);
+            Controls.Add(txtRole);
+            fieldInfoProvider.SetDataSet(txtRole, "ApplicationUser");
+            fieldInfoProvider.SetDataTable(txtRole, "RESOURCE_ID");
+            fieldInfoProvider.SetField(txtRole, "RESOURCE_ROLE_KEY");
+            fieldInfoProvider.SetLinkedToDataGridRow(txtRole, "dgRoles");
             fieldInfoProvider.SetDataSet(dgRoles, "ApplicationUser");
             fieldInfoProvider.SetDataTable(dgRoles, "RESOURCE_ID");
             fieldInfoProvider.SetField(dgRoles, "");
@@ -585,6 +592,20 @@ namespace Tests.Core
             Assert.Equal(2m, roles.Rows[0]["RESOURCE_ROLE_KEY"]);
             box.Text = "Tech";
             Assert.Equal(DBNull.Value, roles.Rows[0]["RESOURCE_ROLE_KEY"]);
+        }
+
+        [Fact]
+        public void AGridsDataForScriptsResolvesTheKeyOfALinkedSearchBoxThroughItsSearchSet()
+        {
+            ArrayList sets = new ArrayList { RISDataStore.getInstance().getUserDetailByUserID("admin", true) };
+            UserRolesSearchWindow dw = new UserRolesSearchWindow();
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(sets);
+            Assert.Equal("Radiologist", dw.txtRole.Text);
+
+            string data = ControlHelper.GetValueByControlString(dw, "{c:dgRoles.DATA}", false);
+            Assert.Contains("\"RESOURCE_ROLE_KEY\":\"1\",\"RESOURCE_ROLE_KEY_RESOLVED\":\"Radiologist\"", data);
         }
 
         /// <summary>A user window on the page, shown only while the user is enabled.</summary>
