@@ -368,6 +368,16 @@ namespace Tests.Controls
         }
 
         [Fact]
+        public void APersonResourceSearchBoxPicksFromTheFlatTableOfResourceIdsBuiltAtLogin()
+        {
+            TextBoxSearch box = new TextBoxSearch { DataSetName = "PersonResource", TypeAheadFields = "LAST_NAME,FIRST_NAME,Role", DisplayFormat = "{0}, {1} ({2})" };
+            box.SelectedKeyResolved = 11m;
+            Assert.Equal("Jones, Bob (TECH)", box.Text);
+            box.Text = "White, Carol (RAD)";
+            Assert.Equal(12m, box.SelectedKey);
+        }
+
+        [Fact]
         public void AMultiTableSetIsSearchedInACopyOfItsPrimaryTableAlone()
         {
             ApplicationUser ds = Users();

@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search;
 using Velneto.RISr2.r2Common.Login;
 
 namespace Velneto.RISr2.r2Common.Utils
@@ -76,6 +77,17 @@ namespace Velneto.RISr2.r2Common.Utils
             RISDataStore.getInstance().loadLookupTable(persons);
             PersonResource.PERSONRow person = persons.PERSON.Rows.Cast<PersonResource.PERSONRow>().FirstOrDefault(r => r.PERSON_KEY == userPersonKey);
             FullName = person == null ? userId : (person.FIRST_NAME + " " + person.LAST_NAME).Trim();
+
+            // The search boxes' flat table of person resources is built once a user is in; when
+            // that fails, the first search retries it (BaseDataSetSearch.FailedOnLoginInit).
+            try
+            {
+                BaseDataSetSearch.InitPersonResourceFlatTable();
+            }
+            catch (Exception)
+            {
+                BaseDataSetSearch.FailedOnLoginInit = true;
+            }
 
             OnLoginSuccessful();
             return true;
