@@ -38,10 +38,18 @@ namespace Tests.Scheduling
         static T Field<T>(object owner, string name) =>
             (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
 
+        // Background validation ends before the test goes on (it must not outlive the window it reports to).
+        static void Settle(AppointmentCalendarCtr calendar)
+        {
+            for (var until = DateTime.Now.AddSeconds(10); calendar.ThreadCounter > 0 && DateTime.Now < until; )
+                Application.DoEvents();
+        }
+
         // The window opened on the booking's day, then one item of its View menu chosen.
         static AppointmentCalendarCtr OpenOnMonday(Form form, string viewItem = null)
         {
             var calendar = OpenWindow(form);
+            Settle(calendar);
             var info = DayBoard(calendar).CalendarInfo;
             info.ActiveDay = info.GetDay(Monday, true);
             if (viewItem != null)
@@ -163,7 +171,9 @@ namespace Tests.Scheduling
         [Fact]
         public void SettingsDialogFilterAppliesToTheCalendarAndPersistsAsTheUsersDefault()
         {
-            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            UserContext.getInstance().Login("admin", "");
+            // The scheduling screen hosting the window filters by group (and, once the dialog opens, organisation).
+            using (var form = new SchedulingForm { Size = new Size(1200, 800), SchedulingSettingsState = new SchedulingSettingsState { FilterMode = FilterModeEnum.Group } })
             {
                 var calendar = OpenOnMonday(form);
                 Assert.True(form.SchedulingSettingsState.IsValidModality(1));
@@ -183,7 +193,12 @@ namespace Tests.Scheduling
                     timer.Start();
                     Field<Button>(calendar, "btnSchedulingSettings").PerformClick();
                 }
+                Settle(calendar);
                 calendar.SchedulingSettingsState.Form.Dispose();
+                var button = Field<Button>(calendar, "btnSchedulingSettings");
+                typeof(Control).GetMethod("OnMouseEnter", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { EventArgs.Empty });
+                var summary = Field<Control>(button, "schedulingSettingsTooltip");
+                Assert.Contains("A modality filter is applied.", ((Label)summary.Controls[0]).Text); // the button's hover summary
                 Assert.False(form.SchedulingSettingsState.IsValidModality(1));
                 Assert.False(DayBoard(calendar).CalendarInfo.Owners["1"].Visible); // the window reloaded the calendar
                 Assert.DoesNotContain("1", (List<string>)typeof(AppointmentCalendarCtr).GetMethod("Modalities_getListOfValidModalities", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(calendar, null));
