@@ -131,6 +131,24 @@ namespace Tests.Core
         }
 
         [Fact]
+        public void ANavigationButtonSelectsThePageOfTheWindowItNames()
+        {
+            CachableDWContainer c = CachableDWContainer.GetNewInstance(Dll, typeof(UserTabs).FullName);
+            mForm.Controls.Add(c);
+            mForm.Show();
+            c.DataWindowLoadData(AdminSets());
+            int changes = 0;
+            c.TabChanged += (s, e) => changes++;
+            DataWindow info = CachableDWContainer.FindDWContainer(c).dwTabs1.GetDataWindows()[0];
+            Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.DWNavigationButton toRoles =
+                new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.DWNavigationButton { DataWindowNameToNavigate = "CoreUserRoles" };
+            info.Controls.Add(toRoles);
+            toRoles.PerformClick();
+            Assert.Equal(1, c.GetCurrentTabIndex());
+            Assert.True(changes > 0);
+        }
+
+        [Fact]
         public void CachedContainersAreReusedOnlyWhileNotShownAndWithinTheirPolicysCopies()
         {
             CachableDWContainer first = CachableDWContainer.GetInstance(Dll, typeof(UserTabs).FullName);
@@ -257,6 +275,18 @@ namespace Tests.Core
             lastName.Text = "Jones";
             dw.ctr_LostFocus(lastName, EventArgs.Empty);
             Assert.Equal("Jones", ((DataSet)sets[0]).Tables["PERSON"].Select("PERSON_KEY = 100")[0]["LAST_NAME"]);
+        }
+
+        [Fact]
+        public void OnLoadTheFocusGoesToTheFirstEmptyRequiredField()
+        {
+            CachableDWContainer c = CachableDWContainer.GetNewInstance(Dll, typeof(UserTabs).FullName);
+            mForm.Controls.Add(c);
+            mForm.Show();
+            ArrayList sets = AdminSets();
+            ((DataSet)sets[0]).Tables["PERSON"].Select("PERSON_KEY = 100")[0]["LAST_NAME"] = DBNull.Value;
+            c.DataWindowLoadData(sets);
+            Assert.True(MappedTo(CachableDWContainer.FindDWContainer(c).dwTabs1.GetDataWindows()[0], "PERSON", "LAST_NAME").Focused);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Linq;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
@@ -14,12 +15,28 @@ using Velneto.RISr2.DataWindow.DataWindowBase.DataBinder;
 using Velneto.RISr2.DataWindow.DataWindowBase.Viewer;
 using Velneto.RISr2.DataWindow.DataWindowBase.Viewer.Buttons;
 using Velneto.RISr2.DataWindow.DataWindowBase.Viewer.ControlWrappers;
+using Velneto.RISr2.r2Lib.util;
+using Velneto.RISr2.r2Common.Utils;
 using Xunit;
 
 namespace Tests.Providers
 {
     public class ControllerBindingTests
     {
+        /// <summary>Dana Levi (person 7) with her primary address 70.</summary>
+        private static (PatientDetail, PatientDetail.PERSONRow, PatientDetail.ADDRESSRow) Patient()
+        {
+            var patient = new PatientDetail();
+            var person = patient.PERSON.NewPERSONRow();
+            person.PERSON_KEY = 7; person.FIRST_NAME = "Dana"; person.LAST_NAME = "Levi";
+            patient.PERSON.AddPERSONRow(person);
+            var address = patient.ADDRESS.NewADDRESSRow();
+            address.ADDRESS_KEY = 70; address.PERSON_KEY = 7; address.PRIMARY = "Y";
+            patient.ADDRESS.AddADDRESSRow(address);
+            patient.AcceptChanges();
+            return (patient, person, address);
+        }
+
         [Fact]
         public void ControllerFromItsFileBindsViewerControlsBothWaysAndItsCommandAddsARow()
         {
@@ -30,14 +47,7 @@ namespace Tests.Providers
             var controller = (Controller)new DataContractSerializer(typeof(Controller), types)
                 .ReadObject(new MemoryStream(RISDataStore.getInstance().getConfigurationFile("CorePatientController.xml", -1)));
 
-            var patient = new PatientDetail();
-            var person = patient.PERSON.NewPERSONRow();
-            person.PERSON_KEY = 7; person.FIRST_NAME = "Dana"; person.LAST_NAME = "Levi";
-            patient.PERSON.AddPERSONRow(person);
-            var address = patient.ADDRESS.NewADDRESSRow();
-            address.ADDRESS_KEY = 70; address.PERSON_KEY = 7; address.PRIMARY = "Y";
-            patient.ADDRESS.AddADDRESSRow(address);
-            patient.AcceptChanges();
+            var (patient, person, address) = Patient();
 
             IBinder binder = new DSCBinder();
             binder.SetDataToBinder(new ArrayList { patient });
@@ -108,8 +118,9 @@ namespace Tests.Providers
             Assert.Equal("Other", controller.GetControllerField("Title").CurrentValue);
         }
 
-        // A person's addresses in a grid: the street box follows the grid's row, the delete button removes the selected
-        // row, and the radio buttons write their item value into the first address's country.
+        // A person's addresses in a grid (and a combo box and an old-style grid): the street box follows the grid's row,
+        // the delete button removes the selected row, the radio buttons write their item value into the first address's
+        // country, and the combo box is enabled while that country is Israel.
         [Fact]
         public void ViewerFollowsTheGridRowDeletesTheSelectedRowAndRadioButtonsWriteTheirValue()
         {
@@ -141,7 +152,9 @@ namespace Tests.Providers
                 var israel = new RadioButtonWrapper { Name = "rbIsrael" };
                 var abroad = new RadioButtonWrapper { Name = "rbAbroad" };
                 var delete = new DeleteButtonWrapper { Name = "btnDelete", CurrentTableName = "dgvAddresses" };
-                vdw.Controls.AddRange(new Control[] { grid, street, israel, abroad, delete });
+                var streets = new ComboBoxWrapper { Name = "cbxStreets", DisplayMember = "STREET_ADDRESS" };
+                var list = new DataGridWrapper { Name = "dgAddresses" };
+                vdw.Controls.AddRange(new Control[] { grid, street, israel, abroad, delete, streets, list });
                 form.Controls.Add(vdw);
                 var info = vdw.ViewerDataWindowControlInfoProvider;
                 info.SetDataSourceControllerField(grid, "Addresses");
@@ -150,6 +163,9 @@ namespace Tests.Providers
                 info.SetCheckedControllerField(israel, "InIsrael");
                 info.SetCheckedControllerField(abroad, "Abroad");
                 info.SetButtonCommandName(delete, "DeleteAddress");
+                info.SetDataSourceControllerField(streets, "Addresses");
+                info.SetDataSourceControllerField(list, "Addresses");
+                info.SetIsEnabledControllerField(streets, "InIsrael");
                 form.Show();
 
                 var viewer = new WinFormsViewer(controller, vdw.Name, vdw);
@@ -157,9 +173,14 @@ namespace Tests.Providers
                     rows.RegisterTableToPositionChangedEvents(controller);   // as the container does after binding
                 Assert.True(israel.Checked);
                 Assert.False(abroad.Checked);
+                Assert.Equal(new[] { "Herzl 1", "Weizmann 2" }, streets.Items.Cast<DataRowView>().Select(r => r["STREET_ADDRESS"]));
+                Assert.Equal(2, ((DataView)list.DataSource).Count);
 
+                Assert.True(streets.Enabled);
                 abroad.Checked = true;
                 Assert.Equal("US", person.ADDRESS[0].COUNTRY);
+                streets.DataBindings["Enabled"].ReadValue();
+                Assert.False(streets.Enabled);             // enabled only while the address is in Israel
 
                 grid.CurrentCell = grid[0, 1];
                 street.DataBindings[0].ReadValue();   // Mono's bindings don't listen to PropertyChanged; .NET's read it on their own
@@ -207,6 +228,70 @@ namespace Tests.Providers
             Assert.Equal("+1", phonePrefix.CurrentValue);
             Assert.Equal("+1", address.PHONE_NUMBER);                 // written back into the row
             Assert.Equal("Levi, Dina", controller.GetControllerField("FullName").CurrentValue);
+        }
+
+        // The container reads the controller named on its tabs from the store, binds it to the data it loads and wires
+        // the viewer window of its tab: the window shows the patient, and an edit there reaches the row and the host.
+        [Fact]
+        public void ContainerBindsItsTabsControllerToTheViewerWindowItLoads()
+        {
+            UserContext.getInstance().Login("admin", "");
+            CachableDWContainer.RegisterDLL(typeof(PatientViewerContainer).Assembly, "Tests.dll");
+            TestingDWVersion.TestVer = 1;                       // the viewer window is looked up in this assembly
+            TestingDWVersion.curTestAsm = typeof(PatientViewerContainer).Assembly;
+            try
+            {
+                using (var form = new Form())
+                {
+                    CachableDWContainer c = CachableDWContainer.GetNewInstance("Tests.dll", typeof(PatientViewerContainer).FullName);
+                    int changes = 0;
+                    c.ChangesMade += (s, e) => changes++;
+                    form.Controls.Add(c);
+                    form.Show();
+                    var (patient, person, _) = Patient();
+                    c.DataWindowLoadData(new ArrayList { patient });
+
+                    var viewer = (global::DataWindow.dw.PatientViewer)CachableDWContainer.FindDWContainer(c).dwTabs1.tabControl1.TabPages[0].Controls[0];
+                    Assert.Equal("Dana", viewer.FirstName.Text);
+                    viewer.FirstName.Text = "Dina";
+                    viewer.FirstName.DataBindings[0].WriteValue();
+                    Assert.Equal("Dina", person.FIRST_NAME);
+                    Assert.Equal(1, changes);
+                }
+            }
+            finally
+            {
+                TestingDWVersion.TestVer = 0;
+                TestingDWVersion.curTestAsm = null;
+            }
+        }
+    }
+
+    /// <summary>A container whose one tab holds the patient viewer, bound through the patient controller.</summary>
+    public class PatientViewerContainer : DWContainer
+    {
+        public PatientViewerContainer()
+        {
+            Name = "PatientViewerContainer";
+            dwTabs1.ControllerName = "CorePatientController.xml";
+            dwTabs1.DWCTabs = "Patient\rDataWindow.dw.PatientViewer\rN\n";
+        }
+    }
+}
+
+namespace DataWindow.dw
+{
+    /// <summary>A viewer window showing the patient's first name, as its designer would lay it out.</summary>
+    public class PatientViewer : Velneto.RISr2.DataWindow.DataWindowBase.Viewer.ViewerDataWindow
+    {
+        public readonly Velneto.RISr2.DataWindow.DataWindowBase.Viewer.ControlWrappers.TextBoxWrapper FirstName =
+            new Velneto.RISr2.DataWindow.DataWindowBase.Viewer.ControlWrappers.TextBoxWrapper { Name = "txtFirstName" };
+
+        public PatientViewer()
+        {
+            Name = "PatientViewer";
+            Controls.Add(FirstName);
+            ViewerDataWindowControlInfoProvider.SetTextControllerField(FirstName, "FirstName");
         }
     }
 }
