@@ -83,6 +83,7 @@ namespace Tests.Scheduling
             using (var form = new SchedulingForm { Size = new Size(1200, 800) })
             {
                 var calendar = OpenOnMonday(form, "ToolStripMnubtnUtilization");
+                Assert.Equal(DateTime.Today, Field<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(calendar, "udtUsageFrom").DateTime.Date); // the view opens on the days from today
                 Field<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(calendar, "udtUsageFrom").DateTime = Monday;
                 Field<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(calendar, "udtUsageTo").DateTime = Monday.AddDays(1);
                 Field<ToolStripMenuItem>(calendar, "morningUsageMenuItem").PerformClick();

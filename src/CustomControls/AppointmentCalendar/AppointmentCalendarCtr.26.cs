@@ -676,6 +676,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 			// Called directly to load the default selection's time range into the time editors.
 			Utilization_lstViewUsageDayOfWeek_SelectedIndexChanged(null, null);
 
+			udtUsageFrom.DateTime = DateTime.Today; // the range starts today, as To's least date (the day after) says; not the designer's 2008 date
 			udtUsageTo.MinDate = DateTime.Today.AddDays(1);
 			udtUsageTo.DateTime = DateTime.Today.AddDays(GUIConfiguration.getInstance().DefaultScheduleSearchLength);
 
