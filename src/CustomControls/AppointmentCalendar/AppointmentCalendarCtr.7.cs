@@ -766,7 +766,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 				bm.Dispose();
 			}
 
-			mCacheOfUnavailableSlotsByDayForAllVisibleModalities.Clear();
+			ultraMonthViewSingle1.mCacheOfAvailableImageByDay.Clear(); // the disposed bitmaps go too: the month view must not paint them
 
 			// DW-10518: Force data reload for all views since some of the calendar data may no longer be relevant
 			ControlHelper.ClearControlsWithDispose(ultraCalendarInfo1.Notes);
