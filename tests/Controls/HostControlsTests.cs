@@ -529,7 +529,36 @@ namespace Tests.Controls
             toRoles.PerformClick();
             Assert.Equal(1, c.GetCurrentTabIndex());
         }
-    }
+    
+        [Fact]
+        public void TheWordTypedIsCompletedWithTheLookupsSuggestionPicked()
+        {
+            DataWindow dw = new DataWindow { Name = "NotesWindow", Size = new System.Drawing.Size(400, 300) };
+            TextBoxAutoSuggest txtNotes = new TextBoxAutoSuggest { Name = "txtNotes", Multiline = true, Size = new System.Drawing.Size(300, 60) };
+            dw.Controls.Add(txtNotes);
+            dw.fieldInfoProvider.SetLookupDataSetAS(txtNotes, "AddressUsage");
+            dw.fieldInfoProvider.SetLookupDataTableAS(txtNotes, "ADDRESS_USAGE");
+            dw.fieldInfoProvider.SetLookupDescAS(txtNotes, "DESCRIPTION");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList());
+
+            foreach (string typed in new[] { "Call at w", "Call at wo" })
+            {
+                txtNotes.Text = typed;
+                txtNotes.SelectionStart = typed.Length;
+                typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(txtNotes, new object[] { new KeyEventArgs(Keys.W) });
+            }
+            ListBox suggestions = dw.Controls.OfType<ListBox>().Single();
+            Assert.True(suggestions.Visible);
+            Assert.Equal(new[] { "Work" }, suggestions.Items.Cast<string>());
+
+            suggestions.SelectedIndex = 0;
+            txtNotes.ListBoxControl_MouseClick(suggestions, new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+            Assert.Equal("Call at Work", txtNotes.Text);
+            Assert.False(suggestions.Visible);
+        }
+}
 
     /// <summary>A container of the user's info and roles windows of DataWindow.dll, one a tab.</summary>
     public class UserTabsContainer : DWContainer
