@@ -63,6 +63,14 @@ namespace Tests.Providers
             Assert.Equal(new[] { "AddAddress", "DeleteAddress" }, Values(new ControllerFieldCommandNameConverter(), add).OrderBy(s => s));
             UserContext.getInstance().Login("admin", "");
             Assert.Equal(new[] { "", "CorePatientController.xml" }, Values(new ControllerNameConverter(), add));
+            using (var designer = new Container())
+            {
+                var delete = new Velneto.RISr2.DataWindow.DataWindowBase.Viewer.Buttons.DeleteButtonWrapper();
+                designer.Add(new DataGridViewWrapper(), "dgvAddresses");
+                designer.Add(delete, "btnDelete");
+                Assert.Equal(new[] { "", "dgvAddresses" }, TypeDescriptor.GetProperties(delete)["CurrentTableName"].Converter
+                    .GetStandardValues(new Context(delete, null, designer)).Cast<string>());   // the grids a delete button can act on
+            }
         }
 
         [Fact]
@@ -182,7 +190,15 @@ namespace Tests.Providers
                     var panels = Field<Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors.Defaults.ConditonalSet>(popup, "mSet").pnlConditions.Controls;
                     shown = Field<TextBox>(panels[0], "txtValue").Text;
                     Field<ToolStripButton>(panels[0], "btnAddCondition").PerformClick();
-                    Field<TextBox>(panels[0], "txtLHS").Text = "{c:txtAge}";
+                    WhenShown<Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors.Defaults.InsertItem>(insert =>
+                    {
+                        var names = Field<ListBox>(insert, "lstControls");
+                        names.SelectedItem = "txtAge";           // a double click on a control of the window inserts its reference
+                        typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(names, new object[] { EventArgs.Empty });
+                        insert.AcceptButton.PerformClick();
+                    });
+                    typeof(Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors.Defaults.ConditionPanel).GetMethod("mi_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(panels[0], new object[] { Field<TextBox>(panels[0], "txtLHS"), EventArgs.Empty });   // Edit Value on the condition's left side
                     Field<TextBox>(panels[0], "txtRHS").Text = "0";
                     Field<TextBox>(panels[0], "txtValue").Text = "'Baby'";
                     popup.AcceptButton.PerformClick();
@@ -343,10 +359,10 @@ namespace Tests.Providers
             }
         }
 
-        // The drop-downs of a tab and of the grid-import button: the windows a tab can hold, the grids of the window the
-        // button opens, and the web method that fills it.
+        // The drop-downs of a tab and of the import buttons: the windows a tab can hold, the grids of the window the
+        // button opens, the web method that fills it, and the worklist columns an import selects and sorts by.
         [Fact]
-        public void TabAndPopupDropDownsListTheWindowsTheirGridsAndTheWebMethod()
+        public void TabAndImportDropDownsListTheWindowsGridsWebMethodAndWorklistColumns()
         {
             CachableDWContainer.RegisterDLL(typeof(global::DataWindow.dw.CoreUserInfo).Assembly, "DataWindow.dll");
             using (var tabs = new DWTabs())
@@ -357,6 +373,10 @@ namespace Tests.Providers
                 Assert.Contains("CoreSchedulerCalendarOnly", Listed(tabs, "Tab1Ctr"));
                 Assert.Equal(new[] { "", "dgRESOURCE_ID" }, Listed(import, "DWSelectedGrid"));
                 Assert.Equal(new[] { "", "GetModalityRadDose" }, Listed(import, "WebMethod"));
+                var button = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ImportDataButton();   // the patient-history worklist's columns, for the imported rows' select and sort
+                Assert.Equal(new[] { "", "<FreeForm>", "SPS_ID", "ORDER_KEY" }, Listed(button, "ColumnSelectString"));
+                Assert.Equal(new[] { "", "SPS_ID", "ORDER_KEY" }, Listed(button, "SortString"));
+                button.Dispose();
             }
         }
 

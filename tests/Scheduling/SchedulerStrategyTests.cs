@@ -94,13 +94,16 @@ namespace Tests.Scheduling
                 var resources = new DataGridTable { DataSource = assignments };
                 var role = new Combobox { DisplayMember = "PERSON_REFERENCE_TYPE_KEY", ValueMember = "PERSON_REFERENCE_TYPE_KEY" };
                 var button = new StrategyControl();
-                form.Controls.AddRange(new Control[] { resources, role, button });
+                var search = new TextBoxSearch();
+                var procedures = new DataGridTable();
+                form.Controls.AddRange(new Control[] { resources, role, button, search, procedures });
                 role.DataSource = ((PersonReferenceType)RISDataStore.getInstance().getLookupTable("PersonReferenceType")).PERSON_REFERENCE_TYPE;
                 role.SelectedValue = 1m;
                 var strategy = StrategyFactory.getStrategy("ResourceSubsetStrategy", new Dictionary<string, Control> { { "strategyButton", button }, { "personReferenceTypeKey", role },
-                    { "resourcesDataGrid", resources }, { "resourceSearchBox", new TextBoxSearch() }, { "proceduresDataGrid", new DataGridTable() } });
+                    { "resourcesDataGrid", resources }, { "resourceSearchBox", search }, { "proceduresDataGrid", procedures } });
 
                 List<decimal> offered = null;
+                ResourcePickerForm shown = null;
                 using (var timer = new Timer { Interval = 50 })
                 {
                     timer.Tick += (sender, e) =>
@@ -108,6 +111,7 @@ namespace Tests.Scheduling
                         var picker = Application.OpenForms.OfType<ResourcePickerForm>().FirstOrDefault();
                         if (picker == null) return;
                         timer.Stop();
+                        shown = picker;
                         var all = (UltraGrid)picker.Controls.Find("ugridAll", true)[0];
                         offered = all.Rows.Select(r => (decimal)((DataRowView)r.ListObject)["RESOURCE_ID_KEY"]).OrderBy(k => k).ToList();
                         foreach (var r in all.Rows) r.Selected = 12m.Equals(((DataRowView)r.ListObject)["RESOURCE_ID_KEY"]); // Carol's row clicked
@@ -117,6 +121,7 @@ namespace Tests.Scheduling
                     timer.Start();
                     strategy.PerformStrategy(dw, button);
                 }
+                shown?.Dispose(); // the strategy leaves its dialog undisposed
                 Assert.Equal(new[] { 10m, 12m }, offered);
                 var row = ((CurrencyManager)resources.BindingContext[assignments]).Current as DataRowView;
                 Assert.Equal("Single", row["SELECTION_TEXT"]);

@@ -26,7 +26,7 @@ namespace Tests.Scheduling
     {
         static readonly DateTime Monday = new DateTime(2026, 12, 21);
 
-        // The settings test saves the user's default filter in the store: each test starts from the seed data.
+        // The settings test saves the user's default filter in the store: the next test starts from the seed data.
         public void Dispose()
         {
             RISShellViewDataElements.SectionCode = 0;
@@ -82,9 +82,9 @@ namespace Tests.Scheduling
                 Field<Button>(calendar, "btnApply").PerformClick();
 
                 var usage = (DataTable)Field<UltraGrid>(calendar, "ugModalityUsage").DataSource;
-                DataRow room = usage.Rows.Cast<DataRow>().Single();
-                Assert.StartsWith("CT Room 1", (string)room[0]);
-                Assert.Equal(3m, room[1]);
+                Func<string, object> share = room => usage.Rows.Cast<DataRow>().Single(r => ((string)r[0]).StartsWith(room))[1];
+                Assert.Equal(3m, share("CT Room 1"));
+                Assert.Equal(0m, share("CT Room 2"));
             }
         }
 
@@ -99,10 +99,11 @@ namespace Tests.Scheduling
                 var calendar = OpenOnMonday(form, "ToolStripMenuItemAvailability");
                 var overview = Field<AvailabilityCtr>(calendar, "AppointmentAvailibityCtrl");
                 overview.btnApplyRange.PerformClick(); // the range the view set from the active day
-                Assert.Equal(new[] { "CT Room 1" }, overview.tabControl1.TabPages.Cast<TabPage>().Select(p => p.Text));
+                Assert.Equal(new[] { 1m, 3m }, overview.tabControl1.TabPages.Cast<TabPage>().Select(p => Convert.ToDecimal(p.Tag)).OrderBy(k => k)); // CT Rooms 1 and 2
                 string mondayColumn = Monday.Ticks + "~1";
                 Assert.Contains(overview.UCAvailabilityInfo.Owners.Cast<Owner>(), o => o.Key == Monday.AddDays(6).Ticks + "~1");
-                Assert.Contains(overview.UCAvailabilityInfo.Appointments.Cast<Appointment>(), a => a.OwnerKey == mondayColumn && a.StartDateTime.TimeOfDay == TimeSpan.FromHours(9));
+                Owner monday = overview.UCAvailabilityInfo.Owners[mondayColumn];
+                Assert.Contains(overview.UCAvailabilityInfo.Appointments.Cast<Appointment>(), a => a.Owner == monday && a.StartDateTime.TimeOfDay == TimeSpan.FromHours(9));
             }
         }
 
@@ -134,23 +135,31 @@ namespace Tests.Scheduling
         {
             var rooms = (Modality)RISDataStore.getInstance().getLookupTable(new Modality().DataSetName);
             var schedules = (ResourceSchedule)RISDataStore.getInstance().getLookupTable(new ResourceSchedule().DataSetName);
-            rooms.MODALITY.FindByMODALITY_KEY(1).RESOURCE_LOCATION_KEY = 70;
             var elsewhere = schedules.RESOURCE_SCHEDULE.NewRESOURCE_SCHEDULERow(); // person 101 only at location 71
             elsewhere.RESOURCE_PERSON_KEY = 101;
             elsewhere.SPS_CODE_KEY = 1;
             elsewhere.RESOURCE_LOCATION_KEY = 71;
             schedules.RESOURCE_SCHEDULE.AddRESOURCE_SCHEDULERow(elsewhere);
-
-            var resources = new DataTable();
-            resources.Columns.Add("RESOURCE_ID_KEY", typeof(decimal));
-            resources.Rows.Add(10m); // person 100, scheduled for the CT head at any location
-            resources.Rows.Add(11m); // person 101
-            AppointmentCalendarCtr.FilterDataTableByModalityResourceLocation(new List<decimal> { 1 }, new ConvertResourceIDKeytoPersonKey(), 1, resources);
-            Assert.Equal(new[] { 10m }, resources.Rows.Cast<DataRow>().Select(r => (decimal)r[0]));
+            rooms.MODALITY.FindByMODALITY_KEY(1).RESOURCE_LOCATION_KEY = 70;
+            try
+            {
+                var resources = new DataTable();
+                resources.Columns.Add("RESOURCE_ID_KEY", typeof(decimal));
+                resources.Rows.Add(10m); // person 100, scheduled for the CT head at any location
+                resources.Rows.Add(11m); // person 101
+                AppointmentCalendarCtr.FilterDataTableByModalityResourceLocation(new List<decimal> { 1 }, new ConvertResourceIDKeytoPersonKey(), 1, resources);
+                Assert.Equal(new[] { 10m }, resources.Rows.Cast<DataRow>().Select(r => (decimal)r[0]));
+            }
+            finally
+            {
+                rooms.MODALITY.FindByMODALITY_KEY(1).SetRESOURCE_LOCATION_KEYNull(); // the lookups are shared with the picker's cache
+                elsewhere.Delete();
+                schedules.AcceptChanges();
+            }
         }
 
         // Settings: the user turns "Show All" off with no room ticked and saves it as the group's default; on OK no room
-        // is valid for the calendar any more, and the default is kept in the user's row of the store.
+        // is valid for the calendar any more and room 1 leaves the board, and the default is kept in the user's row.
         [Fact]
         public void SettingsDialogFilterAppliesToTheCalendarAndPersistsAsTheUsersDefault()
         {
@@ -158,6 +167,7 @@ namespace Tests.Scheduling
             {
                 var calendar = OpenOnMonday(form);
                 Assert.True(form.SchedulingSettingsState.IsValidModality(1));
+                Assert.True(DayBoard(calendar).CalendarInfo.Owners["1"].Visible);
                 using (var timer = new Timer { Interval = 20 })
                 {
                     timer.Tick += (s, e) =>
@@ -175,6 +185,7 @@ namespace Tests.Scheduling
                 }
                 calendar.SchedulingSettingsState.Form.Dispose();
                 Assert.False(form.SchedulingSettingsState.IsValidModality(1));
+                Assert.False(DayBoard(calendar).CalendarInfo.Owners["1"].Visible); // the window reloaded the calendar
                 Assert.DoesNotContain("1", (List<string>)typeof(AppointmentCalendarCtr).GetMethod("Modalities_getListOfValidModalities", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(calendar, null));
 
                 // A scheduling screen's state (group and organisation filters), set up after a new login, starts from the default.
@@ -207,14 +218,36 @@ namespace Tests.Scheduling
                 overview.btnApplyRange.PerformClick();
                 Application.DoEvents();
 
-                Assert.Equal(new List<string> { "1" }, viewer.ModalityTree.GetAllActiveModalities());
-                Assert.Equal("CT Room 1", overview.tabControl1.SelectedTab.Text);
+                Assert.Equal(new[] { "1", "3" }, viewer.ModalityTree.GetAllActiveModalities().OrderBy(k => k));
+                Assert.Equal(new[] { "1", "3" }, overview.tabControl1.TabPages.Cast<TabPage>().Select(p => (string)p.Tag).OrderBy(k => k));
                 Assert.Equal(7, view.CalendarInfo.Owners.Cast<Owner>().Count(o => o.Visible));
                 var colour = typeof(AvailabilityViewControl).GetMethod("DaySlotColor", BindingFlags.NonPublic | BindingFlags.Instance);
                 Func<DateTime, Color> slot = time => (Color)colour.Invoke(view, new object[] { view.DayView, time.Date.Ticks.ToString(), time });
-                Assert.NotEqual(slot(Monday.AddHours(10)), slot(Monday.AddHours(20)));               // open, closed
+                Assert.NotEqual(slot(Monday.AddHours(10)), slot(Monday.AddHours(20)));               // open, closed (both rooms' template)
                 Assert.NotEqual(slot(Monday.AddHours(10)), slot(Monday.AddDays(4).AddHours(10)));    // Christmas Day
                 Assert.Equal(slot(Monday.AddHours(10)), slot(Monday.AddDays(1).AddHours(10)));
+            }
+        }
+
+        // Navigation: Previous and Next step the board a day at a time, once their short delay has passed.
+        [Fact]
+        public void PreviousAndNextStepTheBoardADay()
+        {
+            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            {
+                var calendar = OpenOnMonday(form);
+                var info = DayBoard(calendar).CalendarInfo;
+                Action<string> step = button =>
+                {
+                    Field<ToolStripButton>(calendar, button).PerformClick();
+                    var wait = DateTime.Now.AddSeconds(2);
+                    while (DateTime.Now < wait && Field<Timer>(calendar, "tmrDelatedNextPervDaySet").Enabled) { System.Threading.Thread.Sleep(20); Application.DoEvents(); }
+                };
+                step("toolStripbtnPrevious");
+                Assert.Equal(Monday.AddDays(-1), info.ActiveDay.Date);
+                step("toolStripbtnNext");
+                step("toolStripbtnNext");
+                Assert.Equal(Monday.AddDays(1), info.ActiveDay.Date);
             }
         }
     }
