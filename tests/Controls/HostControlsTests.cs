@@ -558,6 +558,44 @@ namespace Tests.Controls
             Assert.Equal("Call at Work", txtNotes.Text);
             Assert.False(suggestions.Visible);
         }
+
+        [Fact]
+        public void ASectionOfTheTreeIsMarkedInvalidUntilItsRequiredFieldIsFilled()
+        {
+            ApplicationUser user = new ApplicationUser();
+            DataRow u = user.Tables["APPLICATION_USER"].NewRow();
+            u["USERID"] = "u100";
+            u["PERSON_KEY"] = 100m;
+            user.Tables["APPLICATION_USER"].Rows.Add(u);
+            DataRow p = user.Tables["PERSON"].NewRow();
+            p["PERSON_KEY"] = 100m;
+            user.Tables["PERSON"].Rows.Add(p);
+            user.AcceptChanges();
+            DataWindow dw = new DataWindow { Name = "SectionsWindow", Size = new System.Drawing.Size(500, 300) };
+            MetadataTreeView sections = new MetadataTreeView { Name = "tvSections" };
+            sections.Nodes.Add(new TreeNode("History") { Tag = "h" });
+            sections.Nodes.Add(new TreeNode("Exam") { Tag = "e" });
+            TextBox txtName = new TextBox { Name = "txtName", Left = 200 };
+            dw.Controls.Add(sections);
+            dw.Controls.Add(txtName);
+            dw.fieldInfoProvider.SetDataSet(txtName, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(txtName, "PERSON");
+            dw.fieldInfoProvider.SetField(txtName, "FIRST_NAME");
+            dw.validationiProvider1.SetIsRequired(txtName, true);
+            dw.fieldInfoProvider.SetNodesMetadata(sections, "<Nodes><Node Identifier=\"h\"><ValidationPanel>txtName</ValidationPanel></Node></Nodes>");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { user });
+
+            Assert.False(sections.DoValidation(dw));
+            Assert.Equal(1, sections.Nodes[0].ImageIndex);
+            Assert.Equal(0, sections.Nodes[1].ImageIndex);
+
+            txtName.Text = "Alice";
+            dw.ctr_LostFocus(txtName, EventArgs.Empty);
+            Assert.True(sections.DoValidation(dw));
+            Assert.Equal(0, sections.Nodes[0].ImageIndex);
+        }
 }
 
     /// <summary>A container of the user's info and roles windows of DataWindow.dll, one a tab.</summary>
