@@ -595,6 +595,9 @@ namespace Tests.Controls
             dw.ctr_LostFocus(txtName, EventArgs.Empty);
             Assert.True(sections.DoValidation(dw));
             Assert.Equal(0, sections.Nodes[0].ImageIndex);
+            // the node selected on load is refreshed on the window's next lost-focus tick (500 ms): let it run while the window is up
+            for (DateTime until = DateTime.Now.AddMilliseconds(800); DateTime.Now < until; System.Threading.Thread.Sleep(20))
+                Application.DoEvents();
         }
 }
 
