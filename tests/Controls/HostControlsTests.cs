@@ -529,7 +529,77 @@ namespace Tests.Controls
             toRoles.PerformClick();
             Assert.Equal(1, c.GetCurrentTabIndex());
         }
-    }
+    
+        [Fact]
+        public void TheWordTypedIsCompletedWithTheLookupsSuggestionPicked()
+        {
+            DataWindow dw = new DataWindow { Name = "NotesWindow", Size = new System.Drawing.Size(400, 300) };
+            TextBoxAutoSuggest txtNotes = new TextBoxAutoSuggest { Name = "txtNotes", Multiline = true, Size = new System.Drawing.Size(300, 60) };
+            dw.Controls.Add(txtNotes);
+            dw.fieldInfoProvider.SetLookupDataSetAS(txtNotes, "AddressUsage");
+            dw.fieldInfoProvider.SetLookupDataTableAS(txtNotes, "ADDRESS_USAGE");
+            dw.fieldInfoProvider.SetLookupDescAS(txtNotes, "DESCRIPTION");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList());
+
+            foreach (string typed in new[] { "Call at w", "Call at wo" })
+            {
+                txtNotes.Text = typed;
+                txtNotes.SelectionStart = typed.Length;
+                typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(txtNotes, new object[] { new KeyEventArgs(Keys.W) });
+            }
+            ListBox suggestions = dw.Controls.OfType<ListBox>().Single();
+            Assert.True(suggestions.Visible);
+            Assert.Equal(new[] { "Work" }, suggestions.Items.Cast<string>());
+
+            suggestions.SelectedIndex = 0;
+            txtNotes.ListBoxControl_MouseClick(suggestions, new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+            Assert.Equal("Call at Work", txtNotes.Text);
+            Assert.False(suggestions.Visible);
+        }
+
+        [Fact]
+        public void ASectionOfTheTreeIsMarkedInvalidUntilItsRequiredFieldIsFilled()
+        {
+            ApplicationUser user = new ApplicationUser();
+            DataRow u = user.Tables["APPLICATION_USER"].NewRow();
+            u["USERID"] = "u100";
+            u["PERSON_KEY"] = 100m;
+            user.Tables["APPLICATION_USER"].Rows.Add(u);
+            DataRow p = user.Tables["PERSON"].NewRow();
+            p["PERSON_KEY"] = 100m;
+            user.Tables["PERSON"].Rows.Add(p);
+            user.AcceptChanges();
+            DataWindow dw = new DataWindow { Name = "SectionsWindow", Size = new System.Drawing.Size(500, 300) };
+            MetadataTreeView sections = new MetadataTreeView { Name = "tvSections" };
+            sections.Nodes.Add(new TreeNode("History") { Tag = "h" });
+            sections.Nodes.Add(new TreeNode("Exam") { Tag = "e" });
+            TextBox txtName = new TextBox { Name = "txtName", Left = 200 };
+            dw.Controls.Add(sections);
+            dw.Controls.Add(txtName);
+            dw.fieldInfoProvider.SetDataSet(txtName, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(txtName, "PERSON");
+            dw.fieldInfoProvider.SetField(txtName, "FIRST_NAME");
+            dw.validationiProvider1.SetIsRequired(txtName, true);
+            dw.fieldInfoProvider.SetNodesMetadata(sections, "<Nodes><Node Identifier=\"h\"><ValidationPanel>txtName</ValidationPanel></Node></Nodes>");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { user });
+
+            Assert.False(sections.DoValidation(dw));
+            Assert.Equal(1, sections.Nodes[0].ImageIndex);
+            Assert.Equal(0, sections.Nodes[1].ImageIndex);
+
+            txtName.Text = "Alice";
+            dw.ctr_LostFocus(txtName, EventArgs.Empty);
+            Assert.True(sections.DoValidation(dw));
+            Assert.Equal(0, sections.Nodes[0].ImageIndex);
+            // the node selected on load is refreshed on the window's next lost-focus tick (500 ms): let it run while the window is up
+            for (DateTime until = DateTime.Now.AddMilliseconds(800); DateTime.Now < until; System.Threading.Thread.Sleep(20))
+                Application.DoEvents();
+        }
+}
 
     /// <summary>A container of the user's info and roles windows of DataWindow.dll, one a tab.</summary>
     public class UserTabsContainer : DWContainer
