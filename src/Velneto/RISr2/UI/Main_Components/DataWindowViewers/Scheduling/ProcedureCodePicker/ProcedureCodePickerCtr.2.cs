@@ -666,9 +666,8 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
             if (logger.IsDebugEnabled)
                 logger.DebugFormat("ProcedureCodePicker.ProcedureCodePickerCtr_Load ProcedureCodePickerCtr_Load started");
 
-            // SchedulingSettingsState is set to null in the constructor and read here without a
-            // check, so it has to be assigned before Load fires.
-            // Shares the hosting form's state, as the calendar does (InitSchedulingSettingsState).
+            // A state not assigned before Load is the hosting form's, as the calendar's is
+            // (InitSchedulingSettingsState), or a new one.
             if (SchedulingSettingsState == null && ControlHelper.FindParentForm(this) is ISchedulingSettingsStateContainer container)
                 SchedulingSettingsState = container.SchedulingSettingsState ?? (container.SchedulingSettingsState = new SchedulingSettingsState());
             SchedulingSettingsState = SchedulingSettingsState ?? new SchedulingSettingsState();
