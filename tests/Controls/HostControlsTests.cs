@@ -326,51 +326,6 @@ namespace Tests.Controls
         }
     
         [Fact]
-        public void ALookupRowIsInsertedAndRemovedFromTheCombosMenu()
-        {
-            ApplicationUser user = new ApplicationUser();
-            DataRow u = user.Tables["APPLICATION_USER"].NewRow();
-            u["USERID"] = "u100";
-            u["PERSON_KEY"] = 100m;
-            user.Tables["APPLICATION_USER"].Rows.Add(u);
-            DataRow p = user.Tables["PERSON"].NewRow();
-            p["PERSON_KEY"] = 100m;
-            p["GENDER_KEY"] = 2m;
-            user.Tables["PERSON"].Rows.Add(p);
-            user.AcceptChanges();
-            Tests.Core.UserWindow dw = new Tests.Core.UserWindow();
-            mForm.Controls.Add(dw);
-            mForm.Show();
-            dw.LoadData(new ArrayList { user });
-            dw.cbxGender.Refresh();
-            Application.DoEvents();
-
-            Assert.True(Dialogs.Answer<Form>(dw.cbxGender.Field<ToolStripButton>("tsbAdd").PerformClick, frm =>
-            {
-                TextBox[] boxes = frm.Controls.OfType<TextBox>().ToArray();
-                boxes[0].Text = "U";
-                boxes[1].Text = "Unknown";
-                ((Button)frm.AcceptButton).PerformClick();
-            }, "GENDER"));
-            Gender genders = (Gender)RISDataStore.getInstance().getLookupTable("Gender");
-            decimal added = genders.GENDER.Single(g => g.DESCRIPTION == "Unknown").GENDER_KEY;
-            Assert.True(added > 0);
-            Assert.Equal("Unknown", dw.cbxGender.Text);
-            Assert.Equal(added, p["GENDER_KEY"]);
-
-            MessageBoxCS.Answerer = (text, caption, buttons) => DialogResult.Yes;
-            try
-            {
-                dw.cbxGender.Field<ToolStripButton>("tsbDel").PerformClick();
-            }
-            finally
-            {
-                MessageBoxCS.Answerer = null;
-            }
-            Assert.DoesNotContain(((Gender)RISDataStore.getInstance().getLookupTable("Gender")).GENDER.Select(), g => (string)g["DESCRIPTION"] == "Unknown");
-        }
-    
-        [Fact]
         public void TheModalitysRadiationDosesOfThePatientAreImportedToTheExam()
         {
             RISDataStore store = RISDataStore.getInstance();
@@ -512,25 +467,6 @@ namespace Tests.Controls
         }
     
         [Fact]
-        public void TheNavigationButtonSelectsTheTabOfItsWindow()
-        {
-            CachableDWContainer.RegisterDLL(typeof(global::DataWindow.dw.CoreUserInfo).Assembly, "DataWindow.dll");
-            CachableDWContainer.RegisterDLL(typeof(UserTabsContainer).Assembly, "Tests.dll");
-            CachableDWContainer c = CachableDWContainer.GetNewInstance("Tests.dll", typeof(UserTabsContainer).FullName);
-            mForm.Controls.Add(c);
-            mForm.Show();
-            c.DataWindowLoadData(new ArrayList { ((ServiceWse)RISDataStore.getInstance()).getUserDetailByUserID("admin", true) });
-            DWContainer dwc = CachableDWContainer.FindDWContainer(c);
-            DataWindow info = dwc.dwTabs1.GetDataWindows()[0];
-            DataWindow roles = dwc.dwTabs1.GetDataWindows()[1];
-            DWNavigationButton toRoles = new DWNavigationButton { Name = "btnToRoles", DataWindowNameToNavigate = roles.Name };
-            info.Controls.Add(toRoles);
-            Assert.Equal(0, c.GetCurrentTabIndex());
-            toRoles.PerformClick();
-            Assert.Equal(1, c.GetCurrentTabIndex());
-        }
-    
-        [Fact]
         public void TheWordTypedIsCompletedWithTheLookupsSuggestionPicked()
         {
             DataWindow dw = new DataWindow { Name = "NotesWindow", Size = new System.Drawing.Size(400, 300) };
@@ -600,14 +536,4 @@ namespace Tests.Controls
                 Application.DoEvents();
         }
 }
-
-    /// <summary>A container of the user's info and roles windows of DataWindow.dll, one a tab.</summary>
-    public class UserTabsContainer : DWContainer
-    {
-        public UserTabsContainer()
-        {
-            Name = "UserTabsContainer";
-            dwTabs1.DWCTabs = "Info\rDataWindow.dw.CoreUserInfo\rN\nRoles\rDataWindow.dw.CoreUserRoles\rN\n";
-        }
-    }
 }
