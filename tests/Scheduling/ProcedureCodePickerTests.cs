@@ -51,5 +51,40 @@ namespace Tests.Scheduling
                 Assert.Equal(active + 1, combo.Items.Count);
             }
         }
+
+        // The search box of the picker (search panel "Procedure_code_Search"): typing a procedure's name selects it and
+        // enables Add, which adds the procedure to the selected study of the chosen requested procedure and checks it.
+        [Fact]
+        public void ProcedureTypedInTheSearchBoxIsAddedToTheSelectedStudy()
+        {
+            UserContext.getInstance().Login("admin", "");
+            using (var form = new SchedulingForm())
+            {
+                var picker = new ProcedureCodePickerCtr { Dock = DockStyle.Fill };
+                form.Controls.Add(picker);
+                form.Show();
+                Application.DoEvents();
+                T Field<T>(string name) => (T)typeof(ProcedureCodePickerCtr).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker);
+                void Call(string name, params object[] args) => typeof(ProcedureCodePickerCtr).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(picker, args);
+
+                Call("ShowAllStudies");
+                var combo = Field<UltraComboEditor>("cbxRPCodes");
+                combo.SelectedItem = combo.Items.Cast<Infragistics.Win.ValueListItem>().Single(i => i.DataValue is KeyValuePair && ((KeyValuePair)i.DataValue).key == 1m); // CT head without contrast
+                Call("cbxRPCodes_SelectionChangeCommitted", combo, System.EventArgs.Empty);
+                var studies = picker.lstStudies;
+                var ctHead = studies.Items.Cast<ListViewItem>().Single(i => ((KeyValuePair)i.Tag).key == 1m);
+                ctHead.Selected = true;
+
+                var search = Field<Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.TextBoxSearch>("textBoxSearch1");
+                search.Text = "CT head with contrast";
+                Assert.Equal(3m, search.SelectedKey);
+                var add = Field<Button>("btnAddPCode");
+                Assert.True(add.Enabled);
+                add.PerformClick();
+
+                Assert.NotNull(picker.InternalPickerData.FindBy(1m, 1m, 3m, -1));
+                Assert.True(ctHead.Checked);
+            }
+        }
     }
 }
