@@ -245,6 +245,30 @@ namespace Tests.Scheduling
             }
         }
 
+        // The viewer's day view: a study typed in its search box (search panel "SPSCodeSearch") leaves in the tree only
+        // the CT group's rooms that do that study (the CT head with contrast: room 1 alone, of rooms 1 and 3).
+        [Fact]
+        public void StudyTypedInTheDayViewsSearchBoxLeavesItsRoomsInTheTree()
+        {
+            UserContext.getInstance().Login("admin", "");
+            Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker.ProcedureCodePickerCtr.LookupTables_Load(); // as the hosting screen's picker
+            using (var form = new Form { Size = new Size(1200, 800) })
+            {
+                var viewer = new CalendarViewContainer { Dock = DockStyle.Fill };
+                form.Controls.Add(viewer);
+                form.Show();
+                viewer.SetViewType(CalendarViewContainer.CalendarViewType.DayView);
+                var view = (DayViewControl)viewer.CurrentCalendarView;
+                Application.DoEvents();
+                Assert.Equal(new[] { "1", "3" }, viewer.ModalityTree.GetAllActiveModalities().OrderBy(k => k));
+
+                Field<Control>(view, "txtSearchSpsCode").Text = "CT Head with contrast";
+                Application.DoEvents();
+                Assert.Equal(3m, view.GetSelectedSpsCodeKey());
+                Assert.Equal(new[] { "1" }, viewer.ModalityTree.GetAllActiveModalities());
+            }
+        }
+
         // Navigation: Previous and Next step the board a day at a time, once their short delay has passed.
         [Fact]
         public void PreviousAndNextStepTheBoardADay()
