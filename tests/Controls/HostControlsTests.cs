@@ -528,6 +528,12 @@ namespace Tests.Controls
             Assert.Equal(0, c.GetCurrentTabIndex());
             toRoles.PerformClick();
             Assert.Equal(1, c.GetCurrentTabIndex());
+
+            // the tabs are picked by their mnemonic letter too
+            MethodInfo mnemonic = typeof(Control).GetMethod("ProcessMnemonic", BindingFlags.Instance | BindingFlags.NonPublic);
+            Assert.True((bool)mnemonic.Invoke(dwc.dwTabs1.tabControl1, new object[] { 'i' }));
+            Assert.Equal(0, c.GetCurrentTabIndex());
+            Assert.False((bool)mnemonic.Invoke(dwc.dwTabs1.tabControl1, new object[] { 'x' }));
         }
     
         [Fact]
@@ -607,7 +613,7 @@ namespace Tests.Controls
         public UserTabsContainer()
         {
             Name = "UserTabsContainer";
-            dwTabs1.DWCTabs = "Info\rDataWindow.dw.CoreUserInfo\rN\nRoles\rDataWindow.dw.CoreUserRoles\rN\n";
+            dwTabs1.DWCTabs = "&Info\rDataWindow.dw.CoreUserInfo\rN\n&Roles\rDataWindow.dw.CoreUserRoles\rN\n";
         }
     }
 }
