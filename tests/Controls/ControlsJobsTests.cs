@@ -323,6 +323,64 @@ namespace Tests.Controls
             DataView found = search.DoAndSearchActive(new[] { new SearchFilter { ColumnName = "LAST_NAME", Operation = SearchFilter.OperationType.StartsWith, Value = "Sm" } });
             Assert.Equal(new[] { 1m, 2m }, found.Cast<DataRowView>().Select(r => (decimal)r["PERSON_KEY"]).OrderBy(k => k).ToArray());
         }
+
+        [Fact]
+        public void TheSearchPopupFindsTheRowsOfItsCriteriaAndTheOnePickedGoesIntoTheRow()
+        {
+            ArrayList sets = new ArrayList { RISDataStore.getInstance().getUserDetailByUserID("admin", true), new ResourceRole() };
+            DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(600, 400) };
+            DataWindow dw = new DataWindow { Name = "RoleWindow" };
+            TextBoxSearch box = new TextBoxSearch { Name = "txtRole", SearchPanel = "ResourceRoleSearch" };
+            dw.Controls.Add(box);
+            dw.fieldInfoProvider.SetDataSet(box, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(box, "RESOURCE_ID");
+            dw.fieldInfoProvider.SetField(box, "RESOURCE_ROLE_KEY");
+            TextBox code = new TextBox { Name = "txtRoleCode" };
+            dw.Controls.Add(code);
+            dw.fieldInfoProvider.SetDataSet(code, "ResourceRole");
+            dw.fieldInfoProvider.SetDataTable(code, "RESOURCE_ROLE");
+            dw.fieldInfoProvider.SetField(code, "CODE");
+            dw.fieldInfoProvider.SetLinkedToDataGridRow(code, "txtRole");
+            dwc.Controls.Add(dw);
+            mForm.Controls.Add(dwc);
+            mForm.Show();
+            dwc.LoadData(sets);
+            dw.LoadData(sets);
+            Assert.Equal("Radiologist", box.Text);
+
+            oth1 popup = box.ShowSearch();
+            try
+            {
+                popup.Controls.Find("valCtrpnl2", true).Single().Text = "Tech";
+                popup.btnSearch.PerformClick();
+                DataView found = (DataView)popup.grdResults.DataSource;
+                Assert.Equal(new[] { "Technologist" }, found.Cast<DataRowView>().Select(r => (string)r["DESCRIPTION"]).ToArray());
+                ((Button)popup.Controls.Find("btnSelect", true).Single()).PerformClick();
+                Assert.Equal("Technologist", box.Text);
+                Assert.Equal("TECH", code.Text);
+                Assert.Equal(2m, ((DataSet)sets[0]).Tables["RESOURCE_ID"].Rows[0]["RESOURCE_ROLE_KEY"]);
+                Assert.True(popup.IsDisposed);
+            }
+            finally
+            {
+                popup.FindForm()?.Dispose();
+            }
+        }
+
+        [Fact]
+        public void AMultiTableSetIsSearchedInACopyOfItsPrimaryTableAlone()
+        {
+            ApplicationUser ds = Users();
+            IDataSetSearch search = BaseDataSetSearch.GetInstance(ds, ds.Tables["ADDRESS"]);
+            DataTable searched = search.GetOrigDataSet().Tables.Cast<DataTable>().Single();
+            Assert.Equal("ADDRESS", searched.TableName);
+            Assert.NotSame(ds.Tables["ADDRESS"], searched);
+
+            DataView found = search.DoAndSearchActive(new[] { new SearchFilter { ColumnName = "CITY", Operation = SearchFilter.OperationType.StartsWith, Value = "Y" } });
+            Assert.Equal(new[] { 2m }, found.Cast<DataRowView>().Select(r => (decimal)r["ADDRESS_KEY"]).ToArray());
+            found[0]["CITY"] = "Hull";
+            Assert.Equal("York", ds.Tables["ADDRESS"].Rows.Find(2m)["CITY"]);
+        }
     }
 
     /// <summary>A visit's guarantor grid with its import and move-down buttons.</summary>
