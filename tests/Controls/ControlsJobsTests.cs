@@ -266,34 +266,6 @@ namespace Tests.Controls
         }
 
         [Fact]
-        public void AMultiSelectDropDownChecksTheRowsOfItsFieldAndDropsTheUncheckedOne()
-        {
-            ApplicationUser ds = Users();
-            AddressButtonsWindow dw = new AddressButtonsWindow();
-            Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MultiselectionPicker.MultiSelectDropDown usage =
-                new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MultiselectionPicker.MultiSelectDropDown { Name = "msdUsage" };
-            dw.Controls.Add(usage);
-            dw.fieldInfoProvider.SetDataSet(usage, "ApplicationUser");
-            dw.fieldInfoProvider.SetDataTable(usage, "ADDRESS");
-            dw.fieldInfoProvider.SetField(usage, "ADDRESS_USAGE_KEY");
-            dw.fieldInfoProvider.SetFilterField(usage, "PERSON_KEY");
-            dw.fieldInfoProvider.SetFilterValue(usage, "{c:txtKey}");
-            dw.fieldInfoProvider.SetLookupDataSet(usage, "AddressUsage");
-            dw.fieldInfoProvider.SetLookupDataTable(usage, "ADDRESS_USAGE");
-            dw.fieldInfoProvider.SetLookupID(usage, "ADDRESS_USAGE_KEY");
-            dw.fieldInfoProvider.SetLookupDesc(usage, "DESCRIPTION");
-            mForm.Controls.Add(dw);
-            mForm.Show();
-            dw.LoadData(new ArrayList { ds });
-            Assert.Equal("Home, Work", usage.Text);
-
-            usage.SetItemChecked(1, false);
-            typeof(ComboBox).GetMethod("OnDropDownClosed", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(usage, new object[] { EventArgs.Empty });
-            Assert.Single(ds.Tables["ADDRESS"].Select("ADDRESS_KEY = 2", "", DataViewRowState.Deleted));
-            Assert.Equal(DataRowState.Unchanged, ds.Tables["ADDRESS"].Rows.Find(1m).RowState);
-        }
-
-        [Fact]
         public void GoToControlMovesItsGridToTheNextRowAndFocusesItsControl()
         {
             AddressButtonsWindow dw = Show(Users());

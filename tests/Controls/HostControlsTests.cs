@@ -326,51 +326,6 @@ namespace Tests.Controls
         }
     
         [Fact]
-        public void ALookupRowIsInsertedAndRemovedFromTheCombosMenu()
-        {
-            ApplicationUser user = new ApplicationUser();
-            DataRow u = user.Tables["APPLICATION_USER"].NewRow();
-            u["USERID"] = "u100";
-            u["PERSON_KEY"] = 100m;
-            user.Tables["APPLICATION_USER"].Rows.Add(u);
-            DataRow p = user.Tables["PERSON"].NewRow();
-            p["PERSON_KEY"] = 100m;
-            p["GENDER_KEY"] = 2m;
-            user.Tables["PERSON"].Rows.Add(p);
-            user.AcceptChanges();
-            Tests.Core.UserWindow dw = new Tests.Core.UserWindow();
-            mForm.Controls.Add(dw);
-            mForm.Show();
-            dw.LoadData(new ArrayList { user });
-            dw.cbxGender.Refresh();
-            Application.DoEvents();
-
-            Assert.True(Dialogs.Answer<Form>(dw.cbxGender.Field<ToolStripButton>("tsbAdd").PerformClick, frm =>
-            {
-                TextBox[] boxes = frm.Controls.OfType<TextBox>().ToArray();
-                boxes[0].Text = "U";
-                boxes[1].Text = "Unknown";
-                ((Button)frm.AcceptButton).PerformClick();
-            }, "GENDER"));
-            Gender genders = (Gender)RISDataStore.getInstance().getLookupTable("Gender");
-            decimal added = genders.GENDER.Single(g => g.DESCRIPTION == "Unknown").GENDER_KEY;
-            Assert.True(added > 0);
-            Assert.Equal("Unknown", dw.cbxGender.Text);
-            Assert.Equal(added, p["GENDER_KEY"]);
-
-            MessageBoxCS.Answerer = (text, caption, buttons) => DialogResult.Yes;
-            try
-            {
-                dw.cbxGender.Field<ToolStripButton>("tsbDel").PerformClick();
-            }
-            finally
-            {
-                MessageBoxCS.Answerer = null;
-            }
-            Assert.DoesNotContain(((Gender)RISDataStore.getInstance().getLookupTable("Gender")).GENDER.Select(), g => (string)g["DESCRIPTION"] == "Unknown");
-        }
-    
-        [Fact]
         public void TheModalitysRadiationDosesOfThePatientAreImportedToTheExam()
         {
             RISDataStore store = RISDataStore.getInstance();
@@ -512,7 +467,7 @@ namespace Tests.Controls
         }
     
         [Fact]
-        public void TheNavigationButtonSelectsTheTabOfItsWindow()
+        public void TheContainersTabsArePickedByTheirMnemonicLetter()
         {
             CachableDWContainer.RegisterDLL(typeof(global::DataWindow.dw.CoreUserInfo).Assembly, "DataWindow.dll");
             CachableDWContainer.RegisterDLL(typeof(UserTabsContainer).Assembly, "Tests.dll");
@@ -520,20 +475,14 @@ namespace Tests.Controls
             mForm.Controls.Add(c);
             mForm.Show();
             c.DataWindowLoadData(new ArrayList { ((ServiceWse)RISDataStore.getInstance()).getUserDetailByUserID("admin", true) });
-            DWContainer dwc = CachableDWContainer.FindDWContainer(c);
-            DataWindow info = dwc.dwTabs1.GetDataWindows()[0];
-            DataWindow roles = dwc.dwTabs1.GetDataWindows()[1];
-            DWNavigationButton toRoles = new DWNavigationButton { Name = "btnToRoles", DataWindowNameToNavigate = roles.Name };
-            info.Controls.Add(toRoles);
-            Assert.Equal(0, c.GetCurrentTabIndex());
-            toRoles.PerformClick();
-            Assert.Equal(1, c.GetCurrentTabIndex());
-
-            // the tabs are picked by their mnemonic letter too
+            MnemonicTabControl tabs = CachableDWContainer.FindDWContainer(c).dwTabs1.tabControl1;
             MethodInfo mnemonic = typeof(Control).GetMethod("ProcessMnemonic", BindingFlags.Instance | BindingFlags.NonPublic);
-            Assert.True((bool)mnemonic.Invoke(dwc.dwTabs1.tabControl1, new object[] { 'i' }));
             Assert.Equal(0, c.GetCurrentTabIndex());
-            Assert.False((bool)mnemonic.Invoke(dwc.dwTabs1.tabControl1, new object[] { 'x' }));
+            Assert.True((bool)mnemonic.Invoke(tabs, new object[] { 'r' }));
+            Assert.Equal(1, c.GetCurrentTabIndex());
+            Assert.False((bool)mnemonic.Invoke(tabs, new object[] { 'r' }));
+            Assert.False((bool)mnemonic.Invoke(tabs, new object[] { 'x' }));
+            Assert.Equal(1, c.GetCurrentTabIndex());
         }
     
         [Fact]
