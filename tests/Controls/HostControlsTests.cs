@@ -467,6 +467,25 @@ namespace Tests.Controls
         }
     
         [Fact]
+        public void TheContainersTabsArePickedByTheirMnemonicLetter()
+        {
+            CachableDWContainer.RegisterDLL(typeof(global::DataWindow.dw.CoreUserInfo).Assembly, "DataWindow.dll");
+            CachableDWContainer.RegisterDLL(typeof(UserTabsContainer).Assembly, "Tests.dll");
+            CachableDWContainer c = CachableDWContainer.GetNewInstance("Tests.dll", typeof(UserTabsContainer).FullName);
+            mForm.Controls.Add(c);
+            mForm.Show();
+            c.DataWindowLoadData(new ArrayList { ((ServiceWse)RISDataStore.getInstance()).getUserDetailByUserID("admin", true) });
+            MnemonicTabControl tabs = CachableDWContainer.FindDWContainer(c).dwTabs1.tabControl1;
+            MethodInfo mnemonic = typeof(Control).GetMethod("ProcessMnemonic", BindingFlags.Instance | BindingFlags.NonPublic);
+            Assert.Equal(0, c.GetCurrentTabIndex());
+            Assert.True((bool)mnemonic.Invoke(tabs, new object[] { 'r' }));
+            Assert.Equal(1, c.GetCurrentTabIndex());
+            Assert.False((bool)mnemonic.Invoke(tabs, new object[] { 'r' }));
+            Assert.False((bool)mnemonic.Invoke(tabs, new object[] { 'x' }));
+            Assert.Equal(1, c.GetCurrentTabIndex());
+        }
+    
+        [Fact]
         public void TheWordTypedIsCompletedWithTheLookupsSuggestionPicked()
         {
             DataWindow dw = new DataWindow { Name = "NotesWindow", Size = new System.Drawing.Size(400, 300) };
@@ -536,4 +555,14 @@ namespace Tests.Controls
                 Application.DoEvents();
         }
 }
+
+    /// <summary>A container of the user's info and roles windows of DataWindow.dll, one a tab.</summary>
+    public class UserTabsContainer : DWContainer
+    {
+        public UserTabsContainer()
+        {
+            Name = "UserTabsContainer";
+            dwTabs1.DWCTabs = "&Info\rDataWindow.dw.CoreUserInfo\rN\n&Roles\rDataWindow.dw.CoreUserRoles\rN\n";
+        }
+    }
 }
