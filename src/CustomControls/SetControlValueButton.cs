@@ -148,8 +148,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             // than 4 characters throws here.
             ctrName = ctrName.Substring(3, ctrName.Length - 4);
             Control ctr = ControlHelper.FindControlByName(ctrName, mDw);
-            if (value != null && value.Trim().ToUpper() == "{NOW}")
-                value = DateTime.Now.ToString();
             ControlHelper.SetValue(ctr, value);
             // Each control is committed right after it is set, so the commits happen one control
             // at a time, in Hashtable key order, which is not A, B, C order.
