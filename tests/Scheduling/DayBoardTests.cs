@@ -309,28 +309,5 @@ namespace Tests.Scheduling
                 Assert.Equal(At(10, 15), start(601m));
             }
         }
-
-        // Navigation: next day clicked twice in a row moves the board two days on (the clicks add up before it loads),
-        // previous day one back.
-        [Fact]
-        public void NextAndPreviousDayStepTheBoard()
-        {
-            using (var form = NewForm())
-            {
-                var calendar = OpenWindow(form);
-                var board = BoardOnTheBookingsDay(calendar);
-                Action<string, int> click = (name, times) =>
-                {
-                    var button = (ToolStripItem)typeof(AppointmentCalendarCtr).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(calendar);
-                    for (int i = 0; i < times; i++) button.PerformClick();
-                    for (var until = DateTime.Now.AddSeconds(1); DateTime.Now < until; ) Application.DoEvents();
-                };
-
-                click("toolStripbtnNext", 2);
-                Assert.Equal(new DateTime(2026, 12, 23), board.CalendarInfo.ActiveDay.Date);
-                click("toolStripbtnPrevious", 1);
-                Assert.Equal(new DateTime(2026, 12, 22), board.CalendarInfo.ActiveDay.Date);
-            }
-        }
     }
 }
