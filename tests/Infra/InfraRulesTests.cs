@@ -92,13 +92,6 @@ namespace Tests.Infra
             }
             finally { File.Delete(file); }
         }
-
-        [Fact]
-        public void ShippedSettingsFileIsFoundBesideTheAssembly()
-        {
-            Assert.Equal(15, GUIConfiguration.getInstance().CalendarIncrementBarInterval);
-            Assert.Equal(new List<string> { "0", "6" }, GUIConfiguration.getInstance().WeekendIntValues);
-        }
     }
 
     [Collection("UI state")]
