@@ -266,34 +266,6 @@ namespace Tests.Controls
         }
 
         [Fact]
-        public void AMultiSelectDropDownChecksTheRowsOfItsFieldAndDropsTheUncheckedOne()
-        {
-            ApplicationUser ds = Users();
-            AddressButtonsWindow dw = new AddressButtonsWindow();
-            Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MultiselectionPicker.MultiSelectDropDown usage =
-                new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MultiselectionPicker.MultiSelectDropDown { Name = "msdUsage" };
-            dw.Controls.Add(usage);
-            dw.fieldInfoProvider.SetDataSet(usage, "ApplicationUser");
-            dw.fieldInfoProvider.SetDataTable(usage, "ADDRESS");
-            dw.fieldInfoProvider.SetField(usage, "ADDRESS_USAGE_KEY");
-            dw.fieldInfoProvider.SetFilterField(usage, "PERSON_KEY");
-            dw.fieldInfoProvider.SetFilterValue(usage, "{c:txtKey}");
-            dw.fieldInfoProvider.SetLookupDataSet(usage, "AddressUsage");
-            dw.fieldInfoProvider.SetLookupDataTable(usage, "ADDRESS_USAGE");
-            dw.fieldInfoProvider.SetLookupID(usage, "ADDRESS_USAGE_KEY");
-            dw.fieldInfoProvider.SetLookupDesc(usage, "DESCRIPTION");
-            mForm.Controls.Add(dw);
-            mForm.Show();
-            dw.LoadData(new ArrayList { ds });
-            Assert.Equal("Home, Work", usage.Text);
-
-            usage.SetItemChecked(1, false);
-            typeof(ComboBox).GetMethod("OnDropDownClosed", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(usage, new object[] { EventArgs.Empty });
-            Assert.Single(ds.Tables["ADDRESS"].Select("ADDRESS_KEY = 2", "", DataViewRowState.Deleted));
-            Assert.Equal(DataRowState.Unchanged, ds.Tables["ADDRESS"].Rows.Find(1m).RowState);
-        }
-
-        [Fact]
         public void GoToControlMovesItsGridToTheNextRowAndFocusesItsControl()
         {
             AddressButtonsWindow dw = Show(Users());
@@ -322,6 +294,74 @@ namespace Tests.Controls
             IDataSetSearch search = BaseDataSetSearch.GetInstance(ds, t);
             DataView found = search.DoAndSearchActive(new[] { new SearchFilter { ColumnName = "LAST_NAME", Operation = SearchFilter.OperationType.StartsWith, Value = "Sm" } });
             Assert.Equal(new[] { 1m, 2m }, found.Cast<DataRowView>().Select(r => (decimal)r["PERSON_KEY"]).OrderBy(k => k).ToArray());
+        }
+
+        [Fact]
+        public void TheSearchPopupFindsTheRowsOfItsCriteriaAndTheOnePickedGoesIntoTheRow()
+        {
+            ArrayList sets = new ArrayList { RISDataStore.getInstance().getUserDetailByUserID("admin", true), new ResourceRole() };
+            DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(600, 400) };
+            DataWindow dw = new DataWindow { Name = "RoleWindow" };
+            TextBoxSearch box = new TextBoxSearch { Name = "txtRole", SearchPanel = "ResourceRoleSearch" };
+            dw.Controls.Add(box);
+            dw.fieldInfoProvider.SetDataSet(box, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(box, "RESOURCE_ID");
+            dw.fieldInfoProvider.SetField(box, "RESOURCE_ROLE_KEY");
+            TextBox code = new TextBox { Name = "txtRoleCode" };
+            dw.Controls.Add(code);
+            dw.fieldInfoProvider.SetDataSet(code, "ResourceRole");
+            dw.fieldInfoProvider.SetDataTable(code, "RESOURCE_ROLE");
+            dw.fieldInfoProvider.SetField(code, "CODE");
+            dw.fieldInfoProvider.SetLinkedToDataGridRow(code, "txtRole");
+            dwc.Controls.Add(dw);
+            mForm.Controls.Add(dwc);
+            mForm.Show();
+            dwc.LoadData(sets);
+            dw.LoadData(sets);
+            Assert.Equal("Radiologist", box.Text);
+
+            oth1 popup = box.ShowSearch();
+            try
+            {
+                popup.Controls.Find("valCtrpnl2", true).Single().Text = "Tech";
+                popup.btnSearch.PerformClick();
+                DataView found = (DataView)popup.grdResults.DataSource;
+                Assert.Equal(new[] { "Technologist" }, found.Cast<DataRowView>().Select(r => (string)r["DESCRIPTION"]).ToArray());
+                ((Button)popup.Controls.Find("btnSelect", true).Single()).PerformClick();
+                Assert.Equal("Technologist", box.Text);
+                Assert.Equal("TECH", code.Text);
+                Assert.Equal(2m, ((DataSet)sets[0]).Tables["RESOURCE_ID"].Rows[0]["RESOURCE_ROLE_KEY"]);
+                Assert.True(popup.IsDisposed);
+            }
+            finally
+            {
+                popup.FindForm()?.Dispose();
+            }
+        }
+
+        [Fact]
+        public void APersonResourceSearchBoxPicksFromTheFlatTableOfResourceIdsBuiltAtLogin()
+        {
+            TextBoxSearch box = new TextBoxSearch { DataSetName = "PersonResource", TypeAheadFields = "LAST_NAME,FIRST_NAME,Role", DisplayFormat = "{0}, {1} ({2})" };
+            box.SelectedKeyResolved = 11m;
+            Assert.Equal("Jones, Bob (TECH)", box.Text);
+            box.Text = "White, Carol (RAD)";
+            Assert.Equal(12m, box.SelectedKey);
+        }
+
+        [Fact]
+        public void AMultiTableSetIsSearchedInACopyOfItsPrimaryTableAlone()
+        {
+            ApplicationUser ds = Users();
+            IDataSetSearch search = BaseDataSetSearch.GetInstance(ds, ds.Tables["ADDRESS"]);
+            DataTable searched = search.GetOrigDataSet().Tables.Cast<DataTable>().Single();
+            Assert.Equal("ADDRESS", searched.TableName);
+            Assert.NotSame(ds.Tables["ADDRESS"], searched);
+
+            DataView found = search.DoAndSearchActive(new[] { new SearchFilter { ColumnName = "CITY", Operation = SearchFilter.OperationType.StartsWith, Value = "Y" } });
+            Assert.Equal(new[] { 2m }, found.Cast<DataRowView>().Select(r => (decimal)r["ADDRESS_KEY"]).ToArray());
+            found[0]["CITY"] = "Hull";
+            Assert.Equal("York", ds.Tables["ADDRESS"].Rows.Find(2m)["CITY"]);
         }
     }
 

@@ -38,10 +38,18 @@ namespace Tests.Scheduling
         static T Field<T>(object owner, string name) =>
             (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
 
+        // Background validation ends before the test goes on (it must not outlive the window it reports to).
+        static void Settle(AppointmentCalendarCtr calendar)
+        {
+            for (var until = DateTime.Now.AddSeconds(10); calendar.ThreadCounter > 0 && DateTime.Now < until; )
+                Application.DoEvents();
+        }
+
         // The window opened on the booking's day, then one item of its View menu chosen.
         static AppointmentCalendarCtr OpenOnMonday(Form form, string viewItem = null)
         {
             var calendar = OpenWindow(form);
+            Settle(calendar);
             var info = DayBoard(calendar).CalendarInfo;
             info.ActiveDay = info.GetDay(Monday, true);
             if (viewItem != null)
@@ -75,6 +83,7 @@ namespace Tests.Scheduling
             using (var form = new SchedulingForm { Size = new Size(1200, 800) })
             {
                 var calendar = OpenOnMonday(form, "ToolStripMnubtnUtilization");
+                Assert.Equal(DateTime.Today, Field<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(calendar, "udtUsageFrom").DateTime.Date); // the view opens on the days from today
                 Field<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(calendar, "udtUsageFrom").DateTime = Monday;
                 Field<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(calendar, "udtUsageTo").DateTime = Monday.AddDays(1);
                 Field<ToolStripMenuItem>(calendar, "morningUsageMenuItem").PerformClick();
@@ -163,7 +172,9 @@ namespace Tests.Scheduling
         [Fact]
         public void SettingsDialogFilterAppliesToTheCalendarAndPersistsAsTheUsersDefault()
         {
-            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            UserContext.getInstance().Login("admin", "");
+            // The scheduling screen hosting the window filters by group (and, once the dialog opens, organisation).
+            using (var form = new SchedulingForm { Size = new Size(1200, 800), SchedulingSettingsState = new SchedulingSettingsState { FilterMode = FilterModeEnum.Group } })
             {
                 var calendar = OpenOnMonday(form);
                 Assert.True(form.SchedulingSettingsState.IsValidModality(1));
@@ -183,7 +194,12 @@ namespace Tests.Scheduling
                     timer.Start();
                     Field<Button>(calendar, "btnSchedulingSettings").PerformClick();
                 }
+                Settle(calendar);
                 calendar.SchedulingSettingsState.Form.Dispose();
+                var button = Field<Button>(calendar, "btnSchedulingSettings");
+                typeof(Control).GetMethod("OnMouseEnter", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { EventArgs.Empty });
+                var summary = Field<Control>(button, "schedulingSettingsTooltip");
+                Assert.Contains("A modality filter is applied.", ((Label)summary.Controls[0]).Text); // the button's hover summary
                 Assert.False(form.SchedulingSettingsState.IsValidModality(1));
                 Assert.False(DayBoard(calendar).CalendarInfo.Owners["1"].Visible); // the window reloaded the calendar
                 Assert.DoesNotContain("1", (List<string>)typeof(AppointmentCalendarCtr).GetMethod("Modalities_getListOfValidModalities", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(calendar, null));
@@ -226,6 +242,30 @@ namespace Tests.Scheduling
                 Assert.NotEqual(slot(Monday.AddHours(10)), slot(Monday.AddHours(20)));               // open, closed (both rooms' template)
                 Assert.NotEqual(slot(Monday.AddHours(10)), slot(Monday.AddDays(4).AddHours(10)));    // Christmas Day
                 Assert.Equal(slot(Monday.AddHours(10)), slot(Monday.AddDays(1).AddHours(10)));
+            }
+        }
+
+        // The viewer's day view: a study typed in its search box (search panel "SPSCodeSearch") leaves in the tree only
+        // the CT group's rooms that do that study (the CT head with contrast: room 1 alone, of rooms 1 and 3).
+        [Fact]
+        public void StudyTypedInTheDayViewsSearchBoxLeavesItsRoomsInTheTree()
+        {
+            UserContext.getInstance().Login("admin", "");
+            Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker.ProcedureCodePickerCtr.LookupTables_Load(); // as the hosting screen's picker
+            using (var form = new Form { Size = new Size(1200, 800) })
+            {
+                var viewer = new CalendarViewContainer { Dock = DockStyle.Fill };
+                form.Controls.Add(viewer);
+                form.Show();
+                viewer.SetViewType(CalendarViewContainer.CalendarViewType.DayView);
+                var view = (DayViewControl)viewer.CurrentCalendarView;
+                Application.DoEvents();
+                Assert.Equal(new[] { "1", "3" }, viewer.ModalityTree.GetAllActiveModalities().OrderBy(k => k));
+
+                Field<Control>(view, "txtSearchSpsCode").Text = "CT Head with contrast";
+                Application.DoEvents();
+                Assert.Equal(3m, view.GetSelectedSpsCodeKey());
+                Assert.Equal(new[] { "1" }, viewer.ModalityTree.GetAllActiveModalities());
             }
         }
 
