@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -26,6 +27,13 @@ namespace Tests.Scheduling
             // double buffers fail to finalise after it has gone).
             protected override void Dispose(bool disposing)
             {
+                // The calendars' background validation ends first: it reports back to its calendar.
+                var calendars = disposing ? ControlHelper.GetControlsByType(this, typeof(AppointmentCalendarCtr)).Cast<AppointmentCalendarCtr>().ToList() : new List<AppointmentCalendarCtr>();
+                for (int idle = 0, i = 0; idle < 3 && i < 500; i++, System.Threading.Thread.Sleep(20))
+                {
+                    Application.DoEvents();
+                    idle = calendars.All(c => c.ThreadCounter == 0) ? idle + 1 : 0;
+                }
                 base.Dispose(disposing);
                 System.GC.Collect();
                 System.GC.WaitForPendingFinalizers();

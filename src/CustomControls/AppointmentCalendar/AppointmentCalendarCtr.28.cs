@@ -65,7 +65,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 }
                 DecrementThreadCounter();
                 lReportThreadsEnded= true;
-                this.Invoke(new AfterDoValidationCallBackDel(AfterDoValidationCallBack), results);
+                if (IsHandleCreated)
+                    this.Invoke(new AfterDoValidationCallBackDel(AfterDoValidationCallBack), results);
             }
             catch (Exception exc)
             {
