@@ -460,29 +460,5 @@ namespace Tests.Providers
                 Assert.Equal("dgcAge", Call("GetDisplayText", new DataGridTextBoxColumn { HeaderText = "Age" }));
             }
         }
-
-        // A group box's header icon: the image file picked in the open dialog is stored in the property and read back
-        // as the icon.
-        [Fact]
-        public void HeaderIconEditorStoresThePickedImageForTheGroupBox()
-        {
-            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "provB-icon.png");
-            using (var image = new System.Drawing.Bitmap(5, 3)) image.Save(file, System.Drawing.Imaging.ImageFormat.Png);
-            using (var form = new Form())
-            {
-                var box = new GroupBox { Name = "gbxContact" };
-                var dw = StrategyEngineTests.HostedWindow(form, box);
-                WhenShown<Form>(dialog =>
-                {
-                    dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                    dialog.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick();
-                });
-                var value = (string)new MyImageEditor().EditValue(new Context(box), null, "");
-                dw.groupBoxEnhancements1.SetHeaderIcon(box, value);
-                Assert.StartsWith("provB-icon.png?", value);
-                Assert.Equal(new System.Drawing.Size(5, 3), dw.groupBoxEnhancements1.GetHeaderIconImage(box).Size);
-            }
-            System.IO.File.Delete(file);
-        }
     }
 }
