@@ -41,20 +41,8 @@ namespace Tests.Controls
     }
 
     [Collection("UI state")]
-    public class ChangeStudyTests : IDisposable
+    public class ChangeStudyTests : FormTest
     {
-        private readonly Form mForm = new Form();
-
-        public ChangeStudyTests()
-        {
-            UserContext.getInstance().Login("admin", "");
-        }
-
-        public void Dispose()
-        {
-            mForm.Dispose();
-        }
-
         [Fact]
         public void TheStudyChosenInThePickerReplacesTheStudyAndItemsOfThePPS()
         {

@@ -62,20 +62,8 @@ namespace Tests.Controls
     }
 
     [Collection("UI state")]
-    public class ControlsJobsTests : IDisposable
+    public class ControlsJobsTests : FormTest
     {
-        private readonly Form mForm = new Form();
-
-        public ControlsJobsTests()
-        {
-            UserContext.getInstance().Login("admin", "");
-        }
-
-        public void Dispose()
-        {
-            mForm.Dispose();
-        }
-
         /// <summary>User 100 with two addresses (usage 1 and 2), user 101 with one.</summary>
         private static ApplicationUser Users()
         {
@@ -385,20 +373,8 @@ namespace Tests.Controls
     }
 
     [Collection("UI state")]
-    public class ImportTests : IDisposable
+    public class ImportTests : FormTest
     {
-        private readonly Form mForm = new Form();
-
-        public ImportTests()
-        {
-            UserContext.getInstance().Login("admin", "");
-        }
-
-        public void Dispose()
-        {
-            mForm.Dispose();
-        }
-
         [Fact]
         public void AGuarantorOfAnotherVisitIsImportedIntoThisVisit()
         {

@@ -20,50 +20,9 @@ namespace Tests.Controls
 {
     using DataWindow = Velneto.RISr2.DataWindow.DataWindowBase.DataWindow;
 
-    internal static class Dialogs
-    {
-        /// <summary>Runs trigger, which opens a modal form of type T, and answers that form with answer once it is shown.</summary>
-        public static bool Answer<T>(Action trigger, Action<T> answer, string title = null) where T : Form
-        {
-            bool answered = false;
-            using (Timer timer = new Timer { Interval = 100 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    T frm = Application.OpenForms.OfType<T>().FirstOrDefault(f => title == null || f.Text == title);
-                    if (frm == null || !frm.Visible)
-                        return;
-                    timer.Stop();
-                    answered = true;
-                    answer(frm);
-                };
-                timer.Start();
-                trigger();
-            }
-            return answered;
-        }
-
-        public static T Field<T>(this object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-        }
-    }
-
     [Collection("UI state")]
-    public class HostControlsTests : IDisposable
+    public class HostControlsTests : FormTest
     {
-        private readonly Form mForm = new Form();
-
-        public HostControlsTests()
-        {
-            UserContext.getInstance().Login("admin", "");
-        }
-
-        public void Dispose()
-        {
-            mForm.Dispose();
-        }
-
         [Fact]
         public void AClinicalDocumentIsGeneratedListedViewedAndTransmitted()
         {

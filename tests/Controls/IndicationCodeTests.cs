@@ -14,20 +14,8 @@ namespace Tests.Controls
     using DataWindow = Velneto.RISr2.DataWindow.DataWindowBase.DataWindow;
 
     [Collection("UI state")]
-    public class IndicationCodeTests : IDisposable
+    public class IndicationCodeTests : FormTest
     {
-        private readonly Form mForm = new Form();
-
-        public IndicationCodeTests()
-        {
-            UserContext.getInstance().Login("admin", "");
-        }
-
-        public void Dispose()
-        {
-            mForm.Dispose();
-        }
-
         private static T Field<T>(object o, string name)
         {
             return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);

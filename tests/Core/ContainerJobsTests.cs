@@ -34,21 +34,13 @@ namespace Tests.Core
     {
     }
 
-    public class ContainerJobsTests : IDisposable
+    public class ContainerJobsTests : FormTest
     {
         private const string Dll = "Tests.dll";
-        private readonly Form mForm = new Form();
-
         public ContainerJobsTests()
         {
-            UserContext.getInstance().Login("admin", "");
             CachableDWContainer.RegisterDLL(typeof(global::DataWindow.dw.CoreUserInfo).Assembly, "DataWindow.dll");
             CachableDWContainer.RegisterDLL(typeof(UserTabs).Assembly, Dll);
-        }
-
-        public void Dispose()
-        {
-            mForm.Dispose();
         }
 
         private static ArrayList AdminSets()

@@ -105,20 +105,8 @@ namespace Tests.Core
         }
     }
 
-    public class DataWindowJobsTests : IDisposable
+    public class DataWindowJobsTests : FormTest
     {
-        private readonly Form mForm = new Form();
-
-        public DataWindowJobsTests()
-        {
-            UserContext.getInstance().Login("admin", "");
-        }
-
-        public void Dispose()
-        {
-            mForm.Dispose();
-        }
-
         /// <summary>Two users: 100 (Alice, one address) and 101 (Bob, none); the window shows the user in txtKey.</summary>
         private static ApplicationUser Users(decimal shownUser)
         {

@@ -26,20 +26,12 @@ namespace Tests.R2dw
         }
     }
 
-    public class ConcreteWindowsTests : IDisposable
+    public class ConcreteWindowsTests : FormTest
     {
-        private readonly Form mForm = new Form();
-
         public ConcreteWindowsTests()
         {
-            UserContext.getInstance().Login("admin", "");
             CachableDWContainer.RegisterDLL(typeof(global::DataWindow.dw.CoreUserInfo).Assembly, "DataWindow.dll");
             CachableDWContainer.RegisterDLL(typeof(AllConcreteWindows).Assembly, "Tests.dll");
-        }
-
-        public void Dispose()
-        {
-            mForm.Dispose();
         }
 
         private static Control MappedTo(DataWindow dw, string table, string field)

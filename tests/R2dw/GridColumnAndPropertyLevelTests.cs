@@ -25,20 +25,12 @@ namespace Tests.R2dw
         }
     }
 
-    public class GridColumnAndPropertyLevelTests : IDisposable
+    public class GridColumnAndPropertyLevelTests : FormTest
     {
-        private readonly Form mForm = new Form();
-
         public GridColumnAndPropertyLevelTests()
         {
-            UserContext.getInstance().Login("admin", "");
             CachableDWContainer.RegisterDLL(typeof(global::DataWindow.dw.CoreUserInfo).Assembly, "DataWindow.dll");
             CachableDWContainer.RegisterDLL(typeof(UserRoles).Assembly, "Tests.dll");
-        }
-
-        public void Dispose()
-        {
-            mForm.Dispose();
         }
 
         [Fact]

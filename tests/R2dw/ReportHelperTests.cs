@@ -24,20 +24,12 @@ namespace Tests.R2dw
         }
     }
 
-    public class ReportHelperTests : IDisposable
+    public class ReportHelperTests : FormTest
     {
-        private readonly Form mForm = new Form();
-
         public ReportHelperTests()
         {
-            UserContext.getInstance().Login("admin", "");
             CachableDWContainer.RegisterDLL(typeof(global::DataWindow.dw.CoreUserInfo).Assembly, "DataWindow.dll");
             CachableDWContainer.RegisterDLL(typeof(UserReport).Assembly, "Tests.dll");
-        }
-
-        public void Dispose()
-        {
-            mForm.Dispose();
         }
 
         private DWContainer OpenUserReport()

@@ -13,7 +13,7 @@ namespace Tests.R2dw
     using Velneto.RISr2.r2Common.Scanning;
     using Velneto.RISr2.r2Common.Utils;
 
-    public class ScanningTests : IDisposable
+    public class ScanningTests : FormTest
     {
         /// <summary>A window with a blind-scan button for one document type, as a designer lays it out.</summary>
         private class ScanWindow : Velneto.RISr2.DataWindow.DataWindowBase.DataWindow
@@ -27,17 +27,9 @@ namespace Tests.R2dw
             }
         }
 
-        private readonly Form mForm = new Form();
-
         public ScanningTests()
         {
-            UserContext.getInstance().Login("admin", "");
             ScanningController.getInstance();
-        }
-
-        public void Dispose()
-        {
-            mForm.Dispose();
         }
 
         private ScanWindow Open(string docType, DataSetContainer dsc)
