@@ -434,7 +434,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase {
         internal System.Collections.ICollection mDataSets {
             get { return mHashDataSets.Values; }
             set {
-                if (dwc == null) dwc = DWHelpers.ControlHelper.FindDWC(this);
                 if (dwc != null) {
                     // When the container already hashed this same dataset collection, its store is
                     // reused instead of rebuilding it, so windows in one container share a single

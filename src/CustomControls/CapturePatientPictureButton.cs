@@ -45,8 +45,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
         private void btnCapturePatientPicture_Click(object sender, EventArgs e)
         {
             // The event is static, so every subscriber is notified by a click on any instance. The
-            // event is raised with null arguments; with no camera host subscribed nothing happens.
-            CapturePatientPictureButtonClick?.Invoke(this, null);
+            // event is raised with null arguments.
+            CapturePatientPictureButtonClick(this, null);
         }
 
         // Event handler for when a camera capture was completed

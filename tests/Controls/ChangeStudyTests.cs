@@ -14,17 +14,21 @@ using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 using Xunit;
 
-namespace Tests.Controls
+namespace DataWindow.dw
 {
-    using DataWindow = Velneto.RISr2.DataWindow.DataWindowBase.DataWindow;
+    using System.Windows.Forms;
+    using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons;
+    using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
 
     /// <summary>The performed procedure items of an exam with the change-study button.</summary>
-    public class StudyItemsWindow : DataWindow
+    public class StudyItemsWindow : Velneto.RISr2.DataWindow.DataWindowBase.DataWindow
     {
         public DataGridTable dgItems = new DataGridTable { Name = "dgItems" };
         public ChangeStudyButton btnChange;
 
-        public StudyItemsWindow(ChangeStudyButton button)
+        public StudyItemsWindow() : this(new ChangeStudyButton()) { }
+
+        protected StudyItemsWindow(ChangeStudyButton button)
         {
             btnChange = button;
             btnChange.Name = "btnChange";
@@ -40,32 +44,49 @@ namespace Tests.Controls
         }
     }
 
+    public class DiagnoseItemsWindow : StudyItemsWindow { public DiagnoseItemsWindow() : base(new ProcedureCodeEditDiagnose()) { } }
+
+    public class PostExamItemsWindow : StudyItemsWindow { public PostExamItemsWindow() : base(new ProcedureCodeEditPostExam()) { } }
+
+    /// <summary>An order's window with the require-justification button.</summary>
+    public class OrderWindow : Velneto.RISr2.DataWindow.DataWindowBase.DataWindow
+    {
+        public RequireJustificationButton btnRequire = new RequireJustificationButton { Name = "btnRequire" };
+
+        public OrderWindow()
+        {
+            Name = "OrderWindow";
+            Controls.Add(btnRequire);
+        }
+    }
+}
+
+namespace Tests.Controls
+{
+    using DataWindow = Velneto.RISr2.DataWindow.DataWindowBase.DataWindow;
+
     [Collection("UI state")]
     public class ChangeStudyTests : FormTest
     {
         [Fact]
         public void TheStudyChosenInThePickerReplacesTheStudyAndItemsOfThePPS()
         {
-            ChangeStudyWith(new ChangeStudyButton());
+            ChangeStudyWith<global::DataWindow.dw.StudyItemsWindow>();
         }
 
         [Fact]
         public void TheStudyIsChangedInDiagnoseAndPostExamModeToo()
         {
-            ChangeStudyWith(new ProcedureCodeEditDiagnose());
-            ChangeStudyWith(new ProcedureCodeEditPostExam());
+            ChangeStudyWith<global::DataWindow.dw.DiagnoseItemsWindow>();
+            ChangeStudyWith<global::DataWindow.dw.PostExamItemsWindow>();
         }
 
-        private void ChangeStudyWith(ChangeStudyButton button)
+        private void ChangeStudyWith<T>() where T : global::DataWindow.dw.StudyItemsWindow
         {
             ProcedureCodePickerCtr.LookupTables_Load();
             Velneto.RISr2.Datastore.WebReference.DataSetContainer dsc = RISDataStore.getInstance().getRequestedProcedureDetails(500m);
-            DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(600, 400) };
-            StudyItemsWindow dw = new StudyItemsWindow(button);
-            dwc.Controls.Add(dw);
-            mForm.Controls.Add(dwc);
-            mForm.Show();
-            dw.LoadData(new ArrayList { dsc.ppsDetail, dsc.spsDetail, dsc.orderDetail, new ProtocolDetail() });
+            DWContainer dwc = Open(out T dw);
+            dwc.LoadData(new ArrayList { dsc.ppsDetail, dsc.spsDetail, dsc.orderDetail, new ProtocolDetail() });
             dw.btnChange.GridButtonBase_Layout(dw.btnChange, null);
 
             bool chosen = false;
@@ -104,17 +125,10 @@ namespace Tests.Controls
             OrderDetail order = dsc.orderDetail;
             order.ORDERS[0].JUSTIFICATION_STATUS_KEY = 7m;
             ArrayList sets = new ArrayList { order };
-            DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(600, 400) };
-            DataWindow dw = new DataWindow { Name = "OrderWindow" };
-            RequireJustificationButton button = new RequireJustificationButton { Name = "btnRequire" };
-            dw.Controls.Add(button);
-            dwc.Controls.Add(dw);
-            mForm.Controls.Add(dwc);
-            mForm.Show();
+            DWContainer dwc = Open(out global::DataWindow.dw.OrderWindow dw);
             dwc.LoadData(sets);
-            dw.LoadData(sets);
 
-            button.PerformClick();
+            dw.btnRequire.PerformClick();
             decimal required = GUIConfiguration.getInstance().OrderJustificationRequiredStatusKey;
             Assert.Equal(required, order.ORDERS[0].JUSTIFICATION_STATUS_KEY);
             OrderDetail.ORDER_JUSTIFICATION_HISTORYRow history = order.ORDER_JUSTIFICATION_HISTORY.Single();

@@ -16,6 +16,22 @@ using Velneto.RISr2.r2Common.Controls;
 using Velneto.RISr2.r2Common.Utils;
 using Xunit;
 
+namespace DataWindow.dw
+{
+    /// <summary>An order's window with the link-to-visit button.</summary>
+    public class OrderVisitWindow : Velneto.RISr2.DataWindow.DataWindowBase.DataWindow
+    {
+        public Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.LinkOrderToVisitButton btnLinkVisit =
+            new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.LinkOrderToVisitButton { Name = "btnLinkVisit" };
+
+        public OrderVisitWindow()
+        {
+            Name = "OrderVisitWindow";
+            Controls.Add(btnLinkVisit);
+        }
+    }
+}
+
 namespace Tests.Controls
 {
     using DataWindow = Velneto.RISr2.DataWindow.DataWindowBase.DataWindow;
@@ -146,15 +162,9 @@ namespace Tests.Controls
             RISDataStore store = RISDataStore.getInstance();
             OrderDetail order = store.getRequestedProcedureDetails(500m).orderDetail;
             ArrayList sets = new ArrayList { store.getPatientDetails(200m).patientDetail, order, store.getVisitDetail(300m).visitDetail };
-            DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(800, 600) };
-            DataWindow dw = new DataWindow { Name = "OrderVisitWindow", Size = new System.Drawing.Size(800, 600) };
-            LinkOrderToVisitButton button = new LinkOrderToVisitButton { Name = "btnLinkVisit" };
-            dw.Controls.Add(button);
-            dwc.Controls.Add(dw);
-            mForm.Controls.Add(dwc);
-            mForm.Show();
+            DWContainer dwc = Open(out global::DataWindow.dw.OrderVisitWindow dw);
+            LinkOrderToVisitButton button = dw.btnLinkVisit;
             dwc.LoadData(sets);
-            dw.LoadData(sets);
 
             button.Field<Button>("DropDownVisitsButton").PerformClick();
             Infragistics.Win.UltraWinGrid.UltraGrid visits = button.Field<Infragistics.Win.UltraWinGrid.UltraGrid>("DropDownVisitsDataGrid");
