@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -73,6 +74,41 @@ namespace Tests
         public static T Field<T>(this object o, string name)
         {
             return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+        }
+    }
+
+    internal static class Settings
+    {
+        /// <summary>The client's settings as read from SystemConfiguration.xml, for a test to change and put back.</summary>
+        public static Dictionary<string, string> Values
+        {
+            get { return (Dictionary<string, string>)typeof(Velneto.RISr2.Configuration.SystemConfiguration).GetField("mValues", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(GUIConfiguration.getInstance()); }
+        }
+    }
+
+    /// <summary>While alive, answers each message box that opens with its button of the given text, and adds the box's message to shown.</summary>
+    internal sealed class MessageBoxes : IDisposable
+    {
+        private readonly Timer mTimer = new Timer { Interval = 100 };
+        public string Button;
+
+        public MessageBoxes(List<string> shown = null, string button = "OK")
+        {
+            Button = button;
+            mTimer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
+                if (box == null)
+                    return;
+                shown?.Add(box.Field<string>("msgbox_text"));   // the message Mono's message box form shows
+                box.Controls.OfType<Button>().First(b => b.Text == Button).PerformClick();
+            };
+            mTimer.Start();
+        }
+
+        public void Dispose()
+        {
+            mTimer.Dispose();
         }
     }
 }

@@ -90,8 +90,7 @@ namespace Tests.Controls
             mForm.Show();
             txtUrl.Text = global::Stubs.Web.LocalWebHost.FeedUrl("procedure-info.xml");
             System.Collections.Generic.List<string> messages = new System.Collections.Generic.List<string>();
-            MessageBoxCS.Answerer = (text, caption, buttons) => { messages.Add(text); return DialogResult.OK; };
-            try
+            using (new MessageBoxes(messages))
             {
                 bool shown = Dialogs.Answer<DataWindowDialogWithWBPrint>(button.PerformClick, frm =>
                 {
@@ -104,10 +103,6 @@ namespace Tests.Controls
                 txtUrl.Text = global::Stubs.Web.LocalWebHost.FeedUrl("no-such-feed.xml");
                 button.PerformClick();
                 Assert.Equal(new[] { "Unable to get information" }, messages);
-            }
-            finally
-            {
-                MessageBoxCS.Answerer = null;
             }
         }
 
@@ -223,8 +218,7 @@ namespace Tests.Controls
         [Fact]
         public void TheWorklistOrganisationsPickedAreStoredForTheUser()
         {
-            var settings = typeof(Velneto.RISr2.Configuration.SystemConfiguration).GetField("mValues", BindingFlags.Instance | BindingFlags.NonPublic)
-                .GetValue(GUIConfiguration.getInstance()) as System.Collections.Generic.Dictionary<string, string>;
+            var settings = Settings.Values;
             settings["WorklistOrganizationsPerUser"] = "Y";
             try
             {

@@ -401,14 +401,13 @@ namespace Tests.Core
                 // Modify, then remove the selected row
                 Answer(new[] { null, "Diverse" }, () => menu[0].PerformClick());
                 Assert.Equal("Diverse", dw.cbxGender.Text);
-                MessageBoxCS.Answerer = (t, c, b) => DialogResult.Yes;
-                menu[2].PerformClick();
+                using (new MessageBoxes(null, "Yes"))
+                    menu[2].PerformClick();
                 Assert.Empty(RISDataStore.getInstance().getLookupTable("Gender").Tables["GENDER"].Select("DESCRIPTION = 'Diverse'"));
                 Assert.Equal("", dw.cbxGender.Text);
             }
             finally
             {
-                MessageBoxCS.Answerer = null;
                 ServiceWse.ResetStore();
                 RISDataStore.getInstance().updateLookupTable(new Gender());
             }

@@ -97,16 +97,27 @@ namespace Tests.Infra
     [Collection("UI state")]
     public class TranslationTests : IDisposable
     {
+        private readonly string mFile = Path.GetTempFileName();
+        private readonly string mShipped = Settings.Values["TranslationFile"];
+
         public TranslationTests()
         {
-            GUIIntercept.SetTranslations(new Dictionary<string, string> { { "Cancel", "Abbrechen" }, { "DayPostfix|{0}", "{0}-Tag" }, { "{0}", "[{0}]" } });
+            File.WriteAllText(mFile, "<translations><text original='Cancel'>Abbrechen</text><text original='{0}' context='DayPostfix'>{0}-Tag</text><text original='{0}'>[{0}]</text></translations>");
+            UseTranslationFile(mFile);
         }
 
         public void Dispose()
         {
-            GUIIntercept.SetTranslations(null);
+            UseTranslationFile(mShipped);
+            File.Delete(mFile);
             UserPreferenceContainer.getInstance().SetValue("RightToLeft", null);
-            MessageBoxCS.Answerer = null;
+        }
+
+        /// <summary>Names the file in the TranslationFile setting; the translations are read from it on their next use.</summary>
+        private static void UseTranslationFile(string file)
+        {
+            Settings.Values["TranslationFile"] = file;
+            typeof(GUIIntercept).GetField("mTranslations", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
         }
 
         [Fact]
@@ -152,16 +163,6 @@ namespace Tests.Infra
                 Assert.Equal("keep", marked.AccessibleName);
                 Assert.Equal("Cancel", unmarked.Text);
             }
-        }
-
-        [Fact]
-        public void MessageBoxTranslatesUnlessToldNotAndIsAnsweredInTests()
-        {
-            var seen = new List<string>();
-            MessageBoxCS.Answerer = (text, caption, buttons) => { seen.Add(text + "/" + caption); return DialogResult.No; };
-            Assert.Equal(DialogResult.No, MessageBoxCS.Show("Cancel", "Cancel", MessageBoxButtons.YesNo));
-            MessageBoxCS.Show("Cancel", "Cancel", false);
-            Assert.Equal(new[] { "Abbrechen/Abbrechen", "Cancel/Cancel" }, seen);
         }
     }
 

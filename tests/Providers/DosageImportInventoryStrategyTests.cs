@@ -100,8 +100,7 @@ namespace Tests.Providers
             RISDataStore.getInstance().updateLookupTable(inventory);
             var pps = RISDataStore.getInstance().getSPSDetails(600).ppsDetail;   // PPS 700 on CT Room 1 (Radiology), procedure 1
             var notices = new List<string>();
-            Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = (text, caption, buttons) => { notices.Add(text); return DialogResult.OK; };
-            try
+            using (new MessageBoxes(notices))
             {
                 using (var form = new Form())
                 {
@@ -131,10 +130,6 @@ namespace Tests.Providers
                     Assert.Equal(new[] { "Contrast 5 20 5", "Syringe 1 1 5", "Gown 1 2 5" }, Items(pps));
                     Assert.Single(notices);
                 }
-            }
-            finally
-            {
-                Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = null;
             }
         }
 

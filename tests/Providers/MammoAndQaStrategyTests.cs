@@ -332,8 +332,7 @@ namespace Tests.Providers
                 findings.VWFINDINGLIST.AddVWFINDINGLISTRow(p);
             }
             var shown = new List<string>();
-            Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = (text, caption, buttons) => { shown.Add(text); return DialogResult.OK; };
-            try
+            using (new MessageBoxes(shown))
             {
                 using (var form = new Form())
                 {
@@ -369,10 +368,6 @@ namespace Tests.Providers
                     Assert.True(current.IsRESOLUTION_STATUS_KEYNull() && current.IsRESOLUTION_REASON_KEYNull() && current.IsRESOLUTION_NOTENull());
                 }
             }
-            finally
-            {
-                Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = null;
-            }
         }
 
         [Fact]
@@ -388,8 +383,7 @@ namespace Tests.Providers
             }
             findings.AcceptChanges();
             var shown = new List<string>();
-            Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = (text, caption, buttons) => { shown.Add(text); return DialogResult.OK; };
-            try
+            using (new MessageBoxes(shown))
             {
                 using (var form = new Form())
                 {
@@ -410,10 +404,6 @@ namespace Tests.Providers
                     Assert.Equal(2, findings.FINDING.Select().Length);
                     Assert.Equal(new[] { "The selected finding was approved and can not be deleted" }, shown);
                 }
-            }
-            finally
-            {
-                Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = null;
             }
         }
 
@@ -590,9 +580,7 @@ namespace Tests.Providers
             findings.FINAL_ASSESMENT.AddFINAL_ASSESMENTRow(assessment);
             findings.AcceptChanges();
             var sets = new ArrayList { findings, exam.ppsDetail, exam.spsDetail };
-            var answer = DialogResult.No;
-            Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = (text, caption, buttons) => answer;
-            try
+            using (var boxes = new MessageBoxes(null, "No"))
             {
                 using (var form = new Form())
                 using (var container = new Velneto.RISr2.DataWindow.DataWindowBase.DWContainer())
@@ -615,7 +603,7 @@ namespace Tests.Providers
                     Assert.True(auto.Checked);
                     Assert.Equal("mass 4/1/", current());
 
-                    answer = DialogResult.Yes;
+                    boxes.Button = "Yes";
                     negative.Checked = true;
                     dw.strategyProvider.ExecuteStrategy(sc, negative);
                     Assert.Equal("Negative Exam 2/3/12", current());              // C1 on both breasts, its default follow-up
@@ -627,10 +615,6 @@ namespace Tests.Providers
                     Assert.Equal("", current());
                     Assert.Equal("A", previous.Text);
                 }
-            }
-            finally
-            {
-                Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = null;
             }
         }
 

@@ -227,9 +227,8 @@ namespace Tests.Providers
             var order = RiskFactorOrder();
             order.Tables["SITE_IS_MM_RISK_FACTORS"].Rows.Add("R1", "Dense tissue", 5m);
             var shown = new List<string>();
-            Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = (text, caption, buttons) => { shown.Add(text); return DialogResult.OK; };
-            try { LoadRiskFactors(order); }
-            finally { Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = null; }
+            using (new MessageBoxes(shown))
+                LoadRiskFactors(order);
             Assert.Equal("Dense tissue", order.Tables["SITE_IS_MM_RISK_FACTORS"].Rows.Cast<DataRow>().Single()["PRIOR_IMPRESSION"]);
             Assert.Equal(new[] { "Data already exists for IMPRESSION column. Therefore, no prior report data will be copied for this column." }, shown);
         }

@@ -64,8 +64,7 @@ namespace Tests.R2dw
         [Fact]
         public void ABlindStudyScanIsRefusedWhereThereIsNoStudy()
         {
-            string shown = null;
-            MessageBoxCS.Answerer = (text, caption, buttons) => { shown = text; return DialogResult.OK; };
+            var shown = new System.Collections.Generic.List<string>();
             bool raised = false;
             AquireScanButtonButtonClickedEventHandler onClick = (s, e) => raised = true;
             ScanningButton.AquireScanButtonClick += onClick;
@@ -75,15 +74,15 @@ namespace Tests.R2dw
                 orderOnly.spsDetail = null;
                 ScanWindow dw = Open("Technologist Worksheet", orderOnly);
 
-                dw.Button.PerformClick();
+                using (new MessageBoxes(shown))
+                    dw.Button.PerformClick();
 
                 Assert.False(raised);
-                Assert.Equal("Scan documents at Study level are not supported in this context/form", shown);
+                Assert.Equal(new[] { "Scan documents at Study level are not supported in this context/form" }, shown);
             }
             finally
             {
                 ScanningButton.AquireScanButtonClick -= onClick;
-                MessageBoxCS.Answerer = null;
             }
         }
     }

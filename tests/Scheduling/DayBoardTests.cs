@@ -173,13 +173,11 @@ namespace Tests.Scheduling
                 var groups = calendar.ExplorerBar.Groups.Cast<Infragistics.Win.UltraWinExplorerBar.UltraExplorerBarGroup>().ToList();
                 Assert.Equal(new[] { "SearchGroup", "pnlStudiesToBeScheduled5" }, groups.Where(g => g.Expanded).Select(g => g.Key)); // the window's studies panel
 
-                MessageBoxCS.Answerer = (text, caption, buttons) => DialogResult.Yes;
-                try
+                using (new MessageBoxes(null, "Yes"))
                 {
                     rightClick(PointOf(board, "1", At(9, 5)));
                     item("Remove Appointment").PerformClick();
                 }
-                finally { MessageBoxCS.Answerer = null; }
                 Assert.True(SpsRow(calendar).IsNull("START_DATETIME"));
             }
         }

@@ -51,12 +51,6 @@ namespace Velneto.RISr2.r2Common.ControlIntercept
             return result;
         }
 
-        /// <summary>Puts in the translations to use from now on (a null set reads the file again on next use).</summary>
-        internal static void SetTranslations(Dictionary<string, string> translations)
-        {
-            mTranslations = translations;
-        }
-
         private static string Key(string text, string context)
         {
             return string.IsNullOrEmpty(context) ? text : context + "|" + text;

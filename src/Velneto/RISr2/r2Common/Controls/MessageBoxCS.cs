@@ -7,13 +7,10 @@ namespace Velneto.RISr2.r2Common.Controls
     /// <summary>
     /// The product's message box: MessageBox.Show's overloads, with the text and caption
     /// translated unless the last argument (translate) is false, and right-to-left for a
-    /// right-to-left user. Answerer, when set, answers in place of the dialog.
+    /// right-to-left user.
     /// </summary>
     public static class MessageBoxCS
     {
-        /// <summary>Answers a message (text, caption, buttons) in place of the dialog. Null shows the dialog.</summary>
-        internal static Func<string, string, MessageBoxButtons, DialogResult> Answerer;
-
         private const string DefaultCaption = "Vue RIS";
 
         public static DialogResult Show(string text) { return Show(null, text, DefaultCaption, MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1, true); }
@@ -38,8 +35,6 @@ namespace Velneto.RISr2.r2Common.Controls
                 text = GUIIntercept.ApplyTranslation(text);
                 caption = GUIIntercept.ApplyTranslation(caption);
             }
-            if (Answerer != null)
-                return Answerer(text, caption, buttons);
             MessageBoxOptions options = GUIIntercept.getRightToLeft() ? MessageBoxOptions.RightAlign | MessageBoxOptions.RtlReading : 0;
             return owner == null
                 ? MessageBox.Show(text, caption, buttons, icon, defaultButton, options)
