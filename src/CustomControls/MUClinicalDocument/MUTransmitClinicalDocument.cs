@@ -1,14 +1,9 @@
 /*
  * Sends a clinical document (or, with key -1, a message without one) to a recipient's direct
- * address. The mail server is a host: the document is handed to it by writing it, with its
- * addressing, to the outgoing folder (setting MUOutgoingFolder, default a folder under the temp
- * directory) that the mail gateway collects; OK means it was handed on.
+ * address through the mail gateway (stand-in: stubs/Mail/MailGateway.cs); OK means it was handed on.
  */
 using System;
-using System.Configuration;
 using System.Drawing;
-using System.IO;
-using System.Text;
 using System.Windows.Forms;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
@@ -52,23 +47,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
                 MessageBoxCS.Show("Enter the recipient's direct address.");
                 return;
             }
-            string folder = ConfigurationManager.AppSettings["MUOutgoingFolder"];
-            if (string.IsNullOrEmpty(folder))
-                folder = Path.Combine(Path.GetTempPath(), "MUOutgoing");
-            Directory.CreateDirectory(folder);
-            string name = DateTime.Now.ToString("yyyyMMddHHmmssfff") + "_" + mDocumentKey;
-            StringBuilder mail = new StringBuilder();
-            mail.AppendLine("To: " + mTo.Text.Trim());
-            mail.AppendLine("Subject: " + mSubject.Text.Trim());
-            mail.AppendLine();
-            mail.AppendLine(mMessage.Text);
-            File.WriteAllText(Path.Combine(folder, name + ".txt"), mail.ToString());
-            if (mDocumentKey != decimal.MinusOne)
-            {
-                MUClinicalDocumentDS ds = ((ServiceWse)RISDataStore.getInstance()).GetMUClinicalDocument(mDocumentKey, false);
-                if (ds != null && ds.MU_CLINICAL_DOCUMENT.Count > 0)
-                    File.WriteAllText(Path.Combine(folder, name + ".xml"), ds.MU_CLINICAL_DOCUMENT[0].CLINICAL_DOCUMENT);
-            }
+            MUClinicalDocumentDS ds = mDocumentKey == decimal.MinusOne ? null : ((ServiceWse)RISDataStore.getInstance()).GetMUClinicalDocument(mDocumentKey, false);
+            string document = ds != null && ds.MU_CLINICAL_DOCUMENT.Count > 0 ? ds.MU_CLINICAL_DOCUMENT[0].CLINICAL_DOCUMENT : null;
+            Stubs.Mail.MailGateway.Send(mTo.Text.Trim(), mSubject.Text.Trim(), mMessage.Text, mDocumentKey, document);
             DialogResult = DialogResult.OK;
         }
     }
