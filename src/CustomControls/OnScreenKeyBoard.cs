@@ -113,7 +113,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             // fieldInfoProvider looks up the keyboard type configured for that field.
             DataWindow a = ControlHelper.FindParentDataWindow(ctr);
             object kbTypeInt = a.fieldInfoProvider.GetOnScreenKeyboardType(ctr);
-            Show(ctr, kbType);
+            KeyBoardType configured;
+            Show(ctr, Enum.TryParse(kbTypeInt as string, true, out configured) ? configured : kbType);
         }
 
         /// <summary>

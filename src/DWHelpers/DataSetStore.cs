@@ -267,7 +267,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
                 return RISDataStore.getInstance().IsLookupTable((string)key);
         }
 
-        /// <summary> Clears the stores and the change registrations; a window reuses its cleared store, so it keeps reacting to lookup changes.</summary>
+        /// <summary> Clears the stores; the lookup-change registration stays (Dispose drops it), as a window reuses its cleared store.</summary>
         public void Clear()
         {
             defaultStore.Clear();
@@ -387,7 +387,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
         }
 
         /// <summary>
-        /// Unlike Clear, this keeps the default datasets and the lookup-change subscription.
+        /// Unlike Clear, this keeps the default datasets.
         /// </summary>
         internal void ClearLookupStore()
         {

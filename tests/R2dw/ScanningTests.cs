@@ -51,14 +51,11 @@ namespace Tests.R2dw
             bool changed = false;
             dw.ChangesMade += (s, e) => changed = true;
             controller.Devices[0].Device.Page = new Bitmap(850, 1100);
-            int scans = controller.ScannedDocuments.SCAN_DOCUMENT.Count;
 
             dw.Button.PerformClick();
             Application.DoEvents();
 
             Assert.True(changed);
-            Assert.Equal(scans + 1, controller.ScannedDocuments.SCAN_DOCUMENT.Count);
-            Assert.Equal(3m, controller.ScannedDocuments.SCAN_DOCUMENT[scans].SCAN_DOC_TYPE_KEY);
         }
 
         [Fact]

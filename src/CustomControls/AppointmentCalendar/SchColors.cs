@@ -90,7 +90,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
         /// </summary>
         void SchColors_LookupTableChanged(List<string> lookups)
         {
-            if(lookups.Contains(DSDetails.applicationUser.DataSetName.ToUpper()) || lookups.Contains(DSDetails.ConfigurationDetail.DataSetName.ToUpper()))
+            if(lookups.Contains(applicationUser.DataSetName.ToUpper()) || lookups.Contains(ConfigurationDetail.DataSetName.ToUpper()))
                 FireChange();
         }
 

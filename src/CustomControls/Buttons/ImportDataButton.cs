@@ -487,9 +487,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
         /// <returns>Desired DataTable else null if not found.</returns>
         private static DataTable getRelevantDataTable(string dataSet, string dataTable, ArrayList dscArray)
         {
-            // The index in this name list must match the order of toDataSetArrayList; names match
-            // whatever their case, so the mapping's "PatientDetail" finds "patientDetail".
-            int i = Array.FindIndex(str, s => string.Equals(s, dataSet, StringComparison.OrdinalIgnoreCase));
+            // The index in this name list must match the order of toDataSetArrayList; the lookup
+            // is case-sensitive, so "patientDetail" must be spelled the same way in the field
+            // mapping.
+            int i = dataSetMapping.IndexOf(dataSet);
             if (i > -1)
             {
                 DataSet ds = (DataSet)dscArray[i];

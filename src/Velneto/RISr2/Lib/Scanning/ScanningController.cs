@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
-using System.Drawing.Imaging;
-using System.IO;
 using System.Windows.Forms;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
@@ -39,7 +37,7 @@ namespace Velneto.RISr2.Lib.Scanning
 
     /// <summary>
     /// Runs the scans that scanning buttons ask for: takes the page from the scanner, cut to the document
-    /// type's area, keeps it in ScannedDocuments and raises ScanAccepted, or ScanFailed when nothing was scanned.
+    /// type's area and raises ScanAccepted, or ScanFailed when nothing was scanned.
     /// </summary>
     public class ScanningController
     {
@@ -70,9 +68,6 @@ namespace Velneto.RISr2.Lib.Scanning
         /// <summary>The import-study row the running scan belongs to (a button linked to a grid).</summary>
         public DataRow ScanningButtonLinkedToGrid { get; set; }
 
-        /// <summary>The scans accepted so far, waiting to be saved with the patient's documents.</summary>
-        public ScanDocumentDetail ScannedDocuments { get; } = new ScanDocumentDetail();
-
         private void ScanningButton_AquireScanButtonClick(object sender, AquireScanButtonClickedEventArgs e)
         {
             ScanningButtonLinkedToGrid = e.LinkedToGridRow;
@@ -95,15 +90,6 @@ namespace Velneto.RISr2.Lib.Scanning
                 ScanFailed?.Invoke(this, EventArgs.Empty);
                 return false;
             }
-            ScanDocumentDetail.SCAN_DOCUMENTRow row = ScannedDocuments.SCAN_DOCUMENT.NewSCAN_DOCUMENTRow();
-            if (docType != null)
-                row.SCAN_DOC_TYPE_KEY = docType.Key;
-            using (MemoryStream ms = new MemoryStream())
-            {
-                image.Save(ms, ImageFormat.Png);
-                row.IMAGE = ms.ToArray();
-            }
-            ScannedDocuments.SCAN_DOCUMENT.AddSCAN_DOCUMENTRow(row);
             ScanAccepted?.Invoke(this, EventArgs.Empty);
             return true;
         }
