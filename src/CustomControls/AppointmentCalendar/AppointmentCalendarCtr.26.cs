@@ -35,7 +35,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 		private Color GetColor(decimal patScheduleSchemaKey, decimal tVerKey, int dayOfWeek,  DateTime timeOfDay, out DateTime endDateTime)
 		{
 			ScheduleTemplate mScheduleTemplate = ProcedureCodePickerCtr.mScheduleTemplate;
-			var guiConfig = GUIConfiguration.getInstance();
+			GUIConfiguration guiConfig = GUIConfiguration.getInstance();
 
 			String filterExpression = mScheduleTemplate.SCHEDULE_TEMPLATE_ITEM.SCHEDULE_TEMPLATE_VERSION_KEYColumn.ColumnName + " = " + tVerKey + " and " 
 					+ mScheduleTemplate.SCHEDULE_TEMPLATE_ITEM.DAY_OF_WEEKColumn.ColumnName + " = " + dayOfWeek +" and "

@@ -2,18 +2,20 @@ using Velneto.RISr2.Configuration;
 
 namespace Velneto.RISr2.r2Common.Utils
 {
-    /// <summary>Entry point to the client configuration: one SystemConfiguration per process, read on first use.</summary>
-    public static class GUIConfiguration
+    /// <summary>Entry point to the client configuration: one per process, read on first use.</summary>
+    public class GUIConfiguration : SystemConfiguration
     {
-        private static SystemConfiguration mInstance;
+        private static GUIConfiguration mInstance;
         private static readonly object mLock = new object();
 
-        public static SystemConfiguration getInstance()
+        private GUIConfiguration() { }
+
+        public static GUIConfiguration getInstance()
         {
             if (mInstance == null)
                 lock (mLock)
                     if (mInstance == null)
-                        mInstance = new SystemConfiguration();
+                        mInstance = new GUIConfiguration();
             return mInstance;
         }
     }
