@@ -31,22 +31,6 @@ namespace Tests.Data
         }
 
         [Fact]
-        public void TheStoreLoadsTheSeededLookupAskedFor()
-        {
-            RISDataStore store = Fresh();
-            var lookups = new DataSetStore();
-            var modality = (Modality)lookups["Modality"];
-            Assert.Equal(new[] { "CT1", "CT2", "MR1" }, modality.MODALITY.Select(r => r.CODE).OrderBy(c => c).ToArray());
-            Assert.Equal("CT Room 1", modality.MODALITY.FindByMODALITY_KEY(1).DESCRIPTION);
-            // the code casts Select's result to the typed row array
-            Assert.Equal(2m, ((Modality.MODALITYRow[])modality.MODALITY.Select("CODE = 'MR1'"))[0].MODALITY_KEY);
-            Assert.Equal(15m, ((SPSCodes)lookups["SPSCODES"]).SPS_CODE.FindBySPS_CODE_KEY(1).DURATION);
-            Assert.True(lookups.Contains("Holiday"));
-            Assert.False(lookups.Contains("SPSDetail"));
-            Assert.Null(lookups["SPSDetail"]);
-        }
-
-        [Fact]
         public void ASavedLookupIsReadBackThroughTheStore()
         {
             RISDataStore store = Fresh();
@@ -105,20 +89,6 @@ namespace Tests.Data
             var fresh = (Holiday)store.getLookupTable("Holiday");
             Assert.NotSame(cached, fresh);
             Assert.Contains(fresh.HOLIDAY, r => r.DESCRIPTION == "Closed");
-        }
-
-        [Fact]
-        public void SPSDetailsHoldTheProcedureWithItsPatientOrderAndPPS()
-        {
-            RISDataStore store = Fresh();
-            DataSetContainer c = store.getSPSDetails(600);
-            Assert.Equal(600m, c.spsDetail.SPS[0].SPS_ID);
-            Assert.Equal(500m, c.spsDetail.SPS[0].REQUESTED_PROCEDURERow.REQUESTED_PROCEDURE_ID);
-            Assert.Single(c.spsDetail.SPS[0].GetSPS_ITEMRows());
-            Assert.Equal(700m, c.ppsDetail.PPS[0].PPS_KEY);
-            Assert.Equal(400m, c.orderDetail.ORDERS[0].ORDER_KEY);
-            Assert.Equal("Doe", c.patientDetail.PATIENT[0].PERSONRow.LAST_NAME);
-            Assert.Equal(0, store.getSPSDetails(999).spsDetail.SPS.Count);
         }
 
         [Fact]

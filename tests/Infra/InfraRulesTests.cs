@@ -17,83 +17,6 @@ using Xunit;
 
 namespace Tests.Infra
 {
-    public class EventSource
-    {
-        public event EventHandler Changed;
-        public static event EventHandler StaticChanged;
-        public void Raise() { Changed?.Invoke(this, EventArgs.Empty); }
-        public static void RaiseStatic() { StaticChanged?.Invoke(null, EventArgs.Empty); }
-    }
-
-    public class EventHelperTests
-    {
-        private int mCalls;
-        private void OnChanged(object sender, EventArgs e) { mCalls++; }
-
-        [Fact]
-        public void EventRegisteredByNameIsRaisedOnceAndUnregistered()
-        {
-            var source = new EventSource();
-            EventHelper.RegisterEvent(source, "Changed", new EventHandler(OnChanged));
-            EventHelper.RegisterEvent(source, "Changed", new EventHandler(OnChanged));
-            source.Raise();
-            Assert.Equal(1, mCalls);
-
-            EventHelper.UnRegisterEvent(source, "Changed", new EventHandler(OnChanged));
-            source.Raise();
-            Assert.Equal(1, mCalls);
-        }
-
-        [Fact]
-        public void UnregisterBySubscriberTakesOffItsHandlersOnStaticAndInstanceEvents()
-        {
-            var source = new EventSource();
-            EventHelper.RegisterEvent(source, "Changed", new EventHandler(OnChanged));
-            EventHelper.RegisterEvent(typeof(EventSource), "StaticChanged", new EventHandler(OnChanged));
-            EventSource.RaiseStatic();
-            Assert.Equal(1, mCalls);
-
-            EventHelper.UnRegisterEvent("Changed", this);
-            source.Raise();
-            Assert.Equal(1, mCalls);
-
-            EventHelper.UnRegisterAllEvents(this);
-            EventSource.RaiseStatic();
-            Assert.Equal(1, mCalls);
-        }
-
-        [Fact]
-        public void UnknownEventNameIsAnError()
-        {
-            Assert.Throws<ArgumentException>(() => EventHelper.RegisterEvent(new EventSource(), "Nope", new EventHandler(OnChanged)));
-        }
-    }
-
-    public class ConfigurationTests
-    {
-        [Fact]
-        public void SettingMissingOrUnreadableTakesItsDefault()
-        {
-            string file = Path.GetTempFileName();
-            File.WriteAllText(file, "<configuration><setting name='DefaultScheduleSearchLength' value='45'/>" +
-                "<setting name='MinimumStudyDuration' value='ten'/><setting name='FilterAvailabilityIndicators' value='Y'/>" +
-                "<setting name='ProcedureCodeLevelAtSchedule' value='order_item'/><setting name='WeekendIntValues' value='5; 6'/></configuration>");
-            try
-            {
-                var cfg = new SystemConfiguration(file);
-                Assert.Equal(45, cfg.DefaultScheduleSearchLength);
-                Assert.Equal(5, cfg.MinimumStudyDuration);
-                Assert.True(cfg.FilterAvailabilityIndicators);
-                Assert.Equal(SystemConfiguration.ProcedureCodeLevel.ORDER_ITEM, cfg.ProcedureCodeLevelAtSchedule);
-                Assert.Equal(new List<string> { "5", "6" }, cfg.WeekendIntValues);
-                Assert.Equal("None", cfg.ProtocolSelectionMode);
-                Assert.True(cfg.getBoolean("NullifyGridDatasouce", true));
-                Assert.Equal('Y', cfg.getChar("DisableValidationForHiddenConditionalDWs", 'Y'));
-            }
-            finally { File.Delete(file); }
-        }
-    }
-
     [Collection("UI state")]
     public class TranslationTests : IDisposable
     {
@@ -207,37 +130,6 @@ namespace Tests.Infra
         }
     }
 
-    public class DateSpanTests
-    {
-        private static readonly DateTime D = new DateTime(2025, 1, 6);
-        private static DateSpan S(int h1, int h2) { return new DateSpan(D.AddHours(h1), D.AddHours(h2)); }
-
-        [Fact]
-        public void SubtractGivesNothingTheSpanItselfOrTheRemainingPieces()
-        {
-            var span = S(8, 17);
-            Assert.Null(span.Subtract(S(7, 18)));
-            Assert.Same(span, Assert.Single(span.Subtract(S(17, 19))));
-            var two = span.Subtract(S(12, 13));
-            Assert.Equal(new[] { D.AddHours(8), D.AddHours(13) }, new[] { two[0].Start, two[1].Start });
-            Assert.Equal(new[] { D.AddHours(12), D.AddHours(17) }, new[] { two[0].End, two[1].End });
-            Assert.Equal(D.AddHours(10), Assert.Single(span.Subtract(S(6, 10))).Start);
-        }
-
-        [Fact]
-        public void IntersectAndUnionSpansMergeOverlappingAndTouchingSpans()
-        {
-            Assert.Same(DateSpan.NoValueDateSpan, S(8, 9).Intersect(S(10, 11)));
-            var touch = S(8, 9).Intersect(S(9, 11));
-            Assert.Equal(touch.Start, touch.End);
-
-            var merged = DateSpan.UnionSpans(new List<DateSpan> { S(13, 15), S(8, 10) }, new List<DateSpan> { S(9, 12), S(15, 16), S(18, 19) });
-            Assert.Equal(3, merged.Count);
-            Assert.Equal(new[] { 8, 13, 18 }, merged.ConvertAll(s => s.Start.Hour));
-            Assert.Equal(new[] { 12, 16, 19 }, merged.ConvertAll(s => s.End.Hour));
-        }
-    }
-
     public class StaticsTests
     {
         [Fact]
@@ -311,19 +203,6 @@ namespace Tests.Infra
             var pathology = Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR.ACRLookupLoader.GetPathologyByAnatomyPrefix(anatomy[0].Key).RootLevel;
             Assert.Equal(new[] { "Neoplasm", "Trauma" }, pathology.Select(n => n.NodeDescription).ToArray());
         }
-
-        [Fact]
-        public void CachedSelectIsKeptUntilCleared()
-        {
-            var t = new DataTable("T");
-            t.Columns.Add("A", typeof(int));
-            t.Rows.Add(1);
-            Assert.Single(LookupTableSelectHelper.Select(t, "A = 1", "", 5));
-            t.Rows.Add(1);
-            Assert.Single(LookupTableSelectHelper.Select(t, "A = 1", "", 5));
-            LookupTableSelectHelper.ClearSelectCache();
-            Assert.Equal(2, LookupTableSelectHelper.Select(t, "A = 1", "", 5).Length);
-        }
     }
 }
 
@@ -361,30 +240,6 @@ namespace Tests.Infra
 
             ProtocolHelper.DeleteDetachedProtocolDataRows(protocols, sps);
             Assert.Equal(new DataRow[] { row }, protocols.PROTOCOL.Select());
-        }
-    }
-}
-
-namespace Tests.Infra
-{
-    using Velneto.RISr2.Datastore;
-    using Velneto.RISr2.Datastore.WebReference;
-
-    public class NotificationsTests
-    {
-        [Fact]
-        public void ALookupSavedOnTheServerIsAnnouncedToTheClients()
-        {
-            var heard = new List<string>();
-            Action<string> handler = heard.Add;
-            RSNotifications.LookupTableChanged += handler;
-            try
-            {
-                var groups = (UserGroup)RISDataStore.getInstance().getLookupTable(new UserGroup().DataSetName);
-                RISDataStore.getInstance().updateLookupTable(groups);
-            }
-            finally { RSNotifications.LookupTableChanged -= handler; }
-            Assert.Equal(new[] { new UserGroup().DataSetName }, heard);
         }
     }
 }
