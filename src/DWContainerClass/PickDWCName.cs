@@ -14,15 +14,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWContainerClass
             Text = GUIIntercept.ApplyTranslation("DataWindow container");
             FormBorderStyle = FormBorderStyle.FixedToolWindow;
             ClientSize = new Size(300, 60);
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 32 };
-            Button cancel = new Button { Text = GUIIntercept.ApplyTranslation("&Cancel"), DialogResult = DialogResult.Cancel };
-            Button ok = new Button { Text = GUIIntercept.ApplyTranslation("&OK"), DialogResult = DialogResult.OK };
-            buttons.Controls.Add(cancel);
-            buttons.Controls.Add(ok);
             Controls.Add(txtName);
-            Controls.Add(buttons);
-            AcceptButton = ok;
-            CancelButton = cancel;
+            Controls.Add(CustomControls.Buttons.PopupForms.DialogButtons.OkCancel(this));
         }
 
         public string DWCName

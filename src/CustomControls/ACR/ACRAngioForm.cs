@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using ACRCodesUCMockup;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.PopupForms;
 using Velneto.RISr2.r2Common.ControlIntercept;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR
@@ -17,7 +18,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR
             StartPosition = FormStartPosition.CenterParent;
             ClientSize = new Size(400, 420);
             Controls.Add(tvAngio);
-            Controls.Add(OkCancel(this));
+            Controls.Add(DialogButtons.OkCancel(this));
             AngioCodeKey = decimal.MinusOne;
             if (!r2Common.Utils.DesignTime.Check)
                 foreach (ACRNode node in ACRLookupLoader.LoadAngioFromLookup().RootLevel)
@@ -46,18 +47,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR
             TreeNode node = tree == null ? null : tree.Nodes.Find(key.ToString(), true).FirstOrDefault();
             if (node != null)
                 tree.SelectedNode = node;
-        }
-
-        internal static FlowLayoutPanel OkCancel(Form form)
-        {
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
-            Button cancel = new Button { Text = GUIIntercept.ApplyTranslation("&Cancel"), DialogResult = DialogResult.Cancel };
-            Button ok = new Button { Text = GUIIntercept.ApplyTranslation("&OK"), DialogResult = DialogResult.OK };
-            buttons.Controls.Add(cancel);
-            buttons.Controls.Add(ok);
-            form.AcceptButton = ok;
-            form.CancelButton = cancel;
-            return buttons;
         }
     }
 }

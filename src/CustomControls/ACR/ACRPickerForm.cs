@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using ACRCodesUCMockup;
 using Velneto.RISr2.r2Common.ControlIntercept;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.PopupForms;
 
 namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR
 {
@@ -16,7 +17,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR
             Text = GUIIntercept.ApplyTranslation("ACR Codes");
             StartPosition = FormStartPosition.CenterParent;
             ClientSize = new Size(600, 420);
-            FlowLayoutPanel buttons = ACRAngioForm.OkCancel(this);
+            FlowLayoutPanel buttons = DialogButtons.OkCancel(this);
             Controls.Add(mPicker);
             Controls.Add(buttons);
         }

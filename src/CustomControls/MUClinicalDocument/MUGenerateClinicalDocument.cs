@@ -38,19 +38,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
                 mType.ValueMember = types.MU_CLINICAL_DOCUMENT_TYPE.MU_CLINICAL_DOCUMENT_TYPE_KEYColumn.ColumnName;
                 mType.DataSource = types.MU_CLINICAL_DOCUMENT_TYPE;
             }
-            Button generate = new Button() { Text = "Generate", Dock = DockStyle.Right };
-            Button cancel = new Button() { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
-            Panel buttons = new Panel() { Dock = DockStyle.Bottom, Height = 28 };
-            buttons.Controls.Add(generate);
-            buttons.Controls.Add(cancel);
             Controls.Add(mDescription);
             Controls.Add(new Label() { Text = "Description", Dock = DockStyle.Top, Height = 16 });
             Controls.Add(mType);
             Controls.Add(new Label() { Text = "Type", Dock = DockStyle.Top, Height = 16 });
-            Controls.Add(buttons);
-            generate.Click += Generate_Click;
-            AcceptButton = generate;
-            CancelButton = cancel;
+            Controls.Add(Buttons.PopupForms.DialogButtons.OkCancel(this, "Generate"));
+            ((Button)AcceptButton).Click += Generate_Click;
             ClientSize = new Size(320, 120);
         }
 

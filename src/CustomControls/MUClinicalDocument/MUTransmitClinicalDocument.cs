@@ -16,7 +16,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
         private readonly decimal mDocumentKey;
         private readonly TextBox mTo = new TextBox() { Dock = DockStyle.Top };
         private readonly TextBox mSubject = new TextBox() { Dock = DockStyle.Top, Text = "Clinical document" };
-        private readonly TextBox mMessage = new TextBox() { Dock = DockStyle.Fill, Multiline = true };
+        private readonly TextBox mMessage = new TextBox() { Dock = DockStyle.Fill, Multiline = true, AcceptsReturn = true };
 
         public MUTransmitClinicalDocument(decimal documentKey)
         {
@@ -24,19 +24,13 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
             Text = "Transmit Clinical Document";
             StartPosition = FormStartPosition.CenterParent;
             MinimizeBox = false;
-            Button send = new Button() { Text = "Send", Dock = DockStyle.Right };
-            Button cancel = new Button() { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
-            Panel buttons = new Panel() { Dock = DockStyle.Bottom, Height = 28 };
-            buttons.Controls.Add(send);
-            buttons.Controls.Add(cancel);
             Controls.Add(mMessage);
             Controls.Add(mSubject);
             Controls.Add(new Label() { Text = "Subject", Dock = DockStyle.Top, Height = 16 });
             Controls.Add(mTo);
             Controls.Add(new Label() { Text = "To (direct address)", Dock = DockStyle.Top, Height = 16 });
-            Controls.Add(buttons);
-            send.Click += Send_Click;
-            CancelButton = cancel;
+            Controls.Add(Buttons.PopupForms.DialogButtons.OkCancel(this, "Send"));
+            ((Button)AcceptButton).Click += Send_Click;
             ClientSize = new Size(400, 260);
         }
 

@@ -38,15 +38,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.PopupFo
             NewSPS_ItemData = new List<SPSDetail.SPS_ITEMRow>();
             mPicker.mIsChangeStudyMode = true;
             mPicker.mEnableMultiStudy = false;
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
-            Button cancel = new Button { Text = GUIIntercept.ApplyTranslation("&Cancel"), DialogResult = DialogResult.Cancel };
-            Button ok = new Button { Text = GUIIntercept.ApplyTranslation("&OK"), DialogResult = DialogResult.OK };
-            buttons.Controls.Add(cancel);
-            buttons.Controls.Add(ok);
             Controls.Add(mPicker);
-            Controls.Add(buttons);
-            AcceptButton = ok;
-            CancelButton = cancel;
+            Controls.Add(DialogButtons.OkCancel(this));
         }
 
         public void SetSPSDetail(SPSDetail spsDetail)

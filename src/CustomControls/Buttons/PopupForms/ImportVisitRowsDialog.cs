@@ -27,16 +27,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.PopupFo
         {
             mPatientKey = patientKey;
             Height = 300;
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
-            Button cancel = new Button { Text = GUIIntercept.ApplyTranslation("&Cancel"), DialogResult = DialogResult.Cancel };
-            Button ok = new Button { Text = GUIIntercept.ApplyTranslation("&OK"), DialogResult = DialogResult.OK };
-            buttons.Controls.Add(cancel);
-            buttons.Controls.Add(ok);
             Controls.Add(mRowsGrid);
-            Controls.Add(buttons);
-            AcceptButton = ok;
-            CancelButton = cancel;
-            ok.Click += (s, e) => mDtToImport = Selected();
+            Controls.Add(DialogButtons.OkCancel(this));
+            ((Button)AcceptButton).Click += (s, e) => mDtToImport = Selected();
         }
 
         /// <summary>The table of the visit details whose rows are imported.</summary>

@@ -18,16 +18,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.PopupFo
             ClientSize = new Size(width > 0 ? width : 320, height > 0 ? height : 110);
             Label prompt = new Label { Text = GUIIntercept.ApplyTranslation(textToDisplay), Dock = DockStyle.Top, Height = 30, Padding = new Padding(6) };
             txtValue.Dock = DockStyle.Top;
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
-            Button cancel = new Button { Text = GUIIntercept.ApplyTranslation("&Cancel"), DialogResult = DialogResult.Cancel };
-            Button ok = new Button { Text = GUIIntercept.ApplyTranslation("&OK"), DialogResult = DialogResult.OK };
-            buttons.Controls.Add(cancel);
-            buttons.Controls.Add(ok);
             Controls.Add(txtValue);
             Controls.Add(prompt);
-            Controls.Add(buttons);
-            AcceptButton = ok;
-            CancelButton = cancel;
+            Controls.Add(DialogButtons.OkCancel(this));
         }
 
         /// <summary>The value typed in.</summary>
