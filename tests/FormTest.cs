@@ -48,6 +48,18 @@ namespace Tests
         }
     }
 
+    /// <summary>A window holding one button of type T, for a test to open through the container's tabs (FormTest.Open).</summary>
+    public class ButtonWindow<T> : DataWindow where T : Control, new()
+    {
+        public readonly T Button = new T { Name = "btn" + typeof(T).Name };
+
+        public ButtonWindow()
+        {
+            Name = GetType().Name;
+            Controls.Add(Button);
+        }
+    }
+
     internal static class Dialogs
     {
         /// <summary>Runs trigger, which opens a modal form of type T, and answers that form with answer once it is shown.</summary>

@@ -49,16 +49,7 @@ namespace DataWindow.dw
     public class PostExamItemsWindow : StudyItemsWindow { public PostExamItemsWindow() : base(new ProcedureCodeEditPostExam()) { } }
 
     /// <summary>An order's window with the require-justification button.</summary>
-    public class OrderWindow : Velneto.RISr2.DataWindow.DataWindowBase.DataWindow
-    {
-        public RequireJustificationButton btnRequire = new RequireJustificationButton { Name = "btnRequire" };
-
-        public OrderWindow()
-        {
-            Name = "OrderWindow";
-            Controls.Add(btnRequire);
-        }
-    }
+    public class OrderWindow : Tests.ButtonWindow<RequireJustificationButton> { }
 }
 
 namespace Tests.Controls
@@ -128,7 +119,7 @@ namespace Tests.Controls
             DWContainer dwc = Open(out global::DataWindow.dw.OrderWindow dw);
             dwc.LoadData(sets);
 
-            dw.btnRequire.PerformClick();
+            dw.Button.PerformClick();
             decimal required = GUIConfiguration.getInstance().OrderJustificationRequiredStatusKey;
             Assert.Equal(required, order.ORDERS[0].JUSTIFICATION_STATUS_KEY);
             OrderDetail.ORDER_JUSTIFICATION_HISTORYRow history = order.ORDER_JUSTIFICATION_HISTORY.Single();

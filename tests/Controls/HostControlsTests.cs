@@ -19,17 +19,7 @@ using Xunit;
 namespace DataWindow.dw
 {
     /// <summary>An order's window with the link-to-visit button.</summary>
-    public class OrderVisitWindow : Velneto.RISr2.DataWindow.DataWindowBase.DataWindow
-    {
-        public Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.LinkOrderToVisitButton btnLinkVisit =
-            new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.LinkOrderToVisitButton { Name = "btnLinkVisit" };
-
-        public OrderVisitWindow()
-        {
-            Name = "OrderVisitWindow";
-            Controls.Add(btnLinkVisit);
-        }
-    }
+    public class OrderVisitWindow : Tests.ButtonWindow<Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.LinkOrderToVisitButton> { }
 }
 
 namespace Tests.Controls
@@ -158,7 +148,7 @@ namespace Tests.Controls
             OrderDetail order = store.getRequestedProcedureDetails(500m).orderDetail;
             ArrayList sets = new ArrayList { store.getPatientDetails(200m).patientDetail, order, store.getVisitDetail(300m).visitDetail };
             DWContainer dwc = Open(out global::DataWindow.dw.OrderVisitWindow dw);
-            LinkOrderToVisitButton button = dw.btnLinkVisit;
+            LinkOrderToVisitButton button = dw.Button;
             dwc.LoadData(sets);
 
             button.Field<Button>("DropDownVisitsButton").PerformClick();
