@@ -29,9 +29,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
             if (ret == Skip.Value)
                 return;
 
-            // Values containing "{" are never cached; GetValue also refuses them, so both sides
-            // agree.
-            if (value.Contains("{"))
+            // Null values and values containing "{" are never cached; GetValue also refuses them,
+            // so both sides agree.
+            if (value == null || value.Contains("{"))
                 return;
 
             // Runs before inserting so a stale table's entries are dropped rather than mixed with

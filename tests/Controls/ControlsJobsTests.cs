@@ -248,11 +248,12 @@ namespace Tests.Controls
             dw.fieldInfoProvider.SetField(label, "FIRST_NAME");
             dw.fieldInfoProvider.SetFilterField(label, "PERSON_KEY");
             dw.fieldInfoProvider.SetFilterValue(label, "{c:txtKey}");
-            dw.fieldInfoProvider.SetDisplayFormat(label, "Patient: {0}");
+            dw.fieldInfoProvider.SetMoreMappings(label, "AssigningAuthority.ASSIGNING_AUTHORITY.DISPLAY_NAME");
+            dw.fieldInfoProvider.SetDisplayFormat(label, "Patient: {0}, {1}");
             mForm.Controls.Add(dw);
             mForm.Show();
             dw.LoadData(new ArrayList { ds });
-            Assert.Equal("Patient: Alice", label.Text);
+            Assert.Equal("Patient: Alice, HOSP", label.Text);
         }
 
         [Fact]
