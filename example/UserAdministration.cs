@@ -44,13 +44,13 @@ namespace Example
             CachableDWContainer.RegisterDLL(typeof(UserAdministrationHost).Assembly, ContainerDll);
         }
 
-        /// <summary>The data sets of a user from the data store: the user's record and the person lookup.</summary>
+        /// <summary>The data sets of a user from the data store: the user's record, the person lookup and the seeded report (of procedure 500).</summary>
         public static ArrayList LoadUser(string userId)
         {
             ArrayList sets = new ArrayList();
             sets.Add(RISDataStore.getInstance().getUserDetailByUserID(userId, true));
             sets.Add(RISDataStore.getInstance().getLookupTable(new PersonResource().DataSetName, true).Copy());
-            sets.Add(new ReportDetail());
+            sets.Add(RISDataStore.getInstance().getRequestedProcedureDetails(500m).reportDetail);
             return sets;
         }
 

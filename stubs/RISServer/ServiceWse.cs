@@ -449,7 +449,7 @@ namespace Velneto.RISr2.Datastore.WebReference
             c.patientDetail = pd;
         }
 
-        /// <summary>A container of the records that belong to the given requested procedures (their SPS, PPS, order and visit).</summary>
+        /// <summary>A container of the records that belong to the given requested procedures (their SPS, PPS, report, order and visit).</summary>
         DataSetContainer ForProcedures(HashSet<decimal> rpIds)
         {
             var c = new DataSetContainer();
@@ -469,6 +469,10 @@ namespace Velneto.RISr2.Datastore.WebReference
             foreach (DataTable t in ppsStore.Tables) CopyRows(t, pps, r => In(r, "PPS_KEY", ppsKeys) || In(r, "SPS_ID", spsIds));
             pps.AcceptChanges();
             c.ppsDetail = pps;
+            var rd = new ReportDetail();
+            foreach (DataTable t in Record<ReportDetail>().Tables) CopyRows(t, rd, r => In(r, "PPS_KEY", ppsKeys));
+            rd.AcceptChanges();
+            c.reportDetail = rd;
             var orderKeys = Keys(sps.REQUESTED_PROCEDURE, "ORDER_KEY", r => true);
             c.orderDetail = Orders(orderKeys);
             var visitKeys = Keys(c.orderDetail.ORDERS, "VISIT_KEY", r => true);

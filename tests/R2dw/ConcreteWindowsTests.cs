@@ -148,8 +148,8 @@ namespace Tests.R2dw
             ApplicationUser user = RISDataStore.getInstance().getUserDetailByUserID("admin", true);
             user.APPLICATION_USER[0].VUE_MOTION_USERNAME = "asmith";
             PersonResource people = (PersonResource)RISDataStore.getInstance().getLookupTable(new PersonResource().DataSetName).Copy();
-            ReportDetail report = new ReportDetail();
-            report.REPORT.Rows.Add(report.REPORT.NewREPORTRow().ItemArray.Select((v, i) => i == 0 ? (object)800m : DBNull.Value).ToArray());
+            // the stored report as the example host loads it
+            ReportDetail report = RISDataStore.getInstance().getRequestedProcedureDetails(500m).reportDetail;
 
             CachableDWContainer c = CachableDWContainer.GetNewInstance("Tests.dll", typeof(AllConcreteWindows).FullName);
             mForm.Controls.Add(c);
@@ -162,6 +162,8 @@ namespace Tests.R2dw
             Assert.Equal(people.PERSON[0].FIRST_NAME, TextOf(windows[2], "PERSON", "FIRST_NAME"));
             Assert.Equal(people.PERSON[0].FIRST_NAME, TextOf(windows[3], "PERSON", "FIRST_NAME"));
             Assert.Equal("asmith", TextOf(windows[4], "APPLICATION_USER", "VUE_MOTION_USERNAME"));
+            Assert.Equal(windows.Count, dwc.dwTabs1.tabControl1.TabPages.Count);
+            Assert.Contains("1 page(s)", windows[7].Controls.OfType<Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ReportViewer.ReportViewerCtr>().Single().Controls[0].Text);
         }
     }
 }
