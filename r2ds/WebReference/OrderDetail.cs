@@ -94,7 +94,7 @@ public partial class OrderDetail : DataSet {
   }
   public ORDER_PERSON_REFERENCEDataTable ORDER_PERSON_REFERENCE => (ORDER_PERSON_REFERENCEDataTable)Tables["ORDER_PERSON_REFERENCE"];
   public partial class ORDER_PERSON_REFERENCEDataTable : TypedTable<ORDER_PERSON_REFERENCERow> {
-    public ORDER_PERSON_REFERENCEDataTable() : base("ORDER_PERSON_REFERENCE", b => new ORDER_PERSON_REFERENCERow(b), "ADDRESS_KEY:d RESOURCE_ID_KEY:d", "") { }
+    public ORDER_PERSON_REFERENCEDataTable() : base("ORDER_PERSON_REFERENCE", b => new ORDER_PERSON_REFERENCERow(b), "ORDER_KEY:d ADDRESS_KEY:d RESOURCE_ID_KEY:d", "") { }
     public DataColumn ADDRESS_KEYColumn => Columns["ADDRESS_KEY"];
     public DataColumn RESOURCE_ID_KEYColumn => Columns["RESOURCE_ID_KEY"];
     public ORDER_PERSON_REFERENCERow NewORDER_PERSON_REFERENCERow() => NewTypedRow(); public void AddORDER_PERSON_REFERENCERow(ORDER_PERSON_REFERENCERow row) => Rows.Add(row); public void RemoveORDER_PERSON_REFERENCERow(ORDER_PERSON_REFERENCERow row) => Rows.Remove(row);

@@ -110,7 +110,6 @@ namespace Tests.R2dw
         {
             DWContainer dwc = OpenUserReport();
             Velneto.RISr2.Datastore.WebReference.DataSetContainer dsc = RISDataStore.getInstance().getSPSDetails(600);
-            dsc.orderDetail.ORDERS[0].REQUESTED_BY_RESOURCE_ID_KEY = 10;
             InternalField cc = new InternalField { Name = "Carbon-Copy" };
             ReportingSystem wp = new ReportingSystem("UserReport.dwc", cc);
 
@@ -118,6 +117,11 @@ namespace Tests.R2dw
 
             Assert.Contains("Alice Smith", cc.ReportText);
             Assert.Contains("1 Hospital Road", cc.ReportText);
+            // all recipients of the seeded report: the requester and the order's copy-to reference, each at the primary address
+            Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.CarbonCopy all = new Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.CarbonCopy(false);
+            all.SetCCAddressKeysByReportKey(800m);
+            Assert.Equal(new[] { 1m, 2m }, all.GetCCAddressKeys().Select(k => k.Key));
+            Assert.Contains("5 Clinic Lane", all.GetAddress(2m, 11m));
         }
 
         [Fact]
