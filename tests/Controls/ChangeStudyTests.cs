@@ -128,6 +128,7 @@ namespace Tests.Controls
 
             button.PerformClick();
             decimal required = GUIConfiguration.getInstance().OrderJustificationRequiredStatusKey;
+            Assert.Equal("Justification required", ((Status)RISDataStore.getInstance().getLookupTable("Status")).STATUS.FindBySTATUS_KEY(required).NAME);
             Assert.Equal(required, order.ORDERS[0].JUSTIFICATION_STATUS_KEY);
             OrderDetail.ORDER_JUSTIFICATION_HISTORYRow history = order.ORDER_JUSTIFICATION_HISTORY.Single();
             Assert.Equal(7m, history.JUSTIFICATION_STATUS_KEY_FROM);
