@@ -414,7 +414,7 @@ namespace Tests.Controls
             PatientDetail patient = RISDataStore.getInstance().getPatientDetails(200m).patientDetail;
             DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(600, 400) };
             DataWindow dw = new DataWindow { Name = "PrescribeWindow", Dock = DockStyle.Fill };
-            DWPopupWithWebSupportButton button = new DWPopupWithWebSupportButton { Name = "btnPrescribe", WebMethodName = "Prescribe", PopupTitle = "Prescribe" };
+            DWPopupWithWebSupportButton button = new DWPopupWithWebSupportButton { Name = "btnPrescribe", WebMethodName = "Prescribe", PopupTitle = "Prescribe", DataWindowName = "PortalPage" };
             dw.Controls.Add(button);
             dwc.Controls.Add(dw);
             mForm.Controls.Add(dwc);
@@ -436,11 +436,23 @@ namespace Tests.Controls
                     if (popup == null)
                         return;
                     timer.Stop();
-                    shown = popup.Text == "Prescribe";
+                    // the portal's browser is listed to be sent to about:blank when the dialog goes
+                    shown = popup.Text == "Prescribe" && button.Field<System.Collections.Generic.List<WebBrowser>>("wbToDispose").Count == 1;
                     popup.Close();
                 };
                 timer.Start();
-                button.PerformClick();
+                // the portal page window (a browser) is this assembly's site version
+                Velneto.RISr2.r2Lib.util.TestingDWVersion.TestVer = 1;
+                Velneto.RISr2.r2Lib.util.TestingDWVersion.curTestAsm = typeof(HostControlsTests).Assembly;
+                try
+                {
+                    button.PerformClick();
+                }
+                finally
+                {
+                    Velneto.RISr2.r2Lib.util.TestingDWVersion.TestVer = 0;
+                    Velneto.RISr2.r2Lib.util.TestingDWVersion.curTestAsm = null;
+                }
             }
             Assert.True(shown);
             Assert.Equal(global::Stubs.Web.LocalWebHost.Prefix + "portal/Prescribe?system=admin&patient=200", button.URLName);
@@ -563,6 +575,19 @@ namespace Tests.Controls
         {
             Name = "UserTabsContainer";
             dwTabs1.DWCTabs = "&Info\rDataWindow.dw.CoreUserInfo\rN\n&Roles\rDataWindow.dw.CoreUserRoles\rN\n";
+        }
+    }
+}
+
+namespace DataWindow.v1.dw
+{
+    /// <summary>The prescribing portal's page: a browser.</summary>
+    public class PortalPage : Velneto.RISr2.DataWindow.DataWindowBase.DataWindow
+    {
+        public PortalPage()
+        {
+            Name = "PortalPage";
+            Controls.Add(new System.Windows.Forms.WebBrowser { Dock = System.Windows.Forms.DockStyle.Fill });
         }
     }
 }

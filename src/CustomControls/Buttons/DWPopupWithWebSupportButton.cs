@@ -443,6 +443,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                     Logger.Log(124840m);
                 }
             }
+            wbToDispose.Clear();
             InsertURLtoWebControl(dataWindowDialog);
             Size size = Size.Empty;
             Point location = Point.Empty;
@@ -755,9 +756,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
         /// <param name="dlg"></param>
         private void InsertURLtoWebControl(Control dlg)
         {
-            // Clearing the list at the top of each recursive call drops browsers already found in
-            // sibling or parent controls, so only the last ones found are kept for disposal.
-            wbToDispose.Clear();
             foreach (Control ctrl in dlg.Controls)
             {
                 if (ctrl.Controls.Count > 0)
