@@ -155,6 +155,14 @@ namespace Tests.Controls
             {
                 // started with the text keyboard's type
                 Assert.Equal("0", File.ReadAllText("/proc/" + keyboard.Id + "/cmdline").Split('\0')[1]);
+                // its window, found by its title once it is up, is moved under the field, and out of sight when the form is clicked
+                IntPtr window = IntPtr.Zero;
+                for (DateTime until = DateTime.Now.AddSeconds(5); window == IntPtr.Zero && DateTime.Now < until; System.Threading.Thread.Sleep(50))
+                    window = WindowHider.FindWnd.FindWindowsHandle("OnScreen");
+                mouseDown.Invoke(txtName, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0) });
+                Assert.Equal(txtName.PointToScreen(new System.Drawing.Point(0, txtName.Height)), WindowAt(window));
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mForm, new object[] { EventArgs.Empty });
+                Assert.Equal(new System.Drawing.Point(-100, -1000), WindowAt(window));
             }
             finally
             {
@@ -162,6 +170,19 @@ namespace Tests.Controls
             }
         }
     
+        [System.Runtime.InteropServices.DllImport("libX11.so.6")]
+        private static extern IntPtr XOpenDisplay(string name);
+        [System.Runtime.InteropServices.DllImport("libX11.so.6")]
+        private static extern int XGetGeometry(IntPtr display, IntPtr window, out IntPtr root, out int x, out int y, out uint width, out uint height, out uint border, out uint depth);
+        private static readonly IntPtr Display = XOpenDisplay(null);
+
+        /// <summary>Where a top-level window is on the display.</summary>
+        private static System.Drawing.Point WindowAt(IntPtr window)
+        {
+            XGetGeometry(Display, window, out IntPtr root, out int x, out int y, out uint width, out uint height, out uint border, out uint depth);
+            return new System.Drawing.Point(x, y);
+        }
+
         [Fact]
         public void ALabelOfTheExamIsRenderedAndShownAsPdf()
         {
@@ -565,6 +586,29 @@ namespace Tests.Controls
             // the node selected on load is refreshed on the window's next lost-focus tick (500 ms): let it run while the window is up
             for (DateTime until = DateTime.Now.AddMilliseconds(800); DateTime.Now < until; System.Threading.Thread.Sleep(20))
                 Application.DoEvents();
+        }
+
+        [Fact]
+        public void TheWindowHiderFindsAShownFormByItsTitleAndHidesShowsAndActivatesIt()
+        {
+            mForm.Text = "Window hider test";
+            using (Form other = new Form { Text = "Other window" })
+            {
+                mForm.Show();
+                other.Show();
+                Func<WindowHider.Window> listed = () => new WindowHider.Windows(true, true).Cast<WindowHider.Window>().SingleOrDefault(w => w.Title == mForm.Text);
+                WindowHider.Window window = listed();
+                Assert.Equal(WindowHider.FindWnd.FindWindowsHandle(mForm.Text), window.hWnd);
+
+                window.Visible = false;
+                Assert.Null(listed());
+                window.Visible = true;
+                Assert.NotNull(listed());
+                window.Activate();
+                for (DateTime until = DateTime.Now.AddSeconds(2); Form.ActiveForm != mForm && DateTime.Now < until; System.Threading.Thread.Sleep(20))
+                    Application.DoEvents();
+                Assert.Same(mForm, Form.ActiveForm);
+            }
         }
 }
 
