@@ -115,6 +115,14 @@ namespace Tests.Controls
             {
                 // started with the text keyboard's type
                 Assert.Equal("0", File.ReadAllText("/proc/" + keyboard.Id + "/cmdline").Split('\0')[1]);
+                // its window, found by its title once it is up, is moved under the field, and out of sight when the form is clicked
+                IntPtr window = IntPtr.Zero;
+                for (DateTime until = DateTime.Now.AddSeconds(5); window == IntPtr.Zero && DateTime.Now < until; System.Threading.Thread.Sleep(50))
+                    window = WindowHider.FindWnd.FindWindowsHandle("OnScreen");
+                mouseDown.Invoke(txtName, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0) });
+                Assert.Equal(txtName.PointToScreen(new System.Drawing.Point(0, txtName.Height)), WindowAt(window));
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(mForm, new object[] { EventArgs.Empty });
+                Assert.Equal(new System.Drawing.Point(-100, -1000), WindowAt(window));
             }
             finally
             {
@@ -122,6 +130,19 @@ namespace Tests.Controls
             }
         }
     
+        [System.Runtime.InteropServices.DllImport("libX11.so.6")]
+        private static extern IntPtr XOpenDisplay(string name);
+        [System.Runtime.InteropServices.DllImport("libX11.so.6")]
+        private static extern int XGetGeometry(IntPtr display, IntPtr window, out IntPtr root, out int x, out int y, out uint width, out uint height, out uint border, out uint depth);
+        private static readonly IntPtr Display = XOpenDisplay(null);
+
+        /// <summary>Where a top-level window is on the display.</summary>
+        private static System.Drawing.Point WindowAt(IntPtr window)
+        {
+            XGetGeometry(Display, window, out IntPtr root, out int x, out int y, out uint width, out uint height, out uint border, out uint depth);
+            return new System.Drawing.Point(x, y);
+        }
+
         [Fact]
         public void ALabelOfTheExamIsRenderedAndShownAsPdf()
         {
@@ -367,7 +388,7 @@ namespace Tests.Controls
             PatientDetail patient = RISDataStore.getInstance().getPatientDetails(200m).patientDetail;
             DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(600, 400) };
             DataWindow dw = new DataWindow { Name = "PrescribeWindow", Dock = DockStyle.Fill };
-            DWPopupWithWebSupportButton button = new DWPopupWithWebSupportButton { Name = "btnPrescribe", WebMethodName = "Prescribe", PopupTitle = "Prescribe" };
+            DWPopupWithWebSupportButton button = new DWPopupWithWebSupportButton { Name = "btnPrescribe", WebMethodName = "Prescribe", PopupTitle = "Prescribe", DataWindowName = "PortalPage" };
             dw.Controls.Add(button);
             dwc.Controls.Add(dw);
             mForm.Controls.Add(dwc);
@@ -389,11 +410,23 @@ namespace Tests.Controls
                     if (popup == null)
                         return;
                     timer.Stop();
-                    shown = popup.Text == "Prescribe";
+                    // the portal's browser is listed to be sent to about:blank when the dialog goes
+                    shown = popup.Text == "Prescribe" && button.Field<System.Collections.Generic.List<WebBrowser>>("wbToDispose").Count == 1;
                     popup.Close();
                 };
                 timer.Start();
-                button.PerformClick();
+                // the portal page window (a browser) is this assembly's site version
+                Velneto.RISr2.r2Lib.util.TestingDWVersion.TestVer = 1;
+                Velneto.RISr2.r2Lib.util.TestingDWVersion.curTestAsm = typeof(HostControlsTests).Assembly;
+                try
+                {
+                    button.PerformClick();
+                }
+                finally
+                {
+                    Velneto.RISr2.r2Lib.util.TestingDWVersion.TestVer = 0;
+                    Velneto.RISr2.r2Lib.util.TestingDWVersion.curTestAsm = null;
+                }
             }
             Assert.True(shown);
             Assert.Equal(global::Stubs.Web.LocalWebHost.Prefix + "portal/Prescribe?system=admin&patient=200", button.URLName);
@@ -507,6 +540,29 @@ namespace Tests.Controls
             for (DateTime until = DateTime.Now.AddMilliseconds(800); DateTime.Now < until; System.Threading.Thread.Sleep(20))
                 Application.DoEvents();
         }
+
+        [Fact]
+        public void TheWindowHiderFindsAShownFormByItsTitleAndHidesShowsAndActivatesIt()
+        {
+            mForm.Text = "Window hider test";
+            using (Form other = new Form { Text = "Other window" })
+            {
+                mForm.Show();
+                other.Show();
+                Func<WindowHider.Window> listed = () => new WindowHider.Windows(true, true).Cast<WindowHider.Window>().SingleOrDefault(w => w.Title == mForm.Text);
+                WindowHider.Window window = listed();
+                Assert.Equal(WindowHider.FindWnd.FindWindowsHandle(mForm.Text), window.hWnd);
+
+                window.Visible = false;
+                Assert.Null(listed());
+                window.Visible = true;
+                Assert.NotNull(listed());
+                window.Activate();
+                for (DateTime until = DateTime.Now.AddSeconds(2); Form.ActiveForm != mForm && DateTime.Now < until; System.Threading.Thread.Sleep(20))
+                    Application.DoEvents();
+                Assert.Same(mForm, Form.ActiveForm);
+            }
+        }
 }
 
     /// <summary>A container of the user's info and roles windows of DataWindow.dll, one a tab.</summary>
@@ -516,6 +572,19 @@ namespace Tests.Controls
         {
             Name = "UserTabsContainer";
             dwTabs1.DWCTabs = "&Info\rDataWindow.dw.CoreUserInfo\rN\n&Roles\rDataWindow.dw.CoreUserRoles\rN\n";
+        }
+    }
+}
+
+namespace DataWindow.v1.dw
+{
+    /// <summary>The prescribing portal's page: a browser.</summary>
+    public class PortalPage : Velneto.RISr2.DataWindow.DataWindowBase.DataWindow
+    {
+        public PortalPage()
+        {
+            Name = "PortalPage";
+            Controls.Add(new System.Windows.Forms.WebBrowser { Dock = System.Windows.Forms.DockStyle.Fill });
         }
     }
 }
