@@ -79,7 +79,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                     return;
                 }
 
-                if (ctr is Combobox && fieldInfoProvider.GetLookupDataSet(ctr).Length > 0
+                if (ctr is ComboBox && fieldInfoProvider.GetLookupDataSet(ctr).Length > 0
                     && (!ControlHelper.IsComboLoaded((ComboBox)ctr) || IsComboBoxOutOfDate((ComboBox)ctr)))
                 {
                     ControlHelper.PopulateCombo((ComboBox)ctr);

@@ -346,15 +346,15 @@ namespace Tests.Core
             ApplicationUser ds = Users(100);
             ds.Tables["RESOURCE_ID"].Rows.Add(Row(ds, "RESOURCE_ID", "PERSON_KEY", 100m, "RESOURCE_ROLE_KEY", 1m));
             ds.AcceptChanges();
-            mForm.Controls.Add(dw);
-            mForm.Show();
-            dw.LoadData(new ArrayList { ds });
+            Show(dw, ds);
             Assert.Equal("Radiologist", roles.Text);
 
             // Technologist checked and Radiologist unchecked: the list closes and commits one row per checked item
             roles.SetItemChecked(0, false);
             roles.SetItemChecked(1, true);
-            dw.ctr_LostFocus(roles, EventArgs.Empty);
+            roles.DroppedDown = true;
+            ((ToolStripDropDown)typeof(MultiSelectDropDown).GetField("mPopup", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(roles)).Close();
+            Assert.True(dw.GetDirtinessStatus(new[] { "msRoles" })["msRoles"]);
             DataRow[] rows = ds.Tables["RESOURCE_ID"].Select("PERSON_KEY = 100");
             Assert.Equal(new[] { 2m }, rows.Select(r => (decimal)r["RESOURCE_ROLE_KEY"]).ToArray());
             Assert.Single(ds.Tables["RESOURCE_ID"].Select("", "", DataViewRowState.Deleted));

@@ -9,9 +9,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MultiselectionP
     /// <summary>
     /// A combo box whose drop-down is a checked list: several lookup items can be picked at once.
     /// The text shows the checked items; GetCheckedRows gives them (DataRowViews when bound to
-    /// a DataView). DropDownClosed is raised when the checked list closes.
+    /// a DataView). DropDownClosed and SelectionChangeCommitted are raised when the checked list closes.
     /// </summary>
-    public class MultiSelectDropDown : ComboBox
+    public class MultiSelectDropDown : Combobox
     {
         private readonly CheckedListBox mList = new CheckedListBox();
         private readonly ToolStripDropDown mPopup = new ToolStripDropDown();
@@ -30,6 +30,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MultiselectionP
             {
                 UpdateText();
                 OnDropDownClosed(EventArgs.Empty);
+                OnSelectionChangeCommitted(EventArgs.Empty); // a window commits a Combobox on SelectionChangeCommitted
             };
         }
 
