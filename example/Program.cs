@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using Velneto.RISr2.DataWindow.DataWindowBase;
+using Velneto.RISr2.DataWindow.DataWindowBase.Providers.Shortcuts;
 
 namespace Example
 {
@@ -35,6 +36,15 @@ namespace Example
                     MessageBox.Show("Some required fields are empty.");
             };
             form.Controls.Add(save);
+            // Shortcut keys are the host's to dispatch: a shown provider whose key is pressed acts (the tabs' F8: next empty required field).
+            form.KeyPreview = true;
+            form.KeyDown += (s, e) =>
+            {
+                string key = Velneto.RISr2.Lib.util.ShortcutHelper.getInstance().ConvertToStandardFormat(new KeysConverter().ConvertToString(e.KeyData));
+                foreach (Control c in Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers.ControlHelper.GetControls(form))
+                    if (c.Visible && c is IShortcutsProvider && ((IShortcutsProvider)c).getShortCutKey() == key)
+                        ((IShortcutsProvider)c).invokeDoAction();
+            };
             if (Array.IndexOf(args, "--smoke") >= 0)
                 form.Shown += (s, e) => { Console.WriteLine("example shown: " + form.Text + ", tabs: " + container.GetCurrentTabIndex()); form.Close(); };
             Application.Run(form);
