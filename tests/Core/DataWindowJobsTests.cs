@@ -279,8 +279,17 @@ namespace Tests.Core
         [Fact]
         public void ALookupComboShowsTheDescriptionOfTheStoredKeyAsTheDataStoreHasIt()
         {
-            UserWindow dw = Show(Users(100));
+            UserWindow dw = new UserWindow();
+            Combobox rooms = new Combobox { Name = "cbxRoom" };
+            dw.Controls.Add(rooms);
+            dw.fieldInfoProvider.SetLookupDataSet(rooms, "Modality");
+            dw.fieldInfoProvider.SetLookupDataTable(rooms, "MODALITY");
+            dw.fieldInfoProvider.SetLookupID(rooms, "MODALITY_KEY");
+            dw.fieldInfoProvider.SetLookupDesc(rooms, "DESCRIPTION");
+            Show(dw, Users(100));
             Assert.Equal("Female", dw.cbxGender.Text);
+            // a modality combo names each room by its location: the organisation, then the room
+            Assert.Contains("Radiology, CT Room 2", rooms.Items.Cast<object>().Select(rooms.GetItemText));
 
             // a change of the lookup in the data store shows on the next load of the combo
             DataSet genders = RISDataStore.getInstance().getLookupTable("Gender").Copy();

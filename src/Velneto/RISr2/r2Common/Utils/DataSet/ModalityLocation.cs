@@ -26,10 +26,11 @@ namespace Velneto.RISr2.r2Common.Utils.DataSet
             return string.Join(", ", GetOrgDataRows(orgKey).Select(r => (r.IsDESCRIPTIONNull() ? r.CODE : r.DESCRIPTION).Trim()));
         }
 
-        /// <summary>The location text of the organisation the modality is placed in.</summary>
+        /// <summary>The location text of the modality: the organisation it is placed in, then the modality itself.</summary>
         public static string GetModalityLocationString(decimal modalityKey)
         {
-            return GetStringForOrg(OrganizationStructureHelper.GetOrgStructureByModalityKey(modalityKey));
+            Modality.MODALITYRow room = OrganizationStructureHelper.Modalities().MODALITY.FindByMODALITY_KEY(modalityKey);
+            return GetStringForOrg(OrganizationStructureHelper.GetOrgStructureByModalityKey(modalityKey)) + ", " + (room.IsDESCRIPTIONNull() ? room.CODE : room.DESCRIPTION).Trim();
         }
 
         /// <summary>The nearest organisation above the modality (or its own) flagged as a facility, or -1.</summary>
