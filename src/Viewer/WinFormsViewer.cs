@@ -120,7 +120,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Viewer
 					// The indexer throws KeyNotFoundException if no registered grid uses this
 					// table name.
 					TableRowPositionChanged tableRowPositionChanged = TableRowPositionChangedDictionary[ControlTableName];
-					tableRowPositionChanged.AddLinkedControllerField(controlInfoProvider.GetTextControllerField(currentControl as Velneto.RISr2.DataWindow.DataWindowBase.Viewer.ControlInterfaces.StandardControlInterface));
+					tableRowPositionChanged.AddLinkedControllerField(currentControl is ControlInterfaces.CheckedInterface ? controlInfoProvider.GetCheckedControllerField((ControlInterfaces.CheckedInterface)currentControl) : controlInfoProvider.GetTextControllerField(currentControl as Velneto.RISr2.DataWindow.DataWindowBase.Viewer.ControlInterfaces.StandardControlInterface));
 				}
 			}
 

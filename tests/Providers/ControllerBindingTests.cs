@@ -128,13 +128,14 @@ namespace Tests.Providers
             foreach (var (key, street) in new[] { (70m, "Herzl 1"), (71m, "Weizmann 2") })
             {
                 var a = person.ADDRESS.NewADDRESSRow();
-                a.ADDRESS_KEY = key; a.PERSON_KEY = 7; a.STREET_ADDRESS = street; a.COUNTRY = "IL";
+                a.ADDRESS_KEY = key; a.PERSON_KEY = 7; a.STREET_ADDRESS = street; a.COUNTRY = "IL"; a.PRIMARY = key == 70m ? "Y" : "N";
                 person.ADDRESS.AddADDRESSRow(a);
             }
             person.AcceptChanges();
             var controller = new Controller("Person");
             controller.ControllerFields["Addresses"] = new BoundedTableField("Addresses", controller, new DSCBindMappingFormat("PersonResource", "ADDRESS", null));
             controller.ControllerFields["Street"] = new BoundedField("Street", controller, new DSCBindMappingFormat("PersonResource", "ADDRESS", "STREET_ADDRESS")) { IsLinkedToTable = true };
+            controller.ControllerFields["Primary"] = new BoundedCheckBoxField("Primary", controller, new DSCBindMappingFormat("PersonResource", "ADDRESS", "PRIMARY")) { IsLinkedToTable = true };
             controller.ControllerFields["InIsrael"] = new BoundedRadioButtonField("InIsrael", controller, new DSCBindMappingFormat("PersonResource", "ADDRESS", "COUNTRY"), "IL");
             controller.ControllerFields["Abroad"] = new BoundedRadioButtonField("Abroad", controller, new DSCBindMappingFormat("PersonResource", "ADDRESS", "COUNTRY"), "US");
             controller.ControllerFieldCommandsList["DeleteAddress"] = new DeleteButtonCommand("Addresses", "DeleteAddress", controller);
@@ -149,17 +150,20 @@ namespace Tests.Providers
                 var vdw = new ViewerDataWindow { Name = "vdwPerson" };
                 var grid = new DataGridViewWrapper { Name = "dgvAddresses" };
                 var street = new TextBoxWrapper { Name = "txtStreet" };
+                var primary = new CheckBoxWrapper { Name = "chkPrimary" };
                 var israel = new RadioButtonWrapper { Name = "rbIsrael" };
                 var abroad = new RadioButtonWrapper { Name = "rbAbroad" };
                 var delete = new DeleteButtonWrapper { Name = "btnDelete", CurrentTableName = "dgvAddresses" };
                 var streets = new ComboBoxWrapper { Name = "cbxStreets", DisplayMember = "STREET_ADDRESS" };
                 var list = new DataGridWrapper { Name = "dgAddresses" };
-                vdw.Controls.AddRange(new Control[] { grid, street, israel, abroad, delete, streets, list });
+                vdw.Controls.AddRange(new Control[] { grid, street, primary, israel, abroad, delete, streets, list });
                 form.Controls.Add(vdw);
                 var info = vdw.ViewerDataWindowControlInfoProvider;
                 info.SetDataSourceControllerField(grid, "Addresses");
                 info.SetTextControllerField(street, "Street");
                 info.SetLinkedToControllerFieldTableName(street, "Addresses");
+                info.SetCheckedControllerField(primary, "Primary");
+                info.SetLinkedToControllerFieldTableName(primary, "Addresses");
                 info.SetCheckedControllerField(israel, "InIsrael");
                 info.SetCheckedControllerField(abroad, "Abroad");
                 info.SetButtonCommandName(delete, "DeleteAddress");
@@ -185,6 +189,10 @@ namespace Tests.Providers
                 grid.CurrentCell = grid[0, 1];
                 street.DataBindings[0].ReadValue();   // Mono's bindings don't listen to PropertyChanged; .NET's read it on their own
                 Assert.Equal("Weizmann 2", street.Text);
+                primary.DataBindings[0].ReadValue();
+                Assert.False(primary.Checked);        // the check box follows the grid's row too, and a tick goes to that row
+                primary.Checked = true;
+                Assert.Equal("Y", person.ADDRESS[1].PRIMARY);
                 delete.PerformClick();
                 Assert.Equal(DataRowState.Deleted, person.ADDRESS.Rows[1].RowState);
                 Assert.NotEqual(DataRowState.Deleted, person.ADDRESS.Rows[0].RowState);
