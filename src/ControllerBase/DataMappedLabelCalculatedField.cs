@@ -201,10 +201,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase
 					// Text between placeholders is copied through as it is. For "{0} - {1}" with
 					// values "A" and "B", the result is built as "A", then "A - B".
 					resultString =  resultString + DisplayFormatString.Substring(lastMatchEndIndex, increments[i].Index - lastMatchEndIndex) + foundFieldProperValue;
-					// Text after the last placeholder is never appended; "Dr {0}." gives "Dr X",
-					// without the final dot.
 					lastMatchEndIndex = increments[i].Index + foundStringLength;
 			    }
+			    // Text after the last placeholder ends the result: "Dr {0}." gives "Dr X.".
+			    resultString = resultString + DisplayFormatString.Substring(lastMatchEndIndex);
 			}
 			else
 			{

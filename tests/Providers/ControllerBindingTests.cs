@@ -220,7 +220,7 @@ namespace Tests.Providers
             controller.ControllerFields["PhonePrefix"] = phonePrefix;
             controller.ControllerFields["Phone"] = new CalculatedBoundedField("Phone", controller, new DSCBindMappingFormat("PatientDetail", "ADDRESS", "PHONE_NUMBER"), phonePrefix) { IsCalculateOnLoad = true };
             controller.ControllerFields["FullName"] = new DataMappedLabelCalculatedField("FullName", controller, new IBindMappingFormat[] {
-                new DSCBindMappingFormat("PatientDetail", "PERSON", "FIRST_NAME"), new DSCBindMappingFormat("PatientDetail", "PERSON", "LAST_NAME") }, "{1}, {0}");
+                new DSCBindMappingFormat("PatientDetail", "PERSON", "FIRST_NAME"), new DSCBindMappingFormat("PatientDetail", "PERSON", "LAST_NAME") }, "{1} ({0})");
             IBinder binder = new DSCBinder();
             binder.SetDataToBinder(new ArrayList { patient });
             controller.DataBinder = binder;
@@ -229,13 +229,13 @@ namespace Tests.Providers
 
             Assert.Equal("+972", phonePrefix.CurrentValue);
             Assert.Equal("+972", controller.GetControllerField("Phone").CurrentValue);
-            Assert.Equal("Levi, Dana", controller.GetControllerField("FullName").CurrentValue);
+            Assert.Equal("Levi (Dana)", controller.GetControllerField("FullName").CurrentValue);
 
             country.CurrentValue = "US";
             first.CurrentValue = "Dina";
             Assert.Equal("+1", phonePrefix.CurrentValue);
             Assert.Equal("+1", address.PHONE_NUMBER);                 // written back into the row
-            Assert.Equal("Levi, Dina", controller.GetControllerField("FullName").CurrentValue);
+            Assert.Equal("Levi (Dina)", controller.GetControllerField("FullName").CurrentValue);
         }
 
         // The container reads the controller named on its tabs from the store, binds it to the data it loads and wires
