@@ -190,6 +190,7 @@ namespace Tests.Providers
                 foreach (var strategy in dw.strategyProvider.GetStrategyByType(typeof(Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.NegativeButtonClickedStrategy)))
                     strategy.PerformStrategy(dw, null);                   // the host, for the whole window
                 Assert.Equal("N", reading.OVERALL_INTERPRETATION);
+                Assert.Equal(new Control[] { dw }, form.Controls.Cast<Control>());   // no "Loading..." screen left over the form
             }
         }
 

@@ -38,7 +38,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy
                 // FindParent walks up the parents until it finds a Form and returns null when
                 // there is none.
                 Form frm = FindParent(parentWd);
-                GuiHelper.RemoveLoadingScreen(frm);
+                GuiHelper.HideWithLoadingScreen(frm);
 
                 // set values
                 if (mParametersByParamName.ContainsKey("NEGATIVE_INTERPRETATION_SET_BUTTON"))
@@ -54,7 +54,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy
                 // shown.
                 parentWd.Refresh();
 
-                GuiHelper.HideWithLoadingScreen(frm);
+                GuiHelper.RemoveLoadingScreen(frm);
             }
         }
 
