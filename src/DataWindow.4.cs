@@ -460,6 +460,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 
                 // only activate tabs after everything is loaded to ensure FTP control is loaded
                 // before activating it, so that its own load is cached.
+                // The controls a show condition's filter names are loaded first, so a parked
+                // window judges its condition on this record's values.
+                foreach (Control ctr in mControlsCachedExcludingLables)
+                    if (ctr is ShowCondition) LoadFilterDependentControls(ctr);
                 TabActivation();
 
 			// A control without a parent is still loaded

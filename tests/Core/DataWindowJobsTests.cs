@@ -620,6 +620,9 @@ namespace Tests.Core
             dw.fieldInfoProvider.SetDataSet(enabled, "ApplicationUser");
             dw.fieldInfoProvider.SetDataTable(enabled, "APPLICATION_USER");
             dw.fieldInfoProvider.SetField(enabled, "ENABLED");
+            dw.fieldInfoProvider.SetFilterField(enabled, "PERSON_KEY");
+            dw.fieldInfoProvider.SetFilterValue(enabled, "{c:txtKey}");
+            dw.Controls.Remove(dw.cbxGender); // its lookup filter would load txtKey early
             page.Controls.Add(dw);
             mForm.Show();
             return dw;
@@ -659,7 +662,7 @@ namespace Tests.Core
             Assert.Contains(user, (List<TabPage>)tabs.Tag);
 
             ds.Tables["APPLICATION_USER"].Rows[0]["ENABLED"] = "Y";
-            dw.TabActivation();
+            dw.LoadData(new ArrayList { ds });
             Assert.Equal(new[] { first, user }, tabs.TabPages.Cast<TabPage>().ToArray());
             Assert.DoesNotContain(user, (List<TabPage>)tabs.Tag);
         }
