@@ -568,16 +568,17 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
 
                 foreach (Control ctr in (ArrayList)mDataGridLinks[grdName])
                 {
+                    bool ctrEnabled = enabled;
                     if (enabled)
                     {
-                        // A control in a read-only group stays disabled, and from then on every
-                        // later control in this list is disabled too, because enabled stays false.
+                        // A control in a read-only group stays disabled; each control is judged
+                        // on the value passed in.
                         DataWindow dw = ControlHelper.FindParentDataWindow(dg);
                         Control oParentGroupBox = ctr.Parent;
                         if (oParentGroupBox != null)
                             if (dw.fieldInfoProvider.GetReadOnlyGroupWraper(oParentGroupBox))
                             {
-                                enabled = false;
+                                ctrEnabled = false;
                             }
 
                     }
@@ -591,14 +592,14 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
                         Control oCtr = ControlHelper.FindControlByName(strText, mDw);
                         if (oCtr != null)
                         {
-                            oCtr.Enabled = enabled;
+                            oCtr.Enabled = ctrEnabled;
                         }
                     }
                     // End DT 959273==
-                    if (!enabled)
+                    if (!ctrEnabled)
                         ValidationiProvider.MySetError(mDw.errProvider, ctr, "");
 
-                    ctr.Enabled = enabled;
+                    ctr.Enabled = ctrEnabled;
                 }
             }
         }

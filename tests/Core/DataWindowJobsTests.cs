@@ -666,5 +666,25 @@ namespace Tests.Core
             Assert.Equal(new[] { first, user }, tabs.TabPages.Cast<TabPage>().ToArray());
             Assert.DoesNotContain(user, (List<TabPage>)tabs.Tag);
         }
+
+        [Fact]
+        public void ALinkedControlIsEnabledWithItsRowUnlessItsOwnGroupIsReadOnly()
+        {
+            UserWindow dw = new UserWindow();
+            GroupBox locked = new GroupBox { Name = "grpLocked" };
+            TextBox lockedStreet = new TextBox { Name = "txtLockedStreet" };
+            locked.Controls.Add(lockedStreet);
+            dw.Controls.Add(locked);
+            dw.Controls.SetChildIndex(locked, 0); // linked before txtRowStreet
+            dw.fieldInfoProvider.SetReadOnlyGroupWraper(locked, true);
+            dw.fieldInfoProvider.SetDataSet(lockedStreet, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(lockedStreet, "ADDRESS");
+            dw.fieldInfoProvider.SetField(lockedStreet, "STREET_ADDRESS");
+            dw.fieldInfoProvider.SetLinkedToDataGridRow(lockedStreet, "dgAddress");
+            Show(dw, Users(100));
+            dw.mLinkedDataTable.SetLinkedItemsEnabled(dw.dgAddress, "dgAddress", true);
+            Assert.False(lockedStreet.Enabled);
+            Assert.True(dw.txtRowStreet.Enabled);
+        }
     }
 }
