@@ -138,16 +138,16 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
         }
 
         #region Mapping
-        [DefaultValue("")]
+        [DefaultValue(""), TypeConverter(typeof(DataSetNameConverter))]
         public string GetDataSet(Component c) { return Str(c, "DataSet"); }
         public void SetDataSet(Component c, string v) { Put(c, "DataSet", v); }
-        [DefaultValue("")]
+        [DefaultValue(""), TypeConverter(typeof(TableNameConverter))]
         public string GetDataTable(Component c) { return Str(c, "DataTable"); }
         public void SetDataTable(Component c, string v) { Put(c, "DataTable", v); }
-        [DefaultValue("")]
+        [DefaultValue(""), TypeConverter(typeof(FieldNameConverter))]
         public string GetField(Component c) { return Str(c, "Field"); }
         public void SetField(Component c, string v) { Put(c, "Field", v); }
-        [DefaultValue("")]
+        [DefaultValue(""), TypeConverter(typeof(FilterNameConverter))]
         public string GetFilterField(Component c) { return Str(c, "FilterField"); }
         public void SetFilterField(Component c, string v) { Put(c, "FilterField", v); }
         [DefaultValue("")]
@@ -193,12 +193,16 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
         #endregion
 
         #region Lookups
+        [TypeConverter(typeof(SourceDataSetNameConverter))]
         public string GetLookupDataSet(Component c) { return Str(c, "LookupDataSet"); }
         public void SetLookupDataSet(Component c, string v) { Put(c, "LookupDataSet", v); }
+        [TypeConverter(typeof(SourceTableNameConverter))]
         public string GetLookupDataTable(Component c) { return Str(c, "LookupDataTable"); }
         public void SetLookupDataTable(Component c, string v) { Put(c, "LookupDataTable", v); }
+        [TypeConverter(typeof(SourceFieldNameConverter))]
         public string GetLookupID(Component c) { return Str(c, "LookupID"); }
         public void SetLookupID(Component c, string v) { Put(c, "LookupID", v); }
+        [TypeConverter(typeof(SourceFieldNameConverter))]
         public string GetLookupDesc(Component c) { return Str(c, "LookupDesc"); }
         public void SetLookupDesc(Component c, string v) { Put(c, "LookupDesc", v); }
         public string GetLookupFilterField(Component c) { return Str(c, "LookupFilterField"); }
@@ -282,6 +286,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
             return ds;
         }
 
+        [Editor(typeof(Providers.Editors.DefaultValuesEditor), typeof(System.Drawing.Design.UITypeEditor))]
         public string GetDefaultValuesEditor(Component c) { return Str(c, "DefaultValuesEditor"); }
         public void SetDefaultValuesEditor(Component c, string v) { Put(c, "DefaultValuesEditor", v); }
         public string GetDisabledDefaultValue(Component c) { return Str(c, "DisabledDefaultValue"); }

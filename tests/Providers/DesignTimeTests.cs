@@ -286,13 +286,19 @@ namespace Tests.Providers
                     converter.GetStandardValues(new Context(instance, TypeDescriptor.CreateProperty(typeof(Control), property.Length > 0 ? property : "Value", typeof(string)), designer))
                         .Cast<object>().Select(o => o.ToString()).ToArray();
 
-                string[] sets = List(new DataSetNameConverter(), city);
+                designer.Add(city, city.Name);                  // the property grid shows the provider's properties of a sited control
+                designer.Add(usage, usage.Name);
+                TypeConverter Of(Control instance, string property) => TypeDescriptor.GetProperties(instance)[property].Converter;
+                string[] sets = List(Of(city, "DataSet"), city);
                 Assert.Contains("PersonResource", sets);
                 Assert.DoesNotContain("PersonDetail", sets);
-                Assert.Contains("STREET_ADDRESS", List(new FieldNameConverter(), city));
-                Assert.Contains("<FreeForm>", List(new FilterNameConverter(), city, "FilterField"));
-                Assert.Contains("ADDRESS_USAGE", List(new SourceTableNameConverter(), usage));
-                Assert.Contains("DESCRIPTION", List(new SourceFieldNameConverter(), usage));
+                Assert.Contains("ADDRESS", List(Of(city, "DataTable"), city));
+                Assert.Contains("STREET_ADDRESS", List(Of(city, "Field"), city));
+                Assert.Contains("<FreeForm>", List(Of(city, "FilterField"), city, "FilterField"));
+                Assert.Contains("AddressUsage", List(Of(usage, "LookupDataSet"), usage));
+                Assert.Contains("ADDRESS_USAGE", List(Of(usage, "LookupDataTable"), usage));
+                Assert.Contains("DESCRIPTION", List(Of(usage, "LookupDesc"), usage));
+                Assert.IsType<DefaultValuesEditor>(TypeDescriptor.GetProperties(city)["DefaultValuesEditor"].GetEditor(typeof(System.Drawing.Design.UITypeEditor)));
                 string[] grids = List(new DataGridConverter(), addresses);
                 Assert.DoesNotContain("dgADDRESS", grids);
                 Assert.Contains(designer.Components.OfType<DataGrid>(), g => g.Name != "dgADDRESS" && grids.Contains(g.Name));
