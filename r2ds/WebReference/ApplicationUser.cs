@@ -6,7 +6,7 @@ public partial class ApplicationUser : DataSet {
   public ApplicationUser() { Schema.Init(this, "ApplicationUser", new APPLICATION_USERDataTable(), new RESOURCE_IDDataTable(), new USER_X_MOD_SCHED_GROUPDataTable(), new PERSONDataTable(), new ADDRESSDataTable()); }
   public APPLICATION_USERDataTable APPLICATION_USER => (APPLICATION_USERDataTable)Tables["APPLICATION_USER"];
   public partial class APPLICATION_USERDataTable : TypedTable<APPLICATION_USERRow> {
-    public APPLICATION_USERDataTable() : base("APPLICATION_USER", b => new APPLICATION_USERRow(b), "PREFERENCES:s WORKLIST_ORGANIZATIONS:s USERID:s FILE_SCHEMA:d VUE_MOTION_USERNAME:s VUE_MOTION_PASSWORD:s PERSON_KEY:d ENABLED:s PASSWORD:s PASSWORD_NEVER_EXPIRE:s", "") { }
+    public APPLICATION_USERDataTable() : base("APPLICATION_USER", b => new APPLICATION_USERRow(b), "PREFERENCES:s WORKLIST_ORGANIZATIONS:s USERID:s FILE_SCHEMA:d VUE_MOTION_USERNAME:s VUE_MOTION_PASSWORD:s PERSON_KEY:d ENABLED:s PASSWORD:s PASSWORD_NEVER_EXPIRE:s", "PERSON_KEY") { }
     public DataColumn PREFERENCESColumn => Columns["PREFERENCES"];
     public DataColumn WORKLIST_ORGANIZATIONSColumn => Columns["WORKLIST_ORGANIZATIONS"];
     public DataColumn USERIDColumn => Columns["USERID"];

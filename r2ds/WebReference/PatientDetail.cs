@@ -6,7 +6,7 @@ public partial class PatientDetail : DataSet {
   public PatientDetail() { Schema.Init(this, "PatientDetail", new ADDRESSDataTable(), new PATIENTDataTable(), new PATIENT_ID_LISTDataTable(), new PERSONDataTable(), new RADIATION_DOSEDataTable(), new VITAL_SIGNSDataTable()); Schema.Rel(this, "PERSON", "PERSON_KEY", "PATIENT", "PATIENT_PERSON_KEY"); Schema.Rel(this, "PERSON", "PERSON_KEY", "PATIENT_ID_LIST", "PATIENT_PERSON_KEY"); Schema.Rel(this, "PERSON", "PERSON_KEY", "ADDRESS", "PERSON_KEY"); }
   public ADDRESSDataTable ADDRESS => (ADDRESSDataTable)Tables["ADDRESS"];
   public partial class ADDRESSDataTable : TypedTable<ADDRESSRow> {
-    public ADDRESSDataTable() : base("ADDRESS", b => new ADDRESSRow(b), "PRIMARY:s PHONE_NUMBER:s STREET_ADDRESS:s CITY:s COUNTRY:s POSTAL_CODE:s ADDRESS_KEY:d PERSON_KEY:d", "") { }
+    public ADDRESSDataTable() : base("ADDRESS", b => new ADDRESSRow(b), "PRIMARY:s PHONE_NUMBER:s STREET_ADDRESS:s CITY:s COUNTRY:s POSTAL_CODE:s ADDRESS_KEY:d PERSON_KEY:d", "ADDRESS_KEY") { }
     public DataColumn PRIMARYColumn => Columns["PRIMARY"];
     public DataColumn PHONE_NUMBERColumn => Columns["PHONE_NUMBER"];
     public DataColumn STREET_ADDRESSColumn => Columns["STREET_ADDRESS"];

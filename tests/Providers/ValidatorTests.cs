@@ -185,6 +185,12 @@ namespace Tests.Providers
             modalities.MODALITY.FindByMODALITY_KEY(2m).CODE = "MR2";   // renamed but not yet saved: the stored MR1 still counts
             added.CODE = "MR1";
             Assert.Equal("This value already exists in the table Modality", Validate(new TextBox(), "MustBeUnique", "MODALITY", "CODE", "CoreLT_Modality", modalities));
+
+            var users = RISDataStore.getInstance().getUserDetailByUserID("admin", true);   // the user window's txtUserid1: a new user takes admin's ID
+            var user = users.APPLICATION_USER.NewAPPLICATION_USERRow();
+            user.PERSON_KEY = -1m; user.USERID = "admin";
+            users.APPLICATION_USER.AddAPPLICATION_USERRow(user);
+            Assert.Equal("This value already exists in the table ApplicationUser", Validate(new TextBox(), "MustBeUnique", "APPLICATION_USER", "USERID", "CoreUserInfo", users));
         }
 
         [Fact]
