@@ -250,6 +250,8 @@ namespace Tests.Providers
                     { { "GRID", grid }, { "COLUMN_NAME", new TextBox { Text = "PRIMARY" } }, { "CHECKBOX", primary } });
                 form.Show();
                 dw.LoadData(new ArrayList { patient });
+                dw.ResetControlsFlag = true;                       // cleared as ClearDWControls clears it, and loaded again: the grid gets a new view
+                dw.LoadData(new ArrayList { patient });
 
                 ((CurrencyManager)grid.BindingContext[grid.DataSource]).Position = 1;
                 primary.Checked = true;

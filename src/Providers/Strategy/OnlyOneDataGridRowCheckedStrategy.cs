@@ -17,6 +17,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy
         private DataGridTable mDataGrid;
         private string mColumnName;
         private CheckBox mCheckBox;
+        private DataView mDataView;
         public void PerformStrategy(DataWindow dw, Control sender)
         {
         }
@@ -32,6 +33,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy
         }
         public void _DataSourceChanged(object sender, EventArgs e)
         {
+            // The view the grid leaves keeps no handler: on the same table it would answer every change too.
+            EventHelper.UnRegisterEvent(mDataView, "ListChanged", new ListChangedEventHandler(HandleUncheckedRows));
+            mDataView = mDataGrid.DataSource as DataView;
             if (mDataGrid.DataSource is DataView)
             {
                 EventHelper.RegisterEvent((DataView)mDataGrid.DataSource, "ListChanged", new ListChangedEventHandler(HandleUncheckedRows));
