@@ -616,6 +616,9 @@ namespace Tests.Core
             dw.fieldInfoProvider.SetDataSet(enabled, "ApplicationUser");
             dw.fieldInfoProvider.SetDataTable(enabled, "APPLICATION_USER");
             dw.fieldInfoProvider.SetField(enabled, "ENABLED");
+            dw.fieldInfoProvider.SetFilterField(enabled, "PERSON_KEY");
+            dw.fieldInfoProvider.SetFilterValue(enabled, "{c:txtKey}");
+            dw.Controls.Remove(dw.cbxGender); // its lookup filter would load txtKey early
             page.Controls.Add(dw);
             mForm.Show();
             return dw;
@@ -655,9 +658,29 @@ namespace Tests.Core
             Assert.Contains(user, (List<TabPage>)tabs.Tag);
 
             ds.Tables["APPLICATION_USER"].Rows[0]["ENABLED"] = "Y";
-            dw.TabActivation();
+            dw.LoadData(new ArrayList { ds });
             Assert.Equal(new[] { first, user }, tabs.TabPages.Cast<TabPage>().ToArray());
             Assert.DoesNotContain(user, (List<TabPage>)tabs.Tag);
+        }
+
+        [Fact]
+        public void ALinkedControlIsEnabledWithItsRowUnlessItsOwnGroupIsReadOnly()
+        {
+            UserWindow dw = new UserWindow();
+            GroupBox locked = new GroupBox { Name = "grpLocked" };
+            TextBox lockedStreet = new TextBox { Name = "txtLockedStreet" };
+            locked.Controls.Add(lockedStreet);
+            dw.Controls.Add(locked);
+            dw.Controls.SetChildIndex(locked, 0); // linked before txtRowStreet
+            dw.fieldInfoProvider.SetReadOnlyGroupWraper(locked, true);
+            dw.fieldInfoProvider.SetDataSet(lockedStreet, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(lockedStreet, "ADDRESS");
+            dw.fieldInfoProvider.SetField(lockedStreet, "STREET_ADDRESS");
+            dw.fieldInfoProvider.SetLinkedToDataGridRow(lockedStreet, "dgAddress");
+            Show(dw, Users(100));
+            dw.mLinkedDataTable.SetLinkedItemsEnabled(dw.dgAddress, "dgAddress", true);
+            Assert.False(lockedStreet.Enabled);
+            Assert.True(dw.txtRowStreet.Enabled);
         }
     }
 }
