@@ -88,7 +88,8 @@ namespace Tests.Scheduling
             Application.DoEvents();
         }
 
-        // Resizing the booking's lower edge down to 09:30, then dragging it to CT room 2 at 10:30: the SPS row follows.
+        // Resizing the booking's lower edge down to 09:30, then dragging it to CT room 2 at 10:30: the SPS row follows. A click
+        // elsewhere between works the durations out again, and the resized length stays.
         [Fact]
         public void ResizingAndDraggingTheBookingChangeItsSpsRow()
         {
@@ -97,6 +98,8 @@ namespace Tests.Scheduling
                 var calendar = OpenWindow(form);
                 var board = BoardOnTheBookingsDay(calendar);
                 Drag(board, "1", At(9, 5), "1", At(9, 30), resize: true);
+                Assert.Equal(30m, SpsRow(calendar)["DURATION"]);
+                Mouse(board, "Down", PointOf(board, "1", At(12, 0)));
                 Assert.Equal(30m, SpsRow(calendar)["DURATION"]);
 
                 Drag(board, "1", At(9, 5), "3", At(10, 35));
@@ -125,9 +128,9 @@ namespace Tests.Scheduling
             }
         }
 
-        // Right-clicking the booking: the menu's items; reset duration drops a duration modifier; zoom 300%; show details
-        // gives the store's bookings their SPS, so edit raises it for the host; change resources opens the studies group;
-        // remove (answered yes) unbooks the study.
+        // Right-clicking the booking: the menu's items; reset duration drops a duration modifier; zoom 300%; with details shown
+        // the booking stands once (the store's copy of it left out) and edit raises its SPS for the host; change resources
+        // opens the studies group; remove (answered yes) unbooks the study.
         [Fact]
         public void RightClickMenuZoomsResetsShowsDetailsEditsAndRemoves()
         {
@@ -161,8 +164,8 @@ namespace Tests.Scheduling
                 AppointmentCalendarCtr.EditAppointmentClick += onEdit;
                 try
                 {
-                    var stored = board.CalendarInfo.Appointments.Cast<Appointment>().Single(a => a.SPS_ID == 600m);
-                    var sr = RectOf(board, stored);
+                    Assert.Single(board.CalendarInfo.Appointments.Cast<Appointment>(), a => a.StartDateTime == At(9, 0));
+                    var sr = RectOf(board, Booking(board));
                     rightClick(new Point(sr.X + sr.Width / 2, sr.Y + 4));
                     item("Edit Appointment").PerformClick();
                     Assert.Equal(600m, edited);
@@ -181,6 +184,33 @@ namespace Tests.Scheduling
                 }
                 finally { MessageBoxCS.Answerer = null; }
                 Assert.True(SpsRow(calendar).IsNull("START_DATETIME"));
+            }
+        }
+
+        // With unavailable rooms hidden (the setting and the user's preference), ticking "Show Unavailable Modalities" reloads
+        // the board, which then still takes the Delete of the booking: the study is unbooked.
+        [Fact]
+        public void AfterShowingUnavailableRoomsDeletingTheBookingUnbooksTheStudy()
+        {
+            var settings = (Dictionary<string, string>)typeof(Velneto.RISr2.Configuration.SystemConfiguration).GetField("mValues", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GUIConfiguration.getInstance());
+            settings["HideUnavailableRooms"] = "Y";
+            UserPreferenceContainer.getInstance("admin").SetValue("HideUnavailableModalites", "Y");
+            try
+            {
+                using (var form = NewForm())
+                {
+                    var calendar = OpenWindow(form);
+                    var board = BoardOnTheBookingsDay(calendar);
+                    ((CheckBox)calendar.Controls.Find("chkShowUnavailable", true)[0]).Checked = true;
+                    board.CalendarInfo.SelectedAppointments.Add(Booking(board));
+                    typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(board, new object[] { new KeyEventArgs(Keys.Delete) });
+                    Assert.True(SpsRow(calendar).IsNull("START_DATETIME"));
+                }
+            }
+            finally
+            {
+                settings.Remove("HideUnavailableRooms");
+                UserPreferenceContainer.getInstance("admin").SetValue("HideUnavailableModalites", null);
             }
         }
 

@@ -913,12 +913,13 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             if (chkShowUnavailable.Checked)
             {
                 // Showing unavailable rooms rebuilds the room list and reloads the appointments
-                // for the active day. The loading flag is left set here.
+                // for the active day.
                 CalledByStep1_LimitListOfModalitiesShown();
                 LoadApts_mBlnLoading = true;
                 CalledByStep1_LoadPrevApts(this.mSpsDetail);
                 LoadApts_LoadDay(ultraCalendarInfo1.ActiveDay.Date);
                 ShowUnAvaiableModalities((List<string>)lstValidModalities, ultraCalendarInfo1.ActiveDay.Date);
+                LoadApts_mBlnLoading = false;
             }
             else
             {

@@ -870,12 +870,16 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 					mInsertedStudyList = new List<decimal>();
 					if (mResizedAppointment != null)
 					{
+						// The new length goes to the study's duration modifier, so durations worked out
+						// again (AdjustDurations, Suggest, booking) keep it.
+						mOnlyChangeDurationModifier = true;
 						CalendarEvents_calTimeSlots_AfterAppointmentXYZ(sender, new AppointmentEventArgs(mResizedAppointment));
 					}
 
 				}
 				finally
 				{
+					mOnlyChangeDurationModifier = false;
 					mAppointmentResized = false;
 					mResizedAppointment = null;
 					mIsInsertMultiResource = false;

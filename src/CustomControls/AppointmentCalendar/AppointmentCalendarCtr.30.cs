@@ -83,6 +83,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             mSpsDetail = spsDetail;
             foreach (DataRow rp in mSpsDetail.REQUESTED_PROCEDURE.Select("PATIENT_PERSON_KEY IS NOT NULL"))
                 patientKey = (decimal)rp["PATIENT_PERSON_KEY"];
+            spsPKs = mSpsDetail.SPS.Select().Select(s => (decimal)s["SPS_ID"]).ToList(); // the patient's own studies, taken out of the store's list of the day (LoadApts_OurGetSPSList)
             mPatientScheduleSchemaKey = GetDefaultScheduleSchemaKey(); // the patient record carries no scheme of its own
             if (SchedulingSettingsState == null)
                 InitSchedulingSettingsState(mSpsDetail);

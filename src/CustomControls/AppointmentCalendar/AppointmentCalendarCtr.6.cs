@@ -110,6 +110,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                                     Appointment NewApp = new Appointment(StartTime, EndTime);
                                     NewApp.StudyKeys = new List<decimal>();
                                     NewApp.StudyKeys.Add(oSPSRow.SPS_CODE_KEY);
+                                    NewApp.SPS_ID = oSPSRow.SPS_ID;
                                     NewApp.Description = "";
 
                                     if (!oSPSRow.IsSERIES_SEQUENCE_IDNull())
@@ -133,6 +134,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                                 Appointment NewApp = new Appointment(StartTime, EndTime);
                                 NewApp.StudyKeys = new List<decimal>();
                                 NewApp.StudyKeys.Add(oSPSRow.SPS_CODE_KEY);
+                                NewApp.SPS_ID = oSPSRow.SPS_ID;
                                 NewApp.Description = "";
 
                                 if (!oSPSRow.IsSERIES_SEQUENCE_IDNull())
