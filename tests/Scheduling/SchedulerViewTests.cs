@@ -46,9 +46,9 @@ namespace Tests.Scheduling
         }
 
         // The window opened on the booking's day, then one item of its View menu chosen.
-        static AppointmentCalendarCtr OpenOnMonday(Form form, string viewItem = null)
+        static AppointmentCalendarCtr OpenOnMonday(Form form, string viewItem = null, Action<SPSDetail> prepare = null)
         {
-            var calendar = OpenWindow(form);
+            var calendar = OpenWindow(form, prepare: prepare);
             Settle(calendar);
             var info = DayBoard(calendar).CalendarInfo;
             info.ActiveDay = info.GetDay(Monday, true);
@@ -98,14 +98,22 @@ namespace Tests.Scheduling
         }
 
         // Availability: for the patient's study, a tab per room it can use (in the user's section) and a column per day
-        // from the active day, a week by default; the CT head's booking stands in Monday's column.
+        // from the active day, a week by default; the CT head's booking stands in Monday's column. The patient's second
+        // CT study (with contrast) has no room, start or procedures yet, as the shipped SPS_CODE level allows.
         [Fact]
         public void AvailabilityViewShowsTheStudysRoomWithItsBookingInTheDaysColumn()
         {
             using (var form = new SchedulingForm { Size = new Size(1200, 800) })
             {
                 RISShellViewDataElements.SectionCode = 1; // the host's section: the hospital
-                var calendar = OpenOnMonday(form, "ToolStripMenuItemAvailability");
+                var calendar = OpenOnMonday(form, "ToolStripMenuItemAvailability", sps =>
+                {
+                    var contrast = sps.SPS.NewSPSRow();
+                    contrast.SPS_ID = 601; contrast.SPS_CODE_KEY = 3; contrast.REQUESTED_PROCEDURE_ID = 500; contrast.DESCRIPTION = "CT Head with contrast";
+                    contrast.DURATION = 20; contrast.MODALITY_SCHEDULE_GROUP_KEY = 1;
+                    sps.SPS.AddSPSRow(contrast);
+                    sps.AcceptChanges();
+                });
                 var overview = Field<AvailabilityCtr>(calendar, "AppointmentAvailibityCtrl");
                 overview.btnApplyRange.PerformClick(); // the range the view set from the active day
                 Assert.Equal(new[] { 1m, 3m }, overview.tabControl1.TabPages.Cast<TabPage>().Select(p => Convert.ToDecimal(p.Tag)).OrderBy(k => k)); // CT Rooms 1 and 2
@@ -202,6 +210,8 @@ namespace Tests.Scheduling
                 Assert.Contains("A modality filter is applied.", ((Label)summary.Controls[0]).Text); // the button's hover summary
                 Assert.False(form.SchedulingSettingsState.IsValidModality(1));
                 Assert.False(DayBoard(calendar).CalendarInfo.Owners["1"].Visible); // the window reloaded the calendar
+                using (var image = new Bitmap(400, 300))
+                    DayBoard(calendar).DrawToBitmap(image, new Rectangle(0, 0, 400, 300)); // the board without rooms paints
                 Assert.DoesNotContain("1", (List<string>)typeof(AppointmentCalendarCtr).GetMethod("Modalities_getListOfValidModalities", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(calendar, null));
 
                 // A scheduling screen's state (group and organisation filters), set up after a new login, starts from the default.

@@ -302,7 +302,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             }
             string pCode = "";
             if (!isUnlisted &&
-                Velneto.RISr2.r2Common.Utils.GUIConfiguration.getInstance().ProcedureCodeLevelAtSchedule == SystemConfiguration.ProcedureCodeLevel.SPS_CODE) {
+                Velneto.RISr2.r2Common.Utils.GUIConfiguration.getInstance().ProcedureCodeLevelAtSchedule == SystemConfiguration.ProcedureCodeLevel.ORDER_ITEM) {
                 SPSCodes.SPS_CODERow row1 = ProcedureCodePickerCtr.mSpCodes.SPS_CODE.FindBySPS_CODE_KEY(sps_code);
                 if ((row1 != null)) {
                     pCode = row1.DESCRIPTION;

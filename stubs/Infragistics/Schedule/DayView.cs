@@ -261,10 +261,11 @@ namespace Infragistics.Win.UltraWinSchedule
             return null;
         }
 
-        /// <summary>The background colour of a cell: the callback's colour, cached until ClearTimeColourCache.</summary>
+        /// <summary>The background colour of a cell: the callback's colour, cached until ClearTimeColourCache; the
+        /// unassigned owner's cells (the column shown when no owner is) take the plain background without it.</summary>
         private Color CellColor(Owner owner, DateTime time)
         {
-            if (SetupBackgroundColor == null || calendarInfo == null) return Appearance.BackColor.IsEmpty ? BackColor : Appearance.BackColor;
+            if (SetupBackgroundColor == null || calendarInfo == null || owner.IsUnassigned) return Appearance.BackColor.IsEmpty ? BackColor : Appearance.BackColor;
             if (!calendarInfo.Owners.TryGetTimeColour(owner.Key, time, out Color c))
             {
                 c = SetupBackgroundColor(this, owner.Key, time);
