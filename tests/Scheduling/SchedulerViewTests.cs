@@ -58,11 +58,13 @@ namespace Tests.Scheduling
             return calendar;
         }
 
-        // Month: each day's note is the free time of the shown rooms in the valid colour (Available), less the bookings.
+        // Month: each day's note is the free time of the shown rooms in the valid colour (Available), less the bookings,
+        // here of CT room 1, the one room the hosting screen's settings keep.
         [Fact]
         public void MonthViewNotesEachDaysFreeMinutesFromTheTemplatesHolidaysAndBookings()
         {
-            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            UserContext.getInstance().Login("admin", "");
+            using (var form = new SchedulingForm { Size = new Size(1200, 800), SchedulingSettingsState = new SchedulingSettingsState { SelectedModalitiesKeys = new List<decimal> { 1 } } })
             {
                 var calendar = OpenOnMonday(form, "ToolStripMnubtnMonth");
                 var notes = DayBoard(calendar).CalendarInfo.Notes;
@@ -70,6 +72,7 @@ namespace Tests.Scheduling
                 Func<DateTime, string> note = day => notes.Cast<Note>().Single(n => n.Date == day).Description;
                 Assert.Equal("525 min", note(Monday));              // 08:00-17:00 less the CT head's 15 minutes
                 Assert.Equal("540 min", note(Monday.AddDays(1)));
+                Assert.Equal("240 min", note(Monday.AddDays(3)));   // Thursday: the CT head's schedule exception takes 12:00-17:00
                 Assert.Equal("0 min", note(Monday.AddDays(4)));     // Christmas Day, a holiday
                 Assert.Equal("0 min", note(Monday.AddDays(5)));     // Saturday, closed by the template
             }
@@ -256,7 +259,8 @@ namespace Tests.Scheduling
         }
 
         // The viewer's day view: a study typed in its search box (search panel "SPSCodeSearch") leaves in the tree only
-        // the CT group's rooms that do that study (the CT head with contrast: room 1 alone, of rooms 1 and 3).
+        // the CT group's rooms that do that study (the CT head with contrast: room 1 alone, of rooms 1 and 3); the
+        // toolbar names the day the view shows.
         [Fact]
         public void StudyTypedInTheDayViewsSearchBoxLeavesItsRoomsInTheTree()
         {
@@ -276,6 +280,9 @@ namespace Tests.Scheduling
                 Application.DoEvents();
                 Assert.Equal(3m, view.GetSelectedSpsCodeKey());
                 Assert.Equal(new[] { "1" }, viewer.ModalityTree.GetAllActiveModalities());
+
+                Field<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(view, "dtAvailabilityFrom").DateTime = Monday.AddDays(3);
+                Assert.Equal(DateTimeUtil.AddDayOfWeekToDateFormat(Monday.AddDays(3)), Field<ToolStripLabel>(viewer, "toolStripTitle").Text); // the toolbar names the day
             }
         }
 

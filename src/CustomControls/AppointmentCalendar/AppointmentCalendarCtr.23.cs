@@ -333,6 +333,16 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                         }
                         lastTemplateKey = templateKey;
                     }// end of caclylation loop
+
+                    // An exception that starts later in the span cuts it off where it begins, as a booking does below,
+                    // so a caller that steps from span to span (the month view's summary) meets it.
+                    List<DateSpan> laterExceptions = new List<DateSpan>(mAvailabilityExceptionsByModality[modalityKey]);
+                    Dictionary<decimal, List<DateSpan>> exceptionsByCode;
+                    if (studyFromSPSCodeKeys.Count > 0 && ScheduleExceptionsByModality[decimal.Parse(modalityKey)].TryGetValue(mPatientScheduleSchemaKey, out exceptionsByCode) && exceptionsByCode.ContainsKey((decimal)studyFromSPSCodeKeys[0].Key))
+                        laterExceptions.AddRange(exceptionsByCode[(decimal)studyFromSPSCodeKeys[0].Key]);
+                    foreach (DateSpan exception in laterExceptions)
+                        if (exception.Start > timeOfDay && exception.Start < smallestEnd)
+                            smallestEnd = exception.Start;
                 }// the if can have more than one template
 
                 // Resources are checked only for slots that are otherwise available.
