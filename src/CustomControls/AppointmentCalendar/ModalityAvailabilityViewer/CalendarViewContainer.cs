@@ -93,7 +93,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
         private System.Windows.Forms.ToolStripLabel toolStripFiller;
         private System.Windows.Forms.ToolStripButton toolStripBtnDayView;
         private System.Windows.Forms.ToolStripButton toolStripBtnDetails;
-        private System.Windows.Forms.ToolStripLabel toolStripTitle;
+        internal System.Windows.Forms.ToolStripLabel toolStripTitle;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator5;

@@ -612,12 +612,13 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
         private void CalTimeSlotsAfterActiveDayChanged(object sender, AfterActiveDayChangedEventArgs e)
         {
-            // A null argument is ignored; otherwise the day becomes active and the time slots
-            // repaint.
+            // A null argument is ignored; otherwise the day becomes active, the time slots
+            // repaint and the container's toolbar names the day.
             if (e != null)
             {
                 this.calendarInfo.ActiveDay = e.Day;
                 this.calTimeSlots.Invalidate();
+                ParentContainer.toolStripTitle.Text = DateTimeUtil.AddDayOfWeekToDateFormat(e.Day.Date);
             }
         }
 
