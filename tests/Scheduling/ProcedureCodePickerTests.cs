@@ -86,5 +86,33 @@ namespace Tests.Scheduling
                 Assert.True(ctHead.Checked);
             }
         }
+
+        // Series (J34): once signed in, the picker reads the server's screen design and shows its series group's button;
+        // for an order on version 1 of the CT head follow-up, the group's list keeps version 1 and warns once that
+        // newer versions (2 and 3) exist.
+        [Fact]
+        public void SeriesButtonListsTheGroupsSeriesAndWarnsOnceOfANewerVersion()
+        {
+            UserContext.getInstance().Login("admin", "");
+            var spsDetail = RISDataStore.getInstance().getSPSDetails(600).spsDetail;
+            spsDetail.REQUESTED_PROCEDURE[0].STUDY_SERIES_KEY = 1;
+            using (var form = new SchedulingForm())
+            {
+                var picker = new ProcedureCodePickerCtr { Dock = DockStyle.Fill };
+                picker.SetSPSDetail(spsDetail); // as the procedure code edit button opens it
+                form.Controls.Add(picker);
+                form.Show();
+                Application.DoEvents();
+                var series = picker.pnlRPGroupButtons.Controls.OfType<Button>().Single(b => "SERIES".Equals(b.Tag));
+
+                var warnings = new System.Collections.Generic.List<string>();
+                Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = (text, caption, buttons) => { warnings.Add(text); return DialogResult.OK; };
+                try { series.PerformClick(); }
+                finally { Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = null; }
+                Assert.Equal(new[] { "You are currently using an older version of the Series CT head follow-up (version 3)." }, warnings);
+                var combo = (UltraComboEditor)typeof(ProcedureCodePickerCtr).GetField("cbxRPCodes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker);
+                Assert.Equal(new object[] { 1m }, combo.Items.Cast<Infragistics.Win.ValueListItem>().Skip(1).Select(i => i.DataValue));
+            }
+        }
     }
 }

@@ -51,6 +51,7 @@ namespace Velneto.RISr2.r2Common.Utils
             userID = userId;
             PlainTextPassword = password;
             RISDataStore.getInstance().UserName = userId;
+            RISDataStore.getInstance().Credentials = new System.Net.NetworkCredential(userId, password); // as the proxy's client signs its calls
             mModalityScheduleGroupKey = null;
             userDetail = detail;
 

@@ -8,6 +8,7 @@ namespace Velneto.RISr2.r2Common.DataSetItems.Scheduler
         public ScreenDesignSeries()
         {
             DataSetName = "ScreenDesignSeries";
+            Namespace = "http://tempuri.org/ScreenDesignSeries.xsd"; // the file's, as a typed data set's
             Tables.Add(new Series_GroupsDataTable());
         }
 

@@ -238,11 +238,9 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
             SeriesList.Add(ssr.NAME, SeriesListElementProperties);
           }
         }
-        // This check sits inside the loop and vMessage is never cleared, so once it is set the
-        // warning shows again for every later row.
-        if (vMessage.Trim() != "")
-          MessageBoxCS.Show(string.Format("You are currently using an older version of the Series {0}.", vMessage));
       }
+      if (vMessage.Trim() != "")
+        MessageBoxCS.Show(string.Format("You are currently using an older version of the Series {0}.", vMessage));
 
       if (logger.IsDebugEnabled)
         logger.DebugFormat("ProcedureCodePicker.GetAvailableStudySeriesDic finished");
