@@ -46,9 +46,9 @@ namespace Tests.Scheduling
         }
 
         // The window opened on the booking's day, then one item of its View menu chosen.
-        static AppointmentCalendarCtr OpenOnMonday(Form form, string viewItem = null)
+        static AppointmentCalendarCtr OpenOnMonday(Form form, string viewItem = null, Action<SPSDetail> prepare = null)
         {
-            var calendar = OpenWindow(form);
+            var calendar = OpenWindow(form, prepare: prepare);
             Settle(calendar);
             var info = DayBoard(calendar).CalendarInfo;
             info.ActiveDay = info.GetDay(Monday, true);
@@ -58,11 +58,13 @@ namespace Tests.Scheduling
             return calendar;
         }
 
-        // Month: each day's note is the free time of the shown rooms in the valid colour (Available), less the bookings.
+        // Month: each day's note is the free time of the shown rooms in the valid colour (Available), less the bookings,
+        // here of CT room 1, the one room the hosting screen's settings keep.
         [Fact]
         public void MonthViewNotesEachDaysFreeMinutesFromTheTemplatesHolidaysAndBookings()
         {
-            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            UserContext.getInstance().Login("admin", "");
+            using (var form = new SchedulingForm { Size = new Size(1200, 800), SchedulingSettingsState = new SchedulingSettingsState { SelectedModalitiesKeys = new List<decimal> { 1 } } })
             {
                 var calendar = OpenOnMonday(form, "ToolStripMnubtnMonth");
                 var notes = DayBoard(calendar).CalendarInfo.Notes;
@@ -70,6 +72,7 @@ namespace Tests.Scheduling
                 Func<DateTime, string> note = day => notes.Cast<Note>().Single(n => n.Date == day).Description;
                 Assert.Equal("525 min", note(Monday));              // 08:00-17:00 less the CT head's 15 minutes
                 Assert.Equal("540 min", note(Monday.AddDays(1)));
+                Assert.Equal("240 min", note(Monday.AddDays(3)));   // Thursday: the CT head's schedule exception takes 12:00-17:00
                 Assert.Equal("0 min", note(Monday.AddDays(4)));     // Christmas Day, a holiday
                 Assert.Equal("0 min", note(Monday.AddDays(5)));     // Saturday, closed by the template
             }
@@ -98,14 +101,22 @@ namespace Tests.Scheduling
         }
 
         // Availability: for the patient's study, a tab per room it can use (in the user's section) and a column per day
-        // from the active day, a week by default; the CT head's booking stands in Monday's column.
+        // from the active day, a week by default; the CT head's booking stands in Monday's column. The patient's second
+        // CT study (with contrast) has no room, start or procedures yet, as the shipped SPS_CODE level allows.
         [Fact]
         public void AvailabilityViewShowsTheStudysRoomWithItsBookingInTheDaysColumn()
         {
             using (var form = new SchedulingForm { Size = new Size(1200, 800) })
             {
                 RISShellViewDataElements.SectionCode = 1; // the host's section: the hospital
-                var calendar = OpenOnMonday(form, "ToolStripMenuItemAvailability");
+                var calendar = OpenOnMonday(form, "ToolStripMenuItemAvailability", sps =>
+                {
+                    var contrast = sps.SPS.NewSPSRow();
+                    contrast.SPS_ID = 601; contrast.SPS_CODE_KEY = 3; contrast.REQUESTED_PROCEDURE_ID = 500; contrast.DESCRIPTION = "CT Head with contrast";
+                    contrast.DURATION = 20; contrast.MODALITY_SCHEDULE_GROUP_KEY = 1;
+                    sps.SPS.AddSPSRow(contrast);
+                    sps.AcceptChanges();
+                });
                 var overview = Field<AvailabilityCtr>(calendar, "AppointmentAvailibityCtrl");
                 overview.btnApplyRange.PerformClick(); // the range the view set from the active day
                 Assert.Equal(new[] { 1m, 3m }, overview.tabControl1.TabPages.Cast<TabPage>().Select(p => Convert.ToDecimal(p.Tag)).OrderBy(k => k)); // CT Rooms 1 and 2
@@ -202,6 +213,8 @@ namespace Tests.Scheduling
                 Assert.Contains("A modality filter is applied.", ((Label)summary.Controls[0]).Text); // the button's hover summary
                 Assert.False(form.SchedulingSettingsState.IsValidModality(1));
                 Assert.False(DayBoard(calendar).CalendarInfo.Owners["1"].Visible); // the window reloaded the calendar
+                using (var image = new Bitmap(400, 300))
+                    DayBoard(calendar).DrawToBitmap(image, new Rectangle(0, 0, 400, 300)); // the board without rooms paints
                 Assert.DoesNotContain("1", (List<string>)typeof(AppointmentCalendarCtr).GetMethod("Modalities_getListOfValidModalities", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(calendar, null));
 
                 // A scheduling screen's state (group and organisation filters), set up after a new login, starts from the default.
@@ -246,7 +259,8 @@ namespace Tests.Scheduling
         }
 
         // The viewer's day view: a study typed in its search box (search panel "SPSCodeSearch") leaves in the tree only
-        // the CT group's rooms that do that study (the CT head with contrast: room 1 alone, of rooms 1 and 3).
+        // the CT group's rooms that do that study (the CT head with contrast: room 1 alone, of rooms 1 and 3); the
+        // toolbar names the day the view shows.
         [Fact]
         public void StudyTypedInTheDayViewsSearchBoxLeavesItsRoomsInTheTree()
         {
@@ -266,6 +280,9 @@ namespace Tests.Scheduling
                 Application.DoEvents();
                 Assert.Equal(3m, view.GetSelectedSpsCodeKey());
                 Assert.Equal(new[] { "1" }, viewer.ModalityTree.GetAllActiveModalities());
+
+                Field<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(view, "dtAvailabilityFrom").DateTime = Monday.AddDays(3);
+                Assert.Equal(DateTimeUtil.AddDayOfWeekToDateFormat(Monday.AddDays(3)), Field<ToolStripLabel>(viewer, "toolStripTitle").Text); // the toolbar names the day
             }
         }
 
