@@ -106,9 +106,8 @@ namespace Tests.Scheduling
                 var series = picker.pnlRPGroupButtons.Controls.OfType<Button>().Single(b => "SERIES".Equals(b.Tag));
 
                 var warnings = new System.Collections.Generic.List<string>();
-                Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = (text, caption, buttons) => { warnings.Add(text); return DialogResult.OK; };
-                try { series.PerformClick(); }
-                finally { Velneto.RISr2.r2Common.Controls.MessageBoxCS.Answerer = null; }
+                using (new MessageBoxes(warnings))
+                    series.PerformClick();
                 Assert.Equal(new[] { "You are currently using an older version of the Series CT head follow-up (version 3)." }, warnings);
                 var combo = (UltraComboEditor)typeof(ProcedureCodePickerCtr).GetField("cbxRPCodes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker);
                 Assert.Equal(new object[] { 1m }, combo.Items.Cast<Infragistics.Win.ValueListItem>().Skip(1).Select(i => i.DataValue));
