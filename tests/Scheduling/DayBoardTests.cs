@@ -244,6 +244,8 @@ namespace Tests.Scheduling
                 var calendar = OpenWindow(form);
                 var board = BoardOnTheBookingsDay(calendar);
                 var isValid = (Func<bool>)Delegate.CreateDelegate(typeof(Func<bool>), calendar, typeof(AppointmentCalendarCtr).GetMethod("IsValid", BindingFlags.NonPublic | BindingFlags.Instance));
+                for (var until = DateTime.Now.AddSeconds(10); calendar.ThreadCounter > 0 && DateTime.Now < until; ) Application.DoEvents();
+                Assert.True(isValid()); // unmoved, the booking is not counted against itself (Overbooked Modality, one a slot)
                 // Drags the booking, then waits for the validation in the background to mark it at its new start (a drag
                 // makes the bar good again; only the validation of the new start colours it red or clears its error level).
                 Action<DateTime, DateTime, Func<Appointment, bool>> dragAndValidate = (from, to, validated) =>

@@ -99,6 +99,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             LoadApts_mBlnLoading = true;
             try
             {
+                RISDataStore.getInstance().LoadSPSBookingSummaryAndUpdateModalitySignature(OriginalScheduledStudies(mSpsDetail), originalPersonKeys, false);
                 CalledByStep1_LoadPrevApts(mSpsDetail);
                 LoadApts_LoadDay(ultraCalendarInfo1.ActiveDay.Date);
             }

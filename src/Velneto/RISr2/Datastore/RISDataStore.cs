@@ -248,27 +248,29 @@ namespace Velneto.RISr2.Datastore
             return Summary("R", start, days, personKeys, (from, to, k) => getResourceSPSListByDateRange(from, to, k));
         }
 
-        /// <summary>Reloads the summaries of the days these procedures were and are booked on, for their modalities and the given resources.</summary>
+        /// <summary>Reloads the summaries of the days these procedures were and are booked on, for their modalities (less these stored procedures themselves) and the given resources.</summary>
         public void LoadSPSBookingSummaryAndUpdateModalitySignature(List<SPSDetail.SPSRow> rows, List<decimal> personKeys, bool reloadResources)
         {
             var days = new HashSet<DateTime>();
             var modalities = new HashSet<decimal>();
             foreach (SPSDetail.SPSRow r in rows)
             {
-                if (r.RowState == DataRowState.Deleted || r.RowState == DataRowState.Detached) continue;
+                if (r.RowState == DataRowState.Deleted) continue; // the calendar hands in detached copies of its stored rows
                 if (!r.IsSTART_DATETIMENull()) days.Add(r.START_DATETIME.Date);
                 if (!r.IsSTART_DATETIME_ORIGINALNull()) days.Add(r.START_DATETIME_ORIGINAL.Date);
                 if (!r.IsMODALITY_KEYNull()) modalities.Add(r.MODALITY_KEY);
             }
             lock (mSync)
                 foreach (DateTime d in days)
-                {
-                    foreach (decimal m in modalities) mSignatures.Remove("M|" + d.Ticks + "|" + m);
                     if (reloadResources && personKeys != null) foreach (decimal p in personKeys) mSignatures.Remove("R|" + d.Ticks + "|" + p);
-                }
             foreach (DateTime d in days)
             {
-                LoadSPSBookingSummary(d, 1, modalities.ToList());
+                // The given stored bookings are the caller's own: it shows and validates them itself, so they leave the counts.
+                foreach (decimal m in modalities)
+                {
+                    string sig = Signature(d, getModalitySPSListByDateRange(d, d.AddDays(1), m), rows.Select(r => r.SPS_ID).ToList());
+                    lock (mSync) mSignatures["M|" + d.Ticks + "|" + m] = sig;
+                }
                 if (reloadResources && personKeys != null) LoadResourceBookingSummary(d, 1, personKeys);
             }
         }
@@ -297,12 +299,12 @@ namespace Velneto.RISr2.Datastore
             return result;
         }
 
-        static string Signature(DateTime day, SPSList list)
+        static string Signature(DateTime day, SPSList list, List<decimal> skipSPS = null)
         {
             int[] counts = new int[24 * 60 / SlotMinutes];
             foreach (SPSList.VWSPSLISTRow r in list.VWSPSLIST)
             {
-                if (r.IsSTART_DATETIMENull()) continue;
+                if (r.IsSTART_DATETIMENull() || skipSPS != null && skipSPS.Contains((decimal)r["SPS_ID"])) continue;
                 int first = (int)((r.START_DATETIME - day).TotalMinutes / SlotMinutes);
                 int length = Math.Max(1, (int)Math.Ceiling((r.IsDURATIONNull() ? SlotMinutes : (double)r.DURATION) / SlotMinutes));
                 for (int s = Math.Max(0, first); s < Math.Min(counts.Length, first + length); s++) counts[s]++;
