@@ -76,7 +76,7 @@ namespace Tests.Scheduling
         }
 
         // Utilization: the booked share of each room's opening time over the chosen days, here the mornings (08:00-12:00)
-        // of Monday and Tuesday: 15 of 480 minutes.
+        // of Monday and Tuesday; the patient's own stored CT head is left out of the store's counts, as on the board.
         [Fact]
         public void UtilizationViewShowsTheBookedShareOfTheRoomsOpeningTime()
         {
@@ -92,7 +92,7 @@ namespace Tests.Scheduling
 
                 var usage = (DataTable)Field<UltraGrid>(calendar, "ugModalityUsage").DataSource;
                 Func<string, object> share = room => usage.Rows.Cast<DataRow>().Single(r => ((string)r[0]).StartsWith(room))[1];
-                Assert.Equal(3m, share("CT Room 1"));
+                Assert.Equal(0m, share("CT Room 1"));
                 Assert.Equal(0m, share("CT Room 2"));
             }
         }
