@@ -27,7 +27,9 @@ namespace Tests.Scheduling
             // double buffers fail to finalise after it has gone).
             protected override void Dispose(bool disposing)
             {
-                // The calendars' background validation ends first: it reports back to its calendar.
+                // The pointer leaves the board first (an appointment's tooltip raised while the form closes hangs on X11),
+                // and the calendars' background validation ends: it reports back to its calendar.
+                if (disposing) Cursor.Position = Point.Empty;
                 var calendars = disposing ? ControlHelper.GetControlsByType(this, typeof(AppointmentCalendarCtr)).Cast<AppointmentCalendarCtr>().ToList() : new List<AppointmentCalendarCtr>();
                 for (int idle = 0, i = 0; idle < 3 && i < 500; i++, System.Threading.Thread.Sleep(20))
                 {
@@ -68,6 +70,16 @@ namespace Tests.Scheduling
                 var calendar = OpenWindow(form);
                 Assert.Contains("1", calendar.GetAllActiveModalitiesFromModalityTree().Select(k => k.ToString()));
                 Assert.Contains(DayBoard(calendar).CalendarInfo.Appointments.Cast<Appointment>(), a => a.StartDateTime == new DateTime(2026, 12, 21, 9, 0, 0));
+                // On screen the board (not the summary), Suggest, walk-in (its drop-down too) and the buttons at the bottom right
+                // each lie on top at their centre.
+                Action<Control, string> onTop = (parent, name) =>
+                {
+                    var c = parent.Controls[name];
+                    Assert.Same(c, parent.GetChildAtPoint(new Point(c.Left + c.Width / 2, c.Top + c.Height / 2), GetChildAtPointSkip.Invisible));
+                };
+                foreach (var name in new[] { "panel2", "pnlSearhcOptions", "pnlScheduleNow", "btnNext", "btnPrevious", "btnSchedulingSettings" })
+                    onTop(calendar, name);
+                onTop(calendar.Controls["pnlScheduleNow"], "uddRelevantModalities");
             }
         }
 

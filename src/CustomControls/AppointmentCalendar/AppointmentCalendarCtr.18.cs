@@ -1606,7 +1606,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             this.pnlSearhcOptions.Anchor = ((AnchorStyles)(((AnchorStyles.Bottom | AnchorStyles.Right))));
             this.pnlSearhcOptions.Controls.Add(this.btnSuggest);
             this.pnlSearhcOptions.Controls.Add(this.uddSuggest);
-            this.pnlSearhcOptions.Location = new System.Drawing.Point(-100, -100);
+            this.pnlSearhcOptions.Location = new System.Drawing.Point(869, 315);
             this.pnlSearhcOptions.Name = "pnlSearhcOptions";
             this.pnlSearhcOptions.Size = new System.Drawing.Size(76, 23);
             this.pnlSearhcOptions.TabIndex = 39;
@@ -1622,9 +1622,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             //
             this.pnlScheduleNow.Anchor = ((AnchorStyles)(((AnchorStyles.Bottom | AnchorStyles.Right))));
             this.pnlScheduleNow.Size = new System.Drawing.Size(100, 23);
-            this.pnlScheduleNow.Controls.Add(this.lblScheduleNow);
             this.pnlScheduleNow.Controls.Add(this.uddRelevantModalities);
-            this.pnlScheduleNow.Location = new System.Drawing.Point(-100, -100);
+            this.pnlScheduleNow.Controls.Add(this.lblScheduleNow);
+            this.pnlScheduleNow.Location = new System.Drawing.Point(763, 315);
             this.pnlScheduleNow.Name = "pnlScheduleNow";
             this.pnlScheduleNow.TabIndex = 46;
             //
@@ -1693,7 +1693,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             // btnSchedulingSettings
             //
             this.btnSchedulingSettings.Anchor = ((AnchorStyles)((AnchorStyles.Bottom | AnchorStyles.Right)));
-            this.btnSchedulingSettings.Location = new System.Drawing.Point(869, 381);
+            this.btnSchedulingSettings.Location = new System.Drawing.Point(723, 381);
             this.btnSchedulingSettings.Name = "btnSchedulingSettings";
             this.btnSchedulingSettings.Size = new System.Drawing.Size(75, 23);
             this.btnSchedulingSettings.TabIndex = 40;
@@ -1776,7 +1776,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             this.Controls.Add(this._tsMyViewToolStrip);
             this.Controls.Add(this.panel1);
             this.Controls.Add(this.panel2);
-            this.Controls.Add(this.uebHideShowModalities);
             this.Controls.Add(this.ugpSearchSuggest);
             this.Controls.Add(this.lblError);
             this.Controls.Add(this.btnNext);
@@ -1785,6 +1784,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             this.Controls.Add(this.btnPrevious);
             this.Controls.Add(this.btnSchedulingSettings);
             this.Controls.Add(this.btnSearchYear);
+            this.Controls.Add(this.uebHideShowModalities);
             this.MinimumSize = new System.Drawing.Size(652, 416);
             this.Name = "AppointmentCalendarCtr";
             this.Size = new System.Drawing.Size(950, 416);

@@ -60,6 +60,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             MonthView_Init();
             Utilization_Init();
             SummaryArea_Init();
+            panel1.Visible = HideCalendar; // the summary stands in for the board only when the calendar is hidden
             LoadPatientData();
             blnFirstControlLoad = false;
             calTimeSlots.Focus();
