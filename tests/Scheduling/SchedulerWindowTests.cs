@@ -80,6 +80,9 @@ namespace Tests.Scheduling
                 foreach (var name in new[] { "panel2", "pnlSearhcOptions", "pnlScheduleNow", "btnNext", "btnPrevious", "btnSchedulingSettings" })
                     onTop(calendar, name);
                 onTop(calendar.Controls["pnlScheduleNow"], "uddRelevantModalities");
+                // The board and the search's From start today.
+                Assert.Equal(DateTimeUtil.AddDayOfWeekToDateFormat(DateTime.Today), ((ToolStrip)calendar.Controls.Find("toolStrip1", true)[0]).Items["toolStripLblDateCentered"].Text);
+                Assert.Equal(DateTime.Today, ((Infragistics.Win.UltraWinEditors.UltraDateTimeEditor)calendar.Controls.Find("udtFrom", true)[0]).DateTime);
             }
         }
 

@@ -73,6 +73,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             Search_lstViewDayOfWeek_SelectedIndexChanged(null, null);
 
             udtFrom.MinDate = DateTime.Today;
+            udtFrom.DateTime = DateTime.Today; // as the utilization view's From: not the designer's 2008 date
             // The end date must be at least one day after the start; the default window is two
             // weeks from today.
             udtTo.MinDate = DateTime.Today.AddDays(1);

@@ -56,6 +56,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             modalityTree1.ContextMenuStrip = cmsApptSort;
             ColorIndicatorCheckboxes();
             FormatDateHeader();
+            RefreshToolStripLableDate(); // the board's day (today), not the designer's 2009 text
             Search_Init();
             MonthView_Init();
             Utilization_Init();
