@@ -59,6 +59,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Csr
             this.fieldInfoProvider.SetDataSet(this.appointmentCalendarPnl, "SPSDetail");
             this.fieldInfoProvider.SetDataTable(this.appointmentCalendarPnl, "SPS");
             this.fieldInfoProvider.SetRuntimeEnhance(this.appointmentCalendarPnl, true);
+            this.validationiProvider1.SetIsRequired(this.appointmentCalendarPnl, true); // the calendar's validity joins the window's validation
 
             this.splitContainer1.Dock = DockStyle.Fill;
             this.splitContainer1.Name = "splitContainer1";

@@ -207,7 +207,7 @@ namespace Tests.Scheduling
         }
 
         // Validation in the background: the booking dragged to 18:00, after the room's hours, turns to an error bar that
-        // proposes a valid start that day, and the calendar is not valid; dragged back to 10:00 it is good again.
+        // proposes a valid start that day, and the window does not validate; dragged back to 10:00 it is good again.
         [Fact]
         public void ValidationMarksABookingOutsideTheRoomsHours()
         {
@@ -215,7 +215,7 @@ namespace Tests.Scheduling
             {
                 var calendar = OpenWindow(form);
                 var board = BoardOnTheBookingsDay(calendar);
-                var isValid = (Func<bool>)Delegate.CreateDelegate(typeof(Func<bool>), calendar, typeof(AppointmentCalendarCtr).GetMethod("IsValid", BindingFlags.NonPublic | BindingFlags.Instance));
+                Func<bool> isValid = ((global::Velneto.RISr2.DataWindow.DataWindowBase.DataWindow)form.Controls[0]).DoValidation;
                 // Drags the booking, then waits for the validation in the background to mark it at its new start (a drag
                 // makes the bar good again; only the validation of the new start colours it red or clears its error level).
                 Action<DateTime, DateTime, Func<Appointment, bool>> dragAndValidate = (from, to, validated) =>
