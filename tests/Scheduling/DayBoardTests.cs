@@ -236,6 +236,32 @@ namespace Tests.Scheduling
             }
         }
 
+        // A study overbooked at 09:00 in room 1 (on the stored CT head's slot) leaves the later studies their overlap
+        // check: the CT head moved to 11:00 in room 1, with a second CT head at 11:00 in CT room 2, warns of the overlap.
+        [Fact]
+        public void AnOverbookedStudyLeavesTheLaterStudiesTheirOverlapCheck()
+        {
+            using (var form = NewForm())
+            {
+                var calendar = OpenWindow(form, prepare: sps =>
+                {
+                    sps.SPS[0].START_DATETIME = At(11, 0);
+                    foreach (var (id, code, room, hour) in new[] { (601, 3, 1, 9), (602, 1, 3, 11) })
+                    {
+                        var row = sps.SPS.NewSPSRow();
+                        row.SPS_ID = id; row.SPS_CODE_KEY = code; row.REQUESTED_PROCEDURE_ID = 500; row.DESCRIPTION = "CT";
+                        row.DURATION = 15; row.MODALITY_SCHEDULE_GROUP_KEY = 1; row.MODALITY_KEY = room; row.START_DATETIME = At(hour, 0);
+                        sps.SPS.AddSPSRow(row);
+                    }
+                    sps.AcceptChanges();
+                });
+                var board = BoardOnTheBookingsDay(calendar);
+                Func<IEnumerable<Appointment>> ctHead = () => board.CalendarInfo.Appointments.Cast<Appointment>().Where(a => a.StudyKeys != null && a.StartDateTime == At(11, 0) && a.OwnerKey == "1");
+                for (var until = DateTime.Now.AddSeconds(15); !ctHead().Any(a => a.ErrorLevel == 1) && DateTime.Now < until; ) Application.DoEvents();
+                Assert.Contains(ctHead(), a => a.Description.Contains("This patient is already scheduled within the selected time span."));
+            }
+        }
+
         // Double-clicking room 1 at 11:00 for a patient with a second, unbooked CT study: the popup asks which study goes
         // there; the one chosen is booked in the slot, the other keeps its booking.
         [Fact]

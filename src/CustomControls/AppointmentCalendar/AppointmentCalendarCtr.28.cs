@@ -245,6 +245,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     }
                 }
                 result = new ValidationResult();
+                isOverbooked = false;
 
                 // Overbooking
                 if (Velneto.RISr2.r2Common.Login.AuthorizationManager.GetAuthLevelCurrentUser("UI.Scheduling.AllowOverbooking") !=
@@ -376,8 +377,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     }
                     
 
-                    // The pairwise overlap check is skipped once any row has been flagged as
-                    // overbooked. The flag is never reset, so every later row also skips it.
+                    // The pairwise overlap check is skipped when this row has been flagged as
+                    // overbooked.
                     if (!isOverbooked)
                     {
                         DateSpan thisSpan = new DateSpan(spsRow.START_DATETIME, spsRow.START_DATETIME.AddMinutes((int)spsRow.DURATION));
