@@ -65,8 +65,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 }
                 DecrementThreadCounter();
                 lReportThreadsEnded= true;
-                if (IsHandleCreated)
-                    this.Invoke(new AfterDoValidationCallBackDel(AfterDoValidationCallBack), results);
+                this.Invoke(new AfterDoValidationCallBackDel(AfterDoValidationCallBack), results);
             }
             catch (Exception exc)
             {
