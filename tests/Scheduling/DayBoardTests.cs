@@ -235,7 +235,7 @@ namespace Tests.Scheduling
         }
 
         // Validation in the background: the booking dragged to 18:00, after the room's hours, turns to an error bar that
-        // proposes a valid start that day, and the calendar is not valid; dragged back to 10:00 it is good again.
+        // proposes a valid start that day, and the window does not validate; dragged back to 10:00 it is good again.
         [Fact]
         public void ValidationMarksABookingOutsideTheRoomsHours()
         {
@@ -243,7 +243,7 @@ namespace Tests.Scheduling
             {
                 var calendar = OpenWindow(form);
                 var board = BoardOnTheBookingsDay(calendar);
-                var isValid = (Func<bool>)Delegate.CreateDelegate(typeof(Func<bool>), calendar, typeof(AppointmentCalendarCtr).GetMethod("IsValid", BindingFlags.NonPublic | BindingFlags.Instance));
+                Func<bool> isValid = ((global::Velneto.RISr2.DataWindow.DataWindowBase.DataWindow)form.Controls[0]).DoValidation;
                 for (var until = DateTime.Now.AddSeconds(10); calendar.ThreadCounter > 0 && DateTime.Now < until; ) Application.DoEvents();
                 Assert.True(isValid()); // unmoved, the booking is not counted against itself (Overbooked Modality, one a slot)
                 // Drags the booking, then waits for the validation in the background to mark it at its new start (a drag
@@ -263,6 +263,32 @@ namespace Tests.Scheduling
                 dragAndValidate(At(18, 5), At(10, 5), a => a.ErrorLevel == 0);
                 Assert.Equal(AppointmentCalendarCtr.mActiveItemGoodBarColor, Booking(board).BarColor);
                 Assert.True(isValid());
+            }
+        }
+
+        // A study overbooked at 09:00 in room 1 (on the stored CT head's slot) leaves the later studies their overlap
+        // check: the CT head moved to 11:00 in room 1, with a second CT head at 11:00 in CT room 2, warns of the overlap.
+        [Fact]
+        public void AnOverbookedStudyLeavesTheLaterStudiesTheirOverlapCheck()
+        {
+            using (var form = NewForm())
+            {
+                var calendar = OpenWindow(form, prepare: sps =>
+                {
+                    sps.SPS[0].START_DATETIME = At(11, 0);
+                    foreach (var (id, code, room, hour) in new[] { (601, 3, 1, 9), (602, 1, 3, 11) })
+                    {
+                        var row = sps.SPS.NewSPSRow();
+                        row.SPS_ID = id; row.SPS_CODE_KEY = code; row.REQUESTED_PROCEDURE_ID = 500; row.DESCRIPTION = "CT";
+                        row.DURATION = 15; row.MODALITY_SCHEDULE_GROUP_KEY = 1; row.MODALITY_KEY = room; row.START_DATETIME = At(hour, 0);
+                        sps.SPS.AddSPSRow(row);
+                    }
+                    sps.AcceptChanges();
+                });
+                var board = BoardOnTheBookingsDay(calendar);
+                Func<IEnumerable<Appointment>> ctHead = () => board.CalendarInfo.Appointments.Cast<Appointment>().Where(a => a.StudyKeys != null && a.StartDateTime == At(11, 0) && a.OwnerKey == "1");
+                for (var until = DateTime.Now.AddSeconds(15); !ctHead().Any(a => a.ErrorLevel == 1) && DateTime.Now < until; ) Application.DoEvents();
+                Assert.Contains(ctHead(), a => a.Description.Contains("This patient is already scheduled within the selected time span."));
             }
         }
 

@@ -56,10 +56,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             modalityTree1.ContextMenuStrip = cmsApptSort;
             ColorIndicatorCheckboxes();
             FormatDateHeader();
+            RefreshToolStripLableDate(); // the board's day (today), not the designer's 2009 text
             Search_Init();
             MonthView_Init();
             Utilization_Init();
             SummaryArea_Init();
+            panel1.Visible = HideCalendar; // the summary stands in for the board only when the calendar is hidden
             LoadPatientData();
             blnFirstControlLoad = false;
             calTimeSlots.Focus();
