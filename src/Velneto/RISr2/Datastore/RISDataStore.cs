@@ -263,12 +263,13 @@ namespace Velneto.RISr2.Datastore
             lock (mSync)
                 foreach (DateTime d in days)
                     if (reloadResources && personKeys != null) foreach (decimal p in personKeys) mSignatures.Remove("R|" + d.Ticks + "|" + p);
+            // The given stored bookings are the caller's own: it shows and validates them itself, so they leave the counts.
+            List<decimal> own = rows.Select(r => r.SPS_ID).ToList();
             foreach (DateTime d in days)
             {
-                // The given stored bookings are the caller's own: it shows and validates them itself, so they leave the counts.
                 foreach (decimal m in modalities)
                 {
-                    string sig = Signature(d, getModalitySPSListByDateRange(d, d.AddDays(1), m), rows.Select(r => r.SPS_ID).ToList());
+                    string sig = Signature(d, getModalitySPSListByDateRange(d, d.AddDays(1), m), own);
                     lock (mSync) mSignatures["M|" + d.Ticks + "|" + m] = sig;
                 }
                 if (reloadResources && personKeys != null) LoadResourceBookingSummary(d, 1, personKeys);
