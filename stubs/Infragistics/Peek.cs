@@ -68,7 +68,10 @@ namespace Infragistics.Win.Peek
                 case PeekLocation.Bottom: p = new Point(screenRect.Left, screenRect.Bottom); break;
                 default: p = new Point(screenRect.Right, screenRect.Bottom); break;
             }
-            dropDown.Show(p);
+            // Shown as a plain window: a drop-down's Show makes it Mono's keyboard capture, which Close leaves set, so
+            // once the peek is disposed the next click or key of the program fails on it.
+            dropDown.Location = new Point(Math.Max(0, p.X), Math.Max(0, p.Y));
+            dropDown.Visible = true;
             if (AutoHideDelay > 0 && Content != null)
             {
                 hideTimer?.Dispose();

@@ -99,6 +99,10 @@ namespace Tests.Scheduling
                 var board = BoardOnTheBookingsDay(calendar);
                 Drag(board, "1", At(9, 5), "1", At(9, 30), resize: true);
                 Assert.Equal(30m, SpsRow(calendar)["DURATION"]);
+                // The booking's peek, shown as the pointer came on it and closed by the press, is not left as Mono's
+                // keyboard capture once disposed: the program's next click or key would fail on it.
+                var capture = (Control)typeof(Application).GetProperty("KeyboardCapture", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                Assert.False(capture != null && capture.IsDisposed);
                 Mouse(board, "Down", PointOf(board, "1", At(12, 0)));
                 Assert.Equal(30m, SpsRow(calendar)["DURATION"]);
 
