@@ -336,6 +336,20 @@ namespace Tests.Scheduling
                 Assert.Equal(At(11, 0), (DateTime)rows[601m]["START_DATETIME"]);
                 Assert.Equal(1m, rows[601m]["MODALITY_KEY"]);
                 Assert.Equal(At(9, 0), (DateTime)rows[600m]["START_DATETIME"]);
+
+                // Edit on the new booking's right-click menu raises its SPS for the host.
+                decimal edited = 0;
+                AppointmentCalendarCtr.EditAppointmentClickHandler onEdit = id => edited = id;
+                AppointmentCalendarCtr.EditAppointmentClick += onEdit;
+                try
+                {
+                    var p = PointOf(board, "1", At(11, 5));
+                    Cursor.Position = board.PointToScreen(p);
+                    board.ContextMenuStrip.Show(board, p);
+                    board.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Edit Appointment").PerformClick();
+                }
+                finally { AppointmentCalendarCtr.EditAppointmentClick -= onEdit; }
+                Assert.Equal(601m, edited);
             }
         }
 

@@ -333,6 +333,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 // This runs in finally, so the first appointment always receives its study key,
                 // series sequence and series, even if placing the others fails.
                 cndSPSRow = GetSPSRowFromSPSID(selectedStudies[0]);
+                appointment.SPS_ID = selectedStudies[0];
                 appointment.StudyKeys.Add(cndSPSRow.SPS_CODE_KEY);
                 if (!cndSPSRow.IsSERIES_SEQUENCE_IDNull())
                 {
