@@ -216,7 +216,8 @@ namespace Tests.Scheduling
             }
         }
 
-        // Walk-in for the CT head not yet booked: the drop-down lists its rooms; choosing CT room 2 books it there from now.
+        // Walk-in for the CT head not yet booked: the drop-down lists its rooms; choosing CT room 2 books it there from now;
+        // walked in again to room 1, it moves there.
         [Fact]
         public void WalkInBooksTheStudyNowInTheChosenRoom()
         {
@@ -235,6 +236,11 @@ namespace Tests.Scheduling
                 Assert.Equal(3m, sps["MODALITY_KEY"]);
                 Assert.InRange((DateTime)sps["START_DATETIME"], before, DateTime.Now.AddMinutes(1));
                 Assert.Contains(DayBoard(calendar).CalendarInfo.Appointments.Cast<Appointment>(), a => a.OwnerKey == "3" && a.StudyKeys != null && a.StudyKeys.Contains(1m));
+
+                // Walked in again, now to room 1: the booking moves there, not shown in room 3 as well.
+                walkIn.DropDown();
+                ((Infragistics.Win.Misc.UltraPopupControlContainer)walkIn.PopupItem).PopupControl.Controls.Cast<Button>().Single(b => 1m.Equals(b.Tag)).PerformClick();
+                Assert.Single(DayBoard(calendar).CalendarInfo.Appointments.Cast<Appointment>(), a => a.StudyKeys != null && a.StudyKeys.Contains(1m));
             }
         }
 

@@ -130,7 +130,7 @@ namespace Tests.Scheduling
         }
 
         // Suggest: the engine's first free slot for the CT head in room 1 from now on (weekdays 08:00-17:00 by the
-        // template, never on a holiday) becomes the patient's booking, on the board and in the SPS row.
+        // template, never on a holiday) becomes the patient's booking, on the board (in place of the 09:00 one) and in the SPS row.
         [Fact]
         public void SuggestPutsTheStudyOnTheFirstFreeSlotFromNow()
         {
@@ -153,6 +153,7 @@ namespace Tests.Scheduling
                 Assert.NotEqual(DayOfWeek.Sunday, start.DayOfWeek);
                 Assert.NotEqual(new DateTime(2026, 12, 25), start.Date);
                 Assert.Contains(info.Appointments.Cast<Appointment>(), a => a.StartDateTime == start && a.OwnerKey == "1");
+                Assert.Single(info.Appointments.Cast<Appointment>(), a => a.StudyKeys != null && a.StudyKeys.Contains(1m));
             }
         }
 

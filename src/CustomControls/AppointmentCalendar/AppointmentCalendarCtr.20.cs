@@ -621,6 +621,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 ultraCalendarInfo1.Appointments.Add(apt);
 
                 UpdateAptDescription(apt);
+                ultraCalendarInfo1_NewAppointmentOnDoubleClick(apt); // the study's earlier bar goes
                 if (blnFirst == true)
                 {
                     blnFirst = false;
