@@ -99,6 +99,10 @@ namespace Tests.Scheduling
                 var board = BoardOnTheBookingsDay(calendar);
                 Drag(board, "1", At(9, 5), "1", At(9, 30), resize: true);
                 Assert.Equal(30m, SpsRow(calendar)["DURATION"]);
+                // The booking's peek, shown as the pointer came on it and closed by the press, is not left as Mono's
+                // keyboard capture once disposed: the program's next click or key would fail on it.
+                var capture = (Control)typeof(Application).GetProperty("KeyboardCapture", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                Assert.False(capture != null && capture.IsDisposed);
                 Mouse(board, "Down", PointOf(board, "1", At(12, 0)));
                 Assert.Equal(30m, SpsRow(calendar)["DURATION"]);
 
@@ -212,7 +216,8 @@ namespace Tests.Scheduling
             }
         }
 
-        // Walk-in for the CT head not yet booked: the drop-down lists its rooms; choosing CT room 2 books it there from now.
+        // Walk-in for the CT head not yet booked: the drop-down lists its rooms; choosing CT room 2 books it there from now;
+        // walked in again to room 1, it moves there.
         [Fact]
         public void WalkInBooksTheStudyNowInTheChosenRoom()
         {
@@ -231,6 +236,11 @@ namespace Tests.Scheduling
                 Assert.Equal(3m, sps["MODALITY_KEY"]);
                 Assert.InRange((DateTime)sps["START_DATETIME"], before, DateTime.Now.AddMinutes(1));
                 Assert.Contains(DayBoard(calendar).CalendarInfo.Appointments.Cast<Appointment>(), a => a.OwnerKey == "3" && a.StudyKeys != null && a.StudyKeys.Contains(1m));
+
+                // Walked in again, now to room 1: the booking moves there, not shown in room 3 as well.
+                walkIn.DropDown();
+                ((Infragistics.Win.Misc.UltraPopupControlContainer)walkIn.PopupItem).PopupControl.Controls.Cast<Button>().Single(b => 1m.Equals(b.Tag)).PerformClick();
+                Assert.Single(DayBoard(calendar).CalendarInfo.Appointments.Cast<Appointment>(), a => a.StudyKeys != null && a.StudyKeys.Contains(1m));
             }
         }
 
@@ -332,6 +342,20 @@ namespace Tests.Scheduling
                 Assert.Equal(At(11, 0), (DateTime)rows[601m]["START_DATETIME"]);
                 Assert.Equal(1m, rows[601m]["MODALITY_KEY"]);
                 Assert.Equal(At(9, 0), (DateTime)rows[600m]["START_DATETIME"]);
+
+                // Edit on the new booking's right-click menu raises its SPS for the host.
+                decimal edited = 0;
+                AppointmentCalendarCtr.EditAppointmentClickHandler onEdit = id => edited = id;
+                AppointmentCalendarCtr.EditAppointmentClick += onEdit;
+                try
+                {
+                    var p = PointOf(board, "1", At(11, 5));
+                    Cursor.Position = board.PointToScreen(p);
+                    board.ContextMenuStrip.Show(board, p);
+                    board.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Edit Appointment").PerformClick();
+                }
+                finally { AppointmentCalendarCtr.EditAppointmentClick -= onEdit; }
+                Assert.Equal(601m, edited);
             }
         }
 
