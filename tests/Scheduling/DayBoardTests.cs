@@ -360,7 +360,7 @@ namespace Tests.Scheduling
         }
 
         // Move Together (on by default): the CT head and the contrast study booked right after it move as one; with it
-        // switched off in the right-click menu, the CT head moves alone.
+        // switched off in the right-click menu, the CT head moves alone and the contrast study's 20 minutes come back.
         [Fact]
         public void MoveTogetherMovesTheBackToBackStudyWithTheBooking()
         {
@@ -388,6 +388,7 @@ namespace Tests.Scheduling
                 Drag(board, "1", At(10, 5), "1", At(11, 5));
                 Assert.Equal(At(11, 0), start(600m));
                 Assert.Equal(At(10, 15), start(601m));
+                Assert.Equal(20m, SpsRow(calendar).Table.Select("SPS_ID = 601")[0]["DURATION"]); // no longer back to back: its preparation back
             }
         }
     }

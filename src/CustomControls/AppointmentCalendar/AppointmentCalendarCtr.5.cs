@@ -755,15 +755,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
         }
         /// <summary>
         /// Occurs after the drag-and-drop operation of the appointments is complete.
-        ///  If the drag was canceled, the durations are adjusted again.
+        ///  The durations are adjusted again, so a study that is no longer back to back gets its preparation time back.
         /// </summary>
         private void CalTimeSlots_AppointmentsDragComplete(object sender, Infragistics.Win.UltraWinSchedule.AppointmentsDragCompleteEventArgs e)
         {
-            // After a canceled drag, durations are rebuilt from the stored SPS data.
-            if (e.Canceled)
-            {
-                AdjustDurations();
-            }
+            // After a drag, canceled or not, durations are rebuilt from the SPS data.
+            AdjustDurations();
         }
 
         #endregion // Attributes
