@@ -68,6 +68,11 @@ namespace Infragistics.Win.Peek
                 case PeekLocation.Bottom: p = new Point(screenRect.Left, screenRect.Bottom); break;
                 default: p = new Point(screenRect.Right, screenRect.Bottom); break;
             }
+            // The location is only preferred: without room on the screen the peek goes to the other side of the
+            // exclusion rectangle, never over it (over the element it takes the pointer, which closes it, and so on).
+            Rectangle screen = Screen.FromRectangle(screenRect).WorkingArea;
+            if (p.X < screen.Left || p.X + panel.Width > screen.Right) p.X = p.X < screenRect.Left ? screenRect.Right : screenRect.Left - panel.Width;
+            if (p.Y < screen.Top || p.Y + panel.Height > screen.Bottom) p.Y = p.Y < screenRect.Top ? screenRect.Bottom : screenRect.Top - panel.Height;
             dropDown.Show(p);
             if (AutoHideDelay > 0 && Content != null)
             {

@@ -185,6 +185,39 @@ namespace Tests.Scheduling
             }
         }
 
+        // Reset Study Duration on the first of two studies booked at the same start, the pair at the top left of the screen:
+        // the pointer left on the booking raises its peek once and the board settles (the peek lay over the booking, so
+        // the pointer left the booking, which closed the peek, and it opened again without end).
+        [Fact]
+        public void ResetStudyDurationOnTwoStudiesWithTheSameStartLetsTheBoardSettle()
+        {
+            using (var form = NewForm())
+            {
+                var calendar = OpenWindow(form, prepare: sps =>
+                {
+                    var contrast = sps.SPS.NewSPSRow();
+                    contrast.SPS_ID = 601; contrast.SPS_CODE_KEY = 3; contrast.REQUESTED_PROCEDURE_ID = 500; contrast.DESCRIPTION = "CT Head with contrast";
+                    contrast.DURATION = 20; contrast.MODALITY_SCHEDULE_GROUP_KEY = 1; contrast.MODALITY_KEY = 1; contrast.START_DATETIME = At(9, 0);
+                    sps.SPS.AddSPSRow(contrast);
+                    sps.AcceptChanges();
+                });
+                var board = BoardOnTheBookingsDay(calendar);
+                board.GetTimeSlotFromTime(At(9, 0)).EnsureVisible(true);
+                Application.DoEvents();
+                var r = RectOf(board, Booking(board));
+                var p = new Point(r.X + r.Width / 2, r.Y + 4);
+                int peeks = 0;
+                board.MouseEnterElement += (s, e) => { if (++peeks > 20) Cursor.Position = Point.Empty; }; // ends an endless peek
+                Cursor.Position = board.PointToScreen(p);
+                board.ContextMenuStrip.Show(board, p);
+                Application.DoEvents();
+                board.ContextMenuStrip.Close();
+                board.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Reset Study Duration").PerformClick();
+                for (var until = DateTime.Now.AddSeconds(2); DateTime.Now < until; ) Application.DoEvents();
+                Assert.InRange(peeks, 1, 2);
+            }
+        }
+
         // With unavailable rooms hidden (the setting and the user's preference), ticking "Show Unavailable Modalities" reloads
         // the board, which then still takes the Delete of the booking: the study is unbooked.
         [Fact]

@@ -27,9 +27,7 @@ namespace Tests.Scheduling
             // double buffers fail to finalise after it has gone).
             protected override void Dispose(bool disposing)
             {
-                // The pointer leaves the board first (an appointment's tooltip raised while the form closes hangs on X11),
-                // and the calendars' background validation ends: it reports back to its calendar.
-                if (disposing) Cursor.Position = Point.Empty;
+                // The calendars' background validation ends first: it reports back to its calendar.
                 var calendars = disposing ? ControlHelper.GetControlsByType(this, typeof(AppointmentCalendarCtr)).Cast<AppointmentCalendarCtr>().ToList() : new List<AppointmentCalendarCtr>();
                 for (int idle = 0, i = 0; idle < 3 && i < 500; i++, System.Threading.Thread.Sleep(20))
                 {
