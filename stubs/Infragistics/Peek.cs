@@ -68,9 +68,14 @@ namespace Infragistics.Win.Peek
                 case PeekLocation.Bottom: p = new Point(screenRect.Left, screenRect.Bottom); break;
                 default: p = new Point(screenRect.Right, screenRect.Bottom); break;
             }
+            // The location is only preferred: without room on the screen the peek goes to the other side of the
+            // exclusion rectangle, never over it (over the element it takes the pointer, which closes it, and so on).
+            Rectangle screen = Screen.FromRectangle(screenRect).WorkingArea;
+            if (p.X < screen.Left || p.X + panel.Width > screen.Right) p.X = p.X < screenRect.Left ? screenRect.Right : screenRect.Left - panel.Width;
+            if (p.Y < screen.Top || p.Y + panel.Height > screen.Bottom) p.Y = p.Y < screenRect.Top ? screenRect.Bottom : screenRect.Top - panel.Height;
             // Shown as a plain window: a drop-down's Show makes it Mono's keyboard capture, which Close leaves set, so
             // once the peek is disposed the next click or key of the program fails on it.
-            dropDown.Location = new Point(Math.Max(0, p.X), Math.Max(0, p.Y));
+            dropDown.Location = p;
             dropDown.Visible = true;
             if (AutoHideDelay > 0 && Content != null)
             {
