@@ -268,7 +268,7 @@ namespace Tests.Scheduling
                 var sps = SpsRow(calendar);
                 Assert.Equal(3m, sps["MODALITY_KEY"]);
                 Assert.InRange((DateTime)sps["START_DATETIME"], before, DateTime.Now.AddMinutes(1));
-                Assert.Contains(DayBoard(calendar).CalendarInfo.Appointments.Cast<Appointment>(), a => a.OwnerKey == "3" && a.StudyKeys != null && a.StudyKeys.Contains(1m));
+                Assert.Contains(DayBoard(calendar).CalendarInfo.Appointments.Cast<Appointment>(), a => a.OwnerKey == "3" && a.StudyKeys != null && a.StudyKeys.Contains(1m) && a.SPS_ID == 600m); // its SPS, for Edit
 
                 // Walked in again, now to room 1: the booking moves there, not shown in room 3 as well.
                 walkIn.DropDown();

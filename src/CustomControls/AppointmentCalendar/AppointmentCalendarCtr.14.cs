@@ -291,6 +291,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             apt.OwnerKey = apt.Owner.Key;
             if (apt.StudyKeys == null) apt.StudyKeys = new List<decimal>();
             apt.StudyKeys.Add(selectedSPSCodeKey);
+            apt.SPS_ID = mSpsDetail.SPS.First(s => s.SPS_CODE_KEY == selectedSPSCodeKey).SPS_ID;
             apt.series = GetSeriesForStudy(selectedSPSCodeKey);
             apt.seriesSequenceID = "";
 
