@@ -70,7 +70,7 @@ namespace Tests.Scheduling
                 var notes = DayBoard(calendar).CalendarInfo.Notes;
                 for (int i = 0; i < 40 && !notes.Cast<Note>().Any(); i++) { System.Threading.Thread.Sleep(25); Application.DoEvents(); }
                 Func<DateTime, string> note = day => notes.Cast<Note>().Single(n => n.Date == day).Description;
-                Assert.Equal("525 min", note(Monday));              // 08:00-17:00 less the CT head's 15 minutes
+                Assert.Equal("540 min", note(Monday));              // 08:00-17:00: the patient's own stored CT head is left out, as on the board
                 Assert.Equal("540 min", note(Monday.AddDays(1)));
                 Assert.Equal("240 min", note(Monday.AddDays(3)));   // Thursday: the CT head's schedule exception takes 12:00-17:00
                 Assert.Equal("0 min", note(Monday.AddDays(4)));     // Christmas Day, a holiday

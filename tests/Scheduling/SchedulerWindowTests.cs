@@ -91,8 +91,9 @@ namespace Tests.Scheduling
             return Enumerable.Range(0, 96).Select(i => (Color)handler.Invoke(calendar, new object[] { DayBoard(calendar), "1", day.AddMinutes(15 * i) })).ToArray();
         }
 
-        // The template opens room 1 from 08:00 to 17:00 on weekdays; the CT head's schedule exception on Thursday
-        // 24 December gives 12:00-17:00 another indicator; Christmas Day is a holiday.
+        // The template opens room 1 from 08:00 to 17:00 on weekdays, the patient's own booking at 09:00 (its person
+        // busy there on the server) included; the CT head's schedule exception on Thursday 24 December gives
+        // 12:00-17:00 another indicator; Christmas Day is a holiday.
         [Fact]
         public void SlotColourComesFromTheTemplateTheExceptionAndTheHoliday()
         {
@@ -103,6 +104,7 @@ namespace Tests.Scheduling
                 var thursday = SlotColours(calendar, new DateTime(2026, 12, 24));
                 var friday = SlotColours(calendar, new DateTime(2026, 12, 25));
                 Assert.NotEqual(monday[80], monday[40]);      // 10:00 open, 20:00 closed
+                Assert.Equal(monday[40], SlotColours(calendar, new DateTime(2026, 12, 21, 9, 5, 0))[0]);  // 09:05, in the window's own booking
                 Assert.Equal(monday[40], thursday[40]);       // 10:00 on the template both days
                 Assert.NotEqual(thursday[40], thursday[52]);  // 13:00 under the exception
                 Assert.NotEqual(monday[40], friday[40]);      // 10:00 on the holiday

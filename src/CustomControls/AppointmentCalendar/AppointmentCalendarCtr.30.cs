@@ -86,6 +86,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             foreach (DataRow rp in mSpsDetail.REQUESTED_PROCEDURE.Select("PATIENT_PERSON_KEY IS NOT NULL"))
                 patientKey = (decimal)rp["PATIENT_PERSON_KEY"];
             spsPKs = mSpsDetail.SPS.Select().Select(s => (decimal)s["SPS_ID"]).ToList(); // the patient's own studies, taken out of the store's list of the day (LoadApts_OurGetSPSList)
+            originalPersonKeys = mSpsDetail.SPS_PERSON_REFERENCE.Select("RESOURCE_ID_KEY IS NOT NULL").Select(r => (decimal)new ConvertResourceIDKeytoPersonKey().Convert((decimal)r["RESOURCE_ID_KEY"])).Distinct().ToList(); // their persons, whose booking summaries leave them out too
             mPatientScheduleSchemaKey = GetDefaultScheduleSchemaKey(); // the patient record carries no scheme of its own
             if (SchedulingSettingsState == null)
                 InitSchedulingSettingsState(mSpsDetail);

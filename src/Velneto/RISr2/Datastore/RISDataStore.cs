@@ -248,7 +248,7 @@ namespace Velneto.RISr2.Datastore
             return Summary("R", start, days, personKeys, (from, to, k) => getResourceSPSListByDateRange(from, to, k));
         }
 
-        /// <summary>Reloads the summaries of the days these procedures were and are booked on, for their modalities (less these stored procedures themselves) and the given resources.</summary>
+        /// <summary>Reloads the summaries of the days these procedures were and are booked on, for their modalities and the given resources (each less these stored procedures themselves; reloadResources adds nothing to that).</summary>
         public void LoadSPSBookingSummaryAndUpdateModalitySignature(List<SPSDetail.SPSRow> rows, List<decimal> personKeys, bool reloadResources)
         {
             var days = new HashSet<DateTime>();
@@ -260,10 +260,8 @@ namespace Velneto.RISr2.Datastore
                 if (!r.IsSTART_DATETIME_ORIGINALNull()) days.Add(r.START_DATETIME_ORIGINAL.Date);
                 if (!r.IsMODALITY_KEYNull()) modalities.Add(r.MODALITY_KEY);
             }
-            lock (mSync)
-                foreach (DateTime d in days)
-                    if (reloadResources && personKeys != null) foreach (decimal p in personKeys) mSignatures.Remove("R|" + d.Ticks + "|" + p);
-            // The given stored bookings are the caller's own: it shows and validates them itself, so they leave the counts.
+            // The given stored bookings are the caller's own: it shows and validates them itself, so they leave the counts
+            // of their rooms and of the persons taking part in them.
             List<decimal> own = rows.Select(r => r.SPS_ID).ToList();
             foreach (DateTime d in days)
             {
@@ -272,7 +270,11 @@ namespace Velneto.RISr2.Datastore
                     string sig = Signature(d, getModalitySPSListByDateRange(d, d.AddDays(1), m), own);
                     lock (mSync) mSignatures["M|" + d.Ticks + "|" + m] = sig;
                 }
-                if (reloadResources && personKeys != null) LoadResourceBookingSummary(d, 1, personKeys);
+                foreach (decimal p in personKeys ?? new List<decimal>())
+                {
+                    string sig = Signature(d, getResourceSPSListByDateRange(d, d.AddDays(1), p), own);
+                    lock (mSync) mSignatures["R|" + d.Ticks + "|" + p] = sig;
+                }
             }
         }
 
