@@ -300,7 +300,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             apt.BarColor = mActiveItemErrorBarColor;
             apt.ErrorLevel = 0;
             ultraCalendarInfo1.Appointments.Add(apt);
-            ultraCalendarInfo1_NewAppointmentOnDoubleClick(apt); // the study's earlier bar goes
+            ultraCalendarInfo1_NewAppointmentOnDoubleClick(apt); // the study's earlier bar leaves the board, as a booking's does
             if (logAppointmentCalendarlogger.IsDebugEnabled) logAppointmentCalendarlogger.Debug("BookOneSPSWalkIn finished");
         }
 
