@@ -197,14 +197,7 @@ namespace Tests.Scheduling
         {
             using (var form = NewForm())
             {
-                var calendar = OpenWindow(form, prepare: sps =>
-                {
-                    var contrast = sps.SPS.NewSPSRow();
-                    contrast.SPS_ID = 601; contrast.SPS_CODE_KEY = 3; contrast.REQUESTED_PROCEDURE_ID = 500; contrast.DESCRIPTION = "CT Head with contrast";
-                    contrast.DURATION = 20; contrast.MODALITY_SCHEDULE_GROUP_KEY = 1; contrast.MODALITY_KEY = 1; contrast.START_DATETIME = At(9, 0);
-                    sps.SPS.AddSPSRow(contrast);
-                    sps.AcceptChanges();
-                });
+                var calendar = OpenWindow(form, prepare: WithContrast(At(9, 0)));
                 var board = BoardOnTheBookingsDay(calendar);
                 board.GetTimeSlotFromTime(At(9, 0)).EnsureVisible(true);
                 Application.DoEvents();
@@ -342,14 +335,7 @@ namespace Tests.Scheduling
         {
             using (var form = NewForm())
             {
-                var calendar = OpenWindow(form, prepare: sps =>
-                {
-                    var contrast = sps.SPS.NewSPSRow();
-                    contrast.SPS_ID = 601; contrast.SPS_CODE_KEY = 3; contrast.REQUESTED_PROCEDURE_ID = 500; contrast.DESCRIPTION = "CT Head with contrast";
-                    contrast.DURATION = 20; contrast.MODALITY_SCHEDULE_GROUP_KEY = 1;
-                    sps.SPS.AddSPSRow(contrast);
-                    sps.AcceptChanges();
-                });
+                var calendar = OpenWindow(form, prepare: WithContrast());
                 var board = BoardOnTheBookingsDay(calendar);
                 List<string> offered = null;
                 using (var timer = new Timer { Interval = 50 })
@@ -399,14 +385,7 @@ namespace Tests.Scheduling
         {
             using (var form = NewForm())
             {
-                var calendar = OpenWindow(form, prepare: sps =>
-                {
-                    var contrast = sps.SPS.NewSPSRow();
-                    contrast.SPS_ID = 601; contrast.SPS_CODE_KEY = 3; contrast.REQUESTED_PROCEDURE_ID = 500; contrast.DESCRIPTION = "CT Head with contrast";
-                    contrast.DURATION = 20; contrast.MODALITY_SCHEDULE_GROUP_KEY = 1; contrast.MODALITY_KEY = 1; contrast.START_DATETIME = At(9, 15);
-                    sps.SPS.AddSPSRow(contrast);
-                    sps.AcceptChanges();
-                });
+                var calendar = OpenWindow(form, prepare: WithContrast(At(9, 15)));
                 var board = BoardOnTheBookingsDay(calendar);
                 Func<decimal, DateTime> start = id => (DateTime)SpsRow(calendar).Table.Select("SPS_ID = " + id)[0]["START_DATETIME"];
 

@@ -109,14 +109,7 @@ namespace Tests.Scheduling
             using (var form = new SchedulingForm { Size = new Size(1200, 800) })
             {
                 RISShellViewDataElements.SectionCode = 1; // the host's section: the hospital
-                var calendar = OpenOnMonday(form, "ToolStripMenuItemAvailability", sps =>
-                {
-                    var contrast = sps.SPS.NewSPSRow();
-                    contrast.SPS_ID = 601; contrast.SPS_CODE_KEY = 3; contrast.REQUESTED_PROCEDURE_ID = 500; contrast.DESCRIPTION = "CT Head with contrast";
-                    contrast.DURATION = 20; contrast.MODALITY_SCHEDULE_GROUP_KEY = 1;
-                    sps.SPS.AddSPSRow(contrast);
-                    sps.AcceptChanges();
-                });
+                var calendar = OpenOnMonday(form, "ToolStripMenuItemAvailability", WithContrast());
                 var overview = Field<AvailabilityCtr>(calendar, "AppointmentAvailibityCtrl");
                 overview.btnApplyRange.PerformClick(); // the range the view set from the active day
                 Assert.Equal(new[] { 1m, 3m }, overview.tabControl1.TabPages.Cast<TabPage>().Select(p => Convert.ToDecimal(p.Tag)).OrderBy(k => k)); // CT Rooms 1 and 2

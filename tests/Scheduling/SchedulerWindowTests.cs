@@ -57,6 +57,18 @@ namespace Tests.Scheduling
             return (AppointmentCalendarCtr)ControlHelper.GetControlsByType(dw, typeof(AppointmentCalendarCtr))[0];
         }
 
+        // The prepare that gives the patient a second CT study, SPS 601 CT head with contrast (20 minutes): unbooked, or
+        // booked in room 1 at the given start.
+        internal static Action<global::Velneto.RISr2.Datastore.WebReference.SPSDetail> WithContrast(DateTime? start = null) => sps =>
+        {
+            var contrast = sps.SPS.NewSPSRow();
+            contrast.SPS_ID = 601; contrast.SPS_CODE_KEY = 3; contrast.REQUESTED_PROCEDURE_ID = 500; contrast.DESCRIPTION = "CT Head with contrast";
+            contrast.DURATION = 20; contrast.MODALITY_SCHEDULE_GROUP_KEY = 1;
+            if (start != null) { contrast.MODALITY_KEY = 1; contrast.START_DATETIME = start.Value; }
+            sps.SPS.AddSPSRow(contrast);
+            sps.AcceptChanges();
+        };
+
         internal static UltraDayView DayBoard(AppointmentCalendarCtr calendar) =>
             ControlHelper.GetControlsByType(calendar, typeof(UltraDayView)).Cast<UltraDayView>().Single(v => v.Name == "calTimeSlots");
 
