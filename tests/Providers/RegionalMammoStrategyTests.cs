@@ -296,12 +296,13 @@ namespace Tests.Providers
                 var relation = new TextBox { Name = "txtRelation" };
                 var implant = new CheckBox { Name = "chkImplant" };
                 var implantType = new TextBox { Name = "txtImplantType" };
+                var implantName = new TextBox { Name = "txtImplantName" };   // bound with a filter on a decimal column
                 var label = new Label { Name = "lblRelation", Text = "Relation" };
                 var grid = new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid.DataGridTable { Name = "dgPrior" };
                 var familyPanel = new Panel { Name = "pnlFamily" };
                 var implantPanel = new Panel { Name = "pnlImplant" };
                 familyPanel.Controls.AddRange(new Control[] { label, relation, implant, grid });
-                implantPanel.Controls.Add(implantType);
+                implantPanel.Controls.AddRange(new Control[] { implantType, implantName });
                 var dw = StrategyEngineTests.HostedWindow(form, family, familyPanel, implantPanel);
                 foreach (var (ctr, field) in new (Control, string)[] { (family, "FAMILY_HISTORY"), (relation, "FAMILY_RELATION"), (implant, "HAS_IMPLANT"), (implantType, "IMPLANT_TYPE"), (grid, null) })
                 {
@@ -309,8 +310,15 @@ namespace Tests.Providers
                     dw.fieldInfoProvider.SetDataTable(ctr, field == null ? "SITE_IS_MM_RISK_FACTORS" : "ORDERS");
                     if (field != null) dw.fieldInfoProvider.SetField(ctr, field);
                 }
+                var pps = new PPSDetail();
+                pps.PPS_ITEM_EXTRA.Rows.Add(31m, "implant");
+                dw.fieldInfoProvider.SetDataSet(implantName, pps.DataSetName);
+                dw.fieldInfoProvider.SetDataTable(implantName, "PPS_ITEM_EXTRA");
+                dw.fieldInfoProvider.SetField(implantName, "NAME");
+                dw.fieldInfoProvider.SetFilterField(implantName, "PPS_ITEM_KEY");
+                dw.fieldInfoProvider.SetFilterValue(implantName, "31");
                 form.Show();
-                dw.LoadData(new ArrayList { order });
+                dw.LoadData(new ArrayList { order, pps });
                 foreach (var (name, box, panel) in new[] { ("stratClearFamily", family, familyPanel), ("stratClearImplant", implant, implantPanel) })
                 {
                     var sc = StrategyEngineTests.AddStrategy(dw, name, "ClearContainerFieldsStrategy",
@@ -318,9 +326,12 @@ namespace Tests.Providers
                     dw.strategyProvider.SetStrategyRunOnParentChange(sc, true);
                 }
                 Assert.Equal("Silicone", implantType.Text);
+                Assert.Equal("implant", implantName.Text);
 
                 family.Checked = false;
                 dw.CommitChanges(family);
+                Assert.Equal("", implantName.Text);
+                Assert.Equal(System.DBNull.Value, pps.PPS_ITEM_EXTRA.Rows[0]["NAME"]);
             }
             Assert.Equal(new object[] { "N", System.DBNull.Value, System.DBNull.Value, System.DBNull.Value },
                 new[] { o["FAMILY_HISTORY"], o["FAMILY_RELATION"], o["HAS_IMPLANT"], o["IMPLANT_TYPE"] });
