@@ -112,13 +112,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
             DataTable dt = ds.Tables[dataTableName];
             string filter = TypeHelper.GetFilterString(fieldInfoProvider.GetFilterField(grid), ResolveFilterValue(fieldInfoProvider.GetFilterValue(grid)), dt, CurrentPPSKey, CurrentSpsID);
             DataView dv = grid.DataSource as DataView;
-            if (dv == null || dv.Table != dt)
+            if (dv == null || dv.Table != dt || dv.RowFilter != filter)
             {
                 grid.DataSource = new DataView(dt, filter, "", DataViewRowState.CurrentRows);
-            }
-            else if (dv.RowFilter != filter)
-            {
-                dv.RowFilter = filter;
             }
         }
 

@@ -49,8 +49,9 @@ namespace Tests.Providers
                     new Dictionary<string, Control> { { "PPS_GRID", ppsGrid }, { "RAD_DOSE_GRID", doseGrid } });
                 form.Show();
                 dw.LoadData(new ArrayList { patient, pps });
+                dw.LoadData(new ArrayList { patient, pps });   // loaded again, as the host does for the next record
 
-                Assert.Equal(new[] { 1m }, ((DataView)doseGrid.DataSource).Cast<DataRowView>().Select(v => (decimal)v["MODALITY_RADIATION_DOSE_KEY"]));
+                Assert.Equal(new object[] { 1m }, ((DataView)doseGrid.DataSource).Cast<DataRowView>().Select(v => v["MODALITY_RADIATION_DOSE_KEY"]));
                 Assert.Equal("1", keys.Text);
 
                 patient.RADIATION_DOSE[1].PPS_KEY = 700m;   // a dose tied to the exam later shows and is collected
