@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Diagnostics;
 using System.Drawing;
 using System.Text;
@@ -199,9 +200,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 
         /// <summary>
         /// Shows or hides this window's tab page by its ShowCondition controls. Hidden pages are
-        /// kept in the TabControl's Tag (a List&lt;TabPage&gt;) and put back, at the position
-        /// they had, when the condition holds again. A window listed in EXTRA_SHOW_CONDITION is
-        /// shown or hidden by its host instead.
+        /// kept in the TabControl's Tag (a List&lt;TabPage&gt;) and put back, before the first
+        /// shown page whose window comes later in the tabs' designed order, when the condition
+        /// holds again. A window listed in EXTRA_SHOW_CONDITION is shown or hidden by its host instead.
         /// </summary>
         public void TabActivation()
         {
@@ -236,8 +237,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
             List<TabPage> hidden = tabControl.Tag as List<TabPage>;
             if (show && hidden != null && hidden.Contains(page))
             {
-                tabControl.TabPages.Add(page);
-                tabControl.Controls.SetChildIndex(page, Math.Min(mParkedIndex, tabControl.TabPages.Count - 1));
+                tabControl.TabPages.Insert(tabControl.TabPages.Cast<TabPage>().TakeWhile(p => !p.Controls.OfType<DataWindow>().Any(dw => dw.InitialTabIndex > InitialTabIndex)).Count(), page);
                 // The strategies load while the page is still listed as hidden: IdenticalFieldsStrategy_CB reads that list.
                 foreach (Control ctr in mControlsCached)
                     if (strategyProvider.IsStrategyOnLoadAndClearableWithCondDWSupport(ctr)) strategyProvider.InvokeIStrategyOnLoadWithCondDWSupportOnLoad(ctr);
@@ -253,7 +253,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                 foreach (Control ctr in mControlsCached)
                     if (strategyProvider.IsStrategyOnLoadAndClearableWithCondDWSupport(ctr)) strategyProvider.InvokeIStrategyOnLoadWithCondDWSupportClearState(ctr);
                 hidden.Add(page);
-                mParkedIndex = tabControl.TabPages.IndexOf(page);
                 tabControl.TabPages.Remove(page);
                 mParkedIn = tabControl;
             }
@@ -263,7 +262,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
         private bool mBlnFirstTabActivation = true;
         /// <summary>The tab control this window's page was taken out of.</summary>
         private TabControl mParkedIn = null;
-        private int mParkedIndex = 0;
 
         /// <summary>
         /// Final commit before the data sets are saved: the values still pending in edited

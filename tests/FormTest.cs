@@ -26,15 +26,15 @@ namespace Tests
             mForm.Dispose();
         }
 
-        /// <summary>Shows on the form a container whose one tab holds a window of type T (namespace DataWindow.dw of the tests), made by the container's tabs as a host's are.</summary>
-        protected DWContainer Open<T>(out T window) where T : DataWindow
+        /// <summary>Shows on the form a container whose first tab holds a window of type T (namespace DataWindow.dw of the tests), then the tabs moreTabs lists, made by the container's tabs as a host's are.</summary>
+        protected DWContainer Open<T>(out T window, string moreTabs = "") where T : DataWindow
         {
             TestingDWVersion.TestVer = 1;                       // the window is looked up in this assembly
             TestingDWVersion.curTestAsm = typeof(T).Assembly;
             try
             {
                 DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(800, 600) };
-                dwc.dwTabs1.DWCTabs = typeof(T).Name + "\r" + typeof(T).FullName + "\rN\n";
+                dwc.dwTabs1.DWCTabs = typeof(T).Name + "\r" + typeof(T).FullName + "\rN\n" + moreTabs;
                 mForm.Controls.Add(dwc);
                 mForm.Show();
                 window = (T)dwc.dwTabs1.GetDataWindows()[0];

@@ -604,26 +604,6 @@ namespace Tests.Core
             Assert.Contains("\"RESOURCE_ROLE_KEY\":\"1\",\"RESOURCE_ROLE_KEY_RESOLVED\":\"Radiologist\"", data);
         }
 
-        /// <summary>A user window on the page, shown only while the user is enabled.</summary>
-        private UserWindow ShownOnlyWhenEnabled(TabControl tabs, TabPage page, string name = null)
-        {
-            mForm.Controls.Add(tabs);
-            UserWindow dw = new UserWindow();
-            dw.Name = name ?? dw.Name;
-            Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional.ShowCondition enabled =
-                new Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional.ShowCondition { Name = "scEnabled", ShowValues = "Y" };
-            dw.Controls.Add(enabled);
-            dw.fieldInfoProvider.SetDataSet(enabled, "ApplicationUser");
-            dw.fieldInfoProvider.SetDataTable(enabled, "APPLICATION_USER");
-            dw.fieldInfoProvider.SetField(enabled, "ENABLED");
-            dw.fieldInfoProvider.SetFilterField(enabled, "PERSON_KEY");
-            dw.fieldInfoProvider.SetFilterValue(enabled, "{c:txtKey}");
-            dw.Controls.Remove(dw.cbxGender); // its lookup filter would load txtKey early
-            page.Controls.Add(dw);
-            mForm.Show();
-            return dw;
-        }
-
         [Fact]
         public void AWindowListedInExtraShowConditionIsLeftToItsHostWhateverItsOwnCondition()
         {
@@ -635,7 +615,10 @@ namespace Tests.Core
             listed["DATA_WINDOW_NAME"] = "UserWindowShownByHost";
             listed["ACTIVE"] = "Y";
             extra.Tables["EXTRA_SHOW_CONDITION"].Rows.Add(listed);
-            UserWindow dw = ShownOnlyWhenEnabled(tabs, user, "UserWindowShownByHost");
+            mForm.Controls.Add(tabs);
+            UserWindow dw = new global::DataWindow.dw.EnabledUser { Name = "UserWindowShownByHost" };
+            user.Controls.Add(dw);
+            mForm.Show();
             ApplicationUser ds = Users(100);
             ds.Tables["APPLICATION_USER"].Rows[0]["ENABLED"] = "N";
             dw.LoadData(new ArrayList { ds });
@@ -643,24 +626,20 @@ namespace Tests.Core
         }
 
         [Fact]
-        public void AShowConditionParksThePageOfItsWindowUntilItsValueComesBack()
+        public void AShowConditionParksThePageOfItsWindowUntilItsValueBringsItBackToItsDesignedPlace()
         {
-            TabControl tabs = new TabControl { Name = "tabs" };
-            TabPage first = new TabPage("First"), user = new TabPage("User");
-            tabs.TabPages.Add(first);
-            tabs.TabPages.Add(user);
-            UserWindow dw = ShownOnlyWhenEnabled(tabs, user);
-
+            DWContainer dwc = Open(out global::DataWindow.dw.AnyUser _, "A\rDataWindow.dw.EnabledUser\rN\nB\rDataWindow.dw.EnabledUserToo\rN\n");
+            TabControl tabs = dwc.dwTabs1.tabControl1;
+            TabPage[] designed = tabs.TabPages.Cast<TabPage>().ToArray();
             ApplicationUser ds = Users(100);
             ds.Tables["APPLICATION_USER"].Rows[0]["ENABLED"] = "N";
-            dw.LoadData(new ArrayList { ds });
-            Assert.False(tabs.TabPages.Contains(user));
-            Assert.Contains(user, (List<TabPage>)tabs.Tag);
+            dwc.LoadData(new ArrayList { ds });
+            Assert.Equal(designed.Take(1), tabs.TabPages.Cast<TabPage>());
 
             ds.Tables["APPLICATION_USER"].Rows[0]["ENABLED"] = "Y";
-            dw.LoadData(new ArrayList { ds });
-            Assert.Equal(new[] { first, user }, tabs.TabPages.Cast<TabPage>().ToArray());
-            Assert.DoesNotContain(user, (List<TabPage>)tabs.Tag);
+            dwc.LoadData(new ArrayList { ds });
+            Assert.Equal(designed, tabs.TabPages.Cast<TabPage>());
+            Assert.Empty((List<TabPage>)tabs.Tag);
         }
 
         [Fact]
@@ -683,4 +662,29 @@ namespace Tests.Core
             Assert.True(dw.txtRowStreet.Enabled);
         }
     }
+}
+
+namespace DataWindow.dw
+{
+    using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Conditional;
+
+    /// <summary>The user window, shown only while the user is enabled.</summary>
+    public class EnabledUser : Tests.Core.UserWindow
+    {
+        public EnabledUser()
+        {
+            ShowCondition enabled = new ShowCondition { Name = "scEnabled", ShowValues = "Y" };
+            Controls.Add(enabled);
+            fieldInfoProvider.SetDataSet(enabled, "ApplicationUser");
+            fieldInfoProvider.SetDataTable(enabled, "APPLICATION_USER");
+            fieldInfoProvider.SetField(enabled, "ENABLED");
+            fieldInfoProvider.SetFilterField(enabled, "PERSON_KEY");
+            fieldInfoProvider.SetFilterValue(enabled, "{c:txtKey}");
+            Controls.Remove(cbxGender); // its lookup filter would load txtKey early
+        }
+    }
+
+    public class EnabledUserToo : EnabledUser { }
+
+    public class AnyUser : Tests.Core.UserWindow { }
 }
