@@ -3,10 +3,10 @@ using System;
 using System.Data;
 namespace Velneto.RISr2.Datastore.WebReference {
 public partial class OrganizationStructure : DataSet {
-  public OrganizationStructure() { Schema.Init(this, "OrganizationStructure", new ORG_STRUCTUREDataTable()); }
+  public OrganizationStructure() { Schema.Init(this, "OrganizationStructure", new ORG_STRUCTUREDataTable()); Schema.Rel(this, "ORG_STRUCTURE", "ORG_STRUCTURE_KEY", "ORG_STRUCTURE", "PARENT_ORG_STRUCTURE_KEY"); }
   public ORG_STRUCTUREDataTable ORG_STRUCTURE => (ORG_STRUCTUREDataTable)Tables["ORG_STRUCTURE"];
   public partial class ORG_STRUCTUREDataTable : TypedTable<ORG_STRUCTURERow> {
-    public ORG_STRUCTUREDataTable() : base("ORG_STRUCTURE", b => new ORG_STRUCTURERow(b), "CODE:s DESCRIPTION:s PARENT_ORG_STRUCTURE_KEY:d ORG_STRUCTURE_KEY:d ALLOW_PROTOCOLS:s FACILITY_FLAG:s", "ORG_STRUCTURE_KEY") { }
+    public ORG_STRUCTUREDataTable() : base("ORG_STRUCTURE", b => new ORG_STRUCTURERow(b), "ORG_STRUCTURE_KEY:d CODE:s DESCRIPTION:s PARENT_ORG_STRUCTURE_KEY:d ALLOW_PROTOCOLS:s FACILITY_FLAG:s", "ORG_STRUCTURE_KEY") { }
     public DataColumn CODEColumn => Columns["CODE"];
     public DataColumn DESCRIPTIONColumn => Columns["DESCRIPTION"];
     public DataColumn PARENT_ORG_STRUCTURE_KEYColumn => Columns["PARENT_ORG_STRUCTURE_KEY"];

@@ -231,6 +231,10 @@ namespace Tests.Controls
         {
             var settings = Settings.Values;
             settings["WorklistOrganizationsPerUser"] = "Y";
+            // a section under Radiology, the user's default organisation
+            OrganizationStructure.ORG_STRUCTURERow ct = OrganizationStructureHelper.Orgs().ORG_STRUCTURE.NewORG_STRUCTURERow();
+            ct.ORG_STRUCTURE_KEY = 3; ct.CODE = "CT"; ct.DESCRIPTION = "CT Section"; ct.PARENT_ORG_STRUCTURE_KEY = 2;
+            ct.Table.Rows.Add(ct);
             try
             {
                 ApplicationUser user = ((ServiceWse)RISDataStore.getInstance()).getUserDetailByUserID("admin", true);
@@ -250,15 +254,19 @@ namespace Tests.Controls
 
                 Assert.True(Dialogs.Answer<Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.WorklistOrganizations.WorklistOrganizationsPickerForm>(button.PerformClick, frm =>
                 {
-                    Assert.Equal(new[] { "2" }, frm.GetAllCheckedOrgKeys());
+                    Assert.Equal(new[] { "2", "3" }, frm.GetAllCheckedOrgKeys());
+                    TreeNode radiology = frm.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<TreeView>()).Single().Nodes[0].Nodes[0];
+                    // the default organisation and its section carry the default mark
+                    Assert.Equal(new[] { 1, 1 }, new[] { radiology.ImageIndex, radiology.Nodes[0].ImageIndex });
                     frm.CheckOrgKeysInTree(new System.Collections.Generic.List<string> { "1" });
                     ((Button)frm.AcceptButton).PerformClick();
                 }));
-                Assert.Equal(new[] { "1", "2" }, user.APPLICATION_USER[0].WORKLIST_ORGANIZATIONS.Split(',').OrderBy(k => k).ToArray());
+                Assert.Equal(new[] { "1", "2", "3" }, user.APPLICATION_USER[0].WORKLIST_ORGANIZATIONS.Split(',').OrderBy(k => k).ToArray());
                 Assert.True(button.DoValidation());
             }
             finally
             {
+                ct.Table.Rows.Remove(ct);
                 settings.Remove("WorklistOrganizationsPerUser");
             }
         }
