@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.r2Common.Utils;
 
 namespace DataWindow.dwc
@@ -34,7 +35,7 @@ namespace Example
         public const string ContainerDll = "Example.exe";
         public const string ContainerName = "DataWindow.dwc.UserAdministration";
 
-        /// <summary>Sets up configuration, user context and data store; registers the assemblies of the windows and of the container.</summary>
+        /// <summary>Sets up configuration, user context and data store; registers the assemblies of the windows and of the container; hands a patient picture button's click to the camera.</summary>
         public static void Start(string userId)
         {
             GUIConfiguration.getInstance();
@@ -42,6 +43,13 @@ namespace Example
             UserContext.getInstance().Login(userId, "");
             CachableDWContainer.RegisterDLL(typeof(global::DataWindow.dw.CoreUserInfo).Assembly, "DataWindow.dll");
             CachableDWContainer.RegisterDLL(typeof(UserAdministrationHost).Assembly, ContainerDll);
+            // The camera takes the picture and hands its completion back to the button that was clicked.
+            CapturePatientPictureButton.CapturePatientPictureButtonClick += (s, e) =>
+            {
+                Stubs.Camera.PatientCamera camera = new Stubs.Camera.PatientCamera();
+                camera.FireCaptureCompleted += ((CapturePatientPictureButton)s).CapturingButton_CaptureCompleted;
+                camera.Capture();
+            };
         }
 
         /// <summary>The data sets of a user from the data store: the user's record, the person lookup and the seeded report (of procedure 500).</summary>

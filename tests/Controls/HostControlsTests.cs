@@ -65,6 +65,14 @@ namespace Tests.Controls
             }));
             MUClinicalDocumentDS stored = ((ServiceWse)RISDataStore.getInstance()).GetMUClinicalDocument(decimal.Parse(item.Name), false);
             Assert.False(stored.MU_CLINICAL_DOCUMENT[0].IsDATE_TRANSMITTEDNull());
+
+            // loaded for another patient (201, without documents): none of 200's are left, one group per type
+            patient = RISDataStore.getInstance().getPatientDetails(200m).patientDetail;
+            patient.PERSON[0].PERSON_KEY = 201m;
+            dw.LoadData(new ArrayList { patient });
+            documents.LoadPatientClinicalDocumentControl();
+            Assert.Empty(list.Items);
+            Assert.Equal(2, list.Groups.Count);
             dwc.Dispose();
         }
 
@@ -332,23 +340,9 @@ namespace Tests.Controls
             dw.LoadData(new ArrayList { patient });
             bool changed = false;
             dw.ChangesMade += (s, e) => changed = changed || s == button;
-            // the host hands the click to its camera and the camera's completion back to the button
-            global::Stubs.Camera.PatientCamera camera = new global::Stubs.Camera.PatientCamera();
-            CapturePatientPictureButtonClickedEventHandler host = (s, e) =>
-            {
-                camera.FireCaptureCompleted += ((CapturePatientPictureButton)s).CapturingButton_CaptureCompleted;
-                camera.Capture();
-            };
-            CapturePatientPictureButton.CapturePatientPictureButtonClick += host;
-            try
-            {
-                button.PerformClick();
-            }
-            finally
-            {
-                CapturePatientPictureButton.CapturePatientPictureButtonClick -= host;
-            }
-            Assert.NotNull(camera.Picture);
+            // the example host's start hands the click to its camera and the camera's completion back to the button
+            global::Example.UserAdministrationHost.Start("admin");
+            button.PerformClick();
             Assert.True(changed);
         }
     

@@ -90,6 +90,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
                 WebReference.MUClinicalDocuments lookupTableDS = new WebReference.MUClinicalDocuments();
                 lookupTableDS = (WebReference.MUClinicalDocuments)RISDataStore.getInstance().getLookupTable(lookupTableDS.DataSetName);
 
+                // Starts from an empty list: only this patient's documents, under one group per type.
+                lstPatientClinicalDocuments.Items.Clear();
+                lstPatientClinicalDocuments.Groups.Clear();
+
                 foreach (DataRow drCategory in lookupTableDS.MU_CLINICAL_DOCUMENT_TYPE.Rows)
                 {
                     // Both the group key and the header are the type CODE. AddClinicalDocumentNode
