@@ -422,7 +422,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.IsraelMammo
             {
                 if (ff != "")
                 {
-                    var oldrow = table.AsEnumerable().Where(row => row.RowState != DataRowState.Deleted && row.RowState != DataRowState.Detached && row[ff].Equals(fv)).ToArray();
+                    var oldrow = table.AsEnumerable().Where(row => row.RowState != DataRowState.Deleted && row.RowState != DataRowState.Detached && row[ff].ToString().Equals(fv)).ToArray();
 
                     if (oldrow.Length > 0)
                     {

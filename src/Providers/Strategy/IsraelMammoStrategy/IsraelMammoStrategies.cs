@@ -753,7 +753,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.IsraelMammo
 
             //do the filteration of the data table and use filtered rows below.
             var filteredRows = (from dr in dt.AsEnumerable()
-                                where dr[filterCol].Equals(filterVal)
+                                where dr[filterCol].ToString().Equals(filterVal)
                                 select dr).ToArray<DataRow>();
 
             return (filteredRows);
