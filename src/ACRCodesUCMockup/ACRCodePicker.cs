@@ -152,6 +152,7 @@ namespace ACRCodesUCMockup
                 if (CurrentFirstLevelAnatomy != FirstLevelAnatomy)
                 {
                     this.CurrentFirstLevelAnatomy = FirstLevelAnatomy;
+                    this.ChoosenACRPathologyKey = -1;
                     tvPathology.Nodes.Clear();
                     ACRTree aacr = ACRLookupLoader.GetPathologyByAnatomyPrefix(FirstLevelAnatomy);
 
@@ -174,7 +175,7 @@ namespace ACRCodesUCMockup
         private void tvPathology_AfterSelect(object sender, TreeViewEventArgs e)
         {
             if (tvPathology.SelectedNode == null) {
-                this.ChoosenACRAnatomyKey = -1;
+                this.ChoosenACRPathologyKey = -1;
                 return;
             }
             // A non-ACRNode tag leaves the previous pathology key in place.
@@ -190,6 +191,8 @@ namespace ACRCodesUCMockup
             // selection. A node must already be selected, because both the search and the Expand
             // call use SelectedNode.
             e.Handled = true;
+            if (tvAnatomy.SelectedNode == null)
+                return;
             SelectTheProperNode(e.KeyChar, this.tvAnatomy);
             tvAnatomy.SelectedNode.Expand();
         }
@@ -301,7 +304,7 @@ namespace ACRCodesUCMockup
         private void tvPathology_KeyUp(object sender, KeyEventArgs e)
         {
             // just digits, not arrows or alphabets
-            if(e.KeyValue >=48 && e.KeyValue <=57 || e.KeyValue >=96 && e.KeyValue<=105)
+            if(tvPathology.SelectedNode != null && (e.KeyValue >=48 && e.KeyValue <=57 || e.KeyValue >=96 && e.KeyValue<=105))
                 tvPathology.SelectedNode.Expand();
         }
 
@@ -310,9 +313,10 @@ namespace ACRCodesUCMockup
             // Suppresses the built-in search so only SelectTheProperNode moves the pathology
             // selection.
             e.Handled = true;
-            
+            if (tvPathology.SelectedNode == null)
+                return;
             SelectTheProperNode(e.KeyChar, this.tvPathology);
-            tvAnatomy.SelectedNode.Expand();
+            tvPathology.SelectedNode.Expand();
         }
 
         protected override void Dispose(bool disposing)
