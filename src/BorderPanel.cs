@@ -21,7 +21,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 
       // Width - 1 and Height - 1 keep the 1-pixel line inside the client area; a 100x50 panel
       // draws from 0,0 to 99,49.
-      e.Graphics.DrawRectangle(new Pen(new SolidBrush(colorBorder), 1), 0, 0, this.Width - 1, this.Height - 1);
+      using (SolidBrush brush = new SolidBrush(colorBorder))
+      using (Pen pen = new Pen(brush, 1))
+      {
+        e.Graphics.DrawRectangle(pen, 0, 0, this.Width - 1, this.Height - 1);
+      }
     }
 
     public Color BorderColor
