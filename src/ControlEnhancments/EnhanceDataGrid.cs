@@ -119,6 +119,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControlEnhancments
 		private void dataGrid_MouseMove(object sender, MouseEventArgs e)
 		{
 			DataGrid dg = (DataGrid)sender;
+			if (dg.DataSource == null)
+				return;
 			DataWindow dw = ControlHelper.FindParentDataWindow(dg);
 
 			ToolTip tip = dw.toolTipForDataGridCells;
@@ -174,6 +176,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControlEnhancments
 			else
 			{
 				tip.SetToolTip((Control)(sender), "");
+				hitCol = -1;
+				hitRow = -1;
 			}
 		}
 
@@ -346,7 +350,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControlEnhancments
 			if (key == Keys.F2)
 			{
 				DataGrid dg = (DataGrid)sender;
+				if (dg.DataSource == null)
+					return;
 				CurrencyManager cm = dg.BindingContext[dg.DataSource] as CurrencyManager;
+				if (cm == null)
+					return;
 				if (cm.Count >= 1)
 				{
 					cm.CancelCurrentEdit();
