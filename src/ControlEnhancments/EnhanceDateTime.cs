@@ -32,7 +32,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControlEnhancments
                 }
             }
 
-            dw.registerFocusVisualization(ctr, "Enter");
+            if (dw != null)
+                dw.registerFocusVisualization(ctr, "Enter");
             EventHelper.RegisterEvent(ctr, "Enter", new EventHandler(dst_Enter));
 
             return ctr;
@@ -196,6 +197,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControlEnhancments
             DateTime time = DateTime.MinValue;
             foreach (string part in parts)
             {
+                string datePart = part.StartsWith("{") ? part.Substring(1) : part;
                 if (part.StartsWith("{now"))
                 {
                     time = DateTime.Now;
@@ -212,13 +214,13 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControlEnhancments
                     time = DateTime.Now.Date; time = time.AddDays(1);
                     continue;
                 }
-                else if (part.Length == 10 && part[4] == '/' && part[7] == '/')
+                else if (datePart.Length == 10 && datePart[4] == '/' && datePart[7] == '/')
                 {
                     try
                     {
-                        int year = int.Parse(part.Substring(0, 4));
-                        int month = int.Parse(part.Substring(5, 2));
-                        int day = int.Parse(part.Substring(8, 2));
+                        int year = int.Parse(datePart.Substring(0, 4));
+                        int month = int.Parse(datePart.Substring(5, 2));
+                        int day = int.Parse(datePart.Substring(8, 2));
                         time = new DateTime(year, month, day);
                         continue;
                     }
