@@ -39,7 +39,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControlEnhancments
 				ScanDocTypeDetail lookup = new ScanDocTypeDetail();
 				lookup = (ScanDocTypeDetail)RISDataStore.getInstance().getLookupTable(lookup.DataSetName);
 				// Picks active document types whose name matches the configured type.
-				DataRow[] rows = lookup.SCAN_DOC_TYPES.Select(string.Format("{0}='{1}' and ACTIVE='Y'", lookup.SCAN_DOC_TYPES.SCAN_DOC_TYPE_NAMEColumn.ColumnName, scanDocViewerTool.ScanDocType));
+				DataRow[] rows = lookup.SCAN_DOC_TYPES.Select(string.Format("{0}='{1}' and ACTIVE='Y'", lookup.SCAN_DOC_TYPES.SCAN_DOC_TYPE_NAMEColumn.ColumnName, scanDocViewerTool.ScanDocType.Replace("'", "''")));
 
 				// Only the first match's key is used; with no match the key stays unset.
 				if (rows.Length > 0)
