@@ -43,8 +43,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase
 			get	
 			{
 				// Reading the value while still loading starts initialization, so the first read
-				// returns an initialized value. Initialize itself reads CurrentValue, but by then
-				// base.Initialize has cleared IsLoading, so this does not loop.
+				// returns an initialized value. Initialize itself reads the base value, so this
+				// does not loop.
 				if(IsLoading){Initialize();}
 				return base.CurrentValue;
 
@@ -79,6 +79,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase
 		protected bool _isValueFromInitializationCalcualtion = false;
 
 		/// <summary>
+		/// Flag that indicates whether this field is already registered to the calculated field
+		/// </summary>
+		private bool _isRegisteredToCalculatedField = false;
+
+		/// <summary>
 		/// Gets and Sets the calculation 
 		/// the logic of calculation is in the CalculatedField class
 		///  This field is only "Accurate" right after the InvokeCalculation function
@@ -102,8 +107,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase
 		{
 
 			// Base.Initialize sets IsLoading to false only when a binder exists. Without one,
-			// every later read of CurrentValue calls Initialize again, and the calculated field
-			// registers this field once more on each call.
+			// every later read of CurrentValue calls Initialize again, but the calculated field
+			// registers this field only once.
 			if(IsLoading)
 			{
 				//Inicialize the bounded framework
@@ -111,11 +116,15 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase
 
 				//Registed to the Calculateds Field
 				CurrentCalculatedField.Initialize();
-				CurrentCalculatedField.RegisterToChanges(this);
+				if(!_isRegisteredToCalculatedField)
+				{
+					_isRegisteredToCalculatedField = true;
+					CurrentCalculatedField.RegisterToChanges(this);
+				}
 
 				// A stored value wins over the calculation. Only a null or DBNull value is filled
 				// from the calculated field, and only when IsCalculateOnLoad is set.
-				if(CurrentValue != null && !CurrentValue.Equals(System.DBNull.Value))
+				if(base.CurrentValue != null && !base.CurrentValue.Equals(System.DBNull.Value))
 				{
 					return ;
 				}
