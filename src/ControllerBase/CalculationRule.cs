@@ -252,12 +252,16 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase
 			List<string> allControllersFieldsNamesOfParam = new List<string>();
 			if(param!=null)
 			{
-				// Only direct ControllerField parameters are reported. Fields inside a nested
-				// CalculationRule, and the operator, are not collected, so changes to them do not
+				// Direct ControllerField parameters and fields inside a nested CalculationRule are
+				// reported. The operator is not collected, so changes to it do not
 				// trigger recalculation.
 				if(param is ControllerField)
 				{
                     allControllersFieldsNamesOfParam.Add((param as ControllerField).ControllerFieldName);
+				}
+				else if(param is CalculationRule)
+				{
+					allControllersFieldsNamesOfParam.AddRange((param as CalculationRule).GetControllerFieldsNamesForCalculation());
 				}
 			}
 			return allControllersFieldsNamesOfParam;
