@@ -111,7 +111,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase
 					foreach (string controllerFieldName in this.ControllerFieldsNamesForCalculation)
 					{
 						ControllerField cf = this.CurrentController.GetControllerField(controllerFieldName);
-						cf.UnRegisterToChanges(this);
+						if (cf != null) { cf.UnRegisterToChanges(this); }
 					}
 				}
 				this.IsLoading = true;
@@ -162,6 +162,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase
 
 			//Create a single Jscript string
 			string calculationString = "";
+			if (this.CurrentDefaultValuesDS != null)
 			foreach (DefaultValuesDS.DEFAULT_VALUERow dfr in this.CurrentDefaultValuesDS.DEFAULT_VALUE.Rows)
 			{
 				if (dfr.IsLHSNull())
@@ -214,7 +215,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase
 		/// <summary>
 		/// Builds an if/else-if chain with one branch per row, each operand and value first passed
 		/// through ResolveStr. For example, take row 1 as {cf:AGE} &gt; 65 with VALUE 'Senior' and
-		/// row 2 with no operator and VALUE 'Adult'. With AGE at 70 this gives if ('70' &gt; '65')
+		/// row 2 with no operator and VALUE 'Adult'. With AGE at 70 this gives if (70 &gt; 65)
 		/// {'Senior'} else { 'Adult' }, with line breaks between the parts.
 		/// </summary>
 		private string PrepareJScriptString()
@@ -237,11 +238,13 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase
 				value = this.ResolveStr(dfr.VALUE, valuesByControlText) ;
 
                 decimal convertEd = default(decimal);
-                // Operands that parse as decimals become string literals, so 70 becomes '70'.
-                if (decimal.TryParse(lHS, out convertEd))
+                // Operands that parse as decimals become string literals, so 70 becomes '70',
+                // except with an ordering operator, where they stay numbers.
+                bool isOrdering = dfr.OPERATOR.StartsWith("<") || dfr.OPERATOR.StartsWith(">");
+                if (!isOrdering && decimal.TryParse(lHS, out convertEd))
                 { lHS = "'" + lHS + "'"; }
 
-                if (decimal.TryParse(rHS, out convertEd))
+                if (!isOrdering && decimal.TryParse(rHS, out convertEd))
                 { rHS = "'" + rHS + "'"; }
 
 				if (jScriptStringWithControllerFieldsValues.Length > 0)
@@ -409,9 +412,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase
 			if (str.Length < 10 && !str.Trim().Contains(" "))
 			{
 				decimal decimalValue = default(decimal);
-				if (decimal.TryParse(str, out decimalValue))
+				if (decimal.TryParse(str, NumberStyles.Number, CultureInfo.InvariantCulture, out decimalValue))
 				{
-					return decimalValue.ToString();
+					return decimalValue.ToString(CultureInfo.InvariantCulture);
 				}
 			}
 
@@ -463,7 +466,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase
 			DateTime dtTest = DateTime.MinValue;
 
 			//this is a fix for JS utc- date failing format validation
-			if (str.ToString().Contains(@"UTC-")) //unique to string generated from JS
+			if (str.ToString().Contains(@"UTC-") && str.IndexOf(' ', str.IndexOf(@"UTC-")) >= 0) //unique to string generated from JS
 			{
 				int startStr = str.IndexOf(@"UTC-");
 				int endStr = str.IndexOf(' ', startStr);
