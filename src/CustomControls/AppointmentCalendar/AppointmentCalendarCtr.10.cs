@@ -74,6 +74,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             // 35 px pitch, so only the top 130 px are used and the gaps keep the unavailable
             // background.
             Bitmap _img = new Bitmap( 24*15, 7*20 );
+            _srcGraph.Dispose();
             _srcGraph = Graphics.FromImage(_img);
             // Nearest-neighbour keeps each minute column as a hard-edged block when the 2-px
             // source rows are stretched to 25 px. Smoothing would blur available and unavailable
@@ -87,6 +88,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             _srcGraph.DrawImage( (Image)_srcImg , new Rectangle(0, 70, 24 * 15, 25 ), 24*30+0, 0, 24*15,   2, GraphicsUnit.Pixel); 
             _srcGraph.DrawImage( (Image)_srcImg , new Rectangle(0, 105, 24 * 15, 25 ), 24*45+0, 0, 24*15,   2, GraphicsUnit.Pixel); 
         
+            _srcGraph.Dispose();
+            _srcImg.Dispose();
+
             // The cache takes ownership of the new bitmap; it is disposed when the day is next
             // recomputed.
             ultraMonthViewSingle1.mCacheOfAvailableImageByDay[ dateTimeSrc ] =  _img;
@@ -120,8 +124,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             }
 
             // Spans must be sorted by Start. Each gap between the running end and the next start
-            // becomes free time, and the running end then jumps to that span's End. Overlapping
-            // spans work only if a later span never ends before an earlier one.
+            // becomes free time, and the running end then moves to that span's End if it is later.
+            // Overlapping and nested spans are both handled.
             foreach (DateSpan _item in lstOfUnavailable)
             {
                 if (_item.Start.CompareTo(dt) > 0)
@@ -129,9 +133,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     lstOfAvailable.Add(new DateSpan(dt, _item.Start));
                 }
 
-                // If a later span ends earlier than the current cursor, the cursor moves backwards
-                // and the following gap can reopen time that was already covered.
-                dt = _item.End;
+                // If a later span ends earlier than the current cursor, the cursor is kept, so
+                // time that was already covered is not reopened.
+                if (_item.End.CompareTo(dt) > 0)
+                {
+                    dt = _item.End;
+                }
             }
 
             if (dt2.CompareTo(dt) > 0)
@@ -535,6 +542,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 }
             }
 
+            g.Dispose();
             cbList.DropDownWidth = maxWidth;
         }
 
@@ -730,11 +738,15 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             foreach (string modTemplate in orderedModalities)
             {
                 // Owner keys are "modality;template". The first part is parsed as the modality key
-                // and looked up. A missing row throws on the MODALITY_TYPE_CODE access below.
+                // and looked up. A missing row is skipped and gets no owner column.
                 string[] kvp = modTemplate.Split(';');
                 Debug.Assert(kvp.Length == 2);
                 Velneto.RISr2.Datastore.WebReference.Modality.MODALITYRow modalityRow =
                     ProcedureCodePickerCtr.mModality.MODALITY.FindByMODALITY_KEY(decimal.Parse(kvp[0]));
+                if (modalityRow == null)
+                {
+                    continue;
+                }
                 Infragistics.Win.UltraWinSchedule.Owner owner = new Infragistics.Win.UltraWinSchedule.Owner(modTemplate);
                 string name = "";
                 owner.ToolTip = GetModalityDisplayName(modalityRow, ModalityTemplateToSPSDict[modTemplate], out name);
