@@ -53,7 +53,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 			if (owner == null)
 				return;
 
-			Graphics g = Graphics.FromImage(new Bitmap(1,1));
+			Bitmap bmp = new Bitmap(1,1);
+			Graphics g = Graphics.FromImage(bmp);
 			StringBuilder updatedName = new StringBuilder();
             Font f = new Font("Microsoft Sans Serif", 9.75f, FontStyle.Regular, GraphicsUnit.Point);
             string[] chunks;
@@ -100,7 +101,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                         int max = (int)(chunks[0].Length * 
 						    ((OwnerSizeInPoints - 2 * charSize.Width - dotSize.Width)) / testSize.Width) + 1;
 					    updatedName.Append("");
-					    updatedName.Append(chunks[0].Substring(0, max));
+					    updatedName.Append(chunks[0].Substring(0, Math.Max(0, max)));
 					    updatedName.Append("...");
 					    updatedName.Append("");
                     }
@@ -128,6 +129,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     updatedName.Length = 0;
                 }
             }
+            f.Dispose();
+            g.Dispose();
+            bmp.Dispose();
         }
 
         private Owner GetFirstVisibleOwner()
@@ -269,9 +273,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
         {
             StringBuilder sb = new StringBuilder();
             sb.Append(BasicString);
-            // The loop starts at Length-1, so one more character is added than needed to reach
-            // DesiredStringLength. Example: "ab" with length 4 gets 3 characters, giving 5 in all.
-            for (int dex = BasicString.Length-1; dex < DesiredStringLength; dex++)
+            // The loop starts at Length, so just enough characters are added to reach
+            // DesiredStringLength. Example: "ab" with length 4 gets 2 characters, giving 4 in all.
+            for (int dex = BasicString.Length; dex < DesiredStringLength; dex++)
             {
                 sb.Append(CharToAdd);
             }
