@@ -146,6 +146,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
         /// </summary>
         private void Progress()
         {
+            bool cancelled = false;
             try
             {
                 //give the search 2 secs to come back with a result, otheriwise display the progress bar
@@ -219,6 +220,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
                 // Closing the dialog, whether by Cancel or by the timer, stops the search by
                 // setting the kill flag.
+                cancelled = !mKillSearch;
                 mKillSearch = true;
                 progressForm.Close();
                 progressForm.Dispose();
@@ -232,8 +234,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             }
             finally
             {
-                // The flag is cleared on every exit, so the next search starts unstopped.
-                mKillSearch = false;
+                // The flag is cleared on exit unless the user cancelled, so the search thread can
+                // still see the cancel.
+                if (!cancelled)
+                    mKillSearch = false;
             }
         }
 
