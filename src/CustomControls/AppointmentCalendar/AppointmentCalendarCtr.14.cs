@@ -71,7 +71,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             foreach (string Modality in AllActiveModalitis)
             {
                 Datastore.WebReference.Modality.MODALITYRow rowModality = myModality.MODALITY.FindByMODALITY_KEY(Convert.ToDecimal(Modality));
-                if (rowModality.EXCLUDE_FROM_SCHEDULING_MYVIEW == "Y")
+                if (rowModality != null && rowModality.EXCLUDE_FROM_SCHEDULING_MYVIEW == "Y")
                     sb.Append("%" + Modality + "%;");
             }
 
@@ -606,6 +606,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             finally
             {
                 b.Dispose();
+                bWhite.Dispose();
+                bBlack.Dispose();
                 g.Dispose();
             }
 
