@@ -194,8 +194,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                         if (logAppointmentCalendarlogger.IsDebugEnabled) logAppointmentCalendarlogger.Debug(string.Format("GetSPSIdsForModality Failed to add modality for study - Modality Key {0} and SPSCodeKey = {1}", modalityKey, row.SPS_CODE_KEY));
                     }
 
-                    // When the schedule group is null and nothing was cached, this lookup throws
-                    // KeyNotFoundException; the catch above covers only the Add.
+                    // When the schedule group is null and nothing was cached, the key is absent
+                    // and the row is skipped.
+                    if (ModalitiesForStudy.ContainsKey(key))
                     foreach (DataRow r2 in ModalitiesForStudy[key])
                     {
                         //find matching modality key
@@ -273,7 +274,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 }
 
                 // Same missing-key rule as in GetSPSIdsForModality: a null schedule group with an
-                // uncached key throws here.
+                // uncached key skips the code.
+                if (ModalitiesForStudy.ContainsKey(key))
                 foreach (DataRow r2 in ModalitiesForStudy[key])
                 {
                     //find matching modality key
@@ -349,6 +351,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 {
                     VSDebug.WriteLine("Failed to add owner for study - Owner Key: " + ownerKey + " SPS Code Key: " + kvPair.key);
                 }
+                if (OwnersForStudy.ContainsKey(ownerKey + "|" + kvPair.key))
                 foreach (DataRow r2 in OwnersForStudy[ownerKey + "|" + kvPair.key])
                 {
                     //find matching modality key && template key
@@ -525,10 +528,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                             chk[0].BackColor = clr;
                             if (GUIConfiguration.getInstance().FilterAvailabilityIndicators)
                             {
-                                // With filtering on, a null availabilityIndicators hides the
-                                // checkbox here, while SetAvailabilityIndicatorsVisibility shows
-                                // it in that case.
-                                chk[0].Visible = (availabilityIndicators != null && availabilityIndicators.Contains(availabilityIndRow.AVAILABILITY_INDICATOR_KEY));
+                                // With filtering on, a null availabilityIndicators shows the
+                                // checkbox, as SetAvailabilityIndicatorsVisibility does.
+                                chk[0].Visible = (availabilityIndicators == null || availabilityIndicators.Contains(availabilityIndRow.AVAILABILITY_INDICATOR_KEY));
                             }
                             else
                             {
@@ -683,7 +685,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 string strQuestion = string.Format(GUIIntercept.ApplyTranslation("Are you sure you want to delete the ({0}) appointment? Choose Yes to delete the appointment or No to exit."), appointmentName);
                 string caption = GUIIntercept.ApplyTranslation("Delete Appointments");
 
-                DialogResult dr = MessageBoxCS.Show(new Form() { TopMost = true }, strQuestion, caption,
+                DialogResult dr;
+                using (Form ownerForm = new Form() { TopMost = true })
+                    dr = MessageBoxCS.Show(ownerForm, strQuestion, caption,
                                                     MessageBoxButtons.YesNo,
                                                     MessageBoxIcon.Question,
                                                     MessageBoxDefaultButton.Button2,
@@ -717,7 +721,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
         void ZoomCalander(int level)
         {
-            ZoomCalander(level, calTimeSlots.FirstVisibleTimeSlot);
+            ZoomCalander(level, null);
         }
         /// <summary>
         /// Sets the one-minute zoom on whichever view is showing, availability or time slots, and
