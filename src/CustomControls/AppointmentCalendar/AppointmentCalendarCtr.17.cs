@@ -52,6 +52,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             // The configured size is scaled by 72 over the horizontal DPI. For example, 12 at 96
             // DPI gives a 9-pixel font.
             toolStripLblDateCentered.Font = new Font(toolStripLblDateCentered.Font.FontFamily, size * 72 / graphics.DpiX, style, GraphicsUnit.Pixel);
+            graphics.Dispose();
             toolStripLblDateCentered.ForeColor = color;
         }
 
