@@ -29,8 +29,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
         /// the current culture: when the week starts on Monday, the seven items run Monday to
         /// Sunday, otherwise Sunday to Saturday, so an item's index depends on the culture. All
         /// weekday items start checked, and both the search and the utilisation lists get the same
-        /// order. The components container is replaced partway through, so components created
-        /// earlier belong to the first container.
+        /// order. All components are registered in the same components container.
         /// </summary>
         private void InitializeComponent()
         {
@@ -257,7 +256,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             ((System.ComponentModel.ISupportInitialize)(this.ultraPeekPopup1)).BeginInit();
             this.panel1.SuspendLayout();
             this.cmsApptSort.SuspendLayout();
-            this.components = new System.ComponentModel.Container();
+            this.components = this.components ?? new System.ComponentModel.Container();
             this.contextMenuIndicators = new ContextMenuStrip(components);
             this.selectAllToolStripMenuItem = new ToolStripMenuItem();
             this.deselectAllToolStripMenuItem = new ToolStripMenuItem();
@@ -1543,7 +1542,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             // uddRelevantModalities
             // 
             this.uddRelevantModalities.AccessibleDescription = "";
-            this.uddSuggest.Style = Infragistics.Win.Misc.SplitButtonDisplayStyle.DropDownButtonOnly;
+            this.uddRelevantModalities.Style = Infragistics.Win.Misc.SplitButtonDisplayStyle.DropDownButtonOnly;
             this.uddRelevantModalities.Name = "uddRelevantModalities";
             this.uddRelevantModalities.Size = new System.Drawing.Size(12, 22);
             this.uddRelevantModalities.TabIndex = 0;
