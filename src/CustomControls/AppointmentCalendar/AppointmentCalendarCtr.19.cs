@@ -336,7 +336,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             Day jumpDay = ultraCalendarInfo1.GetDay(StartSearchDate, true);
             ultraCalendarInfo1.ActiveDay = jumpDay;
 
-            Search_btnSuggest_Click(sender, null);
+            mPreviouseFoundAppointmentResults.Clear();
+            Search_btnSuggest_Click(null, null);
         }
 
         private void btnSearch_NextYear_Click(object sender, EventArgs e)
@@ -351,7 +352,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             Day jumpDay = ultraCalendarInfo1.GetDay(StartSearchDate, true);
             ultraCalendarInfo1.ActiveDay = jumpDay;
 
-            Search_btnSuggest_Click(sender, null);
+            mPreviouseFoundAppointmentResults.Clear();
+            Search_btnSuggest_Click(null, null);
         }
 
         private void btnSearch_NextOneYear_Click(object sender, EventArgs e)
@@ -365,7 +367,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             var jumpDay = ultraCalendarInfo1.GetDay(StartSearchDate, true);
             ultraCalendarInfo1.ActiveDay = jumpDay;
 
-            Search_btnSuggest_Click(sender, null);
+            mPreviouseFoundAppointmentResults.Clear();
+            Search_btnSuggest_Click(null, null);
         }
 
         private void Search_btnSuggest_Click(object sender, EventArgs e)
@@ -436,8 +439,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                log4netLogger.Error("Search.cs Search_btnSuggest_Click error when resetting studies for unchecked modalities", ex);
             }
 
 
@@ -480,8 +484,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 }
 
                 // Only a real button press resets the history of found results and recomputes the
-                // window; the jump handlers pass a sender too, so they also recompute it here,
-                // replacing the dates they set.
+                // window; the month and year jump handlers clear the history themselves and pass
+                // no sender, so the dates they set are kept.
                 if (sender != null)
                 {// Initialize the Previouse SearchResults
                     if (mPreviouseFoundAppointmentResults.Count > 0)
