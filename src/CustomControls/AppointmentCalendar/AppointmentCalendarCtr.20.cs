@@ -549,8 +549,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 apt.modality = ((Schedule_Item)sai).Modality.ToString();
                 // A sequence id of -1 is shown as an empty string.
                 apt.seriesSequenceID = sai.Sequence_ID == decimal.MinusOne ? "" : sai.Sequence_ID.ToString();
-                // A series key of 1 is shown as an empty string.
-                apt.series = sai.Series_Key == decimal.One ? "" : sai.Series_Key.ToString();
+                // A series key of -1 is shown as an empty string.
+                apt.series = sai.Series_Key == decimal.MinusOne ? "" : sai.Series_Key.ToString();
 
                 apt.StartDateTime = ((Schedule_Item)sai).StartTime;
                 apt.EndDateTime = ((Schedule_Item)sai).EndTime;
