@@ -130,7 +130,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             decimal modalityKey = 0;
 
             // The first schedule row for the SPS code chooses the modality. If none matches,
-            // modalityKey stays 0, and the lookups that follow fail.
+            // modalityKey stays 0, and an empty code is returned.
             foreach (ModalityScheduleGroup.MODALITY_SCHEDULERow mgr in mMsg.MODALITY_SCHEDULE)
             {
                 if (mgr.SPS_CODE_KEY == curSPSKey)
@@ -141,6 +141,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             }
 
             Modality.MODALITYRow MR = modality.MODALITY.FindByMODALITY_KEY(modalityKey);
+            if (MR == null)
+                return string.Empty;
 
             Decimal modalityTypeKey = Convert.ToDecimal(MR.MODALITY_TYPE_KEY);
             ModalityType.MODALITY_TYPERow modalityType = mt.MODALITY_TYPE.FindByMODALITY_TYPE_KEY(modalityTypeKey);
@@ -246,11 +248,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     search = endTime;
                     if (WeekdaysOnly && ((SystemConfiguration)GUIConfiguration.getInstance()).WeekendIntValues.Contains(((int)search.DayOfWeek).ToString()))
                     {
-                        search = search.AddDays(1);
-                        if (!DaysSkipped.Contains(search))
+                        if (!DaysSkipped.Contains(search.Date))
                         {
-                            DaysSkipped.Add(search);
+                            DaysSkipped.Add(search.Date);
                         }
+                        search = search.AddDays(1);
 
                         search = search.AddHours(-search.Hour);
                         search = search.AddMinutes(-search.Minute);
@@ -302,6 +304,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             // slot is offered.
             if (durationWithModality == 0)
             {
+                if (mModalityAvailabilityTemp != null) recoverModalityVisibility(mModalityAvailabilityTemp);
                 return null;
             }
 
@@ -577,9 +580,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                             {
                                 apptAvailableAtIdx = false;
                                 // On a busy slot the scan resumes after it. The outer loop's i +=
-                                // 2 then advances two more characters, so one extra slot is passed
-                                // over.
-                                i = j + 2;
+                                // 2 moves from the busy slot to the slot right after it.
+                                i = j;
                                 break;
                             }
                         }
@@ -651,7 +653,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                             // anywhere in this owner's cached colours.
                             if (ret.CompareTo(tmpEndTime) == 0)
                             {
-                                DateTime tmpBeginningTime = new DateTime(tmpEndTime.Year, tmpEndTime.Month, tmpEndTime.Day, 23, 60 - SearchInterval, 0);
+                                DateTime tmpBeginningTime = tmpEndTime.AddDays(1).AddMinutes(-SearchInterval);
                                 if (modalityAvaibleTemplate[owner.Key].ContainsKey(tmpBeginningTime))
                                 {
                                     bool todayOK = false;
