@@ -346,7 +346,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     // If the alternate grid has series rows and a last series date is set, jump to
                     // the first active appointment on that date. Otherwise fall back to the study
                     // selected in the grid.
-                    if (dgView != null && dgView.Count > 0 && dgView[0].Row["STUDY_SERIES_KEY"] != null && LastSeriesDate.CompareTo(DateTime.MinValue) != 0)
+                    if (dgView != null && dgView.Count > 0 && dgView[0].Row["STUDY_SERIES_KEY"] != null && dgView[0].Row["STUDY_SERIES_KEY"] != DBNull.Value && LastSeriesDate.CompareTo(DateTime.MinValue) != 0)
                     {
                         foreach (Appointment Apt in ultraCalendarInfo1.Appointments)
                         {
