@@ -308,12 +308,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                             // template being available beats another being unavailable.
                             if (tempColor != colorNew && lastTemplateKey != -1)
                             {
-                                if (tempColor == mColorUnavailable)
+                                if (tempColor == GetColorByIndicatorKey(mUnavailableIndicatorKey))
                                 {
-                                    tempColor = colorTemp;
+                                    colorTemp = colorNew;
 
                                 }
-                                else if (colorTemp == mColorUnavailable)
+                                else if (colorTemp == GetColorByIndicatorKey(mUnavailableIndicatorKey))
                                 {
                                     colorTemp = tempColor;
                                 }
@@ -671,12 +671,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                         // through colorTemp.
                         if (tempColor != colorNew && lastTemplateKey != -1)
                         {
-                            if (tempColor == mColorUnavailable)
+                            if (tempColor == GetColorByIndicatorKey(mUnavailableIndicatorKey))
                             {
-                                tempColor = colorTemp;
+                                colorTemp = colorNew;
 
                             }
-                            else if (colorTemp == mColorUnavailable)
+                            else if (colorTemp == GetColorByIndicatorKey(mUnavailableIndicatorKey))
                             {
                                 colorTemp = tempColor;
                             }
