@@ -227,9 +227,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             List<Decimal> studyKeys = studies.Select(kvp => (decimal)kvp.Key).ToList<Decimal>();
             if (studyKeys.Count() == 0)
             {
-                // A modality with no studies returns null, not an empty list. ResourceAvailable
-                // reads Count on this result without a null check.
-                return null;
+                // A modality with no studies returns an empty list.
+                return new List<DateSpan>();
             }
           
             DataRow[] rowsSPS = mSpsDetail.SPS.Select(mSpsDetail.SPS.SPS_CODE_KEYColumn.ColumnName + " IN " +getSpsCodeList(studyKeys));
