@@ -58,9 +58,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 						personRowList.Add(personRow);
 					}
 				}
-				// One availability list is added per person who has schedule rows, so result can
-				// be shorter than personKeys. The reduction below pairs lists[i] with
-				// personKeys[i] and relies on every person having rows.
+				// One availability list is added per person, empty when the person has no
+				// schedule rows, so the reduction below can pair lists[i] with personKeys[i].
 				personRows = personRowList.ToArray();
 				if (personRows != null && personRows.Length != 0)
 				{
@@ -110,8 +109,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 					// Availability exceptions of the "available" kind are merged into the template
 					// slots before bookings and unavailable exceptions are taken away.
 					availability = DateSpan.UnionSpans(availability, availableExceptions);
-					result.Add(availability);
 				}
+				result.Add(availability);
 			}
 			this.ReduceAvailablityBasedOnSPSList(result, personKeys, timeOfDay);
 			return result;
@@ -277,19 +276,18 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 								endSlot += 2;
 							}
 							unavailableSpans.Add(new DateSpan(this.ConvertIndexToTime(slot, timeOfDay.Date), this.ConvertIndexToTime(endSlot, timeOfDay.Date)));
-							// Jumps past the run's end; together with the loop's own increment
-							// this advances by two slots, so the free slot right after a run is
-							// never examined.
-							slot = endSlot + 2;
+							// Jumps to the run's end, which is free; the loop's own increment
+							// then moves on to the slot after it.
+							slot = endSlot;
 						}
 					}
 				}
 				List<DateSpan> unavailableExceptions = this.GetResourceExceptionsByAvailKey(personKey, timeOfDay, this.mUnavailableIndicatorKey);
-				// When there are no bookings the exception list is used as is; it can be null if
-				// the resource has no exceptions, and the loop below would then fail.
+				// When there are no bookings the exception list is used as is, or an empty list
+				// if no exceptions could be loaded for the resource.
 				if (unavailableSpans == null || unavailableSpans.Count == 0)
 				{
-					unavailableSpans = unavailableExceptions;
+					unavailableSpans = unavailableExceptions ?? new List<DateSpan>();
 				}
 				else if (unavailableExceptions != null && unavailableExceptions.Count > 0)
 				{
@@ -429,6 +427,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 			}
 			merged.Sort();
 			List<DateSpan> result = new List<DateSpan>();
+			if (merged.Count == 1)
+			{
+				result.Add(merged[0]);
+			}
 			// Adjacent sorted spans that overlap are folded forward into merged[k+1].
 			for (int k = 0; k < merged.Count - 1; k++)
 			{
@@ -445,7 +447,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 				else
 				{
 					result.Add(current);
-					result.Add(next);
+					if (k == merged.Count - 2)
+					{
+						result.Add(next);
+					}
 				}
 			}
 			return result;
@@ -499,7 +504,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 					if (hasAssignments)
 					{
 						bool hasAnyAssignment = false;
-						foreach (object obj in this.mSpsDetail.Tables[TableMultiResourceAssignments.TableName].Rows)
+						foreach (object obj in this.mSpsDetail.Tables[TableMultiResourceAssignments.TableName].Select(TableMultiResourceAssignments.ColName_SPS_ID + "=" + spsId))
 						{
 							DataRow dataRow = (DataRow)obj;
 							bool isRemoved = dataRow.RowState == DataRowState.Deleted || dataRow.RowState == DataRowState.Detached;
