@@ -311,10 +311,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 					String BookingStatusString = "";
 					int localCellIndex = ConvertTimeToIndex(t);
 
-					// Every pass appends the summary for t's date, so a booking crossing midnight
-					// reads the first day's counts again for the next day's minutes.
+					// Every pass appends the summary for the next day from t's date, so a booking
+					// crossing midnight reads each day's own counts.
 					for (int Dayindex = 0; Dayindex < Dates.TotalDays; Dayindex++) {
-						BookingStatusString += ModalitySignatureSummary[t.Date][Modality];
+						BookingStatusString += ModalitySignatureSummary[t.Date.AddDays(Dayindex)][Modality];
 					}
 
 					for (int iterationCounter = 0; iterationCounter < Duration; iterationCounter++)
@@ -339,7 +339,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 					// touch t or the end from counting as overlaps.
 					DateTime start = t.AddMinutes(1);
 					DateTime end = t.AddMinutes((double)Duration - 1);
-					DataRow[] bookedAppts = dtAllAppointmentsByModality.Select("((start_datetime >= '" + start.ToString(CultureInfo.InvariantCulture) + "' and start_datetime <= '" + end.ToString(CultureInfo.InvariantCulture) + "') OR (tmpEnd_DateTime >= '" + start.ToString(CultureInfo.InvariantCulture) + "' and tmpEnd_DateTime <= '" + end.ToString(CultureInfo.InvariantCulture) + "') OR (start_datetime <= '" + start.ToString(CultureInfo.InvariantCulture) + "' and tmpEnd_DateTime >= '" + end.ToString(CultureInfo.InvariantCulture) + "'))", "start_datetime");
+					DataRow[] bookedAppts = dtAllAppointmentsByModality.Select("((start_datetime >= #" + start.ToString(CultureInfo.InvariantCulture) + "# and start_datetime <= #" + end.ToString(CultureInfo.InvariantCulture) + "#) OR (tmpEnd_DateTime >= #" + start.ToString(CultureInfo.InvariantCulture) + "# and tmpEnd_DateTime <= #" + end.ToString(CultureInfo.InvariantCulture) + "#) OR (start_datetime <= #" + start.ToString(CultureInfo.InvariantCulture) + "# and tmpEnd_DateTime >= #" + end.ToString(CultureInfo.InvariantCulture) + "#))", "start_datetime");
 
 					// This is only a cheap pre-check. Enough appointments over the whole window
 					// doesn't mean they overlap at once, so the load is sampled below.
@@ -358,7 +358,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 							{
 								checkTimeSlot = t.AddMinutes(localCellIndex + 1);
 							}
-							DataRow[] bookedApptsTimeSlot = dtAllAppointmentsByModality.Select("((start_datetime <= '" + checkTimeSlot.ToString(CultureInfo.InvariantCulture) + "' and tmpEnd_DateTime >= '" + checkTimeSlot.ToString(CultureInfo.InvariantCulture) + "'))", "start_datetime");
+							DataRow[] bookedApptsTimeSlot = dtAllAppointmentsByModality.Select("((start_datetime <= #" + checkTimeSlot.ToString(CultureInfo.InvariantCulture) + "# and tmpEnd_DateTime >= #" + checkTimeSlot.ToString(CultureInfo.InvariantCulture) + "#))", "start_datetime");
 							if (bookedApptsTimeSlot.Length >= MaxAllowedSimultaneousBooking)
 							{
 								ApptNeeedsToBeAdded = false;
@@ -663,7 +663,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 			string apEndtime = DateTimeUtil.ConvertToLocalTime(GUIConfiguration.getInstance().DefaultEndOfWorkDayTime.ToString());
 			// Only the time part is used. A fixed dummy date lets the start and end times parse in
 			// the current culture's short date pattern.
-			string dummyDateStr = DateTime.Parse("1 Jan 2000 00:00:00").ToShortDateString();
+			string dummyDateStr = new DateTime(2000, 1, 1).ToShortDateString();
 			DateTime startDateTime = 
 				DateTime.ParseExact(dummyDateStr + " " + apStarttime, CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " " + DateTimeUtil.GetSystemTimeFormatString(), null);
 			DateTime endDateTime = 
