@@ -450,11 +450,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             else if (lblUsageDaySelected.Text.Contains("{0}"))
             {
                 lblUsageDaySelected.Text = "";
-                // Assumes a Monday-first list, whereas other lookups use DayIndexFromListOfDays
-                // and the culture's first day.
-                int todayIndex = ((int)DateTime.Today.DayOfWeek) - 1;// since first day of lstViewUsageDayOfWeek is Monday
+                // Uses DayIndexFromListOfDays, so the index follows the culture's first day.
+                int todayIndex = DayIndexFromListOfDays(DateTime.Today.DayOfWeek);
                 if (todayIndex == -1)
-                {   // means C# Sunday's 
+                {   // means an undefined day value
                     todayIndex = lstViewUsageDayOfWeek.Items.Count - 1;
                 }
                 lstViewUsageDayOfWeek.Items[todayIndex].Focused = true;
@@ -730,8 +729,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 for (int i = startindex; i < ultraCalendarInfo1.Appointments.Count; i++ )
                 {
                     // The scan starts at the first appointment at that time and stops at the first
-                    // active one with the same owner and start; if none matches, tapp holds the
-                    // last appointment checked, or null.
+                    // active one with the same owner and start; if none matches, tapp is null.
                     if (startindex > -1)
                     { 
                         tapp = ultraCalendarInfo1.Appointments[i];
@@ -748,6 +746,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                         {
                             break;
                         }
+                        tapp = null;
                     }
                 }
                 if (tapp != null)
@@ -755,6 +754,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     tapp.ErrorLevel = vr.errorLevel;
                     if (tapp.ErrorLevel > 0)
                     {
+                        if (tapp.StudyKeys != null)
                         foreach (decimal studyKey in tapp.StudyKeys)
                         {
                             var studyActRows = mSpsDetail.Tables[TableSPSSummary.TableName].Select(mSpsDetail.SPS.SPS_CODE_KEYColumn.ColumnName + " = " + studyKey);
@@ -819,6 +819,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     { 
                         if (tapp.ErrorLevel == 0)
                         {
+                            if (tapp.StudyKeys != null)
                             foreach (decimal studyKey in tapp.StudyKeys)
                             {
                                 var studyActRows = mSpsDetail.Tables[TableSPSSummary.TableName].Select(mSpsDetail.SPS.SPS_CODE_KEYColumn.ColumnName + " = " + studyKey);
