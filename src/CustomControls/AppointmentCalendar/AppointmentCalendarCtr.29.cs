@@ -43,6 +43,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             // Manual-only modalities are included just for the length of this search and switched
             // off again before returning.
             includeManualOnlyModalities = true;
+            try
+            {
 
             var chkA0 = FlowLayoutIndicators.Controls.Find("chkA0", false);
             // The default indicator lists are filled only when nothing has been chosen yet and the
@@ -245,9 +247,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 }
             }
 
-            includeManualOnlyModalities = false;
-
             return multipleItemsFindAppointments;
+            }
+            finally
+            {
+                includeManualOnlyModalities = false;
+            }
         }
 
         /// <summary>
