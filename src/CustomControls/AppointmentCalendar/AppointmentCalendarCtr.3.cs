@@ -782,7 +782,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 								{
 									okToMoveAllAppointments = false;
 									apt.Description = GUIIntercept.ApplyTranslation("Can not be scheduled on this Modality.");
-									apt.Description = "";
 									apt.BarColor = SchColors.GetInstance().ScheduleAptError;
 									apt.BGColor = Color.White;
 									break;
@@ -933,7 +932,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 			if (adjustDuration)
 				AdjustDurations();
 
-			foreach (Appointment app in ultraCalendarInfo1.SelectedAppointments)
+			foreach (Appointment app in new List<Appointment>(ultraCalendarInfo1.SelectedAppointments))
 			{
 				if (Util_isActiveApt(app) == false)
 					continue;
