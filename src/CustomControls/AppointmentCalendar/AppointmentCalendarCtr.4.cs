@@ -117,15 +117,19 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
                 DialogResult result;
                 // The picker is shown only when there is a choice. With a single study it is
-                // selected automatically. An empty list would throw on the index.
+                // selected automatically. An empty list cancels, as a dismissed picker does.
                 if (listOfListingStudies.Count > 1)
                 {
                     result = popup.ShowDialog();
                 }
-                else
+                else if (listOfListingStudies.Count == 1)
                 {
                     result = DialogResult.OK;
                     popup.idSPSID = new List<Decimal> { listOfListingStudies[0].key };
+                }
+                else
+                {
+                    result = DialogResult.Cancel;
                 }
                 if (result.Equals(DialogResult.OK))
                 {
@@ -339,7 +343,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 {
                     appointment.seriesSequenceID = cndSPSRow.SERIES_SEQUENCE_ID.ToString();
                 }
-                appointment.series = GetSeriesForStudy(selectedStudies[0]);
+                appointment.series = GetSeriesForStudy(cndSPSRow.SPS_CODE_KEY);
 
                 adjustDuration = true;
             }
@@ -476,10 +480,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 }
                 if (lastNonActiveAppointment != null)
                 {
-                    // Only the minute parts are compared. For example, if a block ends at 10:10
-                    // and hourMinus is 10:00, the start moves to 10:10. If the end falls in the
-                    // next hour, the difference goes negative.
-                    int adjustTime = lastNonActiveAppointment.EndDateTime.Minute - hourMinus.Minute;
+                    // The full time difference is used. For example, if a block ends at 10:10
+                    // and hourMinus is 10:00, the start moves to 10:10. An end in the next hour
+                    // is handled the same way.
+                    int adjustTime = (int)(lastNonActiveAppointment.EndDateTime - hourMinus).TotalMinutes;
                     appointmentTime = appointmentTime.AddMinutes(adjustTime);
                 }
                 appointment.StartDateTime = appointmentTime;
@@ -513,7 +517,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
         private int GetDurationForStudy(decimal sps, string sequence, decimal spsID)
         {
-            return GetDurationForStudy(sps, sequence, -1, -1);
+            return GetDurationForStudy(sps, sequence, spsID, -1);
         }
 
         private int GetDurationForStudy(decimal sps, string sequence, decimal spsID, decimal modalityKey)
