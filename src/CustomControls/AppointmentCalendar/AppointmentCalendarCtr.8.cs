@@ -389,10 +389,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
                         foreach (var spsCodeKey in spsDetailSPSCodeKeys)
                         {
-                            // This key uses the user's context group, not the group taken from the
-                            // scheduling settings above. The query below filters by that same
-                            // context group.
-                            cacheKey = $"{modalityKey}|{DateTime.Today}|{spsCodeKey}|{mPatientScheduleSchemaKey}|{UserContext.getInstance().ModalityScheduleGroupKey}";
+                            // This key uses the schedule group chosen above. The query below
+                            // filters by that same group.
+                            cacheKey = $"{modalityKey}|{DateTime.Today}|{spsCodeKey}|{mPatientScheduleSchemaKey}|{userGroupID}";
                             if (!availabilityIndicatorsPerScheduleExceptionCache.ContainsKey(cacheKey))
                             {
                                 // This query is deferred, so it is evaluated again for every item
@@ -404,7 +403,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                                         row.MODALITY == modalityKey &&
                                         row.SPS_CODE_KEY == spsCodeKey &&
                                         (mPatientScheduleSchemaKey == decimal.MinValue || row.SCHEDULE_SCHEME_KEY == mPatientScheduleSchemaKey) &&
-                                        row.SCHEDULE_GROUP_KEY == UserContext.getInstance().ModalityScheduleGroupKey &&
+                                        row.SCHEDULE_GROUP_KEY == userGroupID &&
                                         row.EXCEPTION_DATE >= DateTime.Today)
                                     .Select(row => row.SCHEDULE_EXCEPTION_KEY);
 
