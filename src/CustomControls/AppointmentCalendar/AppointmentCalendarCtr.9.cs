@@ -205,7 +205,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 					$"and {msg.MODALITY_SCHEDULE.MODALITY_SCHEDULE_GROUP_KEYColumn} = {msgKey} " +
 					$"and {msg.MODALITY_SCHEDULE.PRIORITYColumn} <> -1"));
 
-				var _taretRow = (Velneto.RISr2.Datastore.WebReference.Modality.MODALITYRow[])mod.MODALITY.Select(String.Format("{0}={1}", m.MODALITY.MODALITY_KEYColumn.ColumnName, key));
+				var _taretRow = (Velneto.RISr2.Datastore.WebReference.Modality.MODALITYRow[])mod.MODALITY.Select(String.Format("{0}={1}", mod.MODALITY.MODALITY_KEYColumn.ColumnName, key));
 				var modalityName = modalityDict[key];
 				// The priority is the sum across all matching schedule rows. With two SPS codes at
 				// priorities 2 and 3 the total is 5 and SpsCount is 2.
@@ -621,7 +621,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 				}
 				else
 				{
-					dur = (int)(end.Subtract(startSearch)).TotalMinutes;
+					dur += (int)(end.Subtract(startSearch)).TotalMinutes;
 				}
 				startSearch = end;
 
