@@ -216,9 +216,13 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             DateTime currentTime = new DateTime(ModalityDate.Year, ModalityDate.Month, ModalityDate.Day, Time.Hour, Time.Minute, Time.Second, 0);
 
             // Colouring follows the exam last applied (preSPSID), not the one now showing in the
-            // combo box. If no row matches that id, FindBySPS_ID returns null and the next line
-            // throws.
+            // combo box. If no row matches that id, FindBySPS_ID returns null and the default
+            // colour is used.
             SPSDetail.SPSRow row = mSpsDetail.SPS.FindBySPS_ID(preSPSID);
+            if (row == null)
+            {
+                return TransparentColor;
+            }
 
             return calTimeSlots_AvailabilitySetupBackgroundColor(sender, keyModality, currentTime, row.SPS_CODE_KEY.ToString());
         }
