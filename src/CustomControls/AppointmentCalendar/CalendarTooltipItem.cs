@@ -74,6 +74,15 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
             // Clearing also removes the designer's label1 and label2, so only the rows inserted
             // below are shown.
+            for (int i = tableLayoutPanel1.Controls.Count - 1; i >= 0; --i)
+            {
+                Control old = tableLayoutPanel1.Controls[i];
+                Font oldFont = old.Font;
+                bool ownFont = !ReferenceEquals(oldFont, tableLayoutPanel1.Font);
+                old.Dispose();
+                if (ownFont)
+                    oldFont.Dispose();
+            }
             tableLayoutPanel1.Controls.Clear ();
             tableLayoutPanel1.RowStyles.Clear ();
 
