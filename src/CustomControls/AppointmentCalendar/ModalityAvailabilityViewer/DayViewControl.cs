@@ -911,6 +911,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     addModalityExceptionMenuItem.Enabled = true;
                     if (AuthorizationManager.GetAuthLevelCurrentUser(addModalityExceptionMenuItem.AccessibleName) != 0)
                         addModalityExceptionMenuItem.Enabled = false;
+
+                    addEditScheduleExceptionMenuItem.Enabled = true;
+                    if (AuthorizationManager.GetAuthLevelCurrentUser(addEditScheduleExceptionMenuItem.AccessibleName) != 0)
+                        addEditScheduleExceptionMenuItem.Enabled = false;
                 }
             }
         }
@@ -1763,7 +1767,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     {
                         for (int i = 0; i <= this.mdsAllSPSDetailsForDayView.Tables[0].Columns.Count - 1; i++)
                         {
-                            if (draSpsDetails[0][i].ToString() != "SPS_ID")
+                            if (!string.Equals(this.mdsAllSPSDetailsForDayView.Tables[0].Columns[i].ColumnName, "SPS_ID", StringComparison.OrdinalIgnoreCase))
                             {
                                 desc += draSpsDetails[0][i] + " ";
                             }
