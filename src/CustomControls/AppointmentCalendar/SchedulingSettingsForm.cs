@@ -316,6 +316,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 || (e.State & DrawItemState.HotLight) == DrawItemState.HotLight)
             {
                 e.DrawBackground();
+                myBrush.Dispose();
                 myBrush = new SolidBrush(Color.White);
             }
             else
@@ -327,6 +328,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
             // Text is drawn at the top-left corner of the item bounds in the combobox font.
             e.Graphics.DrawString(itemText, ((Control)sender).Font, myBrush, e.Bounds.X, e.Bounds.Y);
+            myBrush.Dispose();
 
             if (logger.IsDebugEnabled) logger.Debug("SchedulingSettingsForm.SchedulingGroupsCombobox_DrawItem() finished");
         }
@@ -1030,7 +1032,14 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             // Setting the value runs the selection handler, which builds the tree from stored
             // defaults; LoadModalitiesTree below then rebuilds it from State, and that second
             // build is what remains.
-            schedulingGroupsCombobox.SelectedValue = State.ModalityScheduleGroupKey;
+            if (State.ModalityScheduleGroupKey != -1)
+            {
+                schedulingGroupsCombobox.SelectedValue = State.ModalityScheduleGroupKey;
+            }
+            else
+            {
+                LoadUserModalitySchedulingGroups();
+            }
             LoadProtocoOrgs();
             // State.CheckedNodesKeys is normally set by now, so the checks are restored from saved
             // keys.
@@ -1901,7 +1910,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             List<decimal> invalidatedStudies = new List<decimal>();
 
             // get selected modality ids
-            List<decimal> selectedModalitiesKeys = SelectedModalities;
+            List<decimal> selectedModalitiesKeys = new List<decimal>(SelectedModalities);
 
             // Filter selected modalities by protocoling org structure
             FilterModalitiesByProtocolingOrgStructureKey(selectedModalitiesKeys);
@@ -1989,10 +1998,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                         }
                         else
                         {
-                            SelectedModalitiesKeys = (from m in SelectedModalitiesKeys
-                                                      from o in modalityKeysMatchingOrgStructure
-                                                      where m == o
-                                                      select m).ToList();
+                            SelectedModalitiesKeys.RemoveAll(m => !modalityKeysMatchingOrgStructure.Contains(m));
                         }
                     }
 
