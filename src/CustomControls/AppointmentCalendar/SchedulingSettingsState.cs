@@ -53,9 +53,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
         /// <summary>
         /// Setting a key also refreshes ProtocolingOrgStructureDescription as "CODE - DESCRIPTION".
-        /// If the value is -1, or no ORG_STRUCTURE row matches, the description keeps its previous
-        /// text. Callers that reset the key must clear the description themselves, as the
-        /// constructor does.
+        /// If the value is -1, the description is cleared. If no ORG_STRUCTURE row matches, the
+        /// description keeps its previous text. The constructor also clears the description
+        /// explicitly.
         /// </summary>
         public decimal ProtocolingOrgStructureKey
         {
@@ -76,6 +76,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     {
                         this.ProtocolingOrgStructureDescription =  row[0].CODE + " - " + row[0].DESCRIPTION;
                     }
+                }
+                else
+                {
+                    this.ProtocolingOrgStructureDescription = string.Empty;
                 }
             }
         }
@@ -164,8 +168,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             this.SelectedStudies = null;
             this.FilterStudies = true;
             this.WasOrgStructureChanged = false;
-            // The setter sees -1 and does not touch the lookup table. The next line then clears
-            // the description explicitly, because the setter never does that.
+            // The setter sees -1, does not touch the lookup table and clears the description. The
+            // next line also clears the description explicitly.
             this.ProtocolingOrgStructureKey = decimal.MinusOne;
             this.ProtocolingOrgStructureDescription = string.Empty;
             this.FilterMode = FilterModeEnum.None;
