@@ -76,13 +76,14 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
 				CurrencyManager cm = (CurrencyManager)this.mLinkedDataGrid.BindingContext[mLinkedDataGrid.DataSource];
 				// The grid's CurrencyManager gives the row the user has selected, and its source
 				// must expose a PPS_KEY column.
-				PPSKey = (decimal)(cm.Current as DataRowView)["PPS_KEY"];
+				if (cm.Count > 0 && cm.Position >= 0 && cm.Current is DataRowView)
+					PPSKey = (decimal)(cm.Current as DataRowView)["PPS_KEY"];
 				if (mLinkedDataGrid.DataSource is DataTable)
 					ds = ((DataTable)mLinkedDataGrid.DataSource).DataSet as PPSDetail;
 				else if (mLinkedDataGrid.DataSource is DataView)
 					ds = ((DataView)mLinkedDataGrid.DataSource).Table.DataSet as PPSDetail;
 			}
-			if (ds != null)
+			if (ds != null && PPSKey.HasValue)
 			{
 				PPSDetail.PPS_ACR_CODESRow[] iac = (PPSDetail.PPS_ACR_CODESRow[])ds.PPS_ACR_CODES.Select(ds.PPS_ACR_CODES.PPS_KEYColumn.ColumnName + " = '" + PPSKey + "'");
 				if ((iac.Length != 0))
@@ -99,6 +100,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
 						if (AuthorizationManager.GetAuthLevelCurrentUser("UI.Misc.ACRAngio(View\\User\\System)") == AuthLevelEnum.e_AuthLevelRestricted)
 						{
 							MessageBoxCS.Show(GUIIntercept.ApplyTranslation("You do not have permissions to edit the ACR tagging for this study, it was tagged by someone else."));
+							angioForm.Dispose();
 							return;
 						}
 					}	
@@ -130,7 +132,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
 				//-- save the data selected to the dataset in memory
 				//----------------------------------------------------------
 				decimal angCodeKey = angioForm.AngioCodeKey;
-				if (ds != null)
+				if (ds != null && PPSKey.HasValue)
 				{
 					// Decision table, with -1 meaning none: an existing row with no pathology is
 					// deleted; none with no row, or with a pathology code present, changes
@@ -174,6 +176,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
 					}
 				}
 			}
+			angioForm.Dispose();
 			dParent.LoadData();
 		}
 
