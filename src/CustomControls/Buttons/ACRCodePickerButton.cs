@@ -136,7 +136,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
 				// With a linked grid, the current row gives the key and the dataset comes from a
 				// DataTable or DataView source; any other source leaves ds null, so nothing is
 				// preset or stored.
-				PPSKey = (decimal)(cm.Current as DataRowView)["PPS_KEY"];
+				if (cm.Count > 0 && cm.Position >= 0 && cm.Current is DataRowView && (cm.Current as DataRowView)["PPS_KEY"] is decimal)
+					PPSKey = (decimal)(cm.Current as DataRowView)["PPS_KEY"];
 				if (mLinkedDataGrid.DataSource is DataTable)
 					ds = ((DataTable)mLinkedDataGrid.DataSource).DataSet as PPSDetail;
 				else if (mLinkedDataGrid.DataSource is DataView)
@@ -161,6 +162,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
 						if (AuthorizationManager.GetAuthLevelCurrentUser("UI.Misc.ACR(View\\User\\System)") == AuthLevelEnum.e_AuthLevelRestricted)
 						{
 							MessageBoxCS.Show(GUIIntercept.ApplyTranslation("You do not have permissions to edit the ACR tagging for this study, it was tagged by someone else."));
+							acrForm.Dispose();
 							return;
 						}
 					}	
@@ -197,7 +199,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
 				//----------------------------------------------------------
 				//-- save the ACR code in the dataset in memory
 				//----------------------------------------------------------
-				if (ds != null)
+				if (ds != null && PPSKey != null)
 				{
 					// Save table, with -1 meaning none: choosing no anatomy deletes the row when
 					// it has no angio code. It changes nothing when there is no row or an angio
@@ -240,6 +242,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
 					}
 				}
 			}
+			acrForm.Dispose();
 			dParent.LoadData();
 		}
 
