@@ -175,7 +175,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                 // START_DATETIME serves as the performed date.
                 associatedSpsId = (Decimal)associatedStudyRow["SPS_ID"];
                 DataSetContainer spsDetailDSC = RISDataStore.getInstance().getSPSDetails(associatedSpsId);
-                SPSDetail.SPSRow spsDetailRow = spsDetailDSC.spsDetail.SPS[0];
+                SPSDetail.SPSRow spsDetailRow = spsDetailDSC.spsDetail.SPS.Count > 0 ? spsDetailDSC.spsDetail.SPS[0] : null;
                 if (spsDetailRow != null)
                 {
                     spsCodeKey = spsDetailRow.SPS_CODE_KEY;
@@ -326,6 +326,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
         private void dgReviewStudies_DoubleClick(object sender, EventArgs e)
         {
             if (AssociateToCurrentButton.Logger.IsDebugEnabled) AssociateToCurrentButton.Logger.Debug(string.Format("AssociateToCurrentStudyPopup dgReviewStudies_DoubleClick"));
+            if (!this.associateButton.Enabled) return;
             // Runs the same update as OK, then setting DialogResult closes the modal dialog with
             // OK.
             associateButton_Click(null, null);
