@@ -111,6 +111,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
             {
 
                 ChangeStudyPopupForm changeFrm = new ChangeStudyPopupForm();
+                try
+                {
 
                 //Copy any existent Calendar Settings
                 ISchedulingSettingsStateContainer container = ControlHelper.FindParentForm(this) as ISchedulingSettingsStateContainer;
@@ -277,9 +279,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                     currentDataWindow.FireChangesMadeEvent(this);
                 }
 
-                if (changeFrm != null)
-                    changeFrm.Dispose();
-
+                }
+                finally
+                {
+                    if (changeFrm != null)
+                        changeFrm.Dispose();
+                }
             }
         }
 
