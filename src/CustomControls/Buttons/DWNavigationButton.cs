@@ -38,7 +38,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
 
 		/// <summary>
 		/// Walks up the parent chain to the nearest DWTabs. Without such an ancestor
-		/// mContainerControl is null and SelectDW throws.
+		/// the click does not navigate.
 		/// </summary>
 		protected override void OnClick(EventArgs e)
 		{
@@ -53,7 +53,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
 			}
 
 			DWTabs mContainerControl = mcurrParent as DWTabs;
-			mContainerControl.SelectDW(DataWindowNameToNavigate);
+			if (mContainerControl != null)
+				mContainerControl.SelectDW(DataWindowNameToNavigate);
 
 		}
 		
