@@ -207,6 +207,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                 {
                     // Note: If there's no selected row a popup dw will not
                     // display.
+                    dwDialog.Dispose();
                     return;
                 }
 
@@ -220,6 +221,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                 // no matching row is found.
                 if (appendDS == null)
                 {
+                    dwDialog.Dispose();
                     return;
                 }
                 dsTempList.Add(appendDS);
@@ -247,6 +249,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
             dwDialog.mData = dsTempList;
             dwDialog.InitDW();
 
+            try
+            {
             if (dwDialog.ShowDialog() == DialogResult.OK)
             {
                 if (mLinkedDataGrid != null)
@@ -321,6 +325,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                     parentDataWindow.LoadData();
                 }
             }
+            }
+            finally
+            {
             if (dwDialog != null)
                 dwDialog.Dispose();
 
@@ -329,6 +336,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                 CustomViewFactory.RemoveListners(tempSubds);
                 tempSubds.Dispose();
 
+            }
             }
             // This outer loop reruns the whole restore once for each recorded grid. Any error
             // during restore, such as a stale row index, is ignored for that grid.
