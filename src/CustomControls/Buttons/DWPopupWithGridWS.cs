@@ -162,6 +162,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                 DataRow currentRow = (cm.Current as DataRowView).Row;
 
                 DataSet copyFilteredDS = GetCopyOfDataSetFilteredBySelRow(currentDW, currentRow);
+                if (copyFilteredDS == null)
+                {
+                    //if copyFilteredDS could not be created, something is wrong
+                    return;
+                }
                 // AcceptChanges makes the copied rows Unchanged, so the later merge brings back
                 // only what the user edited in the dialog.
                 copyFilteredDS.AcceptChanges();
@@ -169,13 +174,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                 CustomViewFactory.PopulateCustomViews(copyFilteredDS);
 
                 currentrow = copyFilteredDS;
-                // This check comes after AcceptChanges and PopulateCustomViews have already used
-                // the copy, so a null copy throws before it is reached.
-                if (copyFilteredDS == null)
-                {
-                    //if copyFilteredDS could not be created, something is wrong
-                    return;
-                }
 
                 listOfCoreDS.Add(copyFilteredDS);
             }
@@ -201,7 +199,16 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
             DataSet ws_data = this.ActivateWebMethod(currentDW);
             // A null result means the method was not found, the query could not be built or the
             // call failed; the user has already been shown a message, so the popup is not opened.
-            if (ws_data == null) return;
+            if (ws_data == null)
+            {
+                dialog.Dispose();
+                if (currentrow != null)
+                {
+                    CustomViewFactory.RemoveListners(currentrow);
+                    currentrow.Dispose();
+                }
+                return;
+            }
 
             if (!listOfCoreDS.Contains(ws_data))
             {
@@ -384,10 +391,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
             while (sWork.ToString().Contains("{c:"))
             {
                 int startControlNameIx = sWork.ToString().IndexOf("{c:");
-                // The search looks for the first closing brace anywhere in the string, not the
-                // first one after the token; the range check below rejects a brace that comes
-                // before it.
-                int controlNameLength = sWork.ToString().IndexOf("}");
+                // The search looks for the first closing brace after the start of the token.
+                int controlNameLength = sWork.ToString().IndexOf("}", startControlNameIx);
 
                 if (startControlNameIx != -1 &&
                     controlNameLength != -1 &&
