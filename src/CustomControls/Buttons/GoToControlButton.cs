@@ -61,7 +61,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                 {
                     if (linkedDataGrid.DataSource != null)
                     {
-                        CurrencyManager cm = linkedDataGrid.BindingContext[linkedDataGrid.DataSource] as CurrencyManager;
+                        CurrencyManager cm = linkedDataGrid.BindingContext[linkedDataGrid.DataSource, linkedDataGrid.DataMember] as CurrencyManager;
 
                         if (cm != null)
                         {
@@ -85,6 +85,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                     goToControl.Focus();
                 }
             }
+
+            base.OnClick(e);
         }
     }
 }
