@@ -595,8 +595,20 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ICD
 
                 // Clearing also removes the summary panel, so it is added back first to stay at
                 // the top of the flow.
+                List<Control> lstOldItems = new List<Control>();
+                foreach (Control ctrl in flpSearchResults.Controls)
+                {
+                    if (ctrl is ICDSearchItemControl)
+                    {
+                        lstOldItems.Add(ctrl);
+                    }
+                }
                 flpSearchResults.Controls.Clear();
                 flpSearchResults.Controls.Add(pnlResultsSummary);
+                foreach (Control ctrl in lstOldItems)
+                {
+                    ctrl.Dispose();
+                }
 
                 foreach (DataRow drow in dtICDCodes.Rows)
                 {
