@@ -205,6 +205,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ICD
                         picAddedV.Visible = true;
                         btnAdd.Text = GUIIntercept.ApplyTranslation("Remove");//GLOBAL_TRANS//
                     }
+                    else
+                    {
+                        picAddedV.Visible = false;
+                        btnAdd.Text = GUIIntercept.ApplyTranslation("Add");//GLOBAL_TRANS//
+                    }
                 }
                 else//parsing cannot be done
                 {
