@@ -269,15 +269,15 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ICD
                                     dr[this.m_strDescriptionColumnName] = mStrArray[0];
                                     // After the optional scheme value is set, the item array goes
                                     // into the bound table through LoadDataRow with acceptChanges
-                                    // true. That call updates a row with the same primary key if
-                                    // one exists, otherwise appends a row, and accepts the change
-                                    // either way.
+                                    // false. That call updates a row with the same primary key if
+                                    // one exists, otherwise appends a row, and leaves the change
+                                    // pending so a save writes it.
                                     if (m_strCodeSchemeColumnName != null && m_strCodeSchemeColumnName.Trim() != string.Empty &&
                                         dtSourceTable.Columns.Contains(m_strCodeSchemeColumnName.Trim()) && mStrArray.Length > 1)
                                     {
                                         dr[m_strCodeSchemeColumnName.Trim()] = mStrArray[1];
                                     }
-                                    ((DataView)this.mLinkedDataGrid.DataSource).Table.LoadDataRow(dr.ItemArray, true);
+                                    ((DataView)this.mLinkedDataGrid.DataSource).Table.LoadDataRow(dr.ItemArray, false);
                                 }
                             }//end-foreach
 
