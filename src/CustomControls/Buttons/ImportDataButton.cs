@@ -315,6 +315,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
             // its value from row 0 of its table in the history.
             foreach (Control subCtr in containerCtr.Controls)
             {
+                newValue = null;
                 dataSet = dw.fieldInfoProvider.GetDataSet(subCtr);
                 dataTable = dw.fieldInfoProvider.GetDataTable(subCtr);
                 dataColumn = dw.fieldInfoProvider.GetField(subCtr);
@@ -438,7 +439,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                                             }
                                             // Values the add button has already defaulted are
                                             // kept; only null or empty cells are overwritten.
-                                            if (cRow[i] == DBNull.Value || cRow[i] == string.Empty)
+                                            if (cRow[i] == DBNull.Value || string.Empty.Equals(cRow[i]))
                                             {
                                                 cRow[i] = objs[i];
                                             }
