@@ -108,11 +108,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                                 }
                             }
 
-                            // This takes the first row of the merged INSURER table. LoadDataRow
+                            // This takes the first row of the merged INSURER table, if any. LoadDataRow
                             // with acceptChanges true then updates or adds the matching-key row in
                             // the grid's table and marks it Unchanged.
-                            DataRow dr = dt.Select()[0];
-                            dr = ((DataView)mLinkedDataGrid.DataSource).Table.LoadDataRow(dr.ItemArray, true);
+                            DataRow dr = dt.Select().FirstOrDefault();
+                            if (dr != null)
+                                dr = ((DataView)mLinkedDataGrid.DataSource).Table.LoadDataRow(dr.ItemArray, true);
                      
                             cm = mLinkedDataGrid.BindingContext[mLinkedDataGrid.DataSource] as CurrencyManager;
                             int position = cm.Count;
@@ -131,6 +132,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                            dataWindow.mLinkedDataTable.bmb_PositionChanged(cm, null);
                         }
                     }
+                    frmImportInsurer.Dispose();
                 }
             }
         }         
