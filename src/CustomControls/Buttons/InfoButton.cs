@@ -180,7 +180,15 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                 // referenced by the feed.
                 Reader.XmlResolver = null;
 
-                System.ServiceModel.Syndication.SyndicationFeed Feed = System.ServiceModel.Syndication.SyndicationFeed.Load(Reader);
+                System.ServiceModel.Syndication.SyndicationFeed Feed;
+                try
+                {
+                    Feed = System.ServiceModel.Syndication.SyndicationFeed.Load(Reader);
+                }
+                finally
+                {
+                    Reader.Close();
+                }
                 //does it have items?
                 if (Feed.Items.Count() == 0)
                 {
@@ -197,7 +205,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                     // overwrites the previous one.
                     foreach (System.ServiceModel.Syndication.SyndicationItem item in Feed.Items)
                     {
-                        if (item.Summary.Text != String.Empty)
+                        if (item.Summary != null && item.Summary.Text != String.Empty)
                         {
                             hasTextInfo = true;
                         }
@@ -244,6 +252,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
             finally
             {
                 GuiHelper.RemoveLoadingScreen(dw);
+                popupDialog.Dispose();
             }
         }
 
