@@ -218,10 +218,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                         Cursor.Current = Cursors.Default;
                     }
 
+                    // If report creation failed, CachedFileName is null and no viewer is opened.
+                    if (CachedFileName == null)
+                        return;
+
                     IPDFViewer panel = PDFViewerFactory.GetPDFViewer();
                     LogManager.Info(category, string.Format("CreateMenagementReportFile BERORE '{0}' opened", CachedFileName));
-                    // If report creation failed, CachedFileName is null at this point and is still
-                    // passed to the viewer.
                     panel.Open(CachedFileName);
                     LogManager.Info(category, string.Format("CreateMenagementReportFile AFTER '{0}' opened", CachedFileName));
 
@@ -236,6 +238,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                     LogManager.Info(category, string.Format("CreateMenagementReportFile BERORE '{0}' show dialog", CachedFileName));
                     theForm.ShowDialog();
                     LogManager.Info(category, string.Format("CreateMenagementReportFile AFTER '{0}' show dialog", CachedFileName));
+                    theForm.Dispose();
                 }
                 else
                 {
@@ -250,7 +253,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                     {
                         string printerSelected = null;
                         int numCopies = 1;
-                        MgmtRprtPrinterSelectionDialog selectPrinter = new MgmtRprtPrinterSelectionDialog(_filename);
+                        using (MgmtRprtPrinterSelectionDialog selectPrinter = new MgmtRprtPrinterSelectionDialog(_filename))
 
                         if (selectPrinter.ShowDialog() == DialogResult.OK)
                         {
@@ -271,7 +274,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                     {
                         // A new TopMost form is used as the owner so the message appears above the
                         // maximized data window.
-                        System.Windows.Forms.MessageBox.Show(new System.Windows.Forms.Form { TopMost = true }, "Invalid Label and Form button Action selected.");
+                        using (System.Windows.Forms.Form owner = new System.Windows.Forms.Form { TopMost = true })
+                            System.Windows.Forms.MessageBox.Show(owner, "Invalid Label and Form button Action selected.");
                     }
                 }
             }
@@ -291,7 +295,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                 {
                     m += "\n\tNo filename specified";
                 }
-                System.Windows.Forms.MessageBox.Show(new System.Windows.Forms.Form { TopMost = true }, m, "Error");
+                using (System.Windows.Forms.Form owner = new System.Windows.Forms.Form { TopMost = true })
+                    System.Windows.Forms.MessageBox.Show(owner, m, "Error");
             }
         }
 
@@ -409,7 +414,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                         {
                             if (dRow.RowState == DataRowState.Deleted)
                             { }
-                            else if (dRow[strWLScolumn] != null)
+                            else if (dRow[strWLScolumn] != null && dRow[strWLScolumn] != DBNull.Value)
                             {
                                 if (!examIDList.Contains(dRow[strWLScolumn]))
                                 {
