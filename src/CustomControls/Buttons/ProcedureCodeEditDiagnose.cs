@@ -62,6 +62,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                 else
                 {
                     if (DataWindow.dwLogger.IsErrorEnabled) DataWindow.dwLogger.Error("ProcedureCodeEditDiagnose.ButtonClick no SPS_X_PPS");
+                    frm.Dispose();
                     return;
                 }
                 // retrieve the modality key from thier
@@ -119,7 +120,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
             }
             else
             {
-                if (DataWindow.dwLogger.IsErrorEnabled) DataWindow.dwLogger.Debug("ProcedureCodeEditDiagnose.ButtonClick was not linked to a pps table");
+                if (DataWindow.dwLogger.IsErrorEnabled) DataWindow.dwLogger.Error("ProcedureCodeEditDiagnose.ButtonClick was not linked to a pps table");
             }
         }
         #region Private Methods
