@@ -279,7 +279,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
             }
 
             DropDownVisitsDataGrid.Visible = false;
-            AfterSelectedChanaged(this, null);
+            if (AfterSelectedChanaged != null) AfterSelectedChanaged(this, null);
         }
 
         private void DropDownVisitsDataGrid_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
