@@ -153,6 +153,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                 DSCustomView.RefreshViews((System.Data.DataSet)lclDW.mHashDataSets["APPLICATIONUSER"]);
                 lclDW.LoadData();
             }
+            aForm.Dispose();
         }
     }
 }
