@@ -60,6 +60,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             //Note: We must catch UI-thread updates before our DataWindow closes.
             if (mDw.InvokeRequired)
                 mDw.BeginInvoke(new Action(() => mDw.LoadData()));
+            else
+                mDw.LoadData();
 
             // The completed handler is removed after a capture completes or is canceled, so that
             // one click is answered by one refresh.
