@@ -303,11 +303,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
 
         protected override void WndProc(ref Message m)
         {
-            // In special code load the message is passed to the base here and still falls through
-            // to the handling below, so the base can see the same message again.
+            // In special code load the message is passed to the base here and the handling below
+            // is skipped.
             if (Combobox.InSpecialCodeLoad)
             {
                 base.WndProc(ref m);
+                return;
             }
 
             // The native list box asks for its colours just before it shows, so this is the point
@@ -687,7 +688,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
 
         /// <summary>
         /// Flat style is set because the border is drawn by hand in WndProc. If any step fails, the
-        /// empty catch resumes layout and the rest of the setup is skipped.
+        /// empty catch skips the rest of the setup; layout is always resumed in finally.
         /// </summary>
         public Combobox()
         {
@@ -713,6 +714,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
                 DropDown += new EventHandler(Combobox_DropDown);
             }
             catch  //happens when tap out multi validation err
+            {
+            }
+            finally
             {
                 this.ResumeLayout();
             }			
