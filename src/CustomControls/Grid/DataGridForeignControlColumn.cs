@@ -390,12 +390,16 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid
             if (!TypeHelper.IsNullOrEmpty(target, onField))
             {
                 // With a filter-value lookup table configured, the target is taken as a CODE and
-                // replaced by the primary key of the first matching row; Select(...)[0] throws
+                // replaced by the primary key of the first matching row; the target is kept
                 // when no row has that code.
                 if (dw.fieldInfoProvider.GetFilterValueLookupTable(cbxSrc).Length > 0)
                 {
                     DataSet lookupDs = (DataSet)dataSets[dw.fieldInfoProvider.GetFilterValueLookupTable(cbxSrc)];
-                    target = lookupDs.Tables[0].Select("CODE = '" + UtilsLib.EscapeChars(target.ToString()) + "'")[0][lookupDs.Tables[0].PrimaryKey[0]].ToString();
+                    DataRow[] codeRows = lookupDs.Tables[0].Select("CODE = '" + UtilsLib.EscapeChars(target.ToString()) + "'");
+                    if (codeRows.Length > 0)
+                    {
+                        target = codeRows[0][lookupDs.Tables[0].PrimaryKey[0]].ToString();
+                    }
                 }
                 filterString = TypeHelper.GetFilterString(onField, target, dt,dw.CurrentPPSKey,dw.CurrentSpsID);
             }
@@ -472,7 +476,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid
         private void DataGrid_Scroll(object sender, EventArgs e)
         {
             // A control with no parent is not showing in the grid, so the call does nothing.
-            if (_linkedControl.Parent == null)
+            if (_linkedControl == null || _linkedControl.Parent == null)
             {
                 return;
             }
