@@ -312,7 +312,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid
                 // Tab marks on the parent DataWindow that tabbing was used, then normal tab
                 // handling runs.
                 DataWindow dw = ControlHelper.FindParentDataWindow(this);
-                dw.mTabControlUsed = true;
+                if (dw != null)
+                {
+                    dw.mTabControlUsed = true;
+                }
             }
             return base.ProcessDialogKey(keyData);
         }
