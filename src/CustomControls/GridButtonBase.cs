@@ -134,7 +134,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
                 DataWindow dw = ControlHelper.FindParentDataWindow(this);
                 // The message box is owned by a new top-most form so the warning shows above other
                 // windows.
-                MessageBox.Show(new Form() { TopMost = true }, "Button " + this.Name + " on data window " + dw.Name + " is not linked to a data grid.", "Vue RIS");
+                using (Form owner = new Form() { TopMost = true })
+                {
+                    MessageBox.Show(owner, "Button " + this.Name + " on data window " + (dw != null ? dw.Name : "") + " is not linked to a data grid.", "Vue RIS");
+                }
             }
         }
 
