@@ -74,6 +74,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
             }
             else
                 this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+
+            ofd.Dispose();
         }
 
         private void btnOK_Click(object sender, EventArgs e)
