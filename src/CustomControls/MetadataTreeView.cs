@@ -22,6 +22,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
 		/// touch it, or the indexer throws KeyNotFoundException; SyncMetadata is what fills it.
 		/// </summary>
 		private Dictionary<TreeNode, NodeMetadata> mMetadata = new Dictionary<TreeNode, NodeMetadata>();
+		private List<System.Drawing.Font> mOwnedFonts = new List<System.Drawing.Font>();
         private bool mDisplayKeyboardShortcuts = false;
         public bool DisplayKeyboardShortcuts
         {
@@ -302,8 +303,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
 			foreach (NodeMetadata nodeMD in mMetadata.Values)
 			{
 				// This deduplicates the names. A null IsDirtyControl, which comes from new
-				// NodeMetadata(), passes the empty-string test and is added as null.
-				if (nodeMD.IsDirtyControl != string.Empty && !dirtyDependenciesList.Contains(nodeMD.IsDirtyControl))
+				// NodeMetadata(), is skipped like an empty one.
+				if (!string.IsNullOrEmpty(nodeMD.IsDirtyControl) && !dirtyDependenciesList.Contains(nodeMD.IsDirtyControl))
 				{
 					dirtyDependenciesList.Add(nodeMD.IsDirtyControl);
 				}
@@ -450,14 +451,15 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             {
                 if (node.Nodes[0].Text.StartsWith("1."))
                 {
+                    int index = 1;
                     foreach (TreeNode childNode in node.Nodes)
                     {
-                        // Treats a '.' in the second character as a one-digit prefix and removes 3
-                        // characters, as in "3. ". This relies on nodes 1 to 9 being the only ones
-                        // numbered.
-                        if (childNode.Text[1] == '.')
+                        // Removes the 3-character prefix, as in "3. ", from children 1 to 9, the
+                        // only ones that addShortcuts numbers.
+                        if (index < 10 && childNode.Text.StartsWith(index.ToString() + ". "))
                         {
                             childNode.Text = childNode.Text.Remove(0, 3);
+                            index++;
                         }
                         else
                             break;
@@ -505,9 +507,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             // to move down in the tree while holding key control + key down
             if (e.Control && e.KeyCode == Keys.Down)
             {
-                // SelectedNode is not null-checked here, so Ctrl+Up, Ctrl+Down and the Multiply
-                // key assume that something is selected.
-                if (SelectedNode.NextNode != null)
+                // SelectedNode is null-checked here, so Ctrl+Up, Ctrl+Down and the Multiply
+                // key do nothing when nothing is selected.
+                if (SelectedNode != null && SelectedNode.NextNode != null)
                 {
                     SelectedNode = SelectedNode.NextNode ;
                 }
@@ -517,7 +519,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             // to move up in the tree while holding key control + key up
             if (e.Control && e.KeyCode == Keys.Up)
             {
-                if (SelectedNode.PrevNode != null)
+                if (SelectedNode != null && SelectedNode.PrevNode != null)
                 {
                     SelectedNode = SelectedNode.PrevNode;
                 }
@@ -526,7 +528,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             //To colapse the child node, so that subsequesnt parent and child window shows at one place 
             if (e.KeyCode == Keys.Multiply)
             {
-                if (SelectedNode.Parent != null)
+                if (SelectedNode != null && SelectedNode.Parent != null)
                 {
                     SelectedNode.Collapse();
                     SelectedNode = SelectedNode.Parent;
@@ -536,8 +538,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             if (e.KeyCode == Keys.Return)
             {
                 // A null SelectedControlToFocus, which happens with no selection or with default
-                // metadata, passes this test and is handed to FindControlByName.
-                if (SelectedControlToFocus != string.Empty)
+                // metadata, is skipped like an empty one.
+                if (!string.IsNullOrEmpty(SelectedControlToFocus))
                 {
                     DataWindow dw = ControlHelper.FindParentDataWindow(this);
                     if (dw != null)
@@ -593,10 +595,18 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
 				//Checks if the current font is different than the one the needs to change to, it will be different only if it's being changed.
 				if (kvp.Key.NodeFont == null || toChange.Style.CompareTo(kvp.Key.NodeFont.Style) != 0)
 				{
+					System.Drawing.Font oldFont = kvp.Key.NodeFont;
 					kvp.Key.NodeFont = toChange;
+					mOwnedFonts.Add(toChange);
+					if (oldFont != null && mOwnedFonts.RemoveAll(f => ReferenceEquals(f, oldFont)) > 0)
+						oldFont.Dispose();
 					if(needsRedraw)
 						//This part will insure that the paint method (from TreeView class) of the tree will be called.
 						kvp.Key.Text = kvp.Key.Text;
+				}
+				else
+				{
+					toChange.Dispose();
 				}
 			}
 		}
