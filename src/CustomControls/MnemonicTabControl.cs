@@ -128,6 +128,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
 					m.Translate(0f, (float)(e.Bounds.Height - TabPages[0].Top));
 					m.RotateAt(270.0F, new PointF(e.Bounds.X, e.Bounds.Y));
 					g.Transform = m;
+					m.Dispose();
 
 					// Width and height are swapped because this rectangle is given in the rotated
 					// coordinates. X is moved back by the first page's Top to match the
@@ -193,13 +194,16 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
                 
                 string caption = TabPages[e.Index].Text;
                 var state = g.Transform;
+                SolidBrush textBrush = new SolidBrush(tabTextColor);
                 if (this.RightToLeft == RightToLeft.Yes)
                 {
                     sftemp.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
-                    g.DrawString(caption, this.Font, new SolidBrush(tabTextColor), r, sftemp);
+                    g.DrawString(caption, this.Font, textBrush, r, sftemp);
                 }
                 else
-                    g.DrawString(caption, this.Font, new SolidBrush(tabTextColor), r, sftemp);
+                    g.DrawString(caption, this.Font, textBrush, r, sftemp);
+                textBrush.Dispose();
+                state.Dispose();
 
 
 				
