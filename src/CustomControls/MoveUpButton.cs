@@ -82,8 +82,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
                 else if (allowSort)
                 {
                     DataWindow dw = ControlHelper.FindParentDataWindow(this);
-                    MessageBox.Show(new Form() { TopMost = true },
-                        string.Format("Designer Error: " + Name + " button is invalid, Move Up/Down buttons only work on tables that have a SEQUENCE_ID column in the dw '{0}'", dw.Name), "Vue RIS");
+                    using (Form owner = new Form() { TopMost = true })
+                        MessageBox.Show(owner,
+                            string.Format("Designer Error: " + Name + " button is invalid, Move Up/Down buttons only work on tables that have a SEQUENCE_ID column in the dw '{0}'", dw.Name), "Vue RIS");
                 }
             }
         }
@@ -95,7 +96,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             Logger.Log(102116M);
             // Column-header sorting is turned off on each click, because a user sort would break
             // the link between view order and sequence.
-            mLinkedDataGrid.TableStyles[0].AllowSorting = false;
+            if (mLinkedDataGrid.TableStyles.Count > 0)
+                mLinkedDataGrid.TableStyles[0].AllowSorting = false;
             MoveSelection(mStep);
         }
 
