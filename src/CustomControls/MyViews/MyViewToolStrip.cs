@@ -594,7 +594,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MyViews
                 // finds the view among the Always Show keys.
                 UserPreferenceContainer.getInstance().deleteWorkListGroupView(aViewToDelete);
                 RefreshMyViewsToolbar();
-                string WorkListName = WorklistName;
+                string WorkListName = ViewMenuKey;
                 if (WorkListName == aViewToDelete)
                 {
                     string myViewKey = UserPreferenceContainer.getInstance().getDefaultWorklistView(UserContext.getInstance().userPersonKey,
@@ -1398,7 +1398,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MyViews
                     $"Method: ToolStripMenuItemSetDefaultMyViewClick. Requested default My view key: {myViewKey}.");
             string currentDefaultView = UserPreferenceContainer.getInstance().getDefaultWorklistView(UserContext.getInstance().userPersonKey,
                                                                                                             WorklistName, ModalityScheduleGroup);
-            if (myViewKey.Equals(systemDefaultToolStripMenuItem))
+            if (_systemDefaultMyViewDescription.Equals(myViewKey))
             {
                 if (currentDefaultView != null)
                 {
@@ -1455,7 +1455,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MyViews
                 // returns the key.
                 UserPreferenceContainer.getInstance().deleteWorkListView(aViewToDelete);
                 RefreshMyViewsToolbar();
-                String WorkListName = WorklistName;
+                String WorkListName = ViewMenuKey;
                 if (WorkListName == aViewToDelete)
                 {
                     string myViewKey = UserPreferenceContainer.getInstance().getDefaultWorklistView(UserContext.getInstance().userPersonKey,
