@@ -122,7 +122,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
                                         // property again and triggers another load.
                                         if (imageToLoad == null)
                                         {
-                                            Bitmap defaultBitmap = Properties.Resources.johnDoe;    // use john doe so it will paint faster if datastore image is not found
+                                            using (Bitmap defaultBitmap = Properties.Resources.johnDoe)    // use john doe so it will paint faster if datastore image is not found
                                             using (Graphics graphics = this.CreateGraphics())
                                             {
                                                 graphics.Clear(this.BackColor);     // override what is currently painted with defaults
@@ -147,6 +147,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
                                                 //The issue: asynchronous execution
                                             }
 
+                                        }
+                                        if (imageToLoad != null)
+                                        {
+                                            imageToLoad.Dispose();
                                         }
                                     },
                                         TaskScheduler.FromCurrentSynchronizationContext());
@@ -199,9 +203,15 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
                                         try
                                         {
                                             // The image is decoded again on every paint and is
-                                            // never disposed.
-                                            Image image = Image.FromStream(ms);
-                                            e.Graphics.DrawImage(image, 0, 0, Size.Width, Size.Height);
+                                            // disposed after it is drawn.
+                                            using (Image image = Image.FromStream(ms))
+                                            {
+                                                e.Graphics.DrawImage(image, 0, 0, Size.Width, Size.Height);
+                                            }
+                                        }
+                                        catch (ArgumentException)
+                                        {
+                                            // the stored picture cannot be decoded, so nothing is drawn over the default
                                         }
                                         finally
                                         {
