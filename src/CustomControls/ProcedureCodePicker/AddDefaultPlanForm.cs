@@ -102,11 +102,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ProcedureCodePi
                 sb.Append(sp.SPS_CODE_KEY);
                 sb.Append(", ");
             }
-            sb.Remove(sb.Length - 2, 2);
+            if (spsPlans.Length > 0)
+                sb.Remove(sb.Length - 2, 2);
             sb.Append(")");
 
             // Keeps only active SPS codes whose key appears in that list.
-            DataRow[] spss = spsCodes.SPS_CODE.Select(spsCodes.SPS_CODE.SPS_CODE_KEYColumn.ColumnName + " IN " + sb.ToString() + " and "
+            DataRow[] spss = spsPlans.Length == 0 ? new DataRow[0] : spsCodes.SPS_CODE.Select(spsCodes.SPS_CODE.SPS_CODE_KEYColumn.ColumnName + " IN " + sb.ToString() + " and "
                 + spsCodes.SPS_CODE.ACTIVEColumn.ColumnName + " = 'Y'");
 
             cbxStudies.DisplayMember = spsCodes.SPS_CODE.DESCRIPTIONColumn.ColumnName;
