@@ -582,10 +582,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ProcedureCodePi
             {
                 rp = sps.REQUESTED_PROCEDURE.NewREQUESTED_PROCEDURERow();
                 rp.RP_CODE_KEY = rpCodeKey;
-                // A new RP gets the picker's series key only when the sequence id is positive.
+                // A new RP gets the picker's series key only when the sequence id is not negative.
                 // Otherwise it is created without a series and its codes are recorded in the
                 // static non-series lists.
-                if (seriesDataTable.Rows.Count != 0 && series_seq_id > 0)  // Bug Fix F1#98038 - When adding a new procedure with no series to an existing modality with series, the series key assigned was that of the last series
+                if (seriesDataTable.Rows.Count != 0 && series_seq_id >= 0)  // Bug Fix F1#98038 - When adding a new procedure with no series to an existing modality with series, the series key assigned was that of the last series
                 {
                     rp.STUDY_SERIES_KEY = (decimal)seriesDataTable.Rows[0][seriesDataTable.SERIES_KEYColumn.ColumnName];
                 }
