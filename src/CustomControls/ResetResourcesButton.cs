@@ -43,6 +43,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             DataTable dt = ds.Tables[TableMultiResourceAssignments.TableName];
             foreach (DataRow drow in dt.Rows)
             {
+                if (drow.RowState == DataRowState.Deleted)
+                {
+                    continue;
+                }
                 drow[TableMultiResourceAssignments.ColName_RESOURCE_ID_KEY] = System.DBNull.Value;
                 if (r2Common.Utils.GUIConfiguration.getInstance().UseStudyResourcePriorities)
                 {
