@@ -167,7 +167,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
             string filterRoleKey = null;
             // A type with no role key applies no role filter, and only the procedure-code match
             // decides.
-            if (personResourceTypeRow.IsRESOURCE_ROLE_KEYNull() == false)
+            if (personResourceTypeRow != null && personResourceTypeRow.IsRESOURCE_ROLE_KEYNull() == false)
             {
                 //get the RESOURCE_ROLE_KEY and put it into cache for later use
                 filterRoleKey = personResourceTypeRow.RESOURCE_ROLE_KEY.ToString();
@@ -269,6 +269,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
             else
             {
                 ds = GetJoinedDS(ds, primaryTable);
+                if (ds == null) return null;
                 newDataSetSearch = new BaseDataSetSearch();
             }
 
@@ -368,9 +369,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
                     {
                         //We should add these PKs to the list of Primary Keys in the Delta DataSet for easy access
                         string mappedTableName = deltaTable.TableName.Substring(0, deltaTable.TableName.LastIndexOf("_DELETED_PKS"));
-                        // Dictionary.Add throws if the same key text appears twice in the delta,
-                        // even when it comes from different tables.
-                        PkToTableName.Add(deletedRow["PK_VALUE"].ToString(), mappedTableName);
+                        // A key text that appears twice in the delta keeps the table of its last
+                        // occurrence.
+                        PkToTableName[deletedRow["PK_VALUE"].ToString()] = mappedTableName;
                         lstPKsToDelete.Add(deletedRow["PK_VALUE"].ToString());
                     }
                 }
@@ -383,7 +384,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
                         string currentMappedTableName = deltaTable.TableName;
                         // Each changed table must have a key column named after the table plus
                         // "_KEY", for example PERSON_KEY in PERSON.
-                        PkToTableName.Add(row[currentMappedTableName + "_KEY"].ToString(), currentMappedTableName);
+                        PkToTableName[row[currentMappedTableName + "_KEY"].ToString()] = currentMappedTableName;
                         lstPKsToUpdateOrAdd.Add(row[currentMappedTableName + "_KEY"].ToString());
                     }
                 }
@@ -1332,7 +1333,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
                         // makes val[0] throw.
                         if (val[0] == '~' && val[val.Length - 1] == '~')
                         {
-                            val = "*" + UtilsLib.EscapeChars(val.ToString()) + "*";
+                            val = "*" + val + "*";
                         }
                         filter += input.ColumnName + " like " + "'" + UtilsLib.EscapeChars(val.ToString()) + "'";
                     }
@@ -1444,11 +1445,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
 
             string key = "";
             // Only the match-everything search "*" is cached. The key combines the DataSet name,
-            // the separator, every filter's column and value, and the field list, so any
+            // the separator, the two flags, every filter's column and value, and the field list, so any
             // difference among these produces a separate cache entry.
             if (orSearchString == "*")
             {
                 key = mOrigDataSet.DataSetName + strFormatSeperator;
+                key += blnOnlyActiveRows.ToString() + blnPopSeq.ToString();
                 if (Inputs != null)
                 {
                     foreach (SearchFilter input in Inputs)
