@@ -179,13 +179,15 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
             int i=0;
             foreach (TextBoxSearch.FieldEntry field in searchFields)
             {
-                if(field.FixedValue != null && field.FixedValue.Trim().Length > 0)
+                if((field.FixedValue != null && field.FixedValue.Trim().Length > 0) || !string.IsNullOrEmpty(field.DynamicField))
                     continue;
                 // Only six criteria panels exist, so any user-entered fields beyond the sixth are
                 // silently ignored.
                 if(i < 6)
                 {
-                    SizeF size = Graphics.FromHwnd(this.Handle).MeasureString(field.DisplayName, this.pnl1.Font);
+                    SizeF size;
+                    using (Graphics g = Graphics.FromHwnd(this.Handle))
+                        size = g.MeasureString(field.DisplayName, this.pnl1.Font);
                     if(size.Width >= max)
                         max = (int)size.Width + 1;
                     i++;
@@ -257,7 +259,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
             {
                 this.grdResults.TableStyles.Clear();
             }
-            if (blnTouchScreenEnhanced)
+            if (blnTouchScreenEnhanced && grdResults.TableStyles.Count > 0)
             {
                 this.grdResults.TableStyles[0].PreferredRowHeight = 40;
             }
@@ -369,6 +371,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
                     if (columnName.ToUpper().Equals("PERSON_ID"))
                     {
                         columnName = "RESOURCE_ID";
+                        mFilterValues[index].ColumnName = columnName;
                     }
                 }
 
@@ -699,8 +702,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
         }
         private void SearchBase_Enter(object sender, EventArgs e)
         {
-            // This registers again on every Enter, so the Activated handler may be attached more
-            // than once.
+            // This registers on every Enter; EventHelper hooks the handler once only, so the
+            // Activated handler is not attached more than once.
             EventHelper.RegisterEvent(this.FindForm(), "Activated", new EventHandler(this.SearchBase_Activated));
             
         }
