@@ -182,13 +182,13 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             int listBoxWidth = ListBoxWidth;
             if (listBoxWidth == 0)
             {
-                // A zero ListBoxWidth means the width of the parent plus 20.
-                listBoxWidth = Parent.Width + 20;
+                // A zero ListBoxWidth means the width of the text box plus 20.
+                listBoxWidth = Width + 20;
             }            
             // Places the list just below the text box in the data window's coordinates, shifted 35
             // pixels left, or for right-to-left layouts right-aligned with a 35 pixel offset.
-            int pointX = rightToLeft ? (myDW.PointToClient(PointToScreen(Location)).X - listBoxWidth + 35) : (myDW.PointToClient(PointToScreen(Location)).X - 35);
-            int pointY = myDW.PointToClient(PointToScreen(Location)).Y + Height;
+            int pointX = rightToLeft ? (myDW.PointToClient(PointToScreen(Point.Empty)).X - listBoxWidth + 35) : (myDW.PointToClient(PointToScreen(Point.Empty)).X - 35);
+            int pointY = myDW.PointToClient(PointToScreen(Point.Empty)).Y + Height;
             ListBoxControl.SetBounds(pointX, pointY, listBoxWidth, ListBoxHeight);
             if (Text != null)
             {
