@@ -221,14 +221,17 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
         }
 
 
+        private Image calendarHoverImage;
+        private Image calendarNormImage;
+
         private void VelnetoDateTimePicker_MouseEnter(object sender, EventArgs e)
         {
-            this.DrawFilter = new MyDrawFilter(Velneto.RISr2.DataWindow.DataWindowBase.Properties.Resources.Calendar_hover);
+            this.DrawFilter = new MyDrawFilter(calendarHoverImage ?? (calendarHoverImage = Velneto.RISr2.DataWindow.DataWindowBase.Properties.Resources.Calendar_hover));
         }
 
         private void VelnetoDateTimePicker_MouseLeave(object sender, EventArgs e)
         {
-            this.DrawFilter = new MyDrawFilter(Velneto.RISr2.DataWindow.DataWindowBase.Properties.Resources.Calendar_norm);
+            this.DrawFilter = new MyDrawFilter(calendarNormImage ?? (calendarNormImage = Velneto.RISr2.DataWindow.DataWindowBase.Properties.Resources.Calendar_norm));
         }
 
         void VelnetoDateTimePicker_AfterCloseUp(object sender, EventArgs e)
@@ -353,8 +356,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
         {
             String s = this.mKeysPressed.ToString();
             // Matches up to three signed terms at the end of the buffer, such as "+2y-3d". The
-            // character classes also accept '|', and the digits may be missing.
-            String p = "(([+|-]\\d*[y|m|d]){1,3})$";
+            // unit class also accepts '|'.
+            String p = "(([+-]\\d+[y|m|d]){1,3})$";
             Match m = Regex.Match(s, p);
             if(m.Success)
             {
@@ -901,6 +904,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
         protected override void OnGotFocus(EventArgs e)
         {
             bLeftCntrl = false;
+            base.OnGotFocus(e);
         }
         #endregion
         #region Component Designer generated code
