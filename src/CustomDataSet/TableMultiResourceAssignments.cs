@@ -655,7 +655,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet
                         // The cell is rewritten only if its text differs from the new value. For
                         // example, a stored "3" and a computed 3 leave the cell untouched, while
                         // -1 over "3" empties it.
-                        if (mrDr[ColName_PRIORITY] == DBNull.Value || (priority == -1 && (string)mrDr[ColName_PRIORITY] != string.Empty) || (string)mrDr[ColName_PRIORITY] != priority.ToString())
+                        if (mrDr[ColName_PRIORITY] == DBNull.Value || (string)mrDr[ColName_PRIORITY] != (priority == -1 ? string.Empty : priority.ToString()))
                             mrDr[ColName_PRIORITY] = priority == -1 ? string.Empty : priority.ToString();
 
                             
