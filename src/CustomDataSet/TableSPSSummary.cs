@@ -132,9 +132,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet
 			spsDetail.SPS_ITEM.UpdateRow(null);
 
 			// Listeners are removed before the table is cleared and rebuilt so the rebuild does
-			// not fire change events back into the order data; they are re-registered only after
-			// AcceptChanges.
+			// not fire change events back into the order data; they are re-registered after
+			// AcceptChanges, or when the rebuild throws.
 			EventHelper.UnRegisterAllEvents(this);
+			try
+			{
 			ds.Tables[TableName].Clear();
 			foreach (SPSDetail.SPSRow spsRow in spsDetail.SPS)
 			{
@@ -252,7 +254,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet
 			// Accepting here marks every rebuilt row Unchanged, so Sync only treats later user
 			// edits as Added, Modified or Deleted.
 			ds.Tables[TableName].AcceptChanges();
-			base.RegisterListners(ds);
+			}
+			finally
+			{
+				base.RegisterListners(ds);
+			}
 		}
 		private System.Drawing.Image getModalityTypeImagesForModalityKey(decimal p, out decimal modalityTypeKey)
 		{
@@ -286,7 +292,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet
 						// The bitmap is cloned and the clone returned, because an Image built from
 						// a stream needs that stream for its whole life and reusing it later
 						// raised an access violation.
+						Image original = gfxImage;
 						gfxImage = (Image)gfxImage.Clone(); // i clone cause otherwise in future if I tried to get the same picture I have AV exception
+						original.Dispose();
 						return gfxImage;
 					}
 					catch { }
@@ -376,6 +384,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet
 									Graphics graphics = Graphics.FromImage((Image)bitmap);
 									graphics.DrawImage(image, 0, 0, image.Width, image.Height);
 									graphics.DrawImage(modTypeImage, image.Width, 0, modTypeImage.Width, image.Height);
+									graphics.Dispose();
 									image.Dispose();
 									modTypeImage.Dispose();
 									image = (Image)bitmap;
@@ -581,7 +590,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomDataSet
 								dr[TableSPSSummary.ColName_ModalityDesc] = GetModalityDesc(newSPS.MODALITY_KEY);
 								dr[TableSPSSummary.ColName_LocationDesc] = GetModalityLocationDesc(newSPS.MODALITY_KEY);
 							}
-							this.UpdateRequestOrSeriesDesc(newSPS);
+							this.UpdateRequestOrSeriesDesc(dr);
 
 							spsDetail.SPS.AddSPSRow(newSPS);
 							dr[TableSPSSummary.ColName_SPS_ID] = newSPS.SPS_ID;
