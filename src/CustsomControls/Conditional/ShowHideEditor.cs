@@ -37,6 +37,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustsomControls.Conditional
             // values both go through this cast.
             dlg.showCondition = (ShowCondition)c;
             dlg.ShowDialog();
+            dlg.Dispose();
 
             // Reflection reads a "PropertyName" property from the provider's base type. A value of
             // "ShowValues" returns that list, and any other value returns HideValues.
