@@ -328,9 +328,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
                         AddIfNotExist(GetAddressIDForPerson(or.REQUESTED_BY_RESOURCE_ID_KEY), or.REQUESTED_BY_RESOURCE_ID_KEY);
                     }
                 }
-                // Count reaches 1 only after an add, so orders that yield no key do not stop the
-                // loop. A zero key does count here, even though it is removed afterwards.
-                if (mFirstOnly && mAddressKeys.Count == 1)
+                // Only non-zero keys are counted, so orders that yield no key or a zero key do not
+                // stop the loop.
+                if (mFirstOnly && mAddressKeys.FindAll(kp => kp.Key != 0).Count == 1)
                 {
                     break;
                 }
