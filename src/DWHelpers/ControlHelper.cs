@@ -1394,7 +1394,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
 
             //Option b)
             DataView dv = (DataView)wComboBox.DataSource;
-            DataRow[] oRows = dv.Table.Select(wComboBox.DisplayMember + " = '" + value + "'");
+            DataRow[] oRows = dv.Table.Select(wComboBox.DisplayMember + " = '" + Velneto.RISr2.UI.Utils.UtilsLib.EscapeChars(value.ToString()) + "'");
             if (oRows.Length > 0)
             {
                 object selVal = oRows[0][wComboBox.ValueMember];
@@ -2008,6 +2008,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
                 {
                     if (((System.Data.DataView)cbxSrc.DataSource).Table == comboDS)
                     {
+                        SetSelectedItems(cbxSrc, dataSets, blnRealFlag, dw, keyToInclude, dw.fieldInfoProvider.GetDataSet(cbxSrc), dw.fieldInfoProvider.GetDataTable(cbxSrc), dw.fieldInfoProvider.GetField(cbxSrc), lookupID, lookupDesc);
                         return;
                     }
                 }
@@ -2710,7 +2711,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
                     dt.BeginLoadData();
                     if (!isRequired)
                     {
-                        if (sortField != "na")
+                        if (dt.Columns.Count == 3)
                         {
                             dt.LoadDataRow(new object[] { System.DBNull.Value, "", "" }, true);
                         }
@@ -2769,7 +2770,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
                         if (mappingValues != null)
                         {
                             string val = string.Format(dispFormat, mappingValues.ToArray());
-                            if (sortField == "na")
+                            if (dt.Columns.Count == 2)
                             {
                                 dt.LoadDataRow(new object[] { ctrRow[lookupID], val }, true);
                             }
@@ -3726,7 +3727,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
 
             if (ctr == null)
             {
-                MessageBox.Show(new Form() { TopMost = true }, string.Format("Unable to find source control named '{0}' on the data window '{1}'", ctrString, aDW.Name), "Vue RIS");
+                using (Form owner = new Form() { TopMost = true })
+                {
+                    MessageBox.Show(owner, string.Format("Unable to find source control named '{0}' on the data window '{1}'", ctrString, aDW.Name), "Vue RIS");
+                }
                 return "";
             }
 
@@ -3769,12 +3773,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
                         foreach (DataColumn c in dv.Table.Columns)
                         {
                             string[] theRow = idToIdRow[c.ColumnName];
-                            idList.AppendFormat("\"{0}\":\"{1}\",", c.ColumnName, dr[c]);
+                            idList.AppendFormat("\"{0}\":\"{1}\",", c.ColumnName, dr[c].ToString().Replace("\\", "\\\\").Replace("\"", "\\\""));
                             if (theRow != null)
                             {
                                 string resolvedValue = ResolveColoumnValue(dr, c, theRow);
                                 if (resolvedValue != null)
-                                    idList.AppendFormat("\"{0}_RESOLVED\":\"{1}\",", c.ColumnName, resolvedValue);
+                                    idList.AppendFormat("\"{0}_RESOLVED\":\"{1}\",", c.ColumnName, resolvedValue.Replace("\\", "\\\\").Replace("\"", "\\\""));
                             }
 
                         }
@@ -3956,6 +3960,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
                 Control ctr = (Control)instance;
                 if (!PropCache.ContainsKey(ctr) || PropCache[ctr].Count == 0 || ctr.Parent is System.Windows.Forms.TableLayoutPanel)
                 {
+                    ctr.Disposed -= new EventHandler(ctr_Disposed);
                     ctr.Disposed += new EventHandler(ctr_Disposed);
                     PropCache[ctr] = typeDescriptionProvider.GetExtendedTypeDescriptor(instance).GetProperties(attribute);
                 }
