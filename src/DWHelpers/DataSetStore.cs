@@ -348,7 +348,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
         }
 
         /// <summary>
-        /// Static, so names that failed to load are shared by every store and never retried.
+        /// Static, so names that failed the lookup check are shared by every store and never retried.
         /// "SITE_" names are not added and stay retryable.
         /// </summary>
         static ArrayList mObjectsThatAreNotLookupDataSets = new ArrayList();
@@ -362,14 +362,16 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
                     return false;
                 }
                 DataSet ds = null;
+                bool isLookup = false;
                 try
                 {
-					if (RISDataStore.getInstance().IsLookupTable((string)name))
+					isLookup = RISDataStore.getInstance().IsLookupTable((string)name);
+					if (isLookup)
 	                    ds = RISDataStore.getInstance().getLookupTable(name.ToString());
 				}
                 catch (Exception) // Not all items are Lookup items.
                 {
-					if (!name.ToString().StartsWith("SITE_"))
+					if (!isLookup && !name.ToString().StartsWith("SITE_"))
 					{
 						mObjectsThatAreNotLookupDataSets.Add(name);
 					}
