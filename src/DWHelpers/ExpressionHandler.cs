@@ -54,7 +54,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
             }
             // A null sender marks the first calculation, which skips reloading the
             // filter-dependent controls.
-            dtExpression_RowChanged(null, null);
+            if (prevDt != null)
+            {
+                dtExpression_RowChanged(null, null);
+            }
         }
 
         void dtExpression_RowChanged(object sender, DataRowChangeEventArgs e)
@@ -63,7 +66,6 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
             {
                 dw.LoadFilterDependentControls(ctr);
             }
-            // When the data set is missing, prevDt is null and the calls below fail.
             string expression = dw.fieldInfoProvider.GetFieldExpression(ctr);
 
             string value = dw.ResolveFilterValue(dw.fieldInfoProvider.GetFilterValue(ctr));
