@@ -254,7 +254,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
                 else
                 {
                     // Set directly, because Style returns early for disabled controls.
-                    ctr.BackColor = Color.FromArgb(223, 225, 223);
+                    ctr.BackColor = DisabledBackColor;
                 }
 
             }
