@@ -1803,6 +1803,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 				Form frmForm = new Form();
 				frmForm.TopMost = true;
 				MessageBox.Show(frmForm, vals[0].ToString(), "DataWindow Information - " + vals[1].ToString());
+				frmForm.Dispose();
 			}
 		}
 		
@@ -1971,8 +1972,13 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 			{
 				Logger.Log(new decimal(124789), "i = " + i + " tab.Name = " + this.tabControl1.TabPages[i].Text);
 			}
-			// Indexes pages by the settings slot. This matches the page position only when no
-			// earlier slot was blank.
+			// Uses the page that holds the DataWindow. The settings slot matches the page position
+			// only when no earlier slot was blank.
+			TabPage ownerPage = dw.Parent as TabPage;
+			if (ownerPage != null)
+			{
+				return ownerPage.Text;
+			}
 			return this.tabControl1.TabPages[dw.InitialTabIndex].Text;
 		}
 
