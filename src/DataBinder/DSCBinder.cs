@@ -90,10 +90,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DataBinder
             {          
                 DataRow newRow = tableAsdataView.Table.NewRow();               
                 this.InitNewDataRow(tableAsdataView, newRow, tableMapping, defaultValuesColumnValuePairsList);
-                // LoadDataRow with fAcceptChanges true adds the row in the Unchanged state rather
-                // than Added. It copies the ItemArray, so newRow itself is never attached to the
+                // LoadDataRow with fAcceptChanges false adds the row in the Added state, so a save
+                // inserts it. It copies the ItemArray, so newRow itself is never attached to the
                 // table.
-                tableAsdataView.Table.LoadDataRow(newRow.ItemArray, true);
+                tableAsdataView.Table.LoadDataRow(newRow.ItemArray, false);
             }
 
         }
@@ -560,9 +560,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DataBinder
                 }
                 else
                 {
-                    // Indexing a Dictionary throws KeyNotFoundException for an unknown data-set
-                    // name; it does not return null.
-                    wantedDataSet = DataSetsDictionary[dscBindMappingField.DataSetName];
+                    // An unknown data-set name leaves wantedDataSet null.
+                    DataSetsDictionary.TryGetValue(dscBindMappingField.DataSetName, out wantedDataSet);
                 }
 
                 if ((wantedDataSet != null || (dscBindMappingField.IsLookup && "SiteSpecificLookup".Equals(dscBindMappingField.DataSetName) && dscBindMappingField.DataSetTableName!= null )) && dscBindMappingField.DataSetTableName != null)
@@ -606,9 +605,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DataBinder
                             }
                             else
                             {
-                                // Without a filter the first physical row is used, even if that
-                                // row is marked deleted.
-                                wantedDataRow = wantedDataSetTable.Rows[0];
+                                // Without a filter the first row not marked deleted is used.
+                                wantedDataRow = wantedDataSetTable.Rows.Cast<DataRow>().FirstOrDefault(r => r.RowState != DataRowState.Deleted);
 
                             }
 
@@ -733,12 +731,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DataBinder
                                 }
                                 else
                                 {
-                                    DataRow wantedDataRow = wantedDataSetTable.Rows[0];
-                                    if (!IsObjectsEqual(wantedDataRow[dscBindMappingField.DataSetFieldName], newValue))
+                                    DataRow wantedDataRow = wantedDataSetTable.Rows.Cast<DataRow>().FirstOrDefault(r => r.RowState != DataRowState.Deleted);
+                                    if (wantedDataRow != null && !IsObjectsEqual(wantedDataRow[dscBindMappingField.DataSetFieldName], newValue))
                                     {
                                         wantedDataRow[dscBindMappingField.DataSetFieldName] = newValue;
                                     }
-                                    else
+                                    else if (wantedDataRow != null)
                                     {
                                         return false;
                                     }
@@ -888,6 +886,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DataBinder
         private void calculateDependencies(ExpressionEditor.EXPRESSION_EDITORDataTable expressionTable, int rowNumber,  string functionText, Dictionary<int, List<int>> JSDependencies)
         {
             List<int> dependentRowInTableList = new List<int>();
+            JSDependencies[rowNumber] = dependentRowInTableList;
 
             for (int i = 0; i < expressionTable.Rows.Count; i++)
             {
