@@ -43,6 +43,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
         {
             ArrayList col = new ArrayList();
 
+            if (srcObject is object[])
+                srcObject = ((object[])srcObject)[0];
+
             //nothing if there is no grid
             col.Add("");
 
