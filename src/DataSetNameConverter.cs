@@ -60,16 +60,16 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                 if (cwdName.ToUpper().StartsWith("LT_".ToUpper()))
                     dwName = cwdName;
 
-                // Site_CoreLT_ names do not start with "LT_" or "CoreLT_", so the inner branch
-                // below is reached only if this condition changes.
-                if (dwName.StartsWith("LT_") || dwName.StartsWith("CoreLT_"))
+                // Site_CoreLT_ names are matched here too, so the inner branch below handles
+                // them.
+                if (dwName.StartsWith("LT_") || dwName.StartsWith("CoreLT_") || dwName.StartsWith("Site_CoreLT_"))
                 {
                        
 
-                    // Removes "LT_"; the "CoreLT_" and "Site_CoreLT_" forms are only cut down
-                    // further in the Site_CoreLT_ case. For "Site_CoreLT_StatusTop" the result is
+                    // Removes everything up to and including the first "LT_", so "LT_Status" and
+                    // "CoreLT_Status" give "Status". For "Site_CoreLT_StatusTop" the result is
                     // "Status".
-                    string s = dwName.Substring(3);
+                    string s = dwName.Substring(dwName.IndexOf("LT_") + 3);
                     if (dwName.StartsWith("Site_CoreLT_"))
                     {
                         s = dwName.Substring("Site_CoreLT_".Length);
@@ -95,10 +95,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                     for (int i = names.Count - 1; i >= 0; i--)
                     {
                         string entry = names[i];
-                        // The entry is upper-cased but DATA_SET_NAME is not, so only rows already
-                        // in upper case match. Setting i to 0 lets the loop test one more entry
+                        // Both the entry and DATA_SET_NAME are upper-cased, so case is ignored.
+                        // Setting i to 0 lets the loop test one more entry
                         // and then end the pass.
-                        if (entry.ToUpper().Equals(row.DATA_SET_NAME))
+                        if (entry.ToUpper().Equals(row.DATA_SET_NAME.ToUpper()))
                         {
                             names.Remove(entry);
                             i = 0;
