@@ -727,7 +727,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
             //tables. MessageData, ImgPacs etc.
             mLinkedDataTable.InitRelationships();
 
-            Logger.Log(102104, "Load End: " + DateTime.Today.TimeOfDay);
+            Logger.Log(102104, "Load End: " + DateTime.Now.TimeOfDay);
         }
 
         private void ctr_RemoveFocusVisualization(object sender, EventArgs e)
