@@ -318,8 +318,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                 AfterDoValidation(null, new EventArgs());
 
                 // After the handlers run, an icon on the parent tab means the data is invalid.
-                // This assumes Parent is a TabPage, otherwise the cast throws.
-                if (((TabPage)Parent).ImageIndex != -1)
+                // This applies only when Parent is a TabPage.
+                if (Parent is TabPage && ((TabPage)Parent).ImageIndex != -1)
                     return false;
             }
 
@@ -435,7 +435,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                             var strategyControls = ((List<Control>)DefaultDependencies[dependentctr]).Where(strCtr => strCtr is StrategyControl && strategyProvider.GetStrategyRunOnParentChange(strCtr)).ToList();
                             foreach (var strCtrl in strategyControls)
                             {
-                                ctr2DependentLookup.Add(strCtrl, dependentctr);
+                                if (!ctr2DependentLookup.ContainsKey(strCtrl))
+                                    ctr2DependentLookup.Add(strCtrl, dependentctr);
                             }
                         }
 
