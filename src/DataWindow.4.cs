@@ -415,7 +415,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 
         public void LoadData()
         {
-            GlobalVars.logString.AppendLine(DateTime.Now.ToString() + "\tLoadData - Entered" + "\t" + this.Name);
+            if (Velneto.RISr2.Lib.PerformanceLogger.GUIPerformanceLogger.IsDebugEnabled)
+            {
+                GlobalVars.logString.AppendLine(DateTime.Now.ToString() + "\tLoadData - Entered" + "\t" + this.Name);
+            }
             Stopwatch sw = new Stopwatch();
             sw.Start();
             bool blnMarkWindowPerformance = false;          // Mark the LoadData method to log total time
@@ -693,7 +696,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                 }
                 else
                 {
-                    ctrls.AddRange(GetDependentControls(strViewLayout));
+                    List<string> layoutCtrls = GetDependentControls(strViewLayout);
+                    if (layoutCtrls != null)
+                    {
+                        ctrls.AddRange(layoutCtrls);
+                    }
                 }
             }
 
@@ -817,7 +824,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                     // far are kept.
                     if (l < 0)  // bah! poorly formatted
                     {
-                        i = -1;
+                        break;
                     }
                     else
                     {
