@@ -129,9 +129,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase {
 			if (datacol == null) {
                 if(System.Reflection.Assembly.GetEntryAssembly().FullName.Contains("TestApp")) {
                     if(!FireReloadDataRequired())
-                        MessageBox.Show(new Form { TopMost = true }, "Error: the field '" + lDataFieldName + "', does not exist on the data table '" + lDataTableName + "'.","Form Designer Error!");
+                        using (Form topForm = new Form { TopMost = true }) MessageBox.Show(topForm, "Error: the field '" + lDataFieldName + "', does not exist on the data table '" + lDataTableName + "'.","Form Designer Error!");
                 } else
-                    MessageBox.Show(new Form { TopMost = true }, "Error: the field '" + lDataFieldName + "', does not exist on the data table '" + lDataTableName + "'.","Form Designer Error!");
+                    using (Form topForm = new Form { TopMost = true }) MessageBox.Show(topForm, "Error: the field '" + lDataFieldName + "', does not exist on the data table '" + lDataTableName + "'.","Form Designer Error!");
                 
                 return "";
             } else if (datacol.ReadOnly)
