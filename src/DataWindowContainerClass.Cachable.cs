@@ -68,7 +68,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 				{
 					foreach (object obj in mHashTheCache.Keys)
 					{
-						foreach (Control c in (ICollection)mHashTheCache[obj])
+						foreach (Control c in new ArrayList((ICollection)mHashTheCache[obj]))
 						{
 							if (c.Parent == null)
 								c.Dispose();
@@ -291,18 +291,18 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 					StrategyControl strategyCtr = ctr as StrategyControl;
 					if (strategyCtr != null)
 					{
-						// The break leaves the whole control loop, not just this control. Controls
-						// after a strategy control that was already loaded get no child
-						// replacement, strategy setup or table registration.
+						// A strategy control that was already loaded is left as it is. The loop
+						// still goes on to the controls after it.
 						if (dw.strategyProvider.StrategyLoaded(ctr))
 						{
 							//we've already set the settings on the strategy object
-							break;
 						}
+						else
+						{
+							Dictionary<string, Control> strategyControls = GetStrategyParameters(dw, ctr);
 
-						Dictionary<string, Control> strategyControls = GetStrategyParameters(dw, ctr);
-
-						dw.strategyProvider.CreateStrategyInstance(ctr, dw, strategyControls);
+							dw.strategyProvider.CreateStrategyInstance(ctr, dw, strategyControls);
+						}
 					}
 
 					// Table dependencies are registered here only while the configuration switch
@@ -504,7 +504,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 			{
 				//create new instance of child data window
 				newDW = CreateDWInstance(typChild, controlsByTypeName);
-				NewSize = newDW.Size.Height;
+				if (newDW != null)
+					NewSize = newDW.Size.Height;
 
 			}
 
@@ -1001,6 +1002,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 			ret.Dock = System.Windows.Forms.DockStyle.Fill;
 
 			dwcnew.Controls.Add(ret);
+			dwlst.Add(dwcnew);
 
 			return dwcnew;
 		}
