@@ -45,6 +45,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                 // after the first dot of the file name. For ".\Site.Orders.dwc.xml" the result is
                 // "Orders".
                 int start = file.IndexOf('.', 2) + 1;
+                if (start > file.LastIndexOf(".dwc.xml"))
+                    start = 2;
                 string stripted = file.Substring(start);
                 stripted = stripted.Substring(0, stripted.LastIndexOf(".dwc.xml"));
                 names.Add(stripted);
