@@ -41,7 +41,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
         }
         // Takes the name after the first dot past the leading ".\", then strips the ".dw.xml"
         // suffix; the names from CoreDWFactory are appended afterwards.
-        string dw = path.Substring(path.IndexOf('.', 2) + 1);
+        int dot = path.IndexOf('.', 2);
+        string dw = path.Substring((dot < path.LastIndexOf(".dw.xml") ? dot : 1) + 1);
         dw = dw.Substring(0, dw.LastIndexOf(".dw.xml"));
         dws.Add(dw);                  
       }
