@@ -106,7 +106,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues
                             {
                                 dt = DateTime.ParseExact(cs, "ddd MMM d HH:mm:ss yyyy", USFormatProvider);
                             }
-                            catch { }
+                            catch { return strval; }
                             return dt;
                         }
                         return strval;
@@ -161,6 +161,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues
                 }
                 string controlName = ctrString.Substring(3, ctrString.Length - 4);
                 Control sourceControl = ControlHelper.FindControlByName(controlName, aDW);
+                if (sourceControl == null)
+                {
+                    str = before + "''" + after;
+                    continue;
+                }
                 if (aDW.mHashOfControlsThatHaveBeenLoaded != null && !aDW.mHashOfControlsThatHaveBeenLoaded.ContainsKey(sourceControl))
                 {
                     aDW.LoadControl(sourceControl);
@@ -223,6 +228,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues
         {
             if (sourceCtr != null)
             {
+                sourceCtr.Disposed -= new EventHandler(Ctr_Disposed);
                 sourceCtr.Disposed += new EventHandler(Ctr_Disposed);
             }
 
@@ -489,7 +495,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues
             Control aControl = ControlHelper.FindControlByName(controlName, aDW);
             if (aControl == null)
             {
-                MessageBox.Show(new Form() { TopMost = true }, string.Format("Unable to find source control named '{0}' on the data window '{1}'", ctrString, aDW.Name), "Vue RIS");
+                using (Form owner = new Form() { TopMost = true }) MessageBox.Show(owner, string.Format("Unable to find source control named '{0}' on the data window '{1}'", ctrString, aDW.Name), "Vue RIS");
             }
             else
             {
@@ -588,11 +594,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues
                     Rhs = ResolveStr(srcRow.RHS, valuesByControlText);
                     lVal = ResolveStr(srcRow.VALUE, valuesByControlText);
                     decimal number;
-                    if (Decimal.TryParse(Lhs, out number))
+                    bool ordering = srcRow.OPERATOR.StartsWith("<") || srcRow.OPERATOR.StartsWith(">");
+                    if (!ordering && Decimal.TryParse(Lhs, out number))
                     {
                         Lhs = "'" + Lhs + "'";
                     }
-                    if (Decimal.TryParse(Rhs, out number))
+                    if (!ordering && Decimal.TryParse(Rhs, out number))
                     {
                         Rhs = "'" + Rhs + "'";
                     }
@@ -643,7 +650,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues
             if (Keyboard.IsKeyPressed(Velneto.RISr2.r2Common.Utils.Keyboard.VirtualKeyStates.VK_CONTROL) && Keyboard.IsKeyPressed(Velneto.RISr2.r2Common.Utils.Keyboard.VirtualKeyStates.VK_RSHIFT))
             {
                 //Debug WYSIWYG to see what is being parsed.
-                System.Windows.Forms.MessageBox.Show(new Form() { TopMost = true }, jsParsed);
+                using (Form owner = new Form() { TopMost = true }) System.Windows.Forms.MessageBox.Show(owner, jsParsed);
             }
 
             string lRetRun = "";
@@ -727,7 +734,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues
                     Control aControl = ControlHelper.FindControlByName(controlName, dataWindow);
                     if (aControl == null)
                     {
-                        MessageBox.Show(new Form() { TopMost = true }, string.Format("Unable to find source control named '{0}' on the data window '{1}'", ctrStr, dataWindow.Name), "Vue RIS");
+                        using (Form owner = new Form() { TopMost = true }) MessageBox.Show(owner, string.Format("Unable to find source control named '{0}' on the data window '{1}'", ctrStr, dataWindow.Name), "Vue RIS");
                         return "''";
                     }
                     else
@@ -816,6 +823,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues
 
         internal static void ApplyDefaultsIfApplicable(Control ctr, DataWindow dw, DataRow dataRow, DataColumn dc)
         {
+            ctr.Disposed -= new EventHandler(Ctr_Disposed);
             ctr.Disposed += new EventHandler(Ctr_Disposed);
             DataSet dsDefault = dw.fieldInfoProvider.GetDefaultValueDataSet(ctr);
             if (dsDefault != null)
