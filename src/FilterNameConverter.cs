@@ -49,9 +49,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                         TableName = TableRef.GetLookupDataSetAS(control);
                         FieldName = TableRef.GetLookupDataTableAS(control);
                         List<string> temp = new List<string>(TablesAndFields.GetDataFieldsByTable(TableName, FieldName));
-                        // Insert at index 1 keeps the first entry on top and needs at least one
-                        // returned field; an empty list throws here.
-                        temp.Insert(1, "<FreeForm>");
+                        // Insert at index 1 keeps the first entry on top, or first when no fields
+                        // are returned.
+                        temp.Insert(Math.Min(1, temp.Count), "<FreeForm>");
                         return new StandardValuesCollection(temp.ToArray());
 
                     }
@@ -68,7 +68,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                         TableName = TableRef.GetLookupDataSet(control);
                         FieldName = TableRef.GetLookupDataTable(control);
                         List<string> temp = new List<string>(TablesAndFields.GetDataFieldsByTable(TableName, FieldName));
-                        temp.Insert(1, "<FreeForm>");
+                        temp.Insert(Math.Min(1, temp.Count), "<FreeForm>");
                         return new StandardValuesCollection(temp.ToArray());
                     }
                     return null;
@@ -107,14 +107,14 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
             }
            
             // TableName can be null when GetDataSet returns null, and null ends the drop-down.
-            if (TableName == null || FieldName == "")
+            if (TableName == null || string.IsNullOrEmpty(FieldName))
                 return null;
 
             if (TableName.Length > 0 && FieldName.Length > 0)
             {
                 List<string> temp = new List<string>(TablesAndFields.GetDataFieldsByTable(TableName, FieldName));
-                // Same index 1 placement of "<FreeForm>" as above.
-                temp.Insert(1, "<FreeForm>");
+                // Same index 1 placement of "<FreeForm>" as above, or first when no fields are returned.
+                temp.Insert(Math.Min(1, temp.Count), "<FreeForm>");
                 return new StandardValuesCollection(temp);
             }
             else
