@@ -39,7 +39,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 
             foreach (string file in filePaths)
             {
-                int start = file.IndexOf('.', 2) + 1;
+                int start = file.IndexOf('.', 2, file.LastIndexOf(".dw.xml") - 2) + 1;
+                if (start == 0) start = 2;
                 string stripted = file.Substring(start);
                 stripted = stripted.Substring(0, stripted.LastIndexOf(".dw.xml"));
                 names.Add(stripted);
