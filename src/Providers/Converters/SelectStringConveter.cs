@@ -52,9 +52,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Converters
                 sb.Append(wsxRow.WORKLIST_COLUMN_KEY).Append(",");
             }
             // This drops the trailing comma, so "3,7," becomes "3,7" for the IN clause.
-            sb.Remove(sb.Length - 1, 1);
+            if (sb.Length > 0)
+                sb.Remove(sb.Length - 1, 1);
 
-            WorklistSpec.WORKLIST_COLUMNRow[] colRows = (WorklistSpec.WORKLIST_COLUMNRow[])c.WORKLIST_COLUMN.Select(String.Format("{0} IN ({1})", c.WORKLIST_COLUMN.WORKLIST_COLUMN_KEYColumn.ColumnName, sb.ToString()));
+            WorklistSpec.WORKLIST_COLUMNRow[] colRows = sb.Length == 0 ? new WorklistSpec.WORKLIST_COLUMNRow[0] : (WorklistSpec.WORKLIST_COLUMNRow[])c.WORKLIST_COLUMN.Select(String.Format("{0} IN ({1})", c.WORKLIST_COLUMN.WORKLIST_COLUMN_KEYColumn.ColumnName, sb.ToString()));
             ArrayList dropDown = new ArrayList();
             dropDown.Add("");
             // "<FreeForm>" always follows the blank, ahead of the column names.
