@@ -50,6 +50,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Converters
             {
                 sb.Append(wsxRow.WORKLIST_COLUMN_KEY).Append(",");
             }
+            if (sb.Length == 0)
+                return new StandardValuesCollection(new string[] { "" });
             // This drops the trailing comma, so "3,7," becomes "3,7" for the IN clause.
             sb.Remove(sb.Length - 1, 1);
 
