@@ -22,12 +22,14 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors
 
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
-            DWCTabsPopup p = new DWCTabsPopup();
+            using (DWCTabsPopup p = new DWCTabsPopup())
+            {
             p.Value = value.ToString();
             p.ShowDialog();
             // The value is written back without checking how the dialog closed.
             context.PropertyDescriptor.SetValue(context.Instance, p.Value);
             return p.Value;
+            }
         }
     }
 }
