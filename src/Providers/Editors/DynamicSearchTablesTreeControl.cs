@@ -243,6 +243,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors
 		        idx++;
                 while (idx < helperIdx)
                 {
+                    if (currTreeNode == null)
+                    {
+                        Logger.Error("showExistsPath function error. The first level table node does not exist.");
+                        return;
+                    }
                     // Each step descends twice: first to the parent column node, then to the
                     // related table node beneath it. The order matches the alternating
                     // table/column layers of the tree.
