@@ -71,7 +71,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors
 
             Name = toAdd.Text;
             File = toAdd.Key;
-            WLSpecColumnKey = (decimal)toAdd.Tag;
+            WLSpecColumnKey = ((decimal?)toAdd.Tag).GetValueOrDefault();
 
             this.DialogResult = DialogResult.OK;
             this.Close();
@@ -136,8 +136,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors
                     }
 
                 }
-                // if there is more than one item the first row will be selected
-                if (ultraListView1.Items.Count > 1)
+                // if there is at least one item the first row will be selected
+                if (ultraListView1.Items.Count > 0)
                 {
                     ultraListView1.SelectedItems.Add(ultraListView1.Items[0]);
                 }
