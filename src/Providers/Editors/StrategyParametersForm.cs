@@ -186,7 +186,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Editors {
                         if (rpAttribute.ParameterName == strings[i])
                         {
                             setValueToControlValue(rpAttribute.ControlType, dgCell);
-                            _requiredParameterNamesList.Add(strings[i], rpAttribute.ControlType);
+                            _requiredParameterNamesList[strings[i]] = rpAttribute.ControlType;
                             break;
                         }
                     }
