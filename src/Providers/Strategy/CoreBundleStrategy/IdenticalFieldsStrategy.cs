@@ -190,10 +190,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.CoreBundleS
                }
                else
                {
-                  // With no filter, the first row is used even if it is deleted.
-                  if (dataTable.Rows.Count > 0)
+                  // With no filter, the first row that is not deleted or detached is used.
+                  DataRow firstRow = dataTable.AsEnumerable().FirstOrDefault(row => row.RowState != DataRowState.Deleted &&
+                                                                                   row.RowState != DataRowState.Detached);
+                  if (firstRow != null)
                   {
-                     controlValue = dataTable.Rows[0][fieldName];
+                     controlValue = firstRow[fieldName];
                   }
                }
             }
