@@ -150,7 +150,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.EamerMammoS
                     mParametersByControl[sender] == "TECH_RECALL_RADIO_BUTTON" ||
                     mParametersByControl[sender] == "DISCUSSION_RADIO_BUTTON" ||
                     mParametersByControl[sender] == "POSITIVE_INTERPRETATION_SET_BUTTON" ||
-                    mParametersByControl[sender] == "NEGATIVE_INTERPRETATION_RADIO_BUTTON" ||
+                    mParametersByControl[sender] == "NEGATIVE_INTERPRETATION_SET_BUTTON" ||
                     mParametersByControl[sender] == "TECH_RECALL_SET_BUTTON" ||
                     mParametersByControl[sender] == "DISCUSSION_SET_BUTTON"))
                 {
