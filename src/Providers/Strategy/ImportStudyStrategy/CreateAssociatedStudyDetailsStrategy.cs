@@ -49,10 +49,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.ImportStudy
                 if (row == null)
                     continue;
                 // The check is on SPS_CODE_KEY, but the text is built from
-                // ASSOCIATED_STUDY_DESCRIPTION, which is read without a null check.
+                // ASSOCIATED_STUDY_DESCRIPTION, which is read as empty when null.
                 if (!row.IsNull("SPS_CODE_KEY")&& !row.IsNull("ASSOCIATED_STUDY_PERF_DATE"))
                 {
-                    string description = row.ASSOCIATED_STUDY_DESCRIPTION;
+                    string description = row.IsNull("ASSOCIATED_STUDY_DESCRIPTION") ? string.Empty : row.ASSOCIATED_STUDY_DESCRIPTION;
                     string Perf_Date = row.ASSOCIATED_STUDY_PERF_DATE.ToString();
                     // Joins description and date with one space, for example "Mammo Screening" and
                     // a date become "Mammo Screening " followed by the date's default string form.
