@@ -127,7 +127,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.IsraelMammo
         public void PerformStrategy(DataWindow dw, Control sender)
         {
             // The list of strategies to run is rebuilt for every call; the table map of auto-add
-            // grids is not, so tables seen on an earlier run are not collected or flagged again.
+            // grids is emptied at the end of each clearing run, so tables are collected and flagged again.
             this.mListOfStrategiesToRun = new Dictionary<Control, Control>();
             this.mDataWindow = dw;
             this.ClearFieldsWrapper(sender, null, false);
@@ -178,6 +178,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.IsraelMammo
                         dataGrid.IsDuringAutomaticRowAddition = false;
                     }
                 }
+                mDataTablesAutoAddedGrids.Clear();
                 dw = this.mDataWindow;
 
                 // Nested ClearContainerFieldsStrategy controls collected while clearing run only
