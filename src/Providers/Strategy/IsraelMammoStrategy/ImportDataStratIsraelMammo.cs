@@ -28,7 +28,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.IsraelMammo
 				DataGridTable gridTableName = _mParametersByParamName["DataGridToCount"] as DataGridTable;
 				// With an automatic new row the grid always shows one placeholder row, so at least
 				// two rows are needed before exams count as present.
-				if(gridTableName != null && gridTableName.DataSource is DataView && (gridTableName.DataSource as DataView).Count > 0 && ((!gridTableName.IsAutomaticRowAdditionSupported) || (gridTableName.IsAutomaticRowAdditionSupported && gridTableName.HasAutomaticNewRow && ((gridTableName.DataSource as DataView).Count > 1))))
+				if(gridTableName != null && gridTableName.DataSource is DataView && (gridTableName.DataSource as DataView).Count > 0 && ((!gridTableName.IsAutomaticRowAdditionSupported) || (gridTableName.IsAutomaticRowAdditionSupported && (!gridTableName.HasAutomaticNewRow || ((gridTableName.DataSource as DataView).Count > 1)))))
 				{
 					if(_mParametersByParamName.ContainsKey("ControlToCheck"))
 					{
