@@ -42,6 +42,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.IsraelMammo
         #region Data
         private Dictionary<string, Control> mParameters;
         DataRow mDetachedRow;
+        DataView mBoundView;
         #endregion
 
         #region Methods
@@ -69,6 +70,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.IsraelMammo
         private void dgDataSourceChanged(Object sender, EventArgs e)
         {
             DataGridTable dt = sender as DataGridTable;
+            if (mBoundView != null)
+            {
+                EventHelper.UnRegisterEvent(mBoundView, "ListChanged", new ListChangedEventHandler(View_ListChanged));
+                EventHelper.UnRegisterEvent(mBoundView.Table, "RowDeleting", new DataRowChangeEventHandler(Table_RowDeleting));
+                mBoundView = null;
+            }
             if (dt == null || dt.DataSource == null) return;
             // The cast assumes the grid is bound to a DataTable or DataView, so its currency
             // manager list is a DataView; any other source throws InvalidCastException here.
@@ -78,9 +85,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.IsraelMammo
             // attaching View_ListChanged twice and mirroring every change twice.
             EventHelper.UnRegisterEvent(dv, "ListChanged", new ListChangedEventHandler(View_ListChanged));
             EventHelper.RegisterEvent(dv, "ListChanged", new ListChangedEventHandler(View_ListChanged));
-            // RowDeleting is registered without a prior unregister, so each DataSourceChanged for
-            // the same table adds another delete handler.
+            // RowDeleting is also unregistered first, so each table holds a single delete handler.
+            EventHelper.UnRegisterEvent(dv.Table, "RowDeleting", new DataRowChangeEventHandler(Table_RowDeleting));
             EventHelper.RegisterEvent(dv.Table, "RowDeleting", new DataRowChangeEventHandler(Table_RowDeleting));
+            mBoundView = dv;
         }
         /// <summary>
         /// Handler for datatable 'ListChanged' events.
@@ -235,7 +243,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.IsraelMammo
             // A row still in the Added state has no Original version to look up, so its current
             // values are copied to a spare row and matched by the current key instead of by
             // DeleteRow's Original key.
-            if (ControlHelper.IsAutoRowGenerationEnabled((DataGridTable)mParameters["SOURCE_GRID"]) && e.Row.RowState == DataRowState.Added)
+            if (e.Row.RowState == DataRowState.Added)
             {
                 // mDetachedRow only lives for this call and is cleared right after the delete, so
                 // no state carries into the next event.
@@ -601,7 +609,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.IsraelMammo
                 {
                     DataRow[] dr = GetFilteredRows(dt);
 
-                    if ((dr.Length == 0 && dt.Rows.Count == 0) || (hasAutoRowGenTable && dt.Rows.Count == 1)) //allow to copy only if there is no prior exisiting data
+                    if ((dr.Length == 0 && (this.mParameters["DESTINATION_ROWFILTER_FIELD_AND_VALUE"].Text != "" || dt.Rows.Count == 0)) || (hasAutoRowGenTable && dt.Rows.Count == 1)) //allow to copy only if there is no prior exisiting data
                     {
                         bool[] this_isAutomaticRowAdditionForDataGridSupported = new bool[dataGridTableList.Count];
                         // The flags are set before the insert so the grids don't treat the bulk
