@@ -231,6 +231,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.MammoStrate
     class DisplayFindingsStrategy : IStrategy
     {
         private Dictionary<string, Control> mParameters = null;
+        private DataTable mHookedTable = null;
 
         #region IStrategy Members
         /// <summary>
@@ -307,10 +308,17 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.MammoStrate
                 // When the grid's data source changes to a DataView, its table is hooked up so
                 // that any row change or deletion re-filters the findings grid. The handlers are
                 // attached again on each change of data source.
+                if (mHookedTable != null)
+                {
+                    mHookedTable.RowChanged -= new DataRowChangeEventHandler(Table_RowChanged);
+                    mHookedTable.RowDeleted -= new DataRowChangeEventHandler(Table_RowChanged);
+                    mHookedTable = null;
+                }
                 if (((DataGridTable)sender).DataSource is DataView)
                 {
-                    ((DataView)((DataGridTable)sender).DataSource).Table.RowChanged += new DataRowChangeEventHandler(Table_RowChanged);
-                    ((DataView)((DataGridTable)sender).DataSource).Table.RowDeleted += new DataRowChangeEventHandler(Table_RowChanged);
+                    mHookedTable = ((DataView)((DataGridTable)sender).DataSource).Table;
+                    mHookedTable.RowChanged += new DataRowChangeEventHandler(Table_RowChanged);
+                    mHookedTable.RowDeleted += new DataRowChangeEventHandler(Table_RowChanged);
                 }
             }
         }
