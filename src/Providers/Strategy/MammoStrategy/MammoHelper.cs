@@ -209,7 +209,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.MammoStrate
 
         /// <summary>
         /// The result is a count of current rows, not the largest FINDING_NUMBER. Added rows are
-        /// not counted because of the state filter. A report whose only finding is a negative-exam
+        /// counted too. A report whose only finding is a negative-exam
         /// placeholder counts as 0, so the first copy gets number 1.
         /// </summary>
         public decimal GetMaxFindingNum(FindingDetail findingDetail)
@@ -218,7 +218,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.MammoStrate
             if (findingDetail.FINDING.Count == 1 && findingDetail.FINDING[0].NEGATIVE_EXAM == "Y")
                 return 0;
 
-            return findingDetail.FINDING.Select(String.Empty, String.Empty, DataViewRowState.Unchanged |
+            return findingDetail.FINDING.Select(String.Empty, String.Empty, DataViewRowState.Unchanged | DataViewRowState.Added |
                 DataViewRowState.ModifiedCurrent | DataViewRowState.ModifiedOriginal).Length;
         }
 
@@ -399,7 +399,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.MammoStrate
                             // Set the ppscodekey value
                             PPSCodeKey = ppsRow[0].PPS_CODE_KEY;
                         }
-                        else
+                        else if (spsDetail != null)
                         {
                             // Get the PPS from SPS
                             SPSDetail.SPS_X_PPSRow[] spsrow =
@@ -629,9 +629,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.MammoStrate
                             {
                                 // With an equal date, the row is absorbed only when merging across
                                 // sides is enabled, and a differing side widens the kept row to
-                                // bilateral. When merging is disabled, an equal date never merges
-                                // here, so a separate final recommendation is created even for the
-                                // same side.
+                                // bilateral. When merging is disabled, an equal date merges only
+                                // for the same side, so a separate final recommendation is created
+                                // for a different side.
                                 if (fr.RECOMMENDED_DATE == (DateTime)row["RECOMMENDED_DATE"])
                                 {
                                     // if merge findings recommendations with different side is enabled, we skip
@@ -641,6 +641,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.MammoStrate
                                         if (fr.SIDE_KEY != (decimal)row["SIDE_KEY"])
                                             fr.SIDE_KEY = GUIConfiguration.getInstance().LateralityBiLateralKey;
 
+                                        merged = true;
+                                        break;
+                                    }
+                                    else if (fr.SIDE_KEY == (decimal)row["SIDE_KEY"])
+                                    {
                                         merged = true;
                                         break;
                                     }
