@@ -34,12 +34,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.MammoStrate
 
             // select all records
             int count = 0;
-            // A DataSet source counts the first table's rows, including deleted ones; a DataView
+            // A DataSet source counts the first table's current rows, excluding deleted ones; a DataView
             // source counts only the rows visible in the view.
             if (grid.DataSource is DataSet)
             {
                 DataSet dataSet = (DataSet)grid.DataSource;
-                count = dataSet.Tables[0].Rows.Count;
+                count = dataSet.Tables[0].Select().Length;
             }
             else if (grid.DataSource is DataView)
             {
