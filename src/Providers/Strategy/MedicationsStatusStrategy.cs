@@ -68,7 +68,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy
                     if (rowView["STOP_DATE"].ToString() != String.Empty)
                     {
                         //If the stop date is less than the current date
-                        if (((DateTime)rowView["STOP_DATE"]).Date < DateTime.Now)
+                        if (((DateTime)rowView["STOP_DATE"]).Date < DateTime.Today)
                         {
                             //Update the MEDICATION STATUS to "Discontinued"
                             rowView["STATUS_KEY"] = statusDiscontinuedKey;
