@@ -75,11 +75,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy
 
                     if (((CheckBox)sender).Checked)
                     {
+                        DataRow currentRow = ((DataView)mDataGrid.DataSource)[currentRowIndex].Row;
                         foreach (DataRow row in ((DataView)mDataGrid.DataSource).Table.Rows)
                         {
                             row[mColumnName] = "N";
                         }
-                        ((DataView)mDataGrid.DataSource).Table.Rows[currentRowIndex][mColumnName] = "Y";
+                        currentRow[mColumnName] = "Y";
                     }
                 }
             }
