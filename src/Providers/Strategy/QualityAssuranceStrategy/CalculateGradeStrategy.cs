@@ -200,11 +200,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.QualityAssu
                                 }
                                 else if (newFeedbackAppliedScore <= 0)
                                 {
-                                    QAFinalGrades.QA_AUDIT_FINAL_GRADERow[] ruleFeedbackGradeRow = (QAFinalGrades.QA_AUDIT_FINAL_GRADERow[])prgdslkupQAFinalGrade.QA_AUDIT_FINAL_GRADE.Select(
-                                                                        string.Format("{0} = {1} and {2} = MIN({2})",
-                                                                            prgdslkupQAFinalGrade.QA_AUDIT_FINAL_GRADE.GRADE_SET_IDColumn.ColumnName, prgintGradeSetId,
-                                                                            prgdslkupQAFinalGrade.QA_AUDIT_FINAL_GRADE.SEQUENCEColumn.ColumnName)
+                                    QAFinalGrades.QA_AUDIT_FINAL_GRADERow[] gradeSetRows = (QAFinalGrades.QA_AUDIT_FINAL_GRADERow[])prgdslkupQAFinalGrade.QA_AUDIT_FINAL_GRADE.Select(
+                                                                        string.Format("{0} = {1}",
+                                                                            prgdslkupQAFinalGrade.QA_AUDIT_FINAL_GRADE.GRADE_SET_IDColumn.ColumnName, prgintGradeSetId)
                                                                     );
+                                    decimal decSetMinSequence = gradeSetRows.Min(x => x.SEQUENCE);
+                                    QAFinalGrades.QA_AUDIT_FINAL_GRADERow[] ruleFeedbackGradeRow = gradeSetRows.Where(x => x.SEQUENCE == decSetMinSequence).ToArray();
                                     if (ruleFeedbackGradeRow.Length == 1)
                                     {
                                         prgrowQAIndiv[0].GRADE_KEY = ruleFeedbackGradeRow[0].QA_AUDIT_FINAL_GRADE_KEY;
