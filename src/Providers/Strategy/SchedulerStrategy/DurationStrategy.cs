@@ -151,6 +151,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.SchedulerSt
 
         public void Dispose()
         {
+            ((DataGridTable)mParameters["ProceduresGrid"]).DataSourceChanged -= updateDGProceduresEvents;
             DataGridTable dg = (DataGridTable)mParameters["ProceduresGrid"];            
             if (dg.DataSource != null)
             {
