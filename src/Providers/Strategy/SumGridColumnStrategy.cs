@@ -114,6 +114,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy
                         {
                             if (dr.RowState != DataRowState.Deleted)
                             {
+                                result = 0;
                                 int.TryParse(dr[firstColumnName].ToString(), out quantity);
 
                                 //Unit_Price
