@@ -95,6 +95,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy
                         if (Logger.IsDebugEnabled) Logger.Debug("VueMotionStrategy.GetUserDetails using unsecured (url activation\\token) mode");
                         ShowVMSendParams();
                     }
+                    bStrategyAlreadyPerformed = true;
                 }
             }
             catch (Exception ex)
@@ -104,11 +105,13 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy
                 Exception exception = new Exception(r2Common.ControlIntercept.GUIIntercept.ApplyTranslation(strMsg), ex);
                 Microsoft.SqlServer.MessageBox.ExceptionMessageBox emb = new Microsoft.SqlServer.MessageBox.ExceptionMessageBox(exception);
                 emb.Caption = "Vue RIS";
-                emb.Show(new Form { TopMost = true });
+                using (Form owner = new Form { TopMost = true })
+                {
+                    emb.Show(owner);
+                }
             }
             finally
             {
-                bStrategyAlreadyPerformed = true;
                 if (Logger.IsDebugEnabled) Logger.Debug("VueMotionStrategy.UrlActivation finished");
             }
         }
