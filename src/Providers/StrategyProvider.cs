@@ -260,13 +260,16 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers
                         // Popup buttons fire on BeforePopup so the strategy runs before the popup
                         // opens. Other buttons fire on MouseClick, so keyboard activation does not
                         // trigger them.
-                        if (param is DWPopupButton)
+                        if (!this.mButtonDependencies.ContainsKey(param))
                         {
-                            EventHelper.RegisterEvent(param, "BeforePopup", new EventHandler(ButtonClick));
-                        }
-                        else
-                        {
-                            EventHelper.RegisterEvent(param, "MouseClick", new MouseEventHandler(ButtonClick));
+                            if (param is DWPopupButton)
+                            {
+                                EventHelper.RegisterEvent(param, "BeforePopup", new EventHandler(ButtonClick));
+                            }
+                            else
+                            {
+                                EventHelper.RegisterEvent(param, "MouseClick", new MouseEventHandler(ButtonClick));
+                            }
                         }
                         // One button can drive several strategies. The name is added only once, so
                         // a strategy runs at most once per click.
