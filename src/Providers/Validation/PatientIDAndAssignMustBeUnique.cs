@@ -63,10 +63,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Validation {
                 DateTime dtNow = DateTime.Now;
                 TimeSpan ts = dtNow.Subtract(mPrevValidationDateTime);
                 string strCurrentValue = value1 + "-" + patientPersonKey + "-" + issuerOfPIDKey;
-                if(ts.TotalSeconds < 2 && strCurrentValue == mPrevValue)
+                if(ts.TotalSeconds < 2 && strCurrentValue == mPrevValue && !lstPIDAndAssign.Contains(value1.ToLower() +issuerOfPIDKey.ToString()))
                 {
                     
                     blnRet = mPrevValidation;
+                    lstPIDAndAssign.Add(value1.ToLower() +issuerOfPIDKey.ToString());
                 }else{
                     // lstPIDAndAssign is local to this call. A repeated ID and issuer pair in the
                     // same call counts as in use, so duplicates inside one patient are flagged
