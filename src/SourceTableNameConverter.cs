@@ -55,6 +55,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                         // Any other instance is assumed to be an object array; anything else
                         // throws here.
                         object[] grids = (object[])context.Instance;
+                        bool first = true;
                         foreach (object d in grids)
                         {
                             string temp = "";
@@ -66,9 +67,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                             
                             // A selected item of unhandled type gives "", which then has to equal
                             // all the others. Any mismatch clears the result so no list is shown.
-                            if (LookupDataSet == null)
+                            if (first)
+                            {
                                 LookupDataSet = temp;
-                            else if (!LookupDataSet.Equals(temp))
+                                first = false;
+                            }
+                            else if (!string.Equals(LookupDataSet, temp))
                             {
                                 LookupDataSet = null;
                                 break;
@@ -84,8 +88,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
                     if (LookupDataSet.Equals("SiteSpecificLookup") && context.Instance is System.Windows.Forms.Control)
                     {
                         List<string> temp = new List<string>(TablesAndFields.GetDataTablesBySet(LookupDataSet));
-                        // Index 1 requires at least one table in the set.
-                        temp.Insert(1, "<Edit site specific lookups>");
+                        // Placed at index 1, or first when the set has no tables.
+                        temp.Insert(Math.Min(1, temp.Count), "<Edit site specific lookups>");
                         return new StandardValuesCollection(temp.ToArray());
                     }
                     else
