@@ -97,11 +97,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 
 							if (parentDataWindow.Name.StartsWith("LT_") || parentDataWindow.Name.StartsWith("CoreLT_") || parentDataWindow.Name.ToUpper().StartsWith("SITE_CoreLT_".ToUpper()))
 							{
-								// Substring(3) drops a three-character prefix, so "LT_ORDERS"
-								// yields "ORDERS"; for the longer "CoreLT_" or "SITE_CoreLT_"
-								// prefixes the result keeps the remainder and usually fails the
-								// Contains check, leaving the full list.
-								string strSubTable = parentDataWindow.Name.Substring(3);
+								// Everything up to and including the first "LT_" is dropped, so
+								// "LT_ORDERS", "CoreLT_ORDERS" and "SITE_CoreLT_ORDERS" all
+								// yield "ORDERS".
+								string strSubTable = parentDataWindow.Name.Substring(parentDataWindow.Name.ToUpper().IndexOf("LT_") + 3);
 
 								if (lstTables.Contains(strSubTable) )
 								{
@@ -255,7 +254,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 				mSiteDataSets = new string[] { 
 				"PERSON", "PATIENT", "VISIT", "ORDERS", "REQUESTED_PROCEDURE", "SPS", "PPS", "REPORT", "LOAN",
 				"MAMMO_GROUP", "MAMMO_BATCH", "MAMMO_IMPORT", "GUARANTOR", "NEXT_OF_KIN", "INSURER", "INTERPRETATION", "FINDING",
-				"FINDING_RECOMENDATION", "PATHOLOGY", "FINAL_ASSESMENT", "FINAL_RECOMENDATION", "PATHOLOGY", 
+				"FINDING_RECOMENDATION", "PATHOLOGY", "FINAL_ASSESMENT", "FINAL_RECOMENDATION", 
 				"INVENTORY_ITEMS",  "MEDICATION_PATIENT",  "ALLERGY",  "PATIENT_PROBLEM_LIST",  "IMMUNIZATIONS",  "LAB_RESULT",  "MEDICATION_VISIT",  
 				"VISIT_PROBLEM_LIST", 
 				"PEER_REVIEW", "QA_STUDY_INDIVIDUAL_AUDIT", "PPS_PERSON_REFERENCE", "PROTOCOL_DATA" };
