@@ -82,6 +82,13 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
                                 if (SeriesSelection > -1 && this.cbxRPCodes.SelectedItem.DataValue.Equals(SeriesSelection) == false)
                                 {
                                     SeriesSelected();
+                                    // On Cancel the combo is back on the old series, so this is no
+                                    // longer a series change.
+                                    if (this.cbxRPCodes.SelectedItem.DataValue.Equals(SeriesSelection))
+                                    {
+                                        changedSeries = false;
+                                        isToCheck = false;
+                                    }
 								}
                             }
                             // Items are sorted by SEQUENCE_ID so the position of each study in the
@@ -129,10 +136,13 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
                             
                         }
                         List<RISr2.r2Common.Utils.KeyValuePair> kvpSpsCodeKeyDescriptions = new List<RISr2.r2Common.Utils.KeyValuePair>();
+                        List<int> kvpPlanIndexes = new List<int>();
                         if (rpPlanDrs != null)
                         {
+                            int planIndex = -1;
                             foreach (DataRow rpPlanDr in rpPlanDrs)
                             {
+                                planIndex++;
                                 SPSCodes dataSource = GetSPSCodesToDisplay();
                                 foreach (DataRow dr in mSpCodes.SPS_CODE.Select(dataSource.SPS_CODE.SPS_CODE_KEYColumn.ColumnName + " = " + rpPlanDr[dataSource.SPS_CODE.SPS_CODE_KEYColumn.ColumnName]))
                                 {
@@ -163,6 +173,7 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
                                     kvpSpsCodeKeyDescription.key = (decimal)dr[dataSource.SPS_CODE.SPS_CODE_KEYColumn.ColumnName];
                                     kvpSpsCodeKeyDescription.value = dr[dataSource.SPS_CODE.DESCRIPTIONColumn.ColumnName].ToString();
                                     kvpSpsCodeKeyDescriptions.Add(kvpSpsCodeKeyDescription);
+                                    kvpPlanIndexes.Add(planIndex);
                                 }
                             }
                             // Groups are shown sorted; series keep their sequence order, since
@@ -211,14 +222,14 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
                                         decimal seriesId = -1;
                                         KeyValuePair kvp = this.cbxRPCodes.Value as KeyValuePair;
                                         // A sequence id is used only for series; groups pass -1.
-                                        // Index i matches the SEQUENCE_ID order used when the rows
-                                        // were selected.
+                                        // The plan index kept for each listed study matches the
+                                        // SEQUENCE_ID order used when the rows were selected.
                                         if (mData.Series.Count > 0 && kvp == null)
                                         {
                                             DataRow[] dwStudySeriesVest = mStudySeries.STUDY_SERIES_ITEM.Select(mStudySeries.STUDY_SERIES_ITEM.STUDY_SERIES_KEYColumn.ColumnName + " = " + mData.Series[0].SERIES_KEY, mStudySeries.STUDY_SERIES_ITEM.SEQUENCE_IDColumn.ColumnName);
-                                            if (i < dwStudySeriesVest.Length)
+                                            if (i < kvpPlanIndexes.Count && kvpPlanIndexes[i] < dwStudySeriesVest.Length)
                                             {
-                                                seriesId = ((StudySeries.STUDY_SERIES_ITEMRow)dwStudySeriesVest[i]).SEQUENCE_ID;
+                                                seriesId = ((StudySeries.STUDY_SERIES_ITEMRow)dwStudySeriesVest[kvpPlanIndexes[i]]).SEQUENCE_ID;
                                             }
                                         }
                                         // The lookup uses either the RP code or the series
@@ -306,7 +317,7 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
                         // check its first group of procedures.
                         foreach (object item in this.lstStudies.Items)
                         {
-                            this.lstStudies_SelectedIndexChanged(item, null);
+                            this.lstStudies_SelectedIndexChanged(((ListViewItem)item).Tag, null);
                         }
                         this.cbxRPCodes.CloseUp();
                     }
