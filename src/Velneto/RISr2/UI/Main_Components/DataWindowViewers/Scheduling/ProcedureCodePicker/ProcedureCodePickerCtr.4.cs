@@ -251,10 +251,9 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
           ListViewItem item = new ListViewItem();
 
           string t = p.Description;
-          // This loop does not check the prefix setting, so the letters continue after the
-          // recommended items even when prefixes are disabled, and it stops at 'Y' rather than
-          // 'Z'.
-          if (prefix < 'Z')
+          // The letters continue after the recommended items up to 'Z', only when the prefix
+          // setting is enabled.
+          if (prefix <= 'Z' & isEnabled)
           {
             item.Text = prefix++ + ") " + t;
           }
@@ -601,8 +600,8 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
       decimal dur = GUIConfiguration.getInstance().MinimumStudyDuration;
       // Results are cached per key pair for the life of the static dictionary, so changes to the
       // override or code tables made later are not picked up. The key joins the two numbers into
-      // one string, so different pairs, such as 1 and 23 or 12 and 3, share one entry.
-      if (!mModalityDurationBySPSKeyandModaity.ContainsKey(spsKey.ToString() + modalityKey.ToString()))
+      // one string with a separator between them.
+      if (!mModalityDurationBySPSKeyandModaity.ContainsKey(spsKey.ToString() + "|" + modalityKey.ToString()))
       {
         ModalityDuration.MODALITY_DURATION_OVERRIDERow[] rows =
           mModalityDuration.MODALITY_DURATION_OVERRIDE.Select(mModalityDuration.MODALITY_DURATION_OVERRIDE.MODALITY_KEYColumn.ColumnName + " = " +
@@ -623,9 +622,9 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
         }
         // The fallback to the minimum applies when no override exists and the code is missing or
         // has no duration.
-        mModalityDurationBySPSKeyandModaity.Add(spsKey.ToString() + modalityKey.ToString(), dur);
+        mModalityDurationBySPSKeyandModaity.Add(spsKey.ToString() + "|" + modalityKey.ToString(), dur);
       }
-      return mModalityDurationBySPSKeyandModaity[spsKey.ToString() + modalityKey.ToString()];
+      return mModalityDurationBySPSKeyandModaity[spsKey.ToString() + "|" + modalityKey.ToString()];
     }
     #endregion
 
