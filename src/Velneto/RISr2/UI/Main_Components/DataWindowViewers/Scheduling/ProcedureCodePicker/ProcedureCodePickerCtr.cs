@@ -295,11 +295,11 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
                 decimal usersModalitySchedulingGroup = UserContext.getInstance().ModalityScheduleGroupKey;
 
                 // check to see - if init all lookups - or we are testing a user's scheduling group changed.
-                if ((lookups != null &&
-                     !lookups.Contains(mModalityScheduleGroup.DataSetName.ToUpper()) &&
-                     !lookups.Contains(mSpCodes.DataSetName.ToUpper()) &&
-                     !lookups.Contains(mRpCodes.DataSetName.ToUpper()) &&
-                     !lookups.Contains(mProcedurePlanView.DataSetName.ToUpper())
+                if ((lookups == null ||
+                     lookups.Contains(mModalityScheduleGroup.DataSetName.ToUpper()) ||
+                     lookups.Contains(mSpCodes.DataSetName.ToUpper()) ||
+                     lookups.Contains(mRpCodes.DataSetName.ToUpper()) ||
+                     lookups.Contains(mProcedurePlanView.DataSetName.ToUpper())
                     ) ||
                     mPrevUsersModalityScheduleGroup != usersModalitySchedulingGroup)
                 {
