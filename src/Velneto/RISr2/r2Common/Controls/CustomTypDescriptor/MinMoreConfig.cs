@@ -176,7 +176,7 @@ namespace Velneto.RISr2.r2Common.Controls.CustomTypDescriptor
             
             })
             ,new List<string>(new string[]{
-                "IntergralHeight", "MaxDropDownItems", "AutoCompleteMode",
+                "IntegralHeight", "MaxDropDownItems", "AutoCompleteMode",
                 "DropDownHeight", "DropDownStyle", "DropDownWidth",
                 "FlatStyle"
                  
@@ -288,7 +288,7 @@ namespace Velneto.RISr2.r2Common.Controls.CustomTypDescriptor
                  "AutoTranslate", "!IsRequired", "!Text", "!DefaultValuesEditor", "!ScrollBars"
             })
             ,new List<string>(new string[]{
-                 "!AutoWordSelection", "DetectURLs", 
+                 "!AutoWordSelection", "DetectUrls", 
                  "!DefaultValuesEditor", "ShowSelectionMargin" , "!ZoomFactor",
                  "DateToNumConversionType", "DateToNumDynamicDayCutoff", "DateToNumDynamicMonthCutoff", "DateToNumDynamicWeekCutoff",
                  "!Text", "!DataSavingEnabled", "!MaxLength", "!ScrollBars", "!AcceptsTab", "!ArgsObj",
