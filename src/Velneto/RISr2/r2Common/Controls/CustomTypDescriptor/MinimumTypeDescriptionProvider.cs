@@ -231,7 +231,7 @@ namespace Velneto.RISr2.r2Common.Controls.CustomTypDescriptor
 				else if (dva == null && prop.PropertyType.Equals(typeof(String[])))
 				{
 					// String arrays count as set whenever they hold at least one entry.
-					if (((String[])obj_value).Length != 0)
+					if (obj_value != null && ((String[])obj_value).Length != 0)
 						return true;
 					return false;
 				}
@@ -371,8 +371,8 @@ namespace Velneto.RISr2.r2Common.Controls.CustomTypDescriptor
 	{
 		private static bool init = false;
 		/// <summary>
-		/// UltraExpandableGroupBox appears twice; the init flag does not stop the second
-		/// AddProvider for it.
+		/// UltraExpandableGroupBox appears twice; Init registers each distinct type only
+		/// once.
 		/// </summary>
 		private static Type[] PropDisplayTypes = new Type[]{
 				 typeof(Label)
@@ -406,13 +406,13 @@ namespace Velneto.RISr2.r2Common.Controls.CustomTypDescriptor
 			MinimumTypeDescriptionProvider.level = levelString; 
 		
 
+			level = levelString;
 			if (ProperyGridDisplayLevelChanged != null)
 			{
 				// Listeners receive null for both sender and args; they must read GetLevel or the
 				// provider level rather than the arguments.
 				ProperyGridDisplayLevelChanged(null, null);
 			}
-			level = levelString;
 			// Reset to "" after the event so descriptors fetched outside a level change fall
 			// through to the full list in GetProperties.
 			MinimumTypeDescriptionProvider.level = "";
@@ -425,7 +425,7 @@ namespace Velneto.RISr2.r2Common.Controls.CustomTypDescriptor
 			// another provider on top of the first for the same type.
 			if (!init)
 			{
-				foreach (Type type in PropDisplayTypes)
+				foreach (Type type in PropDisplayTypes.Distinct())
 				{
 					TypeDescriptor.AddProvider(new MinimumTypeDescriptionProvider(type), type);
 				}
@@ -462,12 +462,12 @@ namespace Velneto.RISr2.r2Common.Controls.CustomTypDescriptor
 			Init();
 
 			MinimumTypeDescriptionProvider.level = "min";
+			level = "min";
 			 
 			if (ProperyGridDisplayLevelChanged != null)
 			{
 				ProperyGridDisplayLevelChanged(null, null);
 			}
-			level = "min";
 			MinimumTypeDescriptionProvider.level = "";
 		}
 
@@ -476,25 +476,25 @@ namespace Velneto.RISr2.r2Common.Controls.CustomTypDescriptor
 			Init();
 
 			MinimumTypeDescriptionProvider.level = "basic";
+			level = "basic";
 
 			if (ProperyGridDisplayLevelChanged != null)
 			{
 				ProperyGridDisplayLevelChanged(null, null);
 			}
 			
-			level = "basic";
 			MinimumTypeDescriptionProvider.level = "";
 		}
 		public static void ShowRaw()
 		{
 			Init();
+			level = "";
 			MinimumTypeDescriptionProvider.level = "";
 		
 			if (ProperyGridDisplayLevelChanged != null)
 			{
 				ProperyGridDisplayLevelChanged(null, null);
 			}
-			level = "";
 		}
 		public static string GetLevel()
 		{
