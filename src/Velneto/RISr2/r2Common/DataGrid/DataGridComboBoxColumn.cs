@@ -184,6 +184,7 @@ namespace Velneto.RISr2.r2Common.DataGrid
                 comboBox.Size = new System.Drawing.Size(TextBox.Size.Width, comboBox.Size.Height);
                 //set the style to be a combobox style and set the default values
 
+                EventHelper.UnRegisterEvent(comboBox, "SelectedIndexChanged", new System.EventHandler(comboBox_SelectedIndexChanged));
                 comboBox.Text = "";
                 comboBox.SelectedItem = null;
 
@@ -318,9 +319,12 @@ namespace Velneto.RISr2.r2Common.DataGrid
                     resultValue = DBNull.Value;
             }
 
-            // Writes to the source's current position, not rowNum, so it relies on the edited row
-            // still being current.
-            base.SetColumnValueAtRow(source, source.Position, resultValue);
+            // Writes to rowNum, the row that was edited, whatever the source's current position;
+            // the base call accepts only the current row, so another row is written directly.
+            if (rowNum == source.Position)
+                base.SetColumnValueAtRow(source, rowNum, resultValue);
+            else
+                PropertyDescriptor.SetValue(source.List[rowNum], resultValue);
 
         }
 
