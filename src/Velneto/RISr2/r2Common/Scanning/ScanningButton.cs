@@ -214,6 +214,7 @@ namespace Velneto.RISr2.r2Common.Scanning
             }
             catch { }
 
+            cantOpenMessage = null;
             // is it a valid doctype for this context?
             if (_ScanDocType != null)
             {
