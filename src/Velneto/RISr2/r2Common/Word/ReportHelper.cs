@@ -291,7 +291,8 @@ namespace Velneto.RISr2.r2Common.Word
             // return false.
             if (lstFields.Count != 1)
             {
-                System.Windows.Forms.MessageBox.Show(new System.Windows.Forms.Form() { TopMost = true }, "Addendum field is not properly configured in this reports template");
+                using (System.Windows.Forms.Form owner = new System.Windows.Forms.Form() { TopMost = true })
+                    System.Windows.Forms.MessageBox.Show(owner, "Addendum field is not properly configured in this reports template");
                 return false;
             }
 
@@ -338,7 +339,8 @@ namespace Velneto.RISr2.r2Common.Word
                     mTabChangeHandler[dwc].Dispose();
                     mTabChangeHandler[dwc] = null;
                     mTabChangeHandler.Remove(dwc);
-                    dwc.Disposed -= new EventHandler(aDWC_Disposed);
+                    if (!mDWChangeHandler.ContainsKey(dwc))
+                        dwc.Disposed -= new EventHandler(aDWC_Disposed);
                 }
             }
         }
@@ -366,7 +368,8 @@ namespace Velneto.RISr2.r2Common.Word
                     mDWChangeHandler[dwc].Dispose();
                     mDWChangeHandler[dwc] = null;
                     mDWChangeHandler.Remove(dwc);
-                    dwc.Disposed -= new EventHandler(aDWC_Disposed);
+                    if (!mTabChangeHandler.ContainsKey(dwc))
+                        dwc.Disposed -= new EventHandler(aDWC_Disposed);
                 }
             }
         }
@@ -504,6 +507,8 @@ namespace Velneto.RISr2.r2Common.Word
                 if (aDWC.Name + ".dwc" != aWP.DWCName)
                 {
                     DWContainer tempDWC = LoadTempDWCForPopulate(aWP, aDWC, aFieldsList, dsc);
+                    if (tempDWC == null)
+                        return;
                     PopulateDataFields(aWP, aFieldsList, tempDWC, dsc);
                     tempDWC.OverrideControlsDoNotSave = false;
                     return;
@@ -666,7 +671,11 @@ namespace Velneto.RISr2.r2Common.Word
                 string thefullname = "DataWindow.dwc." + Path.GetFileNameWithoutExtension(aWP.DWCName);
                 CachableDWContainer cacheableDWC = CachableDWContainer.GetInstance("DataWindow.dll", thefullname);
                 if (cacheableDWC == null)
-                    MessageBox.Show(new Form() { TopMost = true }, "DataWindow file missing: " + thefullname);
+                {
+                    using (Form owner = new Form() { TopMost = true })
+                        MessageBox.Show(owner, "DataWindow file missing: " + thefullname);
+                    return null;
+                }
                 DWContainer nextDWC = (DWContainer)cacheableDWC.Controls[0];
                 nextDWC.OverrideControlsDoNotSave = true;
                 // The temp DWC is read-only and marked not to save, since it only serves as a
