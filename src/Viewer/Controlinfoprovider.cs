@@ -230,15 +230,21 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Viewer
                 {
                     SetButtonCommandName((control as ButtonInterface), null);
                 }                
+
+                CheckedInterface checkedInterface = control as CheckedInterface;
+                if (checkedInterface != null)
+                {
+                    SetCheckedControllerField(checkedInterface, null);
+                }
             }
         }
 
         /// <summary>
-        /// The default of false differs from the string type returned; null is returned when
+        /// The default of null matches the string type returned; null is returned when
         /// nothing is stored.
         /// </summary>
         [TypeConverter(typeof(ControllerFieldNameConverter))]
-        [DefaultValue(false)]
+        [DefaultValue(null)]
         [Description("The name of the CheckedControllerField Related to this Control. Display Property is Checked")]
         public string GetCheckedControllerField(CheckedInterface checkedInterface)
         {
