@@ -252,8 +252,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             foreach (KeyValuePair<string, List<string>> entry in ModalityTemplateToSPSDict)
             {
                 string modality = entry.Key.Split(';')[0];
-                // A modality present in the dictionary but absent from the sorted modalities has
-                // no position and throws here.
+                // A modality present in the dictionary but absent from the sorted modalities (for
+                // example deleted from the modality table) has no position and is left out.
+                if (!modalityOrder.ContainsKey(modality))
+                    continue;
                 KeyValuePair orderedEntry = new KeyValuePair(entry.Key, modalityOrder[modality]);
                 sortedEntries.Add(orderedEntry);
             }
