@@ -421,7 +421,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             if (calTimeSlots.OneMinuteZoom == 1)
             {
                 toolStripmnuZoom.Image = Properties.Resources.ZoomOut;
-                ZoomCalander(_zoomInLevel, calTimeSlots.FirstVisibleTimeSlot);
+                ZoomCalander(_zoomInLevel);
             }
             else
             {
