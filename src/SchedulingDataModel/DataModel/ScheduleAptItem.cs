@@ -16,7 +16,7 @@ namespace SchedulingDataModel.DataModel
     {
         public decimal SPS_ID { get; set; }
         public decimal SPS_Code_Key { get; set; }
-        public decimal Series_Key { get; set; } = decimal.One;
+        public decimal Series_Key { get; set; } = decimal.MinusOne;
         public decimal Sequence_ID { get; set; } = decimal.MinusOne;
         public double Duration { get; set; }
         /// <summary>Requirement key (MultiResourceAssignments PK) to person key.</summary>
