@@ -78,6 +78,60 @@ namespace Tests.Scheduling
             }
         }
 
+        // The month note's free time is the day less its unavailable spans (sorted by start); a span lying inside an
+        // earlier, longer one (11:00-12:00 inside 09:00-13:00) frees nothing.
+        [Fact]
+        public void MonthViewFreeTimeLeavesASpanInsideAnEarlierOneClosed()
+        {
+            using (var calendar = new AppointmentCalendarCtr())
+            {
+                var unavailable = new List<Velneto.RISr2.Lib.util.DateSpan>
+                {
+                    new Velneto.RISr2.Lib.util.DateSpan(Monday.AddHours(9), Monday.AddHours(13)),
+                    new Velneto.RISr2.Lib.util.DateSpan(Monday.AddHours(11), Monday.AddHours(12)),
+                };
+                var free = (List<Velneto.RISr2.Lib.util.DateSpan>)typeof(AppointmentCalendarCtr).GetMethod("GetAvailalbe", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(calendar, new object[] { Monday, unavailable });
+                Assert.Equal(new[] { Monday, Monday.AddHours(13) }, free.Select(d => d.Start));
+                Assert.Equal(new[] { Monday.AddHours(9), Monday.AddHours(23).AddMinutes(59).AddSeconds(59) }, free.Select(d => d.End));
+            }
+        }
+
+        // Two templates for room 1: the CT head's template 1 opens it 08:00-17:00 on weekdays, template 2 (sorted after it,
+        // here the CT head with contrast's) opens it only 18:00-19:00 on Mondays, so leaves Monday 10:00 closed; an open template wins, so
+        // Monday 10:00 is painted Available, not as the closed evening.
+        [Fact]
+        public void AnAvailableTemplateWinsOverALaterUnavailableOne()
+        {
+            var groups = (ModalityScheduleGroup)RISDataStore.getInstance().getLookupTable(new ModalityScheduleGroup().DataSetName);
+            var templates = (ScheduleTemplate)RISDataStore.getInstance().getLookupTable(new ScheduleTemplate().DataSetName);
+            var contrastSchedule = groups.MODALITY_SCHEDULE.Rows.Cast<DataRow>().Single(r => (decimal)r["MODALITY_SCHEDULE_KEY"] == 3m); // room 1, CT head with contrast
+            contrastSchedule["SCHEDULE_TEMPLATE_KEY"] = 2m;
+            var version = templates.SCHEDULE_TEMPLATE_VERSION.NewRow();
+            version["SCHEDULE_TEMPLATE_KEY"] = 2m; version["SCHEDULE_TEMPLATE_VERSION_KEY"] = 2m;
+            templates.SCHEDULE_TEMPLATE_VERSION.Rows.Add(version);
+            var item = templates.SCHEDULE_TEMPLATE_ITEM.NewRow();
+            item["SCHEDULE_TEMPLATE_ITEM_KEY"] = 9m; item["SCHEDULE_TEMPLATE_VERSION_KEY"] = 2m; item["DAY_OF_WEEK"] = "1"; item["SCHEDULE_SCHEME_KEY"] = 1m;
+            item["FROM_TIME"] = new DateTime(1900, 1, 1, 18, 0, 0); item["TO_TIME"] = new DateTime(1900, 1, 1, 19, 0, 0); item["AVAILABILITY_INDICATOR_KEY"] = 1m;
+            templates.SCHEDULE_TEMPLATE_ITEM.Rows.Add(item);
+            try
+            {
+                using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+                {
+                    var calendar = OpenOnMonday(form, prepare: WithContrast());
+                    var handler = typeof(AppointmentCalendarCtr).GetMethod("calTimeSlots_SetupBackgroundColor", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(object), typeof(string), typeof(DateTime) }, null);
+                    Func<DateTime, Color> colour = t => (Color)handler.Invoke(calendar, new object[] { DayBoard(calendar), "1", t });
+                    Color ten = colour(Monday.AddHours(10)), evening = colour(Monday.AddHours(20));
+                    Assert.Equal(Color.FromArgb(144, 238, 144), ten);
+                    Assert.NotEqual(evening, ten);
+                }
+            }
+            finally
+            {
+                contrastSchedule["SCHEDULE_TEMPLATE_KEY"] = 1m; version.Delete(); item.Delete(); // the lookups are shared with the picker's cache
+                groups.AcceptChanges(); templates.AcceptChanges();
+            }
+        }
+
         // Utilization: the booked share of each room's opening time over the chosen days, here the mornings (08:00-12:00)
         // of Monday and Tuesday; the patient's own stored CT head is left out of the store's counts, as on the board.
         [Fact]
