@@ -108,8 +108,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                             // Select() with no filter returns every row, so this takes the first
                             // row of the merged table. LoadDataRow with acceptChanges true updates
                             // the row with the same key or adds it, leaving it Unchanged.
-                            DataRow dr = dt.Select()[0];
-                            dr = ((DataView)mLinkedDataGrid.DataSource).Table.LoadDataRow(dr.ItemArray, true);
+                            DataRow dr = dt.Select().FirstOrDefault();
+                            if (dr != null)
+                                dr = ((DataView)mLinkedDataGrid.DataSource).Table.LoadDataRow(dr.ItemArray, true);
                             
                             CurrencyManager cm = mLinkedDataGrid.BindingContext[mLinkedDataGrid.DataSource] as CurrencyManager; ;
                             int position = cm.Count;
