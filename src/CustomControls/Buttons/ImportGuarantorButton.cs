@@ -130,6 +130,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                           dataWindow.mLinkedDataTable.bmb_PositionChanged(cm, null);
                         }
                     }
+                    frmImportGuarantor.Dispose();
                 }
             }
         }
