@@ -241,6 +241,40 @@ namespace Tests.Controls
             Assert.Equal(2m, tag.ACR_ANGIO_CODE_KEY);
         }
 
+        [Fact]
+        public void TheACRPickersOnAnEmptyPPSGridTagNothing()
+        {
+            PPSDetail pps = new PPSDetail();
+            DataWindow dw = new DataWindow { Name = "PPSWindow", Size = new System.Drawing.Size(600, 400) };
+            DataGridTable grid = new DataGridTable { Name = "dgPPS" };
+            grid.TableStyles.Add(new DataGridTableStyle { MappingName = "PPS" });
+            ACRCodePickerButton acr = new ACRCodePickerButton { Name = "btnACR", LinkedDataGrid = "dgPPS" };
+            ACRAngioPickerButton angio = new ACRAngioPickerButton { Name = "btnAngio", LinkedDataGrid = "dgPPS" };
+            dw.Controls.Add(grid);
+            dw.Controls.Add(acr);
+            dw.Controls.Add(angio);
+            dw.fieldInfoProvider.SetDataSet(grid, "PPSDetail");
+            dw.fieldInfoProvider.SetDataTable(grid, "PPS");
+            dw.fieldInfoProvider.SetField(grid, "");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { pps });
+            acr.GridButtonBase_Layout(acr, null);
+            angio.GridButtonBase_Layout(angio, null);
+
+            Assert.True(Dialogs.Answer<Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR.ACRPickerForm>(acr.PerformClick, frm =>
+            {
+                frm.SetSelection(3m, 3m);
+                ((Button)frm.AcceptButton).PerformClick();
+            }));
+            Assert.True(Dialogs.Answer<Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR.ACRAngioForm>(angio.PerformClick, frm =>
+            {
+                frm.SetSelection(2m);
+                ((Button)frm.AcceptButton).PerformClick();
+            }));
+            Assert.Empty(pps.PPS_ACR_CODES);
+        }
+
         private static DataRow Row(DataTable t, params object[] values)
         {
             DataRow r = t.NewRow();

@@ -452,6 +452,32 @@ namespace Tests.Controls
             Assert.Equal(302m, imported["VISIT_KEY"]);
             Assert.True((decimal)imported["INSURER_KEY"] < 0);
         }
+
+        [Fact]
+        public void ImportingNothingIntoAVisitWithoutGuarantorsOrInsurersAddsNothing()
+        {
+            PatientDetail patient = RISDataStore.getInstance().getPatientDetails(200m).patientDetail;
+            VisitDetail visit = RISDataStore.getInstance().getVisitDetail(302m).visitDetail;
+            VisitGuarantorWindow dw = new VisitGuarantorWindow();
+            DataGridTable grid = new DataGridTable { Name = "dgInsurer" };
+            grid.TableStyles.Add(new DataGridTableStyle { MappingName = "INSURER" });
+            ImportInsurerButton button = new ImportInsurerButton { Name = "btnImportInsurer", Text = "Import", LinkedDataGrid = "dgInsurer" };
+            dw.Controls.Add(grid);
+            dw.Controls.Add(button);
+            dw.fieldInfoProvider.SetDataSet(grid, "VisitDetail");
+            dw.fieldInfoProvider.SetDataTable(grid, "INSURER");
+            dw.fieldInfoProvider.SetField(grid, "");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { patient, visit });
+            dw.btnImport.GridButtonBase_Layout(dw.btnImport, null);
+            button.GridButtonBase_Layout(button, null);
+
+            Assert.True(Dialogs.Answer<ImportGuarantorDialog>(dw.btnImport.PerformClick, dialog => ((Button)dialog.AcceptButton).PerformClick()));
+            Assert.True(Dialogs.Answer<ImportInsurerDialog>(button.PerformClick, dialog => ((Button)dialog.AcceptButton).PerformClick()));
+            Assert.Empty(visit.Tables["GUARANTOR"].Rows);
+            Assert.Empty(visit.INSURER.Rows);
+        }
     }
 
     internal static class DatePickerKeys
