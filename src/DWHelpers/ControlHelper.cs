@@ -2087,7 +2087,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
                 if (dw.fieldInfoProvider.GetFilterValueLookupTable(cbxSrc).Length > 0)
                 {
                     DataSet ds1 = (DataSet)dataSets[dw.fieldInfoProvider.GetFilterValueLookupTable(cbxSrc)];
-                    filterValue = ds1.Tables[0].Select("CODE = '" + Velneto.RISr2.UI.Utils.UtilsLib.EscapeChars(filterValue.ToString()) + "'")[0][ds1.Tables[0].PrimaryKey[0]].ToString();
+                    DataRow[] codeRows = ds1.Tables[0].Select("CODE = '" + Velneto.RISr2.UI.Utils.UtilsLib.EscapeChars(filterValue.ToString()) + "'");
+                    if (codeRows.Length > 0)
+                        filterValue = codeRows[0][ds1.Tables[0].PrimaryKey[0]].ToString();
                 }
 
                 filterString = TypeHelper.GetFilterString(filterField, filterValue, dt, dw.CurrentPPSKey, dw.CurrentSpsID);
