@@ -213,6 +213,35 @@ namespace Tests.Controls
         }
 
         [Fact]
+        public void AnAnatomyOfAnotherBranchDropsThePathologyPickedBefore()
+        {
+            PPSDetail pps = RISDataStore.getInstance().getRequestedProcedureDetails(500m).ppsDetail;
+            DataWindow dw = new DataWindow { Name = "PPSWindow", Size = new System.Drawing.Size(600, 400) };
+            DataGridTable grid = new DataGridTable { Name = "dgPPS" };
+            grid.TableStyles.Add(new DataGridTableStyle { MappingName = "PPS" });
+            ACRCodePickerButton button = new ACRCodePickerButton { Name = "btnACR", LinkedDataGrid = "dgPPS" };
+            dw.Controls.Add(grid);
+            dw.Controls.Add(button);
+            dw.fieldInfoProvider.SetDataSet(grid, "PPSDetail");
+            dw.fieldInfoProvider.SetDataTable(grid, "PPS");
+            dw.fieldInfoProvider.SetField(grid, "");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { pps });
+            button.GridButtonBase_Layout(button, null);
+
+            Assert.True(Dialogs.Answer<Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR.ACRPickerForm>(button.PerformClick, frm =>
+            {
+                frm.SetSelection(3m, 3m);
+                frm.SetSelection(1m, decimal.MinusOne);
+                ((Button)frm.AcceptButton).PerformClick();
+            }));
+            PPSDetail.PPS_ACR_CODESRow tag = pps.PPS_ACR_CODES.Single();
+            Assert.Equal(1m, tag.ACR_ANATOMY_CODE_KEY);
+            Assert.True(tag.IsACR_PATHOLOGY_CODE_KEYNull());
+        }
+
+        [Fact]
         public void TheAngioCodePickedTagsThePPSBesideAnACRButton()
         {
             PPSDetail pps = RISDataStore.getInstance().getRequestedProcedureDetails(500m).ppsDetail;

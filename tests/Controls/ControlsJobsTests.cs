@@ -255,6 +255,14 @@ namespace Tests.Controls
         }
 
         [Fact]
+        public void ADateFormulaInBracesGivesThatDate()
+        {
+            DateTime date = DateTime.MinValue;
+            Assert.True(Velneto.RISr2.DataWindow.DataWindowBase.ControlEnhancments.EnhanceDateTime.GetDate(null, "{2024/03/05}", ref date));
+            Assert.Equal(new DateTime(2024, 3, 5), date);
+        }
+
+        [Fact]
         public void GoToControlMovesItsGridToTheNextRowAndFocusesItsControl()
         {
             AddressButtonsWindow dw = Show(Users());
@@ -283,6 +291,23 @@ namespace Tests.Controls
             IDataSetSearch search = BaseDataSetSearch.GetInstance(ds, t);
             DataView found = search.DoAndSearchActive(new[] { new SearchFilter { ColumnName = "LAST_NAME", Operation = SearchFilter.OperationType.StartsWith, Value = "Sm" } });
             Assert.Equal(new[] { 1m, 2m }, found.Cast<DataRowView>().Select(r => (decimal)r["PERSON_KEY"]).OrderBy(k => k).ToArray());
+        }
+
+        [Fact]
+        public void TheWholeListSearchTakesInactiveRowsOnlyWhenAskedFor()
+        {
+            DataSet ds = new DataSet("PeopleAll");
+            DataTable t = ds.Tables.Add("PERSON");
+            t.Columns.Add("PERSON_KEY", typeof(decimal));
+            t.Columns.Add("LAST_NAME", typeof(string));
+            t.Columns.Add("ACTIVE", typeof(string));
+            t.PrimaryKey = new[] { t.Columns[0] };
+            t.Rows.Add(1m, "Smith", "Y");
+            t.Rows.Add(2m, "Jones", "N");
+            t.Rows.Add(3m, "Brown", "Y");
+            IDataSetSearch search = BaseDataSetSearch.GetInstance(ds, t);
+            Assert.Equal(2, search.DoOrSearch(null, new[] { "LAST_NAME" }, "*", null, true, false).Length);
+            Assert.Equal(3, search.DoOrSearch(null, new[] { "LAST_NAME" }, "*", null, false, false).Length);
         }
 
         [Fact]
