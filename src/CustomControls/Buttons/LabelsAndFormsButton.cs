@@ -485,8 +485,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                 {
                     str = labelAndFormEditor.Name;
                     // For the button itself, the file and worklist column are set directly on the
-                    // instance and only the name is returned. FindByWORKLIST_COLUMN_KEY returning
-                    // null throws here.
+                    // instance and only the name is returned. A report without a worklist column
+                    // leaves the column name empty.
                     if (context.Instance.GetType() == typeof(LabelsAndFormsButton))
                     {
                         LabelsAndFormsButton button = context.Instance as LabelsAndFormsButton;
@@ -495,7 +495,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                         WorklistSpec worklistDS = new Velneto.RISr2.Datastore.WebReference.WorklistSpec();
                         worklistDS = (Velneto.RISr2.Datastore.WebReference.WorklistSpec)RISDataStore.getInstance().getLookupTable(worklistDS.DataSetName);
                         string strWLScolumn = string.Empty;
-                        strWLScolumn = worklistDS.WORKLIST_COLUMN.FindByWORKLIST_COLUMN_KEY(labelAndFormEditor.WLSpecColumnKey).GRID_DISPLAY_NAME.ToString();
+                        WorklistSpec.WORKLIST_COLUMNRow column = worklistDS.WORKLIST_COLUMN.FindByWORKLIST_COLUMN_KEY(labelAndFormEditor.WLSpecColumnKey);
+                        if (column != null)
+                            strWLScolumn = column.GRID_DISPLAY_NAME.ToString();
                         button._WorklistSpecColumnName = strWLScolumn;
                     }
                     else
