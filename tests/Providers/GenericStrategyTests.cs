@@ -49,7 +49,7 @@ namespace Tests.Providers
         }
 
         [Fact]
-        public void AMedicationIsDiscontinuedFromItsStopDateOnAndActiveOtherwise()
+        public void AMedicationIsDiscontinuedAfterItsStopDateAndActiveOtherwise()
         {
             var patient = Velneto.RISr2.Datastore.RISDataStore.getInstance().getPatientDetails(200m).patientDetail;
             System.Data.DataTable medications = patient.Tables.Add("SITE_PATIENT_MEDICATIONS");   // the site's medication list
@@ -65,7 +65,7 @@ namespace Tests.Providers
                 form.Show();
                 dw.LoadData(new ArrayList { patient });
             }
-            Assert.Equal(new object[] { 2m, 2m, 1m, 1m }, medications.Rows.Cast<System.Data.DataRow>().Select(r => r["STATUS_KEY"]));   // 1 Active, 2 Discontinued
+            Assert.Equal(new object[] { 2m, 1m, 1m, 1m }, medications.Rows.Cast<System.Data.DataRow>().Select(r => r["STATUS_KEY"]));   // 1 Active, 2 Discontinued
         }
 
         [Fact]
