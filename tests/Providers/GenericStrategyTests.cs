@@ -75,7 +75,7 @@ namespace Tests.Providers
             foreach (var (key, cost) in new[] { (20m, 4m), (21m, 15m) }) inventory.INVENTORY_ITEM.Rows.Add(key, cost, "item " + key);
             Velneto.RISr2.Datastore.RISDataStore.getInstance().updateLookupTable(inventory);
             var pps = new PPSDetail();
-            foreach (var (item, qty) in new[] { (20m, 3m), (21m, 2m) })
+            foreach (var (item, qty) in new[] { (20m, 3m), (21m, 2m), (99m, 5m) })   // 99: not in the inventory
             {
                 var r = pps.INVENTORY_ITEMS.NewINVENTORY_ITEMSRow();
                 r.ITEM_KEY = item; r.QTY = qty; r.PPS_KEY = 700m;
@@ -98,7 +98,7 @@ namespace Tests.Providers
                 StrategyEngineTests.AddStrategy(dw, "stratSum", "SumGridColumnStrategy", settings);
                 form.Show();
                 dw.LoadData(new ArrayList { pps });
-                Assert.Equal(new[] { 12m, 30m }, pps.INVENTORY_ITEMS.Select(r => r.COST));
+                Assert.Equal(new[] { 12m, 30m, 0m }, pps.INVENTORY_ITEMS.Select(r => r.COST));   // no price, no cost
                 Assert.Equal("42", total.Text);
 
                 pps.INVENTORY_ITEMS[1].Delete();                 // a removed item leaves the total

@@ -92,6 +92,36 @@ namespace Tests.Providers
             Assert.Equal(findings.FINDING.Select(f => f.FINDING_KEY), findings.FINDING_CORRELATION.Select(c => c.FINDING_KEY));
         }
 
+        [Fact]
+        public void CopiedPriorFindingsAreNumberedAfterTheFindingsJustAdded()
+        {
+            var pps = new PPSDetail();
+            var item = pps.PPS_ITEM.NewPPS_ITEMRow();
+            item.PPS_ITEM_KEY = 1; item.LATERALITY_KEY = 1;
+            pps.PPS_ITEM.AddPPS_ITEMRow(item);
+            var findings = new FindingDetail();
+            var prior = findings.VWFINDINGLIST.NewVWFINDINGLISTRow();
+            prior.FINDING_KEY = 11m; prior.BIRADS_KEY = 4m; prior.PATIENT_PERSON_KEY = 9;
+            prior["SIDE_KEY"] = 1m; prior["CORRELATION"] = "No"; prior["DESCRIPTION"] = "mass 11";
+            findings.VWFINDINGLIST.AddVWFINDINGLISTRow(prior);
+            findings.AcceptChanges();
+            var added = findings.FINDING.NewFINDINGRow();                 // the reader's own finding, not saved yet
+            added.FINDING_NUMBER = 1; added.NEGATIVE_EXAM = "N"; added.DESCRIPTION = "cyst";
+            findings.FINDING.AddFINDINGRow(added);
+
+            using (var form = new Form())
+            {
+                var copy = new Button { Name = "btnCopyPrior" };
+                var dw = StrategyEngineTests.HostedWindow(form, copy);
+                dw.LoadData(new ArrayList { pps, findings });
+                StrategyEngineTests.AddStrategy(dw, "stratCopyPrior", "CopyPriorFindingsStrategy", new Dictionary<string, Control> { { "COPY_PRIOR_BUTTON", copy } });
+                typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(copy, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0) });
+            }
+
+            Assert.Equal(new[] { "cyst #1", "mass 11 #2" }, findings.FINDING.Select(f => f.DESCRIPTION + " #" + f.FINDING_NUMBER));
+        }
+
         [Theory]
         [InlineData(2, "Downgrade", 13)]   // 11/15 = 73% is grade B (sequence 2); Q3 under its required 3 drops one step to C
         [InlineData(4, "Downgrade", 11)]   // 13/15 = 87% is grade A; Q3 meets its required score

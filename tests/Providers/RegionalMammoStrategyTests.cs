@@ -266,6 +266,9 @@ namespace Tests.Providers
                 findings.AcceptChanges();
                 findings.FINDING[1].Delete();
                 Assert.Equal(new[] { "3 asymmetry 1" }, Lesions(lesions));
+                AddFinding(findings, 4m, "cyst", 2m);
+                findings.FINDING.Rows[findings.FINDING.Rows.Count - 1].Delete();   // taken back before it was saved
+                Assert.Equal(new[] { "3 asymmetry 1" }, Lesions(lesions));
             }
         }
 
