@@ -69,5 +69,24 @@ namespace Tests.Providers
             Assert.Contains("SPS_Sumary", TablesAndFields.GetDataTablesBySet("SPSDetail"));
             Assert.Contains("Resources", TablesAndFields.GetDataFieldsByTable("SPSDetail", "SPS_Sumary"));
         }
+
+        // A study added in the summary with a code the order does not yet hold becomes a new SPS under the order's
+        // requested procedure, and the row shows that procedure's description.
+        [Fact]
+        public void AStudyAddedInTheSummaryBecomesANewSps()
+        {
+            UserContext.getInstance().Login("admin", "");
+            SPSDetail sps = RISDataStore.getInstance().getSPSDetails(600).spsDetail;
+            CustomViewFactory.PopulateCustomViews(sps);
+            DataTable summary = sps.Tables[TableSPSSummary.TableName];
+
+            DataRow added = summary.NewRow();
+            added["SPS_ID"] = -1m; added["SPS_CODE_KEY"] = 3m; added["RP_CODE_KEY"] = 1m; added["MODALITY_KEY"] = 1m;
+            added["DURATION_MODIFIER"] = 0m; added["START_DATETIME"] = new DateTimeObj(new DateTime(2026, 12, 21, 10, 0, 0));
+            summary.Rows.Add(added);
+
+            Assert.Equal(500m, sps.SPS.Single(r => r.SPS_CODE_KEY == 3m).REQUESTED_PROCEDURE_ID);
+            Assert.Equal("CT Head without contrast", added["REQUEST_OR_SERIES_DESCRIPTION"]);
+        }
     }
 }

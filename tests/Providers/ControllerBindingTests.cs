@@ -118,6 +118,30 @@ namespace Tests.Providers
             Assert.Equal("Other", controller.GetControllerField("Title").CurrentValue);
         }
 
+        // A greater-than rule on a numeric field compares numbers: 7 is not above 10.
+        [Fact]
+        public void ScriptFieldComparesNumbersByTheirValue()
+        {
+            var controller = new Controller("Sizes");
+            var rules = new DefaultValuesDS();
+            foreach (var (lhs, op, rhs, value) in new[] { ("{cf:Key}", ">", "10", "'Big'"), ("", "", "", "'Small'") })
+            {
+                var r = rules.DEFAULT_VALUE.NewDEFAULT_VALUERow();
+                r.LHS = lhs; r.OPERATOR = op; r.RHS = rhs; r.VALUE = value;
+                rules.DEFAULT_VALUE.AddDEFAULT_VALUERow(r);
+            }
+            controller.ControllerFields["Key"] = new BoundedField("Key", controller, new DSCBindMappingFormat("PatientDetail", "PERSON", "PERSON_KEY"));
+            controller.ControllerFields["Size"] = new JSCalculatedField("Size", controller, rules);
+            var (patient, _, _) = Patient();
+            IBinder binder = new DSCBinder();
+            binder.SetDataToBinder(new ArrayList { patient });
+            controller.DataBinder = binder;
+            controller.BindAllControllerFields();
+            controller.InitControllerFields();
+
+            Assert.Equal("Small", controller.GetControllerField("Size").CurrentValue);
+        }
+
         // A person's addresses in a grid (and a combo box and an old-style grid): the street box follows the grid's row,
         // the delete button removes the selected row, the radio buttons write their item value into the first address's
         // country, and the combo box is enabled while that country is Israel.
@@ -218,6 +242,8 @@ namespace Tests.Providers
             controller.ControllerFields["FirstName"] = first;
             controller.ControllerFields["Country"] = country;
             controller.ControllerFields["PhonePrefix"] = phonePrefix;
+            var countryPrefix = new StandardCalculatedField("CountryPrefix", controller, new CalculationRule(new CalculationRule(country, "IL", new EqualsRuleOperator(), "+972", "+1")));
+            controller.ControllerFields["CountryPrefix"] = countryPrefix;   // its field sits inside a nested rule
             controller.ControllerFields["Phone"] = new CalculatedBoundedField("Phone", controller, new DSCBindMappingFormat("PatientDetail", "ADDRESS", "PHONE_NUMBER"), phonePrefix) { IsCalculateOnLoad = true };
             controller.ControllerFields["FullName"] = new DataMappedLabelCalculatedField("FullName", controller, new IBindMappingFormat[] {
                 new DSCBindMappingFormat("PatientDetail", "PERSON", "FIRST_NAME"), new DSCBindMappingFormat("PatientDetail", "PERSON", "LAST_NAME") }, "{1} ({0})");
@@ -234,6 +260,7 @@ namespace Tests.Providers
             country.CurrentValue = "US";
             first.CurrentValue = "Dina";
             Assert.Equal("+1", phonePrefix.CurrentValue);
+            Assert.Equal("+1", countryPrefix.CurrentValue);
             Assert.Equal("+1", address.PHONE_NUMBER);                 // written back into the row
             Assert.Equal("Levi (Dina)", controller.GetControllerField("FullName").CurrentValue);
         }
