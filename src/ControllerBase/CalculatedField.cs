@@ -133,7 +133,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase
 				{
 					// Registration happens after the first calculation, so the first value is not
 					// computed twice because of notifications. A field name that cannot be
-					// resolved makes the registration throw a NullReferenceException.
+					// resolved is skipped.
 					List<string> dependentControllerFielddNames = GetControllerFieldsNamesForCalculation();
 					if(dependentControllerFielddNames !=null)
 			       {
@@ -142,7 +142,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControllerBase
 						   ControllerField controllerField = CurrentController.GetControllerField(controllerFieldName);
 						   // Registration is not de-duplicated; Initialize is guarded by IsLoading
 						   // so that it registers only once.
-						   controllerField.RegisterToChanges(this);
+						   if (controllerField != null)
+							   controllerField.RegisterToChanges(this);
 					   }
 				   }
 				}
