@@ -93,7 +93,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues
                         {
                             strval = val.ToString();
                         }
-                        if (strval.ToString().Contains("UTC-"))
+                        if (strval.ToString().Contains("UTC-") && strval.IndexOf(' ', strval.IndexOf("UTC-")) >= 0)
                         {
                             var cs = strval.ToString();
                             int i = cs.IndexOf("UTC-");
@@ -443,7 +443,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues
                         }
 
                         DateTime v = DateTime.MinValue;
-                        if (str.ToString().Contains("UTC-"))
+                        if (str.ToString().Contains("UTC-") && str.IndexOf(' ', str.IndexOf("UTC-")) >= 0)
                         {
                             int i = str.IndexOf("UTC-");
                             int j = str.IndexOf(' ', i);
