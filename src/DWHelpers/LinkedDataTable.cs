@@ -1451,7 +1451,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
 
                 // Loads over 3 ms are logged with the stack depth to find slow or deeply nested
                 // loads.
-                if (sw.ElapsedMilliseconds > 3)
+                if (sw.ElapsedMilliseconds > 3 && Velneto.RISr2.Lib.PerformanceLogger.GUIPerformanceLogger.IsDebugEnabled)
                 {
                     GlobalVars.logString.AppendLine(DateTime.Now.ToString() + "\tLinkedDataTable.LoadControl-Finished" + ctr.Name + "\tTime(ms):\t" + sw.ElapsedMilliseconds + "\tStackTrace FrameCount:\t" + stackTrace.FrameCount);
                 }
