@@ -120,7 +120,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues
             finally
             {
                 sw.Stop();
-                if (sw.ElapsedMilliseconds > 3)
+                if (sw.ElapsedMilliseconds > 3 && Velneto.RISr2.Lib.PerformanceLogger.GUIPerformanceLogger.IsDebugEnabled)
                 {
                     System.Diagnostics.StackTrace c = new System.Diagnostics.StackTrace();
                     GlobalVars.logString.AppendLine(DateTime.Now.ToString() + "\tFindDefaultValue-Finished\t" + aControl.Name + "\tTime(ms):\t" + sw.ElapsedMilliseconds + "\tStackTrace Frame Count:\t" + c.FrameCount);
