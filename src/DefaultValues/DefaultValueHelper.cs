@@ -320,6 +320,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues
         private static void calculateDependencies(ExpressionEditor.EXPRESSION_EDITORDataTable expressionTable, int rowNumber, ExpressionEditor.EXPRESSION_EDITORRow functionText)
         {
             List<int> dependencies = new List<int>();
+            JSDependencies[rowNumber] = dependencies;
             for (int r = 0; r < expressionTable.Rows.Count; r++)
             {
                 ExpressionEditor.EXPRESSION_EDITORRow currentRow = (ExpressionEditor.EXPRESSION_EDITORRow)expressionTable.Rows[r];
