@@ -222,6 +222,8 @@ namespace Tests.Core
             Assert.Equal(StyleManager.RequiredBackColor, dw.txtFirstName.BackColor);
             dw.txtFirstName.Text = "Alice";
             Assert.True(dw.DoValidation());
+            dw.AfterDoValidation += (sender, e) => { };     // a window outside a tab page
+            Assert.True(dw.DoValidation());
         }
 
         [Fact]
@@ -310,6 +312,24 @@ namespace Tests.Core
             mForm.Controls.Add(dw);
             dw.LoadData(new ArrayList { Users(101) });
             Assert.Equal("Main Street", dw.txtStreet.Text);
+        }
+
+        [Fact]
+        public void ADefaultRuleComparesNumbersByValue()
+        {
+            UserWindow dw = new UserWindow();
+            DefaultValuesDS rules = new DefaultValuesDS();
+            foreach (var (key, lhs, op, rhs, value) in new[] { (0, "{c:txtKey}", ">", "99", "'Big'"), (1, "", "", "", "'Small'") })
+            {
+                DataRow rule = rules.Tables["DEFAULT_VALUE"].NewRow();
+                rule["DEFAULT_VALUE_KEY"] = key;
+                rule["LHS"] = lhs; rule["OPERATOR"] = op; rule["RHS"] = rhs; rule["VALUE"] = value;
+                rules.Tables["DEFAULT_VALUE"].Rows.Add(rule);
+            }
+            dw.fieldInfoProvider.SetDefaultValueDS(dw.txtStreet, rules.GetXml());
+            mForm.Controls.Add(dw);
+            dw.LoadData(new ArrayList { Users(101) });
+            Assert.Equal("Big", dw.txtStreet.Text);
         }
 
         [Fact]

@@ -86,6 +86,7 @@ namespace Tests.Providers
                 add.PerformClick();
                 Assert.Equal(2, patient.ADDRESS.Rows.Count);
                 Assert.Equal("N", patient.ADDRESS[1].PRIMARY);
+                Assert.Equal(DataRowState.Added, patient.ADDRESS[1].RowState);   // saved as a new row
             }
         }
 
