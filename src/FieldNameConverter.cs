@@ -48,9 +48,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
             System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>(TablesAndFields.GetDataFieldsByTable(dataSet, dataTable));
             if (dataTable.StartsWith("SITE_"))
             {
-              // The edit entry goes in at index 1, so the first field stays first; with an empty
-              // field list this insert throws.
-              list.Insert(1, "<Edit fields in: " + dataTable + ">");
+              // The edit entry goes in at index 1, so the first field stays first, or first when
+              // the field list is empty.
+              list.Insert(System.Math.Min(1, list.Count), "<Edit fields in: " + dataTable + ">");
             }
             return new TypeConverter.StandardValuesCollection(list.ToArray());
 
