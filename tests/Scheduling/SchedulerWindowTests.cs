@@ -141,6 +141,25 @@ namespace Tests.Scheduling
             }
         }
 
+        // A double click on a room that can do none of the patient's studies (MR room 1) books nothing: no bar is
+        // added and the SPS row keeps its 09:00 start.
+        [Fact]
+        public void DoubleClickOnARoomWithoutThePatientsStudiesBooksNothing()
+        {
+            using (var form = new SchedulingForm { Size = new System.Drawing.Size(1200, 800) })
+            {
+                var calendar = OpenWindow(form);
+                var info = DayBoard(calendar).CalendarInfo;
+                var eleven = new DateTime(2026, 12, 21, 11, 0, 0);
+                var apt = new Appointment(eleven, eleven.AddMinutes(15)) { Owner = info.Owners["2"] };
+                typeof(UltraCalendarInfo).GetMethod("DisplayAppointmentDialog", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(info, new object[] { apt, false });
+                Application.DoEvents();
+                Assert.DoesNotContain(apt, info.Appointments.Cast<Appointment>());
+                var sps = ((global::Velneto.RISr2.DataWindow.DataWindowBase.DataWindow)calendar.FindForm().Controls[0]).GetDataSet("SPSDetail").Tables["SPS"].Rows[0];
+                Assert.Equal(new DateTime(2026, 12, 21, 9, 0, 0), (DateTime)sps["START_DATETIME"]);
+            }
+        }
+
         // Suggest: the engine's first free slot for the CT head in room 1 from now on (weekdays 08:00-17:00 by the
         // template, never on a holiday) becomes the patient's booking, on the board (once) and in the SPS row.
         [Fact]
