@@ -169,9 +169,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             {
 
                 lblDaySelected.Text = "";
-                // DayOfWeek counts from Sunday as 0, while the list starts with Monday, so Sunday
-                // becomes the last item.
-                int dayOfWeek = ((int)DateTime.Today.DayOfWeek) - 1;
+                // The list starts with the culture's first day, as DayIndexFromListOfDays knows.
+                int dayOfWeek = DayIndexFromListOfDays(DateTime.Today.DayOfWeek);
                 if (dayOfWeek == -1)
                 {
                     dayOfWeek = lstViewDayOfWeek.Items.Count - 1;
