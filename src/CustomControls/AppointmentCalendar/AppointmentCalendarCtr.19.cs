@@ -39,7 +39,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
             // A fixed date is used only as a carrier for the time of day; the date part of the
             // stored times is never used.
-            var asDayStart = DateTime.Parse("1 Jan 2000 00:00:00").ToShortDateString();
+            var asDayStart = new DateTime(2000, 1, 1).ToShortDateString();
 
             // The date and time strings are joined and parsed back with the current culture's
             // short date and system time patterns, so they must be formatted in those same
