@@ -144,6 +144,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                         dtActualTimeOfPoint = dtActualTimeOfPoint.Add(timeSlot.StartTime.TimeOfDay);
                         string key = ownerP.Key.Split('~')[1];
                         var spsRow = mSpsDetail.SPS.FindBySPS_ID(preSPSID);
+                        if (spsRow != null)
                         calTimeSlots_AvailabilitySetupBackgroundColor(sender, key, dtActualTimeOfPoint, spsRow.SPS_CODE_KEY.ToString());
                     }
 
