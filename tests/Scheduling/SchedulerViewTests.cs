@@ -141,6 +141,7 @@ namespace Tests.Scheduling
             {
                 var calendar = OpenOnMonday(form, "ToolStripMnubtnUtilization");
                 Assert.Equal(DateTime.Today, Field<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(calendar, "udtUsageFrom").DateTime.Date); // the view opens on the days from today
+                Assert.Equal(DateTime.Today.DayOfWeek.ToString(), Field<ListView>(calendar, "lstViewUsageDayOfWeek").SelectedItems[0].Text); // with today's weekday chosen
                 Field<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(calendar, "udtUsageFrom").DateTime = Monday;
                 Field<Infragistics.Win.UltraWinEditors.UltraDateTimeEditor>(calendar, "udtUsageTo").DateTime = Monday.AddDays(1);
                 Field<ToolStripMenuItem>(calendar, "morningUsageMenuItem").PerformClick();
