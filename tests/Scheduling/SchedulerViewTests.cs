@@ -226,6 +226,22 @@ namespace Tests.Scheduling
             }
         }
 
+        // A group of resources is free whenever one member is: person 100 (scheduled for the CT head on the weekday
+        // template) with person 101 (not scheduled for it) is free on Monday at 10:00.
+        [Fact]
+        public void ResourceGroupWithAnUnscheduledMemberIsFreeWhenTheOtherIs()
+        {
+            using (var form = new SchedulingForm { Size = new Size(1200, 800) })
+            {
+                var calendar = OpenOnMonday(form);
+                var people = (PersonResource)RISDataStore.getInstance().getLookupTable(new PersonResource().DataSetName);
+                var group = new[] { people.RESOURCE_ID.FindByRESOURCE_ID_KEY(10), people.RESOURCE_ID.FindByRESOURCE_ID_KEY(11) };
+                var free = (List<Velneto.RISr2.Lib.util.DateSpan>)typeof(AppointmentCalendarCtr).GetMethod("GetSubsetAvailTime", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(calendar, new object[] { group, 1m, Monday, null });
+                Assert.Contains(free, s => s.Start <= Monday.AddHours(10) && s.End > Monday.AddHours(10));
+            }
+        }
+
         // Settings: the user turns "Show All" off with no room ticked and saves it as the group's default; on OK no room
         // is valid for the calendar any more and room 1 leaves the board, and the default is kept in the user's row.
         [Fact]
