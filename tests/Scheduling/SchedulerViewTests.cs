@@ -113,6 +113,9 @@ namespace Tests.Scheduling
             item["SCHEDULE_TEMPLATE_ITEM_KEY"] = 9m; item["SCHEDULE_TEMPLATE_VERSION_KEY"] = 2m; item["DAY_OF_WEEK"] = "1"; item["SCHEDULE_SCHEME_KEY"] = 1m;
             item["FROM_TIME"] = new DateTime(1900, 1, 1, 18, 0, 0); item["TO_TIME"] = new DateTime(1900, 1, 1, 19, 0, 0); item["AVAILABILITY_INDICATOR_KEY"] = 1m;
             templates.SCHEDULE_TEMPLATE_ITEM.Rows.Add(item);
+            // The picker loads its lookups (and the room schedules and template versions taken from them) once: loaded by an
+            // earlier test, they are the tables from before the store's reset, so the window is made to load the edited ones.
+            typeof(Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker.ProcedureCodePickerCtr).GetField("mBlnLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             try
             {
                 using (var form = new SchedulingForm { Size = new Size(1200, 800) })
