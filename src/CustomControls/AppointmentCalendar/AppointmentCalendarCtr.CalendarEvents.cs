@@ -332,7 +332,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 		/// <param name="e"> Returns the added appointment</param>
 		private void CalendarEvents_calTimeSlots_AfterAppointmentAdded(object sender, AppointmentEventArgs e)
 		{
-			CalendarEvents_calTimeSlots_AfterAppointmentXYZ(sender, e);
+			CalendarEvents_calTimeSlots_AfterAppointmentChanged(sender, e);
             DWHelpers.ControlHelper.FindDWC(this)?.UpdateTabsErrorIcon();
             // The handler is attached only to appointments added after load, so their property
             // changes are tracked.
@@ -810,7 +810,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 		/// </summary>
 		/// <param name="sender"></param>
 		/// <param name="e"></param>
-		private void CalendarEvents_calTimeSlots_AfterAppointmentXYZ(object sender, AppointmentEventArgs e)
+		private void CalendarEvents_calTimeSlots_AfterAppointmentChanged(object sender, AppointmentEventArgs e)
 		{
 			//SWI000095924 Time Slot updates are slow
 			//skip ExecuteQBERule if it is during the Workflow tab is being initializedforConfig or setToPrevPageData
@@ -872,7 +872,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 						// The new length goes to the study's duration modifier, so durations worked out
 						// again (AdjustDurations, Suggest, booking) keep it.
 						mOnlyChangeDurationModifier = true;
-						CalendarEvents_calTimeSlots_AfterAppointmentXYZ(sender, new AppointmentEventArgs(mResizedAppointment));
+						CalendarEvents_calTimeSlots_AfterAppointmentChanged(sender, new AppointmentEventArgs(mResizedAppointment));
 					}
 
 				}
@@ -924,7 +924,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 			}
 		}
 
-		private void CalendarEvents_ultraCalendarInfo1_AfterAppointmentEEE(object sender, EventArgs e)
+		private void CalendarEvents_ultraCalendarInfo1_AfterAppointmentSelectedOrRemoved(object sender, EventArgs e)
 		{
 			if (LoadApts_mBlnLoading)
 				return;

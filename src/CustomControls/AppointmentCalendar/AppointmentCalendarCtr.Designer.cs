@@ -24,7 +24,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 ScheduleExceptionChanged -= AppointmentCalendarCtr_ScheduleExceptionsChanged;
                 ModalityExceptionsChanged -= AppointmentCalendarCtr_ModalityExceptionsChanged;
                 calTimeSlots.BeforeAppointmentEdited -= CalendarEvents_calTimeSlots_BeforeAppointmentEdited;
-                calTimeSlots.AfterAppointmentResized -= CalendarEvents_calTimeSlots_AfterAppointmentXYZ;
+                calTimeSlots.AfterAppointmentResized -= CalendarEvents_calTimeSlots_AfterAppointmentChanged;
                 calTimeSlots.OwnerWidthChanged -= calTimeSlots_OwnerWidthChanged;
                 calTimeSlots.ToolTipRequested -= CalendarEvents_calTimeSlots_ToolTipRequested;
                 calTimeSlots.BeforeAppointmentDragEnd -= calTimeSlots_BeforeAppointmentDragEnd;
@@ -34,7 +34,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 calTimeSlots.BeforeAppointmentsDeleted -= CalendarEvents_calTimeSlots_BeforeAppointmentsDeleted;
                 calTimeSlots.BeforeAppointmentResized -= CalendarEvents_calTimeSlots_BeforeAppointmentResized;
                 calTimeSlots.AfterAppointmentsDeleted -= calTimeSlots_AfterAppointmentsDeleted;
-                calTimeSlots.AfterAppointmentEdited -= CalendarEvents_calTimeSlots_AfterAppointmentXYZ;
+                calTimeSlots.AfterAppointmentEdited -= CalendarEvents_calTimeSlots_AfterAppointmentChanged;
                 calTimeSlots.AfterAppointmentResized -= CalendarEvents_calTimeSlots_AfterAppointmentResized;
                 calTimeSlots.BeforeAppointmentToolTipDisplayed -= CalendarEvents_calTimeSlots_BeforeAppointmentToolTipDisplayed;
                 calTimeSlots.MouseMove -= calTimeSlots_MouseMove;
@@ -46,14 +46,14 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 calTimeSlots.SizeChanged -= calTimeSlots_SizeChanged;
                 AppointmentAvailibityCtrl.UCAvailabilityInfo.BeforeDisplayAppointmentDialog -= AvailabilityOverview_BeforeDisplayAppointmentDialog;
                 ultraCalendarInfo1.AfterActiveDayChanged -= CalendarEvents_ultraCalendarInfo1_AfterActiveDayChanged;
-                ultraCalendarInfo1.AfterCloseAppointmentDialog -= CalendarEvents_calTimeSlots_AfterAppointmentXYZ;
+                ultraCalendarInfo1.AfterCloseAppointmentDialog -= CalendarEvents_calTimeSlots_AfterAppointmentChanged;
                 ultraCalendarInfo1.BeforeAppointmentRemoved -= CalendarEvents_ultraCalendarInfo1_BeforeAppointmentRemoved;
-                ultraCalendarInfo1.AfterAppointmentRemoved -= CalendarEvents_ultraCalendarInfo1_AfterAppointmentEEE;
+                ultraCalendarInfo1.AfterAppointmentRemoved -= CalendarEvents_ultraCalendarInfo1_AfterAppointmentSelectedOrRemoved;
                 ultraCalendarInfo1.AfterAppointmentAdded -= CalendarEvents_calTimeSlots_AfterAppointmentAdded;
                 ultraCalendarInfo1.BeforeDisplayAppointmentDialog -= CalendarEvents_ultraCalendarInfo1_BeforeDisplayAppointmentDialog;
                 ultraCalendarInfo1.BeforeDisplayAppointmentDialogEnded -= CalendarEvents_ultraCalendarInfo1_BeforeDisplayAppointmentDialogEnded;
                 ultraCalendarInfo1.BeforeSelectedAppointmentsChange -= CalendarEvents_ultraCalendarInfo1_BeforeSelectedAppointmentsChange;
-                ultraCalendarInfo1.AfterSelectedAppointmentsChange -= CalendarEvents_ultraCalendarInfo1_AfterAppointmentEEE;
+                ultraCalendarInfo1.AfterSelectedAppointmentsChange -= CalendarEvents_ultraCalendarInfo1_AfterAppointmentSelectedOrRemoved;
                 ultraCalendarInfo1.DataBindingsForAppointments.BindingContextControl = null;
                 ultraCalendarInfo1.DataBindingsForOwners.BindingContextControl = null;
                 toolTip1.Dispose();

@@ -1392,7 +1392,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             this.calTimeSlots.AfterAppointmentsDeleted += new AfterAppointmentsDeletedEventHandler(calTimeSlots_AfterAppointmentsDeleted);
             this.calTimeSlots.BeforeAppointmentsMoved += CalendarEvents_calTimeSlots_BeforeAppointmentsMoved;
             this.calTimeSlots.AfterAppointmentsMoved += CalendarEvents_calTimeSlots_AfterAppointmentsMoved;
-            this.calTimeSlots.AfterAppointmentEdited += new Infragistics.Win.UltraWinSchedule.AfterAppointmentEditedEventHandler(this.CalendarEvents_calTimeSlots_AfterAppointmentXYZ);
+            this.calTimeSlots.AfterAppointmentEdited += new Infragistics.Win.UltraWinSchedule.AfterAppointmentEditedEventHandler(this.CalendarEvents_calTimeSlots_AfterAppointmentChanged);
             this.calTimeSlots.BeforeAppointmentToolTipDisplayed += new Infragistics.Win.UltraWinSchedule.BeforeAppointmentToolTipDisplayedEventHandler(this.CalendarEvents_calTimeSlots_BeforeAppointmentToolTipDisplayed);
             this.calTimeSlots.MouseMove += new System.Windows.Forms.MouseEventHandler(this.calTimeSlots_MouseMove);
             this.calTimeSlots.MouseEnterElement += new UIElementEventHandler(this.calTimeSlots_MouseEnterElement);
@@ -1426,11 +1426,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             this.ultraCalendarInfo1.DataBindingsForOwners.BindingContextControl = this;
             this.ultraCalendarInfo1.SelectTypeDay = Infragistics.Win.UltraWinSchedule.SelectType.Single;
 
-            this.ultraCalendarInfo1.AfterSelectedAppointmentsChange += CalendarEvents_ultraCalendarInfo1_AfterAppointmentEEE;
+            this.ultraCalendarInfo1.AfterSelectedAppointmentsChange += CalendarEvents_ultraCalendarInfo1_AfterAppointmentSelectedOrRemoved;
 
             ultraCalendarInfo1.AfterCloseAppointmentDialog += UltraCalendarInfo1_AfterCloseAppointmentDialog;
             ultraCalendarInfo1.BeforeAppointmentRemoved += CalendarEvents_ultraCalendarInfo1_BeforeAppointmentRemoved;
-            ultraCalendarInfo1.AfterAppointmentRemoved += CalendarEvents_ultraCalendarInfo1_AfterAppointmentEEE;
+            ultraCalendarInfo1.AfterAppointmentRemoved += CalendarEvents_ultraCalendarInfo1_AfterAppointmentSelectedOrRemoved;
             
             ultraCalendarInfo1.AfterAppointmentAdded += CalendarEvents_calTimeSlots_AfterAppointmentAdded;
             ultraCalendarInfo1.BeforeDisplayAppointmentDialog += CalendarEvents_ultraCalendarInfo1_BeforeDisplayAppointmentDialog;

@@ -387,10 +387,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
             ultraCalendarInfo1.SelectTypeDay = SelectType.Single;
 
-            ultraCalendarInfo1.AfterSelectedAppointmentsChange += new EventHandler(CalendarEvents_ultraCalendarInfo1_AfterAppointmentEEE);
-            ultraCalendarInfo1.AfterCloseAppointmentDialog += new AppointmentEventHandler(CalendarEvents_calTimeSlots_AfterAppointmentXYZ);
+            ultraCalendarInfo1.AfterSelectedAppointmentsChange += new EventHandler(CalendarEvents_ultraCalendarInfo1_AfterAppointmentSelectedOrRemoved);
+            ultraCalendarInfo1.AfterCloseAppointmentDialog += new AppointmentEventHandler(CalendarEvents_calTimeSlots_AfterAppointmentChanged);
             ultraCalendarInfo1.BeforeAppointmentRemoved += new CancelableAppointmentEventHandler(CalendarEvents_ultraCalendarInfo1_BeforeAppointmentRemoved);
-            ultraCalendarInfo1.AfterAppointmentRemoved += new EventHandler(CalendarEvents_ultraCalendarInfo1_AfterAppointmentEEE);
+            ultraCalendarInfo1.AfterAppointmentRemoved += new EventHandler(CalendarEvents_ultraCalendarInfo1_AfterAppointmentSelectedOrRemoved);
             ultraCalendarInfo1.AfterAppointmentAdded += new AppointmentEventHandler(CalendarEvents_calTimeSlots_AfterAppointmentAdded);
             ultraCalendarInfo1.BeforeDisplayAppointmentDialog += new DisplayAppointmentDialogEventHandler(CalendarEvents_ultraCalendarInfo1_BeforeDisplayAppointmentDialog);
             ultraCalendarInfo1.BeforeDisplayAppointmentDialogEnded += new EventHandler(CalendarEvents_ultraCalendarInfo1_BeforeDisplayAppointmentDialogEnded);
