@@ -87,7 +87,7 @@ namespace Tests.Scheduling
             }
         }
 
-        // Series (J34): once signed in, the picker reads the server's screen design and shows its series group's button;
+        // Series: once signed in, the picker reads the server's screen design and shows its series group's button;
         // for an order on version 1 of the CT head follow-up, the group's list keeps version 1 and warns once that
         // newer versions (2 and 3) exist.
         [Fact]

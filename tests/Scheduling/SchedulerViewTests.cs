@@ -293,7 +293,7 @@ namespace Tests.Scheduling
             }
         }
 
-        // The modality availability viewer (J36) in its availability view: the study's rooms in the tree and as tabs, a
+        // The modality availability viewer in its availability view: the study's rooms in the tree and as tabs, a
         // column a day of the chosen range, each slot coloured by the selected room's availability that day.
         [Fact]
         public void AvailabilityViewerColoursEachDaysColumnByTheRoomsAvailability()

@@ -62,7 +62,7 @@ namespace Tests.Controls
     }
 
     [Collection("UI state")]
-    public class ControlsJobsTests : FormTest
+    public class ControlsTests : FormTest
     {
         /// <summary>User 100 with two addresses (usage 1 and 2), user 101 with one.</summary>
         private static ApplicationUser Users()

@@ -105,7 +105,7 @@ namespace Tests.Core
         }
     }
 
-    public class DataWindowJobsTests : FormTest
+    public class DataWindowTests : FormTest
     {
         /// <summary>Two users: 100 (Alice, one address) and 101 (Bob, none); the window shows the user in txtKey.</summary>
         private static ApplicationUser Users(decimal shownUser)

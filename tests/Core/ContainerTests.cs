@@ -34,10 +34,10 @@ namespace Tests.Core
     {
     }
 
-    public class ContainerJobsTests : FormTest
+    public class ContainerTests : FormTest
     {
         private const string Dll = "Tests.dll";
-        public ContainerJobsTests()
+        public ContainerTests()
         {
             CachableDWContainer.RegisterDLL(typeof(global::DataWindow.dw.CoreUserInfo).Assembly, "DataWindow.dll");
             CachableDWContainer.RegisterDLL(typeof(UserTabs).Assembly, Dll);
