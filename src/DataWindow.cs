@@ -40,8 +40,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase {
                 // before it takes effect.
                 if (this.Parent != null) {
                     // Adding double buffering for specified data windows         
-                    if (!Velneto.RISr2.r2Common.Utils.DesignTime.Check &&((Velneto.RISr2.Configuration.SystemConfiguration) Velneto.RISr2.r2Common.Utils.GUIConfiguration.getInstance()).DataWindowsWithDoubleBuffer != string.Empty){
-                        string[] dwList = ((Velneto.RISr2.Configuration.SystemConfiguration)Velneto.RISr2.r2Common.Utils.GUIConfiguration.getInstance()).DataWindowsWithDoubleBuffer.Split(',');
+                    if (!Velneto.RISr2.r2Common.Utils.DesignTime.Check &&Velneto.RISr2.r2Common.Utils.GUIConfiguration.getInstance().DataWindowsWithDoubleBuffer != string.Empty){
+                        string[] dwList = Velneto.RISr2.r2Common.Utils.GUIConfiguration.getInstance().DataWindowsWithDoubleBuffer.Split(',');
                         if(dwList.Contains(this.Name)){
                             // Composited painting is enabled only for windows whose Name appears
                             // in the configured comma-separated list, and only when the list is
@@ -53,7 +53,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase {
                     // Right-to-left layout is the default. Only windows listed by Name in
                     // DataWindowsWithoutRTLLayout opt out, and even then only when the parent
                     // itself is RightToLeft.Yes.
-                    if (!Velneto.RISr2.r2Common.Utils.DesignTime.Check && !(((Velneto.RISr2.Configuration.SystemConfiguration)Velneto.RISr2.r2Common.Utils.GUIConfiguration.getInstance()).DataWindowsWithoutRTLLayout.Split(',').Contains(this.Name))) {
+                    if (!Velneto.RISr2.r2Common.Utils.DesignTime.Check && !(Velneto.RISr2.r2Common.Utils.GUIConfiguration.getInstance().DataWindowsWithoutRTLLayout.Split(',').Contains(this.Name))) {
                         if (this.Parent.RightToLeft == RightToLeft.Yes) {
                             // WS_EX_NOINHERITLAYOUT is set along with WS_EX_LAYOUTRTL so that
                             // child windows do not mirror a second time on top of this window's
@@ -723,7 +723,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase {
             toolTipForDataGridCells.InitialDelay = 600;
             toolTipForDataGridCells.Active = false;
             this.VerticalScroll.SmallChange = 25;
-            mPreventRecursiveRefreshes = ((Velneto.RISr2.Configuration.SystemConfiguration)Velneto.RISr2.r2Common.Utils.GUIConfiguration.getInstance()).PreventRecursivePositionChangedEvents;
+            mPreventRecursiveRefreshes = Velneto.RISr2.r2Common.Utils.GUIConfiguration.getInstance().PreventRecursivePositionChangedEvents;
             // Created with an infinite due time, so the timer stays idle until
             // registerControlForNextTick arms it through Change.
             TmrDelayLostFocus = new System.Threading.Timer(new System.Threading.TimerCallback(TmrLostFocus_Tick), null, System.Threading.Timeout.Infinite, 500);

@@ -748,7 +748,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase {
 							}
 							if (((DataGrid)ctr).DataSource is DataView)
 							{
-                                SystemConfiguration lConfig = (SystemConfiguration)GUIConfiguration.getInstance();
+                                SystemConfiguration lConfig = GUIConfiguration.getInstance();
                                 // The "NullifyGridDatasouce" setting, true by default, detaches
                                 // the grid. Otherwise the grid is bound to an empty clone of the
                                 // table with the same schema.

@@ -307,7 +307,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 
 					// Table dependencies are registered here only while the configuration switch
 					// is off.
-					if (!((Velneto.RISr2.Configuration.SystemConfiguration)GUIConfiguration.getInstance()).RegisterTableDependencyChangeActive)
+					if (!GUIConfiguration.getInstance().RegisterTableDependencyChangeActive)
 					{
 						if (dw.fieldInfoProvider.GetDataTable(ctr) != string.Empty)
 						{

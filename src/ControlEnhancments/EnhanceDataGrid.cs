@@ -36,7 +36,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.ControlEnhancments
 
 			if (DoReportGridEnhancement == null)
 			{
-				DoReportGridEnhancement = ((SystemConfiguration)GUIConfiguration.getInstance()).getString("ReportDWCGridEnhancement", "Y");
+				DoReportGridEnhancement = GUIConfiguration.getInstance().getString("ReportDWCGridEnhancement", "Y");
 			}
 
 			if (!CachableDWContainer.UsingTestDLL && DoReportGridEnhancement == "Y")

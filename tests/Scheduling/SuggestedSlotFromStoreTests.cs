@@ -32,7 +32,7 @@ namespace Tests.Scheduling
             sps.REQUESTED_PROCEDURE_ID = rp.REQUESTED_PROCEDURE_ID;
             spsDetail.SPS.AddSPSRow(sps);
             var groups = Lookup<ModalityScheduleGroup>();
-            FullSearch search = new FullSearchClientAdapter().GetFullSearch(new[] { 1m }, 1m, groups, new[] { 1m }, null, false, (SystemConfiguration)GUIConfiguration.getInstance());
+            FullSearch search = new FullSearchClientAdapter().GetFullSearch(new[] { 1m }, 1m, groups, new[] { 1m }, null, false, GUIConfiguration.getInstance());
             var data = new SearchDataSets(groups, Lookup<ScheduleTemplate>(), spsDetail, Lookup<SPSCodes>(), Lookup<ModalityDuration>(), Lookup<Modality>(),
                 Lookup<Holiday>(), Lookup<AvailabilityIndicator>(), new ResourceSchedule(), new ResourceAvailableException(), Lookup<ScheduleException>(),
                 new ResourceLocations(), null, null, null);

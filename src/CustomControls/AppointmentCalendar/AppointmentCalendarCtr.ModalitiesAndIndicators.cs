@@ -257,7 +257,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             if (logAppointmentCalendarlogger.IsDebugEnabled) logAppointmentCalendarlogger.Debug("PopulateListOfVisibleAvailabilityIndicators started");
 
             // Only populate the visible ones if the configuration setting is enabled
-            if (((SystemConfiguration)GUIConfiguration.getInstance()).FilterAvailabilityIndicators)
+            if (GUIConfiguration.getInstance().FilterAvailabilityIndicators)
             {
                 // Clear the old avail indicators
                 availabilityIndicators.Clear();
@@ -428,12 +428,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     #endregion 			END MODALITY_AVAILABLE_EXCEPTION
 
                     // Always show more "special" avail indicators
-                    availabilityIndicators.Add((decimal)((SystemConfiguration)GUIConfiguration.getInstance()).DefUnAvailIndKey); // CR 573 - SIR 22100
+                    availabilityIndicators.Add((decimal)GUIConfiguration.getInstance().DefUnAvailIndKey); // CR 573 - SIR 22100
                     // The default unavailable, closed, available and holiday indicators are always
                     // shown, whatever the templates and exceptions contain.
-                    availabilityIndicators.Add((decimal)((SystemConfiguration)GUIConfiguration.getInstance()).DefClosedIndKey); // CR 573 - SIR 22100
-                    availabilityIndicators.Add((decimal)((SystemConfiguration)GUIConfiguration.getInstance()).DefAvailIndKey); // CR 573 - SIR 22100
-                    availabilityIndicators.Add((decimal)((SystemConfiguration)GUIConfiguration.getInstance()).DefHolidayIndKey); // CR 573 - SIR 22100 //v7.8 - 26307
+                    availabilityIndicators.Add((decimal)GUIConfiguration.getInstance().DefClosedIndKey); // CR 573 - SIR 22100
+                    availabilityIndicators.Add((decimal)GUIConfiguration.getInstance().DefAvailIndKey); // CR 573 - SIR 22100
+                    availabilityIndicators.Add((decimal)GUIConfiguration.getInstance().DefHolidayIndKey); // CR 573 - SIR 22100 //v7.8 - 26307
 
                     // This would remove duplicates
                     availabilityIndicators = availabilityIndicators.Distinct().ToList();
@@ -630,7 +630,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
             string sProcedureDescription = "";
             if (!bHasASPHM &&
-                ((SystemConfiguration)GUIConfiguration.getInstance()).ProcedureCodeLevelAtSchedule == //BZ13140
+                GUIConfiguration.getInstance().ProcedureCodeLevelAtSchedule == //BZ13140
                 SystemConfiguration.ProcedureCodeLevel.ORDER_ITEM && // from handshake
                 !SPSDetail.SPS_ITEMDataTable.InNewRowCode) // case of new order without order items, keep ASPHM and do not give error
             {

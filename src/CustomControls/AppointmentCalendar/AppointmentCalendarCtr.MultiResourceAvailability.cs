@@ -367,9 +367,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 			validColours.AddRange(this.lstOfValidColours);
 			// The configured default availability indicator always counts as available, even when
 			// its colour is missing from the valid list.
-			if (!validColours.Contains(this.GetColorByIndicatorKey((decimal)((SystemConfiguration)GUIConfiguration.getInstance()).DefAvailIndKey)))
+			if (!validColours.Contains(this.GetColorByIndicatorKey((decimal)GUIConfiguration.getInstance().DefAvailIndKey)))
 			{
-				validColours.Add(this.GetColorByIndicatorKey((decimal)((SystemConfiguration)GUIConfiguration.getInstance()).DefAvailIndKey));
+				validColours.Add(this.GetColorByIndicatorKey((decimal)GUIConfiguration.getInstance().DefAvailIndKey));
 			}
 			// Availability is judged by colour, so any indicator key that maps to a valid colour
 			// counts as available.

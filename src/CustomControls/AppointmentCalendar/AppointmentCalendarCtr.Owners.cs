@@ -728,7 +728,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
                     //Get the Holiday Indicator and set the Default Color
                     AVAILABILITY_INDICATORDataSet.AVAILABILITY_INDICATORRow holidayIndRow = null;
-                    holidayIndRow = ProcedureCodePickerCtr.mAvailabilityIndicator.AVAILABILITY_INDICATOR.FindByAVAILABILITY_INDICATOR_KEY((decimal)((SystemConfiguration)GUIConfiguration.getInstance()).DefHolidayIndKey);
+                    holidayIndRow = ProcedureCodePickerCtr.mAvailabilityIndicator.AVAILABILITY_INDICATOR.FindByAVAILABILITY_INDICATOR_KEY((decimal)GUIConfiguration.getInstance().DefHolidayIndKey);
                     if (holidayIndRow != null)
                     {
                         bgClr = GetColor(holidayIndRow);

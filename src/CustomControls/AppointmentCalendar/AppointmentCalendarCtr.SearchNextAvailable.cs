@@ -86,7 +86,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                         // The indicator filter applies only when it is configured and
                         // availabilityIndicators is not null. Otherwise every ticked colour is
                         // accepted.
-                        if (!((SystemConfiguration)GUIConfiguration.getInstance()).FilterAvailabilityIndicators || availabilityIndicators == null || availabilityIndicators.Contains(aiR.AVAILABILITY_INDICATOR_KEY))
+                        if (!GUIConfiguration.getInstance().FilterAvailabilityIndicators || availabilityIndicators == null || availabilityIndicators.Contains(aiR.AVAILABILITY_INDICATOR_KEY))
                         {
                             // The first ticked colour becomes the month view's highlight. The
                             // descriptions of later colours are joined with " or ".
@@ -206,7 +206,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 // Weekend days move search to midnight of the next day. Each newly skipped day
                 // also extends both bounds by a day. A day already in DaysSkipped is stepped over
                 // without extending the bounds again.
-                while (WeekdaysOnly && ((SystemConfiguration)GUIConfiguration.getInstance()).WeekendIntValues.Contains(((int)search.DayOfWeek).ToString()))
+                while (WeekdaysOnly && GUIConfiguration.getInstance().WeekendIntValues.Contains(((int)search.DayOfWeek).ToString()))
                 {
                     if (!DaysSkipped.Contains(search))
                     {
@@ -246,7 +246,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     // Searching resumes from the end of the band that had no match. If that end
                     // falls on a weekend, the search moves to the next midnight.
                     search = endTime;
-                    if (WeekdaysOnly && ((SystemConfiguration)GUIConfiguration.getInstance()).WeekendIntValues.Contains(((int)search.DayOfWeek).ToString()))
+                    if (WeekdaysOnly && GUIConfiguration.getInstance().WeekendIntValues.Contains(((int)search.DayOfWeek).ToString()))
                     {
                         if (!DaysSkipped.Contains(search.Date))
                         {

@@ -33,9 +33,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
     {
         private void Search_Init()
         {
-            var dayStart = DateTimeUtil.ConvertToLocalTime(((SystemConfiguration)GUIConfiguration.getInstance()).DefaultStartOfWorkDayTime.ToString());
+            var dayStart = DateTimeUtil.ConvertToLocalTime(GUIConfiguration.getInstance().DefaultStartOfWorkDayTime.ToString());
 
-            var dayEnd = DateTimeUtil.ConvertToLocalTime(((SystemConfiguration)GUIConfiguration.getInstance()).DefaultEndOfWorkDayTime.ToString());
+            var dayEnd = DateTimeUtil.ConvertToLocalTime(GUIConfiguration.getInstance().DefaultEndOfWorkDayTime.ToString());
 
             // A fixed date is used only as a carrier for the time of day; the date part of the
             // stored times is never used.
@@ -222,7 +222,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             // An empty time is reset to the configured workday start when the editor loses focus.
             if (udtStartTime.Value == null)
             {
-                udtStartTime.Value = DateTimeUtil.ConvertToLocalTime(((SystemConfiguration)GUIConfiguration.getInstance()).DefaultStartOfWorkDayTime.ToString());
+                udtStartTime.Value = DateTimeUtil.ConvertToLocalTime(GUIConfiguration.getInstance().DefaultStartOfWorkDayTime.ToString());
             }
         }
 
@@ -239,7 +239,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
         {
             if (udtEndTime.Value == null)
             {
-                udtEndTime.Value = DateTimeUtil.ConvertToLocalTime(((SystemConfiguration)GUIConfiguration.getInstance()).DefaultEndOfWorkDayTime.ToString());
+                udtEndTime.Value = DateTimeUtil.ConvertToLocalTime(GUIConfiguration.getInstance().DefaultEndOfWorkDayTime.ToString());
             }
         }
 
@@ -291,7 +291,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
         private void btnSearch_NextDay_Click(object sender, EventArgs e)
         {
             StartSearchDate = ultraCalendarInfo1.ActiveDay.Date.AddDays(1);
-            EndSearchDate = StartSearchDate.AddDays(((SystemConfiguration)GUIConfiguration.getInstance()).DefaultScheduleSearchLength);
+            EndSearchDate = StartSearchDate.AddDays(GUIConfiguration.getInstance().DefaultScheduleSearchLength);
 
             // The calendar's active day follows the search start so the results are shown on that
             // day.
@@ -308,7 +308,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             // 4, and from Sunday (0) it is 7, a full week ahead.
             int daysOffset = (daysFromSunday - 7) * -1;
             StartSearchDate = ultraCalendarInfo1.ActiveDay.Date.AddDays(daysOffset);
-            EndSearchDate = StartSearchDate.AddDays(((SystemConfiguration)GUIConfiguration.getInstance()).DefaultScheduleSearchLength);
+            EndSearchDate = StartSearchDate.AddDays(GUIConfiguration.getInstance().DefaultScheduleSearchLength);
 
             Day jumpDay = ultraCalendarInfo1.GetDay(StartSearchDate, true);
             ultraCalendarInfo1.ActiveDay = jumpDay;
@@ -326,9 +326,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             StartSearchDate = ultraCalendarInfo1.ActiveDay.Date.AddMonths(1).AddDays(daysOffset);
             // The month jump searches at least 30 days, or the configured search length if that is
             // longer.
-            if (((SystemConfiguration)GUIConfiguration.getInstance()).DefaultScheduleSearchLength > minLengthInDays)
+            if (GUIConfiguration.getInstance().DefaultScheduleSearchLength > minLengthInDays)
             {
-                minLengthInDays = ((SystemConfiguration)GUIConfiguration.getInstance()).DefaultScheduleSearchLength;
+                minLengthInDays = GUIConfiguration.getInstance().DefaultScheduleSearchLength;
             }
             EndSearchDate = StartSearchDate.AddDays(minLengthInDays);
 
@@ -345,7 +345,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             // The year jump starts 365 days after the active day and ends 365 plus the search
             // length after it, so a leap year ends one calendar day short of the same date.
             StartSearchDate = ultraCalendarInfo1.ActiveDay.Date.AddDays(minLengthInDays);
-            minLengthInDays += ((SystemConfiguration)GUIConfiguration.getInstance()).DefaultScheduleSearchLength;
+            minLengthInDays += GUIConfiguration.getInstance().DefaultScheduleSearchLength;
             EndSearchDate = ultraCalendarInfo1.ActiveDay.Date.AddDays(minLengthInDays);
 
             Day jumpDay = ultraCalendarInfo1.GetDay(StartSearchDate, true);
@@ -390,7 +390,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             lstOfModalities.Clear();
 
             lstOfModalities = Modalities_getListOfValidModalityDecimals();
-            AllowedBookingTimeSpanGap = ((SystemConfiguration)GUIConfiguration.getInstance()).AllowedBookingTimeSpanGap;
+            AllowedBookingTimeSpanGap = GUIConfiguration.getInstance().AllowedBookingTimeSpanGap;
 
             Thread thrd;
 
@@ -530,7 +530,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                         }
                     }
 
-                    bool useStudyModalityPriorities = ((SystemConfiguration)GUIConfiguration.getInstance()).UseStudyModalityPriorities;
+                    bool useStudyModalityPriorities = GUIConfiguration.getInstance().UseStudyModalityPriorities;
                     try
                     {
                         if (log4netLogger.IsDebugEnabled) log4netLogger.Debug("Search.cs Search_btnSuggest_Click Creating the FullSearch instance");
@@ -547,11 +547,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
                     if (perfLogger.IsInfoEnabled) perfLogger.InfoFormat("Search parameters are: Start_date = {0}; end_date = {1}; sps_codes = {2}; number of modalities = {3}; Using modality priorities = {4},0", new object[] { this.StartSearchDate, this.EndSearchDate, String.Join("-", spsCodes.Select(code => code.ToString()).ToArray()), modalitiesForSearch.Length, (useStudyModalityPriorities && !mOverrideSchedulingPriority) });
                     FullSearch fullSearch = fullSearchCA.GetFullSearch(spsCodes.ToArray(), this.SchedulingSettingsState.ModalityScheduleGroupKey, mMsg, modalitiesForSearch, mPatientFutureExams,
-                                                                         useStudyModalityPriorities && !mOverrideSchedulingPriority, (SystemConfiguration)GUIConfiguration.getInstance());
+                                                                         useStudyModalityPriorities && !mOverrideSchedulingPriority, GUIConfiguration.getInstance());
                     // Resource priorities apply only when configured, not ignored for this
                     // control, and at least one resource requirement exists; a null requirement
                     // list leaves them off.
-                    fullSearch.UseStudyResourcePriorities = ((SystemConfiguration)GUIConfiguration.getInstance()).UseStudyResourcePriorities && !IgnoreResourcePriorites && resourceRequirements != null && resourceRequirements.Count > 0;
+                    fullSearch.UseStudyResourcePriorities = GUIConfiguration.getInstance().UseStudyResourcePriorities && !IgnoreResourcePriorites && resourceRequirements != null && resourceRequirements.Count > 0;
 
                     var sharedModalities = getSharedModalities(this.SchedulingSettingsState.ModalityScheduleGroupKey, mMsg, modalitiesForSearch, spsCodes);
                     var sameServer = chkKeepSameHospital.Checked;
@@ -595,7 +595,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                         {
                             if (log4netLogger.IsWarnEnabled) log4netLogger.Warn("Search.cs Search_btnSuggest_Click search consecutive did not return any results");
                             // Do we want to search for nonconsecutive times
-                            if (!((SystemConfiguration)GUIConfiguration.getInstance()).AutoSearchNonconsecutiveTime)
+                            if (!GUIConfiguration.getInstance().AutoSearchNonconsecutiveTime)
                             {
                                 closeProgressBar(thrd);
 
@@ -745,7 +745,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                         0, 0, 0);
                 }
 
-                this.EndSearchDate = this.StartSearchDate.AddDays(((SystemConfiguration)GUIConfiguration.getInstance()).DefaultScheduleSearchLength);
+                this.EndSearchDate = this.StartSearchDate.AddDays(GUIConfiguration.getInstance().DefaultScheduleSearchLength);
             }
         }
 

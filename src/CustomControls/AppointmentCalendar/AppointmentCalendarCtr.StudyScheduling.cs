@@ -572,7 +572,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     {
                         // This is the last fallback when neither the row nor the code table has a
                         // duration.
-                        int studyMinSetting = ((SystemConfiguration) GUIConfiguration.getInstance()).MinimumStudyDuration;
+                        int studyMinSetting = GUIConfiguration.getInstance().MinimumStudyDuration;
                         duration = studyMinSetting;
                     }
                     else
@@ -645,7 +645,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                     // Every item beyond the first adds a percentage of the base duration. For
                     // example, a base of 30 with 3 items and a 10 percent modifier gives 30 + 2 ×
                     // 3 = 36.
-                    duration = duration + (itemRows.Length - 1) * (duration * (((SystemConfiguration) GUIConfiguration.getInstance()).StudyDurationPercentModifier / 100));
+                    duration = duration + (itemRows.Length - 1) * (duration * (GUIConfiguration.getInstance().StudyDurationPercentModifier / 100));
                 }
             }
 

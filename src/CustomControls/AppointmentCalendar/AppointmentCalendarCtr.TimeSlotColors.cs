@@ -219,7 +219,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 if (dr.Length != 0)
                 {
                     AvailabilityIndicator.AVAILABILITY_INDICATORRow dRow = null;
-                    dRow = ProcedureCodePickerCtr.mAvailabilityIndicator.AVAILABILITY_INDICATOR.FindByAVAILABILITY_INDICATOR_KEY((decimal)((SystemConfiguration)GUIConfiguration.getInstance()).DefHolidayIndKey);
+                    dRow = ProcedureCodePickerCtr.mAvailabilityIndicator.AVAILABILITY_INDICATOR.FindByAVAILABILITY_INDICATOR_KEY((decimal)GUIConfiguration.getInstance().DefHolidayIndKey);
                     if (dRow != null)
                     {
                         colorNew = GetColor(dRow);
@@ -607,7 +607,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             {
                 
                 AvailabilityIndicator.AVAILABILITY_INDICATORRow dRow = null;
-                dRow = ProcedureCodePickerCtr.mAvailabilityIndicator.AVAILABILITY_INDICATOR.FindByAVAILABILITY_INDICATOR_KEY((decimal)((SystemConfiguration)GUIConfiguration.getInstance()).DefHolidayIndKey);
+                dRow = ProcedureCodePickerCtr.mAvailabilityIndicator.AVAILABILITY_INDICATOR.FindByAVAILABILITY_INDICATOR_KEY((decimal)GUIConfiguration.getInstance().DefHolidayIndKey);
                 if (dRow != null)
                 {
                     colorNew = GetColor(dRow);

@@ -88,11 +88,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             // the workday, converted to local time, so the casts below never see null.
             if (udtStartTime.Value == null)
             {
-                udtStartTime.Value = DateTimeUtil.ConvertToLocalTime(((SystemConfiguration)GUIConfiguration.getInstance()).DefaultStartOfWorkDayTime.ToString());
+                udtStartTime.Value = DateTimeUtil.ConvertToLocalTime(GUIConfiguration.getInstance().DefaultStartOfWorkDayTime.ToString());
             }
             if (udtEndTime.Value == null)
             {
-                udtEndTime.Value = DateTimeUtil.ConvertToLocalTime(((SystemConfiguration)GUIConfiguration.getInstance()).DefaultEndOfWorkDayTime.ToString());
+                udtEndTime.Value = DateTimeUtil.ConvertToLocalTime(GUIConfiguration.getInstance().DefaultEndOfWorkDayTime.ToString());
             }
 
             DateTime newStartTime = (DateTime)udtStartTime.Value;
@@ -259,7 +259,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 {
                     Day day = ultraCalendarInfo1.GetDay(activeDay, true);
                     ultraCalendarInfo1.ActiveDay = day;
-                    if (((SystemConfiguration)GUIConfiguration.getInstance()).CalendarScrollToStartWorkDayStartTime)
+                    if (GUIConfiguration.getInstance().CalendarScrollToStartWorkDayStartTime)
                         ScrollToDefaultWorkdayStartTime(day);
                 }
             }
@@ -279,7 +279,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                 return;
             }
 
-            string time = DateTimeUtil.ConvertToLocalTime(((SystemConfiguration)GUIConfiguration.getInstance()).DefaultStartOfWorkDayTime.ToString());
+            string time = DateTimeUtil.ConvertToLocalTime(GUIConfiguration.getInstance().DefaultStartOfWorkDayTime.ToString());
             day = d.Date;
             // Builds the workday start by joining the date and the time text, then parsing with
             // the current culture's short date pattern plus the system time format. The parse
@@ -628,7 +628,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
             ultraCalendarInfo1.ActiveDay = day;
 
-            if (((SystemConfiguration)GUIConfiguration.getInstance()).CalendarScrollToStartWorkDayStartTime)
+            if (GUIConfiguration.getInstance().CalendarScrollToStartWorkDayStartTime)
                 ScrollToDefaultWorkdayStartTime(day);
         }
 
@@ -848,7 +848,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             ArrayList modalitiesSortedByPriority = null;            
             // Priority ordering applies only when the configuration enables it and no override is
             // set. If no priority list is returned, the code falls back to type order.
-            if (((SystemConfiguration)GUIConfiguration.getInstance()).UseStudyModalityPriorities && !mOverrideSchedulingPriority)
+            if (GUIConfiguration.getInstance().UseStudyModalityPriorities && !mOverrideSchedulingPriority)
             {
                 modalitiesSortedByPriority = Modalities_GetModalitiesSortedByPriority();
             }

@@ -183,7 +183,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             AppointmentAvailibityCtrl.udvAvailability.CreationFilter = new ExceptionIndicatorDay(mAvailabilityExceptionsByModality);
             // DefAvailabilityFutureDays counts days including the start day, hence the -1. With 7
             // and From = the 1st, To becomes the 7th.
-            AppointmentAvailibityCtrl.dtAvailabilityTo.Value = AppointmentAvailibityCtrl.dtAvailabilityFrom.DateTime.AddDays(((SystemConfiguration)GUIConfiguration.getInstance()).DefAvailabilityFutureDays - 1);
+            AppointmentAvailibityCtrl.dtAvailabilityTo.Value = AppointmentAvailibityCtrl.dtAvailabilityFrom.DateTime.AddDays(GUIConfiguration.getInstance().DefAvailabilityFutureDays - 1);
             // Maximum will be 14 days ahead, regardless of configuration
             AppointmentAvailibityCtrl.dtAvailabilityTo.MaxDate = AppointmentAvailibityCtrl.dtAvailabilityFrom.DateTime.AddDays(13);
 
@@ -321,7 +321,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             if (AppointmentAvailibityCtrl.cbStudyList.SelectedItem == null)
                 return;
 
-            string displayValue = ((SystemConfiguration)GUIConfiguration.getInstance()).DisplayedModalityColumnValue.ToUpper();
+            string displayValue = GUIConfiguration.getInstance().DisplayedModalityColumnValue.ToUpper();
 
             TabControl tabModality = AppointmentAvailibityCtrl.tabControl1; 
             // The tab control is hidden while tabs are rebuilt and panels moved, and shown again

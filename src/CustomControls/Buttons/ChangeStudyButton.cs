@@ -354,7 +354,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                 Suppressor.getInstance().unSuppressAndLoadCtrs();              
 
                 // Update the sps only if configured to
-                if (((SystemConfiguration)GUIConfiguration.getInstance()).UpdateSPSOnChangeStudy)
+                if (GUIConfiguration.getInstance().UpdateSPSOnChangeStudy)
                 {
                     for (int i = spsDetail.SPS_ITEM.Rows.Count - 1; i >= 0; i--)
                     {

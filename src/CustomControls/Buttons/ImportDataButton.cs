@@ -256,7 +256,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                                     if (containingControl.Controls.Count > 0)
                                     {
                                         SetValuesInCurrentDSC(containingControl, newDSC, dw);
-                                        if (((SystemConfiguration)GUIConfiguration.getInstance()).ExtendAuditingForMU)
+                                        if (GUIConfiguration.getInstance().ExtendAuditingForMU)
                                         {
                                             string auditInfo = "Import Data Button {0} has copied data successfully on {1} DataWindow.";
                                             (RISDataStore.getInstance() as ServiceWse).importDataButtonAudit(oldDSC.PATIENT[0].PATIENT_PERSON_KEY,auditInfo, new string[] { this.Name, dw.Name });

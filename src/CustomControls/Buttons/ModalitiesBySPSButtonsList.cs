@@ -44,7 +44,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
             // afterwards places the next button directly below without shifting earlier ones.
             System.Drawing.Point loc = new System.Drawing.Point(-1, 1);
 
-            var modalityDisplayName = ((SystemConfiguration)GUIConfiguration.getInstance()).ModalityDisplayNameForWalkIn;
+            var modalityDisplayName = GUIConfiguration.getInstance().ModalityDisplayNameForWalkIn;
 
             // TabIndex follows this sorted order, so keyboard order matches the on-screen order.
             modalityRows = modalityRows.OrderBy(x=>x.DESCRIPTION).ToList();

@@ -351,7 +351,7 @@ namespace DataWindow.dw
             //
             this.mtbFaxNumber1.AccessibleName = "DW.EditAddress";
             this.mtbFaxNumber1.AccessibleRole = System.Windows.Forms.AccessibleRole.None;
-            this.mtbFaxNumber1.Mask = ((Velneto.RISr2.Configuration.SystemConfiguration)Velneto.RISr2.r2Common.Utils.GUIConfiguration.getInstance()).FaxNumberMask;
+            this.mtbFaxNumber1.Mask = Velneto.RISr2.r2Common.Utils.GUIConfiguration.getInstance().FaxNumberMask;
             this.fieldInfoProvider.SetDataLoadingEnabled(this.mtbFaxNumber1, false);
             this.fieldInfoProvider.SetDataSavingEnabled(this.mtbFaxNumber1, false);
             this.fieldInfoProvider.SetDataSet(this.mtbFaxNumber1, "ApplicationUser");

@@ -94,7 +94,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
             // Increment bar spacing comes from the shared system configuration, so every instance
             // uses the same value.
-            udvAvailability.CalendarIncrementBarInterval = ((SystemConfiguration)GUIConfiguration.getInstance()).CalendarIncrementBarInterval;
+            udvAvailability.CalendarIncrementBarInterval = GUIConfiguration.getInstance().CalendarIncrementBarInterval;
 
             // The popup picks its own side and hides itself after a delay of 2000, and the caption
             // has no margin.

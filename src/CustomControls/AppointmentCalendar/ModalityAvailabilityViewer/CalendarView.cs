@@ -156,7 +156,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
             PrevColourExcpetionString = string.Empty;
             if (!decimal.TryParse(ownerKey, out modalityKey))
                 return Unavailable();
-            var configuration = (SystemConfiguration)GUIConfiguration.getInstance();
+            var configuration = GUIConfiguration.getInstance();
             if (ProcedureCodePickerCtr.mHolidayReadOnly.HOLIDAY.Select("ACTIVE = 'Y'").Any(r => ((DateTime)r["HOLIDAY_DATE"]).Date == time.Date))
                 return Indicator(configuration.DefHolidayIndKey);
             Modality.MODALITYRow room = ProcedureCodePickerCtr.mModality.MODALITY.FindByMODALITY_KEY(modalityKey);

@@ -522,7 +522,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.ICD
 
             bool bDefaultSchemeSet = false;
             // A configured key of -1 means the first active scheme is the default.
-            decimal decDefaultSchemeFromConfigFile = ((SystemConfiguration)GUIConfiguration.getInstance()).ICDSearchDefaultCodingSchemeKey;
+            decimal decDefaultSchemeFromConfigFile = GUIConfiguration.getInstance().ICDSearchDefaultCodingSchemeKey;
 
             foreach (DataRow drow in dsCodingSchemes.CODING_SCHEME.Select(dsCodingSchemes.CODING_SCHEME.ACTIVEColumn.ColumnName + " = 'Y'"))
             {

@@ -46,7 +46,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Providers.Strategy.SchedulerSt
             for (int i = 1; i < mOriginalResources.Columns.Count; i++)
             {
                 if (mOriginalResources.Columns[i].ColumnName == "Location" ||
-                    (((SystemConfiguration)GUIConfiguration.getInstance()).UseStudyResourcePriorities && mOriginalResources.Columns[i].ColumnName == "PRIORITY"))
+                    (GUIConfiguration.getInstance().UseStudyResourcePriorities && mOriginalResources.Columns[i].ColumnName == "PRIORITY"))
                     continue;
 
                 Columns[i - 1] = mOriginalResources.Columns[i].ColumnName;

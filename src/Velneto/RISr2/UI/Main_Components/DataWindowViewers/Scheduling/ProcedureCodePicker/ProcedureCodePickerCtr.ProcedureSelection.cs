@@ -192,7 +192,7 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
                                 this.listProtocols.Items.Clear();
                                 char c = 'A';
                                 bool useNewCodes = true;
-                                if (!((Configuration.SystemConfiguration)GUIConfiguration.getInstance()).IsScheduleProcedurePickerAbc123PrefixsEnabled)
+                                if (!GUIConfiguration.getInstance().IsScheduleProcedurePickerAbc123PrefixsEnabled)
                                 {
                                     useNewCodes = false;
                                 }

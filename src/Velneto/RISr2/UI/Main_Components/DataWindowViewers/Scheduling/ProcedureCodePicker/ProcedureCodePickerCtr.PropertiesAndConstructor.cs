@@ -247,7 +247,7 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
                     // Unless the selection mode is "None", only one protocol can stay checked. The
                     // handler is detached around each uncheck so those unchecks do not re-enter
                     // this method and remove their protocols from mData one by one.
-                    if (((SystemConfiguration)GUIConfiguration.getInstance()).ProtocolSelectionMode != "None")
+                    if (GUIConfiguration.getInstance().ProtocolSelectionMode != "None")
                     {
                         // while checking the item others are automatically unchecked.
                         foreach (ListViewItem itm in listProtocols.Items)
@@ -629,7 +629,7 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
             SPSCodes.SPS_CODERow aSPS_CODERow = spsCodes.SPS_CODE.FindBySPS_CODE_KEY(spsCodeKey);
 
             int preparationTimeOfProc = aSPS_CODERow.IsPREPARATION_TIMENull() ? 0 : (int)aSPS_CODERow.PREPARATION_TIME;
-            int minimumDuration = ((SystemConfiguration)GUIConfiguration.getInstance()).MinimumStudyDuration;
+            int minimumDuration = GUIConfiguration.getInstance().MinimumStudyDuration;
             int initDuration = duration;
 
             if (updateDuration)

@@ -228,7 +228,7 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
             {
                 cbxRPCodes.Items.Clear();
                 cbxRPCodes.Items.Add(new KeyValuePair { key = -1, value = "" }, "");
-                bool lettered = ((SystemConfiguration)GUIConfiguration.getInstance()).IsScheduleProcedurePickerAbc123PrefixsEnabled;
+                bool lettered = GUIConfiguration.getInstance().IsScheduleProcedurePickerAbc123PrefixsEnabled;
                 char letter = 'A';
                 foreach (RPCodes.RP_CODERow row in codes.RP_CODE.Select("ACTIVE = 'Y'", "DESCRIPTION"))
                 {
