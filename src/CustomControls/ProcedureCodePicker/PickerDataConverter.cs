@@ -153,7 +153,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ProcedureCodePi
 
                 // The fixed procedure code 999999999 marks a selection row for a step that has no
                 // procedure item.
-                r.PROCEDURE_CODE_KEY = 999999999;
+                r.PROCEDURE_CODE_KEY = InternalPickerData.NoProcedure;
 
                 if (sps.IsSERIES_SEQUENCE_IDNull())
                 {

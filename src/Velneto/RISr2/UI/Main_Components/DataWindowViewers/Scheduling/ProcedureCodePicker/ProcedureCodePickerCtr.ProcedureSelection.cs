@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.r2Common.Utils;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ProcedureCodePicker;
 
 namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker
 {
@@ -625,7 +626,7 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
                             // cleared.
                             if (mData.FindBy(SelectedRPCodeKey, kvpStudy.key, -1, -1) == null && this.mProcedureLevel != RISr2.Configuration.SystemConfiguration.ProcedureCodeLevel.Study)
                             {
-                                mData.AddUnique(SelectedRPCodeKey, kvpStudy.key, 999999999, protKey, orgKey, SelectedSeriesSeqId);
+                                mData.AddUnique(SelectedRPCodeKey, kvpStudy.key, InternalPickerData.NoProcedure, protKey, orgKey, SelectedSeriesSeqId);
                                 hasNoProc = false;
                             }
                         }

@@ -283,13 +283,13 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
                         {
                             // 999999999 is passed unchanged as the third key in both AddUnique
                             // calls.
-                            mData.AddUnique(rpCodeKey, this.SelectedSPSCodeKey, 999999999, protocolProperties.ProtocolKey, protocolProperties.OrgStructure, seriesSeqId);
+                            mData.AddUnique(rpCodeKey, this.SelectedSPSCodeKey, InternalPickerData.NoProcedure, protocolProperties.ProtocolKey, protocolProperties.OrgStructure, seriesSeqId);
                         }
                         else
                         {
                             // With no existing row, the current RP code key is used as it stands,
                             // not the value cleared for series mode.
-                            mData.AddUnique(SelectedRPCodeKey, this.SelectedSPSCodeKey, 999999999, protocolProperties.ProtocolKey, protocolProperties.OrgStructure, seriesSeqId);
+                            mData.AddUnique(SelectedRPCodeKey, this.SelectedSPSCodeKey, InternalPickerData.NoProcedure, protocolProperties.ProtocolKey, protocolProperties.OrgStructure, seriesSeqId);
                         }
                         if (itmcurr != null) itmcurr.Checked = true;
                     }
