@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase;
+using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons.PopupForms;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
@@ -175,19 +176,8 @@ namespace Tests.Controls
         public void TheACRCodesPickedTagThePPS()
         {
             PPSDetail pps = RISDataStore.getInstance().getRequestedProcedureDetails(500m).ppsDetail;
-            DataWindow dw = new DataWindow { Name = "PPSWindow", Size = new System.Drawing.Size(600, 400) };
-            DataGridTable grid = new DataGridTable { Name = "dgPPS" };
-            grid.TableStyles.Add(new DataGridTableStyle { MappingName = "PPS" });
             ACRCodePickerButton button = new ACRCodePickerButton { Name = "btnACR", LinkedDataGrid = "dgPPS" };
-            dw.Controls.Add(grid);
-            dw.Controls.Add(button);
-            dw.fieldInfoProvider.SetDataSet(grid, "PPSDetail");
-            dw.fieldInfoProvider.SetDataTable(grid, "PPS");
-            dw.fieldInfoProvider.SetField(grid, "");
-            mForm.Controls.Add(dw);
-            mForm.Show();
-            dw.LoadData(new ArrayList { pps });
-            button.GridButtonBase_Layout(button, null);
+            ShowPPSGrid(pps, button);
 
             bool picked = false;
             using (Timer timer = new Timer { Interval = 100 })
@@ -216,19 +206,8 @@ namespace Tests.Controls
         public void AnAnatomyOfAnotherBranchDropsThePathologyPickedBefore()
         {
             PPSDetail pps = RISDataStore.getInstance().getRequestedProcedureDetails(500m).ppsDetail;
-            DataWindow dw = new DataWindow { Name = "PPSWindow", Size = new System.Drawing.Size(600, 400) };
-            DataGridTable grid = new DataGridTable { Name = "dgPPS" };
-            grid.TableStyles.Add(new DataGridTableStyle { MappingName = "PPS" });
             ACRCodePickerButton button = new ACRCodePickerButton { Name = "btnACR", LinkedDataGrid = "dgPPS" };
-            dw.Controls.Add(grid);
-            dw.Controls.Add(button);
-            dw.fieldInfoProvider.SetDataSet(grid, "PPSDetail");
-            dw.fieldInfoProvider.SetDataTable(grid, "PPS");
-            dw.fieldInfoProvider.SetField(grid, "");
-            mForm.Controls.Add(dw);
-            mForm.Show();
-            dw.LoadData(new ArrayList { pps });
-            button.GridButtonBase_Layout(button, null);
+            ShowPPSGrid(pps, button);
 
             Assert.True(Dialogs.Answer<Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR.ACRPickerForm>(button.PerformClick, frm =>
             {
@@ -245,20 +224,8 @@ namespace Tests.Controls
         public void TheAngioCodePickedTagsThePPSBesideAnACRButton()
         {
             PPSDetail pps = RISDataStore.getInstance().getRequestedProcedureDetails(500m).ppsDetail;
-            DataWindow dw = new DataWindow { Name = "PPSWindow", Size = new System.Drawing.Size(600, 400) };
-            DataGridTable grid = new DataGridTable { Name = "dgPPS" };
-            grid.TableStyles.Add(new DataGridTableStyle { MappingName = "PPS" });
             ACRAngioPickerButton button = new ACRAngioPickerButton { Name = "btnAngio", LinkedDataGrid = "dgPPS" };
-            dw.Controls.Add(grid);
-            dw.Controls.Add(new ACRCodePickerButton { Name = "btnACR", LinkedDataGrid = "dgPPS" });
-            dw.Controls.Add(button);
-            dw.fieldInfoProvider.SetDataSet(grid, "PPSDetail");
-            dw.fieldInfoProvider.SetDataTable(grid, "PPS");
-            dw.fieldInfoProvider.SetField(grid, "");
-            mForm.Controls.Add(dw);
-            mForm.Show();
-            dw.LoadData(new ArrayList { pps });
-            button.GridButtonBase_Layout(button, null);
+            ShowPPSGrid(pps, new ACRCodePickerButton { Name = "btnACR", LinkedDataGrid = "dgPPS" }, button);
 
             Assert.True(Dialogs.Answer<Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR.ACRAngioForm>(button.PerformClick, frm =>
             {
@@ -274,22 +241,9 @@ namespace Tests.Controls
         public void TheACRPickersOnAnEmptyPPSGridTagNothing()
         {
             PPSDetail pps = new PPSDetail();
-            DataWindow dw = new DataWindow { Name = "PPSWindow", Size = new System.Drawing.Size(600, 400) };
-            DataGridTable grid = new DataGridTable { Name = "dgPPS" };
-            grid.TableStyles.Add(new DataGridTableStyle { MappingName = "PPS" });
             ACRCodePickerButton acr = new ACRCodePickerButton { Name = "btnACR", LinkedDataGrid = "dgPPS" };
             ACRAngioPickerButton angio = new ACRAngioPickerButton { Name = "btnAngio", LinkedDataGrid = "dgPPS" };
-            dw.Controls.Add(grid);
-            dw.Controls.Add(acr);
-            dw.Controls.Add(angio);
-            dw.fieldInfoProvider.SetDataSet(grid, "PPSDetail");
-            dw.fieldInfoProvider.SetDataTable(grid, "PPS");
-            dw.fieldInfoProvider.SetField(grid, "");
-            mForm.Controls.Add(dw);
-            mForm.Show();
-            dw.LoadData(new ArrayList { pps });
-            acr.GridButtonBase_Layout(acr, null);
-            angio.GridButtonBase_Layout(angio, null);
+            ShowPPSGrid(pps, acr, angio);
 
             Assert.True(Dialogs.Answer<Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.ACR.ACRPickerForm>(acr.PerformClick, frm =>
             {
@@ -302,6 +256,24 @@ namespace Tests.Controls
                 ((Button)frm.AcceptButton).PerformClick();
             }));
             Assert.Empty(pps.PPS_ACR_CODES);
+        }
+
+        // A window with the PPS grid of pps and the given grid buttons, shown and loaded; each button laid out on the grid.
+        private void ShowPPSGrid(PPSDetail pps, params GridButtonBase[] buttons)
+        {
+            DataWindow dw = new DataWindow { Name = "PPSWindow", Size = new System.Drawing.Size(600, 400) };
+            DataGridTable grid = new DataGridTable { Name = "dgPPS" };
+            grid.TableStyles.Add(new DataGridTableStyle { MappingName = "PPS" });
+            dw.Controls.Add(grid);
+            dw.Controls.AddRange(buttons);
+            dw.fieldInfoProvider.SetDataSet(grid, "PPSDetail");
+            dw.fieldInfoProvider.SetDataTable(grid, "PPS");
+            dw.fieldInfoProvider.SetField(grid, "");
+            mForm.Controls.Add(dw);
+            mForm.Show();
+            dw.LoadData(new ArrayList { pps });
+            foreach (GridButtonBase button in buttons)
+                button.GridButtonBase_Layout(button, null);
         }
 
         private static DataRow Row(DataTable t, params object[] values)

@@ -64,45 +64,10 @@ namespace Tests.Controls
             dropDown.Dispose();
 
             DataRow added = t.Rows.Find(1m);
+            Assert.Equal(DataRowState.Added, added.RowState); // a new row, so saved
             Assert.Equal("J18.9, Pneumonia, unspecified", added["DESCRIPTION"]);
             Assert.Equal("ICD10", added["CODING_SCHEME"]);
             Assert.Single(t.Select("INDICATION_CODE_KEY = 2", "", DataViewRowState.Deleted));
-        }
-
-        [Fact]
-        public void ACodeAddedInTheSearchPopupIsANewRowToSave()
-        {
-            DataSet ds = new DataSet("OrderIndications");
-            DataTable t = ds.Tables.Add("ORDER_INDICATION");
-            t.Columns.Add("INDICATION_CODE_KEY", typeof(decimal));
-            t.Columns.Add("DESCRIPTION", typeof(string));
-            t.Columns.Add("CODING_SCHEME", typeof(string));
-            t.PrimaryKey = new[] { t.Columns[0] };
-
-            DataWindow dw = new DataWindow { Name = "IndicationWindow", Size = new System.Drawing.Size(600, 400) };
-            DataGridTable grid = new DataGridTable { Name = "dgIndications" };
-            grid.TableStyles.Add(new DataGridTableStyle { MappingName = "ORDER_INDICATION" });
-            SearchButtonICD button = new SearchButtonICD { Name = "btnICD", Text = "ICD", LinkedDataGrid = "dgIndications", ICDKeyColumnName = "INDICATION_CODE_KEY", ICDDescriptionColumnName = "DESCRIPTION", ICDCodeSchemeColumnName = "CODING_SCHEME" };
-            dw.Controls.Add(grid);
-            dw.Controls.Add(button);
-            dw.fieldInfoProvider.SetDataSet(grid, "OrderIndications");
-            dw.fieldInfoProvider.SetDataTable(grid, "ORDER_INDICATION");
-            dw.fieldInfoProvider.SetField(grid, "");
-            mForm.Controls.Add(dw);
-            mForm.Show();
-            dw.LoadData(new ArrayList { ds });
-            button.GridButtonBase_Layout(button, null);
-
-            button.PerformClick();
-            ICDSearchControl search = Field<ICDSearchControl>(button, "m_frmSearch");
-            Field<TextBox>(search, "txtSearchText").Text = "Pneumonia";
-            Field<Button>(search, "btnSearch").PerformClick();
-            Field<Button>(Field<FlowLayoutPanel>(search, "flpSearchResults").Controls.OfType<ICDSearchItemControl>().Single(), "btnAdd").PerformClick();
-            Control dropDown = search.TopLevelControl;
-            Field<Button>(search, "btnClose").PerformClick();
-            dropDown.Dispose();
-
-            Assert.Equal(DataRowState.Added, t.Rows.Find(1m).RowState);
         }
     }
 }
