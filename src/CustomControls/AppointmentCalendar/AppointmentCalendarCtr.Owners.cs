@@ -811,11 +811,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
                             if (tempColor != bgClr && storedOwnerKey != decimal.MinValue)
                             {
                                 //TFS 130687
-                                if (tempColor == mColorUnavailable)
+                                if (tempColor == GetColorByIndicatorKey(mUnavailableIndicatorKey))
                                 {
-                                    tempColor = bgColor;
+                                    bgColor = bgClr;
                                 }
-                                else if (bgColor == mColorUnavailable)
+                                else if (bgColor == GetColorByIndicatorKey(mUnavailableIndicatorKey))
                                 {
                                     bgColor = tempColor;
                                 }
