@@ -613,8 +613,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
 
 		/// <summary>
 		/// Sets image 1, the error icon, on nodes whose validation panel fails and image 0 on the
-		/// rest. It returns false only when a node newly turns invalid, so a node that was already
-		/// flagged does not make the result false.
+		/// rest. It returns false when any node's panel fails, whether or not it was already flagged.
 		/// </summary>
 		public bool DoValidation(DataWindow dw)
 		{
@@ -651,8 +650,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
                             // Expands the ancestors so that the newly failing section is visible
                             // to the user.
                             kvp.Key.EnsureVisible();
-							valid = false;
 						}
+						valid = false;
 					}
 					else
 					{

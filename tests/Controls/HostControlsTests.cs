@@ -531,6 +531,7 @@ namespace Tests.Controls
             dw.LoadData(new ArrayList { user });
 
             Assert.False(sections.DoValidation(dw));
+            Assert.False(sections.DoValidation(dw));   // still failing: the node already flagged keeps it invalid
             Assert.Equal(1, sections.Nodes[0].ImageIndex);
             Assert.Equal(0, sections.Nodes[1].ImageIndex);
 
