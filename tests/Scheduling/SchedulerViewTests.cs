@@ -175,6 +175,10 @@ namespace Tests.Scheduling
                 Assert.Contains(overview.UCAvailabilityInfo.Owners.Cast<Owner>(), o => o.Key == Monday.AddDays(6).Ticks + "~1");
                 Owner monday = overview.UCAvailabilityInfo.Owners[mondayColumn];
                 Assert.Contains(overview.UCAvailabilityInfo.Appointments.Cast<Appointment>(), a => a.Owner == monday && a.StartDateTime.TimeOfDay == TimeSpan.FromHours(9));
+                // a slot picked on the bar interval (Tuesday 10:30) books the study there
+                DateTime slot = Monday.AddDays(1).AddHours(10).AddMinutes(30);
+                typeof(AppointmentCalendarCtr).GetMethod("createAppointment", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(calendar, new object[] { slot, "1" });
+                Assert.Contains(DayBoard(calendar).CalendarInfo.Appointments.Cast<Appointment>(), a => a.StartDateTime == slot);
             }
         }
 

@@ -414,18 +414,18 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
             DateTime before = StartDate;
             int adjust;
-            int remainder = 0;
+            int remainder = before.Minute;
             int mins = before.Minute;
             // before1 rounds the start down to the bar interval and after1 rounds it up. Example:
             // with a 15-minute interval, 10:07 gives 10:00 and 10:15. A start already on the
-            // interval leaves remainder at 0, so both move back to the start of the hour.
+            // interval keeps its minute, so both stay at the start.
             while ((mins % calTimeSlots.CalendarIncrementBarInterval) != 0) {
                 mins--;
                 remainder = mins;
             }
             adjust = remainder - before.Minute;
             DateTime before1 = before.AddMinutes(adjust);
-            remainder = 0;
+            remainder = before.Minute;
             int mins1 = before.Minute;
             while ((mins1 % calTimeSlots.CalendarIncrementBarInterval) != 0) {
                 mins1++;
