@@ -127,11 +127,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 									Logger.Log(decimal.Parse("101585"), "LoadApts_LoadDayImp() - in foreach on datarows (OneToN)");
 
 									DateTime start = (DateTime)row[DSDetails.SPSDetail.SPS.START_DATETIMEColumn.ColumnName];
-									// Only rows whose start falls on the same day-of-month as
-									// dateTime or the one before are kept. Only Day is compared,
-									// so for the 15th, starts on the 14th or 15th pass whatever
-									// their month.
-									if (start.Day != dateTime.Day && start.Day != (dateTime.Day - 1))
+									// Only rows whose start falls on the date of dateTime or the
+									// one before are kept, across a month's end too.
+									if (start.Date != dateTime.Date && start.Date != dateTime.Date.AddDays(-1))
 									{
 										// Drawing these appointments leads to the last loaded day being added to.
 										Logger.Log(decimal.Parse("101585"), "LoadApts_LoadDayImp() - tested the start day vs the datetime, calling continue...");
@@ -175,7 +173,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 										// Bookings that began the previous day or run into the
 										// next are recorded so they can be handled as overnight
 										// bookings.
-										if (start.Day == (dateTime.Day - 1) || end.Day == (dateTime.Day + 1))
+										if (start.Date == dateTime.Date.AddDays(-1) || end.Date == dateTime.Date.AddDays(1))
 										{
 											ListOfAptsThatStartedYesterday.Add(spsID);
 										}
@@ -194,7 +192,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 								Logger.Log(decimal.Parse("101585"), "LoadApts_LoadDayImp() - in foreach on datarows (not OneToN)");
 
 								DateTime start = (DateTime)row[DSDetails.SPSDetail.SPS.START_DATETIMEColumn.ColumnName];
-								if (start.Day != dateTime.Day && start.Day != (dateTime.Day - 1))
+								if (start.Date != dateTime.Date && start.Date != dateTime.Date.AddDays(-1))
 								{
 									// Drawing these appointments leads to the last loaded day being added to.
 									Logger.Log(decimal.Parse("101585"), "LoadApts_LoadDayImp() - tested the start day vs the datetime, calling continue...");
@@ -216,7 +214,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 								{
 									Util_AddApt(start, end, row[DSDetails.Modality.MODALITY.MODALITY_KEYColumn.ColumnName].ToString(), aptColor, desc, "", reqID, spsID);
 
-									if (start.Day == (dateTime.Day - 1) || end.Day == (dateTime.Day + 1))
+									if (start.Date == dateTime.Date.AddDays(-1) || end.Date == dateTime.Date.AddDays(1))
 									{
 										ListOfAptsThatStartedYesterday.Add(spsID);
 									}
