@@ -363,6 +363,41 @@ namespace Tests.Controls
             Assert.Equal(12m, box.SelectedKey);
         }
 
+        // A person's change heard from the server waits while a search holds the flat table, then comes into it.
+        [Fact]
+        public void AServerChangeComesIntoTheFlatTableOnlyWhenNoSearchHoldsIt()
+        {
+            UserContext.getInstance().Login("admin", "");
+            DataTable flat = BaseDataSetSearch.GetPersonResource(null, null);
+            object held = typeof(BaseDataSetSearch).GetField("initLockingObject", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+            Action<string> rename = name =>
+            {
+                var people = (PersonResource)RISDataStore.getInstance().getLookupTable(new PersonResource().DataSetName).Copy();
+                people.PERSON.FindByPERSON_KEY(101m).LAST_NAME = name;
+                RISDataStore.getInstance().updateLookupTable(people.GetChanges());
+            };
+            Func<string, double, bool> shows = (name, seconds) =>
+            {
+                for (DateTime until = DateTime.Now.AddSeconds(seconds); DateTime.Now < until; System.Threading.Thread.Sleep(20), Application.DoEvents())
+                    lock (held) if ((string)flat.Select("PERSON_KEY = 101")[0]["LAST_NAME"] == name) return true;
+                return false;
+            };
+            try
+            {
+                lock (held)
+                {
+                    rename("Jonas");
+                    Assert.False(shows("Jonas", 1));
+                }
+                Assert.True(shows("Jonas", 5));
+            }
+            finally
+            {
+                rename("Jones");
+                Assert.True(shows("Jones", 5));
+            }
+        }
+
         [Fact]
         public void AMultiTableSetIsSearchedInACopyOfItsPrimaryTableAlone()
         {

@@ -312,10 +312,14 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
                         // set fetched above is used to fill in the person or resource columns that
                         // a new row needs.
                         deltaDataSet = ((ServiceWse)RISDataStore.getInstance()).getLookupTable(DSDetails.PersonResource.DataSetName, mPrevlastUpdatedDtCoreDS);
-                        UpdateFlatPersonResource(deltaDataSet, origServerDataSet);
+                        // The flat table is changed under the lock its readers and rebuilds take.
+                        lock (initLockingObject)
+                        {
+                            UpdateFlatPersonResource(deltaDataSet, origServerDataSet);
 
-                        //save the last modified date as cached date
-                        mPrevlastUpdatedDtCoreDS = dtUpdatedDSLastUpdated;
+                            //save the last modified date as cached date
+                            mPrevlastUpdatedDtCoreDS = dtUpdatedDSLastUpdated;
+                        }
 
                         if (perfLogger.IsDebugEnabled) perfLogger.DebugFormat("UpdatePersonResourceFromSignalR - Ended, {0}", (Environment.TickCount - startTime));
                     }
@@ -899,9 +903,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
                         if (spLogger.IsErrorEnabled) spLogger.ErrorFormat("An extension column was added or removed from one of the tables in PersonResource - rebuilding the table.");
                         // The cache must be cleared first, because InitPersonResourceFlatTable
                         // builds only when it is null.
-                        mCachedJoinedPersonResourceDS = null;
-                        InitPersonResourceFlatTable();
-                        return mCachedJoinedPersonResourceDS;
+                        lock (initLockingObject)
+                        {
+                            mCachedJoinedPersonResourceDS = null;
+                            InitPersonResourceFlatTable();
+                            return mCachedJoinedPersonResourceDS;
+                        }
                     }
                 }
                 else if (FailedOnLoginInit)
