@@ -87,6 +87,41 @@ namespace Tests.Scheduling
             }
         }
 
+        // Series: a step of the CT head follow-up (two procedures) unchecked in the picker leaves the saved detail
+        // with its SPS and items, though the second step keeps the same study and procedures.
+        [Fact]
+        public void AnUncheckedSeriesStepLeavesTheSavedDetail()
+        {
+            UserContext.getInstance().Login("admin", "");
+            var spsDetail = RISDataStore.getInstance().getSPSDetails(600).spsDetail;
+            spsDetail.REQUESTED_PROCEDURE[0].STUDY_SERIES_KEY = 1;
+            spsDetail.SPS[0].SERIES_SEQUENCE_ID = 1;
+            var second = spsDetail.SPS.NewSPSRow();
+            second.SPS_CODE_KEY = 1; second.REQUESTED_PROCEDURE_ID = 500; second.SERIES_SEQUENCE_ID = 2; second.DURATION = 15;
+            spsDetail.SPS.AddSPSRow(second);
+            foreach (var (spsId, procedure) in new[] { (600m, 3m), (second.SPS_ID, 1m), (second.SPS_ID, 3m) })
+            {
+                var item = spsDetail.SPS_ITEM.NewSPS_ITEMRow();
+                item.SPS_ID = spsId; item.PROCEDURE_CODE_KEY = procedure; item.SEQUENCE_ID = 1;
+                spsDetail.SPS_ITEM.AddSPS_ITEMRow(item);
+            }
+            using (var form = new SchedulingForm())
+            {
+                var picker = new ProcedureCodePickerCtr { Dock = DockStyle.Fill };
+                picker.SetSPSDetail(spsDetail);
+                form.Controls.Add(picker);
+                form.Show();
+                Application.DoEvents();
+                foreach (var row in picker.InternalPickerData.OrderSelection.Select("SPS_CODE_KEY = 1 AND SERIES_SEQ_ID = 1"))
+                    row.Delete(); // as unchecking the study of step 1 does
+
+                var saved = picker.GetSPSDetail(true);
+                Assert.Empty(saved.SPS.Select("SPS_ID = 600"));
+                Assert.Empty(saved.SPS_ITEM.Select("SPS_ID = 600"));
+                Assert.Equal(2, saved.SPS_ITEM.Select("SPS_ID = " + second.SPS_ID).Length);
+            }
+        }
+
         // Series: once signed in, the picker reads the server's screen design and shows its series group's button;
         // for an order on version 1 of the CT head follow-up, the group's list keeps version 1 and warns once that
         // newer versions (2 and 3) exist.

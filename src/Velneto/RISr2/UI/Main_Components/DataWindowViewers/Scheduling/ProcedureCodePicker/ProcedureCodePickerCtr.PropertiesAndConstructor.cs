@@ -136,9 +136,8 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
                 PickerDataConverter.MergeChanges(mSPSDetailInternal, mData);
 
                 // Walks the SPS rows from last to first so deleting a row does not shift the ones
-                // still to visit. The loop stops before index 0, so the first SPS row is never
-                // removed here even when it has no matching selection.
-                for (int intI = mSPSDetailInternal.SPS.Rows.Count - 1; intI > 0; intI--)
+                // still to visit.
+                for (int intI = mSPSDetailInternal.SPS.Rows.Count - 1; intI >= 0; intI--)
                 {
                     SPSDetail.SPSRow aSPSrow = mSPSDetailInternal.SPS[intI];
                     // Rows already marked deleted by the merge are skipped, because reading their
@@ -155,13 +154,12 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
 
                         if (dataRows.Length == 0)
                         {
-                            // Any SPS_ITEM row linked by SPS_ID is deleted along with the SPS row.
-                            // Only the first match is deleted.
+                            // Every SPS_ITEM row linked by SPS_ID is deleted along with the SPS row.
                             SPSDetail.SPS_ITEMRow[] aSPS_ITEMrows = (SPSDetail.SPS_ITEMRow[])mSPSDetailInternal.SPS_ITEM.Select(mSPSDetailInternal.SPS_ITEM.SPS_IDColumn.ColumnName + " = " + aSPSrow.SPS_ID);
 
-                            if (aSPS_ITEMrows.Length > 0)
+                            foreach (SPSDetail.SPS_ITEMRow aSPS_ITEMrow in aSPS_ITEMrows)
                             {
-                                aSPS_ITEMrows[0].Delete();
+                                aSPS_ITEMrow.Delete();
                             }
 
                             aSPSrow.Delete();
