@@ -87,6 +87,30 @@ namespace Tests.Scheduling
             }
         }
 
+        // With protocols shown, the "Show favorites by default" menu item switches the favourites check box.
+        [Fact]
+        public void FavoritesMenuItemSwitchesTheFavoritesCheckBox()
+        {
+            UserContext.getInstance().Login("admin", "");
+            Settings.Values["ProtocolSelectionMode"] = "Manual";
+            try
+            {
+                using (var form = new SchedulingForm())
+                {
+                    var picker = new ProcedureCodePickerCtr { Dock = DockStyle.Fill };
+                    form.Controls.Add(picker);
+                    form.Show();
+                    Application.DoEvents();
+                    picker.Field<ToolStripMenuItem>("showOnlyFavoritesToolStripMenuItem").Checked = true;
+                    Assert.True(picker.Field<CheckBox>("checkBoxShowOnlyFavorites").Checked);
+                }
+            }
+            finally
+            {
+                Settings.Values["ProtocolSelectionMode"] = "None";
+            }
+        }
+
         // Series: a step of the CT head follow-up (two procedures) unchecked in the picker leaves the saved detail
         // with its SPS and items, though the second step keeps the same study and procedures.
         [Fact]

@@ -710,12 +710,13 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
 
                 checkBoxShowOnlyFavorites.Checked = ProtocolHelper.IsShowFavoriteByDefault();
                 
+                // The handler is detached while the check state is set, so setting the default
+                // does not trigger the handler; the user's later toggles do.
+                showOnlyFavoritesToolStripMenuItem.CheckedChanged -= showFavoritesByDefaultToolStripMenuItem_CheckedChanged;
                 showOnlyFavoritesToolStripMenuItem.CheckState = CheckState.Unchecked;
                 if (ProtocolHelper.IsShowFavoriteByDefault())
                     showOnlyFavoritesToolStripMenuItem.CheckState = CheckState.Checked;
-                // The handler is detached after the check state is set, so setting the default
-                // does not trigger the handler.
-                showOnlyFavoritesToolStripMenuItem.CheckedChanged -= showFavoritesByDefaultToolStripMenuItem_CheckedChanged;
+                showOnlyFavoritesToolStripMenuItem.CheckedChanged += showFavoritesByDefaultToolStripMenuItem_CheckedChanged;
             }
 
             if (!this.DesignMode)
