@@ -147,8 +147,8 @@ namespace Tests.Scheduling
         }
 
         // Series: once signed in, the picker reads the server's screen design and shows its series group's button;
-        // for an order on version 1 of the CT head follow-up, the group's list keeps version 1 and warns once that
-        // newer versions (2 and 3) exist.
+        // for an order on version 1 of the CT head follow-up, the group's list keeps version 1 (and the blank child
+        // series) and warns once that newer versions (2 and 3) exist.
         [Fact]
         public void SeriesButtonListsTheGroupsSeriesAndWarnsOnceOfANewerVersion()
         {
@@ -169,7 +169,7 @@ namespace Tests.Scheduling
                     series.PerformClick();
                 Assert.Equal(new[] { "You are currently using an older version of the Series CT head follow-up (version 3)." }, warnings);
                 var combo = (UltraComboEditor)typeof(ProcedureCodePickerCtr).GetField("cbxRPCodes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker);
-                Assert.Equal(new object[] { 1m }, combo.Items.Cast<Infragistics.Win.ValueListItem>().Skip(1).Select(i => i.DataValue));
+                Assert.Equal(new object[] { 1m, -1m }, combo.Items.Cast<Infragistics.Win.ValueListItem>().Skip(1).Select(i => i.DataValue));
             }
         }
     }

@@ -252,7 +252,7 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
     /// <summary>
     /// Returns every version of each series named in the group, matched by name. A version is
     /// marked inactive when any of its items uses an SPS code outside GetSPSCodesToDisplay, or when
-    /// it has no items at all.
+    /// it has no items at all. When none of them is a child series (a negative key), a blank one is added.
     /// </summary>
     private StudySeries.STUDY_SERIESRow[] GetSeriesRowsForGroup(decimal Series_Group_Key)
     {
@@ -345,9 +345,7 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
       //if there is no child series, add it to our results
       if (!blnChildSeriesFound)
       {
-        // The new row is added to ds only. The array returned below was selected earlier, so it
-        // does not contain this row.
-        ds.STUDY_SERIES.AddSTUDY_SERIESRow(" ", " ", "Y", DateTime.Now, "Y", 1);
+        vSTUDY_SERIESRow = vSTUDY_SERIESRow.Concat(new[] { ds.STUDY_SERIES.AddSTUDY_SERIESRow(" ", " ", "Y", DateTime.Now, "Y", 1) }).ToArray();
       }
       if (logger.IsDebugEnabled)
         logger.DebugFormat("ProcedureCodePicker.GetSeriesRowsForGroup finished");
