@@ -6,6 +6,7 @@ using Velneto.RISr2.Datastore;
 using Velneto.RISr2.Datastore.WebReference;
 using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCalendar;
 using Velneto.RISr2.r2Common.Utils;
+using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling;
 using Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.ProcedureCodePicker;
 using Xunit;
 
@@ -170,6 +171,33 @@ namespace Tests.Scheduling
                 Assert.Equal(new[] { "You are currently using an older version of the Series CT head follow-up (version 3)." }, warnings);
                 var combo = (UltraComboEditor)typeof(ProcedureCodePickerCtr).GetField("cbxRPCodes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(picker);
                 Assert.Equal(new object[] { 1m, -1m }, combo.Items.Cast<Infragistics.Win.ValueListItem>().Skip(1).Select(i => i.DataValue));
+            }
+        }
+
+        // A series group of the screen design whose series are gone from the lookup lists only the blank child series.
+        [Fact]
+        public void ASeriesGroupWithoutItsSeriesListsOnlyTheBlankSeries()
+        {
+            UserContext.getInstance().Login("admin", "");
+            SchedulerConfigurationData.LoadConfigData();
+            var items = SchedulerConfigurationData.ScreenDataSeries.Series_Group_Items;
+            var gone = items.Rows.Add(2m, 99m);
+            try
+            {
+                using (var form = new SchedulingForm())
+                {
+                    var picker = new ProcedureCodePickerCtr { Dock = DockStyle.Fill };
+                    form.Controls.Add(picker);
+                    form.Show();
+                    Application.DoEvents();
+                    picker.pnlRPGroupButtons.Controls.OfType<Button>().Last(b => "SERIES".Equals(b.Tag)).PerformClick();
+                    var combo = picker.Field<UltraComboEditor>("cbxRPCodes");
+                    Assert.Equal(new object[] { -1m }, combo.Items.Cast<Infragistics.Win.ValueListItem>().Skip(1).Select(i => i.DataValue));
+                }
+            }
+            finally
+            {
+                items.Rows.Remove(gone);
             }
         }
     }

@@ -268,14 +268,14 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
       (vScreenDesignSeries.Series_Group_Items.Series_Group_KeyColumn.ColumnName + " = " + Series_Group_Key);
 
       //build the in clause
-      System.Text.StringBuilder in_clause = new System.Text.StringBuilder("(");
+      // It starts with NULL, which matches no row, so the list is never empty.
+      System.Text.StringBuilder in_clause = new System.Text.StringBuilder("(NULL, ");
       foreach (ScreenDesignSeries.Series_Group_ItemsRow sgir in vSeries_Group_ItemsRow)
       {
         in_clause.Append(sgir.Series_Key);
         in_clause.Append(", ");
       }
-      // Drops the trailing ", ". If the group has no items, only "(" is left and Remove gets a
-      // negative start index and throws.
+      // Drops the trailing ", ".
       in_clause.Remove(in_clause.Length - 2, 2);
       in_clause.Append(")");
 
@@ -289,7 +289,7 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
       StudySeries.STUDY_SERIESRow[] vSTUDY_SERIESRow = (StudySeries.STUDY_SERIESRow[])ds.STUDY_SERIES.Select
         (ds.STUDY_SERIES.STUDY_SERIES_KEYColumn.ColumnName + " IN " + in_clause.ToString());
 
-      in_clause = new System.Text.StringBuilder("(");
+      in_clause = new System.Text.StringBuilder("(NULL, ");
       foreach (StudySeries.STUDY_SERIESRow ssr in vSTUDY_SERIESRow)
       {
         in_clause.Append("'");
@@ -298,7 +298,6 @@ namespace Velneto.RISr2.UI.Main_Components.DataWindowViewers.Scheduling.Procedur
         in_clause.Append(ssr.NAME.Replace("'", "''"));
         in_clause.Append("', ");
       }
-      // As above, an empty key match leaves only "(" here and Remove throws.
       in_clause.Remove(in_clause.Length - 2, 2);
       in_clause.Append(")");
       vSTUDY_SERIESRow = (StudySeries.STUDY_SERIESRow[])ds.STUDY_SERIES.Select
