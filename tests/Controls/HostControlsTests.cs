@@ -66,12 +66,14 @@ namespace Tests.Controls
             MUClinicalDocumentDS stored = ((ServiceWse)RISDataStore.getInstance()).GetMUClinicalDocument(decimal.Parse(item.Name), false);
             Assert.False(stored.MU_CLINICAL_DOCUMENT[0].IsDATE_TRANSMITTEDNull());
 
-            // loaded for another patient (201, without documents): none of 200's are left, one group per type
+            // loaded for another patient (201, without documents): none of 200's are left, one group per type,
+            // and the shown document's temp file is deleted
             patient = RISDataStore.getInstance().getPatientDetails(200m).patientDetail;
             patient.PERSON[0].PERSON_KEY = 201m;
             dw.LoadData(new ArrayList { patient });
             documents.LoadPatientClinicalDocumentControl();
             Assert.Empty(list.Items);
+            Assert.False(File.Exists(shown));
             Assert.Equal(2, list.Groups.Count);
             dwc.Dispose();
         }

@@ -37,6 +37,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
         /// </summary>
         private WebReference.PatientDetail.PERSONRow m_drPatient = null;
 
+        /// <summary>
+        /// The temp file of the shown document, deleted when the preview is cleared or the control
+        /// is disposed.
+        /// </summary>
+        private string m_strTempFilePath = null;
+
         #endregion Member Variables
 
         #region Constructors
@@ -46,6 +52,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
             InitializeComponent();
             // The list is (re)loaded each time the control's tab is shown on a data window.
             VisibleChanged += (s, e) => { if (Visible && ControlHelper.FindParentDataWindow(this) != null) LoadPatientClinicalDocumentControl(); };
+            Disposed += (s, e) => { if (m_strTempFilePath != null) File.Delete(m_strTempFilePath); };
         }
 
         #endregion Constructors
@@ -202,8 +209,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
                 WebReference.MUClinicalDocumentDS clinicalDocumentDS = ((WebReference.ServiceWse)RISDataStore.getInstance()).GetMUClinicalDocument(decimal.Parse(e.Item.Name), tsbForceReload.Checked);
 
                 // GetTempFileName creates a unique empty file. The transformed bytes are written
-                // into it, and the browser navigates to its file URI.
-                string strTempFilePath = System.IO.Path.GetTempFileName();
+                // into it, and the browser navigates to its file URI. ClearWebBrowserControl deletes it.
+                string strTempFilePath = m_strTempFilePath = System.IO.Path.GetTempFileName();
                 System.IO.File.WriteAllBytes(strTempFilePath, clinicalDocumentDS.MU_CLINICAL_DOCUMENT[0].TRANSFORM_CLINICAL_DOCUMENT);
 
                 // Process the clinical document...
@@ -514,8 +521,10 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MUClinicalDocum
         private void ClearWebBrowserControl()
         {
             // A blank page empties the browser. The print and export items are disabled with it,
-            // since they act on the displayed, selected document.
+            // since they act on the displayed, selected document, and its temp file is deleted.
             webBrowserControl.Navigate("about:blank");
+            if (m_strTempFilePath != null) File.Delete(m_strTempFilePath);
+            m_strTempFilePath = null;
             msiPrint.Enabled = false;
             msiPrintPreview.Enabled = false;
             msiExport.Enabled = false;
