@@ -172,6 +172,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues
                 }
                 if (sourceControl != aControl)
                 {
+                    // Only a grid's .DATA, the array the grid builds, goes in as script; any other value is a quoted literal.
+                    bool isGridData = !useText && sourceControl is DataGrid && ctrString.ToUpper().Contains(".DATA");
                     if (useText)
                     {
                         ctrString = sourceControl.Text;
@@ -180,11 +182,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues
                     {
                         ctrString = GetControlsValue(aDW, ctrString);
                     }
-                    if (aDW.SupportDefaultValueBackslash)
+                    if (aDW.SupportDefaultValueBackslash || !isGridData)
                     {
                         ctrString = ctrString.Replace("\\", "\\\\");
                     }
-                    ctrString = FormatStringForJScript(ctrString);
+                    ctrString = isGridData ? FormatStringForJScript(ctrString) : "'" + ctrString.Replace("\r", "\\r").Replace("\n", "\\n").Replace("'", "\\'") + "'";
                 }
                 else
                 {
@@ -210,7 +212,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues
                     }
                     else
                     {
-                        ctrString = "'" + ctrString.Replace("\r", "\\r").Replace("\n", "\\n").Replace("'", "\\'") + "'";
+                        ctrString = "'" + ctrString.Replace("\\", "\\\\").Replace("\r", "\\r").Replace("\n", "\\n").Replace("'", "\\'") + "'";
                     }
                 }
                 str = before + ctrString + after;

@@ -12,6 +12,7 @@ namespace Tests.Core
     using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls;
     using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Grid;
     using Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.MultiselectionPicker;
+    using Velneto.RISr2.DataWindow.DataWindowBase.DefaultValues;
     using Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers;
     using Velneto.RISr2.r2Common.Controls;
     using Velneto.RISr2.r2Common.Utils;
@@ -312,6 +313,27 @@ namespace Tests.Core
             mForm.Controls.Add(dw);
             dw.LoadData(new ArrayList { Users(101) });
             Assert.Equal("Main Street", dw.txtStreet.Text);
+        }
+
+        [Fact]
+        public void ADefaultRuleTakesTheTextTypedInTheFieldsItNamesAsText()
+        {
+            UserWindow dw = new UserWindow();
+            TextBox note = new TextBox { Name = "txtNote" };
+            dw.Controls.Add(note);
+            DefaultValuesDS rules = new DefaultValuesDS();
+            DataRow rule = rules.Tables["DEFAULT_VALUE"].NewRow();
+            rule["DEFAULT_VALUE_KEY"] = 0;
+            rule["VALUE"] = "{c:txtNote} + {c:txtStreet}";
+            rules.Tables["DEFAULT_VALUE"].Rows.Add(rule);
+            dw.fieldInfoProvider.SetDefaultValueDS(dw.txtStreet, rules.GetXml());
+            Show(dw, Users(101));
+            note.Text = "555-1234";
+            dw.txtStreet.Text = @"C:\temp";
+            Assert.Equal(@"555-1234C:\temp", DefaultValueHelper.FindDefaultValue(dw, dw.txtStreet));
+            note.Text = @"C:\temp";
+            dw.txtStreet.Text = "";
+            Assert.Equal(@"C:\temp", DefaultValueHelper.FindDefaultValue(dw, dw.txtStreet));
         }
 
         [Fact]
