@@ -982,14 +982,14 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
                                         LoadControl(ctr, set);
                                         // on finish operation take other actions in pass
                                         mDw.ProcessControlDependencies(ctr);
-                                        // mRefreshing is not reset if LoadControl throws, so later
-                                        // nested refreshes stay blocked.
                                         mRefreshing = false;
                                     }
                                 }
-                                finally
+                                catch
                                 {
-
+                                    // a failed load must not leave later refreshes blocked
+                                    mRefreshing = false;
+                                    throw;
                                 }
                             }
 

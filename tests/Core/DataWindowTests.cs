@@ -703,6 +703,30 @@ namespace Tests.Core
             Assert.False(lockedStreet.Enabled);
             Assert.True(dw.txtRowStreet.Enabled);
         }
+
+        private class FailOnceTextBox : TextBox
+        {
+            public bool Fail;
+            public override string Text { get { if (Fail) { Fail = false; throw new InvalidOperationException(); } return base.Text; } set { base.Text = value; } }
+        }
+
+        [Fact]
+        public void ALinkedControlThatFailedToLoadIsLoadedOnTheNextRefresh()
+        {
+            UserWindow dw = new UserWindow();
+            FailOnceTextBox street = new FailOnceTextBox { Name = "txtFailingStreet" };
+            dw.Controls.Add(street);
+            dw.fieldInfoProvider.SetDataSet(street, "ApplicationUser");
+            dw.fieldInfoProvider.SetDataTable(street, "ADDRESS");
+            dw.fieldInfoProvider.SetField(street, "STREET_ADDRESS");
+            dw.fieldInfoProvider.SetLinkedToDataGridRow(street, "dgAddress");
+            Show(dw, Users(100));
+            street.Text = "typed";
+            street.Fail = true;
+            Assert.ThrowsAny<Exception>(() => dw.mLinkedDataTable.Refresh(dw, street));
+            dw.mLinkedDataTable.Refresh(dw, street);
+            Assert.Equal("1 Hospital Road", street.Text);
+        }
     }
 }
 
