@@ -518,8 +518,9 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 
 		
 		/// <summary>
-		/// Returns the column's runtime type, or null for a blank argument. An unknown set makes
-		/// CreateInstance throw on a null type; an unknown table or column throws a null reference.
+		/// Returns the column's runtime type, or null for a blank argument. A set that is neither in
+		/// the hash nor a site set makes CreateInstance throw on a null type; an unknown table or
+		/// column throws a null reference.
 		/// </summary>
 		public static Type GetFieldType ( string set, string tab, string col )
 		{
@@ -534,7 +535,20 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 
 			Type typ = (Type)mDataSetsHash[set];
 
-			DataSet ds = (DataSet)Activator.CreateInstance(typ);
+			// The site sets have no type in the hash; their tables come from the store, as the
+			// dropdowns read them.
+			if( set.Equals( SITE_SPECIFIC_LOOKUP_DATASET_NAME ) )
+				return RISDataStore.getInstance().getLookupTable( tab ).Tables[0].Columns[col].DataType;
+
+			DataSet ds;
+			if( set.ToUpper().Equals( "SITEWORKLIST" ) )
+				ds = (( ServiceWse )RISDataStore.getInstance()).getSiteWorklistSchema();
+			else if( set.ToUpper().Equals( "SITEORDERLIST" ) )
+				ds = (( ServiceWse )RISDataStore.getInstance()).getSiteOrderListSchema();
+			else if( set.ToUpper().Equals( "SITEPATIENTLIST" ) )
+				ds = RISDataStore.getInstance().getSitePatientListSchema();
+			else
+				ds = (DataSet)Activator.CreateInstance(typ);
 
 			if( IsLookupTable( set ) )
 			{

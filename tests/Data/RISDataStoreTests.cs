@@ -67,6 +67,9 @@ namespace Tests.Data
             Assert.Equal(typeof(SPSDetail), TablesAndFields.GetDataSetTypeFromName("SPSDetail"));
             Assert.Contains("SPS_ITEM", TablesAndFields.GetDataTablesBySet("SPSDetail"));
             Assert.Contains("SITE_CONTRAST", TablesAndFields.GetDataTablesBySet(TablesAndFields.SITE_SPECIFIC_LOOKUP_DATASET_NAME));
+            // the field type of a site set the dropdown offers
+            Assert.Equal(typeof(DateTime), TablesAndFields.GetFieldType("SiteWorklist", "SITE_WORKLIST", "START_DATETIME"));
+            Assert.Equal(typeof(string), TablesAndFields.GetFieldType(TablesAndFields.SITE_SPECIFIC_LOOKUP_DATASET_NAME, "SITE_CONTRAST", "AGENT"));
         }
 
         [Fact]
