@@ -395,7 +395,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.DWHelpers
             return GetValueFromControl(ctr, false);
         }
 
-        public static void DisposeEvent(EventHandler OnBusy)
+        public static void DisposeEvent(ref EventHandler OnBusy)
         {
             if (OnBusy != null && OnBusy.GetInvocationList() != null)
             {

@@ -704,6 +704,15 @@ namespace Tests.Core
             Assert.True(dw.txtRowStreet.Enabled);
         }
 
+        [Fact]
+        public void DisposeEventEmptiesTheCallersEvent()
+        {
+            EventHandler busy = (s, e) => { };
+            busy += (s, e) => { };
+            ControlHelper.DisposeEvent(ref busy);
+            Assert.Null(busy);
+        }
+
         private class FailOnceTextBox : TextBox
         {
             public bool Fail;
