@@ -438,6 +438,35 @@ namespace Tests.Controls
         }
     
         [Fact]
+        public void APatientStillMissingAfterTheUpdateDialogEndsThePrescribingClick()
+        {
+            DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(600, 400) };
+            DataWindow dw = new DataWindow { Name = "PrescribeWindow", Dock = DockStyle.Fill };
+            DWPopupWithWebSupportButton button = new DWPopupWithWebSupportButton { Name = "btnPrescribe", WebMethodName = "Prescribe", PopupTitle = "Prescribe", DataWindowName = "PortalPage", DrFirstUpdatePatientDetailsDWName = "PortalPage" };
+            dw.Controls.Add(button);
+            dwc.Controls.Add(dw);
+            mForm.Controls.Add(dwc);
+            mForm.Show();
+            ArrayList sets = new ArrayList { new PatientDetail() };
+            dwc.LoadData(sets);
+            dw.LoadData(sets);
+            Velneto.RISr2.r2Lib.util.TestingDWVersion.TestVer = 1;
+            Velneto.RISr2.r2Lib.util.TestingDWVersion.curTestAsm = typeof(HostControlsTests).Assembly;
+            try
+            {
+                // the missing patient is to be updated now; the update dialog is closed with OK, no patient entered
+                using (new MessageBoxes())
+                    Assert.True(Dialogs.Answer<DataWindowDialog>(button.PerformClick, dialog => dialog.BtnOK.PerformClick(), "Update Patient Detail"));
+            }
+            finally
+            {
+                Velneto.RISr2.r2Lib.util.TestingDWVersion.TestVer = 0;
+                Velneto.RISr2.r2Lib.util.TestingDWVersion.curTestAsm = null;
+            }
+            dwc.Dispose();
+        }
+    
+        [Fact]
         public void ResetResourcesClearsTheResourcesAssignedToTheStudy()
         {
             SPSDetail sps = RISDataStore.getInstance().getSPSDetails(600m).spsDetail;

@@ -338,7 +338,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                             if (answer == DialogResult.OK)
                             {
                                 DialogResult dResult = LoadDialogForDrFirstPatientDetail(dataSetList, container1);
-                                if (dResult == DialogResult.Cancel)
+                                if (dResult == DialogResult.Cancel || pd.PATIENT.Count == 0)
                                 {
                                     return;
                                 }
@@ -381,9 +381,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                                 }
                             }
                         }
-                        // This reads PATIENT[0] without a count check; it is reached with zero
-                        // rows only if the update dialog returned with something other than
-                        // Cancel.
+                        // PATIENT[0] is there: a patient still missing after the update dialog
+                        // ends the click above.
                         personKey = pd.PATIENT[0].PATIENT_PERSON_KEY;
                         if (personKey == -1)
                         {
