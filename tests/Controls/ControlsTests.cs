@@ -480,6 +480,7 @@ namespace Tests.Controls
             DataRow imported = visit.Tables["GUARANTOR"].Select("PERSON_KEY = 210").Single();
             Assert.Equal(301m, imported["VISIT_KEY"]);
             Assert.NotEqual(400m, imported["GUARANTOR_KEY"]);
+            Assert.Equal(2, visit.Tables["GUARANTOR"].Rows.Count);
         }
 
         [Fact]
@@ -511,6 +512,7 @@ namespace Tests.Controls
             Assert.Equal("Northern Health Mutual", imported["NAME"]);
             Assert.Equal(302m, imported["VISIT_KEY"]);
             Assert.True((decimal)imported["INSURER_KEY"] < 0);
+            Assert.Single(visit.INSURER.Rows);
         }
 
         [Fact]

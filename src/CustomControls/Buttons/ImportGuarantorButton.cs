@@ -2,9 +2,10 @@
  * Imports guarantor records into the current visit from a picker dialog. A click first checks that
  * the linked grid shows the GUARANTOR table, then takes the patient key from the data window's
  * patient table and shows the dialog. On OK it audits the request, merges the dialog's table into
- * the visit's GUARANTOR table, raises the changes event and reloads the window. It then loads a
- * row into the grid's table, selects the last grid position, clicks the MoveDownButton tied to the
- * same grid if there is one, and reports the new position to the linked data table.
+ * the visit's GUARANTOR table, raises the changes event and reloads the window. It then loads the
+ * first imported row into the grid's table when that is another table, selects the last grid
+ * position, clicks the MoveDownButton tied to the same grid if there is one, and reports the new
+ * position to the linked data table.
  */
 using System;
 using System.Data;
@@ -106,10 +107,11 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                             }
 
                             // Select() with no filter returns every row, so this takes the first
-                            // row of the merged table. LoadDataRow with acceptChanges true updates
-                            // the row with the same key or adds it, leaving it Unchanged.
-                            DataRow dr = dt.Select().FirstOrDefault();
-                            if (dr != null)
+                            // imported row. Only a grid on another table than the merged one needs
+                            // it: LoadDataRow with acceptChanges true updates the row with the same
+                            // key or adds it, leaving it Unchanged.
+                            DataRow dr = dtToImport.Select().FirstOrDefault();
+                            if (dr != null && ((DataView)mLinkedDataGrid.DataSource).Table != dt)
                                 dr = ((DataView)mLinkedDataGrid.DataSource).Table.LoadDataRow(dr.ItemArray, true);
                             
                             CurrencyManager cm = mLinkedDataGrid.BindingContext[mLinkedDataGrid.DataSource] as CurrencyManager; ;

@@ -2,9 +2,9 @@
  * Imports insurer records into the current visit, following the same path as the guarantor import.
  * A click checks that the linked grid shows the INSURER table, reads the patient key and opens the
  * picker dialog. On OK it audits the request, merges the chosen rows into the visit's INSURER
- * table, raises the changes event and reloads. It then loads a row into the grid's table, moves to
- * the last grid position, clicks the matching MoveDownButton when one exists, and hands the new
- * position to the linked data table.
+ * table, raises the changes event and reloads. It then loads the first imported row into the grid's
+ * table when that is another table, moves to the last grid position, clicks the matching
+ * MoveDownButton when one exists, and hands the new position to the linked data table.
  */
 using System;
 using System.Data;
@@ -108,11 +108,12 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Buttons
                                 }
                             }
 
-                            // This takes the first row of the merged INSURER table, if any. LoadDataRow
-                            // with acceptChanges true then updates or adds the matching-key row in
-                            // the grid's table and marks it Unchanged.
-                            DataRow dr = dt.Select().FirstOrDefault();
-                            if (dr != null)
+                            // This takes the first imported row, if any, for a grid on another table
+                            // than the merged INSURER table. LoadDataRow with acceptChanges true then
+                            // updates or adds the matching-key row in the grid's table and marks it
+                            // Unchanged.
+                            DataRow dr = dtToImport.Select().FirstOrDefault();
+                            if (dr != null && ((DataView)mLinkedDataGrid.DataSource).Table != dt)
                                 dr = ((DataView)mLinkedDataGrid.DataSource).Table.LoadDataRow(dr.ItemArray, true);
                      
                             cm = mLinkedDataGrid.BindingContext[mLinkedDataGrid.DataSource] as CurrencyManager;
