@@ -30,15 +30,15 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
         public Dictionary<decimal,string> KeyToRowString { get { return mKeyToRowString; } }
 
         /// <summary>
-        /// Builds the row text and records it under the row's unique key. A DBNull key becomes -1,
-        /// which is not recorded.
+        /// Builds the row text and records it under the row's unique key. A DBNull key, or no unique
+        /// column, becomes -1, which is not recorded.
         /// </summary>
         protected override void SetValueForRow(CurrencyManager cm, DataWindow dw, List<string> nodes, int position)
         {
             RowPositionChanged(cm, dw, position);
             decimal key = decimal.MinusOne;
             DataTable dt = (cm.Current as DataRowView).Row.Table;
-            object oKey = (cm.Current as DataRowView).Row[UniqueColumnName];
+            object oKey = UniqueColumnName == "" ? System.DBNull.Value : (cm.Current as DataRowView).Row[UniqueColumnName];
             if (!(oKey is System.DBNull))
             {
                 // The unique column must hold decimal values, or this unboxing throws

@@ -222,6 +222,9 @@ namespace Tests.Controls
             view.SetValue(null);
             Assert.Equal(new[] { "1 Hospital Road, {CITY}", "2 Main Street, {CITY}" }, view.Text.Split(new[] { Environment.NewLine }, StringSplitOptions.None));
             Assert.Equal("2 Main Street, {CITY}", view.KeyToRowString[2m]);
+            view.UniqueColumnName = "";
+            view.SetValue(null);
+            Assert.Equal("1 Hospital Road, {CITY}", view.Text.Split(new[] { Environment.NewLine }, StringSplitOptions.None)[0]);
         }
 
         [Fact]
