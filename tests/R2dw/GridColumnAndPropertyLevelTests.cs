@@ -47,6 +47,11 @@ namespace Tests.R2dw
 
             Assert.Equal(1, rows.Count);
             Assert.Equal("Radiologist", role.GetColumnValueAtRowPublic(rows, 0));
+            // a new row begun on the new-row line of an editable grid does not empty the other rows
+            ((System.Data.DataView)rows.List).AllowNew = true;
+            mForm.Show();
+            rows.AddNew();
+            Assert.Equal("Radiologist", role.GetColumnValueAtRowPublic(rows, 0));
         }
 
         [Fact]

@@ -1029,10 +1029,10 @@ namespace Velneto.RISr2.r2Common.DataGrid
         /// <returns></returns>
         private object GetColumnValueAtRow(Combobox combobox, CurrencyManager source, int rowNum)
         {
-            // A detached current row means a new row is still being added, so there is no stored
+            // A detached painted row means a new row is still being added, so there is no stored
             // value to look up yet.
-            if ((source.Count == 0 || ((DataRowView)source.Current).Row.RowState == DataRowState.Detached)
-                || (source.Count < rowNum + 1))
+            if ((source.Count == 0 || source.Count < rowNum + 1)
+                || (((DataRowView)source.List[rowNum]).Row.RowState == DataRowState.Detached))
             {
                 return DBNull.Value;
             }
