@@ -33,6 +33,7 @@ namespace Tests.Scheduling
             ServiceWse.ResetStore();
             RISDataStore.getInstance().ClearLookupTableControlFromCache();
             RISDataStore.getInstance().clearSignatureSummaryCache();
+            RISDataStore.getInstance().clearSPSListCache();
         }
 
         static T Field<T>(object owner, string name) =>
@@ -357,12 +358,20 @@ namespace Tests.Scheduling
             }
         }
 
-        // Navigation: Previous and Next step the board a day at a time, once their short delay has passed.
+        // Navigation: Previous and Next step the board a day at a time, once their short delay has passed; Tuesday loads
+        // the patient's other study, booked there with no duration.
         [Fact]
         public void PreviousAndNextStepTheBoardADay()
         {
             using (var form = new SchedulingForm { Size = new Size(1200, 800) })
             {
+                var store = new SPSDetail();
+                var rp = store.REQUESTED_PROCEDURE.NewREQUESTED_PROCEDURERow(); rp.REQUESTED_PROCEDURE_ID = 501; rp.PATIENT_PERSON_KEY = 200; rp.ORDER_KEY = 400;
+                store.REQUESTED_PROCEDURE.AddREQUESTED_PROCEDURERow(rp);
+                var sps = store.SPS.NewSPSRow(); sps.SPS_ID = 602; sps.SPS_CODE_KEY = 1; sps.MODALITY_KEY = 1; sps.REQUESTED_PROCEDURE_ID = 501; sps.START_DATETIME = Monday.AddDays(1).AddHours(10);
+                store.SPS.AddSPSRow(sps);
+                RISDataStore.getInstance().saveDataSetContainer(new DataSetContainer { spsDetail = store });
+                RISDataStore.getInstance().clearSPSListCache();
                 var calendar = OpenOnMonday(form);
                 var info = DayBoard(calendar).CalendarInfo;
                 Action<string> step = button =>
@@ -376,6 +385,7 @@ namespace Tests.Scheduling
                 step("toolStripbtnNext");
                 step("toolStripbtnNext");
                 Assert.Equal(Monday.AddDays(1), info.ActiveDay.Date);
+                Assert.Contains(info.Appointments.Cast<Appointment>(), a => a.StartDateTime == Monday.AddDays(1).AddHours(10));
             }
         }
     }

@@ -570,7 +570,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 		public static DataTable AddEndDate(DataTable dt)
 		{
 			// The end column is computed only when both source columns exist. Deleted rows and
-			// rows with a null start keep a null end.
+			// rows with a null start or duration keep a null end.
 			if (dt.Columns.Contains("start_datetime") &&
 				dt.Columns.Contains("DURATION"))
 			{
@@ -582,7 +582,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 				foreach (DataRow dr in dt.Rows)
 				{
 					if (dr.RowState == DataRowState.Deleted) continue;
-					if (!dr.IsNull("start_datetime"))
+					if (!dr.IsNull("start_datetime") && !dr.IsNull("DURATION"))
 					{
 						DateTime sdt = (DateTime)dr["start_datetime"];
 						decimal dur =
@@ -660,8 +660,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.AppointmentCale
 
 					DateTime start = (DateTime)row[DSDetails.SPSDetail.SPS.START_DATETIMEColumn.ColumnName];
 					// The duration is cast to int here, so fractional minutes are dropped. 30.9
-					// gives 30 minutes.
-					DateTime end = start.AddMinutes((int)(decimal)row[DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName]);
+					// gives 30 minutes. A null duration gives an empty span (end = start).
+					DateTime end = row.IsNull(DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName) ? start : start.AddMinutes((int)(decimal)row[DSDetails.SPSDetail.SPS.DURATIONColumn.ColumnName]);
 					mThisPatientsAptsByDate[dateTime].Add(new Velneto.RISr2.Lib.util.DateSpan(start, end));
 				}
 			}
