@@ -126,6 +126,19 @@ namespace Tests.Scheduling
                 var row = ((CurrencyManager)resources.BindingContext[assignments]).Current as DataRowView;
                 Assert.Equal("Single", row["SELECTION_TEXT"]);
                 Assert.Equal(12m, row["RESOURCE_ID_KEY"]);
+                // on a row with no type the grid's resource column filters its search box by the studies alone (no role): the
+                // row with its type cleared, and a row just begun (no study yet: all the window's)
+                var column = new Velneto.RISr2.r2Common.DataGrid.DataGridLinkedControlColumn { MappingName = "RESOURCE_ID_KEY", linkedControl = search };
+                var style = new DataGridTableStyle { MappingName = TableMultiResourceAssignments.TableName };
+                style.GridColumnStyles.Add(column);
+                resources.TableStyles.Add(style);
+                var rows = (CurrencyManager)resources.BindingContext[assignments];
+                row["PERSON_REFERENCE_TYPE_KEY"] = DBNull.Value;
+                column.SetFilter(rows);
+                Assert.Equal(12m, row["RESOURCE_ID_KEY"]);
+                rows.AddNew();
+                column.SetFilter(rows);
+                rows.CancelCurrentEdit();
             }
         }
     }

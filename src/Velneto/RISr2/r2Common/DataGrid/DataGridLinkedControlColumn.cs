@@ -604,10 +604,10 @@ namespace Velneto.RISr2.r2Common.DataGrid
                     if (((DataView)this.DataGridTableStyle.DataGrid.DataSource).Table.TableName == CustomDataSet.TableMultiResourceAssignments.TableName) //case 33513 and 33471
                     {
                         DataRowView currentRow = source.Current as DataRowView;
-                        // The decimal with all bits set stands for "no current row"; all SPS rows
-                        // are then used.
+                        // The decimal with all bits set stands for "no current row" (or a row with
+                        // no SPS yet, as a row just begun); all SPS rows are then used.
                         decimal sps_id = new decimal(-1, -1, -1, true, 0);
-                        if (currentRow != null)
+                        if (currentRow != null && currentRow.Row[CustomDataSet.TableMultiResourceAssignments.ColName_SPS_ID] != DBNull.Value)
                         {
                             sps_id = (decimal)currentRow.Row[CustomDataSet.TableMultiResourceAssignments.ColName_SPS_ID];
                         }
@@ -650,8 +650,9 @@ namespace Velneto.RISr2.r2Common.DataGrid
                         string columnName = Datastore.DSDetails.SPSDetail.SPS_PERSON_REFERENCE.PERSON_REFERENCE_TYPE_KEYColumn.ColumnName;
                         int currentRowResTypeKeyColIndex = ((DataView)this.DataGridTableStyle.DataGrid.DataSource).Table.Columns[columnName].Ordinal;
 
-                        //To set the checkboxes correctly.                    
-                        ((TextBoxSearch)linkedControl).SetResourceTypeFilter((decimal)((DataRowView)source.Current)[currentRowResTypeKeyColIndex], codes, modalityList);
+                        //To set the checkboxes correctly. A row with no type gives -1: no role filter, the codes and modalities still filter.
+                        object resTypeKey = ((DataRowView)source.Current)[currentRowResTypeKeyColIndex];
+                        ((TextBoxSearch)linkedControl).SetResourceTypeFilter(resTypeKey == DBNull.Value ? -1 : (decimal)resTypeKey, codes, modalityList);
 
                         //If the value in the current grid cell is not available in the result set of the dataset filtered,
                         //then only we need to set the value to Empty. Now if the value is not returned in the filtered set
