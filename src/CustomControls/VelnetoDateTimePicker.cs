@@ -884,7 +884,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
         #region Less Code While not losing focus
         /// <summary>
         /// Leave and LostFocus both call the same validation; this flag makes OnLeave run it only
-        /// on every other call until focus returns.
+        /// on every other call until focus returns. The Leave event is raised on every call.
         /// </summary>
         bool bLeftCntrl = false;
         protected override void OnLeave(EventArgs e)
@@ -899,6 +899,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls
             {
                 this.bLeftCntrl = false;
             }
+            base.OnLeave(e);
         }
 
         protected override void OnGotFocus(EventArgs e)

@@ -255,6 +255,11 @@ namespace Tests.Controls
             foreach (char c in "+2y-3d\r")
                 dw.dtBirth.TypeKey(c);
             Assert.Equal(new DateTime(2022, 1, 7), ((DateTime)dw.dtBirth.Value).Date);
+
+            int leaves = 0;   // tabbing out raises Leave each time, not only when the date is validated
+            dw.dtBirth.Leave += (s, e) => leaves++;
+            for (int i = 0; i < 2; i++) { dw.dtBirth.Focus(); dw.txtFirstName.Focus(); }
+            Assert.Equal(2, leaves);
         }
 
         [Fact]
