@@ -1513,6 +1513,16 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 							//set the controller params
 							if (dw.Controls[0].Controls[0].Controls[0].Controls.Count > 0)
 							{
+								// the previous load's viewers are released, so their tables stop watching for row changes
+								foreach (IViewer oldViewer in viewersList)
+								{
+									foreach (TableRowPositionChanged trpc in oldViewer.TableRowPositionChangedDictionary.Values)
+									{
+										EventHelper.UnRegisterEvent("PositionChanged", trpc);
+									}
+								}
+								viewersList.Clear();
+
 								IBinder binder = new DSCBinder();
 								binder.SetDataToBinder(aArrayDataSets);
 
@@ -1533,8 +1543,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase
 											trpc.RegisterTableToPositionChangedEvents(controller);
 										}
 
-										// Viewers are added on every load and the list is never
-										// cleared.
+										// Kept until the next load releases it.
 										viewersList.Add(viewer);
 									}
 								}

@@ -293,6 +293,15 @@ namespace Tests.Providers
                     viewer.FirstName.DataBindings[0].WriteValue();
                     Assert.Equal("Dina", person.FIRST_NAME);
                     Assert.Equal(1, changes);
+
+                    // loaded again with the same data, as a cached container is: a row change reaches the linked field once
+                    var second = patient.ADDRESS.NewADDRESSRow(); second.ADDRESS_KEY = 71; second.PERSON_KEY = 7; patient.ADDRESS.AddADDRESSRow(second);
+                    c.DataWindowLoadData(new ArrayList { patient });
+                    var controller = (Controller)typeof(CachableDWContainer).GetField("controller", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(c);
+                    var primary = new CountingField(controller);
+                    controller.ControllerFields["PrimaryAddress"] = primary;
+                    viewer.Addresses.BindingContext[viewer.Addresses.DataSource].Position = 1;
+                    Assert.Equal(1, primary.Calls);
                 }
             }
             finally
@@ -301,6 +310,14 @@ namespace Tests.Providers
                 TestingDWVersion.curTestAsm = null;
             }
         }
+    }
+
+    /// <summary>A linked field that counts the row changes reaching it.</summary>
+    public class CountingField : BoundedField
+    {
+        public int Calls;
+        public CountingField(Controller controller) : base("PrimaryAddress", controller, null) { IsLinkedToTable = true; }
+        public override void Initialize() { Calls++; }
     }
 
     /// <summary>A container whose one tab holds the patient viewer, bound through the patient controller.</summary>
@@ -317,17 +334,22 @@ namespace Tests.Providers
 
 namespace DataWindow.dw
 {
-    /// <summary>A viewer window showing the patient's first name, as its designer would lay it out.</summary>
+    /// <summary>A viewer window showing the patient's first name and addresses, as its designer would lay it out.</summary>
     public class PatientViewer : Velneto.RISr2.DataWindow.DataWindowBase.Viewer.ViewerDataWindow
     {
         public readonly Velneto.RISr2.DataWindow.DataWindowBase.Viewer.ControlWrappers.TextBoxWrapper FirstName =
             new Velneto.RISr2.DataWindow.DataWindowBase.Viewer.ControlWrappers.TextBoxWrapper { Name = "txtFirstName" };
+        public readonly DataGridViewWrapper Addresses = new DataGridViewWrapper { Name = "dgvAddresses" };
+        private readonly CheckBoxWrapper primary = new CheckBoxWrapper { Name = "chkPrimary" };
 
         public PatientViewer()
         {
             Name = "PatientViewer";
-            Controls.Add(FirstName);
+            Controls.AddRange(new Control[] { FirstName, Addresses, primary });
             ViewerDataWindowControlInfoProvider.SetTextControllerField(FirstName, "FirstName");
+            ViewerDataWindowControlInfoProvider.SetDataSourceControllerField(Addresses, "Addresses");
+            ViewerDataWindowControlInfoProvider.SetCheckedControllerField(primary, "PrimaryAddress");
+            ViewerDataWindowControlInfoProvider.SetLinkedToControllerFieldTableName(primary, "Addresses");
         }
     }
 }
