@@ -324,7 +324,7 @@ namespace Tests.Controls
             ArrayList sets = new ArrayList { RISDataStore.getInstance().getUserDetailByUserID("admin", true), new ResourceRole() };
             DWContainer dwc = new DWContainer { Size = new System.Drawing.Size(600, 400) };
             DataWindow dw = new DataWindow { Name = "RoleWindow" };
-            TextBoxSearch box = new TextBoxSearch { Name = "txtRole", SearchPanel = "ResourceRoleSearch" };
+            TextBoxSearch box = new TextBoxSearch { Name = "txtRole", SearchPanel = "ResourceRoleSearch", DataWindowContainerForAddition = "RoleAdd.dwc" };
             dw.Controls.Add(box);
             dw.fieldInfoProvider.SetDataSet(box, "ApplicationUser");
             dw.fieldInfoProvider.SetDataTable(box, "RESOURCE_ID");
@@ -349,6 +349,21 @@ namespace Tests.Controls
                 popup.btnSearch.PerformClick();
                 DataView found = (DataView)popup.grdResults.DataSource;
                 Assert.Equal(new[] { "Technologist" }, found.Cast<DataRowView>().Select(r => (string)r["DESCRIPTION"]).ToArray());
+                // a new role the server refuses on OK is told, and its form stays with it for another OK
+                Velneto.RISr2.r2Lib.util.TestingDWVersion.TestVer = 1;
+                Velneto.RISr2.r2Lib.util.TestingDWVersion.curTestAsm = GetType().Assembly;
+                try { ((Button)popup.Controls.Find("btnNew", true).Single()).PerformClick(); }
+                finally { Velneto.RISr2.r2Lib.util.TestingDWVersion.TestVer = 0; }
+                popup.lookupForChanges.Tables["RESOURCE_ROLE"].Rows.Add(null, "NURSE", "Nurse");
+                List<string> shown = new List<string>();
+                ServiceWse.WSCall refuse = (name, args) => { if (name == "updateLookupTable") throw new InvalidOperationException("Server refused"); };
+                ServiceWse.BeforeWSCall += refuse;
+                try { using (new MessageBoxes(shown)) ((Button)popup.Controls.Find("btnSelect", true).Single()).PerformClick(); }
+                finally { ServiceWse.BeforeWSCall -= refuse; }
+                Assert.Contains("Server refused", Assert.Single(shown));
+                Assert.Single(popup.Controls.Find("pnlGridDw", true).Single().Controls.OfType<DWContainer>());
+                Assert.Equal(1, popup.lookupForChanges.Tables["RESOURCE_ROLE"].Rows.Count);
+                popup.btnClose.PerformClick();
                 ((Button)popup.Controls.Find("btnSelect", true).Single()).PerformClick();
                 Assert.Equal("Technologist", box.Text);
                 Assert.Equal("TECH", code.Text);
@@ -559,4 +574,18 @@ namespace Tests.Controls
                 .Invoke(picker, new object[] { new KeyPressEventArgs(c) });
         }
     }
+}
+
+namespace DataWindow.v1.dwc
+{
+    /// <summary>The role search's form for a new role.</summary>
+    public class RoleAdd : Velneto.RISr2.DataWindow.DataWindowBase.DWContainer
+    {
+        public RoleAdd() { dwTabs1.DWCTabs = "Role\rDataWindow.dw.RoleAddWindow\rN\n"; }
+    }
+}
+
+namespace DataWindow.dw
+{
+    public class RoleAddWindow : Velneto.RISr2.DataWindow.DataWindowBase.DataWindow { }
 }

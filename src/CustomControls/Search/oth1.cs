@@ -1096,6 +1096,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
 
                 foreach(System.Data.DataSet ds in _dataWindowForAdd.HasDataSets())
                 {
+                    bool saved = false;
                     try
                     {
                         // Only the clone of the lookup dataset built in buttonNew_Click is written
@@ -1117,17 +1118,19 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
                         // row so that the RowSelected raised below reports the entry just added,
                         // assuming new rows are appended at the end of the lookup table.
                         grdResults.CurrentRowIndex = newLookupTable.Tables[tableName].Rows.Count - 1;
+                        saved = true;
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        // Any failure while saving or reloading ends the click without raising
-                        // RowSelected, but the finally block still removes the embedded form and
-                        // shows the New button again.
+                        // Any failure while saving or reloading is shown and ends the click without
+                        // raising RowSelected; the embedded form stays with the entry, so that OK
+                        // can be pressed again.
+                        Velneto.RISr2.r2Common.Controls.MessageBoxCS.ShowException(null, ex, "Update Error", "Error saving the new entry.");
                         return;
                     }
                     finally
                     {
-                        if (_dataWindowForAdd.Parent != null)
+                        if (saved && _dataWindowForAdd.Parent != null)
                         {
                             _dataWindowForAdd.Parent.Controls.Remove(_dataWindowForAdd);
                             btnNew.Visible = true;
@@ -1240,7 +1243,7 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.CustomControls.Search
             btnSelect.Enabled = true;
             
 			// The add form is placed over the result grid inside the same panel. Reset, Cancel and
-			// OK each remove it again.
+			// a successful OK each remove it again.
 			this.pnlGridDw.Controls.Add(_dataWindowForAdd);
             _dataWindowForAdd.BringToFront();
             _dataWindowForAdd.SetBounds(0, 0, _dataWindowForAdd.Width, _dataWindowForAdd.Height);
