@@ -180,6 +180,8 @@ namespace Velneto.RISr2.DataWindow.DataWindowBase.Viewer
                                             if (currentControl is ButtonWrapper)
                                             {
                                                 ((ButtonWrapper)currentControl).CurrentControllerFieldCommand = commandOverload;
+                                                // a wrapper loaded again (a cached container's next load) keeps one handler, so a click runs the command once
+                                                (currentControl as Button).Click -= new EventHandler(((ButtonWrapper)currentControl).HandleButton_Click);
                                                 (currentControl as Button).Click += new EventHandler(((ButtonWrapper)currentControl).HandleButton_Click);
                                             }
                                             else

@@ -302,6 +302,8 @@ namespace Tests.Providers
                     controller.ControllerFields["PrimaryAddress"] = primary;
                     viewer.Addresses.BindingContext[viewer.Addresses.DataSource].Position = 1;
                     Assert.Equal(1, primary.Calls);
+                    viewer.AddAddress.PerformClick();   // and a click on its Add button adds one row
+                    Assert.Equal(3, patient.ADDRESS.Count);
                 }
             }
             finally
@@ -341,15 +343,17 @@ namespace DataWindow.dw
             new Velneto.RISr2.DataWindow.DataWindowBase.Viewer.ControlWrappers.TextBoxWrapper { Name = "txtFirstName" };
         public readonly DataGridViewWrapper Addresses = new DataGridViewWrapper { Name = "dgvAddresses" };
         private readonly CheckBoxWrapper primary = new CheckBoxWrapper { Name = "chkPrimary" };
+        public readonly ButtonWrapper AddAddress = new ButtonWrapper { Name = "btnAddAddress" };
 
         public PatientViewer()
         {
             Name = "PatientViewer";
-            Controls.AddRange(new Control[] { FirstName, Addresses, primary });
+            Controls.AddRange(new Control[] { FirstName, Addresses, primary, AddAddress });
             ViewerDataWindowControlInfoProvider.SetTextControllerField(FirstName, "FirstName");
             ViewerDataWindowControlInfoProvider.SetDataSourceControllerField(Addresses, "Addresses");
             ViewerDataWindowControlInfoProvider.SetCheckedControllerField(primary, "PrimaryAddress");
             ViewerDataWindowControlInfoProvider.SetLinkedToControllerFieldTableName(primary, "Addresses");
+            ViewerDataWindowControlInfoProvider.SetButtonCommandName(AddAddress, "AddAddress");
         }
     }
 }
